@@ -12,15 +12,15 @@ namespace bz220n
 	/// provider's options (MagentoProviderSetup.cty, with the options extension it names), its temporary tables (lU) and the data
 	/// access the provider builds on it (MagentoProviderSetup.V), through which it lists its tables, views and columns.
 	/// </summary>
-	internal class Gf : IDataConnection
+	internal class MagentoConnection : IDataConnection
 	{
 		private readonly Dictionary<string, string> properties = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
 		private readonly List<string> names = new List<string>();
 		private readonly TempTables temporary = new TempTables();
 		private IDataAccess access;
-		private ami extension;
+		private OptionsExtensionBase extension;
 
-		public Gf(string connectionString) {
+		public MagentoConnection(string connectionString) {
 			MagentoConnectionStringBuilder builder = new MagentoConnectionStringBuilder(connectionString);
 			foreach (string key in builder.Keys) {
 				object value;
@@ -114,7 +114,7 @@ namespace bz220n
 		/// <summary>The option as the provider's options extension (DbOptions.ProviderOptionsExtensionClass) or its options give it.</summary>
 		public object GetDbOption(DbOptions option) {
 			if (extension == null && MagentoProviderSetup.cty.GetConfigAsObject(DbOptions.ProviderOptionsExtensionClass) is Type) {
-				extension = (ami)Activator.CreateInstance((Type)MagentoProviderSetup.cty.GetConfigAsObject(DbOptions.ProviderOptionsExtensionClass), true);
+				extension = (OptionsExtensionBase)Activator.CreateInstance((Type)MagentoProviderSetup.cty.GetConfigAsObject(DbOptions.ProviderOptionsExtensionClass), true);
 				extension.Connection = this;
 				extension.Initialize();
 			}
@@ -137,10 +137,10 @@ namespace bz220n
 	/// <summary>The temporary tables of a connection: the rows INSERTs into name#TEMP put there; B reads one.</summary>
 	internal sealed class TempTables
 	{
-		internal readonly Dictionary<string, List<XoC>> Tables = new Dictionary<string, List<XoC>>(StringComparer.OrdinalIgnoreCase);
+		internal readonly Dictionary<string, List<NamedValues>> Tables = new Dictionary<string, List<NamedValues>>(StringComparer.OrdinalIgnoreCase);
 
 		public TempRows B(SqlTable table) {
-			List<XoC> rows;
+			List<NamedValues> rows;
 			if (!Tables.TryGetValue(table.GetName(), out rows)) {
 				throw new mo("404", "The temporary table [" + table.GetName() + "] does not exist.");
 			}
@@ -151,13 +151,13 @@ namespace bz220n
 	/// <summary>Reads a temporary table: tA counts its rows, ts moves on, lU finds a column, lN says it has a value, lF reads it.</summary>
 	internal sealed class TempRows
 	{
-		private readonly List<XoC> rows;
+		private readonly List<NamedValues> rows;
 		private readonly List<string> names = new List<string>();
 		private int position = -1;
 
-		public TempRows(List<XoC> rows) {
+		public TempRows(List<NamedValues> rows) {
 			this.rows = rows;
-			foreach (XoC row in rows) {
+			foreach (NamedValues row in rows) {
 				foreach (string name in row.Names()) {
 					if (!names.Exists(n => pq.Np(n, name))) {
 						names.Add(name);

@@ -5,32 +5,32 @@ using System.Text.RegularExpressions;
 namespace bz220n
 {
 	/// <summary>An operation the provider runs in a context (lz); tR gives its next-page mark (none here).</summary>
-	internal interface TC
+	internal interface IOperation
 	{
-		void lz(XNT context);
+		void lz(OperationContext context);
 
 		string tR();
 	}
 
-	/// <summary>Takes each row an operation writes when the caller runs it through XNT.lA.</summary>
-	internal interface UC
+	/// <summary>Takes each row an operation writes when the caller runs it through OperationContext.lA.</summary>
+	internal interface IRowHandler
 	{
-		void tH(XoC row);
+		void tH(NamedValues row);
 	}
 
-	/// <summary>Takes the rows a response reader (Xd) reads: w the page's rows, o each row as the context's row.</summary>
-	internal interface XJ
+	/// <summary>Takes the rows a response reader (JsonRowReader) reads: w the page's rows, o each row as the context's row.</summary>
+	internal interface IResponseRowHandler
 	{
-		void o(XNT context);
+		void o(OperationContext context);
 
-		void w(afe<XoC> rows);
+		void w(afe<NamedValues> rows);
 	}
 
 	/// <summary>
 	/// An item of named attributes (names match in any case; an attribute may hold several values): the inputs of an
 	/// operation and the rows it writes. Hv/Mz() keep the text the row was read from (My() gives it).
 	/// </summary>
-	internal class XoC
+	internal class NamedValues
 	{
 		private readonly Dictionary<string, List<string>> values = new Dictionary<string, List<string>>(StringComparer.OrdinalIgnoreCase);
 		private readonly List<string> names = new List<string>();
@@ -106,14 +106,14 @@ namespace bz220n
 		}
 
 		/// <summary>A copy of the attributes.</summary>
-		public XoC Mw() {
-			XoC copy = new XoC();
+		public NamedValues Mw() {
+			NamedValues copy = new NamedValues();
 			copy.CopyFrom(this, true);
 			return copy;
 		}
 
 		/// <summary>Sets the attributes of source on this item.</summary>
-		public void Mz(XoC source) {
+		public void Mz(NamedValues source) {
 			CopyFrom(source, true);
 		}
 
@@ -125,7 +125,7 @@ namespace bz220n
 		}
 
 		/// <summary>Copies every attribute of source (overwrite: also the ones this item has).</summary>
-		public void CopyFrom(XoC source, bool overwrite) {
+		public void CopyFrom(NamedValues source, bool overwrite) {
 			foreach (string name in source.names) {
 				if (overwrite || !values.ContainsKey(name)) {
 					if (!values.ContainsKey(name)) {
@@ -142,15 +142,15 @@ namespace bz220n
 	/// its output: CU sets an attribute of the row being written (MU), MJ writes it. Rows go to the context's sink:
 	/// the caller's rows (CF), a handler (lA) or a list (CI).
 	/// </summary>
-	internal class XNT
+	internal class OperationContext
 	{
-		private readonly XoC input;
+		private readonly NamedValues input;
 		private readonly Dictionary<string, object> objects;
-		private readonly Action<XoC> sink;
-		private XoC item;
+		private readonly Action<NamedValues> sink;
+		private NamedValues item;
 
 		/// <summary>The row being written starts with the input's attributes (an operation that writes its own clears them).</summary>
-		public XNT(XoC input, Dictionary<string, object> objects, Action<XoC> sink) {
+		public OperationContext(NamedValues input, Dictionary<string, object> objects, Action<NamedValues> sink) {
 			this.input = input;
 			this.item = input.Mw();
 			this.objects = objects;
@@ -161,13 +161,13 @@ namespace bz220n
 			return input.Ab(name, 0);
 		}
 
-		public XoC MH() {
+		public NamedValues MH() {
 			return input;
 		}
 
 		/// <summary>A new, empty item.</summary>
-		public XoC MF() {
-			return new XoC();
+		public NamedValues MF() {
+			return new NamedValues();
 		}
 
 		public object MM(string name) {
@@ -179,46 +179,46 @@ namespace bz220n
 			item.Ag(name, value);
 		}
 
-		public XoC MU() {
+		public NamedValues MU() {
 			return item;
 		}
 
 		/// <summary>Makes row the row being written.</summary>
-		internal void MU(XoC row) {
+		internal void MU(NamedValues row) {
 			item = row;
 		}
 
 		/// <summary>Writes the row being written and starts a new one.</summary>
 		public void MJ() {
-			XoC row = item;
-			item = new XoC();
+			NamedValues row = item;
+			item = new NamedValues();
 			sink(row);
 		}
 
 		/// <summary>Runs the operation on parameters; the rows it writes are written by this context.</summary>
-		public void CF(TC operation, XoC parameters) {
-			operation.lz(new XNT(parameters, objects, sink));
+		public void CF(IOperation operation, NamedValues parameters) {
+			operation.lz(new OperationContext(parameters, objects, sink));
 		}
 
 		/// <summary>
 		/// Runs the operation on parameters and hands each row it writes to handler, as the row this context is
 		/// writing: the handler may add to it and write it (MJ), or keep it; after the handler this context writes a new row.
 		/// </summary>
-		public void lA(TC operation, XoC parameters, UC handler) {
-			operation.lz(new XNT(parameters, objects, row => {
+		public void lA(IOperation operation, NamedValues parameters, IRowHandler handler) {
+			operation.lz(new OperationContext(parameters, objects, row => {
 				item = row;
 				try {
 					handler.tH(row);
 				} finally {
-					item = new XoC();
+					item = new NamedValues();
 				}
 			}));
 		}
 
 		/// <summary>Runs the operation on parameters and returns the rows it writes.</summary>
-		public XoC[] CI(TC operation, XoC parameters) {
-			List<XoC> rows = new List<XoC>();
-			operation.lz(new XNT(parameters, objects, rows.Add));
+		public NamedValues[] CI(IOperation operation, NamedValues parameters) {
+			List<NamedValues> rows = new List<NamedValues>();
+			operation.lz(new OperationContext(parameters, objects, rows.Add));
 			return rows.ToArray();
 		}
 	}

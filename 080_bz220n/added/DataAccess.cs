@@ -11,26 +11,26 @@ namespace bz220n
 	/// the rows of a SELECT page by page (rows@next; a count's first page gives the total); an INSERT into a
 	/// temporary table (name#TEMP) keeps its rows on the connection.
 	/// </summary>
-	internal class apZ : ProxyIDataAccess
+	internal class OperationDataAccess : ProxyIDataAccess
 	{
 		private const string Prefix = "MELMETRO.MAGENTO2ADOOPS.";
-		private readonly Gf connection;
+		private readonly MagentoConnection connection;
 		private List<TableInfo> tables;
 		private readonly Dictionary<string, List<EvdeFen.Sql.ColumnInfo>> columns = new Dictionary<string, List<EvdeFen.Sql.ColumnInfo>>(StringComparer.OrdinalIgnoreCase);
 
-		public apZ(IDataConnection connection, IDataAccess next) : base(connection, next) {
-			this.connection = (Gf)connection;
+		public OperationDataAccess(IDataConnection connection, IDataAccess next) : base(connection, next) {
+			this.connection = (MagentoConnection)connection;
 		}
 
 		/// <summary>Runs the registered operation on input (with the statement as "query") and returns the rows it writes.</summary>
-		internal List<XoC> Run(string operation, XoC input, SqlParser query) {
+		internal List<NamedValues> Run(string operation, NamedValues input, SqlParser query) {
 			Type type = MagentoProviderSetup.q.u(Prefix + operation);
 			if (type == null) {
 				throw new mo("500", "The operation [" + operation + "] is not supported.");
 			}
 			Dictionary<string, object> objects = new Dictionary<string, object> { { "connection", connection }, { "query", query } };
-			List<XoC> rows = new List<XoC>();
-			((TC)Activator.CreateInstance(type, true)).lz(new XNT(input, objects, rows.Add));
+			List<NamedValues> rows = new List<NamedValues>();
+			((IOperation)Activator.CreateInstance(type, true)).lz(new OperationContext(input, objects, rows.Add));
 			return rows;
 		}
 
@@ -49,7 +49,7 @@ namespace bz220n
 		public override TableInfo[] GetTables(string catalog, string schema, string table, string[] types) {
 			if (tables == null) {
 				List<TableInfo> listed = new List<TableInfo>();
-				foreach (XoC row in Run("LISTTABLES", new XoC(), null)) {
+				foreach (NamedValues row in Run("LISTTABLES", new NamedValues(), null)) {
 					listed.Add(new TableInfo(connection.GetCatalogName(), connection.GetSchemaName(), row.Mk("TableName"), row.Mk("TableType"), null,
 						row.Mk("Description"), false, Extra(row)));
 				}
@@ -61,15 +61,15 @@ namespace bz220n
 
 		public override EvdeFen.Sql.ColumnInfo[] GetColumns(string catalog, string schema, string table, string column) {
 			if (!columns.ContainsKey(table)) {
-				XoC input = new XoC();
+				NamedValues input = new NamedValues();
 				input.Ag("tablename", table);
-				foreach (XoC row in Run("LISTCOLUMNS", input, null)) {
+				foreach (NamedValues row in Run("LISTCOLUMNS", input, null)) {
 					string owner = row.Mk("TableName");
 					if (!columns.ContainsKey(owner)) {
 						columns[owner] = new List<EvdeFen.Sql.ColumnInfo>();
 					}
 					columns[owner].Add(new EvdeFen.Sql.ColumnInfo(columns[owner].Count, connection.GetCatalogName(), connection.GetSchemaName(), owner, row.Mk("ColumnName"),
-						aXX.B(row.Mk("DataTypeName")), 2000, 0, 0, false, false, false, true, false, pq.NA(row.Mk("IsKey"), false), false,
+						DbTypeNames.B(row.Mk("DataTypeName")), 2000, 0, 0, false, false, false, true, false, pq.NA(row.Mk("IsKey"), false), false,
 						row.Mk("Description"), null, Extra(row)));
 				}
 				if (!columns.ContainsKey(table)) {
@@ -80,7 +80,7 @@ namespace bz220n
 		}
 
 		/// <summary>Every attribute of a listing's row, as the extra information of its table or column.</summary>
-		private static IList<string> Extra(XoC row) {
+		private static IList<string> Extra(NamedValues row) {
 			List<string> extra = new List<string>();
 			foreach (string name in row.Names()) {
 				extra.Add(name);
@@ -90,7 +90,7 @@ namespace bz220n
 		}
 
 		public override void TestConnection() {
-			Run("TESTCONNECTION", new XoC(), null);
+			Run("TESTCONNECTION", new NamedValues(), null);
 		}
 
 		public override void Connect() {
@@ -114,7 +114,7 @@ namespace bz220n
 					parameter.SetParameterValue(value.GetOriginalValue());
 				}
 			}
-			XoC input = new XoC();
+			NamedValues input = new NamedValues();
 			input.Ag("tablename", sql.GetTableName());
 			string operation;
 			if (query.IsStoredProcedure()) {
@@ -137,7 +137,7 @@ namespace bz220n
 						throw new mo("500", query.GetStatementType() + " statements are not supported.");
 				}
 			}
-			List<XoC> rows = Run(operation, input, query);
+			List<NamedValues> rows = Run(operation, input, query);
 			if (query.GetStatementType() == StatementType.SELECT) {
 				bool count = false;
 				foreach (SqlColumn column in sql.GetColumns()) {
@@ -147,7 +147,7 @@ namespace bz220n
 				count &= rows.Count > 0 && rows[0].Ab("count", 0) != null && Array.TrueForAll(rows[0].Names(), n => n.StartsWith("__") || pq.Np(n, "count") || pq.Np(n, "rows@next"));
 				for (string next = rows.Count == 0 ? null : rows[rows.Count - 1].Ab("rows@next", 0); next != null && !count; next = rows.Count == 0 ? null : rows[rows.Count - 1].Ab("rows@next", 0)) {
 					rows[rows.Count - 1].My("rows@next");
-					XoC page = input.Mw();
+					NamedValues page = input.Mw();
 					page.Ag("rows@next", next);
 					rows.AddRange(Run(operation, page, query));
 				}
@@ -155,7 +155,7 @@ namespace bz220n
 			}
 			int affected = -1;
 			List<string> names = new List<string>();
-			foreach (XoC row in rows) {
+			foreach (NamedValues row in rows) {
 				affected = Math.Max(affected, pq.Ng(row.Ab("@affectedrows", 0), -1));
 				foreach (string name in row.Names()) {
 					if (name != "@affectedrows" && !names.Exists(n => pq.Np(n, name))) {
@@ -171,7 +171,7 @@ namespace bz220n
 		/// The rows of a SELECT, of the table's columns in their types, through the engine's row filter (the WHERE, ORDER BY,
 		/// OFFSET/LIMIT, columns and COUNT the service may not have taken); the service's total for a count it answered.
 		/// </summary>
-		private IResultSet Selected(SqlStatement sql, List<XoC> rows, bool count) {
+		private IResultSet Selected(SqlStatement sql, List<NamedValues> rows, bool count) {
 			EvdeFen.Sql.ColumnInfo[] all = GetColumns(null, null, sql.GetTableName(), null);
 			if (!count) {
 				return RowFilter.Apply(all, rows.ConvertAll(row => Array.ConvertAll(all, c => RowFilter.Typed(row.Ab(c.GetColumnName(), 0), c.GetDataType()))), (SqlQueryStatement)sql, -1);
@@ -197,20 +197,20 @@ namespace bz220n
 
 		/// <summary>Keeps the rows of an INSERT into a temporary table on the connection.</summary>
 		private IResultSet Keep(SqlInsertStatement insert) {
-			List<XoC> kept;
+			List<NamedValues> kept;
 			if (!connection.lU().Tables.TryGetValue(insert.GetTableName(), out kept)) {
-				kept = new List<XoC>();
+				kept = new List<NamedValues>();
 				connection.lU().Tables[insert.GetTableName()] = kept;
 			}
 			foreach (SqlExpression[] values in insert.GetValues()) {
-				XoC row = new XoC();
+				NamedValues row = new NamedValues();
 				for (int i = 0; i < values.Length; i++) {
 					SqlValue value = values[i].Evaluate();
 					row.Ag(insert.GetColumns().Get(i).GetColumnName(), value == null ? null : value.GetValueAsString(null));
 				}
 				kept.Add(row);
 			}
-			return new Rows(new EvdeFen.Sql.ColumnInfo[0], new string[0], new List<XoC>(), insert.GetValues().Size());
+			return new Rows(new EvdeFen.Sql.ColumnInfo[0], new string[0], new List<NamedValues>(), insert.GetValues().Size());
 		}
 
 		/// <summary>A statement of the connection.</summary>
@@ -249,11 +249,11 @@ namespace bz220n
 		{
 			private readonly EvdeFen.Sql.ColumnInfo[] columns;
 			private readonly string[] keys;
-			private readonly List<XoC> rows;
+			private readonly List<NamedValues> rows;
 			private readonly int affected;
 			private int position = -1;
 
-			public Rows(EvdeFen.Sql.ColumnInfo[] columns, string[] keys, List<XoC> rows, int affected) {
+			public Rows(EvdeFen.Sql.ColumnInfo[] columns, string[] keys, List<NamedValues> rows, int affected) {
 				this.columns = columns;
 				this.keys = keys;
 				this.rows = rows;
@@ -283,25 +283,25 @@ namespace bz220n
 
 	/// <summary>
 	/// The layer of the provider's query evaluation (DbOptions.QueryEvaluation, QueryEvaluator); it passes every call on: what of a
-	/// WHERE or ORDER BY the service can't take is applied to the rows by the bottom layer (apZ, RowFilter).
+	/// WHERE or ORDER BY the service can't take is applied to the rows by the bottom layer (OperationDataAccess, RowFilter).
 	/// </summary>
-	internal class XBH : ProxyIDataAccess
+	internal class QueryEvaluationDataAccess : ProxyIDataAccess
 	{
-		public XBH(IDataConnection connection, IDataAccess next) : base(connection, next) {
+		public QueryEvaluationDataAccess(IDataConnection connection, IDataAccess next) : base(connection, next) {
 		}
 	}
 
 	/// <summary>The metadata layer over the bottom one (MagentoProviderSetup.V); it passes every call on.</summary>
-	internal class apV : ProxyIDataAccess
+	internal class MetadataDataAccess : ProxyIDataAccess
 	{
-		public apV(IDataConnection connection, IDataAccess next) : base(connection, next) {
+		public MetadataDataAccess(IDataConnection connection, IDataAccess next) : base(connection, next) {
 		}
 	}
 
 	/// <summary>The retrieval layer (MagentoProviderSetup.V); it passes every call on.</summary>
-	internal class Wq : ProxyIDataAccess
+	internal class RetrievalDataAccess : ProxyIDataAccess
 	{
-		public Wq(IDataConnection connection, IDataAccess next) : base(connection, next) {
+		public RetrievalDataAccess(IDataConnection connection, IDataAccess next) : base(connection, next) {
 		}
 	}
 

@@ -20,18 +20,18 @@ namespace bz220n
 	}
 
 	/// <summary>Gives a message of a kind its text in the provider's language.</summary>
-	internal interface aN
+	internal interface IMessageTranslator
 	{
 		string y(string kind, string message);
 	}
 
 	/// <summary>Makes the provider's errors: the message through the translator, then filled with the arguments.</summary>
-	internal static class JS
+	internal static class ErrorFactory
 	{
 		/// <summary>The kind of a message the provider gives a user.</summary>
 		public const string U = "message";
 
-		public static mo L(aN translator, string code, string message, params object[] args) {
+		public static mo L(IMessageTranslator translator, string code, string message, params object[] args) {
 			return new mo(code, Format(translator.y(U, message), args));
 		}
 
@@ -42,10 +42,10 @@ namespace bz220n
 	}
 
 	/// <summary>Makes the errors of the sign-in code: the kind (as the code) and the message filled with the arguments.</summary>
-	internal static class Caa
+	internal static class SignInErrors
 	{
 		public static mo c(string kind, string message, params object[] args) {
-			return new mo(kind, JS.Format(message, args));
+			return new mo(kind, ErrorFactory.Format(message, args));
 		}
 	}
 }

@@ -10,28 +10,28 @@ namespace bz220n
 	/// A value of the statement evaluator: Ao reads it, AD/AQ set it, Aw tells whether it is empty, tC compares it with
 	/// another (in a context), Az gives its data type, Dv its rank.
 	/// </summary>
-	internal interface aWr
+	internal interface IEvaluatorValue
 	{
 		object Ao();
 		void AD(object value);
 		void AQ(object value);
 		bool Aw();
-		int tC(aWr other, XaU context);
+		int tC(IEvaluatorValue other, EvaluationContext context);
 		int Az();
 		int Dv();
 	}
 
 	/// <summary>A plain value of the evaluator, of a data type (a System.Data.DbType value) and the text format it came in.</summary>
-	internal class aWV : aWr
+	internal class PlainValue : IEvaluatorValue
 	{
 		private object value;
 		private readonly int dataType;
 		private readonly string format;
 
-		public aWV(object value) : this(value, (int)System.Data.DbType.Object, null) {
+		public PlainValue(object value) : this(value, (int)System.Data.DbType.Object, null) {
 		}
 
-		public aWV(object value, int dataType, string format) {
+		public PlainValue(object value, int dataType, string format) {
 			this.value = value is DBNull ? null : value;
 			this.dataType = dataType;
 			this.format = format;
@@ -54,7 +54,7 @@ namespace bz220n
 		}
 
 		/// <summary>Compares the values: two of one comparable type as that type, else as invariant text.</summary>
-		public int tC(aWr other, XaU context) {
+		public int tC(IEvaluatorValue other, EvaluationContext context) {
 			object right = other.Ao();
 			if (value is IComparable && right != null && value.GetType() == right.GetType()) {
 				return ((IComparable)value).CompareTo(right);
@@ -72,9 +72,9 @@ namespace bz220n
 	}
 
 	/// <summary>The evaluator's empty value (V).</summary>
-	internal static class aHf
+	internal static class SqlNullValue
 	{
-		public static readonly aWr V = new aWV(null);
+		public static readonly IEvaluatorValue V = new PlainValue(null);
 	}
 
 	/// <summary>The kinds of evaluator values: BH the registry, P the kind of a set of values (G its code).</summary>
@@ -99,11 +99,11 @@ namespace bz220n
 	}
 
 	/// <summary>The context of an evaluation: bs gives its value converter, gH the text format of its values.</summary>
-	internal class XaU
+	internal class EvaluationContext
 	{
 		private readonly string format;
 
-		public XaU(string format) {
+		public EvaluationContext(string format) {
 			this.format = format;
 		}
 
@@ -125,12 +125,12 @@ namespace bz220n
 	}
 
 	/// <summary>A value of the evaluator that is a column of a table (QI) given by an expression (QR).</summary>
-	internal class aZB : aWV
+	internal class ColumnValue : PlainValue
 	{
 		private readonly SqlTable table;
 		private readonly SqlExpression expression;
 
-		public aZB(SqlTable table, SqlExpression expression) : base(expression) {
+		public ColumnValue(SqlTable table, SqlExpression expression) : base(expression) {
 			this.table = table;
 			this.expression = expression;
 		}
@@ -179,18 +179,18 @@ namespace bz220n
 	/// A node of the evaluator's tree: its name, its parent (DX), its children (Dl()), whether it can be handed to the
 	/// source (DC), whether it holds targets (Ds), and the order of its targets (Dl(flag)).
 	/// </summary>
-	internal abstract class aWH : aHB
+	internal abstract class ExpressionNode : aHB
 	{
 		private readonly string name;
-		private readonly aWH parent;
+		private readonly ExpressionNode parent;
 		private readonly afe<aHB> children = new afe<aHB>();
 
-		protected aWH(string name, aWH parent) {
+		protected ExpressionNode(string name, ExpressionNode parent) {
 			this.name = name;
 			this.parent = parent;
 		}
 
-		public aWH DX() {
+		public ExpressionNode DX() {
 			return parent;
 		}
 
@@ -216,12 +216,12 @@ namespace bz220n
 	}
 
 	/// <summary>A node that holds a list of target values (AF counts them, W walks them, Add adds one).</summary>
-	internal abstract class aHd : aWH
+	internal abstract class ListNode : ExpressionNode
 	{
-		private readonly afe<aWr> targets = new afe<aWr>();
+		private readonly afe<IEvaluatorValue> targets = new afe<IEvaluatorValue>();
 		private readonly bool distinct;
 
-		protected aHd(string name, aWH parent, bool distinct) : base(name, parent) {
+		protected ListNode(string name, ExpressionNode parent, bool distinct) : base(name, parent) {
 			this.distinct = distinct;
 		}
 
@@ -229,11 +229,11 @@ namespace bz220n
 			return targets.AF();
 		}
 
-		public Xqe<aWr> W() {
+		public Xqe<IEvaluatorValue> W() {
 			return targets.W();
 		}
 
-		public void Add(aWr target) {
+		public void Add(IEvaluatorValue target) {
 			targets.Add(target);
 		}
 	}
@@ -244,7 +244,7 @@ namespace bz220n
 	}
 
 	/// <summary>A value node of the evaluator (D makes one like it).</summary>
-	internal abstract class aZa
+	internal abstract class SubqueryNode
 	{
 	}
 
@@ -252,29 +252,29 @@ namespace bz220n
 	/// A value node over a subquery: the subquery's result (Qw tells whether it fits, Qz reads its value) gives the
 	/// node's value (Evaluate). a describes a result column (the part's ColumnInfo), B is the context, O forgets the value read.
 	/// </summary>
-	internal abstract class XaJ : aZa
+	internal abstract class XaJ : SubqueryNode
 	{
 		private readonly SqlSubQueryExpression subQuery;
 		private readonly string alias;
-		private readonly aWH node;
-		private readonly XaU context;
-		private aWr value;
+		private readonly ExpressionNode node;
+		private readonly EvaluationContext context;
+		private IEvaluatorValue value;
 
-		protected XaJ(SqlSubQueryExpression subQuery, string alias, aWH node, bool flag, bool single, XBW owner, XaU context) {
+		protected XaJ(SqlSubQueryExpression subQuery, string alias, ExpressionNode node, bool flag, bool single, XBW owner, EvaluationContext context) {
 			this.subQuery = subQuery;
 			this.alias = alias;
 			this.node = node;
 			this.context = context;
 		}
 
-		protected abstract aZa D(SqlSubQueryExpression subQuery, string alias, aWH node, bool flag, XBW owner, XaU context);
+		protected abstract SubqueryNode D(SqlSubQueryExpression subQuery, string alias, ExpressionNode node, bool flag, XBW owner, EvaluationContext context);
 
 		protected abstract bool Qw(IResultSet resultSet);
 
-		protected abstract aWr Qz(IResultSet resultSet);
+		protected abstract IEvaluatorValue Qz(IResultSet resultSet);
 
 		/// <summary>The node's value from the subquery's result; an error when the result does not fit.</summary>
-		internal aWr Evaluate(IResultSet resultSet) {
+		internal IEvaluatorValue Evaluate(IResultSet resultSet) {
 			if (value == null) {
 				if (!Qw(resultSet)) {
 					throw new mo("500", "The subquery [" + subQuery + "] must give one column and at most one row.");
@@ -284,7 +284,7 @@ namespace bz220n
 			return value;
 		}
 
-		public virtual void AN(aHr state) {
+		public virtual void AN(EvaluationState state) {
 		}
 
 		public virtual ColumnInfo tD(int index, int dataType) {
@@ -295,11 +295,11 @@ namespace bz220n
 		protected ColumnInfo a(int index, int dataType) {
 			ColumnInfo column = new ColumnInfo();
 			column.Name = alias ?? "column" + index;
-			column.DataType = aXX.i(dataType);
+			column.DataType = DbTypeNames.i(dataType);
 			return column;
 		}
 
-		protected XaU B() {
+		protected EvaluationContext B() {
 			return context;
 		}
 
@@ -309,7 +309,7 @@ namespace bz220n
 	}
 
 	/// <summary>The state of a walk over statement nodes: tI records the tables of a depth, DQ marks the walk done.</summary>
-	internal class aHr
+	internal class EvaluationState
 	{
 		internal readonly Dictionary<int, afe<SqlTable>> Tables = new Dictionary<int, afe<SqlTable>>();
 		internal bool Done;
@@ -324,35 +324,35 @@ namespace bz220n
 	}
 
 	/// <summary>Visits the nodes of a statement tree (sA: a node and its owner).</summary>
-	internal interface XaZ<TVisit, T>
+	internal interface IStatementTreeVisitor<TVisit, T>
 	{
-		void sA(XBS<T> node, T owner);
+		void sA(StatementTreeNodeBase<T> node, T owner);
 	}
 
 	/// <summary>A node of a statement tree: its parent (bH); QI hands it to a visitor (Qk).</summary>
-	internal abstract class XBS<T>
+	internal abstract class StatementTreeNodeBase<T>
 	{
-		private readonly XBS<T> parent;
+		private readonly StatementTreeNodeBase<T> parent;
 
-		protected XBS(XBS<T> parent) {
+		protected StatementTreeNodeBase(StatementTreeNodeBase<T> parent) {
 			this.parent = parent;
 		}
 
-		public XBS<T> bH() {
+		public StatementTreeNodeBase<T> bH() {
 			return parent;
 		}
 
-		public void QI<TVisit>(XaZ<TVisit, T> visitor) {
+		public void QI<TVisit>(IStatementTreeVisitor<TVisit, T> visitor) {
 			Qk<TVisit>(visitor);
 		}
 
-		protected abstract void Qk<TVisit>(XaZ<TVisit, T> visitor);
+		protected abstract void Qk<TVisit>(IStatementTreeVisitor<TVisit, T> visitor);
 	}
 
 	/// <summary>A node of a statement tree with children.</summary>
-	internal abstract class XBU<T> : XBS<T>
+	internal abstract class XBU<T> : StatementTreeNodeBase<T>
 	{
-		protected XBU(XBS<T> parent) : base(parent) {
+		protected XBU(StatementTreeNodeBase<T> parent) : base(parent) {
 		}
 	}
 }

@@ -13,7 +13,7 @@ namespace bz220n
 	/// store's actions are), postdata (the body), and the authorization header (the settings' authorization, else
 	/// "Bearer " and their token; UU sets it); HK sets the URL.
 	/// </summary>
-	internal class aW
+	internal class ServiceRequest
 	{
 		internal string Url;
 		internal string Method;
@@ -23,7 +23,7 @@ namespace bz220n
 		internal string Accept = "application/json";
 		internal int Timeout = 60;
 
-		public aW(XoC settings) {
+		public ServiceRequest(NamedValues settings) {
 			Method = pq.Nu(settings.Ab("requesttype", 0), "POST").ToUpperInvariant();
 			Body = settings.Ab("postdata", 0);
 			Authorization = settings.Ab("authorization", 0);
@@ -43,14 +43,14 @@ namespace bz220n
 	}
 
 	/// <summary>One call of a request: Run sends it and keeps the answer's status, content type and body.</summary>
-	internal class af
+	internal class HttpExchange
 	{
-		private readonly aW request;
+		private readonly ServiceRequest request;
 		internal int Status;
 		internal string ContentType;
 		internal string Body;
 
-		public af(aW request) {
+		public HttpExchange(ServiceRequest request) {
 			this.request = request;
 		}
 
@@ -92,12 +92,12 @@ namespace bz220n
 	}
 
 	/// <summary>Runs calls: q sends one and gives the body of its answer (an error with the service's message when it failed).</summary>
-	internal class aS
+	internal class HttpRequestSender
 	{
-		public string q(af call) {
+		public string q(HttpExchange call) {
 			call.Run();
 			if (call.Status >= 400) {
-				throw new mo(call.Status.ToString(), XZp.Message(call.Body, null));
+				throw new mo(call.Status.ToString(), HttpOperation.Message(call.Body, null));
 			}
 			return call.Body;
 		}
@@ -158,23 +158,23 @@ namespace bz220n
 	/// An answer with an error status goes to UJ. v is the context, W the answer's status, u its body, cqg the
 	/// request's content types (UP sets them).
 	/// </summary>
-	internal class XZp : TC, XJ
+	internal class HttpOperation : IOperation, IResponseRowHandler
 	{
-		protected internal XNT v;
-		protected internal XZC A;
+		protected internal OperationContext v;
+		protected internal ResponseReader A;
 		protected internal ResponseStatus W;
 		protected internal ResponseText u;
 		protected internal RequestHeaders cqg;
 
-		public virtual void lz(XNT context) {
+		public virtual void lz(OperationContext context) {
 			v = context;
 			cqg = new RequestHeaders();
 			UP();
-			aW request = new aW(context.MH());
+			ServiceRequest request = new ServiceRequest(context.MH());
 			request.HK(context.MC("url"));
 			request.ContentType = cqg.ContentType;
 			request.Accept = cqg.Accept;
-			af call = new af(request);
+			HttpExchange call = new HttpExchange(request);
 			call.Run();
 			W = new ResponseStatus(call.Status, call.ContentType);
 			u = new ResponseText(call.Body);
@@ -192,8 +192,8 @@ namespace bz220n
 		}
 
 		/// <summary>The reader of the answer: the JSON reader, its rows coming to this operation.</summary>
-		public virtual XZC UR() {
-			XZq parser = new XZq(v, false);
+		public virtual ResponseReader UR() {
+			JsonResponseReader parser = new JsonResponseReader(v, false);
 			parser.i.e(this);
 			parser.UF();
 			return parser;
@@ -209,21 +209,21 @@ namespace bz220n
 		}
 
 		/// <summary>Each row the reader reads: written.</summary>
-		public virtual void o(XNT context) {
+		public virtual void o(OperationContext context) {
 			context.MJ();
 		}
 
-		public virtual void w(afe<XoC> rows) {
+		public virtual void w(afe<NamedValues> rows) {
 		}
 
 		/// <summary>
 		/// The message of an error answer: the text at the places the settings name (errorresultattrs, then
 		/// successresultattrs; else /json/message) with its %1, %name parameters filled; else the answer as it is.
 		/// </summary>
-		internal static string Message(string body, XoC settings) {
+		internal static string Message(string body, NamedValues settings) {
 			JToken root;
 			try {
-				root = Xd.Parse(body);
+				root = JsonRowReader.Parse(body);
 			} catch (JsonException) {
 				return body;
 			}
@@ -234,7 +234,7 @@ namespace bz220n
 			}
 			paths.Add("/json/message");
 			foreach (string path in paths) {
-				JToken message = pq.Lb(path) ? null : Xd.Select(root, path);
+				JToken message = pq.Lb(path) ? null : JsonRowReader.Select(root, path);
 				if (message is JValue && message.Type != JTokenType.Null) {
 					string text = message.ToString();
 					JToken parameters = root is JObject ? root["parameters"] : null;
@@ -255,12 +255,12 @@ namespace bz220n
 	}
 
 	/// <summary>The reader of an answer: UJ reads its body (C) in the context (x).</summary>
-	internal abstract class XZC
+	internal abstract class ResponseReader
 	{
-		protected internal XNT x;
+		protected internal OperationContext x;
 		protected internal ResponseText C;
 
-		protected XZC(XNT context) {
+		protected ResponseReader(OperationContext context) {
 			x = context;
 		}
 
@@ -268,9 +268,9 @@ namespace bz220n
 	}
 
 	/// <summary>A reader that writes the answer as one value.</summary>
-	internal abstract class XZr : XZC
+	internal abstract class SingleValueReader : ResponseReader
 	{
-		protected XZr(XNT context) : base(context) {
+		protected SingleValueReader(OperationContext context) : base(context) {
 		}
 	}
 
@@ -278,13 +278,13 @@ namespace bz220n
 	/// The JSON reader of an answer: the rows at the input's repeatElementXPath (i reads them), with the values h names
 	/// (path, then the name they get) from elsewhere in the answer; UF makes it ready.
 	/// </summary>
-	internal class XZq : XZC
+	internal class JsonResponseReader : ResponseReader
 	{
-		internal Xd i;
+		internal JsonRowReader i;
 		internal Xqq h = new Xqq();
 
-		public XZq(XNT context, bool strict) : base(context) {
-			i = new Xd(context);
+		public JsonResponseReader(OperationContext context, bool strict) : base(context) {
+			i = new JsonRowReader(context);
 		}
 
 		public void UF() {
@@ -306,22 +306,22 @@ namespace bz220n
 	/// each as the context's row. For a count (the input's isCountQuery) the text gives one row: the values h names.
 	/// The path is /json when none is given.
 	/// </summary>
-	internal class Xd
+	internal class JsonRowReader
 	{
 		/// <summary>The mode of a paged answer's reader.</summary>
 		public const int acl = 1;
 
-		private readonly XNT context;
-		private XJ handler;
+		private readonly OperationContext context;
+		private IResponseRowHandler handler;
 		private int mode;
-		private afe<XoC> rows = new afe<XoC>();
+		private afe<NamedValues> rows = new afe<NamedValues>();
 		internal Xqq h = new Xqq();
 
-		public Xd(XNT context) {
+		public JsonRowReader(OperationContext context) {
 			this.context = context;
 		}
 
-		public void e(XJ handler) {
+		public void e(IResponseRowHandler handler) {
 			this.handler = handler;
 		}
 
@@ -329,12 +329,12 @@ namespace bz220n
 			this.mode = mode;
 		}
 
-		public afe<XoC> p() {
+		public afe<NamedValues> p() {
 			return rows;
 		}
 
 		public void p(string json, string path) {
-			rows = new afe<XoC>();
+			rows = new afe<NamedValues>();
 			path = path ?? "/json";
 			if (!pq.Lb(json) && !pq.Lb(json.Trim())) {
 				JToken root = Parse(json);
@@ -350,7 +350,7 @@ namespace bz220n
 					elements = new List<JToken> { new JObject() };
 				}
 				foreach (JToken element in elements) {
-					XoC row = new XoC();
+					NamedValues row = new NamedValues();
 					if (element is JObject) {
 						Flatten((JObject)element, "", row);
 					} else if (element.Type != JTokenType.Null) {
@@ -369,15 +369,15 @@ namespace bz220n
 			}
 			if (handler != null) {
 				handler.w(rows);
-				foreach (XoC row in new List<XoC>(rows)) {
+				foreach (NamedValues row in new List<NamedValues>(rows)) {
 					context.MU(row);
 					handler.o(context);
 				}
 			}
 		}
 
-		private void AddAggregates(JToken element, string repeat, XoC row) {
-			XoC input = context.MH();
+		private void AddAggregates(JToken element, string repeat, NamedValues row) {
+			NamedValues input = context.MH();
 			for (int n = 1; input.Ab("aggregatepath#" + n, 0) != null; n++) {
 				string path = input.Ab("aggregatepath#" + n, 0);
 				if (path.StartsWith(repeat, StringComparison.OrdinalIgnoreCase)) {
@@ -393,13 +393,13 @@ namespace bz220n
 			}
 		}
 
-		private static void Flatten(JObject element, string prefix, XoC row) {
+		private static void Flatten(JObject element, string prefix, NamedValues row) {
 			foreach (JProperty property in element.Properties()) {
 				Flatten(property.Value, prefix + property.Name, row);
 			}
 		}
 
-		private static void Flatten(JToken value, string name, XoC row) {
+		private static void Flatten(JToken value, string name, NamedValues row) {
 			if (value is JObject) {
 				Flatten((JObject)value, name + "_", row);
 			} else if (value is JArray) {
@@ -460,7 +460,7 @@ namespace bz220n
 		}
 	}
 
-	/// <summary>The kinds of value a JSON writer (XZ, CmG) writes: aha text, s a number or flag, J an array, M an object.</summary>
+	/// <summary>The kinds of value a JSON writer (JsonPathWriter, JsonTreeWriter) writes: aha text, s a number or flag, J an array, M an object.</summary>
 	internal static class Xe<T>
 	{
 		public const int aha = 1;
@@ -475,7 +475,7 @@ namespace bz220n
 	}
 
 	/// <summary>Writes a JSON text by paths: w(/json/a/b[0]/c, value, kind) sets the value (the root is /json).</summary>
-	internal class XZ
+	internal class JsonPathWriter
 	{
 		private readonly JObject root = new JObject();
 		private bool indented;
@@ -499,7 +499,7 @@ namespace bz220n
 			}
 			if (kind != Xe<Xi>.aha) {
 				try {
-					JToken token = Xd.Parse(value == bool.TrueString || value == bool.FalseString ? value.ToLowerInvariant() : value);
+					JToken token = JsonRowReader.Parse(value == bool.TrueString || value == bool.FalseString ? value.ToLowerInvariant() : value);
 					if (kind == Xe<Xi>.s ? token is JValue : kind == Xe<Xi>.J ? token is JArray : token is JObject) {
 						return token;
 					}
@@ -553,33 +553,33 @@ namespace bz220n
 	}
 
 	/// <summary>
-	/// A node of a JSON tree (Cmo reads one, CmG changes and writes it): Q its name, h its path (/json/a/b[0]/c), j
+	/// A node of a JSON tree (JsonTreeReader reads one, JsonTreeWriter changes and writes it): Q its name, h its path (/json/a/b[0]/c), j
 	/// its value as text (null for an object or array), d its children (an object's values, an array's items).
 	/// </summary>
-	internal class Cmq
+	internal class JsonNode
 	{
 		public string Q;
 		public string h;
 		public string j;
 		public int u = -1;
-		public Xqp<Cmq> d = new Xqp<Cmq>();
+		public Xqp<JsonNode> d = new Xqp<JsonNode>();
 		internal JToken Token;
 	}
 
-	/// <summary>Reads a JSON text as a tree of nodes (Cmq).</summary>
-	internal class Cmo
+	/// <summary>Reads a JSON text as a tree of nodes (JsonNode).</summary>
+	internal class JsonTreeReader
 	{
 		/// <summary>The tree of json (its root named name at path); empty for no text.</summary>
-		public Xqp<Cmq> S(string path, string name, string json, bool strict) {
-			Xqp<Cmq> tree = new Xqp<Cmq>();
+		public Xqp<JsonNode> S(string path, string name, string json, bool strict) {
+			Xqp<JsonNode> tree = new Xqp<JsonNode>();
 			if (!pq.Lb(json)) {
-				tree.Add(Node(Xd.Parse(json), name, path));
+				tree.Add(Node(JsonRowReader.Parse(json), name, path));
 			}
 			return tree;
 		}
 
-		private static Cmq Node(JToken token, string name, string path) {
-			Cmq node = new Cmq();
+		private static JsonNode Node(JToken token, string name, string path) {
+			JsonNode node = new JsonNode();
 			node.Q = name;
 			node.h = path;
 			if (token is JObject) {
@@ -595,17 +595,17 @@ namespace bz220n
 				}
 			} else {
 				node.Token = token;
-				node.j = Xd.Text(token);
+				node.j = JsonRowReader.Text(token);
 			}
 			return node;
 		}
 	}
 
-	/// <summary>Changes JSON trees (Cmq) and writes them.</summary>
-	internal static class CmG
+	/// <summary>Changes JSON trees (JsonNode) and writes them.</summary>
+	internal static class JsonTreeWriter
 	{
 		/// <summary>Takes the node at path out of the tree.</summary>
-		public static void e(Xqp<Cmq> tree, string path) {
+		public static void e(Xqp<JsonNode> tree, string path) {
 			for (int i = tree.c() - 1; i >= 0; i--) {
 				if (Same(tree.L(i).h, path)) {
 					tree.RemoveAt(i);
@@ -616,29 +616,29 @@ namespace bz220n
 		}
 
 		/// <summary>Adds a node with a JSON value of a kind (Xe: J an array, M an object) at the steps.</summary>
-		public static void g(Xqp<Cmq> nodes, string[] steps, string dataType, string value, int kind, bool a, bool b, bool c) {
-			nodes.Add(new Cmq { Q = steps[steps.Length - 1], h = "/" + string.Join("/", steps), j = value, Token = XZ.Value(value, kind) });
+		public static void g(Xqp<JsonNode> nodes, string[] steps, string dataType, string value, int kind, bool a, bool b, bool c) {
+			nodes.Add(new JsonNode { Q = steps[steps.Length - 1], h = "/" + string.Join("/", steps), j = value, Token = JsonPathWriter.Value(value, kind) });
 		}
 
-		/// <summary>Adds a node with a value of the data type (aXX names: a number or flag is written as one) at the steps.</summary>
-		public static void h(Xqp<Cmq> nodes, string[] steps, string dataType, string value, bool a, bool b, bool c) {
+		/// <summary>Adds a node with a value of the data type (DbTypeNames names: a number or flag is written as one) at the steps.</summary>
+		public static void h(Xqp<JsonNode> nodes, string[] steps, string dataType, string value, bool a, bool b, bool c) {
 			bool plain = dataType == "string" || dataType == "datetime" || dataType == "date";
-			nodes.Add(new Cmq { Q = steps[steps.Length - 1], h = "/" + string.Join("/", steps), j = value, Token = XZ.Value(value, plain ? Xe<Xi>.aha : Xe<Xi>.s) });
+			nodes.Add(new JsonNode { Q = steps[steps.Length - 1], h = "/" + string.Join("/", steps), j = value, Token = JsonPathWriter.Value(value, plain ? Xe<Xi>.aha : Xe<Xi>.s) });
 		}
 
 		/// <summary>Puts the nodes into the tree's root (in place of a node at the same path).</summary>
-		public static void r(Xqp<Cmq> tree, Xqp<Cmq> nodes, int level) {
+		public static void r(Xqp<JsonNode> tree, Xqp<JsonNode> nodes, int level) {
 			if (tree.c() == 0) {
-				tree.Add(new Cmq { Q = "json", h = "/json", Token = new JObject() });
+				tree.Add(new JsonNode { Q = "json", h = "/json", Token = new JObject() });
 			}
-			foreach (Cmq node in nodes) {
+			foreach (JsonNode node in nodes) {
 				if (!Replace(tree, node)) {
 					tree.L(0).d.Add(node);
 				}
 			}
 		}
 
-		private static bool Replace(Xqp<Cmq> tree, Cmq node) {
+		private static bool Replace(Xqp<JsonNode> tree, JsonNode node) {
 			for (int i = 0; i < tree.c(); i++) {
 				if (Same(tree.L(i).h, node.h)) {
 					tree.Set(i, node);
@@ -652,22 +652,22 @@ namespace bz220n
 		}
 
 		/// <summary>The tree as JSON text: each value at its node's path.</summary>
-		public static string Y(Xqp<Cmq> tree, bool indented, bool a) {
+		public static string Y(Xqp<JsonNode> tree, bool indented, bool a) {
 			JObject root = new JObject();
-			foreach (Cmq node in tree) {
+			foreach (JsonNode node in tree) {
 				Write(root, node);
 			}
 			return root.ToString(indented ? Formatting.Indented : Formatting.None);
 		}
 
-		private static void Write(JObject root, Cmq node) {
+		private static void Write(JObject root, JsonNode node) {
 			string[] steps = pq.yd(node.h, true, "/");
 			if (node.d.c() > 0) {
-				foreach (Cmq child in node.d) {
+				foreach (JsonNode child in node.d) {
 					Write(root, child);
 				}
 			} else if (steps.Length > 1 || node.Token is JValue) {
-				XZ.Put(root, steps, node.Token == null ? JValue.CreateNull() : node.Token.DeepClone());
+				JsonPathWriter.Put(root, steps, node.Token == null ? JValue.CreateNull() : node.Token.DeepClone());
 			}
 		}
 

@@ -6,11 +6,11 @@ using EvdeFen.Sql;
 namespace bz220n
 {
 	/// <summary>The columns of a table: B all of them, q one by name (null when it has none such), x counts, O by position.</summary>
-	internal class TT
+	internal class TableColumns
 	{
 		private readonly EvdeFen.Sql.ColumnInfo[] columns;
 
-		public TT(EvdeFen.Sql.ColumnInfo[] columns) {
+		public TableColumns(EvdeFen.Sql.ColumnInfo[] columns) {
 			this.columns = columns;
 		}
 
@@ -61,19 +61,19 @@ namespace bz220n
 	}
 
 	/// <summary>A value of a request's URL: its name (E) and value (O), with the column and comparison it came from.</summary>
-	internal class po
+	internal class UrlValue
 	{
 		public string E;
 		public string O;
 		internal string Column;
 		internal string Operator;
 
-		public po(string name, string value) {
+		public UrlValue(string name, string value) {
 			E = name;
 			O = value;
 		}
 
-		public po(string name, string value, string column, string op) : this(name, value) {
+		public UrlValue(string name, string value, string column, string op) : this(name, value) {
 			Column = column;
 			Operator = op;
 		}
@@ -81,20 +81,20 @@ namespace bz220n
 
 	/// <summary>
 	/// The types of the custom attributes a row scan finds: e(name, value) takes a value of one, e() gives them by
-	/// name (Je: the name and the type its values have).
+	/// name (ScannedAttribute: the name and the type its values have).
 	/// </summary>
-	internal class Jq
+	internal class AttributeTypeScanner
 	{
-		private readonly aZm<string, Je> types = new aZm<string, Je>();
+		private readonly aZm<string, ScannedAttribute> types = new aZm<string, ScannedAttribute>();
 
-		public aZm<string, Je> e() {
+		public aZm<string, ScannedAttribute> e() {
 			return types;
 		}
 
 		public void e(string name, string value) {
-			Je type = types.u(name);
+			ScannedAttribute type = types.u(name);
 			if (type == null) {
-				type = new Je(name);
+				type = new ScannedAttribute(name);
 				types.q(name, type);
 			}
 			type.Take(value);
@@ -102,12 +102,12 @@ namespace bz220n
 	}
 
 	/// <summary>A scanned attribute: its name (Y) and the type of its values so far (V): integer, double, boolean, datetime or string.</summary>
-	internal class Je
+	internal class ScannedAttribute
 	{
 		private readonly string name;
 		private string type;
 
-		public Je(string name) {
+		public ScannedAttribute(string name) {
 			this.name = name;
 		}
 
@@ -153,22 +153,22 @@ namespace bz220n
 		}
 
 		/// <summary>The table (or view) of the context's connection; an error when it has none such and required.</summary>
-		public static TableInfo q(XNT context, string table, bool required) {
+		public static TableInfo q(OperationContext context, string table, bool required) {
 			return F((IDataConnection)context.MM("connection"), null, null, table, required, false);
 		}
 
 		/// <summary>The columns of the table of the context's connection.</summary>
-		public static TT B(XNT context, string table) {
+		public static TableColumns B(OperationContext context, string table) {
 			return G((IDataConnection)context.MM("connection"), null, null, table);
 		}
 
 		/// <summary>The columns of the table; an error when it has none (no such table).</summary>
-		public static TT G(IDataConnection connection, string catalog, string schema, string table) {
+		public static TableColumns G(IDataConnection connection, string catalog, string schema, string table) {
 			EvdeFen.Sql.ColumnInfo[] columns = connection.GetColumns(catalog, schema, table);
 			if (columns.Length == 0) {
 				throw new mo("404", "The table [" + table + "] does not exist.");
 			}
-			return new TT(columns);
+			return new TableColumns(columns);
 		}
 
 		public static TableInfo F(IDataConnection connection, string catalog, string schema, string table, bool required, bool views) {
@@ -196,7 +196,7 @@ namespace bz220n
 		/// Reads a comparison "column op value": left gets the column (by the resolver) and its name as the info
 		/// names it, right the value (a list for IN). False for any other comparison.
 		/// </summary>
-		public static bool w(SqlCriteria criteria, SZ left, SZ right, TT resolver, ComparisonType op, string infoName) {
+		public static bool w(SqlCriteria criteria, SZ left, SZ right, TableColumns resolver, ComparisonType op, string infoName) {
 			SqlColumn column = criteria.GetLeft() as SqlColumn;
 			if (column == null || column is SqlFormulaColumn) {
 				return false;
@@ -228,20 +228,20 @@ namespace bz220n
 		/// The URL of names whose {parameters} the values all fill (the one with most of them), filled (encoded); an
 		/// error naming a parameter no value fills when none is. The values that fill it are added to used, where given.
 		/// </summary>
-		public static string j(afe<po> values, string[] urls, bool encode, List<po> used = null) {
+		public static string j(afe<UrlValue> values, string[] urls, bool encode, List<UrlValue> used = null) {
 			string best = null;
 			int bestCount = -1;
 			string missing = null;
-			List<po> bestUsed = null;
+			List<UrlValue> bestUsed = null;
 			foreach (string url in urls) {
 				string filled = url;
 				int count = 0;
 				int open;
-				List<po> taken = new List<po>();
+				List<UrlValue> taken = new List<UrlValue>();
 				while ((open = filled.IndexOf('{')) >= 0) {
 					int close = filled.IndexOf('}', open);
 					string name = filled.Substring(open + 1, close - open - 1);
-					po value = Find(values, name);
+					UrlValue value = Find(values, name);
 					if (value == null) {
 						missing = missing ?? name;
 						filled = null;
@@ -264,11 +264,11 @@ namespace bz220n
 			return best;
 		}
 
-		public static string Rc(afe<po> values, string[] urls) {
+		public static string Rc(afe<UrlValue> values, string[] urls) {
 			return j(values, urls, true);
 		}
 
-		private static po Find(afe<po> values, string name) {
+		private static UrlValue Find(afe<UrlValue> values, string name) {
 			string plain = pq.yj(name, "_", "");
 			for (int i = values.AF() - 1; i >= 0; i--) {
 				if (pq.Np(pq.yj(values.Cg(i).E, "_", ""), plain)) {
@@ -293,7 +293,7 @@ namespace bz220n
 		/// Names a column that holds a part of the answer (its info names it, relative to the rows' path) in the request
 		/// settings: pathPrefix n is its path, namePrefix n its name in the rows (the column's internal name).
 		/// </summary>
-		public static void R(EvdeFen.Sql.ColumnInfo column, XoC settings, string infoName, string pathPrefix, string namePrefix, string rowsPath) {
+		public static void R(EvdeFen.Sql.ColumnInfo column, NamedValues settings, string infoName, string pathPrefix, string namePrefix, string rowsPath) {
 			string aggregate = column.GetExtraInfo(infoName);
 			if (pq.Lb(aggregate)) {
 				return;
@@ -320,7 +320,7 @@ namespace bz220n
 		}
 
 		/// <summary>Copies the connection's properties to the settings (keeping the ones they have).</summary>
-		public static void c(XoC settings, IDataConnection connection) {
+		public static void c(NamedValues settings, IDataConnection connection) {
 			foreach (string name in connection.ListConnectionPropertyNames()) {
 				if (settings.Ab(name, 0) == null) {
 					settings.Ag(name, connection.GetConnectionProperty(name));
@@ -329,16 +329,16 @@ namespace bz220n
 		}
 
 		/// <summary>Whether the listing asks for views (its tabletype input names VIEW, or nothing).</summary>
-		public static bool qc(XNT context) {
+		public static bool qc(OperationContext context) {
 			return Asks(context, "VIEW");
 		}
 
 		/// <summary>Whether the listing asks for tables.</summary>
-		public static bool qp(XNT context) {
+		public static bool qp(OperationContext context) {
 			return Asks(context, "TABLE");
 		}
 
-		private static bool Asks(XNT context, string type) {
+		private static bool Asks(OperationContext context, string type) {
 			string types = context.MC("tabletype");
 			return pq.Lb(types) || Array.Exists(pq.dg(types, ","), t => pq.Np(t, type));
 		}

@@ -9,9 +9,9 @@ namespace bz220n
 	/// provider sets, the tokens it gets (NG, No), the PKCE challenge (Nx method, Nf verifier) and the JWT settings
 	/// (the OAuthJWT* inputs).
 	/// </summary>
-	internal class CaB
+	internal class OAuthSettings
 	{
-		private XNT context;
+		private OperationContext context;
 		private string version;
 		private string tokenUrl;
 		private string requestTokenUrl;
@@ -23,8 +23,8 @@ namespace bz220n
 		private string token;
 		private string tokenSecret;
 
-		public static CaB Ic(XNT context) {
-			CaB settings = new CaB();
+		public static OAuthSettings Ic(OperationContext context) {
+			OAuthSettings settings = new OAuthSettings();
 			settings.context = context;
 			settings.token = context.MC("OAuthAccessToken");
 			settings.tokenSecret = context.MC("OAuthAccessTokenSecret");
@@ -46,7 +46,7 @@ namespace bz220n
 		public string Nw() { return context.MC("CallbackURL"); }
 		public string NG() { return token; }
 		public string No() { return tokenSecret; }
-		public XNT Gx() { return context; }
+		public OperationContext Gx() { return context; }
 
 		/// <summary>The PKCE challenge method: 1 for S256 (the input's PKCEChallengeMethod), else 0 (plain).</summary>
 		public int Nx() { return pq.Np(context.MC("PKCEChallengeMethod"), "S256") ? 1 : 0; }
@@ -75,13 +75,13 @@ namespace bz220n
 	/// the provider's OAuth client, so the sign-in is refused; a connection takes an access token (AccessToken) or
 	/// signs in with User and Password instead.
 	/// </summary>
-	internal static class CBU
+	internal static class OAuth1SignIn
 	{
-		public static string K(CaB settings, XNT context, bool web) {
+		public static string K(OAuthSettings settings, OperationContext context, bool web) {
 			throw new mo("OAuthException", "OAuth 1.0 sign-in is not available in this build; use AccessToken or User and Password.");
 		}
 
-		public static void W(CaB settings, XNT context, bool web, int mode) {
+		public static void W(OAuthSettings settings, OperationContext context, bool web, int mode) {
 			throw new mo("OAuthException", "OAuth 1.0 sign-in is not available in this build; use AccessToken or User and Password.");
 		}
 	}
@@ -109,14 +109,14 @@ namespace bz220n
 	/// subject's distinguished name or else its common name): x picks the algorithm (2: RSA with SHA-256), S gives
 	/// the data, T signs, c gives the signature.
 	/// </summary>
-	internal class mJr
+	internal class CertificateSigner
 	{
 		private int algorithm;
 		private X509Certificate2 certificate;
 		private byte[] data;
 		private byte[] signature;
 
-		public mJr(mJS owner, object lockObject) {
+		public CertificateSigner(mJS owner, object lockObject) {
 		}
 
 		public void x(int algorithm) {

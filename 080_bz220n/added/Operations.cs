@@ -10,14 +10,14 @@ namespace bz220n
 	/// values of the criteria that rows carry back; S names a table, q() gives key columns, q(name) whether a table
 	/// is left out, L() the tables read without paging, n joins a name's parts.
 	/// </summary>
-	internal abstract class Caq : XBase
+	internal abstract class OperationBase : XBase
 	{
-		protected internal XNT c { get { return view; } }
-		protected internal XoC E { get { return myProps; } }
+		protected internal OperationContext c { get { return view; } }
+		protected internal NamedValues E { get { return myProps; } }
 		protected internal IDataConnection x { get { return dataConn; } }
 		protected internal string B { get { return tableName; } }
 		protected internal SqlParser R { get { return stmt; } }
-		protected internal TT Q { get { return tableInfo; } }
+		protected internal TableColumns Q { get { return tableInfo; } }
 		protected internal TableInfo cta { get { return sqlTableInfo; } set { sqlTableInfo = value; } }
 		protected internal RequestBuilder p { get { return nativeCachedTable; } }
 		protected internal int T { get { return pagesize; } }
@@ -27,11 +27,11 @@ namespace bz220n
 		protected internal SwaggerReader g { get { return tokenwstore; } }
 		protected internal Xqp<string[]> csy { get { return urls; } }
 
-		protected internal void d(XNT context) {
+		protected internal void d(OperationContext context) {
 			initialize(context);
 		}
 
-		protected internal string S(string apiEndpoint, string endpoint, CCl type) {
+		protected internal string S(string apiEndpoint, string endpoint, OperationMethod type) {
 			return getTableName(apiEndpoint, endpoint, type);
 		}
 
@@ -71,9 +71,9 @@ namespace bz220n
 	/// The shared CREATESCHEMA operation (COREOPS.CREATESCHEMA), which writes a table's schema file by running the
 	/// provider's schema scripts; no part holds the script runner, so it refuses.
 	/// </summary>
-	internal class SU : TC
+	internal class CreateSchemaOperation : IOperation
 	{
-		public void lz(XNT context) {
+		public void lz(OperationContext context) {
 			throw new mo("500", "CREATESCHEMA needs the schema script runner, which this build does not hold.");
 		}
 

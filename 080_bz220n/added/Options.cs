@@ -9,7 +9,7 @@ namespace bz220n
 	/// each ORDER BY item (sv) can be handed to it; tw checks a query (bkj is the connection). v is the criteria
 	/// capability the provider's options give (DbOptions.SQLCapabilityCriteria): the parts of a query it checks.
 	/// </summary>
-	internal abstract class WZ : IQueryEvaluation
+	internal abstract class QueryEvaluationBase : IQueryEvaluation
 	{
 		public static readonly OperationRank[] v = new OperationRank[] { OperationRank.Where, OperationRank.OrderBy };
 
@@ -100,11 +100,11 @@ namespace bz220n
 	/// The query slicer (DbOptions.QuerySlicer): UM registers, per table (C), the key columns a query on it may be
 	/// split by. No layer of the part's chain splits queries.
 	/// </summary>
-	internal abstract class XHo
+	internal abstract class QuerySlicerBase
 	{
 		protected internal aZm<string, string[]> C = new aZm<string, string[]>();
 
-		protected XHo() {
+		protected QuerySlicerBase() {
 			UM();
 		}
 
@@ -115,7 +115,7 @@ namespace bz220n
 	/// Options that depend on the connection (DbOptions.ProviderOptionsExtensionClass): Initialize registers named
 	/// option sets (W), AE names the set in force, GetConfig reads an option from it (null when it has none).
 	/// </summary>
-	internal abstract class ami : IProviderOptionsExtension
+	internal abstract class OptionsExtensionBase : IProviderOptionsExtension
 	{
 		internal IDataConnection Connection;
 		private readonly Dictionary<string, DbOptionBuilder> sets = new Dictionary<string, DbOptionBuilder>();

@@ -15,7 +15,7 @@ namespace bz220n
 	/// (-1 unknown), Ao/Uw/Uz/Nv move (Nt back to the start), the flags tell what it can (Uz seek, NE write, NX/Nl/Nv
 	/// read and reset).
 	/// </summary>
-	internal interface CaJ
+	internal interface IBodyStream
 	{
 		int Uy(byte[] buffer);
 		int lk(byte[] buffer, int offset, int length);
@@ -42,7 +42,7 @@ namespace bz220n
 	}
 
 	/// <summary>A byte buffer: L and r add bytes, x gives them as UTF-8 text, R empties it.</summary>
-	internal class JY
+	internal class ByteBuffer
 	{
 		private readonly System.IO.MemoryStream bytes = new System.IO.MemoryStream();
 

@@ -4,7 +4,7 @@ using Newtonsoft.Json.Linq;
 namespace bz220n
 {
 	/// <summary>A property schema of the API description: its type (NN), description (NI) and required flag (NM).</summary>
-	internal interface CXq
+	internal interface IPropertySchema
 	{
 		string NN();
 
@@ -14,17 +14,17 @@ namespace bz220n
 	}
 
 	/// <summary>A model (a definition or a body's schema) of the API description.</summary>
-	internal interface CXo
+	internal interface IModel
 	{
 	}
 
 	/// <summary>A parameter of an operation of the API description.</summary>
-	internal interface CXi
+	internal interface IParameter
 	{
 	}
 
 	/// <summary>A parameter with a simple type (SimpleParameter).</summary>
-	internal interface CXT
+	internal interface ISimpleParameter
 	{
 	}
 
@@ -32,7 +32,7 @@ namespace bz220n
 	/// The methods of a path's operations (PathItem.e): CCz GET (also cyN, V), CCg PUT (cyP), CCl POST (cyM), CCr DELETE
 	/// (cyO), CCs PATCH, CCx HEAD, CCt OPTIONS; they sort in this order.
 	/// </summary>
-	internal enum CCl
+	internal enum OperationMethod
 	{
 		CCz,
 		CCg,
@@ -50,7 +50,7 @@ namespace bz220n
 	}
 
 	/// <summary>The forms of a reference: CCj local (#/...), CCh a URL, CCu a relative file.</summary>
-	internal enum CCV
+	internal enum RefFormat
 	{
 		CCj,
 		CCh,
@@ -58,12 +58,12 @@ namespace bz220n
 	}
 
 	/// <summary>The XML naming of a property schema (kept, not read).</summary>
-	internal class Cml
+	internal class XmlNaming
 	{
 	}
 
 	/// <summary>A tag of the API description: its name and description.</summary>
-	internal class CmK
+	internal class ApiTag
 	{
 		internal string Name;
 		internal string Description;
@@ -76,11 +76,11 @@ namespace bz220n
 	/// </summary>
 	internal class SwaggerReader
 	{
-		public SwaggerSpec W(XoC settings, string url) {
-			aW request = new aW(settings);
+		public SwaggerSpec W(NamedValues settings, string url) {
+			ServiceRequest request = new ServiceRequest(settings);
 			request.Method = "GET";
 			request.HK(url);
-			return Read((JObject)Xd.Parse(new aS().q(new af(request))));
+			return Read((JObject)JsonRowReader.Parse(new HttpRequestSender().q(new HttpExchange(request))));
 		}
 
 		internal static SwaggerSpec Read(JObject document) {
@@ -102,12 +102,12 @@ namespace bz220n
 				schemes.Add(UrlScheme.h((string)scheme));
 			}
 			spec.T(schemes);
-			Xqp<CmK> tags = new Xqp<CmK>();
+			Xqp<ApiTag> tags = new Xqp<ApiTag>();
 			foreach (JToken tag in Items(document["tags"])) {
-				tags.Add(new CmK { Name = (string)tag["name"], Description = (string)tag["description"] });
+				tags.Add(new ApiTag { Name = (string)tag["name"], Description = (string)tag["description"] });
 			}
 			spec.r(tags);
-			aZm<string, CXo> definitions = new aZm<string, CXo>();
+			aZm<string, IModel> definitions = new aZm<string, IModel>();
 			JObject models = document["definitions"] as JObject ?? new JObject();
 			foreach (JProperty model in models.Properties()) {
 				definitions.q(model.Name, new ObjectTypeModel());
@@ -143,7 +143,7 @@ namespace bz220n
 			return list is JArray ? ((JArray)list).ToObject<JToken[]>() : new JToken[0];
 		}
 
-		private static ApiOperation Operation(JObject value, aZm<string, CXo> definitions) {
+		private static ApiOperation Operation(JObject value, aZm<string, IModel> definitions) {
 			ApiOperation operation = new ApiOperation();
 			Xqp<string> tags = new Xqp<string>();
 			foreach (JToken tag in Items(value["tags"])) {
@@ -152,7 +152,7 @@ namespace bz220n
 			operation.L(tags);
 			operation.m((string)value["summary"]);
 			operation.f((string)value["description"]);
-			Xqp<CXi> parameters = new Xqp<CXi>();
+			Xqp<IParameter> parameters = new Xqp<IParameter>();
 			foreach (JToken parameter in Items(value["parameters"])) {
 				parameters.Add(Parameter((JObject)parameter, definitions));
 			}
@@ -170,7 +170,7 @@ namespace bz220n
 			return operation;
 		}
 
-		private static CXi Parameter(JObject value, aZm<string, CXo> definitions) {
+		private static IParameter Parameter(JObject value, aZm<string, IModel> definitions) {
 			string place = (string)value["in"];
 			ParameterBase parameter;
 			if (place == "body") {
@@ -192,7 +192,7 @@ namespace bz220n
 				parameter = body;
 			} else {
 				if (place == "path") {
-					parameter = Simple(new CCr(), value);
+					parameter = Simple(new PathParameter(), value);
 				} else if (place == "formData") {
 					parameter = Simple(new FormParameter(), value);
 				} else {
@@ -206,7 +206,7 @@ namespace bz220n
 			if (value["required"] != null) {
 				parameter.No((bool)value["required"]);
 			}
-			return (CXi)parameter;
+			return (IParameter)parameter;
 		}
 
 		/// <summary>A parameter of a simple type: its type and format.</summary>
@@ -221,7 +221,7 @@ namespace bz220n
 			model.B((string)value["type"] ?? "object");
 			model.h(name);
 			model.NE((string)value["title"]);
-			aZm<string, CXq> properties = new aZm<string, CXq>();
+			aZm<string, IPropertySchema> properties = new aZm<string, IPropertySchema>();
 			foreach (JProperty property in ((JObject)value["properties"] ?? new JObject()).Properties()) {
 				if (property.Value is JObject) {
 					properties.q(property.Name, Property((JObject)property.Value));
@@ -236,7 +236,7 @@ namespace bz220n
 		}
 
 		/// <summary>A property schema of its type and format (a reference for $ref).</summary>
-		private static CXq Property(JObject value) {
+		private static IPropertySchema Property(JObject value) {
 			PropertySchema property;
 			string reference = (string)value["$ref"];
 			string type = (string)value["type"];
@@ -248,13 +248,13 @@ namespace bz220n
 			} else if (type == "string" && format == "date-time") {
 				property = new DateTimeProperty(format);
 			} else if (type == "string" && format == "date") {
-				property = new CCX(format);
+				property = new DateProperty(format);
 			} else if (type == "integer") {
 				property = format == "int32" ? new Int32Property() : format == "int64" ? (PropertySchema)new Int64Property() : new IntegerProperty(format);
 			} else if (type == "number") {
 				property = format == "double" ? new DoubleProperty() : format == "float" ? (PropertySchema)new FloatProperty() : new NumberProperty(format);
 			} else if (type == "boolean") {
-				property = new CXZ();
+				property = new BooleanProperty();
 			} else if (type == "array") {
 				ArrayProperty array = new ArrayProperty();
 				array.i(value["items"] is JObject ? Property((JObject)value["items"]) : null);

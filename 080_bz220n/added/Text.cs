@@ -114,12 +114,12 @@ namespace bz220n
 		}
 
 		/// <summary>Copies the attributes of source to target (overwrite: also the ones target has).</summary>
-		public static void ys(XoC source, XoC target, bool overwrite) {
+		public static void ys(NamedValues source, NamedValues target, bool overwrite) {
 			target.CopyFrom(source, overwrite);
 		}
 
 		/// <summary>Names the places of a response's success and error messages for the requests made with props.</summary>
-		public static void yc(XoC props, string[] successPaths, string[] errorPaths) {
+		public static void yc(NamedValues props, string[] successPaths, string[] errorPaths) {
 			props.Ag("successresultattrs", string.Join(";", successPaths));
 			props.Ag("errorresultattrs", string.Join(";", errorPaths));
 		}
@@ -179,7 +179,7 @@ namespace bz220n
 	}
 
 	/// <summary>Data types (System.Data.DbType values) and their names in the part's listings and JSON bodies.</summary>
-	internal static class aXX
+	internal static class DbTypeNames
 	{
 		/// <summary>The type's name as the JSON writers read it: "bool", "integer", "long", "double", "decimal", "datetime", "date" or "string".</summary>
 		public static string i(int dataType) {

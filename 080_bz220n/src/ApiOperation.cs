@@ -8,7 +8,7 @@ internal class ApiOperation {
     private Xqp<string> tags;
     private string summary;
     private string description;
-    private Xqp<CXi> parameters = new Xqp<CXi>();
+    private Xqp<IParameter> parameters = new Xqp<IParameter>();
     private aZm<string, ApiResponse> responses;
     private string operationId;
 
@@ -24,10 +24,10 @@ internal class ApiOperation {
     public void f(string value) {
         description = value; 
     }
-    public Xqp<CXi> f() {
+    public Xqp<IParameter> f() {
         return parameters;
     }
-    public void B(Xqp<CXi> value) {
+    public void B(Xqp<IParameter> value) {
         parameters = value;
     }
     /// <summary>

@@ -5,7 +5,7 @@ using bz220n;
 /// </summary>
 internal class ApiResponse {
     private string description;
-    private CXq schema;
+    private IPropertySchema schema;
 	
 	private aZm<string,object> vendorExtensions = new aZm<string,object>();
 	public ApiResponse() {
@@ -13,10 +13,10 @@ internal class ApiResponse {
     public void q(string value) {
         this.description = value; 
     }
-    public CXq u() {
+    public IPropertySchema u() {
         return this.schema;
     }
-    public void i(CXq value) {
+    public void i(IPropertySchema value) {
         this.schema = value;
     }
 }

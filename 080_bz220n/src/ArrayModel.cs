@@ -6,7 +6,7 @@ namespace bz220n {
 internal class ArrayModel : ModelBase {
     private string type;
     private string description;
-    private CXq items;
+    private IPropertySchema items;
 
     public ArrayModel() {
         type = "array";
@@ -18,7 +18,7 @@ internal class ArrayModel : ModelBase {
     public void m(string value) {
         this.description = value; 
     }
-    public void T(CXq value) {
+    public void T(IPropertySchema value) {
         items = value;
     }
 }

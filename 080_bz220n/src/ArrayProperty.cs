@@ -5,8 +5,8 @@ using bz220n;
 /// <summary>
 /// Array property. y starts as "array", and r holds the item schema.
 /// </summary>
-internal class ArrayProperty : PropertySchema, CXq {
-    protected internal CXq r;
+internal class ArrayProperty : PropertySchema, IPropertySchema {
+    protected internal IPropertySchema r;
     
     public ArrayProperty() {
         y = "array";
@@ -18,10 +18,10 @@ internal class ArrayProperty : PropertySchema, CXq {
     public static bool d(string type) {
         return "array".Equals(type);
     }
-    public CXq V() {
+    public IPropertySchema V() {
         return r;
     }
-    public void i(CXq value) {
+    public void i(IPropertySchema value) {
         r = value;
     }
 }

@@ -4,16 +4,16 @@ using bz220n;
 /// <summary>
 /// Body parameter. Its location is fixed to "body" at construction, and M holds its schema.
 /// </summary>
-internal class BodyParameter : ParameterBase, CXi {
-    internal CXo M;
+internal class BodyParameter : ParameterBase, IParameter {
+    internal IModel M;
 
     public BodyParameter() {
         NP("body");
     }
-    public CXo S() {
+    public IModel S() {
         return M;
     }
-    public void p(CXo value) {
+    public void p(IModel value) {
         M = value;
     }
 }

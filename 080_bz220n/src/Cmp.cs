@@ -20,7 +20,7 @@ internal class Cmp {
     /// </summary>
     public string h = "/";
     public string l = "";
-    public CXq cuj = null;
+    public IPropertySchema cuj = null;
     public Cmp() {
     }
     public string j() {

@@ -5,7 +5,7 @@ using bz220n;
 /// <summary>
 /// Date-time property. Both constructors set y to "datetime", and the second also sets the format.
 /// </summary>
-internal class DateTimeProperty : PropertySchema, CXq {
+internal class DateTimeProperty : PropertySchema, IPropertySchema {
     
     public DateTimeProperty() {
         y = "datetime";

@@ -2,7 +2,7 @@ using System.Data.SqlTypes;
 using EvdeFen.Sql;
 
 namespace bz220n {
-internal class KeyQuerySlicer : XHo {
+internal class KeyQuerySlicer : QuerySlicerBase {
   /// <summary>
   /// Registers, per table name, the key columns used to split a query on that table; names are
   /// matched as written here.

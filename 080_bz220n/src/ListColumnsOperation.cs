@@ -7,11 +7,11 @@ namespace bz220n
     /// Derives table column metadata from the store's interface description. Fields hold per-run
     /// state, so one instance serves one discovery pass.
     /// </summary>
-    internal class ListColumnsOperation : Caq, TC
+    internal class ListColumnsOperation : OperationBase, IOperation
     {
         private aZm<string, string> autoKeyColumns;
 
-        public void lz(XNT context)
+        public void lz(OperationContext context)
         {
             d(context);
             AddExcludedColumns();
@@ -72,15 +72,15 @@ namespace bz220n
                 // Reset per path so that a column name seen under one path does not suppress the
                 // same name under another.
                 addedColumns = new aZm<string, string>();
-                aZm<CCl, ApiOperation> operations = paths.Do(path).e();
-                aZK<CCl, ApiOperation> sortedOperations = new aZd<CCl, ApiOperation>();
+                aZm<OperationMethod, ApiOperation> operations = paths.Do(path).e();
+                aZK<OperationMethod, ApiOperation> sortedOperations = new aZd<OperationMethod, ApiOperation>();
                 XqK methodKeys = operations.Y();
                 while (methodKeys.Hg())
                 {
-                    CCl key = (CCl)methodKeys.Hb();
+                    OperationMethod key = (OperationMethod)methodKeys.Hb();
                     sortedOperations.sv(key, operations.u(key));
                 }
-                foreach (CCl method in sortedOperations.Keys)
+                foreach (OperationMethod method in sortedOperations.Keys)
                 {
                     ApiOperation operation = sortedOperations.Do(method);
                     string table = "";
@@ -109,20 +109,20 @@ namespace bz220n
                             // when several paths map to the same table.
                             if (!productAttributesAdded && pq.Np(table, "products"))
                             {
-                                AddCustomAttributes(table, Caq.V + "/rest/V1/products/attributes?searchCriteria[currentPage]=1&searchCriteria[pageSize]=100");
+                                AddCustomAttributes(table, OperationBase.V + "/rest/V1/products/attributes?searchCriteria[currentPage]=1&searchCriteria[pageSize]=100");
                                 productAttributesAdded = true;
                             }
                             if (!customerAttributesAdded && pq.Np(table, "customers"))
                             {
                                 // In row-scan mode the page size equals the scan depth, so the
                                 // scanned customers are the first page only.
-                                AddCustomAttributes(table, Caq.V + "/rest/" + k + "/V1/customers/search?searchCriteria[currentPage]=1&searchCriteria[pageSize]=" + (useRowScan ? rowScanDepth : 100));
+                                AddCustomAttributes(table, OperationBase.V + "/rest/" + k + "/V1/customers/search?searchCriteria[currentPage]=1&searchCriteria[pageSize]=" + (useRowScan ? rowScanDepth : 100));
                                 // Each attribute code collected from the scanned rows becomes one
                                 // column, using the type recorded for it.
                                 XqK attributeNames = customAttributeTypes.e().Y();
                                 while (attributeNames.Hg())
                                 {
-                                    Je attribute = customAttributeTypes.e().u((string)attributeNames.Hb());
+                                    ScannedAttribute attribute = customAttributeTypes.e().u((string)attributeNames.Hb());
                                     AddCustomAttributeColumn(table, attribute.Y(), attribute.V());
                                 }
                                 customerAttributesAdded = true;
@@ -144,15 +144,15 @@ namespace bz220n
                 // addedColumns is cleared here, so MapChildTypes checks it against a map that this
                 // pass never fills.
                 addedColumns = new aZm<string, string>();
-                aZm<CCl, ApiOperation> operations = paths.Do(path).e();
-                aZK<CCl, ApiOperation> sortedOperations = new aZd<CCl, ApiOperation>();
+                aZm<OperationMethod, ApiOperation> operations = paths.Do(path).e();
+                aZK<OperationMethod, ApiOperation> sortedOperations = new aZd<OperationMethod, ApiOperation>();
                 XqK methodKeys = operations.Y();
                 while (methodKeys.Hg())
                 {
-                    CCl key = (CCl)methodKeys.Hb();
+                    OperationMethod key = (OperationMethod)methodKeys.Hb();
                     sortedOperations.sv(key, operations.u(key));
                 }
-                foreach (CCl method in sortedOperations.Keys)
+                foreach (OperationMethod method in sortedOperations.Keys)
                 {
                     ApiOperation operation = sortedOperations.Do(method);
                     foreach (string tag in operation.u())
@@ -186,15 +186,15 @@ namespace bz220n
             paths = pq.ww(paths);
             foreach (string path in paths)
             {
-                aZm<CCl, ApiOperation> operations = tables.Do(path).e();
-                aZK<CCl, ApiOperation> sortedOperations = new aZd<CCl, ApiOperation>();
+                aZm<OperationMethod, ApiOperation> operations = tables.Do(path).e();
+                aZK<OperationMethod, ApiOperation> sortedOperations = new aZd<OperationMethod, ApiOperation>();
                 XqK methodKeys = operations.Y();
                 while (methodKeys.Hg())
                 {
-                    CCl key = (CCl)methodKeys.Hb();
+                    OperationMethod key = (OperationMethod)methodKeys.Hb();
                     sortedOperations.sv(key, operations.u(key));
                 }
-                foreach (CCl method in sortedOperations.Keys)
+                foreach (OperationMethod method in sortedOperations.Keys)
                 {
                     ApiOperation operation = sortedOperations.Do(method);
                     afe<string> selectKeys = new afe<string>();
@@ -204,11 +204,11 @@ namespace bz220n
                         string table = this.S(tag, path, method);
                         if (!q(table) && readableTags.ContainsKey(tag))
                         {
-                            foreach (CXi parameter in operation.f())
+                            foreach (IParameter parameter in operation.f())
                             {
-                                if (parameter is CCr)
+                                if (parameter is PathParameter)
                                 {
-                                    string name = ((CCr)parameter).Fl();
+                                    string name = ((PathParameter)parameter).Fl();
                                     // The match is a plain suffix, so a name such as "postcode" or
                                     // "valid" also counts as a key.
                                     if (name.ToLower().EndsWith("id") || name.ToLower().EndsWith("sku") || name.ToLower().EndsWith("code"))
@@ -258,7 +258,7 @@ namespace bz220n
             // this check.
             visited.B(typeName, "");
             ObjectTypeModel type = (ObjectTypeModel)spec.W().u(typeName);
-            aZm<string, CXq> properties = type.p();
+            aZm<string, IPropertySchema> properties = type.p();
             if (properties != null)
             {
                 XqK propertyNames = properties.Y();
@@ -272,12 +272,12 @@ namespace bz220n
                     {
                         continue;
                     }
-                    CXq schema = properties.u(property);
+                    IPropertySchema schema = properties.u(property);
                     if (schema is ArrayProperty)
                     {
                         ArrayProperty array = (ArrayProperty)schema;
                         string childTable = "";
-                        CXq items = array.V();
+                        IPropertySchema items = array.V();
                         if (items is RefProperty)
                         {
                             string itemType = ((RefProperty)items).e();
@@ -358,7 +358,7 @@ namespace bz220n
             // Recorded before recursion, so cyclic references end at the ContainsKey check.
             tables.q(typeName, table);
             ObjectTypeModel type = (ObjectTypeModel)spec.W().u(typeName);
-            aZm<string, CXq> properties = type.p();
+            aZm<string, IPropertySchema> properties = type.p();
             if (properties != null)
             {
                 XqK propertyNames = properties.Y();
@@ -370,10 +370,10 @@ namespace bz220n
                     {
                         continue;
                     }
-                    CXq schema = properties.u(property);
+                    IPropertySchema schema = properties.u(property);
                     if (schema is ArrayProperty)
                     {
-                        CXq items = ((ArrayProperty)schema).V();
+                        IPropertySchema items = ((ArrayProperty)schema).V();
                         if (!addedColumns.ContainsKey(column))
                         {
                             string aggregate = pq.Lb(parentPath) ? property : XqV.i(namePrefix, 0, namePrefix.Length - 1) + "/" + property;
@@ -631,8 +631,8 @@ namespace bz220n
             {
                 string path = (string)pathKeys.Hb();
                 PathItem item = paths.u(path);
-                aZm<CCl, ApiOperation> operations = item.e();
-                if (operations.ContainsKey(CCl.GET))
+                aZm<OperationMethod, ApiOperation> operations = item.e();
+                if (operations.ContainsKey(OperationMethod.GET))
                 {
                     ApiOperation operation = item.L();
                     foreach (string tag in operation.u())
@@ -649,7 +649,7 @@ namespace bz220n
         /// </summary>
         private void AddCustomAttributes(string table, string url)
         {
-            XoC request = c.MF();
+            NamedValues request = c.MF();
             pq.ys(base.E, request, false);
             request.Ag("requesttype", "GET");
             request.Ag("url", url);
@@ -657,8 +657,8 @@ namespace bz220n
             // The table name is matched as "Products" here, but elsewhere the code uses
             // "products". Whether the two count as equal depends on how pq.Np compares strings.
             request.Ag("repeatElementXPath", pq.Np(table, "Products") ? "/json/items" : "/json/items/custom_attributes");
-            XoC[] rows = c.CI(new CXX(), request);
-            foreach (XoC row in rows)
+            NamedValues[] rows = c.CI(new MagentoRequestOperation(), request);
+            foreach (NamedValues row in rows)
             {
                 string attributeCode = row.Mk("attribute_code");
                 if (!pq.Lb(attributeCode))
@@ -777,7 +777,7 @@ namespace bz220n
         private int rowScanDepth = 100;
         private bool useRowScan = false;
         private bool includeCustomAttributes = true;
-        private Jq customAttributeTypes = new Jq();
+        private AttributeTypeScanner customAttributeTypes = new AttributeTypeScanner();
     }
 
     /// <summary>

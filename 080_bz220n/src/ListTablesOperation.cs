@@ -5,7 +5,7 @@ using System.Windows.Forms;
 
 namespace bz220n
 {
-	internal class ListTablesOperation : Caq, TC
+	internal class ListTablesOperation : OperationBase, IOperation
 	{
 		private aZm<string, string> getInputNames = new aZm<string, string>();
 		private aZm<string, string> tableNames = new aZm<string, string>();
@@ -17,7 +17,7 @@ namespace bz220n
 		private aZm<string, string> subRepeats = new aZm<string, string>();
 		private string catalogName;
 		private string schemaName;
-		public void lz(XNT message)
+		public void lz(OperationContext message)
 		{
 			d(message);
 			catalogName = x.GetCatalogName();
@@ -65,8 +65,8 @@ namespace bz220n
 			// insert or update never becomes a table.
 			foreach (string pathName in clnPaths.Keys) {
 				PathItem tmpPath = clnPaths.Do (pathName);
-				aZm<CCl, ApiOperation> dicOperations = tmpPath.e ();
-				if (dicOperations.ContainsKey (CCl.cyN)) {
+				aZm<OperationMethod, ApiOperation> dicOperations = tmpPath.e ();
+				if (dicOperations.ContainsKey (OperationMethod.cyN)) {
 					ApiOperation post = tmpPath.L ();
 					foreach (string name in post.u ()) {
 						getInputNames.q (name, (""));
@@ -78,16 +78,16 @@ namespace bz220n
 				// The full address is the base, "/rest/", the k segment, then the path key, e.g.
 				// base + "/rest/" + k + "/V1/carts/search".
 				string actualPath = V + "/rest/" + k + pathName;
-				aZm<CCl, ApiOperation> dicOperations = tmpPath.e ();
+				aZm<OperationMethod, ApiOperation> dicOperations = tmpPath.e ();
 				XqK operationIterator = dicOperations.Y ();
 				while (operationIterator.Hg ()) {
-					CCl operation = (CCl)operationIterator.Hb ();
+					OperationMethod operation = (OperationMethod)operationIterator.Hb ();
 					ApiOperation inputs = dicOperations.u (operation);
 					foreach (string name in inputs.u ()) {
 						string tableName = S (name, pathName, operation);
 						if (!q (tableName)) {
 							if (getInputNames.ContainsKey (name)) {
-								bool useSimpleNames = ((Gf)(x)).Ey ("UseSimpleNames", false);
+								bool useSimpleNames = ((MagentoConnection)(x)).Ey ("UseSimpleNames", false);
 								bool tmpBool = tableName.Contains ("\\");
 								// A table name containing a backslash is always passed through
 								// pq.LZ, whatever the UseSimpleNames setting.
@@ -96,7 +96,7 @@ namespace bz220n
 								}
 								tableNames.q (tableName, (""));
 
-								if (operation.Equals (CCl.cyN)) {
+								if (operation.Equals (OperationMethod.cyN)) {
 									// Several paths can map to one table; their addresses are
 									// joined with ";" in discovery order, e.g.
 									// "a/V1/x;a/V1/x/{id}". The readers split on ";".
@@ -110,11 +110,11 @@ namespace bz220n
 
 									string pageResourcesJS = apiSpec.pk (inputs);
 									if (pageResourcesJS != null) {
-										aZm<string, CXq> results = apiSpec.pp (pageResourcesJS.Replace ( "-search-results", ""));
+										aZm<string, IPropertySchema> results = apiSpec.pp (pageResourcesJS.Replace ( "-search-results", ""));
 										XqK resultIterator = results.Y ();
 										while (resultIterator.Hg ()) {
 											string resultsKey = (string)resultIterator.Hb ();
-											CXq val = results.u (resultsKey);
+											IPropertySchema val = results.u (resultsKey);
 											// Array properties of the search-results schema, other
 											// than "items" itself, are recorded as sub-repeats.
 											// When there are several, each later key replaces the
@@ -126,14 +126,14 @@ namespace bz220n
 
 									}
 
-								} else if (operation.Equals (CCl.cyO)) {
+								} else if (operation.Equals (OperationMethod.cyO)) {
 									string orgVal = deleteUrls.ContainsKey (tableName) ? deleteUrls.u (tableName) + ";" + actualPath : actualPath;
 									deleteUrls.q (tableName, orgVal);
-								} else if (operation.Equals (CCl.cyM)) {
+								} else if (operation.Equals (OperationMethod.cyM)) {
 									string orgVal = insertUrls.ContainsKey (tableName) ? insertUrls.u (tableName) + ";" + actualPath : actualPath;
 									insertUrls.q (tableName, orgVal);
 									SetInsertRequired (clnPaths, pathName, tableName, operation);
-								} else if (operation.Equals (CCl.cyP)) {
+								} else if (operation.Equals (OperationMethod.cyP)) {
 									// The customer update address gets its path parameter renamed.
 									// Replace changes every "id" in the whole address, not only
 									// the one inside the braces.
@@ -159,7 +159,7 @@ namespace bz220n
 		/// Emits one TABLE row per discovered name. A name that matches a predefined entry takes
 		/// its values from that entry, and the discovered maps fill in the blanks.
 		/// </summary>
-		private void WriteTables(aZm<string, string> tables, XNT message)
+		private void WriteTables(aZm<string, string> tables, OperationContext message)
 		{
 			XqK tableIterator = tables.Y ();
 			Xqq views = GetViews();
@@ -211,17 +211,17 @@ namespace bz220n
 		/// properties get "[0]" appended, e.g. "customer;addresses[0]". Only object and array
 		/// properties are listed.
 		/// </summary>
-		private void SetInsertRequired(aZK<string, PathItem> tempPaths, string pathName, string tableName, CCl operation)
+		private void SetInsertRequired(aZK<string, PathItem> tempPaths, string pathName, string tableName, OperationMethod operation)
 		{
-			Xqp<CXi> parameters = (operation.Equals(CCl.cyM) ? tempPaths.Do(pathName).a () : tempPaths.Do(pathName).T ()).f (); 
-			foreach (CXi paSel in parameters) {
+			Xqp<IParameter> parameters = (operation.Equals(OperationMethod.cyM) ? tempPaths.Do(pathName).a () : tempPaths.Do(pathName).T ()).f (); 
+			foreach (IParameter paSel in parameters) {
 				if (paSel is BodyParameter) {
 					XGB varString = new XGB();
-					aZm<string, CXq> properties = ((ObjectTypeModel)(((BodyParameter)(paSel)).S ())).p ();
+					aZm<string, IPropertySchema> properties = ((ObjectTypeModel)(((BodyParameter)(paSel)).S ())).p ();
 					XqK propertyIterator = properties.Y ();
 					while (propertyIterator.Hg ()) {
 						string name = (string)propertyIterator.Hb ();
-						CXq prop = properties.u (name);
+						IPropertySchema prop = properties.u (name);
 						if (prop is RefProperty || prop is ArrayProperty) {
 							bool isPropArray = prop is ArrayProperty;
 							if (isPropArray) {

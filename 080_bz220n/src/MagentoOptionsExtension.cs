@@ -2,7 +2,7 @@ using System.Data.SqlTypes;
 using EvdeFen.Sql;
 
 namespace bz220n {
-internal class MagentoOptionsExtension : ami {
+internal class MagentoOptionsExtension : OptionsExtensionBase {
   public override void Initialize () {
   EvdeFen.Sql.DbOptionBuilder options = new EvdeFen.Sql.DbOptionBuilder();
   // Splits the configuration into the query evaluator, the key slicer and server-side Contains
@@ -10,7 +10,7 @@ internal class MagentoOptionsExtension : ami {
   options.Config((EvdeFen.Sql.DbOptions)89, new string[] { "Columns" });
   options.Config(EvdeFen.Sql.DbOptions.QueryEvaluation, typeof(QueryEvaluator));
   options.Config(EvdeFen.Sql.DbOptions.QuerySlicer, typeof(KeyQuerySlicer));
-  options.Config(EvdeFen.Sql.DbOptions.SQLCapabilityCriteria, WZ.v);
+  options.Config(EvdeFen.Sql.DbOptions.SQLCapabilityCriteria, QueryEvaluationBase.v);
   options.Config(EvdeFen.Sql.DbOptions.ServerSideFunctions, "Contains");
   this.W("magento", options);
   }

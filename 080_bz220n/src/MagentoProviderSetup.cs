@@ -26,7 +26,7 @@ internal class MagentoProviderSetup
         cty.Config(DbOptions.ADOOpsTableAliasAsPrefix, false);
         cty.Config(DbOptions.AllowUpdatesWithoutKey, true);
         cty.Config(DbOptions.AllowListExtraColumns, true);
-        cty.Config(DbOptions.SQLCapabilityCriteria, WZ.v);
+        cty.Config(DbOptions.SQLCapabilityCriteria, QueryEvaluationBase.v);
         // Each entry pairs a table name with its UpdatedAt column, for example "Orders=UpdatedAt".
         cty.Config(DbOptions.ColumnMappings, new string[] { "Customers=UpdatedAt", "OrderItems=UpdatedAt", "Orders=UpdatedAt", "Products=UpdatedAt", "QuoteCart=UpdatedAt", "SalesCreditmemo=UpdatedAt", "SalesInvoice=UpdatedAt", "SalesShipment=UpdatedAt" });
         cty.Config(DbOptions.ReplicationSupportDeleted, false);
@@ -40,7 +40,7 @@ internal class MagentoProviderSetup
     	q.q("MELMETRO.MAGENTO2ADOOPS.TESTCONNECTION", typeof(TestConnectionOperation));
     	q.q("MELMETRO.MAGENTO2ADOOPS.LISTCOLUMNS", typeof(ListColumnsOperation));
     	q.q("MELMETRO.MAGENTO2ADOOPS.LISTTABLES", typeof(ListTablesOperation));
-    	q.q("COREOPS.CREATESCHEMA", typeof(SU));
+    	q.q("COREOPS.CREATESCHEMA", typeof(CreateSchemaOperation));
     }
 
     /// <summary>
@@ -54,15 +54,15 @@ internal class MagentoProviderSetup
         IDataAccess retrievalAccess;
         IDataAccess result;
         if (!Equals(options, DataAccessOptions.EnhancedQuery)) {
-            metadataAccess = new apZ(connection, null);
-            queryAccess = new apV(connection, metadataAccess);
-            retrievalAccess = new Wq(connection, queryAccess);
+            metadataAccess = new OperationDataAccess(connection, null);
+            queryAccess = new MetadataDataAccess(connection, metadataAccess);
+            retrievalAccess = new RetrievalDataAccess(connection, queryAccess);
             result = new Up(connection, retrievalAccess);
         } else {
-            metadataAccess = new apZ(connection, null);
-            queryAccess = new apV(connection, metadataAccess);
-            enhancedAccess = new XBH(connection, queryAccess);
-            retrievalAccess = new Wq(connection, enhancedAccess);
+            metadataAccess = new OperationDataAccess(connection, null);
+            queryAccess = new MetadataDataAccess(connection, metadataAccess);
+            enhancedAccess = new QueryEvaluationDataAccess(connection, queryAccess);
+            retrievalAccess = new RetrievalDataAccess(connection, enhancedAccess);
             result = new Up(connection, retrievalAccess);
         }
         return result;

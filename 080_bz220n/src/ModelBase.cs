@@ -8,7 +8,7 @@ using bz220n;
 /// Description, properties and example are not supported here and always throw
 /// NotSupportedException.
 /// </summary>
-internal abstract class ModelBase : CXo {
+internal abstract class ModelBase : IModel {
     private ExternalDocs externalDocs;
     private string reference;
     private string title;
@@ -43,10 +43,10 @@ internal abstract class ModelBase : CXo {
     public void NX(string value) {
         throw new System.NotSupportedException();
     }
-    public aZm<string, CXq> NQ() {
+    public aZm<string, IPropertySchema> NQ() {
         throw new System.NotSupportedException(); 
     }
-    public void Nl(aZm<string, CXq> value) {
+    public void Nl(aZm<string, IPropertySchema> value) {
         throw new System.NotSupportedException();
     }
     public object Nb() {

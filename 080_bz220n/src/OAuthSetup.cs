@@ -2,7 +2,7 @@ using System.Data.SqlTypes;
 using EvdeFen.Sql;
 
 namespace bz220n {
-internal class OAuthSetup : TC {
+internal class OAuthSetup : IOperation {
   public string tR () {
   return "";
   }
@@ -10,10 +10,10 @@ internal class OAuthSetup : TC {
   /// <summary>
   /// Sets up OAuth 1.0 with the initiate, authorize and token endpoints under the connection url.
   /// </summary>
-  public static CaB B (XNT context) {
+  public static OAuthSettings B (OperationContext context) {
   string url = context.MC("url");
 
-  CaB oauth = CaB.Ic(context);
+  OAuthSettings oauth = OAuthSettings.Ic(context);
   oauth.T("1.0");
   oauth.j(url + "/oauth/token");
   oauth.m(url + "/oauth/initiate");
@@ -26,7 +26,7 @@ internal class OAuthSetup : TC {
   return oauth;
   }
 
-  public static void W (XNT context, CaB oauth) {
+  public static void W (OperationContext context, OAuthSettings oauth) {
   context.CU("OAuthAccessToken", oauth.NG());
   context.CU("OAuthAccessTokenSecret", oauth.No());
   // ExpiresIn "-1" marks tokens that carry no expiry.
@@ -34,23 +34,23 @@ internal class OAuthSetup : TC {
   context.MJ();
   }
 
-  public void lz (XNT context) {
-  CaB oauth = OAuthSetup.B(context);
+  public void lz (OperationContext context) {
+  OAuthSettings oauth = OAuthSetup.B(context);
 
   string authMode = context.MC("AuthMode");
 
-  // WEB mode reuses the earlier request token; other modes pass 1 to CBU.W instead of 0.
+  // WEB mode reuses the earlier request token; other modes pass 1 to OAuth1SignIn.W instead of 0.
   if (!pq.Lb(authMode) && pq.Np(authMode, "WEB")) {
   oauth.Z(context.MC("AuthToken"));
 
   oauth.ju(context.MC("AuthKey"));
 
-  CBU.W(oauth, context, true, 0);
+  OAuth1SignIn.W(oauth, context, true, 0);
   }
   else {
   oauth.ju(context.MC("AuthKey"));
 
-  CBU.W(oauth, context, true, 1);
+  OAuth1SignIn.W(oauth, context, true, 1);
   }
 
   W(context, oauth);

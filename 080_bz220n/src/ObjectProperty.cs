@@ -4,7 +4,7 @@ using bz220n;
 /// <summary>
 /// Object property. y starts as "object", and n stores a definitions reference.
 /// </summary>
-internal class ObjectProperty : PropertySchema, CXq {
+internal class ObjectProperty : PropertySchema, IPropertySchema {
   	
     private SchemaRef reference;
     

@@ -8,7 +8,7 @@ using bz220n;
 internal class ObjectTypeModel : ModelBase {
     private string name;
     private Xqp<string> required;
-    private aZm<string, CXq> properties;
+    private aZm<string, IPropertySchema> properties;
     private string type;
     
     private bool isSimple = false;
@@ -27,7 +27,7 @@ internal class ObjectTypeModel : ModelBase {
         required = value;
         if (properties != null) {
             foreach (string propertyName in value) {
-                CXq property = properties.u(propertyName);
+                IPropertySchema property = properties.u(propertyName);
                 if (property != null) {
                     property.NM(true);
                 }
@@ -38,12 +38,12 @@ internal class ObjectTypeModel : ModelBase {
     /// Null properties are dropped silently. A property added after q is marked here, so the order
     /// of the two calls does not matter. Flags are only ever set to true.
     /// </summary>
-    public void u(string key, CXq property) {
+    public void u(string key, IPropertySchema property) {
         if (property == null) {
             return;
         }
         if (properties == null) {
-            properties = new aZm<string,CXq>();
+            properties = new aZm<string,IPropertySchema>();
         }
         if (required != null) {
             foreach (string requiredName in required) {
@@ -54,13 +54,13 @@ internal class ObjectTypeModel : ModelBase {
         }
         properties.q(key, property);
     }
-    public aZm<string,CXq> p() {
+    public aZm<string,IPropertySchema> p() {
         return properties;
     }
     /// <summary>
     /// Each entry goes through u, so null values are skipped and the required flags apply.
     /// </summary>
-    public void j(aZm<string,CXq> value) {
+    public void j(aZm<string,IPropertySchema> value) {
         if (value != null) {
             XqK keys = value.Y();
             while (keys.Hg()) {

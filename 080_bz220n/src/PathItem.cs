@@ -38,33 +38,33 @@ internal class PathItem {
         fifthOperation = value;
     }
     /// <summary>
-    /// Builds a new table on every call, keyed by CCl values, with an entry only for each non-null
+    /// Builds a new table on every call, keyed by OperationMethod values, with an entry only for each non-null
     /// slot. With all slots empty it returns an empty table.
     /// </summary>
-    public aZm<CCl, ApiOperation> e() {
-        aZm<CCl, ApiOperation> operations = new aZm<CCl, ApiOperation>();
+    public aZm<OperationMethod, ApiOperation> e() {
+        aZm<OperationMethod, ApiOperation> operations = new aZm<OperationMethod, ApiOperation>();
         if (firstOperation != null) {
-            operations.q(CCl.CCz, firstOperation);
+            operations.q(OperationMethod.CCz, firstOperation);
         }
         if (secondOperation != null) {
-            operations.q(CCl.CCg, secondOperation);
+            operations.q(OperationMethod.CCg, secondOperation);
         }
         if (thirdOperation != null) {
-            operations.q(CCl.CCl, thirdOperation);
+            operations.q(OperationMethod.CCl, thirdOperation);
         }
         if (this.fourthOperation != null) {
-            operations.q(CCl.CCr, this.fourthOperation);
+            operations.q(OperationMethod.CCr, this.fourthOperation);
         }
         if (fifthOperation != null) {
-            operations.q(CCl.CCs, fifthOperation);
+            operations.q(OperationMethod.CCs, fifthOperation);
         }
         if (sixthOperation != null) {
-            operations.q(CCl.CCx, sixthOperation);
+            operations.q(OperationMethod.CCx, sixthOperation);
         }
         if (seventhOperation != null) {
-            operations.q(CCl.CCt, seventhOperation);
+            operations.q(OperationMethod.CCt, seventhOperation);
         }
-        aZm<CCl, ApiOperation> result = operations;
+        aZm<OperationMethod, ApiOperation> result = operations;
         return result;
     }
 	

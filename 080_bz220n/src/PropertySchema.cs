@@ -6,12 +6,12 @@ using bz220n;
 /// Shared state for property schemas, held in plain fields behind get/set pairs. Each subclass
 /// constructor sets the type string in y.
 /// </summary>
-internal abstract class PropertySchema : CXq {
+internal abstract class PropertySchema : IPropertySchema {
     protected internal string d;
     protected internal string y;
     protected internal string t;
     protected internal object J;
-    protected internal Cml n;
+    protected internal XmlNaming n;
     protected internal bool v;
     protected internal int r;
     protected internal string H;
@@ -24,11 +24,11 @@ internal abstract class PropertySchema : CXq {
     /// These fluent setters store the value through another setter and return this, so calls can be
     /// chained.
     /// </summary>
-    public CXq NC(string value) {
+    public IPropertySchema NC(string value) {
         ND(value); 
         return this; 
     }
-    public CXq NA(string value) {
+    public IPropertySchema NA(string value) {
         NQ(value); 
         return this; 
     }
@@ -68,10 +68,10 @@ internal abstract class PropertySchema : CXq {
     public void G(string value) {
         t = value; 
     }
-    public Cml Nz() {
+    public XmlNaming Nz() {
         return n; 
     }
-    public void NF(Cml value) {
+    public void NF(XmlNaming value) {
         n = value; 
     }
     public bool NR() {
@@ -103,7 +103,7 @@ internal abstract class PropertySchema : CXq {
     /// <summary>
     /// Throws NotSupportedException for every input.
     /// </summary>
-    public CXq Nk(String value) {
+    public IPropertySchema Nk(String value) {
         throw new System.NotSupportedException(); 
     }
     public string Fv() {

@@ -3,7 +3,7 @@ using System.Data.SqlTypes;
 using EvdeFen.Sql;
 
 namespace bz220n {
-internal class ProviderErrors : aN {
+internal class ProviderErrors : IMessageTranslator {
   public static ProviderErrors U = new ProviderErrors();
 
   private aZm<string, string> messages = null;
@@ -18,15 +18,15 @@ internal class ProviderErrors : aN {
 
   public static mo i (string code, string message, params System.Object[] args) {
 
-  mo error = JS.L(bz220n.ProviderErrors.U, code, message, args);
+  mo error = ErrorFactory.L(bz220n.ProviderErrors.U, code, message, args);
   return error;
   }
 
   public string y (string kind, string message) {
   string result = message;
 
-  // Only messages of kind JS.U are looked up in the table.
-  if (kind.Equals(JS.U)) {
+  // Only messages of kind ErrorFactory.U are looked up in the table.
+  if (kind.Equals(ErrorFactory.U)) {
   string translated = messages.u(message);
 
   if (!pq.Lb(translated)) {

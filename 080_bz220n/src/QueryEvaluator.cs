@@ -3,7 +3,7 @@ using System.Data.SqlTypes;
 using EvdeFen.Sql;
 
 namespace bz220n {
-internal class QueryEvaluator : WZ {
+internal class QueryEvaluator : QueryEvaluationBase {
   private RequestBuilder criteriaEvaluator;
 
   private EvdeFen.Sql.SqlQueryStatement statement;
@@ -20,7 +20,7 @@ internal class QueryEvaluator : WZ {
 
   // Any mo raised while resolving table metadata is swallowed, leaving criteriaEvaluator null so
   // tz and sv report nothing as pushable and evaluation stays client-side.
-  TT tableInfo = eN.G(this.bkj, ((System.String) null), schema, table);
+  TableColumns tableInfo = eN.G(this.bkj, ((System.String) null), schema, table);
   this.criteriaEvaluator = new RequestBuilder(query, tableInfo);
   this.criteriaEvaluator.h(eN.F(this.bkj, ((System.String) null), schema, table, true, false));
   }

@@ -3,11 +3,11 @@ using bz220n;
 /// <summary>
 /// Model defined by a reference, a description, properties and an example.
 /// </summary>
-internal class RefModel : CXo {
+internal class RefModel : IModel {
     private SchemaRef genericRef;
     private string description;
     private ExternalDocs externalDocs;
-    private aZm<string, CXq> properties;
+    private aZm<string, IPropertySchema> properties;
     private object example;
     private string title;
   	
@@ -25,10 +25,10 @@ internal class RefModel : CXo {
     public void NX(string value) {
         this.description = value; 
     }
-    public aZm<string, CXq> NQ() {
+    public aZm<string, IPropertySchema> NQ() {
         return properties;
     }
-    public void Nl(aZm<string, CXq> value) {
+    public void Nl(aZm<string, IPropertySchema> value) {
         properties = value; 
     }
     public object Nb() {

@@ -3,7 +3,7 @@ using bz220n;
 /// <summary>
 /// Reference property. y is "ref", and W stores a definitions reference.
 /// </summary>
-internal class RefProperty : PropertySchema, CXq {
+internal class RefProperty : PropertySchema, IPropertySchema {
     private SchemaRef genericRef;
     
     public RefProperty() {

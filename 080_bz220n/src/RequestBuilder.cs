@@ -9,22 +9,22 @@ namespace bz220n
 {
 	internal class RequestBuilder
 	{
-		private TT columnResolver;
+		private TableColumns columnResolver;
 		private EvdeFen.Sql.SqlStatement statement;
 		private string deleteId;
-		private po keyParam;
-		private afe <po> urlParams = new afe <po>();
+		private UrlValue keyParam;
+		private afe <UrlValue> urlParams = new afe <UrlValue>();
 		private afe <rB> bodyColumns = new afe <rB>();
 		private EvdeFen.Sql.TableInfo table = null;
 		private bool countOnly = false;
 		private int pageSize = 100;
 		private bool pathLookup = true;
 		private int orDepth = 0;
-		private afe <afe <CaV>> filterGroups = new afe <afe <CaV>>();
+		private afe <afe <ColumnFilter>> filterGroups = new afe <afe <ColumnFilter>>();
 		private Xqq nestLevels = new Xqq ();
-		internal afe <po> ctq = new afe <po>();
+		internal afe <UrlValue> ctq = new afe <UrlValue>();
 
-		public RequestBuilder(EvdeFen.Sql.SqlStatement stmt, TT resolver)
+		public RequestBuilder(EvdeFen.Sql.SqlStatement stmt, TableColumns resolver)
 		{
 			statement = stmt;
 			columnResolver = resolver;
@@ -111,7 +111,7 @@ namespace bz220n
 				
 				bool isHTTPPathParam = pq.NA (pathParam, false);
 				if (isHTTPPathParam) {
-					urlParams.Add (new po (internalName, indiCol.j));
+					urlParams.Add (new UrlValue (internalName, indiCol.j));
 				} else {
 					bodyColumns.Add (indiCol);
 				}
@@ -148,7 +148,7 @@ namespace bz220n
 				EvdeFen.Sql.ColumnInfo col = crit.GetLeft () is EvdeFen.Sql.SqlColumn ? columnResolver.q (((EvdeFen.Sql.SqlColumn)crit.GetLeft ()).GetColumnName ()) : null;
 				return col != null && crit.GetOperator () == EvdeFen.Sql.ComparisonType.EQUAL && (col.GetIsKey () || pq.NA (col.GetExtraInfo ("OTHER:PATHPARAMETER"), false));
 			});
-			List<po> used = new List<po> ();
+			List<UrlValue> used = new List<UrlValue> ();
 			if (rest != null || urlParams.AF () == 0 || System.Linq.Enumerable.Any (urlParams, a => System.Linq.Enumerable.Any (urlParams, b => pq.Np (a.E, b.E) && a.O != b.O))
 			    || eN.j (urlParams, urlNames, false, used) != null && System.Linq.Enumerable.Any (urlParams, a => !used.Exists (b => b.O == a.O))) {
 				throw ProviderErrors.i ("500", "{0} takes only equalities on the key columns (joined by AND) in its WHERE.", new object[]{ kind });
@@ -184,7 +184,7 @@ namespace bz220n
 			if (t==EvdeFen.Sql.StatementType.DELETE) {
 				// DELETE reads the first URL parameter, which RequireKeyOnly leaves to be a key.
 				RequireKeyOnly ("DELETE", urlNames);
-				deleteId = ((po)urlParams.Cg (0)).O;
+				deleteId = ((UrlValue)urlParams.Cg (0)).O;
 			}
 			string thisPath = eN.Rc(urlParams, urlNames);
 			// When the chosen path equals a stored address exactly, the key went into the path.
@@ -207,7 +207,7 @@ namespace bz220n
 					throw ProviderErrors.i ("500", "Column AttributeSetId is required and the only supported", new object[]{ });
 				}
 				urlPath = thisPath + pq.dJ ("?searchCriteria[filterGroups][0][filters][0][field]=attribute_set_id&searchCriteria[filterGroups][0][filters][0][value]={0}",
-					((po)(this.urlParams.Cg (0))).O);
+					((UrlValue)(this.urlParams.Cg (0))).O);
 			} else {
 				string orderParams = "";
 				if (pq.NA (table.GetExtraInfo ("OTHER:FILTERABLE"), true)) {	
@@ -366,14 +366,14 @@ namespace bz220n
 						if (pq.Np (name, "productSku") && pq.Np(colInfo.GetColumnName(), "ItemId")) {
 							name = colName;
 						}
-						keyParam = new po (name, rightVal);
+						keyParam = new UrlValue (name, rightVal);
 						ctq.Add (keyParam);
 					}
 					if (everyRow) {
-						urlParams.Add (new po (pq.yj (colName, "_", ""), rightVal, pq.Lx (left.j), sqlOperator));
+						urlParams.Add (new UrlValue (pq.yj (colName, "_", ""), rightVal, pq.Lx (left.j), sqlOperator));
 					}
 	
-					AddFilter (nestLevel, new CaV (colInfo, rightVal, sqlOperator));
+					AddFilter (nestLevel, new ColumnFilter (colInfo, rightVal, sqlOperator));
 					return true;
 				}
 				
@@ -381,16 +381,16 @@ namespace bz220n
 			return false;
 		}
 
-		private void AddFilter(int nestLevel, CaV val)
+		private void AddFilter(int nestLevel, ColumnFilter val)
 		{
 			// A negative index or one at or past the current count appends a new group, not one at
 			// that index. Gaps in nesting levels therefore collapse.
 			if (nestLevel < 0 || nestLevel >= filterGroups.AF()) {
-				var group2 = new afe <CaV>();
+				var group2 = new afe <ColumnFilter>();
 				group2.Add(val);
 				filterGroups.Add(group2);
 			} else {
-				afe <CaV> existingGroup = filterGroups.Cg (nestLevel);
+				afe <ColumnFilter> existingGroup = filterGroups.Cg (nestLevel);
 				existingGroup.Add(val);
 			}
 		}
@@ -460,12 +460,12 @@ namespace bz220n
 			return deleteId;
 		}
 
-		public po G()
+		public UrlValue G()
 		{
 			return keyParam;
 		}
 
-		public afe <po> a()
+		public afe <UrlValue> a()
 		{
 			return ctq;
 		}
@@ -478,8 +478,8 @@ namespace bz220n
 		private sealed class FilterBuilder
 		{
 			private aZm <string, string> operators;
-			private afe <afe <CaV>> groups;
-			public FilterBuilder(afe <afe <CaV>> filterGroups)
+			private afe <afe <ColumnFilter>> groups;
+			public FilterBuilder(afe <afe <ColumnFilter>> filterGroups)
 			{
 				groups = filterGroups;
 				InitOperators();
@@ -490,10 +490,10 @@ namespace bz220n
 				XGB builder = new XGB();
 				for (int i = 0; i < groups.AF(); i++)
 				{
-					afe <CaV> group = groups.Cg(i);
+					afe <ColumnFilter> group = groups.Cg(i);
 					for (int j = 0; j < group.AF(); j++)
 					{
-						CaV filter = group.Cg(j);
+						ColumnFilter filter = group.Cg(j);
 						string value = null;
 						EvdeFen.Sql.ColumnInfo column = filter.a();
 						if (filter.L() != null)

@@ -2,7 +2,7 @@ namespace bz220n {
 using System;
 using bz220n;
 internal class SchemaRef {
-    private CCV format;
+    private RefFormat format;
     private RefType refType;
     private string reference;
     private string simpleReference;
@@ -16,7 +16,7 @@ internal class SchemaRef {
     public SchemaRef(RefType type, string value) {
         format = ComputeRefFormat(value);
         this.refType = type;
-        if (format == CCV.CCj && !value.StartsWith("#/")) {
+        if (format == RefFormat.CCj && !value.StartsWith("#/")) {
             reference = type.x() + value;
         } else {
             reference = value;
@@ -31,9 +31,9 @@ internal class SchemaRef {
     public string Y() {
         return simpleReference;
     }
-    private static string ComputeSimpleRef(string value, CCV refFormat, RefType type) {
+    private static string ComputeSimpleRef(string value, RefFormat refFormat, RefType type) {
         string simple = value;
-        if (refFormat == CCV.CCj) {
+        if (refFormat == RefFormat.CCj) {
             string prefix = type.x();
             simple = XqV.h(value, prefix.Length);
         }
@@ -44,15 +44,15 @@ internal class SchemaRef {
     /// Local is the default. Anything not starting with "http", "#/", "." or "/" is treated as
     /// local. "https" matches the "http" case.
     /// </summary>
-    private static CCV ComputeRefFormat(string value) {
-        CCV refFormat = CCV.CCj;
-        CCV result;
+    private static RefFormat ComputeRefFormat(string value) {
+        RefFormat refFormat = RefFormat.CCj;
+        RefFormat result;
         if (value.StartsWith("http")) {
-            refFormat = CCV.CCh;
+            refFormat = RefFormat.CCh;
         } else if (value.StartsWith("#/")) {
-            refFormat = CCV.CCj;
+            refFormat = RefFormat.CCj;
         } else if (value.StartsWith(".") || value.StartsWith("/")) {
-            refFormat = CCV.CCu;
+            refFormat = RefFormat.CCu;
         }
         result = refFormat;
         return result;

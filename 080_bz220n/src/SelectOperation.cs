@@ -3,7 +3,7 @@ using System.Data.SqlTypes;
 using EvdeFen.Sql;
 
 namespace bz220n {
-internal class SelectOperation : Caq, TC, UC {
+internal class SelectOperation : OperationBase, IOperation, IRowHandler {
   private Xqq internalNames = new Xqq();
 
   private bool isCountQuery = false;
@@ -20,7 +20,7 @@ internal class SelectOperation : Caq, TC, UC {
 
   private Xqq pendingValues = new Xqq();
 
-  public void lz (XNT context) {
+  public void lz (OperationContext context) {
   this.d(context);
 
   // The LIMIT is applied to the rows (with the WHERE and ORDER BY the service may not take), so every page is read.
@@ -77,13 +77,13 @@ internal class SelectOperation : Caq, TC, UC {
 
   // A record the path names that the store doesn't hold (404) is no row, not an error.
   try {
-  this.c.lA(new CXX(), this.E, this);
+  this.c.lA(new MagentoRequestOperation(), this.E, this);
   }
   catch (ZG) when (this.p.B()) {
   }
   }
 
-  private void AddMirroredCriteria (TT table, XNT context, EvdeFen.Sql.SqlParser parser, string infoKey, Xqp<string[]> target) {
+  private void AddMirroredCriteria (TableColumns table, OperationContext context, EvdeFen.Sql.SqlParser parser, string infoKey, Xqp<string[]> target) {
   foreach (EvdeFen.Sql.ColumnInfo column in table.B()) {
   string value = eN.Ra(parser.GetStatement().GetCriteria(), column.GetColumnName());
 
@@ -111,7 +111,7 @@ internal class SelectOperation : Caq, TC, UC {
   return result;
   }
 
-  public void tH (XoC row) {
+  public void tH (NamedValues row) {
   if (this.isCountQuery) {
   this.c.CU("count", row.Mk("__totalCount__"));
   }
@@ -193,7 +193,7 @@ internal class SelectOperation : Caq, TC, UC {
   this.c.MJ();
   }
 
-  private void CopyInternalValue (string key, XoC row, bool pending, Xqq values) {
+  private void CopyInternalValue (string key, NamedValues row, bool pending, Xqq values) {
   string value = row.Ab(key, 0);
 
   // An empty value or the all-zero datetime falls back to the context value of the same key.
@@ -223,7 +223,7 @@ internal class SelectOperation : Caq, TC, UC {
   /// Reads sibling categories at one nesting level as parent_id, 1_parent_id, and so on, then
   /// recurses into each sibling's children_data_ prefix.
   /// </summary>
-  private void ReadCategories (XoC row, string key, string prefix, int level, aZm<int, int> counts) {
+  private void ReadCategories (NamedValues row, string key, string prefix, int level, aZm<int, int> counts) {
   string path = prefix + key;
 
   int count = 0;
@@ -250,7 +250,7 @@ internal class SelectOperation : Caq, TC, UC {
   }
   }
 
-  private void WriteCategoryRow (XoC row, string path) {
+  private void WriteCategoryRow (NamedValues row, string path) {
   this.c.CU("ParentId", row.Mk(path));
 
   this.c.CU("IsActive", row.Mk(pq.yj(path, "parent_id", "is_active")));

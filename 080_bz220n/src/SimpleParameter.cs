@@ -6,11 +6,11 @@ using bz220n;
 /// A parameter with a simple type: type, format, array items, numeric bounds, item counts and
 /// allowed values.
 /// </summary>
-internal abstract class SimpleParameter<CXr> : ParameterBase, CXT, CXi {
+internal abstract class SimpleParameter<CXr> : ParameterBase, ISimpleParameter, IParameter {
     protected internal string G;
     protected internal string u;
     protected internal string k;
-    protected internal CXq ctz;
+    protected internal IPropertySchema ctz;
     /// <summary>
     /// Hides the inherited field of the same name. Fg and FP use this one, while FD and Nz reach
     /// the base one.
@@ -64,10 +64,10 @@ internal abstract class SimpleParameter<CXr> : ParameterBase, CXT, CXi {
             p = list;
         }
     }
-    public CXq FM() {
+    public IPropertySchema FM() {
         return ctz;
     }
-    public void Fl(CXq value) {
+    public void Fl(IPropertySchema value) {
         ctz = value;
     }
     public string FH() {

@@ -4,7 +4,7 @@ using bz220n;
 /// String property with an optional format. J here hides the base object value, so W and Ny reach
 /// different fields.
 /// </summary>
-internal class StringProperty : PropertySchema, CXq {
+internal class StringProperty : PropertySchema, IPropertySchema {
     protected internal Xqp<string> J;
     protected internal string i;
     protected internal string g = null;

@@ -9,10 +9,10 @@ internal class SwaggerSpec {
     protected internal ApiInfo u;
     protected internal string cuh;
     protected internal string g;
-    protected internal Xqp<CmK> Q;
+    protected internal Xqp<ApiTag> Q;
     protected internal Xqp<UrlScheme> J;
     protected internal aZm<string, PathItem> c;
-    protected internal aZm<string, CXo> cui;
+    protected internal aZm<string, IModel> cui;
     private afe<Cmp> entries = new afe<Cmp>();
     private afe<string> names = new afe<string>();
     public void p(string value) {
@@ -30,7 +30,7 @@ internal class SwaggerSpec {
     public void T(Xqp<UrlScheme> value) {
         this.J = value;
     }
-    public void r(Xqp<CmK> value) {
+    public void r(Xqp<ApiTag> value) {
         Q = value; 
     }
     public aZm<string, PathItem> e() {
@@ -39,10 +39,10 @@ internal class SwaggerSpec {
     public void d(aZm<string, PathItem> value) {
         c = value; 
     }
-    public aZm<string, CXo> W() {
+    public aZm<string, IModel> W() {
         return cui;
     }
-    public void Y(aZm<string, CXo> value) {
+    public void Y(aZm<string, IModel> value) {
         cui = value;
     }
     /// <summary>
@@ -54,11 +54,11 @@ internal class SwaggerSpec {
         string schemaRef = "";
         ApiResponse response = operation.m().u("200");
         if (response != null) {
-            CXq schema = response.u();
+            IPropertySchema schema = response.u();
             if (schema is RefProperty) {
                 schemaRef = ((RefProperty) schema).e();
             } else if (schema is ArrayProperty) {
-                CXq items = ((ArrayProperty) schema).V();
+                IPropertySchema items = ((ArrayProperty) schema).V();
                 if (items is RefProperty) {
                     schemaRef = ((RefProperty) items).e();
                 }
@@ -71,13 +71,13 @@ internal class SwaggerSpec {
     /// Returns an empty table when the name is absent and the model's own table (possibly null)
     /// when it is present. A non-ObjectTypeModel entry throws InvalidCastException, and W() must not be null.
     /// </summary>
-    public aZm<string, CXq> pp(string name) {
-        aZm<string, CXq> properties = new aZm<string, CXq>();
+    public aZm<string, IPropertySchema> pp(string name) {
+        aZm<string, IPropertySchema> properties = new aZm<string, IPropertySchema>();
         ObjectTypeModel model = (ObjectTypeModel) this.W().u(name);
         if (model != null) {
             properties = model.p();
         }
-        aZm<string, CXq> result = properties;
+        aZm<string, IPropertySchema> result = properties;
         return result;
     }
     /// <summary>

@@ -2,8 +2,8 @@ using System.Data.SqlTypes;
 using EvdeFen.Sql;
 
 namespace bz220n {
-internal class TestConnectionOperation : Caq, TC {
-  public void lz (XNT context) {
+internal class TestConnectionOperation : OperationBase, IOperation {
+  public void lz (OperationContext context) {
   this.d(context);
 
   this.E.Ag("requesttype", "GET");
@@ -12,7 +12,7 @@ internal class TestConnectionOperation : Caq, TC {
 
   this.E.Ag("repeatElementXPath", "/json/paths/");
 
-  XoC[] rows = context.CI(new CXX(), this.E);
+  NamedValues[] rows = context.CI(new MagentoRequestOperation(), this.E);
 
   // An answer shorter than 1500 characters is taken to mean the credentials were rejected.
   if (rows[0].My().Length < 1500) {

@@ -6,10 +6,10 @@ using EvdeFen.Sql;
 namespace bz220n {
 using System.Xml.XPath;
 
-internal class UpdateOperation : Caq, TC, UC {
+internal class UpdateOperation : OperationBase, IOperation, IRowHandler {
   internal afe<string[]> L = new afe<string[]>();
 
-  public void lz (XNT context) {
+  public void lz (OperationContext context) {
   this.d(context);
 
   foreach (EvdeFen.Sql.ColumnInfo column in this.Q.B()) {
@@ -25,7 +25,7 @@ internal class UpdateOperation : Caq, TC, UC {
   this.E.Ag("requesttype", "PUT");
   this.E.Ag("postdata", this.m(this.p.e()));
 
-  this.c.lA(new CXX(), this.E, this);
+  this.c.lA(new MagentoRequestOperation(), this.E, this);
   }
 
   public string tR () {
@@ -33,11 +33,11 @@ internal class UpdateOperation : Caq, TC, UC {
   }
 
   protected internal string m (afe<rB> changes) {
-  afe<po> keys = new afe<po>();
+  afe<UrlValue> keys = new afe<UrlValue>();
 
   // Orders are always addressed by their "id" key; other tables use the statement's own keys.
   if (pq.Np(this.B, "orders")) {
-  po key = this.p.G();
+  UrlValue key = this.p.G();
   key.E = "id";
   keys.Add(key);
   }
@@ -49,11 +49,11 @@ internal class UpdateOperation : Caq, TC, UC {
   // object.
   string current = this.FetchCurrentRecord(keys);
 
-  Cmo builder = new Cmo();
+  JsonTreeReader builder = new JsonTreeReader();
 
-  Xqp<Cmq> nodes = new Xqp<Cmq>();
+  Xqp<JsonNode> nodes = new Xqp<JsonNode>();
 
-  Xqp<Cmq> tree = builder.S("/json", "json", current, false);
+  Xqp<JsonNode> tree = builder.S("/json", "json", current, false);
 
   Xqe<rB> enumerator = changes.W();
   try {
@@ -66,35 +66,35 @@ internal class UpdateOperation : Caq, TC, UC {
 
   string[] path = pq.yd("/json/" + column.GetExtraInfo("OTHER:XPATH"), true, "/");
 
-  string dataType = aXX.i(column.GetDataType());
+  string dataType = DbTypeNames.i(column.GetDataType());
 
   if (!pq.Lb(column.GetExtraInfo("OTHER:AGGREGATENAME"))) {
   // Aggregate columns drop the existing node and rebuild it, as an array when the value starts
   // with "[".
-  CmG.e(tree, "/json/" + column.GetExtraInfo("OTHER:XPATH"));
+  JsonTreeWriter.e(tree, "/json/" + column.GetExtraInfo("OTHER:XPATH"));
 
-  CmG.g(nodes, path, dataType, value, (pq.yu(value, "[", true) ? Xe<Xi>.J : Xe<Xi>.M), false, false, false);
+  JsonTreeWriter.g(nodes, path, dataType, value, (pq.yu(value, "[", true) ? Xe<Xi>.J : Xe<Xi>.M), false, false, false);
   }
   else if (pq.NA(column.GetExtraInfo("OTHER:ISCUSTOMATTR"), false)) {
   // Custom attributes are located by matching the first child value to the column name; when
   // nothing matches, the empty node makes L(1) unusable.
-  Cmq attribute = this.FindCustomAttribute(change, tree);
+  JsonNode attribute = this.FindCustomAttribute(change, tree);
 
   path = pq.yd(attribute.d.L(1).h, true, "/");
 
-  CmG.e(tree, attribute.d.L(1).h);
+  JsonTreeWriter.e(tree, attribute.d.L(1).h);
 
-  CmG.g(nodes, path, "", value, Xe<Xi>.J, false, false, false);
+  JsonTreeWriter.g(nodes, path, "", value, Xe<Xi>.J, false, false, false);
   }
   else {
-  CmG.h(nodes, path, dataType, value, false, false, false);
+  JsonTreeWriter.h(nodes, path, dataType, value, false, false, false);
   }
   }
   }
   finally {
     if (enumerator != null) ((System.IDisposable)enumerator).Dispose();
   }
-  CmG.r(tree, nodes, 1);
+  JsonTreeWriter.r(tree, nodes, 1);
 
   string required = (this.cta).GetExtraInfo("OTHER:INSERTREQUIRED");
 
@@ -106,18 +106,18 @@ internal class UpdateOperation : Caq, TC, UC {
   this.PrefixPaths(tree, prefix);
   }
 
-  string body = CmG.Y(tree, false, true);
+  string body = JsonTreeWriter.Y(tree, false, true);
 
   return body;
   }
 
-  private Cmq FindCustomAttribute (rB change, Xqp<Cmq> tree) {
-  Cmq empty = new Cmq();
+  private JsonNode FindCustomAttribute (rB change, Xqp<JsonNode> tree) {
+  JsonNode empty = new JsonNode();
 
   if (tree.c() != 0) {
-  foreach (Cmq node in tree.L(0).d) {
+  foreach (JsonNode node in tree.L(0).d) {
   if (pq.Np(node.Q, "custom_attributes")) {
-  foreach (Cmq attribute in node.d) {
+  foreach (JsonNode attribute in node.d) {
   if (pq.Np(attribute.d.L(0).j, change.sX().GetColumnName())) {
   return attribute;
   }
@@ -129,8 +129,8 @@ internal class UpdateOperation : Caq, TC, UC {
   return empty;
   }
 
-  private void PrefixPaths (Xqp<Cmq> nodes, string prefix) {
-  foreach (Cmq node in nodes) {
+  private void PrefixPaths (Xqp<JsonNode> nodes, string prefix) {
+  foreach (JsonNode node in nodes) {
   node.h = pq.yj(node.h, "/json", "/json/" + prefix);
 
   // Nodes with u == -1 get 2 so the depth reflects the extra wrapper level.
@@ -144,8 +144,8 @@ internal class UpdateOperation : Caq, TC, UC {
   }
   }
 
-  private string FetchCurrentRecord (afe<po> keys) {
-  XoC request = this.c.MF();
+  private string FetchCurrentRecord (afe<UrlValue> keys) {
+  NamedValues request = this.c.MF();
 
   pq.ys(this.E, request, false);
 
@@ -158,7 +158,7 @@ internal class UpdateOperation : Caq, TC, UC {
   request.Ag("repeatElementXPath", "/json");
   request.Ag("isUpdate", "true");
 
-  XoC[] rows = this.c.CI(new CXX(), request);
+  NamedValues[] rows = this.c.CI(new MagentoRequestOperation(), request);
   // An update with no existing record fails before any PUT is sent.
   if (rows.Length == 0) {
   throw ProviderErrors.i("500", "No records found.");
@@ -169,7 +169,7 @@ internal class UpdateOperation : Caq, TC, UC {
   return result;
   }
 
-  public void tH (XoC row) {
+  public void tH (NamedValues row) {
   for (int index = 0; index < this.L.AF(); index++) {
   string[] key = this.L.Cg(index);
   this.c.CU(key[0], row.Mk(key[1]));

@@ -29,11 +29,11 @@ namespace bz220n
 
 		protected internal Xqp<string[]> urls = new Xqp<string[]>();
 
-		protected internal XoC myProps = null;
+		protected internal NamedValues myProps = null;
 
 		protected internal string schemaurl;
 
-		protected internal XNT view = null;
+		protected internal OperationContext view = null;
 
 		protected internal SqlParser stmt = null;
 
@@ -51,9 +51,9 @@ namespace bz220n
 
 		protected internal string conn_key = "";
 
-		protected internal TT tableInfo;
+		protected internal TableColumns tableInfo;
 
-		protected internal void initialize(XNT dataView)
+		protected internal void initialize(OperationContext dataView)
 		{
 			view = dataView;
 			dataConn = (IDataConnection) dataView.MM("connection");
@@ -249,7 +249,7 @@ namespace bz220n
 		/// Derives a table name from a service name: "RepositoryV1" is stripped, Management
 		/// services take their name from the last path part, and known names are mapped.
 		/// </summary>
-		protected internal string getTableName(string apiendpoint, string endpoint, CCl type)
+		protected internal string getTableName(string apiendpoint, string endpoint, OperationMethod type)
         {
 			var tablename = "";
 
@@ -267,7 +267,7 @@ namespace bz220n
 			// "{...}" parameter or another type marks the endpoint to be skipped.
 			if (apiendpoint.EndsWith("ManagementV1") && !apiendpoint.Equals("catalogProductAttributeMediaGalleryManagementV1"))
 			{
-				if (type == CCl.V)
+				if (type == OperationMethod.V)
 				{
 					if (endpoint.EndsWith("/"))
 					{

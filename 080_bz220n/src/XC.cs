@@ -11,9 +11,9 @@ namespace bz220n
     /// <summary>
     /// Deletes one row through a DELETE request to the URL built from the statement.
     /// </summary>
-    internal class EvdeFenSelector : XBase, TC, UC
+    internal class EvdeFenSelector : XBase, IOperation, IRowHandler
 	{
-		public void lz(XNT dataView)
+		public void lz(OperationContext dataView)
 		{
 			base.initialize(dataView);
 
@@ -21,7 +21,7 @@ namespace bz220n
 
 			myProps.Ag("url", base.nativeCachedTable.x());
 			myProps.Ag("requesttype", "DELETE");
-			view.lA(new CXX(), myProps, this);
+			view.lA(new MagentoRequestOperation(), myProps, this);
 		}
 
 		public string tR()
@@ -29,7 +29,7 @@ namespace bz220n
 			return "";
 		}
 
-		public void tH(XoC res)
+		public void tH(NamedValues res)
 		{
 			// Any result containing "true" counts as one affected row; otherwise no row is
 			// reported.
@@ -43,16 +43,16 @@ namespace bz220n
 		}
 	}
 
-	internal class EvdeFenExecuter : XBase, TC
+	internal class EvdeFenExecuter : XBase, IOperation
 	{
-		public void lz(XNT dataView)
+		public void lz(OperationContext dataView)
 		{
 			base.initialize(dataView);
             string operationName = dataView.MC("operationName");
 
 			if (pq.Np(operationName, "FireAction"))
 			{
-				dataView.CF(new CXm(), myProps);
+				dataView.CF(new FireActionOperation(), myProps);
 			}
 		}
 
@@ -65,10 +65,10 @@ namespace bz220n
 	/// <summary>
 	/// Inserts a row: Customers is sent with PUT, every other table with POST.
 	/// </summary>
-	internal class EvdeFenInserter : XBase, TC, UC
+	internal class EvdeFenInserter : XBase, IOperation, IRowHandler
 	{
-		private Xqp<XoC> result = new Xqp<XoC>();
-		public void lz(XNT dataView)
+		private Xqp<NamedValues> result = new Xqp<NamedValues>();
+		public void lz(OperationContext dataView)
 		{
 			base.initialize(dataView);
 
@@ -82,7 +82,7 @@ namespace bz220n
             myProps.Ag("repeatelementxpath", "/json");  
             myProps.Ag("postdata", getJson(base.nativeCachedTable.e()));
 
-			view.lA(new CXX(), myProps, this);
+			view.lA(new MagentoRequestOperation(), myProps, this);
 
             // Writes a summary row with one affected row, then one row per response carrying the
             // response count as affected rows.
@@ -94,8 +94,8 @@ namespace bz220n
                 view.MJ();
                 for (int insertedrecords_index = 0; insertedrecords_index < result.c(); insertedrecords_index++)
                 {
-                    XoC insertedcolum = result.L(insertedrecords_index);
-                    XoC newrow = view.MU();
+                    NamedValues insertedcolum = result.L(insertedrecords_index);
+                    NamedValues newrow = view.MU();
                     newrow.Mz(insertedcolum.Mw());
                     newrow.Hv(insertedcolum.Mz());
                     newrow.Ag("Success", "true");
@@ -115,7 +115,7 @@ namespace bz220n
 			return null;
 		}
 
-		public void tH(XoC response)
+		public void tH(NamedValues response)
 		{
 			result.Add(response);
 		}
@@ -126,7 +126,7 @@ namespace bz220n
 		/// </summary>
 		protected internal string getJson(afe<rB> columns)
         {
-            XZ jsonbuilder = new XZ();
+            JsonPathWriter jsonbuilder = new JsonPathWriter();
 
             TableInfo tableInfo = eN.q(view, this.tableName, true);
             string parentelement = tableInfo.GetExtraInfo("OTHER:INSERTREQUIRED");
@@ -145,7 +145,7 @@ namespace bz220n
 
                     if(!colum.GetIsReadonly()){
                         var xpath = !pq.Lb(colum.GetExtraInfo("OTHER:XPATH")) ? colum.GetExtraInfo("OTHER:XPATH") : colum.GetExtraInfo("OTHER:INTERNALNAME");
-                        var type = aXX.i(colum.GetDataType());
+                        var type = DbTypeNames.i(colum.GetDataType());
 
                         if (!pq.Lb(colum.GetExtraInfo("OTHER:AGGREGATENAME")))
                         {
@@ -195,7 +195,7 @@ namespace bz220n
             return json;
 		}
 
-        private void resolveJsonOrders(XZ jsonbuilder, string requiredelement, rB colum, string column, string type, string xpath)
+        private void resolveJsonOrders(JsonPathWriter jsonbuilder, string requiredelement, rB colum, string column, string type, string xpath)
         {
             string value;
             var dataType = getDataType(type);
@@ -216,9 +216,9 @@ namespace bz220n
 
         private string resolveOrderitems(rB colums)
         {
-            var view = ((Gf)this.dataConn).lU();
+            var view = ((MagentoConnection)this.dataConn).lU();
             var stmt = view.B(new SqlTable(colums.sv()));
-            XZ jsonbuilder = new XZ();
+            JsonPathWriter jsonbuilder = new JsonPathWriter();
             jsonbuilder.i(false);
             var currentrecord = eN.B(this.view, "orderitems");
             var itemsIndex = 0;

@@ -11,9 +11,9 @@ namespace bz220n
 	/// </summary>
 	internal class XOAuth
 	{
-		private CaB zeView;
+		private OAuthSettings zeView;
 
-		private XOAuth(CaB view)
+		private XOAuth(OAuthSettings view)
 		{
 			this.zeView = view;
 		}
@@ -21,7 +21,7 @@ namespace bz220n
 		/// <summary>
 		/// Only RS256 is accepted, so any other algorithm setting throws before anything is signed.
 		/// </summary>
-		public static string GetAuthorization(CaB view)
+		public static string GetAuthorization(OAuthSettings view)
 		{
 			XOAuth auth = new XOAuth(view);
 			var authorization = auth.cert();
@@ -35,7 +35,7 @@ namespace bz220n
 		private byte[] cert(String data, int lifetime, String storename, String subject, String commonName){
 			byte[] signBytes = null;
 
-		    mJr objCert = new mJr((mJS)null, new object());
+		    CertificateSigner objCert = new CertificateSigner((mJS)null, new object());
 		    objCert.x(2);
 		    objCert.h(lifetime, storename, subject, commonName);
 		    objCert.S(pq.wE(data));
@@ -87,7 +87,7 @@ namespace bz220n
 			// only when non-empty.
 			if (pq.Lb(this.zeView.NQ()))
 			{
-				throw Caa.c("OAuthException", "The OAuth JWT Issuer, OAuth JWT Scope, OAuth JWT Audience properties must be specified.", new object[0]);
+				throw SignInErrors.c("OAuthException", "The OAuth JWT Issuer, OAuth JWT Scope, OAuth JWT Audience properties must be specified.", new object[0]);
 			}
 
 			if (!pq.Lb(this.zeView.NZ()))
@@ -190,7 +190,7 @@ namespace bz220n
 			// other properties, so go by the checks here.
 			if (pq.Lb(storename) || pq.Lb(commonName) || lifetime <= 0)
             {
-				throw Caa.c("OAuthException", "The OAuth JWT Store Path, OAuth JWT Store Password, OAuth JWT Scope properties must be specified.", new object[0]);
+				throw SignInErrors.c("OAuthException", "The OAuth JWT Store Path, OAuth JWT Store Password, OAuth JWT Scope properties must be specified.", new object[0]);
 			}
 
 			String headerp = pq.Rn(this.header());
@@ -199,7 +199,7 @@ namespace bz220n
 
 			if (pq.Lb(alg) || !alg.Equals("RS256"))
             {
-				throw Caa.c("OAuthException", "Unknown JWT signature algorithm.", new object[0]);
+				throw SignInErrors.c("OAuthException", "Unknown JWT signature algorithm.", new object[0]);
 			}
 			// The signature covers exactly the encoded "header.claims" text, so both parts must be
 			// encoded before signing and joined with a single dot.

@@ -23,7 +23,7 @@ namespace bz220n
 		/// Method 1 selects S256 hashing for the PKCE challenge; every other value falls back to
 		/// plain.
 		/// </summary>
-		public static string getCodeChallengeMethod(CaB view)
+		public static string getCodeChallengeMethod(OAuthSettings view)
         {
 			string value;
 
@@ -39,7 +39,7 @@ namespace bz220n
 			return value;
 		}
 
-		public static string getCodeChallenge(CaB view)
+		public static string getCodeChallenge(OAuthSettings view)
         {
 			String plainCodeChallenge = view.Nf();
 			String codeChallenge;

@@ -6,7 +6,7 @@ namespace bz220n
 	/// Write-only entity over an output stream: reads return -1, length is unknown (-1), and
 	/// seeking does nothing.
 	/// </summary>
-	internal class XOutputStreamEntity : CaJ, eK
+	internal class XOutputStreamEntity : IBodyStream, eK
 	{
 		private Stream outstream;
 

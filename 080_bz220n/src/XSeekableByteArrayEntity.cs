@@ -6,7 +6,7 @@ namespace bz220n
 	/// Wraps a readable stream and tracks how many bytes were consumed so the position can be moved
 	/// forward, back or reset.
 	/// </summary>
-	internal class XSeekableByteArrayEntity : CaJ, eK
+	internal class XSeekableByteArrayEntity : IBodyStream, eK
 	{
 		protected internal Stream content;
 		protected internal long consumedLength = 0;

@@ -8,9 +8,9 @@ bz220n
 	/// Collects written bytes into a buffer whose text ToString returns; reads are not supported
 	/// and return -1.
 	/// </summary>
-	internal class XTRepeatNodeInputBuilder : CaJ, eK
+	internal class XTRepeatNodeInputBuilder : IBodyStream, eK
 	{
-		private JY objWeb = new JY();
+		private ByteBuffer objWeb = new ByteBuffer();
 
 		public void Nt()
 		{

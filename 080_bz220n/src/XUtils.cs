@@ -18,9 +18,9 @@ namespace bz220n
 		/// Copies connection settings into props and checks those the auth scheme needs: token
 		/// needs accesstoken, basic needs user and password.
 		/// </summary>
-		public static void determineAuthentication(XNT view, XoC props)
+		public static void determineAuthentication(OperationContext view, NamedValues props)
 		{
-			var connection = (Gf)view.MM("connection");
+			var connection = (MagentoConnection)view.MM("connection");
 			eN.c(props, (IDataConnection)connection);
             var authscheme = connection.GetConnectionProperty("authscheme");
             var isbasic = pq.Np(authscheme, "basic");
@@ -99,16 +99,16 @@ namespace bz220n
 		/// Posts the user name and password as JSON to the admin token endpoint and returns the
 		/// token with newlines removed.
 		/// </summary>
-		private static string getAuthToken(XNT view, XoC revprop, string url, string username, string password)
+		private static string getAuthToken(OperationContext view, NamedValues revprop, string url, string username, string password)
 		{
-			XoC authview = view.MF();
+			NamedValues authview = view.MF();
 			pq.ys(revprop, authview, true);
 			authview.Ag("isTokenRequest", "true");
 			authview.Ag("requesttype", "POST");
 			authview.Ag("postData", getXML(username, password));
 			authview.Ag("url", url + "/rest/V1/integration/admin/token");
 
-			XoC[] tokenresponse = view.CI(new CXX(), authview);
+			NamedValues[] tokenresponse = view.CI(new MagentoRequestOperation(), authview);
             // Assumes the response holds at least one record; an empty response fails on index 0.
             var token = pq.yj(tokenresponse[0].Mk("token"), "\n", "");
 
@@ -116,7 +116,7 @@ namespace bz220n
 		}
 		
 		protected internal static string getXML(string username, string password){
-			XZ jsonbuilder = new XZ();
+			JsonPathWriter jsonbuilder = new JsonPathWriter();
             jsonbuilder.w("/json/username", username, 1);
 			jsonbuilder.w("/json/password", password, 1);
 			var json = jsonbuilder.ToString();

@@ -25,7 +25,7 @@ namespace BackEnd.Tests.Provider080
         }
 
         /// <summary>Runs sql through the provider's data-access chain (MagentoProviderSetup.V on the connection) and reads the rows as text.</summary>
-        private static List<string[]> Run(Gf connection, string sql, params QueryParameter[] parameters)
+        private static List<string[]> Run(MagentoConnection connection, string sql, params QueryParameter[] parameters)
         {
             IResultSet result = Execute(connection, sql, parameters);
             List<string[]> rows = new List<string[]>();
@@ -39,7 +39,7 @@ namespace BackEnd.Tests.Provider080
             return value is System.DateTime ? ((System.DateTime)value).ToString("yyyy-MM-dd HH:mm:ss") : System.Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture);
         }
 
-        private static IResultSet Execute(Gf connection, string sql, params QueryParameter[] parameters)
+        private static IResultSet Execute(MagentoConnection connection, string sql, params QueryParameter[] parameters)
         {
             IDataAccess access = connection.DataAccess();
             QueryParameterCollection values = new QueryParameterCollection();
@@ -48,9 +48,9 @@ namespace BackEnd.Tests.Provider080
             return access.ExecuteQuery(access.CreateStatement(new SQLQuery(SqlParser.Parse(sql), 1)), values, 0);
         }
 
-        private static Gf Connect(LocalHttpServer server, string more = "")
+        private static MagentoConnection Connect(LocalHttpServer server, string more = "")
         {
-            return new Gf("URL=" + server.BaseUrl + ";User=admin;Password=secret" + more);
+            return new MagentoConnection("URL=" + server.BaseUrl + ";User=admin;Password=secret" + more);
         }
 
         [Fact]
@@ -58,7 +58,7 @@ namespace BackEnd.Tests.Provider080
         {
             using (LocalHttpServer server = new LocalHttpServer(MagentoService.Store(Products)))
             {
-                Gf connection = Connect(server);
+                MagentoConnection connection = Connect(server);
 
                 List<string[]> rows = Run(connection, "SELECT Sku, Name, Price, CreatedAt, color FROM Products WHERE Name = @name", new QueryParameter("@name", "Strive Bag"));
 
@@ -82,7 +82,7 @@ namespace BackEnd.Tests.Provider080
                 .Select(line => line.Split(' ')).ToDictionary(part => part[0], part => "{'class_id':" + part[0] + ",'class_name':'" + part[1] + "','class_type':'" + part[2] + "'}");
             using (LocalHttpServer server = new LocalHttpServer(MagentoService.Store(Products, classes)))
             {
-                Gf connection = Connect(server, ";PageSize=2;RowScanDepth=2");
+                MagentoConnection connection = Connect(server, ";PageSize=2;RowScanDepth=2");
 
                 Assert.Equal(new[] { "31", "33" }, Run(connection, "SELECT ClassId FROM TaxClass WHERE NOT ClassType = 'PRODUCT'").Select(row => row[0]));
                 Assert.Equal(new[] { "34", "33" }, Run(connection, "SELECT ClassId FROM TaxClass WHERE ClassId > 32 ORDER BY ClassName").Select(row => row[0]));
@@ -120,7 +120,7 @@ namespace BackEnd.Tests.Provider080
         {
             using (LocalHttpServer server = new LocalHttpServer(MagentoService.Store(Products)))
             {
-                Gf connection = Connect(server);
+                MagentoConnection connection = Connect(server);
 
                 Assert.Equal(3, Run(connection, "SELECT Sku FROM Products WHERE CreatedAt > '2024-1-2'").Count);
                 Assert.DoesNotContain("[value]=null", server.Requests.Last().PathAndQuery);
@@ -143,7 +143,7 @@ namespace BackEnd.Tests.Provider080
         {
             using (LocalHttpServer server = new LocalHttpServer(MagentoService.Store(Products, null, Rules())))
             {
-                Gf connection = Connect(server);
+                MagentoConnection connection = Connect(server);
 
                 Assert.Equal(new[] { "1", "2", "4", "5", "6" }, Run(connection, "SELECT RuleId, Name FROM SalesRule WHERE IsActive = true").Select(row => row[0]));
                 Assert.EndsWith("[filters][0][field]=is_active&searchCriteria[filter_groups][0][filters][0][value]=1"
@@ -213,7 +213,7 @@ namespace BackEnd.Tests.Provider080
         {
             using (LocalHttpServer server = new LocalHttpServer(MagentoService.Store(Products)))
             {
-                Gf connection = Connect(server);
+                MagentoConnection connection = Connect(server);
 
                 Assert.ThrowsAny<mo>(() => Execute(connection, "DELETE FROM Products WHERE Sku = 'MB-01' AND Name = 'Strive Bag'"));
                 Assert.ThrowsAny<mo>(() => Execute(connection, "DELETE FROM Products WHERE Sku = 'MB-01' OR Sku = 'MB-02'"));
@@ -230,7 +230,7 @@ namespace BackEnd.Tests.Provider080
         {
             using (LocalHttpServer server = new LocalHttpServer(MagentoService.Store(Products, new Dictionary<string, string> { ["33"] = "{'class_id':33,'class_name':'Retail','class_type':'CUSTOMER'}" })))
             {
-                Gf connection = Connect(server);
+                MagentoConnection connection = Connect(server);
 
                 Assert.ThrowsAny<mo>(() => Execute(connection, "UPDATE TaxClass SET ClassName = 'Lux' WHERE ClassId = 33 AND taxClassId = '34'"));
                 Assert.ThrowsAny<mo>(() => Execute(connection, "DELETE FROM ProductMedia WHERE sku = 'MB-01' AND entryId = '13' AND Id = 11"));
@@ -266,7 +266,7 @@ namespace BackEnd.Tests.Provider080
         [Fact]
         public void AConnectionWithoutUrlIsRefusedBeforeAnyRequest()
         {
-            mo error = Assert.ThrowsAny<mo>(() => new Gf("User=admin;Password=secret").GetTables(null, null, null));
+            mo error = Assert.ThrowsAny<mo>(() => new MagentoConnection("User=admin;Password=secret").GetTables(null, null, null));
 
             Assert.Equal("Connection property url is required.", error.Message);
         }

@@ -5,12 +5,12 @@ using bz220n;
 /// <summary>
 /// Same shape as DateTimeProperty: y is "datetime" and the format is optional.
 /// </summary>
-internal class CCX : PropertySchema, CXq {
-    public CCX() {
+internal class DateProperty : PropertySchema, IPropertySchema {
+    public DateProperty() {
         y = "datetime";
     }
     
-    public CCX(string format) {
+    public DateProperty(string format) {
         y = "datetime";
         t = format;
     }

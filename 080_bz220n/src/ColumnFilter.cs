@@ -6,14 +6,14 @@ namespace bz220n {
 /// Holds a column together with two string values, returned unchanged by a(), L() and V() in
 /// constructor order.
 /// </summary>
-internal class CaV {
+internal class ColumnFilter {
   private EvdeFen.Sql.ColumnInfo column;
 
   private string firstValue;
 
   private string secondValue;
 
-  public CaV (EvdeFen.Sql.ColumnInfo column, string firstValue, string secondValue) {
+  public ColumnFilter (EvdeFen.Sql.ColumnInfo column, string firstValue, string secondValue) {
   this.column = column;
   this.firstValue = firstValue;
   this.secondValue = secondValue;

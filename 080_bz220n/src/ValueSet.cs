@@ -6,22 +6,22 @@ namespace bz220n
 /// Ordered set of distinct values, sorted by Jl; the stored value is always the shared marker, so
 /// only the keys matter.
 /// </summary>
-internal class XmX : aZd<aWr, object>, aWr {
+internal class ValueSet : aZd<IEvaluatorValue, object>, IEvaluatorValue {
     private int kind;
-    private XaU context;
-    public XmX(int kind, XaU context) : base (new XmX.Jl(context)) {
+    private EvaluationContext context;
+    public ValueSet(int kind, EvaluationContext context) : base (new ValueSet.Jl(context)) {
         this.kind = kind;
         this.context = context;
     }
-    public virtual bool bN(aWr value) {
+    public virtual bool bN(IEvaluatorValue value) {
         // For kind 16 a non-empty value is rebuilt through the context before lookup, so equal
         // values of other forms match one key.
         if (kind == 16 && !value.Aw()) {
-            value = new aWV(context.bs(false).vG(value.Ao()));
+            value = new PlainValue(context.bs(false).vG(value.Ao()));
         }
         return ContainsKey(value);
     }
-    public void B(aWr value) {
+    public void B(IEvaluatorValue value) {
         // Adds only when absent, keeping keys unique.
         if (!bN(value)) {
             sv ( value, marker);
@@ -38,7 +38,7 @@ internal class XmX : aZd<aWr, object>, aWr {
         // The set counts as empty when it has no entries.
         return x() == 0;
     }
-    public int tC(aWr other, XaU comparisonContext) {
+    public int tC(IEvaluatorValue other, EvaluationContext comparisonContext) {
         return 0;
     }
     public int Az () {
@@ -48,25 +48,25 @@ internal class XmX : aZd<aWr, object>, aWr {
         return -99;
     }
     private static object marker = new object();
-    public sealed class Jl : IComparer<aWr> {
-        private XaU context;
-        public Jl(XaU context) {
+    public sealed class Jl : IComparer<IEvaluatorValue> {
+        private EvaluationContext context;
+        public Jl(EvaluationContext context) {
             this.context = context;
         }
-        public int Compare(aWr left, aWr right) {
+        public int Compare(IEvaluatorValue left, IEvaluatorValue right) {
             // Empty values sort before all others and equal each other; a non-empty left against
             // an empty right gives int.MaxValue.
             return left.Aw() ? right.Aw()? 0: -2147483647: right.Aw() ? int.MaxValue : left.tC( right, context);
         }
     }
 }
-internal sealed class XmC : XmX {
-    public XmC(XaU context) : base (-99, context) {
+internal sealed class XmC : ValueSet {
+    public XmC(EvaluationContext context) : base (-99, context) {
     }
     /// <summary>
     /// Looks up the value as given, with no conversion for any kind.
     /// </summary>
-    public override bool bN(aWr value) {
+    public override bool bN(IEvaluatorValue value) {
         return ContainsKey(value);
     }
 }

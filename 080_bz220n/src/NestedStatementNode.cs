@@ -5,12 +5,12 @@ namespace bz220n
 /// <summary>
 /// Node of a statement tree that collects the tables each level of nested statements uses.
 /// </summary>
-internal abstract class XmJ<T> : XBU<T> {
-    private afe<XBS<T>> children;
+internal abstract class NestedStatementNode<T> : XBU<T> {
+    private afe<StatementTreeNodeBase<T>> children;
     private SqlStatement statement;
     private T owner;
-    protected XmJ(T owner, SqlStatement statement, XBS<T> parent) : base ( parent) {
-        children = new afe<XBS<T>>();
+    protected NestedStatementNode(T owner, SqlStatement statement, StatementTreeNodeBase<T> parent) : base ( parent) {
+        children = new afe<StatementTreeNodeBase<T>>();
         this.statement = statement;
         this.owner = owner;
     }
@@ -21,7 +21,7 @@ internal abstract class XmJ<T> : XBU<T> {
     protected T Ml () {
         return owner;
     }
-    public afe<XBS<T>> Mt () {
+    public afe<StatementTreeNodeBase<T>> Mt () {
         return children;
     }
     public SqlStatement Ms () {
@@ -32,7 +32,7 @@ internal abstract class XmJ<T> : XBU<T> {
     /// </summary>
     protected int MC () {
         int depth = 0;
-        XBS<T> current = bH ();
+        StatementTreeNodeBase<T> current = bH ();
         while (current != null) {
             current = current.bH ();
             depth++;
@@ -45,18 +45,18 @@ internal abstract class XmJ<T> : XBU<T> {
             bF(children);
         } catch (Exception) {}
     }
-    protected virtual void bF(afe<XBS<T>> items) {
+    protected virtual void bF(afe<StatementTreeNodeBase<T>> items) {
         items.Clear();
     }
 
     /// <summary>
     /// Children are visited before this node, so the visitor sees leaves first.
     /// </summary>
-    protected override void Qk<TVisit>(XaZ<TVisit, T> visitor) {
-        Xqe<XBS<T>> items = Mt().W();
+    protected override void Qk<TVisit>(IStatementTreeVisitor<TVisit, T> visitor) {
+        Xqe<StatementTreeNodeBase<T>> items = Mt().W();
         try {
             while (items.MoveNext()) {
-                XBS<T> child = items.Current;
+                StatementTreeNodeBase<T> child = items.Current;
                 child.QI<TVisit>(visitor);
             }
         } finally {
@@ -70,27 +70,27 @@ internal abstract class XmJ<T> : XBU<T> {
     /// Tables are registered under this node's depth before the levels are processed, and
     /// state.DQ(true) is set only after all levels finish.
     /// </summary>
-    public void V(aHr state) {
+    public void V(EvaluationState state) {
         this.B (state);
         ProcessLevel(0, state);
         state.DQ(true);
     }
-    public void B(aHr state) {
+    public void B(EvaluationState state) {
         afe<SqlTable> tables = sQ( state, Ms());
         state.tI (MC (), tables);
     }
     /// <summary>
-    /// Depth-first: nested XmJ children run with level + 1 before sb runs for this level, so the
+    /// Depth-first: nested NestedStatementNode children run with level + 1 before sb runs for this level, so the
     /// deepest level is handled first.
     /// </summary>
-    private void ProcessLevel(int level, aHr state) {
-        Xqe<XBS<T>> items = Mt().W();
+    private void ProcessLevel(int level, EvaluationState state) {
+        Xqe<StatementTreeNodeBase<T>> items = Mt().W();
         try {
             while (items.MoveNext()) {
-                XBS<T> child = items.Current;
+                StatementTreeNodeBase<T> child = items.Current;
                 // Children of other types are skipped here.
-                if (child is XmJ<T>) {
-                    ((XmJ<T>)child).ProcessLevel( level + 1, state);
+                if (child is NestedStatementNode<T>) {
+                    ((NestedStatementNode<T>)child).ProcessLevel( level + 1, state);
                 }
             }
         } finally {
@@ -100,8 +100,8 @@ internal abstract class XmJ<T> : XBU<T> {
         }
         sb (level, state);
     }
-    protected abstract void sb (int level, aHr state);
-    protected virtual afe<SqlTable> sQ (aHr state, SqlStatement sqlStatement) {
+    protected abstract void sb (int level, EvaluationState state);
+    protected virtual afe<SqlTable> sQ (EvaluationState state, SqlStatement sqlStatement) {
         afe<SqlTable> tables = new afe<SqlTable>();
         SqlTable table = GetStatementTable ();
         // A statement without a table gives an empty list, not null.

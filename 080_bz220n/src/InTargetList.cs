@@ -5,23 +5,23 @@ namespace bz220n
 /// <summary>
 /// Holds the target values of an IN condition; the base is named "IN(targets)" and passed true.
 /// </summary>
-internal sealed class Xma : aHd {
+internal sealed class InTargetList : ListNode {
     private int[] weights;
-    public Xma(aWH node) : base("IN(targets)", node, true) {
+    public InTargetList(ExpressionNode node) : base("IN(targets)", node, true) {
     }
     public SqlExpression[] r(SqlTable table) {
         SqlExpression[] expressions = new SqlExpression[AF()];
         int index = 0;
-        Xqe<aWr> items = W();
+        Xqe<IEvaluatorValue> items = W();
         try {
             while (items.MoveNext()) {
-                aWr item = items.Current;
+                IEvaluatorValue item = items.Current;
                 // Every item must be a column reference on the given table's alias; one item that
                 // is not gives null, never a partial array.
-                if (!(item is aZB) || !XJp.r(((aZB)item).QI().GetAlias(), table.GetAlias())) {
+                if (!(item is ColumnValue) || !XJp.r(((ColumnValue)item).QI().GetAlias(), table.GetAlias())) {
                     return null;
                 }
-                expressions[index++] = ((aZB)item).QR();
+                expressions[index++] = ((ColumnValue)item).QR();
             }
         } finally {
             if (items != null) {
@@ -37,7 +37,7 @@ internal sealed class Xma : aHd {
     /// Walks to the topmost node and asks it; the node alone at the top gives false.
     /// </summary>
     public override bool DC() {
-        aWH node = this;
+        ExpressionNode node = this;
         while (node.DX() != null) {
             node = node.DX();
         }

@@ -3,8 +3,8 @@ using bz220n;
 /// <summary>
 /// Path parameter. The location is "path", and N is set to true at construction.
 /// </summary>
-internal class CCr : SimpleParameter<CCr> {
-    public CCr() {
+internal class PathParameter : SimpleParameter<PathParameter> {
+    public PathParameter() {
         NP("path");
         No(true);
     }

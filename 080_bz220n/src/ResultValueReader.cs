@@ -2,12 +2,12 @@ using System.Data.SqlTypes;
 using EvdeFen.Sql;
 
 namespace bz220n {
-internal sealed class CXC : XZr {
+internal sealed class ResultValueReader : SingleValueReader {
   private readonly bool keepRawValue;
 
   private string valueColumn = "result";
 
-  internal CXC (XNT context, bool isTokenRequest, bool isUpdate) : base(context) {
+  internal ResultValueReader (OperationContext context, bool isTokenRequest, bool isUpdate) : base(context) {
   this.keepRawValue = isUpdate;
 
   if (isTokenRequest) {

@@ -6,7 +6,7 @@ using EvdeFen.Sql;
 namespace bz220n {
 using System.Xml.XPath;
 
-internal class CXX : XZp {
+internal class MagentoRequestOperation : HttpOperation {
   internal int i = -1;
 
   internal int X = -1;
@@ -19,9 +19,9 @@ internal class CXX : XZp {
 
   private int resultsSoFar = 0;
 
-  public override void o (XNT context) {
+  public override void o (OperationContext context) {
 
-  XoC row = context.MU();
+  NamedValues row = context.MU();
 
   if (this.i == -1) {
   this.i = pq.Ng(row.Ab("__totalCount__", 0), -1);
@@ -35,7 +35,7 @@ internal class CXX : XZp {
   this.rowCount++;
   // Paging continues only while currentPage*pageSize is below the total and the page was fully
   // consumed.
-  if (this.X * this.M < this.i && this.rowCount <= this.M && ((XZq) this.A).i.p().AF() == this.rowCount) {
+  if (this.X * this.M < this.i && this.rowCount <= this.M && ((JsonResponseReader) this.A).i.p().AF() == this.rowCount) {
   // No next link once rows read so far reach a positive LIMIT.
   if (!((this.limit <= 0 || this.rowCount + this.resultsSoFar >= this.limit) && this.limit != -1)) {
   string url = this.v.MC("url");
@@ -56,7 +56,7 @@ internal class CXX : XZp {
   }
   }
 
-  public override void lz (XNT context) {
+  public override void lz (OperationContext context) {
   if (!pq.Lb(context.MC("limit"))) {
   this.limit = int.Parse(context.MC("limit"));
   }
@@ -66,7 +66,7 @@ internal class CXX : XZp {
   base.lz(context);
   }
 
-  public override XZC UR () {
+  public override ResponseReader UR () {
   string requestType = v.MC("requesttype");
 
   bool isTokenRequest = pq.NA(v.MC("isTokenRequest"), false);
@@ -80,14 +80,14 @@ internal class CXX : XZp {
   // Deletes, token requests, inventory PUTs and update reads return a single raw value rather than
   // parsed rows.
   if (isDelete || isTokenRequest || isInventoryPut || isUpdate) {
-  return new CXC(v, isTokenRequest, isUpdate);
+  return new ResultValueReader(v, isTokenRequest, isUpdate);
   }
-  XZq parser = new XZq(this.v, false);
+  JsonResponseReader parser = new JsonResponseReader(this.v, false);
   (parser.i).e(this);
   (parser.h).B("json/search_criteria/page_size", "__pageSize__");
   (parser.h).B("json/search_criteria/current_page", "__currentPage__");
   (parser.h).B("total_count", "__totalCount__");
-  (parser.i).G(Xd.acl);
+  (parser.i).G(JsonRowReader.acl);
   parser.UF();
   return parser;
   }
@@ -125,7 +125,7 @@ internal class CXX : XZp {
   this.cqg.d("application/json");
   }
 
-  public CXX () {
+  public MagentoRequestOperation () {
   }
 
 

@@ -3,18 +3,18 @@ using System.Data.SqlTypes;
 using EvdeFen.Sql;
 
 namespace bz220n {
-internal class CXm : TC, XJ {
-  private Gf connection;
+internal class FireActionOperation : IOperation, IResponseRowHandler {
+  private MagentoConnection connection;
 
   private Xqq actions = new Xqq();
 
-  public void lz (XNT context) {
+  public void lz (OperationContext context) {
 
-  XoC settings = context.MF();
+  NamedValues settings = context.MF();
 
   pq.ys(context.MH(), settings, false);
 
-  this.connection = ((Gf) context.MM("connection"));
+  this.connection = ((MagentoConnection) context.MM("connection"));
 
   string baseUrl = settings.Mk("Url");
 
@@ -36,7 +36,7 @@ internal class CXm : TC, XJ {
   throw ProviderErrors.i("500", "Action not supported");
   }
 
-  bz220n.CXJ action = (bz220n.CXJ) this.actions.K(key);
+  bz220n.StoreAction action = (bz220n.StoreAction) this.actions.K(key);
 
   string path = action.p();
 
@@ -51,7 +51,7 @@ internal class CXm : TC, XJ {
   // Url/rest/V1/orders/5/cancel.
   path = baseUrl + "/rest" + pq.yj(path, "{id}", id);
 
-  aW request = new aW(settings);
+  ServiceRequest request = new ServiceRequest(settings);
 
   request.HK(path);
 
@@ -60,11 +60,11 @@ internal class CXm : TC, XJ {
 
   request.UU("Bearer " + token);
 
-  af httpCall = new af(request);
+  HttpExchange httpCall = new HttpExchange(request);
 
-  string json = new aS().q(httpCall);
+  string json = new HttpRequestSender().q(httpCall);
 
-  Xd reader = new Xd(context);
+  JsonRowReader reader = new JsonRowReader(context);
   reader.e(this);
   reader.p(json, "/json");
 
@@ -77,17 +77,17 @@ internal class CXm : TC, XJ {
   }
 
   private void RegisterActions () {
-  this.actions.B("cancelorder", new bz220n.CXJ("/V1/orders/{id}/cancel", "update,upsert"));
-  this.actions.B("emailorder", new bz220n.CXJ("/V1/orders/{id}/emails", "insert"));
-  this.actions.B("holdorder", new bz220n.CXJ("/V1/orders/{id}/hold", "update,upsert"));
-  this.actions.B("unholdorder", new bz220n.CXJ("/V1/orders/{id}/unhold", "update,upsert"));
-  this.actions.B("emailinvoice", new bz220n.CXJ("/V1/invoices/{id}/emails", "insert"));
-  this.actions.B("voidinvoice", new bz220n.CXJ("/V1/invoices/{id}/void", "update,upsert"));
-  this.actions.B("captureinvoice", new bz220n.CXJ("/V1/invoices/{id}/capture", "update,upsert"));
+  this.actions.B("cancelorder", new bz220n.StoreAction("/V1/orders/{id}/cancel", "update,upsert"));
+  this.actions.B("emailorder", new bz220n.StoreAction("/V1/orders/{id}/emails", "insert"));
+  this.actions.B("holdorder", new bz220n.StoreAction("/V1/orders/{id}/hold", "update,upsert"));
+  this.actions.B("unholdorder", new bz220n.StoreAction("/V1/orders/{id}/unhold", "update,upsert"));
+  this.actions.B("emailinvoice", new bz220n.StoreAction("/V1/invoices/{id}/emails", "insert"));
+  this.actions.B("voidinvoice", new bz220n.StoreAction("/V1/invoices/{id}/void", "update,upsert"));
+  this.actions.B("captureinvoice", new bz220n.StoreAction("/V1/invoices/{id}/capture", "update,upsert"));
   }
 
-  private string RequestAdminToken (XNT context, XoC settings, string baseUrl) {
-  XoC request = context.MF();
+  private string RequestAdminToken (OperationContext context, NamedValues settings, string baseUrl) {
+  NamedValues request = context.MF();
 
   pq.ys(settings, request, true);
 
@@ -99,7 +99,7 @@ internal class CXm : TC, XJ {
 
   request.Ag("url", baseUrl + tokenPath);
 
-  XoC[] rows = context.CI(new CXX(), request);
+  NamedValues[] rows = context.CI(new MagentoRequestOperation(), request);
 
   string token = rows[0].Mk("token");
 
@@ -110,7 +110,7 @@ internal class CXm : TC, XJ {
   /// Builds {"username":..., "password":...} for the admin token endpoint.
   /// </summary>
   private string BuildTokenBody (string user, string password) {
-  XZ json = new XZ();
+  JsonPathWriter json = new JsonPathWriter();
   json.w("/json/username", user, 1);
   json.w("/json/password", password, 1);
 
@@ -123,23 +123,23 @@ internal class CXm : TC, XJ {
   return null;
   }
 
-  public void o (XNT context) {
+  public void o (OperationContext context) {
   }
 
-  public void w (afe<XoC> rows) {
+  public void w (afe<NamedValues> rows) {
   }
 
-  public CXm () {
+  public FireActionOperation () {
   }
 
 
 }
-internal sealed class CXJ {
+internal sealed class StoreAction {
   private string path;
 
   private string operations;
 
-  public CXJ (string path, string operations) {
+  public StoreAction (string path, string operations) {
   this.path = path;
   this.operations = operations;
   }

@@ -2,19 +2,19 @@ using System.Data.SqlTypes;
 using EvdeFen.Sql;
 
 namespace bz220n {
-internal class CXf : TC {
+internal class GetOAuthAuthorizationUrlOperation : IOperation {
 
   public string tR () {
   return "";
   }
 
-  public void lz (XNT context) {
+  public void lz (OperationContext context) {
 
-  CaB oauth = bz220n.OAuthSetup.B(context);
+  OAuthSettings oauth = bz220n.OAuthSetup.B(context);
 
   // Returns the authorization URL together with the request token and secret, for the WEB mode to
   // use afterwards.
-  context.CU("url", CBU.K(oauth, context, true));
+  context.CU("url", OAuth1SignIn.K(oauth, context, true));
 
   context.CU("AuthToken", oauth.NG());
 
@@ -22,7 +22,7 @@ internal class CXf : TC {
   context.MJ();
   }
 
-  public CXf () {
+  public GetOAuthAuthorizationUrlOperation () {
   }
 
 

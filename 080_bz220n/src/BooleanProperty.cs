@@ -1,10 +1,10 @@
 namespace bz220n {
 using System;
 using bz220n;
-internal class CXZ : PropertySchema, CXq {
+internal class BooleanProperty : PropertySchema, IPropertySchema {
     protected internal bool S;
 
-    public CXZ() {
+    public BooleanProperty() {
         y = "boolean";
     }
     /// <summary>
@@ -22,8 +22,8 @@ internal class CXZ : PropertySchema, CXq {
     /// Parse failures are swallowed, so null or bad text leaves S unchanged, and this is still
     /// returned.
     /// </summary>
-    public CXZ j(string text) {
-        CXZ result;
+    public BooleanProperty j(string text) {
+        BooleanProperty result;
         if (text != null) {
             try {
                 this.Y(bool.Parse(text));
