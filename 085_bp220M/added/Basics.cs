@@ -60,7 +60,7 @@ namespace bp220M
         }
 
         /// <summary>Copies the attributes of from into to; an attribute to already holds is kept unless overwrite.</summary>
-        public static void kX(mws from, mws to, bool overwrite)
+        public static void kX(ScriptItem from, ScriptItem to, bool overwrite)
         {
             foreach (KeyValuePair<string, List<string>> attribute in from.Attributes())
             {
@@ -86,11 +86,11 @@ namespace bp220M
     }
 
     /// <summary>A text builder.</summary>
-    internal sealed class msw
+    internal sealed class TextBuilder
     {
         private readonly StringBuilder text = new StringBuilder();
 
-        public msw DH(string value)
+        public TextBuilder DH(string value)
         {
             text.Append(value);
             return this;
@@ -163,7 +163,7 @@ namespace bp220M
     }
 
     /// <summary>A map of names to values that keeps the order in which names were added.</summary>
-    internal sealed class mHN : KeyValueMap<object, object>
+    internal sealed class OrderedMap : KeyValueMap<object, object>
     {
         private readonly List<object> order = new List<object>();
 
@@ -185,7 +185,7 @@ namespace bp220M
         }
     }
 
-    /// <summary>Walks the keys of an mHN: Do moves on, DI is the key reached.</summary>
+    /// <summary>Walks the keys of an OrderedMap: Do moves on, DI is the key reached.</summary>
     internal sealed class mHF
     {
         private readonly List<object> keys;
@@ -208,12 +208,12 @@ namespace bp220M
     }
 
     /// <summary>A name/value pair of a request path (j the name, n the value).</summary>
-    internal sealed class lN
+    internal sealed class PathParameter
     {
         public string j;
         public string n;
 
-        public lN(string name, string value)
+        public PathParameter(string name, string value)
         {
             j = name;
             n = value;
@@ -221,7 +221,7 @@ namespace bp220M
     }
 
     /// <summary>A byte buffer that reads as UTF-8 text.</summary>
-    internal sealed class KT
+    internal sealed class Utf8Buffer
     {
         private byte[] data = new byte[0];
 
@@ -231,7 +231,7 @@ namespace bp220M
         }
 
         /// <summary>Appends the bytes of other.</summary>
-        public void O(KT other)
+        public void O(Utf8Buffer other)
         {
             byte[] joined = new byte[data.Length + other.data.Length];
             Buffer.BlockCopy(data, 0, joined, 0, data.Length);
@@ -304,46 +304,46 @@ namespace bp220M
     }
 
     /// <summary>A date and time (held in UTC) as the service writes it.</summary>
-    internal sealed class ep
+    internal sealed class ServiceDateTime
     {
         private DateTimeOffset value;
 
-        public ep()
+        public ServiceDateTime()
         {
             value = DateTimeOffset.UtcNow;
         }
 
-        private ep(DateTimeOffset value)
+        private ServiceDateTime(DateTimeOffset value)
         {
             this.value = value;
         }
 
         /// <summary>The date read from text; for an empty text the earliest one (1970-01-01 UTC), so a search from it misses no row.</summary>
-        public static ep j(string text)
+        public static ServiceDateTime j(string text)
         {
-            return Ad.dw(text) ? new ep(DateTimeOffset.FromUnixTimeSeconds(0)) : v(text, false, true);
+            return Ad.dw(text) ? new ServiceDateTime(DateTimeOffset.FromUnixTimeSeconds(0)) : v(text, false, true);
         }
 
         /// <summary>The current time.</summary>
-        public static ep w()
+        public static ServiceDateTime w()
         {
-            return new ep(DateTimeOffset.UtcNow);
+            return new ServiceDateTime(DateTimeOffset.UtcNow);
         }
 
         /// <summary>The date read from text (any invariant form; no offset counts as local unless assumeUtc).</summary>
-        public static ep v(string text, bool exact, bool assumeUtc)
+        public static ServiceDateTime v(string text, bool exact, bool assumeUtc)
         {
             DateTimeOffset parsed;
             DateTimeStyles styles = assumeUtc ? DateTimeStyles.AssumeUniversal : DateTimeStyles.AssumeLocal;
             if (!DateTimeOffset.TryParse(text, CultureInfo.InvariantCulture, styles, out parsed))
                 throw ErrorMessageCatalog.K("500", "The value '{0}' is not a valid date.", text);
-            return new ep(parsed.ToUniversalTime());
+            return new ServiceDateTime(parsed.ToUniversalTime());
         }
 
         /// <summary>The same time in UTC.</summary>
-        public ep V()
+        public ServiceDateTime V()
         {
-            return new ep(value.ToUniversalTime());
+            return new ServiceDateTime(value.ToUniversalTime());
         }
 
         /// <summary>Adds months.</summary>
@@ -390,18 +390,18 @@ namespace bp220M
     }
 
     /// <summary>A catalogue of localized messages (ErrorMessageCatalog).</summary>
-    internal interface vx
+    internal interface IMessageSource
     {
         string C(string language, string message);
     }
 
     /// <summary>Builds errors from a message catalogue.</summary>
-    internal static class KO
+    internal static class ErrorFactory
     {
         /// <summary>The language the catalogues localize to.</summary>
         public static readonly string e = "ko";
 
-        public static eH k(vx catalogue, string code, string message, params object[] args)
+        public static eH k(IMessageSource catalogue, string code, string message, params object[] args)
         {
             string language = CultureInfo.CurrentUICulture.TwoLetterISOLanguageName;
             string text = catalogue.C(language, message);

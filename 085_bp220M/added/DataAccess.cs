@@ -10,12 +10,12 @@ namespace bp220M
     /// The provider's connection: its properties (names ignore case; Schema picks the script set, REST by default),
     /// its options (ProviderRegistry.E, with those of the options extension for its schema) and its data-access chain (ProviderRegistry.v).
     /// </summary>
-    internal class sT : IDataConnection
+    internal class PayPalConnection : IDataConnection
     {
         private readonly KeyValueMap<string, string> properties = new KeyValueMap<string, string>(StringComparer.OrdinalIgnoreCase);
         private IDataAccess access;
 
-        public sT(string connectionString)
+        public PayPalConnection(string connectionString)
         {
             System.Data.Common.DbConnectionStringBuilder builder = new System.Data.Common.DbConnectionStringBuilder { ConnectionString = connectionString };
             foreach (string key in builder.Keys)
@@ -100,7 +100,7 @@ namespace bp220M
             Type extensionType = (Type)ProviderRegistry.E.GetConfigAsObject(DbOptions.ProviderOptionsExtensionClass);
             if (extensionType != null)
             {
-                vKe extension = (vKe)Activator.CreateInstance(extensionType);
+                OptionsExtensionBase extension = (OptionsExtensionBase)Activator.CreateInstance(extensionType);
                 extension.connection = this;
                 extension.Initialize();
                 object value = extension.GetConfig(option);
@@ -126,13 +126,13 @@ namespace bp220M
     }
 
     /// <summary>Splits a query into queries that the service can answer one by one (DbOptions.QuerySlicer).</summary>
-    internal interface zH
+    internal interface IQuerySlicer
     {
-        SQLQuery[] Ey(sT connection, SQLQuery query);
+        SQLQuery[] Ey(PayPalConnection connection, SQLQuery query);
     }
 
     /// <summary>An options extension: option sets registered by name (A); mT names the one of the connection.</summary>
-    internal abstract class vKe : IProviderOptionsExtension
+    internal abstract class OptionsExtensionBase : IProviderOptionsExtension
     {
         internal IDataConnection connection;
         private readonly vzr<string, DbOptionBuilder> sets = new vzr<string, DbOptionBuilder>();
@@ -196,13 +196,13 @@ namespace bp220M
     /// The bottom layer of the chain: lists the tables and columns from the scripts of the connection's schema
     /// (ScriptResources) and runs a query through its table's script, whose operation (ProviderRegistry.G) sends the request.
     /// </summary>
-    internal class vAg : ProxyIDataAccess
+    internal class ScriptDataAccess : ProxyIDataAccess
     {
-        private readonly sT connection;
+        private readonly PayPalConnection connection;
 
-        public vAg(IDataConnection connection, IDataAccess next) : base(connection, next)
+        public ScriptDataAccess(IDataConnection connection, IDataAccess next) : base(connection, next)
         {
-            this.connection = (sT)connection;
+            this.connection = (PayPalConnection)connection;
         }
 
         private ScriptMap<string, string> Scripts()
@@ -303,7 +303,7 @@ namespace bp220M
 
         public override void TestConnection()
         {
-            Run(SqlParser.Parse("SELECT * FROM Sys_Connect"), new jI(new ColumnInfo[0]));
+            Run(SqlParser.Parse("SELECT * FROM Sys_Connect"), new TableColumns(new ColumnInfo[0]));
         }
 
         public override void Connect()
@@ -324,7 +324,7 @@ namespace bp220M
             SqlStatement sql = query.GetStatement();
             if (query.GetStatementType() != StatementType.SELECT)
                 throw ErrorMessageCatalog.K("500", "The SQL statement '{0}' is not supported.", query.GetOriginal());
-            jI columns = new jI(Columns(sql.GetTableName(), null, true));
+            TableColumns columns = new TableColumns(Columns(sql.GetTableName(), null, true));
             List<ColumnInfo> selected = new List<ColumnInfo>(columns.qB()).FindAll(column => !column.GetIsHidden());
             Predicate<SqlExpression> input = side => side is SqlColumn && columns.N(((SqlColumn)side).GetColumnName()).GetIsHidden();
             SqlQueryStatement applied = (SqlQueryStatement)query.GetSelect().Clone();
@@ -333,7 +333,7 @@ namespace bp220M
             if (applied.GetCriteria() != null)
                 RowFilter.Matches(applied.GetCriteria(), name => { if (columns.N(name).GetIsHidden()) throw ErrorMessageCatalog.K("500", "The input '{0}' is taken only from = joined by AND.", name); return null; });
             List<object[]> rows = new List<object[]>();
-            foreach (mws item in Run(query, columns))
+            foreach (ScriptItem item in Run(query, columns))
             {
                 object[] row = new object[selected.Count];
                 for (int index = 0; index < row.Length; index++)
@@ -348,13 +348,13 @@ namespace bp220M
         /// "call" runs its operation; the items the operations push are the result. While the last item of a run
         /// holds the next page's marker (rows@next), the script runs again with it.
         /// </summary>
-        private List<mws> Run(SqlParser query, jI columns)
+        private List<ScriptItem> Run(SqlParser query, TableColumns columns)
         {
-            mws input = new mws();
+            ScriptItem input = new ScriptItem();
             foreach (string name in connection.ListConnectionPropertyNames())
                 input.mH(name, connection.GetConnectionProperty(name));
-            List<mws> items = new List<mws>();
-            mxI context = new mxI(input, connection, query, columns, items.Add);
+            List<ScriptItem> items = new List<ScriptItem>();
+            OperationContext context = new OperationContext(input, connection, query, columns, items.Add);
             string next;
             do
             {
@@ -366,7 +366,7 @@ namespace bp220M
             return items;
         }
 
-        private static void Run(XmlElement script, mxI context, mws input)
+        private static void Run(XmlElement script, OperationContext context, ScriptItem input)
         {
             foreach (XmlNode node in script.ChildNodes)
             {
@@ -379,12 +379,12 @@ namespace bp220M
         }
 
         /// <summary>The operation registered for a script's op name ("paypaladoSelect" is MELMETRO.PAYPALADOOPS.SELECT).</summary>
-        private static Ts Operation(string name)
+        private static IOperation Operation(string name)
         {
             const string prefix = "paypalado";
             Type type = name.StartsWith(prefix, StringComparison.OrdinalIgnoreCase) ? ProviderRegistry.G.i("MELMETRO.PAYPALADOOPS." + name.Substring(prefix.Length).ToUpperInvariant()) : null;
             if (type == null) throw ErrorMessageCatalog.K("500", "The operation '{0}' is not supported.", name);
-            return (Ts)Activator.CreateInstance(type);
+            return (IOperation)Activator.CreateInstance(type);
         }
     }
 
@@ -397,9 +397,9 @@ namespace bp220M
     }
 
     /// <summary>A layer of the chain (enhanced queries) that passes every call on.</summary>
-    internal class mvc : ProxyIDataAccess
+    internal class EnhancedQueryDataAccess : ProxyIDataAccess
     {
-        public mvc(IDataConnection connection, IDataAccess next) : base(connection, next)
+        public EnhancedQueryDataAccess(IDataConnection connection, IDataAccess next) : base(connection, next)
         {
         }
     }
@@ -408,13 +408,13 @@ namespace bp220M
     /// The query-slicing layer: binds the command's parameters into the statement; a SELECT that the connection's
     /// slicer (DbOptions.QuerySlicer) splits runs as its slices, and the statement is applied to their rows as one result.
     /// </summary>
-    internal class uz : ProxyIDataAccess
+    internal class QuerySlicingDataAccess : ProxyIDataAccess
     {
-        private readonly sT connection;
+        private readonly PayPalConnection connection;
 
-        public uz(IDataConnection connection, IDataAccess next) : base(connection, next)
+        public QuerySlicingDataAccess(IDataConnection connection, IDataAccess next) : base(connection, next)
         {
-            this.connection = (sT)connection;
+            this.connection = (PayPalConnection)connection;
         }
 
         public override IResultSet ExecuteQuery(IDataStatement statement, QueryParameterCollection commandParameters, int behavior)
@@ -425,7 +425,7 @@ namespace bp220M
                 if (value != null) parameter.SetParameterValue(value.GetOriginalValue());
             }
             Type slicerType = connection.GetDbOption(DbOptions.QuerySlicer) as Type;
-            SQLQuery[] slices = slicerType == null ? null : ((zH)Activator.CreateInstance(slicerType)).Ey(connection, statement.GetQuery());
+            SQLQuery[] slices = slicerType == null ? null : ((IQuerySlicer)Activator.CreateInstance(slicerType)).Ey(connection, statement.GetQuery());
             if (slices == null) return next.ExecuteQuery(statement, commandParameters, behavior);
             ColumnInfo[] columns = null;
             List<object[]> rows = new List<object[]>();
@@ -453,9 +453,9 @@ namespace bp220M
     }
 
     /// <summary>The outermost layer of the chain; it passes every call on.</summary>
-    internal class OQ : ProxyIDataAccess
+    internal class OuterDataAccess : ProxyIDataAccess
     {
-        public OQ(IDataConnection connection, IDataAccess next) : base(connection, next)
+        public OuterDataAccess(IDataConnection connection, IDataAccess next) : base(connection, next)
         {
         }
     }

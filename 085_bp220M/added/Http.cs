@@ -7,7 +7,7 @@ using Newtonsoft.Json.Linq;
 namespace bp220M
 {
     /// <summary>Hears a response: each header (J) and the body's bytes (T, kind 1).</summary>
-    internal interface mA
+    internal interface IResponseListener
     {
         void J(string name, string value);
 
@@ -15,7 +15,7 @@ namespace bp220M
     }
 
     /// <summary>Hears a response's status (ApiRequestRunner).</summary>
-    internal interface vv
+    internal interface IStatusListener
     {
     }
 
@@ -25,7 +25,7 @@ namespace bp220M
     }
 
     /// <summary>The settings of one HTTP request: URL, content type, accept, authorization.</summary>
-    internal sealed class vN
+    internal sealed class HttpRequestSettings
     {
         internal string Url;
         internal string ContentType;
@@ -34,7 +34,7 @@ namespace bp220M
         private readonly vbm<string> hidden = new vbm<string>();
 
         /// <summary>Settings for the request the item describes (its "url").</summary>
-        public vN(mws item)
+        public HttpRequestSettings(ScriptItem item)
         {
             Url = item.HF("url");
         }
@@ -80,20 +80,20 @@ namespace bp220M
     /// An HTTP client: sends the request its settings give (d GET, c POST, m DELETE, e PUT, with the body w set),
     /// hands the response's headers and body to the listener, and fails with eH on an error status.
     /// </summary>
-    internal sealed class vb
+    internal sealed class HttpRequestClient
     {
-        private readonly vN settings;
-        private mA listener;
+        private readonly HttpRequestSettings settings;
+        private IResponseListener listener;
         private string body;
         private int status;
         internal string Text = "";
 
-        public vb(vN settings)
+        public HttpRequestClient(HttpRequestSettings settings)
         {
             this.settings = settings;
         }
 
-        public void B(mA listener)
+        public void B(IResponseListener listener)
         {
             this.listener = listener;
         }
@@ -185,15 +185,15 @@ namespace bp220M
     }
 
     /// <summary>Posts a client's request and gives the response text.</summary>
-    internal sealed class vF
+    internal sealed class HttpRequestSender
     {
-        public string W(vb client)
+        public string W(HttpRequestClient client)
         {
             client.c();
             return client.Text;
         }
 
-        public string x(vb client)
+        public string x(HttpRequestClient client)
         {
             return W(client);
         }
@@ -212,7 +212,7 @@ namespace bp220M
     }
 
     /// <summary>Builds a JSON body from values at paths ("/json/a/b").</summary>
-    internal sealed class Id
+    internal sealed class JsonBodyBuilder
     {
         private readonly JObject root = new JObject();
 

@@ -10,25 +10,25 @@ namespace bp220M
     /// element), its values under their paths in lower case joined with "_", handed one by one to the callback as
     /// the context's current item.
     /// </summary>
-    internal sealed class mH
+    internal sealed class JsonResponseParser
     {
-        private readonly mxI context;
-        private ml callback;
+        private readonly OperationContext context;
+        private IRowHandler callback;
         private bool flatten;
         private bool paging;
-        private mHN aggregates = new mHN();
-        private mHN pagingPaths = new mHN();
+        private OrderedMap aggregates = new OrderedMap();
+        private OrderedMap pagingPaths = new OrderedMap();
         private vbm<string> subRepeats = new vbm<string>();
         private string repeatPath = "/json";
         private readonly StringBuilder buffer = new StringBuilder();
-        private vbm<mws> rows = new vbm<mws>();
+        private vbm<ScriptItem> rows = new vbm<ScriptItem>();
 
-        public mH(mxI context)
+        public JsonResponseParser(OperationContext context)
         {
             this.context = context;
         }
 
-        public void g(ml callback)
+        public void g(IRowHandler callback)
         {
             this.callback = callback;
         }
@@ -40,7 +40,7 @@ namespace bp220M
         }
 
         /// <summary>Paths (relative to a row) whose JSON is kept as it is, under a name.</summary>
-        public void h(mHN paths)
+        public void h(OrderedMap paths)
         {
             aggregates = paths;
         }
@@ -58,7 +58,7 @@ namespace bp220M
         }
 
         /// <summary>The paging values (absolute path to name) and the repeat path.</summary>
-        public void M(mHN paths, string repeat, bool value)
+        public void M(OrderedMap paths, string repeat, bool value)
         {
             pagingPaths = paths;
             repeatPath = repeat;
@@ -88,14 +88,14 @@ namespace bp220M
         }
 
         /// <summary>The rows of the last read.</summary>
-        public vbm<mws> J()
+        public vbm<ScriptItem> J()
         {
             return rows;
         }
 
         public void Q(string text, string path)
         {
-            rows = new vbm<mws>();
+            rows = new vbm<ScriptItem>();
             if (Ad.dw(text) || text.Trim().Length == 0) return;
             JToken root;
             using (JsonTextReader reader = new JsonTextReader(new System.IO.StringReader(text)) { DateParseHandling = DateParseHandling.None })
@@ -109,7 +109,7 @@ namespace bp220M
             {
                 Add(root, node);
             }
-            foreach (mws row in rows)
+            foreach (ScriptItem row in rows)
             {
                 context.HJ(row);
                 callback.B(context);
@@ -125,7 +125,7 @@ namespace bp220M
                 string prefix = Key(sub.Substring("/json/".Length)) + "_";
                 foreach (JToken item in items)
                 {
-                    mws row = Row(root, element);
+                    ScriptItem row = Row(root, element);
                     Read(item, prefix, row);
                     rows.Add(row);
                 }
@@ -134,9 +134,9 @@ namespace bp220M
             rows.Add(Row(root, element));
         }
 
-        private mws Row(JToken root, JToken element)
+        private ScriptItem Row(JToken root, JToken element)
         {
-            mws row = new mws();
+            ScriptItem row = new ScriptItem();
             Read(element, "", row);
             mHF names = aggregates.c();
             while (names.Do())
@@ -158,7 +158,7 @@ namespace bp220M
             return row;
         }
 
-        private void Read(JToken token, string prefix, mws row)
+        private void Read(JToken token, string prefix, ScriptItem row)
         {
             if (token is JObject)
             {
@@ -205,14 +205,14 @@ namespace bp220M
     /// under "_@name" and, where it has no child elements, its own text under "_" (a Balance row), handed one by
     /// one to the callback as the context's current item.
     /// </summary>
-    internal sealed class el
+    internal sealed class XmlResponseParser
     {
-        private readonly mxI context;
-        private ml callback;
+        private readonly OperationContext context;
+        private IRowHandler callback;
         private vbm<string> repeatPaths = new vbm<string>();
         private readonly StringBuilder buffer = new StringBuilder();
 
-        public el(mxI context)
+        public XmlResponseParser(OperationContext context)
         {
             this.context = context;
         }
@@ -222,7 +222,7 @@ namespace bp220M
         {
         }
 
-        public void g(ml callback)
+        public void g(IRowHandler callback)
         {
             this.callback = callback;
         }
@@ -261,7 +261,7 @@ namespace bp220M
             foreach (string repeat in paths)
             {
                 if (!Ad.su(repeat.TrimEnd('/'), path)) continue;
-                mws row = new mws();
+                ScriptItem row = new ScriptItem();
                 foreach (XmlAttribute attribute in element.Attributes) row.mH("_@" + attribute.LocalName.ToLowerInvariant(), attribute.Value);
                 Read(element, "", row);
                 context.HJ(row);
@@ -274,7 +274,7 @@ namespace bp220M
             }
         }
 
-        private static void Read(XmlElement element, string prefix, mws row)
+        private static void Read(XmlElement element, string prefix, ScriptItem row)
         {
             bool leaf = true;
             foreach (XmlNode child in element.ChildNodes)

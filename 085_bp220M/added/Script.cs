@@ -6,29 +6,29 @@ using System.Text;
 namespace bp220M
 {
     /// <summary>An operation a script calls: qT runs it on a context.</summary>
-    internal interface Ts
+    internal interface IOperation
     {
-        void qT(mxI context);
+        void qT(OperationContext context);
 
         string qX();
     }
 
     /// <summary>Receives each row a response parser reads (the row is the context's current item, HJ).</summary>
-    internal interface ml
+    internal interface IRowHandler
     {
-        void B(mxI context);
+        void B(OperationContext context);
 
-        void W(vbm<mws> items);
+        void W(vbm<ScriptItem> items);
     }
 
     /// <summary>Receives each item an operation pushes.</summary>
-    internal interface Os
+    internal interface IItemReceiver
     {
-        void qn(mws item);
+        void qn(ScriptItem item);
     }
 
     /// <summary>The names of an item's attributes, in the order they were added.</summary>
-    internal sealed class mHr : vbm<string>
+    internal sealed class AttributeNames : vbm<string>
     {
     }
 
@@ -36,10 +36,10 @@ namespace bp220M
     /// An item of a script: named attributes, each with one or more values (names compare ignoring case; a name
     /// ending in "#" adds a value instead of replacing them).
     /// </summary>
-    internal sealed class mws
+    internal sealed class ScriptItem
     {
-        private mHN values = new mHN();
-        private mHr names = new mHr();
+        private OrderedMap values = new OrderedMap();
+        private AttributeNames names = new AttributeNames();
 
         /// <summary>The first value of the attribute; null when it has none.</summary>
         public string HF(string name)
@@ -76,13 +76,13 @@ namespace bp220M
         }
 
         /// <summary>Replaces the attribute values.</summary>
-        public void DG(mHN store)
+        public void DG(OrderedMap store)
         {
             values = store;
         }
 
         /// <summary>Replaces the attribute names.</summary>
-        public void DT(mHr store)
+        public void DT(AttributeNames store)
         {
             names = store;
         }
@@ -110,16 +110,16 @@ namespace bp220M
     /// The context an operation runs in: its input item (HD), the item it writes (HJ) and pushes (Hr) to its output,
     /// and the connection, query and columns of the statement it serves.
     /// </summary>
-    internal sealed class mxI
+    internal sealed class OperationContext
     {
-        private readonly mws input;
-        private readonly Action<mws> output;
-        private mws current = new mws();
-        internal readonly sT Connection;
+        private readonly ScriptItem input;
+        private readonly Action<ScriptItem> output;
+        private ScriptItem current = new ScriptItem();
+        internal readonly PayPalConnection Connection;
         internal readonly EvdeFen.Sql.SqlParser Query;
-        internal readonly jI Columns;
+        internal readonly TableColumns Columns;
 
-        public mxI(mws input, sT connection, EvdeFen.Sql.SqlParser query, jI columns, Action<mws> output)
+        public OperationContext(ScriptItem input, PayPalConnection connection, EvdeFen.Sql.SqlParser query, TableColumns columns, Action<ScriptItem> output)
         {
             this.input = input;
             this.Connection = connection;
@@ -128,15 +128,15 @@ namespace bp220M
             this.output = output;
         }
 
-        public mws HD()
+        public ScriptItem HD()
         {
             return input;
         }
 
         /// <summary>A new, empty item.</summary>
-        public mws HP()
+        public ScriptItem HP()
         {
-            return new mws();
+            return new ScriptItem();
         }
 
         public string Hm(string name)
@@ -154,13 +154,13 @@ namespace bp220M
             return input.mo(name, index);
         }
 
-        public mws HJ()
+        public ScriptItem HJ()
         {
             return current;
         }
 
         /// <summary>Makes item the current one (a parser hands each row it reads so).</summary>
-        internal void HJ(mws item)
+        internal void HJ(ScriptItem item)
         {
             current = item;
         }
@@ -174,19 +174,19 @@ namespace bp220M
         public void Hr()
         {
             output(current);
-            current = new mws();
+            current = new ScriptItem();
         }
 
         /// <summary>Runs operation on item; what it pushes goes to this context's output.</summary>
-        public void sr(Ts operation, mws item)
+        public void sr(IOperation operation, ScriptItem item)
         {
-            operation.qT(new mxI(item, Connection, Query, Columns, output));
+            operation.qT(new OperationContext(item, Connection, Query, Columns, output));
         }
 
         /// <summary>Runs operation on item; each item it pushes becomes this context's current item and goes to sink.</summary>
-        public void Em(Ts operation, mws item, Os sink)
+        public void Em(IOperation operation, ScriptItem item, IItemReceiver sink)
         {
-            operation.qT(new mxI(item, Connection, Query, Columns, pushed =>
+            operation.qT(new OperationContext(item, Connection, Query, Columns, pushed =>
             {
                 current = pushed;
                 sink.qn(pushed);
@@ -195,11 +195,11 @@ namespace bp220M
     }
 
     /// <summary>The columns of the table a statement names.</summary>
-    internal sealed class jI
+    internal sealed class TableColumns
     {
         private readonly EvdeFen.Sql.ColumnInfo[] columns;
 
-        public jI(EvdeFen.Sql.ColumnInfo[] columns)
+        public TableColumns(EvdeFen.Sql.ColumnInfo[] columns)
         {
             this.columns = columns;
         }
@@ -221,13 +221,13 @@ namespace bp220M
     }
 
     /// <summary>One side of a criteria: a column (d, request name a) or a value (a).</summary>
-    internal sealed class Fw
+    internal sealed class ComparisonOperand
     {
         public string a;
         public EvdeFen.Sql.ColumnInfo d;
-        internal pj.fL kind = pj.fL.Unknown;
+        internal StatementReader.fL kind = StatementReader.fL.Unknown;
 
-        public pj.fL uT()
+        public StatementReader.fL uT()
         {
             return kind;
         }
@@ -244,7 +244,7 @@ namespace bp220M
     }
 
     /// <summary>Reads statements into request values.</summary>
-    internal static class pj
+    internal static class StatementReader
     {
         public enum fL
         {
@@ -254,7 +254,7 @@ namespace bp220M
         }
 
         /// <summary>The value of the expression as text into value.a.</summary>
-        public static void t(EvdeFen.Sql.SqlValueExpression expression, Fw value)
+        public static void t(EvdeFen.Sql.SqlValueExpression expression, ComparisonOperand value)
         {
             value.kind = fL.Unknown;
             if (expression == null) return;
@@ -267,7 +267,7 @@ namespace bp220M
         /// Splits the criteria into its column (left) and its value (right), whichever side each stands on; the
         /// column's request name is its internalNameInfo extra info, else its name.
         /// </summary>
-        public static void U(EvdeFen.Sql.SqlCriteria criteria, Fw left, Fw right, jI columns, EvdeFen.Sql.ComparisonType comparison, string internalNameInfo)
+        public static void U(EvdeFen.Sql.SqlCriteria criteria, ComparisonOperand left, ComparisonOperand right, TableColumns columns, EvdeFen.Sql.ComparisonType comparison, string internalNameInfo)
         {
             EvdeFen.Sql.SqlExpression columnSide = criteria.GetLeft();
             EvdeFen.Sql.SqlExpression valueSide = criteria.GetRight();
@@ -312,7 +312,7 @@ namespace bp220M
             if (left == null || !Ad.su(left.GetColumnName(), column) || !System.Array.TrueForAll(rights, right => right is EvdeFen.Sql.SqlValueExpression)) return false;
             foreach (EvdeFen.Sql.SqlExpression right in rights)
             {
-                Fw value = new Fw();
+                ComparisonOperand value = new ComparisonOperand();
                 t((EvdeFen.Sql.SqlValueExpression)right, value);
                 if (!values.Contains(value.a)) values.Add(value.a);
             }
@@ -323,7 +323,7 @@ namespace bp220M
         /// Of the paths whose {names} the parameters all give, the one with the most (the first of equals), with the
         /// values put in (escaped); an error naming the missing ones when no path has them all.
         /// </summary>
-        public static string Y(vbm<lN> parameters, string[] paths)
+        public static string Y(vbm<PathParameter> parameters, string[] paths)
         {
             string missing = "", best = null;
             int bestCount = -1;
@@ -337,7 +337,7 @@ namespace bp220M
                     int close = result.IndexOf('}', open);
                     string name = result.Substring(open + 1, close - open - 1);
                     string value = null;
-                    foreach (lN parameter in parameters)
+                    foreach (PathParameter parameter in parameters)
                     {
                         if (Ad.su(parameter.j, name)) value = parameter.n;
                     }
@@ -359,7 +359,7 @@ namespace bp220M
         }
 
         /// <summary>Adds the column's info path (as a response path) and its response key to the item.</summary>
-        public static void h(EvdeFen.Sql.ColumnInfo column, mws item, string info, string pathsName, string namesName)
+        public static void h(EvdeFen.Sql.ColumnInfo column, ScriptItem item, string info, string pathsName, string namesName)
         {
             string path = column.GetExtraInfo(info);
             item.mH(pathsName, path);
@@ -371,7 +371,7 @@ namespace bp220M
     /// Base of the operations that turn a statement into a request: the connection (Q), the service's base URL (j),
     /// the statement (y), its request builder (V) and the request item (a, the inputs with the access token).
     /// </summary>
-    internal abstract class IvN
+    internal abstract class RequestOperationBase
     {
         /// <summary>The date format of request parameters.</summary>
         public static string b = "yyyy-MM-dd'T'HH:mm:ss'Z'";
@@ -380,15 +380,15 @@ namespace bp220M
         /// <summary>The extra info that marks a column given in the request path.</summary>
         public static string C = "other:pathparameter";
 
-        protected internal sT Q;
+        protected internal PayPalConnection Q;
         protected internal string j;
         protected internal EvdeFen.Sql.SqlParser y;
         protected internal RequestUrlBuilder V;
-        protected internal mws a;
-        protected internal mxI cpy;
+        protected internal ScriptItem a;
+        protected internal OperationContext cpy;
 
         /// <summary>Prepares a statement's request: L, then the request builder over the statement.</summary>
-        protected void p(mxI context)
+        protected void p(OperationContext context)
         {
             L(context);
             y = context.Query;
@@ -401,7 +401,7 @@ namespace bp220M
         /// Prepares the request item from the inputs: the base URL (BaseURL, ending in "/") and, for the REST schema,
         /// the access token (OAuthAccessToken, else one got with the client id and secret).
         /// </summary>
-        protected void L(mxI context)
+        protected void L(OperationContext context)
         {
             cpy = context;
             Q = context.Connection;
@@ -431,7 +431,7 @@ namespace bp220M
         /// with the credentials (User, Password, Signature) and the parameters as elements; GetBalance for Balance,
         /// which takes no parameters and asks for every currency's balance.
         /// </summary>
-        protected string w(mxI context, vbm<RequestUrlBuilder.UrlQueryParameter> parameters, string table)
+        protected string w(OperationContext context, vbm<RequestUrlBuilder.UrlQueryParameter> parameters, string table)
         {
             string method = Ad.su(table, "TransactionDetails") || Ad.su(table, "TransactionItems") ? "GetTransactionDetails" : Ad.su(table, "Balance") ? "GetBalance" : "TransactionSearch";
             StringBuilder body = new StringBuilder();
@@ -461,11 +461,11 @@ namespace bp220M
         }
 
         /// <summary>Keeps the access token GetOAuthAccessTokenOperation pushes.</summary>
-        private sealed class TokenSink : Os
+        private sealed class TokenSink : IItemReceiver
         {
             public string Value;
 
-            public void qn(mws item)
+            public void qn(ScriptItem item)
             {
                 Value = item.HF("OAuthAccessToken");
             }
@@ -476,13 +476,13 @@ namespace bp220M
     /// Runs a stored procedure (the script's operationName): CreatePayouts (CreatePayoutsOperation), SendInvoice (SendInvoiceOperation), GetOAuthAccessToken
     /// and RefreshOAuthAccessToken (GetOAuthAccessTokenOperation, a client-credentials token).
     /// </summary>
-    internal class ExecuteOperationProcedure : IvN, Ts
+    internal class ExecuteOperationProcedure : RequestOperationBase, IOperation
     {
-        public void qT(mxI context)
+        public void qT(OperationContext context)
         {
             L(context);
             string operation = a.HF("operationName");
-            Ts target;
+            IOperation target;
             if (Ad.su(operation, "CreatePayouts")) target = new CreatePayoutsOperation();
             else if (Ad.su(operation, "SendInvoice")) target = new SendInvoiceOperation();
             else if (Ad.su(operation, "GetOAuthAccessToken") || Ad.su(operation, "RefreshOAuthAccessToken")) target = new GetOAuthAccessTokenOperation();

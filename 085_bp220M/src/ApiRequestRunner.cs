@@ -6,10 +6,10 @@ namespace bp220M
     /// Runs one request against either the REST (JSON) or the classic (XML) interface, receives
     /// each parsed row or error element through B, and records where the next page starts.
     /// </summary>
-    internal class ApiRequestRunner : Ts, ml, mA, vv, vd
+    internal class ApiRequestRunner : IOperation, IRowHandler, IResponseListener, IStatusListener, vd
     {
-        private el classicParser = null;
-        private mH jsonParser = null;
+        private XmlResponseParser classicParser = null;
+        private JsonResponseParser jsonParser = null;
         private int limit = -1;
 
         private int rowCount = 0;
@@ -17,18 +17,18 @@ namespace bp220M
         private int skippedCount = 0;
         private bool pagePending = true;
         private bool ignorableError = false;
-        private msw errorMessage = new msw();
+        private TextBuilder errorMessage = new TextBuilder();
         private bool hasError = false;
         private bool isClassic = false;
         private int lastErrorCode = -1;
         private int pageSize = -1;
         private bool seekingPrevious = true;
         private System.Exception streamError = null;
-        private KT chunk = new KT();
+        private Utf8Buffer chunk = new Utf8Buffer();
         private bool isRestError = false;
-        private KT responseData = new KT();
+        private Utf8Buffer responseData = new Utf8Buffer();
 
-        public void B(mxI context)
+        public void B(OperationContext context)
         {
             string transactionId = null;
             string previousId = null;
@@ -175,10 +175,10 @@ namespace bp220M
             }
         }
 
-        public void qT(mxI context)
+        public void qT(OperationContext context)
         {
-            vN settings = new vN(context.HD());
-            vb client = new vb(settings);
+            HttpRequestSettings settings = new HttpRequestSettings(context.HD());
+            HttpRequestClient client = new HttpRequestClient(settings);
             settings.nF("application/json");
 
             client.B(this);
@@ -186,11 +186,11 @@ namespace bp220M
             isClassic = !Ad.dw(context.Hm("classic"));
             string requestType = context.Hm("requesttype");
 
-            jsonParser = new mH(context);
+            jsonParser = new JsonResponseParser(context);
             jsonParser.t(true);
             jsonParser.g(this);
 
-            classicParser = new el(context);
+            classicParser = new XmlResponseParser(context);
             classicParser.N(true);
             classicParser.g(this);
 
@@ -221,13 +221,13 @@ namespace bp220M
             else
             {
                 // aggregated elements
-                mHN aggregates = new mHN();
+                OrderedMap aggregates = new OrderedMap();
                 for (int index = 0; index < context.Hs("aggregatexpaths"); index++)
                     aggregates.b(context.sJ("aggregatexpaths", index), context.sJ("aggregatenames", index));
                 jsonParser.h(aggregates);
 
                 // paging from next_id
-                mHN pagingPaths = new mHN();
+                OrderedMap pagingPaths = new OrderedMap();
                 pagingPaths.b("/json/next_id", "__next_id__");
                 jsonParser.c(true);
 
@@ -359,7 +359,7 @@ namespace bp220M
             return result;
         }
 
-        public void W(vbm<mws> items)
+        public void W(vbm<ScriptItem> items)
         {
         }
 

@@ -5,17 +5,17 @@ namespace bp220M
     /// <summary>
     /// Gets an OAuth access token with the client-credentials grant and emits it as a single row.
     /// </summary>
-    internal class ClientCredentialsTokenOperation : Ts, ml
+    internal class ClientCredentialsTokenOperation : IOperation, IRowHandler
     {
 
 
-        public void qT(mxI context)
+        public void qT(OperationContext context)
         {
-            vN settings = new vN(context.HD());
+            HttpRequestSettings settings = new HttpRequestSettings(context.HD());
             settings.nG(true);
             settings.nQ(true);
             settings.PE().Add("access_token");
-            vb client = new vb(settings);
+            HttpRequestClient client = new HttpRequestClient(settings);
 
             // The client id and secret are joined with a colon and passed through Ad.vc to form
             // the HTTP Basic credential.
@@ -28,21 +28,21 @@ namespace bp220M
             string response = "";
             try
             {
-                response = new vF().W(client);
+                response = new HttpRequestSender().W(client);
             }
             finally
             {
                 client.v();
             }
 
-            mH parser = new mH(context);
+            JsonResponseParser parser = new JsonResponseParser(context);
             parser.g(this);
             parser.S(response);
         }
 
-        public void B(mxI context)
+        public void B(OperationContext context)
         {
-            mws item = context.HJ();
+            ScriptItem item = context.HJ();
             context.sn("OAuthAccessToken", item.HF("access_token"));
             // The refresh token column is filled with the access token, because this grant's
             // response is read here for access_token only.
@@ -51,7 +51,7 @@ namespace bp220M
             context.Hr();
         }
 
-        public void W(vbm<mws> items)
+        public void W(vbm<ScriptItem> items)
         {
         }
 

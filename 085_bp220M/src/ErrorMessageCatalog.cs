@@ -5,7 +5,7 @@ namespace bp220M
     /// <summary>
     /// Holds the provider's error messages and builds eH exceptions from them.
     /// </summary>
-    internal class ErrorMessageCatalog : vx
+    internal class ErrorMessageCatalog : IMessageSource
     {
         private vzr<string, string> messages = null;
 
@@ -19,9 +19,9 @@ namespace bp220M
         public string C(string language, string message)
         {
             string result = message;
-            // A lookup is tried only for language KO.e. An empty or missing entry falls back to
+            // A lookup is tried only for language ErrorFactory.e. An empty or missing entry falls back to
             // the original message.
-            if (language.Equals(KO.e))
+            if (language.Equals(ErrorFactory.e))
             {
                 string localized = messages.i(message);
                 if (!Ad.dw(localized))
@@ -34,7 +34,7 @@ namespace bp220M
 
         public static eH K(string code, string message, params object[] args)
         {
-            eH error = KO.k(F, code, message, args);
+            eH error = ErrorFactory.k(F, code, message, args);
             return error;
         }
 

@@ -5,9 +5,9 @@ namespace bp220M
     /// <summary>
     /// Hands the request to ClientCredentialsTokenOperation to fetch a token.
     /// </summary>
-    internal class GetOAuthAccessTokenOperation : Ts
+    internal class GetOAuthAccessTokenOperation : IOperation
     {
-        public void qT(mxI context)
+        public void qT(OperationContext context)
         {
             context.sr(new ClientCredentialsTokenOperation(), context.HD());
         }

@@ -18,7 +18,7 @@ namespace bp220M {
         // Payments documentation: https://developer.paypal.com/docs/api/payments/v1/#payment
         // Payouts documentation: https://developer.paypal.com/api/payments.payouts-batch/v1/
 		internal class RequestUrlBuilder {
-			public void i(jI columnStore) {
+			public void i(TableColumns columnStore) {
 				columns = columnStore;
 			}
 
@@ -28,7 +28,7 @@ namespace bp220M {
 			}
 
 			public string j() {
-				msw builder = new msw();
+				TextBuilder builder = new TextBuilder();
 				mHF keys = queryParameters.c();
 
 				while (keys.Do()) {
@@ -42,8 +42,8 @@ namespace bp220M {
 				return result;
 			}
 
-			public vbm<lN> h() {
-				vbm<lN> parameters = urlParameters;
+			public vbm<PathParameter> h() {
+				vbm<PathParameter> parameters = urlParameters;
 				return parameters;
 			}
 
@@ -66,17 +66,17 @@ namespace bp220M {
 
 			public void K() {
 				if (queryParameters.ContainsKey("StartDate").Equals(false)) {
-					dateValue = ep.j("");
-					queryParameters.b("StartDate", new RequestUrlBuilder.UrlQueryParameter("StartDate", ((EvdeFen.Sql.ColumnInfo)null), dateValue.Tn(IvN.b)));
+					dateValue = ServiceDateTime.j("");
+					queryParameters.b("StartDate", new RequestUrlBuilder.UrlQueryParameter("StartDate", ((EvdeFen.Sql.ColumnInfo)null), dateValue.Tn(RequestOperationBase.b)));
 				}
 			}
 
 			public void O() {
-				ep startTime = ep.w().V();
-				string endTime = startTime.Tn(IvN.b);
+				ServiceDateTime startTime = ServiceDateTime.w().V();
+				string endTime = startTime.Tn(RequestOperationBase.b);
 				startTime.ns(-1);
 				if (queryParameters.ContainsKey("start_time").Equals(false)) {
-					queryParameters.b("start_time", new RequestUrlBuilder.UrlQueryParameter("start_time", ((EvdeFen.Sql.ColumnInfo)null), startTime.Tn(IvN.b)));
+					queryParameters.b("start_time", new RequestUrlBuilder.UrlQueryParameter("start_time", ((EvdeFen.Sql.ColumnInfo)null), startTime.Tn(RequestOperationBase.b)));
 				}
 
 				if (queryParameters.ContainsKey("end_time").Equals(false)) {
@@ -84,8 +84,8 @@ namespace bp220M {
 				}
 			}
 
-			public jI U() {
-				jI result = columns;
+			public TableColumns U() {
+				TableColumns result = columns;
 				return result;
 			}
 
@@ -109,9 +109,9 @@ namespace bp220M {
 					this.AddColumns(statement.GetColumns());
 				} else if ((statement is EvdeFen.Sql.SqlUpdateStatement)) {
 					this.AddColumns(statement.GetColumns());
-					AddCriteria(statement.GetCriteria(), new msw());
+					AddCriteria(statement.GetCriteria(), new TextBuilder());
                 } else if ((statement is EvdeFen.Sql.SqlDeleteStatement)) {
-					AddCriteria(statement.GetCriteria(), new msw());
+					AddCriteria(statement.GetCriteria(), new TextBuilder());
                 } else {
 					throw ErrorMessageCatalog.K("500", "The SQL statement '{0}' is not supported.");
 				}
@@ -126,15 +126,15 @@ namespace bp220M {
 				try {
 					while (enumerator.MoveNext()) {
 						EvdeFen.Sql.SqlColumn column = enumerator.Current;
-						Fw value = new Fw();
-						pj.t((EvdeFen.Sql.SqlValueExpression)column.GetValueExpr(), value);
+						ComparisonOperand value = new ComparisonOperand();
+						StatementReader.t((EvdeFen.Sql.SqlValueExpression)column.GetValueExpr(), value);
 						if (Ad.dw(value.a).Equals(false)) {
 							RequestUrlBuilder.UrlQueryParameter parameter = new RequestUrlBuilder.UrlQueryParameter();
 							parameter.L = columns.N(column.GetColumnName());
 							parameter.G = h(parameter.L);
 							if ((parameter.L.GetDataType() == 5 || parameter.L.GetDataType() == 6)) {
-								dateValue = ep.v(value.a, false, true);
-								value.a = dateValue.Tn(IvN.b);
+								dateValue = ServiceDateTime.v(value.a, false, true);
+								value.a = dateValue.Tn(RequestOperationBase.b);
 							}
 
 							parameter.T = value.a;
@@ -151,7 +151,7 @@ namespace bp220M {
 			private string AddSelectParameters(EvdeFen.Sql.SqlSelectStatement statement) {
 				string table = statement.GetTableName();
                 // Invoices and disputes take the limit as page_size, all other REST tables as count, where the service's rows are the statement's rows
-                if (IvN.Limit(statement) > 0) {
+                if (RequestOperationBase.Limit(statement) > 0) {
 					if ((Ad.su(table, "invoices") || Ad.su(table, "disputes"))) {
 						queryParameters.b("page_size", new RequestUrlBuilder.UrlQueryParameter("page_size", ((EvdeFen.Sql.ColumnInfo)null), (statement.GetLimit() + "")));
 					} else if (!Ad.su(columns.qB()[0].GetSchemaName(), "SOAP")) {
@@ -160,7 +160,7 @@ namespace bp220M {
 				}
 
 				if ((statement.GetCriteria() != null)) {
-					AddCriteria(statement.GetCriteria(), new msw());
+					AddCriteria(statement.GetCriteria(), new TextBuilder());
 				}
 
 				string result;
@@ -168,7 +168,7 @@ namespace bp220M {
 				return result;
 			}
 
-			private void AddCriteria(EvdeFen.Sql.SqlExpression expression, msw builder) {
+			private void AddCriteria(EvdeFen.Sql.SqlExpression expression, TextBuilder builder) {
 				if ((expression is EvdeFen.Sql.SqlCondition)) {
 					EvdeFen.Sql.SqlCondition condition = ((EvdeFen.Sql.SqlCondition)expression);
 					EvdeFen.Sql.SqlLogicalOperator logicalOperator = condition.GetLogicOp();
@@ -180,11 +180,11 @@ namespace bp220M {
 					EvdeFen.Sql.SqlCriteria criteria = ((EvdeFen.Sql.SqlCriteria)expression);
 					EvdeFen.Sql.ComparisonType comparison = criteria.GetOperator();
 					if (IsSupportedOperator(comparison).Equals(true)) {
-						Fw left = new Fw();
-						Fw right = new Fw();
-						pj.U(criteria, left, right, columns, comparison, "other:internalname");
+						ComparisonOperand left = new ComparisonOperand();
+						ComparisonOperand right = new ComparisonOperand();
+						StatementReader.U(criteria, left, right, columns, comparison, "other:internalname");
 						// A range goes out only as a date's start or end field (with the column on the left, as its operator reads); other conditions are applied to the rows
-						if ((left.uT() != pj.fL.Unknown && right.uT() != pj.fL.Unknown && (comparison == EvdeFen.Sql.ComparisonType.EQUAL || (criteria.GetLeft() is EvdeFen.Sql.SqlColumn && left.d.GetExtraInfo("other:endfield") != null && (left.d.GetDataType() == 5 || left.d.GetDataType() == 6))))) {
+						if ((left.uT() != StatementReader.fL.Unknown && right.uT() != StatementReader.fL.Unknown && (comparison == EvdeFen.Sql.ComparisonType.EQUAL || (criteria.GetLeft() is EvdeFen.Sql.SqlColumn && left.d.GetExtraInfo("other:endfield") != null && (left.d.GetDataType() == 5 || left.d.GetDataType() == 6))))) {
 							if (Ad.dw(right.a).Equals(false)) {
 								if ((left.d != null)) {
 									RequestUrlBuilder.UrlQueryParameter parameter = new RequestUrlBuilder.UrlQueryParameter();
@@ -195,11 +195,11 @@ namespace bp220M {
                                         hasKey = true;
                                     }
 
-                                    if ((Ad.sm(left.d.GetExtraInfo(IvN.C), false).Equals(true))) {
+                                    if ((Ad.sm(left.d.GetExtraInfo(RequestOperationBase.C), false).Equals(true))) {
 										if ((left.d.GetExtraInfo("other:filtername") != null)) {
-											urlParameters.Add(new lN(left.d.GetExtraInfo("other:filtername"), parameter.T));
+											urlParameters.Add(new PathParameter(left.d.GetExtraInfo("other:filtername"), parameter.T));
 										} else {
-											urlParameters.Add(new lN(parameter.L.GetColumnName(), parameter.T));
+											urlParameters.Add(new PathParameter(parameter.L.GetColumnName(), parameter.T));
 										}
 
 										if ((parameter.L.GetSchemaName().Equals("SOAP").Equals(true))) {
@@ -215,7 +215,7 @@ namespace bp220M {
 										if ((dataType == 6 || dataType == 5)) {
 											string startField = parameter.L.GetExtraInfo("other:startfield");
 											string endField = parameter.L.GetExtraInfo("other:endfield");
-											dateValue = ep.v(parameter.T, false, true);
+											dateValue = ServiceDateTime.v(parameter.T, false, true);
 											if ((startField != null && endField != null)) {
 												if ((comparison == EvdeFen.Sql.ComparisonType.BIGGER || comparison == EvdeFen.Sql.ComparisonType.BIGGER_EQUAL)) {
 													if ((comparison == EvdeFen.Sql.ComparisonType.BIGGER)) {
@@ -240,7 +240,7 @@ namespace bp220M {
 													parameter.L = null;
 													parameter.G = endField;
 												} else if ((comparison == EvdeFen.Sql.ComparisonType.EQUAL)) {
-													string startValue = dateValue.Tn(IvN.b);
+													string startValue = dateValue.Tn(RequestOperationBase.b);
 													queryParameters.b(startField, new RequestUrlBuilder.UrlQueryParameter(startField, ((EvdeFen.Sql.ColumnInfo)null), startValue));
 													parameter.G = endField;
 													parameter.L = null;
@@ -248,9 +248,9 @@ namespace bp220M {
 											}
 
 											if ((parameter.L != null && Ad.su(parameter.L.GetTableName(), "disputes"))) {
-												parameter.T = dateValue.Tn(IvN.D);
+												parameter.T = dateValue.Tn(RequestOperationBase.D);
 											} else {
-												parameter.T = dateValue.Tn(IvN.b);
+												parameter.T = dateValue.Tn(RequestOperationBase.b);
 											}
 
 											queryParameters.b(parameter.G, parameter);
@@ -268,10 +268,10 @@ namespace bp220M {
             // Appends all querable Url parameters to the base endpoint where they will all be appended populated
             private string BuildUrlPath(string table) {
 				string[] paths = GetUrlPaths(table);
-				vbm<lN> parameters = new vbm<lN>();
-				foreach (lN parameter in urlParameters) if (string.Join("", paths).IndexOf("{" + parameter.j + "}", StringComparison.OrdinalIgnoreCase) >= 0) parameters.Add(parameter);
+				vbm<PathParameter> parameters = new vbm<PathParameter>();
+				foreach (PathParameter parameter in urlParameters) if (string.Join("", paths).IndexOf("{" + parameter.j + "}", StringComparison.OrdinalIgnoreCase) >= 0) parameters.Add(parameter);
 				urlParameters = parameters; // the values put on the rows: a column no path takes stays as the service gives it
-				string url = pj.Y(parameters, paths);
+				string url = StatementReader.Y(parameters, paths);
 				return url;
             }
 
@@ -406,10 +406,10 @@ namespace bp220M {
             //
             // Member Variable Declarations
             //
-			private jI columns = null;
-			private vbm<lN> urlParameters = new vbm<lN>();
-			private mHN queryParameters = new mHN();
-			private ep dateValue = new ep();
+			private TableColumns columns = null;
+			private vbm<PathParameter> urlParameters = new vbm<PathParameter>();
+			private OrderedMap queryParameters = new OrderedMap();
+			private ServiceDateTime dateValue = new ServiceDateTime();
 			private string urlPath = "";
 			private bool hasKey = false;
 			private string tableName = "";
@@ -433,8 +433,8 @@ namespace bp220M {
     
     #region QueryCoalesce Class
     
-    internal class ProviderQuerySlicer : zH {
-		public EvdeFen.Sql.SQLQuery[] Ey(sT connection, EvdeFen.Sql.SQLQuery query) {
+    internal class ProviderQuerySlicer : IQuerySlicer {
+		public EvdeFen.Sql.SQLQuery[] Ey(PayPalConnection connection, EvdeFen.Sql.SQLQuery query) {
 			EvdeFen.Sql.SQLQuery[] result;
 			if ((query.GetQuery().GetStatementType() == EvdeFen.Sql.StatementType.SELECT)) {
 			    dataConnection = connection;
@@ -460,7 +460,7 @@ namespace bp220M {
 				EvdeFen.Sql.SqlQueryStatement select = parser.GetSelect();
 				if ((select.GetCriteria() != null)) {
 					vbm<string> values = new vbm<string>();
-					pj.Q(select.GetCriteria(), values, sliceColumn);
+					StatementReader.Q(select.GetCriteria(), values, sliceColumn);
 					if ((values.mP() > 0)) {
 					    try {
 						    dataConnection.SetConnectionProperty("_querysliced", "true");
@@ -531,10 +531,10 @@ namespace bp220M {
     
     #region ImE Class
     
-    internal class SelectOperation : IvN, Ts, Os {
+    internal class SelectOperation : RequestOperationBase, IOperation, IItemReceiver {
         private ApiRequestRunner responseHandler;
 
-		public void qT(mxI context) {
+		public void qT(OperationContext context) {
 			p(context);
 			string schemaName = this.Q.GetSchemaName();
 			string url = this.j;
@@ -604,11 +604,11 @@ namespace bp220M {
 				}
 
 				if ((Ad.dw(column.GetExtraInfo("other:aggregate")).Equals(false))) {
-					pj.h(column, a, "other:aggregate", "aggregatexpaths#", "aggregatenames#");
+					StatementReader.h(column, a, "other:aggregate", "aggregatexpaths#", "aggregatenames#");
 				}
 
 				if ((Ad.dw(column.GetExtraInfo("other:aggregateOrderId")).Equals(false))) {
-					pj.h(column, a, "other:aggregateOrderId", "aggregatexpaths#", "aggregatenames#");
+					StatementReader.h(column, a, "other:aggregateOrderId", "aggregatexpaths#", "aggregatenames#");
 				}
 			}
 
@@ -621,7 +621,7 @@ namespace bp220M {
 			cpy.Em(responseHandler, a, this);
 		}
         
-		public void qn(mws row) {
+		public void qn(ScriptItem row) {
 			if ((responseHandler.M()).Equals(false)) {
 				msd<SelectOperation.ResponseColumn> enumerator = responseColumns.Y();
 			    try {
@@ -639,7 +639,7 @@ namespace bp220M {
 			    }
 
 				for (int index = 0; (index < V.h().mP()); index++) {
-					lN parameter = V.h().sH(index);
+					PathParameter parameter = V.h().sH(index);
 					cpy.sn(parameter.j, parameter.n);
 				}
 
@@ -681,9 +681,9 @@ namespace bp220M {
     
     #region TestConnectionOperation Class
     
-    internal class TestConnectionOperation : IvN, Ts {
+    internal class TestConnectionOperation : RequestOperationBase, IOperation {
 		// Requests for the user info go to the transactions endpoint for SOAP and to the identity endpoint otherwise
-		public void qT(mxI context) {
+		public void qT(OperationContext context) {
 			L(context);
 			string schemaName = this.Q.GetSchemaName();
 			string url = this.j;
@@ -714,23 +714,23 @@ namespace bp220M {
     
     #region ImL Class
     
-    internal class CreatePayoutsOperation : Ts, ml {
-        private mws row;
-        public void qT(mxI context) {
+    internal class CreatePayoutsOperation : IOperation, IRowHandler {
+        private ScriptItem row;
+        public void qT(OperationContext context) {
 			row = context.HD();
-			vN request = new vN(context.HD());
-			vb writer = new vb(request);
+			HttpRequestSettings request = new HttpRequestSettings(context.HD());
+			HttpRequestClient writer = new HttpRequestClient(request);
 			request.nF("application/json");
 			request.O("application/json");
 			request.yp(context.Hm("baseurl") + "payments/payouts/");
 			writer.w(BuildPayoutBody());
 			request.nj("Bearer " + context.Hm("accesstoken"));
-			mH reader = new mH(context);
+			JsonResponseParser reader = new JsonResponseParser(context);
 			reader.t(true);
 			reader.g(this);
 			string response = "";
 			try {
-			    response = new vF().x(writer);
+			    response = new HttpRequestSender().x(writer);
 			} finally {
 			    writer.v();
 			}
@@ -740,7 +740,7 @@ namespace bp220M {
         
 		//  Handle creating the body for an batch create payout call, including optional fields
 		private string BuildPayoutBody() {
-			Id body = new Id();
+			JsonBodyBuilder body = new JsonBodyBuilder();
 			if ((Ad.dw(row.HF("SenderBatchId")).Equals(false))) {
 				body.O("/json/sender_batch_header/sender_batch_id", row.HF("SenderBatchId"), mr<mT>.B);
 			}
@@ -770,18 +770,18 @@ namespace bp220M {
 		}
         
 		// After the batch call the row is replaced by the batch id and the batch status.
-		public void B(mxI context) {
-			mws response = context.HJ();
+		public void B(OperationContext context) {
+			ScriptItem response = context.HJ();
 			string batchId = response.HF("payout_batch_id");
 			string batchStatus = response.HF("batch_status");
-			context.HJ().DG(new mHN());
-			context.HJ().DT(new mHr());
+			context.HJ().DG(new OrderedMap());
+			context.HJ().DT(new AttributeNames());
 			context.HJ().mH("PayoutBatchId", batchId);
 			context.HJ().mH("BatchStatus", batchStatus);
 			context.Hr();
         }
 
-        public void W(vbm<mws> rows) {
+        public void W(vbm<ScriptItem> rows) {
 	    }
     }
     #endregion

@@ -15,7 +15,7 @@ namespace bp220M
         static ProviderRegistry()
         {
             E.Config(EvdeFen.Sql.DbOptions.NormalizationOptions, EvdeFen.Sql.NormalizationOption.AddToDefaultNormalizations(""));
-            E.Config(EvdeFen.Sql.DbOptions.SupportedDateTimeFormats, new[] { "yyyy-MM-dd'T'HH:mm:ss zzzz", IvN.b, "yyyy-MM-dd HH:mm:ss 'PST'", "yyyy-MM-dd HH:mm:ss 'PDT'" });
+            E.Config(EvdeFen.Sql.DbOptions.SupportedDateTimeFormats, new[] { "yyyy-MM-dd'T'HH:mm:ss zzzz", RequestOperationBase.b, "yyyy-MM-dd HH:mm:ss 'PST'", "yyyy-MM-dd HH:mm:ss 'PDT'" });
             E.Config(EvdeFen.Sql.DbOptions.ADOOpsTableAliasAsPrefix, false);
             E.Config(EvdeFen.Sql.DbOptions.QuerySlicer, typeof(ProviderQuerySlicer));
             E.Config(EvdeFen.Sql.DbOptions.XAuthProperties, "Username,Password");
@@ -29,24 +29,24 @@ namespace bp220M
 
         public static EvdeFen.Sql.IDataAccess v(EvdeFen.Sql.IDataConnection connection, EvdeFen.Sql.DataAccessOptions options)
         {
-            // Each level wraps the one before it. Enhanced queries add the mvc and Imv layers, and
-            // OQ is always the outermost.
+            // Each level wraps the one before it. Enhanced queries add the EnhancedQueryDataAccess and Imv layers, and
+            // OuterDataAccess is always the outermost.
             if (options == EvdeFen.Sql.DataAccessOptions.EnhancedQuery)
             {
-                EvdeFen.Sql.IDataAccess level1 = new vAg(connection, null);
+                EvdeFen.Sql.IDataAccess level1 = new ScriptDataAccess(connection, null);
                 EvdeFen.Sql.IDataAccess level2 = new vAx(connection, level1);
-                EvdeFen.Sql.IDataAccess level3 = new mvc(connection, level2);
-                EvdeFen.Sql.IDataAccess level4 = new uz(connection, level3);
+                EvdeFen.Sql.IDataAccess level3 = new EnhancedQueryDataAccess(connection, level2);
+                EvdeFen.Sql.IDataAccess level4 = new QuerySlicingDataAccess(connection, level3);
                 EvdeFen.Sql.IDataAccess level5 = new Imv(connection, level4);
-                EvdeFen.Sql.IDataAccess level6 = new OQ(connection, level5);
+                EvdeFen.Sql.IDataAccess level6 = new OuterDataAccess(connection, level5);
                 return level6;
             }
             else
             {
-                EvdeFen.Sql.IDataAccess level1 = new vAg(connection, null);
+                EvdeFen.Sql.IDataAccess level1 = new ScriptDataAccess(connection, null);
                 EvdeFen.Sql.IDataAccess level2 = new vAx(connection, level1);
-                EvdeFen.Sql.IDataAccess level3 = new uz(connection, level2);
-                EvdeFen.Sql.IDataAccess level4 = new OQ(connection, level3);
+                EvdeFen.Sql.IDataAccess level3 = new QuerySlicingDataAccess(connection, level2);
+                EvdeFen.Sql.IDataAccess level4 = new OuterDataAccess(connection, level3);
                 return level4;
             }
         }

@@ -7,11 +7,11 @@ namespace bp220M
     /// Sends an invoice by rewriting the inputs into a POST to invoicing/invoices/{id}/send and
     /// running it through ApiRequestRunner.
     /// </summary>
-    internal class SendInvoiceOperation : Ts
+    internal class SendInvoiceOperation : IOperation
     {
-        public void qT(mxI context)
+        public void qT(OperationContext context)
         {
-            mws input = context.HP();
+            ScriptItem input = context.HP();
             Ad.kX(context.HD(), input, false);
 
             string invoiceId = context.Hm("invoiceid");

@@ -17,7 +17,7 @@ namespace BackEnd.Tests.Provider085
         }
 
         /// <summary>Runs sql through the provider's data-access chain (ProviderRegistry.v) and reads the rows' values.</summary>
-        private static List<object[]> Values(sT connection, string sql, QueryParameterCollection parameters = null)
+        private static List<object[]> Values(PayPalConnection connection, string sql, QueryParameterCollection parameters = null)
         {
             IDataAccess access = ProviderRegistry.v(connection, DataAccessOptions.None);
             IResultSet result = access.ExecuteQuery(access.CreateStatement(new SQLQuery(SqlParser.Parse(sql), 1)), parameters, 0);
@@ -28,7 +28,7 @@ namespace BackEnd.Tests.Provider085
         }
 
         /// <summary>The rows of sql (Values) as text.</summary>
-        private static List<string[]> Query(sT connection, string sql, QueryParameterCollection parameters = null)
+        private static List<string[]> Query(PayPalConnection connection, string sql, QueryParameterCollection parameters = null)
         {
             return Values(connection, sql, parameters).Select(row => row.Select(value => value == null ? null : Convert.ToString(value, CultureInfo.InvariantCulture)).ToArray()).ToList();
         }
@@ -41,7 +41,7 @@ namespace BackEnd.Tests.Provider085
                     ? Json("{\"access_token\":\"TOKEN1\",\"expires_in\":3600}")
                     : Json("{\"webhooks\":[{\"id\":\"W1\",\"url\":\"https://shop.test/a\"},{\"id\":\"W2\",\"url\":\"https://shop.test/b\"}]}")))
             {
-                sT connection = new sT("BaseURL=" + server.BaseUrl + ";OAuthClientId=client;OAuthClientSecret=secret");
+                PayPalConnection connection = new PayPalConnection("BaseURL=" + server.BaseUrl + ";OAuthClientId=client;OAuthClientSecret=secret");
 
                 Assert.Contains("Webhooks", connection.GetTables(null, null, null).Select(table => table.GetTableName()));
                 Assert.Equal(new[] { "Id", "Url" }, connection.GetColumns(null, null, "Webhooks").Select(column => column.GetColumnName()));
@@ -65,7 +65,7 @@ namespace BackEnd.Tests.Provider085
             using (LocalHttpServer server = new LocalHttpServer(request =>
                 Json("{\"id\":\"" + request.PathAndQuery.Split('?')[0].Split('/').Last() + "\",\"state\":\"completed\",\"amount\":{\"total\":\"5.00\"}}")))
             {
-                sT connection = new sT("BaseURL=" + server.BaseUrl + ";OAuthAccessToken=T");
+                PayPalConnection connection = new PayPalConnection("BaseURL=" + server.BaseUrl + ";OAuthAccessToken=T");
 
                 List<string[]> rows = Query(connection, "SELECT Id FROM SaleDetails WHERE Id = 'S1' OR Id = 'S2'");
 
@@ -99,7 +99,7 @@ namespace BackEnd.Tests.Provider085
                 return Json("{\"name\":\"RESOURCE_NOT_FOUND\",\"message\":\"The specified resource does not exist.\"}", 404);
             }))
             {
-                sT connection = new sT("BaseURL=" + server.BaseUrl + ";OAuthAccessToken=T");
+                PayPalConnection connection = new PayPalConnection("BaseURL=" + server.BaseUrl + ";OAuthAccessToken=T");
 
                 Assert.Equal(new[] { new[] { "P-BB13", "Orange plan" }, new[] { "P-CC", "Orange yearly" } }, Query(connection, "SELECT Id, Name FROM Plans WHERE ProductId = 'PROD-ORANGE'"));
                 Assert.Contains("product_id=PROD-ORANGE", server.Requests.Last().PathAndQuery.Split('?')[1].Split('&'));
@@ -133,7 +133,7 @@ namespace BackEnd.Tests.Provider085
                 : Json("{\"items\":[" + invoice("INV1", "100.00", "2024-01-01T08:00:00Z", false) + "," + invoice("INV2", "9.50", "2024-02-01T08:00:00Z", true) + "],"
                     + "\"links\":[{\"rel\":\"next\",\"href\":\"https://other.test/v2/invoicing/invoices?page=2&page_size=2\"}]}")))
             {
-                sT connection = new sT("BaseURL=" + server.BaseUrl + ";OAuthAccessToken=T");
+                PayPalConnection connection = new PayPalConnection("BaseURL=" + server.BaseUrl + ";OAuthAccessToken=T");
 
                 List<object[]> rows = Values(connection, "SELECT Id, InvoiceAmount, InvoiceDate, AllowTip FROM Invoices ORDER BY InvoiceAmount");
 
@@ -167,7 +167,7 @@ namespace BackEnd.Tests.Provider085
                 return path.StartsWith("/v2/invoicing/invoices/") ? Json("{\"id\":\"" + id + "\",\"status\":\"PAID\"}") : Json("{\"name\":\"RESOURCE_NOT_FOUND\",\"message\":\"The specified resource does not exist.\"}", 404);
             }))
             {
-                sT connection = new sT("BaseURL=" + server.BaseUrl + ";OAuthAccessToken=T");
+                PayPalConnection connection = new PayPalConnection("BaseURL=" + server.BaseUrl + ";OAuthAccessToken=T");
 
                 Assert.Equal(new[] { "P-D", "P-E" }, Query(connection, "SELECT Id FROM Plans WHERE ProductId > 'PROD-C'").Select(row => row[0]));
                 Assert.Equal(new[] { "P-D", "P-E" }, Query(connection, "SELECT Id FROM Plans WHERE Id > 'P-C'").Select(row => row[0]));
@@ -196,13 +196,13 @@ namespace BackEnd.Tests.Provider085
                     + "<ns:PaymentTransactions><ns:TransactionID>TX1</ns:TransactionID></ns:PaymentTransactions></ns:TransactionSearchResponse></SOAP-ENV:Body></SOAP-ENV:Envelope>" }
                 : Json("{\"transactions\":[{\"id\":\"T1\",\"status\":\"COMPLETED\"},{\"id\":\"T2\",\"status\":\"REFUNDED\"}]}")))
             {
-                sT connection = new sT("BaseURL=" + server.BaseUrl + ";OAuthAccessToken=T");
+                PayPalConnection connection = new PayPalConnection("BaseURL=" + server.BaseUrl + ";OAuthAccessToken=T");
 
                 Assert.Equal(new[] { new[] { "I-1", "REFUNDED" } }, Query(connection, "SELECT SubscriptionId, Status FROM SubscriptionTransactions WHERE SubscriptionId = 'I-1' AND StartTime = '2019-01-01' AND Status <> 'COMPLETED'"));
                 Assert.StartsWith("/v1/billing/subscriptions/I-1/transactions?start_time=2019-01-01T00:00:00Z&end_time=", Uri.UnescapeDataString(server.Requests.Last().PathAndQuery));
                 Assert.Equal(12, Values(connection, "SELECT * FROM SubscriptionTransactions WHERE SubscriptionId = 'I-1' AND StartTime = '2019-01-01'")[0].Length);
                 Assert.Equal("The input 'StartTime' is taken only from = joined by AND.", Assert.ThrowsAny<eH>(() => Query(connection, "SELECT * FROM SubscriptionTransactions WHERE SubscriptionId = 'I-1' AND StartTime > '2019-01-01'")).Message);
-                connection = new sT("Schema=SOAP;BaseURL=" + server.BaseUrl + ";User=u;Password=p;Signature=s");
+                connection = new PayPalConnection("Schema=SOAP;BaseURL=" + server.BaseUrl + ";User=u;Password=p;Signature=s");
                 Assert.Equal(new[] { "TX1" }, Query(connection, "SELECT Id FROM BalanceAffecting WHERE InvoiceId = 'INV-1'").Select(row => row[0]));
                 Assert.Contains("<urn:InvoiceId>INV-1</urn:InvoiceId>", server.Requests.Last().Body);
             }
@@ -219,7 +219,7 @@ namespace BackEnd.Tests.Provider085
                 return Json("{\"payments\":[" + string.Join(",", states.Skip((page - 1) * 2).Take(2).Select(state => "{\"id\":\"P\",\"state\":\"" + state + "\"}")) + "]" + next + "}");
             }))
             {
-                sT connection = new sT("BaseURL=" + server.BaseUrl + ";OAuthAccessToken=T");
+                PayPalConnection connection = new PayPalConnection("BaseURL=" + server.BaseUrl + ";OAuthAccessToken=T");
 
                 Assert.Equal(new[] { "approved", "failed" }, Query(connection, "SELECT DISTINCT State FROM Payments LIMIT 2").Select(row => row[0]));
                 Assert.Equal(new[] { "/v1/payments/payment?", "/v1/payments/payment?page=2&count=2" }, server.Requests.Select(request => request.PathAndQuery));
@@ -233,7 +233,7 @@ namespace BackEnd.Tests.Provider085
             using (LocalHttpServer server = new LocalHttpServer(request => new LocalHttpServer.Reply { Status = 200, ContentType = "text/xml",
                 Body = "<SOAP-ENV:Envelope xmlns:SOAP-ENV=\"http://schemas.xmlsoap.org/soap/envelope/\" xmlns:ns=\"urn:ebay:api:PayPalAPI\"><SOAP-ENV:Body><ns:TransactionSearchResponse>" + row(1) + row(2) + row(3) + "</ns:TransactionSearchResponse></SOAP-ENV:Body></SOAP-ENV:Envelope>" }))
             {
-                sT connection = new sT("Schema=SOAP;BaseURL=" + server.BaseUrl + ";User=u;Password=p;Signature=s");
+                PayPalConnection connection = new PayPalConnection("Schema=SOAP;BaseURL=" + server.BaseUrl + ";User=u;Password=p;Signature=s");
 
                 Assert.Equal(new[] { new object[] { "TX1", "Payer 1", 1.50m }, new object[] { "TX2", "Payer 2", 2.50m }, new object[] { "TX3", "Payer 3", 3.50m } }, Values(connection, "SELECT Id, PayerDisplayName, NetAmount FROM BalanceAffecting"));
                 Assert.Contains("<urn:StartDate>1970-01-01T00:00:00Z</urn:StartDate>", server.Requests.Last().Body);
@@ -252,7 +252,7 @@ namespace BackEnd.Tests.Provider085
                 Body = "<SOAP-ENV:Envelope xmlns:SOAP-ENV=\"http://schemas.xmlsoap.org/soap/envelope/\" xmlns:ns=\"urn:ebay:api:PayPalAPI\" xmlns:cc=\"urn:ebay:apis:CoreComponentTypes\" xmlns:xsi=\"http://www.w3.org/2001/XMLSchema-instance\"><SOAP-ENV:Body><ns:GetBalanceResponse><Ack xmlns=\"urn:ebay:apis:eBLBaseComponents\">Success</Ack>"
                     + "<ns:Balance currencyID=\"USD\">12.50</ns:Balance>" + holding("USD", "12.50") + holding("EUR", "3.25") + holding("GBP", "0.75") + "</ns:GetBalanceResponse></SOAP-ENV:Body></SOAP-ENV:Envelope>" }))
             {
-                sT connection = new sT("Schema=SOAP;BaseURL=" + server.BaseUrl + ";User=u;Password=p;Signature=s");
+                PayPalConnection connection = new PayPalConnection("Schema=SOAP;BaseURL=" + server.BaseUrl + ";User=u;Password=p;Signature=s");
 
                 Assert.Equal(new[] { new object[] { "USD", 12.5d }, new object[] { "EUR", 3.25d }, new object[] { "GBP", 0.75d } }, Values(connection, "SELECT * FROM Balance"));
                 Assert.Contains("<urn:GetBalanceRequest><ebl:Version>124.0</ebl:Version><urn:ReturnAllCurrencies>1</urn:ReturnAllCurrencies></urn:GetBalanceRequest>", server.Requests.Last().Body);
@@ -270,7 +270,7 @@ namespace BackEnd.Tests.Provider085
                         + "<PaymentItemInfo><PaymentItem><Name>Rope</Name><Quantity>2</Quantity></PaymentItem><PaymentItem><Name>Hook</Name><Quantity>5</Quantity></PaymentItem></PaymentItemInfo></PaymentTransactionDetails></GetTransactionDetailsResponse>"
                     : "<TransactionSearchResponse xmlns=\"urn:ebay:api:PayPalAPI\"><Ack xmlns=\"urn:ebay:apis:eBLBaseComponents\">Success</Ack></TransactionSearchResponse>") + "</SOAP-ENV:Body></SOAP-ENV:Envelope>" }))
             {
-                sT connection = new sT("Schema=SOAP;BaseURL=" + server.BaseUrl + ";User=u;Password=p;Signature=s");
+                PayPalConnection connection = new PayPalConnection("Schema=SOAP;BaseURL=" + server.BaseUrl + ";User=u;Password=p;Signature=s");
 
                 Assert.Equal(new[] { new object[] { "T1", "Rope", 2 }, new object[] { "T1", "Hook", 5 } }, Values(connection, "SELECT TransactionID, ItemName, Quantity FROM TransactionItems WHERE TransactionID = 'T1'"));
                 Assert.Contains("<urn:GetTransactionDetailsRequest><ebl:Version>124.0</ebl:Version><urn:TransactionID>T1</urn:TransactionID></urn:GetTransactionDetailsRequest>", server.Requests.Single().Body);
@@ -280,7 +280,7 @@ namespace BackEnd.Tests.Provider085
         [Fact]
         public void Select_WithoutTheKeyItsPathNeeds_IsRefused()
         {
-            sT connection = new sT("BaseURL=http://localhost:1/;OAuthAccessToken=T");
+            PayPalConnection connection = new PayPalConnection("BaseURL=http://localhost:1/;OAuthAccessToken=T");
 
             eH error = Assert.ThrowsAny<eH>(() => Query(connection, "SELECT * FROM CaptureDetails"));
 
@@ -293,7 +293,7 @@ namespace BackEnd.Tests.Provider085
             using (LocalHttpServer server = new LocalHttpServer(request =>
                 Json("{\"name\":\"RESOURCE_NOT_FOUND\",\"message\":\"The specified resource does not exist.\"}", 404)))
             {
-                sT connection = new sT("BaseURL=" + server.BaseUrl + ";OAuthAccessToken=T");
+                PayPalConnection connection = new PayPalConnection("BaseURL=" + server.BaseUrl + ";OAuthAccessToken=T");
 
                 eH error = Assert.ThrowsAny<eH>(() => Query(connection, "SELECT * FROM Webhooks WHERE Id = 'NOPE'"));
 
@@ -309,7 +309,7 @@ namespace BackEnd.Tests.Provider085
                 Body = "<SOAP-ENV:Envelope xmlns:SOAP-ENV=\"http://schemas.xmlsoap.org/soap/envelope/\"><SOAP-ENV:Body><TransactionSearchResponse xmlns=\"urn:ebay:api:PayPalAPI\"><Ack xmlns=\"urn:ebay:apis:eBLBaseComponents\">Failure</Ack><Errors xmlns=\"urn:ebay:apis:eBLBaseComponents\">"
                     + "<ShortMessage>Authorization error</ShortMessage><LongMessage>You do not have permission to make this API call</LongMessage><ErrorCode>10007</ErrorCode><SeverityCode>Error</SeverityCode></Errors></TransactionSearchResponse></SOAP-ENV:Body></SOAP-ENV:Envelope>" }))
             {
-                sT connection = new sT("Schema=SOAP;BaseURL=" + server.BaseUrl + ";User=u;Password=p;Signature=s");
+                PayPalConnection connection = new PayPalConnection("Schema=SOAP;BaseURL=" + server.BaseUrl + ";User=u;Password=p;Signature=s");
 
                 eH error = Assert.ThrowsAny<eH>(() => Query(connection, "SELECT Id FROM Dividend"));
 
