@@ -4,11 +4,11 @@ using System.Collections.Generic;
 namespace rro220s
 {
     /// <summary>Error of the script engine: its code (e.g. "mirorel:parse", which catch sections match) and its text.</summary>
-    internal class sF : Exception
+    internal class ScriptEngineException : Exception
     {
         private string code;
 
-        public sF(string code, string message) : base(message)
+        public ScriptEngineException(string code, string message) : base(message)
         {
             this.code = code;
         }
@@ -27,7 +27,7 @@ namespace rro220s
     }
 
     /// <summary>String helpers.</summary>
-    internal static class Dou
+    internal static class StringHelpers
     {
         /// <summary>Equal ignoring letter case; two nulls are equal, null and a text are not.</summary>
         public static bool J(string a, string b)
@@ -48,7 +48,7 @@ namespace rro220s
         }
 
         /// <summary>The buffer's text from start up to (not including) end.</summary>
-        public static string O(DoF text, int start, int end)
+        public static string O(TextBuffer text, int start, int end)
         {
             return L(text.ToString(), start, end);
         }
@@ -70,27 +70,27 @@ namespace rro220s
         }
     }
 
-    /// <summary>Gives schema names and schema texts (sau, from an ISchemaDefinition).</summary>
-    internal interface zk
+    /// <summary>Gives schema names and schema texts (SchemaTextSource, from an ISchemaDefinition).</summary>
+    internal interface ISchemaTextSource
     {
     }
 
     /// <summary>One "name=value" part of a query string.</summary>
-    internal sealed class Dww
+    internal sealed class QueryStringPart
     {
         private string name;
         private string value;
 
-        private Dww(string name, string value)
+        private QueryStringPart(string name, string value)
         {
             this.name = name;
             this.value = value;
         }
 
         /// <summary>Splits a query ("?a=1&amp;b=2", the '?' optional) at separator; a part with no '=' has an empty value.</summary>
-        public static Dww[] A(string query, char separator)
+        public static QueryStringPart[] A(string query, char separator)
         {
-            List<Dww> parts = new List<Dww>();
+            List<QueryStringPart> parts = new List<QueryStringPart>();
             if (!string.IsNullOrEmpty(query))
             {
                 if (query[0] == '?')
@@ -100,7 +100,7 @@ namespace rro220s
                     if (part.Length == 0)
                         continue;
                     int eq = part.IndexOf('=');
-                    parts.Add(eq < 0 ? new Dww(Decode(part), "") : new Dww(Decode(part.Substring(0, eq)), Decode(part.Substring(eq + 1))));
+                    parts.Add(eq < 0 ? new QueryStringPart(Decode(part), "") : new QueryStringPart(Decode(part.Substring(0, eq)), Decode(part.Substring(eq + 1))));
                 }
             }
             return parts.ToArray();
@@ -114,7 +114,7 @@ namespace rro220s
         /// <summary>True when the part is named name (any letter case).</summary>
         public bool lV(string name)
         {
-            return Dou.J(this.name, name);
+            return StringHelpers.J(this.name, name);
         }
 
         /// <summary>The decoded value.</summary>
@@ -125,7 +125,7 @@ namespace rro220s
     }
 
     /// <summary>Time helpers.</summary>
-    internal static class DPg
+    internal static class TimeHelpers
     {
         private const long EpochTicks = 621355968000000000L;
 

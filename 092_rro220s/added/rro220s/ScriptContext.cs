@@ -5,30 +5,30 @@ using System.IO;
 namespace rro220s
 {
     /// <summary>Receives the items pushed to it (a feed, a call taking its operation's rows, a render).</summary>
-    internal interface hYo
+    internal interface IItemReceiver
     {
         void Yo(ScriptContext context, ScriptItem item);
     }
 
     /// <summary>Writes a script's response: Nl before the script runs, Nr after it, wm on an error of the script.</summary>
-    internal interface Dtx
+    internal interface IResponseWriter
     {
         void Nl(ScriptContext context);
 
         void Nr(ScriptContext context);
 
-        void wm(ScriptContext context, sF exception);
+        void wm(ScriptContext context, ScriptEngineException exception);
     }
 
     /// <summary>An operation that the call keyword runs; it hands each row it makes to context.Ca.</summary>
-    internal interface Dut
+    internal interface ICallOperation
     {
         /// <summary>Runs the operation on the context's current input item (forQuery: the call serves a query).</summary>
         void wl(ScriptContext context, bool forQuery);
     }
 
     /// <summary>Collects copies of the items pushed to it (the feed of a script run without a response writer).</summary>
-    internal sealed class ScriptResults : hYo
+    internal sealed class ScriptResults : IItemReceiver
     {
         public readonly List<ScriptItem> Items = new List<ScriptItem>();
 
@@ -39,11 +39,11 @@ namespace rro220s
     }
 
     /// <summary>A stream a script writes to (or reads from).</summary>
-    internal class Dur
+    internal class ScriptStream
     {
         protected Stream stream;
 
-        public Dur(Stream stream)
+        public ScriptStream(Stream stream)
         {
             this.stream = stream;
         }
@@ -76,9 +76,9 @@ namespace rro220s
     }
 
     /// <summary>A stream into memory.</summary>
-    internal sealed class DoP : Dur
+    internal sealed class MemoryScriptStream : ScriptStream
     {
-        public DoP() : base(new MemoryStream())
+        public MemoryScriptStream() : base(new MemoryStream())
         {
         }
 
@@ -90,9 +90,9 @@ namespace rro220s
     }
 
     /// <summary>A stream into a new file (a missing directory is a FileNotFoundException).</summary>
-    internal sealed class Dox : Dur
+    internal sealed class FileScriptStream : ScriptStream
     {
-        public Dox(string path) : base(Create(path))
+        public FileScriptStream(string path) : base(Create(path))
         {
         }
 
@@ -110,7 +110,7 @@ namespace rro220s
     }
 
     /// <summary>The HTTP settings of a call (pushed on its context while its operation runs).</summary>
-    internal sealed class DtY
+    internal sealed class CallHttpSettings
     {
         /// <summary>The operation (its URL).</summary>
         public string i;
@@ -138,7 +138,7 @@ namespace rro220s
     }
 
     /// <summary>Settings of the script engine that change how scripts behave (all off unless set).</summary>
-    internal static class Dwc
+    internal static class EngineSettings
     {
         private static HashSet<int> flags = new HashSet<int>();
 
@@ -213,13 +213,13 @@ namespace rro220s
     internal sealed partial class ScriptContext
     {
         private ScriptTypes types;
-        private hYo receiver;
-        private Dur output;
+        private IItemReceiver receiver;
+        private ScriptStream output;
         private List<ScriptItem> inputs = new List<ScriptItem>();
         private List<ScriptItem> outputs = new List<ScriptItem>();
         private List<ScriptItem> metas = new List<ScriptItem>();
-        private List<hYo> calls = new List<hYo>();
-        private List<DtY> http = new List<DtY>();
+        private List<IItemReceiver> calls = new List<IItemReceiver>();
+        private List<CallHttpSettings> http = new List<CallHttpSettings>();
         private List<IScriptKeyword> keywords = new List<IScriptKeyword>();
         private int line;
         private int keys;
@@ -231,7 +231,7 @@ namespace rro220s
         }
 
         /// <summary>A context whose pushed items go to receiver and whose output is output.</summary>
-        public ScriptContext(ScriptTypes types, ScriptGroup group, hYo receiver, Dur output) : this(types, group)
+        public ScriptContext(ScriptTypes types, ScriptGroup group, IItemReceiver receiver, ScriptStream output) : this(types, group)
         {
             this.receiver = receiver;
             this.output = output;
@@ -247,7 +247,7 @@ namespace rro220s
         public ScriptItems crm = new ScriptItems();
 
         /// <summary>The feed's response stream (print printtofeed writes to it too); null when none.</summary>
-        public Dur g;
+        public ScriptStream g;
 
         /// <summary>The types the script may load (operations, formatters, compiled scripts); null when none.</summary>
         public ScriptTypes d()
@@ -256,13 +256,13 @@ namespace rro220s
         }
 
         /// <summary>Where the context's pushed items go.</summary>
-        public hYo Receiver
+        public IItemReceiver Receiver
         {
             get { return this.receiver; }
         }
 
         /// <summary>The first error a keyword reported (S), with the keyword and line.</summary>
-        public sF Error;
+        public ScriptEngineException Error;
         public string ErrorKeyword;
         public int ErrorLine;
 
@@ -362,7 +362,7 @@ namespace rro220s
         }
 
         /// <summary>A call that takes the rows its operation pushes (Ca) from now on.</summary>
-        public void Cn(hYo call)
+        public void Cn(IItemReceiver call)
         {
             this.calls.Add(call);
         }
@@ -389,50 +389,50 @@ namespace rro220s
         }
 
         /// <summary>The HTTP settings of the call running now (G).</summary>
-        public void G(DtY settings)
+        public void G(CallHttpSettings settings)
         {
             this.http.Add(settings);
         }
 
-        public void C(DtY settings)
+        public void C(CallHttpSettings settings)
         {
             this.http.Remove(settings);
         }
 
         /// <summary>The HTTP settings of the innermost call; null when none.</summary>
-        public DtY Http()
+        public CallHttpSettings Http()
         {
             return this.http.Count == 0 ? null : this.http[this.http.Count - 1];
         }
 
         /// <summary>The output the script writes to; null when none.</summary>
-        public Dur W()
+        public ScriptStream W()
         {
             return this.output;
         }
 
         /// <summary>The output the script writes to (what a render writes into by default).</summary>
-        public Dur pB()
+        public ScriptStream pB()
         {
             return this.output;
         }
 
         /// <summary>A stream the host gave the context for path (e.g. an uploaded template): no host here gives one.</summary>
-        public Dur L(string path)
+        public ScriptStream L(string path)
         {
             return null;
         }
 
         /// <summary>The feed formatter named name.</summary>
-        public Dts H(string name)
+        public IFeedFormatter H(string name)
         {
             if (this.types == null)
-                throw new sF("mirorel:load_formatter", "The formatter '" + name + "' could not be found.");
-            return new DeP().O(name, this);
+                throw new ScriptEngineException("mirorel:load_formatter", "The formatter '" + name + "' could not be found.");
+            return new ServiceLoader().O(name, this);
         }
 
         /// <summary>A context for a script run from this one (render): its pushed items go to receiver, its output to output.</summary>
-        public ScriptContext T(hYo receiver, Dur feed, Dur output)
+        public ScriptContext T(IItemReceiver receiver, ScriptStream feed, ScriptStream output)
         {
             ScriptContext child = new ScriptContext(this.types, this.m, receiver, output);
             child.g = feed;
@@ -460,7 +460,7 @@ namespace rro220s
         }
 
         /// <summary>A keyword reports an error on its way out; the first keyword to report an error (the innermost) is kept.</summary>
-        public void S(IScriptKeyword keyword, sF exception)
+        public void S(IScriptKeyword keyword, ScriptEngineException exception)
         {
             if (object.ReferenceEquals(this.Error, exception))
                 return;

@@ -5,27 +5,27 @@ using MelmeTro;
 
 namespace rro220s
 {
-    /// <summary>An operation (service 1) that a script calls: the call keyword runs it (Dut.wl).</summary>
-    internal interface cw : Dut { }
+    /// <summary>An operation (service 1) that a script calls: the call keyword runs it (ICallOperation.wl).</summary>
+    internal interface IScriptOperation : ICallOperation { }
     /// <summary>A formatter (service 2).</summary>
-    internal interface hIo { }
+    internal interface IFormatter { }
     /// <summary>An item formatter (service 3).</summary>
-    internal interface Dtt { }
+    internal interface IItemFormatter { }
     /// <summary>A feed formatter (service 4): the text of a feed's head, of each item and of its end.</summary>
-    internal interface Dts
+    internal interface IFeedFormatter
     {
         /// <summary>The head of the feed, from its meta item (title: a title to give it, or null).</summary>
-        string wh(DNx meta, string title);
+        string wh(FormatterItemView meta, string title);
 
         /// <summary>The text of one item.</summary>
-        string Nm(DNx item);
+        string Nm(FormatterItemView item);
 
         /// <summary>The end of the feed.</summary>
         string Fw();
     }
 
     /// <summary>A script that can be run (a script file, an inline script, a compiled script: service 5).</summary>
-    internal interface Dlk
+    internal interface IRunnableScript
     {
         /// <summary>What names the script on the stack of renders (its path).</summary>
         object Fj();
@@ -35,23 +35,23 @@ namespace rro220s
     }
 
     /// <summary>A schema that a script group shares by its name sh().</summary>
-    internal interface oP
+    internal interface ISharedSchema
     {
         string sh();
     }
 
     /// <summary>The item under which a shared schema stands in a script group (DeN.W).</summary>
-    internal sealed class DlP
+    internal sealed class SharedSchemaItem
     {
-        public DlP(oP schema)
+        public SharedSchemaItem(ISharedSchema schema)
         {
         }
     }
 
     /// <summary>A type found for a name (the rro220s side of MelmeTro.RSSTypeInfo).</summary>
-    internal sealed class DFl
+    internal sealed class FoundType
     {
-        public DFl(Type type)
+        public FoundType(Type type)
         {
             this.N = type;
         }
@@ -65,7 +65,7 @@ namespace rro220s
             int count = args == null ? 0 : args.Length;
             foreach (MethodInfo method in this.N.GetMethods(BindingFlags.Public | BindingFlags.Static))
             {
-                if (Dou.J(method.Name, name) && method.GetParameters().Length == count)
+                if (StringHelpers.J(method.Name, name) && method.GetParameters().Length == count)
                     return method;
             }
             return null;
@@ -83,10 +83,10 @@ namespace rro220s
         }
 
         /// <summary>The type named name for service kind (1 operation, 2 formatter, 3 item formatter, 4 feed formatter, 5 compiled script); null if none.</summary>
-        public DFl tP(string name, int kind)
+        public FoundType tP(string name, int kind)
         {
             RSSTypeInfo info = this.machine.GetTypeInfo(name, kind);
-            return info == null ? null : new DFl(info.Type);
+            return info == null ? null : new FoundType(info.Type);
         }
     }
 

@@ -8,12 +8,12 @@ using System.Xml.Linq;
 namespace rro220s
 {
     /// <summary>An attribute of an element: its name (E) and value (J).</summary>
-    internal sealed class Drx
+    internal sealed class ElementAttribute
     {
         private string name;
         private string value;
 
-        public Drx(string name, string value)
+        public ElementAttribute(string name, string value)
         {
             this.name = name;
             this.value = value;
@@ -33,7 +33,7 @@ namespace rro220s
     /// <summary>An element of a script: its name, attributes (j), text (coh), line (A), script (coo), children and keyword (con).</summary>
     internal sealed class ScriptElement
     {
-        private DPk children = new DPk();
+        private ScriptList children = new ScriptList();
 
         public ScriptElement(string name, int line, ScriptDocument script)
         {
@@ -45,8 +45,8 @@ namespace rro220s
         /// <summary>The element's name as written ("api:push"; "#text" for text).</summary>
         public string Name;
 
-        /// <summary>The attributes (Drx).</summary>
-        public DPk j = new DPk();
+        /// <summary>The attributes (ElementAttribute).</summary>
+        public ScriptList j = new ScriptList();
 
         /// <summary>The text the element holds.</summary>
         public string coh = "";
@@ -61,7 +61,7 @@ namespace rro220s
         public IScriptKeyword con;
 
         /// <summary>The children (ScriptElement) that run as the element's body.</summary>
-        public DPk R()
+        public ScriptList R()
         {
             return this.children;
         }
@@ -88,9 +88,9 @@ namespace rro220s
         public void Ng(ScriptContext context)
         {
             string value = this.text.M(context);
-            Dur output = context.W();
+            ScriptStream output = context.W();
             if (output != null && !string.IsNullOrEmpty(value))
-                output.Na(Drb.M(value));
+                output.Na(TextByteHelpers.M(value));
         }
 
         public string FN()
@@ -98,7 +98,7 @@ namespace rro220s
             return "#text";
         }
 
-        public void Nx(Dwt target)
+        public void Nx(CodeWriter target)
         {
             target.J("MIRORELText.Exec(").G(this.element.coh).J(", ").J(target.L()).J(")").T();
         }
@@ -215,7 +215,7 @@ namespace rro220s
     /// keywords (white space alone excepted) and elements that are no keywords are written out as they stand, with their
     /// references filled in.
     /// </summary>
-    internal sealed class ScriptDocument : Dlk
+    internal sealed class ScriptDocument : IRunnableScript
     {
         private static readonly string[] Prefixes = { "mirorel", "api", "arc" };
         private static Dictionary<string, KeyValuePair<DateTime, ScriptDocument>> cache = new Dictionary<string, KeyValuePair<DateTime, ScriptDocument>>(StringComparer.OrdinalIgnoreCase);
@@ -292,12 +292,12 @@ namespace rro220s
             return this.cob ?? "inline script";
         }
 
-        /// <summary>Runs the script's body; a response writer that receives the context's items (Dtx) is told of its start, end and error.</summary>
+        /// <summary>Runs the script's body; a response writer that receives the context's items (IResponseWriter) is told of its start, end and error.</summary>
         public void Fl(ScriptContext context)
         {
             if (this.body == null)
-                throw new sF("mirorel:parse", "The script '" + this.Fj() + "' was not loaded.");
-            Dtx writer = context.Receiver as Dtx;
+                throw new ScriptEngineException("mirorel:parse", "The script '" + this.Fj() + "' was not loaded.");
+            IResponseWriter writer = context.Receiver as IResponseWriter;
             if (writer != null)
                 writer.Nl(context);
             try
@@ -308,7 +308,7 @@ namespace rro220s
                         element.con.Ng(context);
                 }
             }
-            catch (sF ex)
+            catch (ScriptEngineException ex)
             {
                 if (writer == null)
                     throw;
@@ -345,7 +345,7 @@ namespace rro220s
             }
             catch (XmlException ex)
             {
-                throw new sF("mirorel:parse", "The script '" + this.Fj() + "' is not well formed: " + ex.Message);
+                throw new ScriptEngineException("mirorel:parse", "The script '" + this.Fj() + "' is not well formed: " + ex.Message);
             }
             List<ScriptElement> body = new List<ScriptElement>();
             foreach (XNode node in root.Nodes())
@@ -415,7 +415,7 @@ namespace rro220s
             foreach (XAttribute attribute in source.Attributes())
             {
                 if (!attribute.IsNamespaceDeclaration)
-                    element.j.Add(new Drx(attribute.Name.LocalName, attribute.Value));
+                    element.j.Add(new ElementAttribute(attribute.Name.LocalName, attribute.Value));
             }
             if (PrintKeyword.Descriptor.Matches(name))
             {
@@ -446,11 +446,11 @@ namespace rro220s
     }
 
     /// <summary>A path's parts.</summary>
-    internal sealed class DPx
+    internal sealed class PathParts
     {
         private string path;
 
-        public DPx(string path)
+        public PathParts(string path)
         {
             this.path = path;
         }
@@ -466,20 +466,20 @@ namespace rro220s
     /// A document template (.xlsx, .xltx): its bytes are read from a stream (Ps) or its file (y), but it can't be rendered,
     /// since no part holds the workbook template engine.
     /// </summary>
-    internal sealed class DPP : Dlk
+    internal sealed class DocumentTemplate : IRunnableScript
     {
         private string path;
         private string directory;
         private byte[] bytes;
 
-        public DPP(string path, string directory)
+        public DocumentTemplate(string path, string directory)
         {
             this.path = path;
             this.directory = directory;
         }
 
         /// <summary>Reads the template from stream.</summary>
-        public void Ps(Dur stream)
+        public void Ps(ScriptStream stream)
         {
             this.bytes = stream.ReadAll();
         }
@@ -488,7 +488,7 @@ namespace rro220s
         public void y()
         {
             if (!File.Exists(this.path))
-                throw new sF("mirorel:parse", "The file '" + this.path + "' does not exist.");
+                throw new ScriptEngineException("mirorel:parse", "The file '" + this.path + "' does not exist.");
             this.bytes = File.ReadAllBytes(this.path);
         }
 
@@ -499,7 +499,7 @@ namespace rro220s
 
         public void Fl(ScriptContext context)
         {
-            throw new sF("mirorel:render", "The document template '" + this.path + "' can't be rendered: workbook templates (.xlsx, .xltx) are not supported.");
+            throw new ScriptEngineException("mirorel:render", "The document template '" + this.path + "' can't be rendered: workbook templates (.xlsx, .xltx) are not supported.");
         }
     }
 }

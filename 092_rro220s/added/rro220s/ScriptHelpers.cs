@@ -8,7 +8,7 @@ using System.Xml.Linq;
 namespace rro220s
 {
     /// <summary>Texts and bytes.</summary>
-    internal static class Drb
+    internal static class TextByteHelpers
     {
         private static readonly Encoding Utf8 = new UTF8Encoding(false);
 
@@ -32,7 +32,7 @@ namespace rro220s
     }
 
     /// <summary>Error texts.</summary>
-    internal static class DrP
+    internal static class ErrorTexts
     {
         /// <summary>The text of an error.</summary>
         public static string B(Exception exception)
@@ -42,12 +42,12 @@ namespace rro220s
     }
 
     /// <summary>Text helpers of scripts.</summary>
-    internal static class wo
+    internal static class ScriptTextHelpers
     {
         /// <summary>Equal ignoring letter case.</summary>
         public static bool ap(string a, string b)
         {
-            return Dou.J(a, b);
+            return StringHelpers.J(a, b);
         }
 
         /// <summary>The text trimmed (null gives "").</summary>
@@ -58,7 +58,7 @@ namespace rro220s
     }
 
     /// <summary>A reference to an attribute, "[item.]name[#]": its name p, the attribute V, Y when it ends in "#", Q when it holds a character no name may hold.</summary>
-    internal sealed class Dwo
+    internal sealed class AttributeReference
     {
         public string p;
         public string V;
@@ -71,7 +71,7 @@ namespace rro220s
     /// root holds one element per row. Row 0 is the feed's own item (the channel's fields), rows 1... its items, each
     /// with an attribute per child element (or attribute) of the row.
     /// </summary>
-    internal sealed class Dlg
+    internal sealed class SavedFeedReader
     {
         /// <summary>The format read: XML.</summary>
         public static int A = 1;
@@ -82,7 +82,7 @@ namespace rro220s
         private string operation;
         private List<ScriptItem> rows = new List<ScriptItem>();
 
-        public Dlg(string script, string operation)
+        public SavedFeedReader(string script, string operation)
         {
             this.script = script;
             this.operation = operation;
@@ -104,7 +104,7 @@ namespace rro220s
             if (!File.Exists(this.F))
             {
                 if (this.U)
-                    throw new sF("mirorel:call", "The saved result '" + this.F + "' of " + this.script + " (" + this.operation + ") does not exist.");
+                    throw new ScriptEngineException("mirorel:call", "The saved result '" + this.F + "' of " + this.script + " (" + this.operation + ") does not exist.");
                 return;
             }
             XElement root = XDocument.Load(this.F).Root;
@@ -170,22 +170,22 @@ namespace rro220s
         }
 
         /// <summary>
-        /// The operation named name for a script in directory: a type of the add-in assemblies (DeP.S: "MelmeTro.name",
+        /// The operation named name for a script in directory: a type of the add-in assemblies (ServiceLoader.S: "MelmeTro.name",
         /// "name", its full name).
         /// </summary>
-        public static Dut G(ScriptContext context, string directory, string name)
+        public static ICallOperation G(ScriptContext context, string directory, string name)
         {
             if (context.d() == null)
-                throw new sF("mirorel:load_operation", "The operation '" + name + "' could not be found.");
-            return new DeP().S(name, context);
+                throw new ScriptEngineException("mirorel:load_operation", "The operation '" + name + "' could not be found.");
+            return new ServiceLoader().S(name, context);
         }
 
         /// <summary>The reference text names; null for an empty text.</summary>
-        public static Dwo wR(string text)
+        public static AttributeReference wR(string text)
         {
             if (A(text))
                 return null;
-            Dwo reference = new Dwo();
+            AttributeReference reference = new AttributeReference();
             string name = text.Trim();
             if (name.EndsWith("#"))
             {
@@ -227,7 +227,7 @@ namespace rro220s
                     case "tls1.1": protocols |= 768; break;
                     case "tls1.2": protocols |= 3072; break;
                     case "tls1.3": protocols |= 12288; break;
-                    default: throw new sF("mirorel:ssl", "Unknown SSL protocol " + item + ".");
+                    default: throw new ScriptEngineException("mirorel:ssl", "Unknown SSL protocol " + item + ".");
                 }
             }
             return protocols;
@@ -308,18 +308,18 @@ namespace rro220s
         }
 
         /// <summary>The compiled script (a type of service 5) named as the script of path; null when none.</summary>
-        public static Dlk d(ScriptContext context, string path, string directory)
+        public static IRunnableScript d(ScriptContext context, string path, string directory)
         {
             if (context == null || context.d() == null)
                 return null;
-            DFl type = context.d().tP(v(path), 5);
-            if (type == null || type.N == null || !typeof(Dlk).IsAssignableFrom(type.N))
+            FoundType type = context.d().tP(v(path), 5);
+            if (type == null || type.N == null || !typeof(IRunnableScript).IsAssignableFrom(type.N))
                 return null;
-            return (Dlk)Activator.CreateInstance(type.N);
+            return (IRunnableScript)Activator.CreateInstance(type.N);
         }
 
         /// <summary>The script already read under key (a file's path while the file is unchanged, or an inline script's key); null when none.</summary>
-        public static Dlk d(ScriptContext context, string path, string directory, string key)
+        public static IRunnableScript d(ScriptContext context, string path, string directory, string key)
         {
             string full = key;
             if (key != null && !IsAbsolute(key))
@@ -328,9 +328,9 @@ namespace rro220s
         }
 
         /// <summary>The parts of text between separators (null: ","), trimmed; empty parts left out.</summary>
-        public static DPk jh(string text, string separator)
+        public static ScriptList jh(string text, string separator)
         {
-            DPk parts = new DPk();
+            ScriptList parts = new ScriptList();
             if (text == null)
                 return parts;
             foreach (string part in text.Split(new[] { separator ?? "," }, StringSplitOptions.None))

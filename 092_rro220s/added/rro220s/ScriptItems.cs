@@ -6,15 +6,15 @@ using System.Text;
 namespace rro220s
 {
     /// <summary>A text buffer of the script engine.</summary>
-    internal sealed class DoF
+    internal sealed class TextBuffer
     {
         private StringBuilder text = new StringBuilder();
 
-        public DoF()
+        public TextBuffer()
         {
         }
 
-        public DoF(string text)
+        public TextBuffer(string text)
         {
             this.Ps(text);
         }
@@ -39,7 +39,7 @@ namespace rro220s
     }
 
     /// <summary>A list of the script engine (of items, names, values, elements).</summary>
-    internal class DPk : List<object>
+    internal class ScriptList : List<object>
     {
         /// <summary>How many elements the list holds.</summary>
         public int PN()
@@ -48,9 +48,9 @@ namespace rro220s
         }
 
         /// <summary>An iterator over the elements as they are now.</summary>
-        public DPV Po()
+        public ListIterator Po()
         {
-            return new DPV(this.ToArray());
+            return new ListIterator(this.ToArray());
         }
 
         /// <summary>The element at index.</summary>
@@ -79,17 +79,17 @@ namespace rro220s
     }
 
     /// <summary>The names of an item's attributes, in their order.</summary>
-    internal sealed class DPz : DPk
+    internal sealed class AttributeNameList : ScriptList
     {
     }
 
     /// <summary>Iterates over the elements of a list.</summary>
-    internal sealed class DPV
+    internal sealed class ListIterator
     {
         private object[] elements;
         private int next;
 
-        public DPV(object[] elements)
+        public ListIterator(object[] elements)
         {
             this.elements = elements;
         }
@@ -108,20 +108,20 @@ namespace rro220s
     }
 
     /// <summary>The attributes of an item: names in the order they were first set, each with its list of values.</summary>
-    internal sealed class Doq
+    internal sealed class ItemAttributes
     {
         private List<string> names = new List<string>();
-        private Dictionary<string, DPk> values;
+        private Dictionary<string, ScriptList> values;
         private bool caseSensitive;
 
-        public Doq() : this(false)
+        public ItemAttributes() : this(false)
         {
         }
 
-        public Doq(bool caseSensitive)
+        public ItemAttributes(bool caseSensitive)
         {
             this.caseSensitive = caseSensitive;
-            this.values = new Dictionary<string, DPk>(caseSensitive ? StringComparer.Ordinal : StringComparer.OrdinalIgnoreCase);
+            this.values = new Dictionary<string, ScriptList>(caseSensitive ? StringComparer.Ordinal : StringComparer.OrdinalIgnoreCase);
         }
 
         /// <summary>The names (as first set).</summary>
@@ -131,14 +131,14 @@ namespace rro220s
         }
 
         /// <summary>The values of name; null when the item has no such attribute.</summary>
-        public DPk Get(string name)
+        public ScriptList Get(string name)
         {
-            DPk list;
+            ScriptList list;
             return this.values.TryGetValue(name, out list) ? list : null;
         }
 
         /// <summary>Sets the values of name (the list is kept as given).</summary>
-        public void Set(string name, DPk list)
+        public void Set(string name, ScriptList list)
         {
             if (!this.values.ContainsKey(name))
                 this.names.Add(name);
@@ -166,12 +166,12 @@ namespace rro220s
         }
 
         /// <summary>A copy whose value lists are copies too.</summary>
-        public Doq Copy()
+        public ItemAttributes Copy()
         {
-            Doq copy = new Doq(this.caseSensitive);
+            ItemAttributes copy = new ItemAttributes(this.caseSensitive);
             foreach (string name in this.names)
             {
-                DPk list = new DPk();
+                ScriptList list = new ScriptList();
                 list.AddRange(this.values[name]);
                 copy.Set(name, list);
             }
@@ -188,9 +188,9 @@ namespace rro220s
         /// <summary>The item's name.</summary>
         public string coz;
 
-        private Doq attributes;
+        private ItemAttributes attributes;
         private bool sorted;
-        private DPk ignoredPrefixes;
+        private ScriptList ignoredPrefixes;
 
         public ScriptItem() : this(null)
         {
@@ -204,7 +204,7 @@ namespace rro220s
         public ScriptItem(string name, bool caseSensitive, bool sorted)
         {
             this.coz = name;
-            this.attributes = new Doq(caseSensitive);
+            this.attributes = new ItemAttributes(caseSensitive);
             this.sorted = sorted;
         }
 
@@ -213,13 +213,13 @@ namespace rro220s
         {
             ScriptItem copy = new ScriptItem(item.coz);
             copy.sorted = item.sorted;
-            Doq source = item.FI();
+            ItemAttributes source = item.FI();
             foreach (string name in source.Names)
             {
-                DPk list = source.Get(name);
+                ScriptList list = source.Get(name);
                 if (deep)
                 {
-                    DPk values = new DPk();
+                    ScriptList values = new ScriptList();
                     values.AddRange(list);
                     list = values;
                 }
@@ -235,7 +235,7 @@ namespace rro220s
         }
 
         /// <summary>Prefixes cut from the names of attributes set from now on (e.g. "rss:" makes "rss:title" "title").</summary>
-        public void K(DPk prefixes)
+        public void K(ScriptList prefixes)
         {
             this.ignoredPrefixes = prefixes;
         }
@@ -272,7 +272,7 @@ namespace rro220s
             return names;
         }
 
-        private DPk Values(string name)
+        private ScriptList Values(string name)
         {
             return this.attributes.Get(name);
         }
@@ -294,20 +294,20 @@ namespace rro220s
                 this.Ft(name);
                 return;
             }
-            DPk list = new DPk();
+            ScriptList list = new ScriptList();
             list.Add(value);
             this.attributes.Set(this.Name(name), list);
         }
 
         /// <summary>Sets name to a copy of values; null removes the attribute.</summary>
-        public virtual void ts(string name, DPk values)
+        public virtual void ts(string name, ScriptList values)
         {
             if (values == null)
             {
                 this.Ft(name);
                 return;
             }
-            DPk list = new DPk();
+            ScriptList list = new ScriptList();
             list.AddRange(values);
             this.attributes.Set(this.Name(name), list);
         }
@@ -316,10 +316,10 @@ namespace rro220s
         public virtual void tw(string name, string value)
         {
             name = this.Name(name);
-            DPk list = this.Values(name);
+            ScriptList list = this.Values(name);
             if (list == null)
             {
-                list = new DPk();
+                list = new ScriptList();
                 this.attributes.Set(name, list);
             }
             list.Add(value);
@@ -335,7 +335,7 @@ namespace rro220s
         /// <summary>Adds value to name when it is not among its values yet; true when it was added.</summary>
         public virtual bool tD(string name, string value)
         {
-            DPk list = this.Values(this.Name(name));
+            ScriptList list = this.Values(this.Name(name));
             if (list != null && list.Contains(value))
                 return false;
             this.tw(name, value);
@@ -345,7 +345,7 @@ namespace rro220s
         /// <summary>Removes value from the values of name; the attribute goes when no value is left.</summary>
         public virtual void wV(string name, string value)
         {
-            DPk list = this.Values(this.Name(name));
+            ScriptList list = this.Values(this.Name(name));
             if (list == null)
                 return;
             list.Remove(value);
@@ -370,7 +370,7 @@ namespace rro220s
         /// <summary>Takes each attribute of other that this item has no value for.</summary>
         public virtual void Fw(ScriptItem other)
         {
-            Doq source = other.FI();
+            ItemAttributes source = other.FI();
             foreach (string name in source.Names)
             {
                 if (this.wb(name, false) == 0)
@@ -381,7 +381,7 @@ namespace rro220s
         /// <summary>Copies every attribute of other onto this item: its values replace this item's, or are added to them when append is true.</summary>
         public virtual void wj(ScriptItem other, bool append)
         {
-            Doq source = other.FI();
+            ItemAttributes source = other.FI();
             foreach (string name in source.Names)
             {
                 if (append)
@@ -412,7 +412,7 @@ namespace rro220s
         /// <summary>The values of name joined by ","; when it has none, null if nullIfMissing, else "".</summary>
         public virtual string we(string name, bool nullIfMissing)
         {
-            DPk list = this.Values(name);
+            ScriptList list = this.Values(name);
             if (list == null || list.Count == 0)
                 return nullIfMissing ? null : "";
             List<string> texts = new List<string>();
@@ -430,7 +430,7 @@ namespace rro220s
         /// <summary>The value of name at index; when there is none, null if nullIfMissing, else "".</summary>
         public virtual string Yr(string name, bool nullIfMissing, int index)
         {
-            DPk list = this.Values(name);
+            ScriptList list = this.Values(name);
             if (list == null || index < 0 || index >= list.Count)
                 return nullIfMissing ? null : "";
             return (string)list[index];
@@ -441,7 +441,7 @@ namespace rro220s
         {
             if (!pattern)
             {
-                DPk list = this.Values(name);
+                ScriptList list = this.Values(name);
                 return list == null ? 0 : list.Count;
             }
             int count = 0;
@@ -451,20 +451,20 @@ namespace rro220s
         }
 
         /// <summary>A copy of the values of name; when it has none, null if nullIfMissing, else an empty list.</summary>
-        public virtual DPk tq(string name, bool nullIfMissing)
+        public virtual ScriptList tq(string name, bool nullIfMissing)
         {
-            DPk list = this.Values(name);
+            ScriptList list = this.Values(name);
             if (list == null)
-                return nullIfMissing ? null : new DPk();
-            DPk copy = new DPk();
+                return nullIfMissing ? null : new ScriptList();
+            ScriptList copy = new ScriptList();
             copy.AddRange(list);
             return copy;
         }
 
         /// <summary>The names of the attributes that name matches (a pattern ending with "*" when pattern is true).</summary>
-        public virtual DPk th(string name, bool pattern)
+        public virtual ScriptList th(string name, bool pattern)
         {
-            DPk names = new DPk();
+            ScriptList names = new ScriptList();
             if (pattern)
             {
                 foreach (string match in this.NamesMatching(name))
@@ -486,21 +486,21 @@ namespace rro220s
         }
 
         /// <summary>A copy of the attributes.</summary>
-        public virtual Doq FI()
+        public virtual ItemAttributes FI()
         {
             return this.attributes.Copy();
         }
 
         /// <summary>Replaces the attributes by a copy of values.</summary>
-        public virtual void Fu(Doq values)
+        public virtual void Fu(ItemAttributes values)
         {
             this.attributes = values.Copy();
         }
 
         /// <summary>The names of the attributes.</summary>
-        public virtual DPz FV()
+        public virtual AttributeNameList FV()
         {
-            DPz names = new DPz();
+            AttributeNameList names = new AttributeNameList();
             names.AddRange(this.attributes.Names);
             if (this.sorted)
                 names.Sort((a, b) => string.Compare((string)a, (string)b, StringComparison.OrdinalIgnoreCase));
@@ -509,12 +509,12 @@ namespace rro220s
     }
 
     /// <summary>An item as a formatter sees it: its attributes, the ones whose names begin with "_" only when shown.</summary>
-    internal sealed class DNx
+    internal sealed class FormatterItemView
     {
         private ScriptItem item;
         private bool showHidden = true;
 
-        public DNx(ScriptItem item)
+        public FormatterItemView(ScriptItem item)
         {
             this.item = item;
         }

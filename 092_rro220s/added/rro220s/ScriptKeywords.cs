@@ -10,7 +10,7 @@ namespace rro220s
 
         string FN();
 
-        void Nx(Dwt target);
+        void Nx(CodeWriter target);
     }
 
     /// <summary>A keyword that takes sections of its own among its children (catch, finally, first, last, else).</summary>
@@ -21,7 +21,7 @@ namespace rro220s
     }
 
     /// <summary>An error a keyword raises about its element (its code is the keyword's name).</summary>
-    internal class KeywordException : sF
+    internal class KeywordException : ScriptEngineException
     {
         private int line;
 
@@ -79,7 +79,7 @@ namespace rro220s
         {
             foreach (string known in this.names)
             {
-                if (Dou.J(known, tag))
+                if (StringHelpers.J(known, tag))
                     return true;
             }
             return false;
@@ -124,7 +124,7 @@ namespace rro220s
                         keyword.Ng(context);
                 }
             }
-            catch (sF ex)
+            catch (ScriptEngineException ex)
             {
                 context.S(this, ex);
                 throw;
@@ -141,7 +141,7 @@ namespace rro220s
         }
 
         /// <summary>Writes the children's code.</summary>
-        public void Nx(Dwt target)
+        public void Nx(CodeWriter target)
         {
             foreach (object child in this.element.R())
             {
@@ -201,16 +201,16 @@ namespace rro220s
         internal static KeywordDescriptor Descriptor = new KeywordDescriptor("catch", "mirorel:catch", "api:catch", "arc:catch", new string[0]);
 
         private string code = "*";
-        private sF exception;
+        private ScriptEngineException exception;
         private bool caught;
 
         public CatchSection(ScriptElement element) : base(element, Descriptor)
         {
-            DPV attributes = element.j.Po();
+            ListIterator attributes = element.j.Po();
             while (attributes.PF())
             {
-                Drx attribute = (Drx)attributes.PN();
-                if (Dou.J(attribute.E(), "code"))
+                ElementAttribute attribute = (ElementAttribute)attributes.PN();
+                if (StringHelpers.J(attribute.E(), "code"))
                     this.code = attribute.J();
                 else
                     throw new KeywordException(this.FN(), "Unknown attribute " + attribute.E() + ".", element);
@@ -218,7 +218,7 @@ namespace rro220s
         }
 
         /// <summary>The error the section is offered next.</summary>
-        public void NV(sF exception)
+        public void NV(ScriptEngineException exception)
         {
             this.exception = exception;
         }
@@ -235,7 +235,7 @@ namespace rro220s
                 return true;
             if (this.code.EndsWith("*"))
                 return errorCode != null && errorCode.StartsWith(this.code.Substring(0, this.code.Length - 1), StringComparison.OrdinalIgnoreCase);
-            return Dou.J(this.code, errorCode);
+            return StringHelpers.J(this.code, errorCode);
         }
 
         public override void Ng(ScriptContext context)

@@ -8,7 +8,7 @@ namespace rro220s
     /// Writes keywords as code (a compiled script): text, lines and indents, string literals, variables made per name (C,
     /// T, y) and the context variable of each method written (f opens one, p closes it, L names the current one).
     /// </summary>
-    internal abstract class Dwt
+    internal abstract class CodeWriter
     {
         private StringBuilder code = new StringBuilder();
         private int indent;
@@ -17,13 +17,13 @@ namespace rro220s
         private Dictionary<string, List<string>> variables = new Dictionary<string, List<string>>();
         private List<string> contexts = new List<string>();
 
-        protected Dwt(string context)
+        protected CodeWriter(string context)
         {
             this.contexts.Add(context);
         }
 
         /// <summary>Appends text.</summary>
-        public Dwt J(string text)
+        public CodeWriter J(string text)
         {
             if (this.lineStart && text.Length > 0)
             {
@@ -35,7 +35,7 @@ namespace rro220s
         }
 
         /// <summary>Ends the line.</summary>
-        public Dwt E()
+        public CodeWriter E()
         {
             this.code.Append('\n');
             this.lineStart = true;
@@ -43,7 +43,7 @@ namespace rro220s
         }
 
         /// <summary>Ends count lines.</summary>
-        public Dwt E(int count)
+        public CodeWriter E(int count)
         {
             for (int index = 0; index < count; index++)
                 this.E();
@@ -57,14 +57,14 @@ namespace rro220s
         }
 
         /// <summary>Indents what follows one step more.</summary>
-        public Dwt i()
+        public CodeWriter i()
         {
             this.indent++;
             return this;
         }
 
         /// <summary>Indents what follows one step less.</summary>
-        public Dwt B()
+        public CodeWriter B()
         {
             if (this.indent > 0)
                 this.indent--;
@@ -72,13 +72,13 @@ namespace rro220s
         }
 
         /// <summary>Writes text as a string literal.</summary>
-        public Dwt G(string text)
+        public CodeWriter G(string text)
         {
             return this.J(Literal(text));
         }
 
         /// <summary>Writes text as comment lines.</summary>
-        public Dwt p(string text)
+        public CodeWriter p(string text)
         {
             string[] lines = (text ?? "").Replace("\r\n", "\n").Split('\n');
             for (int index = 0; index < lines.Length; index++)
@@ -91,7 +91,7 @@ namespace rro220s
         }
 
         /// <summary>Writes a comment naming element and its line.</summary>
-        public Dwt f(ScriptElement element)
+        public CodeWriter f(ScriptElement element)
         {
             return this.J("// " + element.Name + " (line " + element.A + ")");
         }
@@ -118,7 +118,7 @@ namespace rro220s
         }
 
         /// <summary>Writes the context variable of the current method.</summary>
-        public Dwt R()
+        public CodeWriter R()
         {
             return this.J(this.L());
         }
@@ -152,8 +152,8 @@ namespace rro220s
                 list.RemoveAt(list.Count - 1);
         }
 
-        /// <summary>Writes "new type(arguments)": texts as literals (a text "name()" as a call), expressions as their text or an Eval of it, buffers (Dwg) as their variable.</summary>
-        public Dwt d(string type, object[] arguments)
+        /// <summary>Writes "new type(arguments)": texts as literals (a text "name()" as a call), expressions as their text or an Eval of it, buffers (BufferVariable) as their variable.</summary>
+        public CodeWriter d(string type, object[] arguments)
         {
             this.J("new ").J(type).J("(");
             for (int index = 0; index < arguments.Length; index++)
@@ -173,8 +173,8 @@ namespace rro220s
                 return (bool)value ? "true" : "false";
             if (value is int)
                 return value.ToString();
-            if (value is Dwg)
-                return ((Dwg)value).B;
+            if (value is BufferVariable)
+                return ((BufferVariable)value).B;
             ScriptExpression expression = value as ScriptExpression;
             if (expression != null)
                 return expression.n() ? this.L() + ".Eval(" + Literal(expression.ToString()) + ")" : Literal(expression.ToString());
@@ -215,7 +215,7 @@ namespace rro220s
         /// <summary>A keyword that can't be written for this kind of code.</summary>
         public void X(string keyword)
         {
-            throw new sF("mirorel:compile", "The keyword " + keyword + " can not be compiled to " + this.GetType().Name + " code.");
+            throw new ScriptEngineException("mirorel:compile", "The keyword " + keyword + " can not be compiled to " + this.GetType().Name + " code.");
         }
 
         /// <summary>The code written.</summary>
@@ -226,31 +226,31 @@ namespace rro220s
     }
 
     /// <summary>Writes a compiled script (keywords as MIROREL...KeyWord.Exec calls with their sections as methods).</summary>
-    internal sealed class Dwu : Dwt
+    internal sealed class CompiledScriptWriter : CodeWriter
     {
-        public Dwu() : base("ctx")
+        public CompiledScriptWriter() : base("ctx")
         {
         }
     }
 
     /// <summary>Writes a script as calls on its context (Call, Eval).</summary>
-    internal sealed class Dwr : Dwt
+    internal sealed class ContextCallWriter : CodeWriter
     {
-        public Dwr() : base("Context")
+        public ContextCallWriter() : base("Context")
         {
         }
     }
 
     /// <summary>Writes a script as lower-case calls on its context (call, eval).</summary>
-    internal sealed class Dwl : Dwt
+    internal sealed class LowerCaseCallWriter : CodeWriter
     {
-        public Dwl() : base("context")
+        public LowerCaseCallWriter() : base("context")
         {
         }
     }
 
     /// <summary>A buffer variable of compiled code.</summary>
-    internal sealed class Dwg
+    internal sealed class BufferVariable
     {
         /// <summary>Its name.</summary>
         public string B;

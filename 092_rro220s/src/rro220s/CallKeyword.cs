@@ -2,8 +2,8 @@ using System;
 using System.IO;
 #pragma warning disable 0219
 namespace rro220s {
-    internal sealed class CallKeyword: IScriptKeyword, ISectionedKeyword, hYo {
-        protected internal DPk _handlers;
+    internal sealed class CallKeyword: IScriptKeyword, ISectionedKeyword, IItemReceiver {
+        protected internal ScriptList _handlers;
         protected internal ScriptExpression returnAttr;
         protected internal ScriptExpression page;
         protected internal ScriptExpression pagesize;
@@ -40,7 +40,7 @@ namespace rro220s {
         protected internal bool firstcalled=false;
         protected internal string Feed=null;
         protected internal FirstSection _script_first=null;
-        protected internal Dts _asset_feed_formatter=null;
+        protected internal IFeedFormatter _asset_feed_formatter=null;
         protected internal ScriptExpression asset_feed_format=null;
         protected internal bool _firstPassCompleted=false;
         protected internal int rowCounter=0;
@@ -48,16 +48,16 @@ namespace rro220s {
         protected internal int lineno=1;
         protected internal ScriptItem _attrs=new ScriptItem("mirorel:call magicattrs", false, false);
         public string cki="_meta";
-        public Dut ckn=null;
+        public ICallOperation ckn=null;
         public string ckq="_out";
         protected internal int pageno=1;
         protected internal int batchsize=-1;
         protected internal bool isBatch=false;
-        protected internal Dur _asset_feed_formatter_writer=null;
-        protected internal DPk _feedIdColl=null;
+        protected internal ScriptStream _asset_feed_formatter_writer=null;
+        protected internal ScriptList _feedIdColl=null;
         protected internal string feedUrl=null;
         private string _org_workingDir=null;
-        private DtY _http=new DtY();
+        private CallHttpSettings _http=new CallHttpSettings();
         private ScriptExpression sep=null;
         private string tagCategory=null;
         private string tagElem=null;
@@ -79,13 +79,13 @@ namespace rro220s {
             tagElem = node.coo.cob;
             String r;
             String k;
-            Dwo dw;
-            Drx f;
-            _handlers = new DPk();
+            AttributeReference dw;
+            ElementAttribute f;
+            _handlers = new ScriptList();
             meta = new ScriptExpression("_meta", lst);
-            DPV dpv = lst.j.Po();
+            ListIterator dpv = lst.j.Po();
             while (dpv.PF()) {
-                f = (Drx)dpv.PN();
+                f = (ElementAttribute)dpv.PN();
                 r = f.E();
                 k = f.J();
                 // Parameters whose value is empty are skipped entirely, so they count as not
@@ -95,54 +95,54 @@ namespace rro220s {
                     ckp = new ScriptExpression(k, lst);
                     continue;
                 }
-                if (Dou.J(r, "in") || Dou.J(r, "input")) {
+                if (StringHelpers.J(r, "in") || StringHelpers.J(r, "input")) {
                     @in = new ScriptExpression(k, lst);
                     continue;
                 }
-                if (Dou.J(r, "out") || Dou.J(r, "output")) {
+                if (StringHelpers.J(r, "out") || StringHelpers.J(r, "output")) {
                     @out = new ScriptExpression(k, lst);
                     continue;
                 }
-                if (Dou.J(r, "meta")) {
+                if (StringHelpers.J(r, "meta")) {
                     meta = new ScriptExpression(k, lst);
                     continue;
                 }
-                if (Dou.J(r, "return") || Dou.J(r, "diff")) {
+                if (StringHelpers.J(r, "return") || StringHelpers.J(r, "diff")) {
                     returnAttr = new ScriptExpression(k, lst);
                     continue;
                 }
-                if (Dou.J(r, "format")) {
+                if (StringHelpers.J(r, "format")) {
                     asset_feed_format = new ScriptExpression(k, lst);
                     continue;
                 }
-                if (Dou.J(r, "cache") || Dou.J(r, "save")) {
+                if (StringHelpers.J(r, "cache") || StringHelpers.J(r, "save")) {
                     dw = DwF.wR(k);
                     if(dw==null||dw.Y||dw.Q)
                         throw new KeywordException(FN(),String.Concat("Invalid attribute name in feed parameter of " , FN() , " Name used :", k), lst);
                     Feed=dw.p;
                     continue;
                 }
-                if (Dou.J(r, "page")) {
+                if (StringHelpers.J(r, "page")) {
                     page = new ScriptExpression(k, lst);
                     continue;
                 }
-                if (Dou.J(r, "ignoreprefix")) {
+                if (StringHelpers.J(r, "ignoreprefix")) {
                     ignoreprefix = k;
                     continue;
                 }
-                if (Dou.J(r, "user")) {
+                if (StringHelpers.J(r, "user")) {
                     user = new ScriptExpression(k, lst);
                     continue;
                 }
-                if (Dou.J(r, "authtoken")) {
+                if (StringHelpers.J(r, "authtoken")) {
                     authtoken = new ScriptExpression(k, lst);
                     continue;
                 }
-                if (Dou.J(r, "httpMethod")) {
+                if (StringHelpers.J(r, "httpMethod")) {
                     _authmethod = new ScriptExpression(k, lst);
                     continue;
                 }
-                if (Dou.J(r, "password")) {
+                if (StringHelpers.J(r, "password")) {
                     password = new ScriptExpression(k, lst);
                     continue;
                 }
@@ -150,23 +150,23 @@ namespace rro220s {
                     sep=new ScriptExpression(k,lst);
                     continue;
                 }
-                if (Dou.J(r, "http_headers")) {
+                if (StringHelpers.J(r, "http_headers")) {
                     http_headers = new ScriptExpression(k, lst);
                     continue;
                 }
-                if (Dou.J(r, "authtype")) {
+                if (StringHelpers.J(r, "authtype")) {
                     _authType = new ScriptExpression(k, lst);
                     // At parse time the scheme is checked only when the value is a literal. Values
                     // that are evaluated later are checked again in prepare.
-                    if(_authType.n()||Dou.J(k,"basic")||Dou.J(k,"digest"))
+                    if(_authType.n()||StringHelpers.J(k,"basic")||StringHelpers.J(k,"digest"))
                         continue;
                     throw new KeywordException("http:auth","Only 'basic' and 'digest' authentication schemes are supported in this version.",lst);
                 }
-                if(Dou.J(r, "pagesize")) {
+                if(StringHelpers.J(r, "pagesize")) {
                     pagesize = new ScriptExpression(k, lst);
                     continue;
                 }
-                if (Dou.J(r, "item")) {
+                if (StringHelpers.J(r, "item")) {
                     // This check sees only in/out parameters that come before item.
                     if(this.@in!=null||this.@out!=null)
                         throw new KeywordException(FN(),"Either parameters in & out or parameter item can be specified, not both.",lst);
@@ -174,29 +174,29 @@ namespace rro220s {
                     @out = new ScriptExpression(k, lst);
                     continue;
                 }
-                if (Dou.J(r, "proxyHost")) {
+                if (StringHelpers.J(r, "proxyHost")) {
                     proxyhost = new ScriptExpression(k, lst);
                     continue;
                 }
-                if (Dou.J(r, "proxyPort")) {
+                if (StringHelpers.J(r, "proxyPort")) {
                     proxyport = new ScriptExpression(k, lst);
                     continue;
                 }
-                if (Dou.J(r, "proxyuser")) {
+                if (StringHelpers.J(r, "proxyuser")) {
                     proxyuser = new ScriptExpression(k, lst);
                     continue;
                 }
-                if (Dou.J(r, "proxyPassword")) {
+                if (StringHelpers.J(r, "proxyPassword")) {
                     proxypassword = new ScriptExpression(k, lst);
                     continue;
                 }
-                if (Dou.J(r, "proxyAuthType")) {
+                if (StringHelpers.J(r, "proxyAuthType")) {
                     proxyauthtype = new ScriptExpression(k, lst);
-                    if(proxyauthtype.n()||Dou.J(k,"basic")||Dou.J(k,"digest"))
+                    if(proxyauthtype.n()||StringHelpers.J(k,"basic")||StringHelpers.J(k,"digest"))
                         continue;
                     throw new KeywordException("proxy:auth","Only 'basic' and 'digest' authentication schemes are supported in this version.",lst);
                 }
-                if (Dou.J(r, "proxySSLType")) {
+                if (StringHelpers.J(r, "proxySSLType")) {
                     proxySSLType = new ScriptExpression(k, lst);
                     // Matching is by prefix, so 'automatic' and 'auto' are both accepted. The same
                     // prefixes are mapped to numbers in prepare.
@@ -209,7 +209,7 @@ namespace rro220s {
                         continue;
                     throw new KeywordException("proxy:ssl","Only 'automatic', 'always', 'never' and 'tunnel' proxy types are supported in this version.",lst);
                 }
-                if (Dou.J(r, "sslEnabledProtocols")) {
+                if (StringHelpers.J(r, "sslEnabledProtocols")) {
                     sslEnabledProtocols = new ScriptExpression(k, lst);
                     continue;
                 }
@@ -272,15 +272,15 @@ namespace rro220s {
                 // cleared again in the finally.
                 f.ts("operation", _attrs.wz("_op", true));
                 try {
-                    ob = _asset_feed_formatter.wh(new DNx(rx.J()), null);
+                    ob = _asset_feed_formatter.wh(new FormatterItemView(rx.J()), null);
                     if(!DwF.A(ob)) {
-                        _asset_feed_formatter_writer.Na(Drb.H(ob));
+                        _asset_feed_formatter_writer.Na(TextByteHelpers.H(ob));
                     }
                 } catch (IOException ioe) {
-                    throw new sF(FN(), "Could not write the formatted output as MIRORELTemplate response. " +
-                        "The write failed becasue of the following error. "+DrP.B(ioe));
+                    throw new ScriptEngineException(FN(), "Could not write the formatted output as MIRORELTemplate response. " +
+                        "The write failed becasue of the following error. "+ErrorTexts.B(ioe));
                 } finally {
-                    f.ts("operation", (DPk)null);
+                    f.ts("operation", (ScriptList)null);
                 }
             }
         }
@@ -290,10 +290,10 @@ namespace rro220s {
                 try {
                     ob = _asset_feed_formatter.Fw();
                     if(!DwF.A(ob)) {
-                        _asset_feed_formatter_writer.Na(Drb.H(ob));
+                        _asset_feed_formatter_writer.Na(TextByteHelpers.H(ob));
                     }
                 } catch (IOException) {
-                    throw new sF(FN(), "Unable to write feed formatter output to template stream.");
+                    throw new ScriptEngineException(FN(), "Unable to write feed formatter output to template stream.");
                 }
             }
         }
@@ -302,7 +302,7 @@ namespace rro220s {
             rx.U(this);
             try {
                 d(this, rx);
-            } catch (sF ex) {
+            } catch (ScriptEngineException ex) {
                 rx.S((IScriptKeyword)this, ex);
                 throw;
             } finally {
@@ -328,11 +328,11 @@ namespace rro220s {
                         }
                     }
                 } catch (EndCallException) {
-                } catch(sF ex) {
+                } catch(ScriptEngineException ex) {
                     // A one-element array acts as an out parameter: recoverCore puts a handler's
                     // own exception there. That exception is rethrown in place of the original; if
                     // the slot is empty, the original is rethrown.
-                    sF[] t2=new sF[] {null};
+                    ScriptEngineException[] t2=new ScriptEngineException[] {null};
                     err=!o.recoverCore(ex,rx,t2);
                     if(err) {
                         if(t2[0]==null)
@@ -345,7 +345,7 @@ namespace rro220s {
                         s="";
                     else
                         s+=" ";
-                    throw new KeywordException(o.FN(),"Operation "+s+"failed with the error: "+DrP.B(t), o.node);
+                    throw new KeywordException(o.FN(),"Operation "+s+"failed with the error: "+ErrorTexts.B(t), o.node);
                 } finally {
                     o.callAccpetFormatter();
                     try {
@@ -358,8 +358,8 @@ namespace rro220s {
                             if(!o.rowsPushed)
                                 o.execElse(rx);
                         }
-                    }  catch(sF ex) {
-                        sF[] t2=new sF[] {null};
+                    }  catch(ScriptEngineException ex) {
+                        ScriptEngineException[] t2=new ScriptEngineException[] {null};
                         err=!o.recoverCore(ex,rx,t2);
                         if(err) {
                             if(t2[0]==null)
@@ -419,7 +419,7 @@ namespace rro220s {
                 this._script_else.Ng(rx);
         }
         protected internal void execChildren(ScriptContext rx) {
-            DPk e;
+            ScriptList e;
             int cur;
             ScriptElement lst;
             IScriptKeyword obj;
@@ -455,7 +455,7 @@ namespace rro220s {
             }
         }
         protected internal void pushItem(ScriptContext rx, ScriptItem row) {
-            if(Dwc.K(10))
+            if(EngineSettings.K(10))
                 _attrs.tY("_index", rowCounter.ToString());
             try {
                 rx.Cy(row);
@@ -468,8 +468,8 @@ namespace rro220s {
                     this.formatItem(row);
                 this.storeFeedItem(rx);
             } catch (SkipRowException) {
-            } catch (sF ex) {
-                sF[] t2=new sF[] {null};
+            } catch (ScriptEngineException ex) {
+                ScriptEngineException[] t2=new ScriptEngineException[] {null};
                 if(!recoverCore(ex,rx,t2)) {
                     if(t2[0]==null)
                         throw;
@@ -482,7 +482,7 @@ namespace rro220s {
                 } finally {
                     // Row attributes are cleared after each row except under the context flag
                     // checked here.
-                    if(!(rx.m!=null && rx.m.chy && !Dwc.K(40)))
+                    if(!(rx.m!=null && rx.m.chy && !EngineSettings.K(40)))
                         row.Ft("*");
                     // Input and output are popped for every row, balancing the two pushes at the
                     // start of the try.
@@ -495,17 +495,17 @@ namespace rro220s {
             String ob;
             if(_asset_feed_formatter!=null && _asset_feed_formatter_writer!=null) {
                 try {
-                    ob = _asset_feed_formatter.Nm(new DNx(ScriptItem.d(row, false)));
+                    ob = _asset_feed_formatter.Nm(new FormatterItemView(ScriptItem.d(row, false)));
                     if(!DwF.A(ob)) {
-                        _asset_feed_formatter_writer.Na(Drb.H(ob));
+                        _asset_feed_formatter_writer.Na(TextByteHelpers.H(ob));
                     }
                 } catch (IOException ioe) {
-                    throw new sF(FN(), "Could not write the formatted output as MIRORELTemplate response. " +
-                        "The write failed becasue of the following error. "+DrP.B(ioe));
+                    throw new ScriptEngineException(FN(), "Could not write the formatted output as MIRORELTemplate response. " +
+                        "The write failed becasue of the following error. "+ErrorTexts.B(ioe));
                 }
             }
         }
-        private bool recoverCore(sF ex, ScriptContext rx, sF[] thrown) {
+        private bool recoverCore(ScriptEngineException ex, ScriptContext rx, ScriptEngineException[] thrown) {
             bool caught=false;
             int cur;
             CatchSection obj;
@@ -520,7 +520,7 @@ namespace rro220s {
                     if(caught = obj.H())
                         break;
                 }
-            } catch (sF e) {
+            } catch (ScriptEngineException e) {
                 thrown[0]=e;
                 return false;
             }
@@ -540,7 +540,7 @@ namespace rro220s {
             try {
                 _attrs.ts("_op", s);
                 ckn = DwF.G(rx, tagCategory, s);
-            } catch (sF e) {
+            } catch (ScriptEngineException e) {
                 throw new KeywordException(FN(), "Unable to load the operation "+s+"."+e.O(), node);
             }
             // Pushing with u needs a feed name, so "feed" is used when none was given.
@@ -562,9 +562,9 @@ namespace rro220s {
                 _http.n=_authmethod.M(rx);
             if(_authType!=null) {
                 String t=_authType.M(rx);
-                if(Dou.J(t,"basic"))
+                if(StringHelpers.J(t,"basic"))
                     _http.L = 0;
-                else if (Dou.J(t, "digest"))
+                else if (StringHelpers.J(t, "digest"))
                     _http.L = 1;
                 else
                     throw new KeywordException("http:auth","Only 'basic' and 'digest' authentication schemes are supported in this version.",node);
@@ -581,9 +581,9 @@ namespace rro220s {
                 _http.v = proxypassword.M(rx);
             if(proxyauthtype!=null) {
                 String t=proxyauthtype.M(rx);
-                if(Dou.J(t,"basic"))
+                if(StringHelpers.J(t,"basic"))
                     _http.I = 0;
-                else if (Dou.J(t, "digest"))
+                else if (StringHelpers.J(t, "digest"))
                     _http.I = 1;
                 else
                     throw new KeywordException("proxy:auth","Only 'basic' and 'digest' authentication schemes are supported in this version.",node);
@@ -658,7 +658,7 @@ namespace rro220s {
             _out_key=rx.CG(ckq);
             item_out=rx.d(_out_key);
             if(ignoreprefix!=null) {
-                DPk e=DwF.jh(ignoreprefix, ",");
+                ScriptList e=DwF.jh(ignoreprefix, ",");
                 if(e.PN()>0)
                     item_out.K(e);
             }
@@ -667,7 +667,7 @@ namespace rro220s {
             _meta_key=rx.CG(cki);
             item_meta=rx.d(_meta_key);
             if(@in!=null) {
-                DPk e=DwF.jh(@in.M(rx), null);
+                ScriptList e=DwF.jh(@in.M(rx), null);
                 item_in_reference = new ScriptItem(FN()+" input_reference");
                 for(int i=e.PN()-1; i>=0; i--) {
                     ScriptItem idit=rx.J((String)e.T(i));
@@ -675,11 +675,11 @@ namespace rro220s {
                     // whole call.
                     if(idit==null)
                         throw new KeywordException(FN(), "Item " + @in.M(rx) + " used as an input item does not exist.", node);
-                    DPk j=idit.th("*", true);
+                    ScriptList j=idit.th("*", true);
                     int t0;
                     for(t0 = 0; t0 < j.PN(); t0++) {
                         String key = (String)j.T(t0);
-                        DPk idi=idit.tq(key, true);
+                        ScriptList idi=idit.tq(key, true);
                         item_in_reference.ts(key, idi);
                     }
                 }
@@ -699,7 +699,7 @@ namespace rro220s {
             // The collection must exist whenever storeFeedItem can store, which is when a feed
             // name is set or paging is on.
             if(Feed!=null||this.isBatch) {
-                _feedIdColl=new DPk();
+                _feedIdColl=new ScriptList();
                 // Example: feed "feed", op "items" and parameters "a=1" give "feed/items?a=1". '&'
                 // is used instead of '?' when the op already contains '?'. The result is then
                 // wrapped into a local in-memory cache URL.
@@ -728,9 +728,9 @@ namespace rro220s {
             item_out.Fw(rx.M());
         }
         protected internal void pushReturn(ScriptContext rx) {
-            Dlg lg = new Dlg(DwF.v(tagElem), ckp.M(rx));
-            lg.l = Dlg.A;
-            lg.cpw = Dlg.h;
+            SavedFeedReader lg = new SavedFeedReader(DwF.v(tagElem), ckp.M(rx));
+            lg.l = SavedFeedReader.A;
+            lg.cpw = SavedFeedReader.h;
             lg.F = DwF.jB(rx, returnAttr.M(rx));
             lg.U = true;
             lg.B(rx);
@@ -772,7 +772,7 @@ namespace rro220s {
             }
         }
         protected internal void pushFeed(ScriptContext rx) {
-            Dwo t;
+            AttributeReference t;
             ScriptItem t1;
             if(Feed!=null) {
                 t = DwF.wR(Feed);
@@ -785,17 +785,17 @@ namespace rro220s {
             string s=Name;
             return s;
         }
-        public void Nx(Dwt e) {
-            if(e is Dwu) {
-                emitExec((Dwu)e);
-            } else if(e is Dwr)
-                emitCall((Dwr)e);
-            else if(e is Dwl) {
-                emitLowerCall((Dwl)e);
+        public void Nx(CodeWriter e) {
+            if(e is CompiledScriptWriter) {
+                emitExec((CompiledScriptWriter)e);
+            } else if(e is ContextCallWriter)
+                emitCall((ContextCallWriter)e);
+            else if(e is LowerCaseCallWriter) {
+                emitLowerCall((LowerCaseCallWriter)e);
             } else
                 e.X(FN());
         }
-        private void emitExec(Dwu e) {
+        private void emitExec(CompiledScriptWriter e) {
             if(node!=null)
                 e.f(node).E();
             e.J("MIRORELCallKeyWord.Exec(");
@@ -806,7 +806,7 @@ namespace rro220s {
                 "getWorkingDirectory()", "getFileBeingParsed()",
                 proxyhost, proxyport, proxyuser, proxypassword, proxyauthtype, proxySSLType,
                 _forQuery, sslEnabledProtocols });
-            DPk children = node.R();
+            ScriptList children = node.R();
             // The generated Exec call needs a body only when there is at least one section.
             // Otherwise it passes five nulls, one for each section that the body would supply.
             if(_script_first!=null || children.PN()>0 || _script_last!=null || _script_else!=null || _handlers.PN()>0) {
@@ -820,7 +820,7 @@ namespace rro220s {
                     e.J("/*#, null#*/");
                 if (children.PN() > 0) {
                     e.J("/*@*/protected void execChildren/*@*//*#, delegate#*/(MIRORELIntContext ").J(e.f()).J(") throws MIRORELException {").E().i();
-                    DPV dpv = children.Po();
+                    ListIterator dpv = children.Po();
                     ScriptElement f;
                     while (dpv.PF()) {
                         f = (ScriptElement)dpv.PN();
@@ -859,8 +859,8 @@ namespace rro220s {
                     e.J("/*##endif#*/").E();
                     e.J("return caughtEx").T();
                     e.B().J("}").E().E();
-                    ((Dwt)e).y("caughtEx");
-                    ((Dwt)e).y("exr");
+                    ((CodeWriter)e).y("caughtEx");
+                    ((CodeWriter)e).y("exr");
                     e.p();
                 } else
                     e.J("/*#, null#*/");
@@ -870,7 +870,7 @@ namespace rro220s {
             }
             e.J(", ").J(e.L()).J(")").T();
         }
-        private void emitCall(Dwr e) {
+        private void emitCall(ContextCallWriter e) {
             // A literal op is emitted as a quoted string. An evaluated op is emitted as a runtime
             // Eval of its expression text.
             if (!ckp.n())
@@ -878,7 +878,7 @@ namespace rro220s {
             else
                 e.J(e.L()).J(".Call(").J(e.L()).J("Eval(").J(ckp.ToString()).J(("), " + _forQuery).ToLower()).J(")").T();
         }
-        private void emitLowerCall(Dwl e) {
+        private void emitLowerCall(LowerCaseCallWriter e) {
             if (!ckp.n())
                 e.J(e.L()).J(".call(\"").J(ckp.M(null)).J(("\", " + _forQuery).ToLower()).J(")").T();
             else

@@ -81,9 +81,9 @@ namespace rro220s
      */
 		public bool Matches(string name)
 		{
-			// Dou.J is called with the arguments in a different order for the built name than for
+			// StringHelpers.J is called with the arguments in a different order for the built name than for
 			// the other two, so this check may depend on argument order.
-			bool matches = Dou.J(this.OriginalName, name) || Dou.J(this.QualifiedName, name) || Dou.J(name, this.BuildQualifiedName());
+			bool matches = StringHelpers.J(this.OriginalName, name) || StringHelpers.J(this.QualifiedName, name) || StringHelpers.J(name, this.BuildQualifiedName());
 			return matches;
 		}
 	}

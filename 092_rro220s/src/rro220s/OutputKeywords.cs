@@ -40,22 +40,22 @@ namespace rro220s {
         public override int wb(string name, bool flag) {
             return this.context.M().wb(name, flag);
         }
-        public override DPk tq(string name, bool flag) {
+        public override ScriptList tq(string name, bool flag) {
             return this.context.M().tq(name, flag);
         }
         public override string wz(string name, bool flag) {
             return this.context.M().wz(name, flag);
         }
-        public override Doq FI() {
+        public override ItemAttributes FI() {
             return this.context.M().FI();
         }
         public override string Fr(string name) {
             return this.context.M().Fr(name);
         }
-        public override DPz FV() {
+        public override AttributeNameList FV() {
             return this.context.M().FV();
         }
-        public override DPk th(string name, bool flag) {
+        public override ScriptList th(string name, bool flag) {
             return this.context.M().th(name, flag);
         }
         public override void tw(string name, string value) {
@@ -70,10 +70,10 @@ namespace rro220s {
         public override void ts(string name, string value) {
             this.context.M().ts(name, value);
         }
-        public override void ts(string name, DPk values) {
+        public override void ts(string name, ScriptList values) {
             this.context.M().ts(name, values);
         }
-        public override void Fu(Doq values) {
+        public override void Fu(ItemAttributes values) {
             this.context.M().Fu(values);
         }
     }
@@ -90,7 +90,7 @@ namespace rro220s {
         private ScriptExpression compiledContent;
         private ScriptElement element;
         private string keywordName = null;
-        private DoF content = new DoF();
+        private TextBuffer content = new TextBuffer();
         internal bool literal = false;
         internal bool printToFeed = false;
         public PrintKeyword(ScriptElement element) {
@@ -99,18 +99,18 @@ namespace rro220s {
             // The element's text is taken first, and AppendContent can add more text before the
             // first evaluation.
             content.Ps(element.coh);
-            DPV attributes = element.j.Po();
+            ListIterator attributes = element.j.Po();
             while (attributes.PF()) {
-                Drx attribute = (Drx)attributes.PN();
+                ElementAttribute attribute = (ElementAttribute)attributes.PN();
                 string name = attribute.E();
                 string value = attribute.J();
                 // Only "printtofeed" and "literal" are accepted. Any other attribute name fails
                 // construction with a KeywordException.
-                if (Dou.J(name, "printtofeed")) {
+                if (StringHelpers.J(name, "printtofeed")) {
                     // Only the text "true", in any letter case, turns this on. "1", "yes" and
                     // other values leave it false.
                     printToFeed = value.ToLower().Equals("true");
-                } else if (Dou.J(name, "literal")) {
+                } else if (StringHelpers.J(name, "literal")) {
                     literal = value.ToLower().Equals("true");
                 } else {
                     throw new KeywordException(this.FN(), "Unknown attribute \"" + name + "\".", element);
@@ -122,12 +122,12 @@ namespace rro220s {
         }
         public void Ng(ScriptContext context) {
             // Registers this keyword with the context before running and always removes it in the
-            // finally block. Only sF failures go to context.S before being rethrown.
+            // finally block. Only ScriptEngineException failures go to context.S before being rethrown.
             context.Cq(element.A);
             context.U(this);
             try {
                 U(this, context);
-            } catch (sF ex) {
+            } catch (ScriptEngineException ex) {
                 context.S((IScriptKeyword)this, ex);
                 throw;
             } finally {
@@ -144,7 +144,7 @@ namespace rro220s {
                 if (bytes == null) {
                     return;
                 }
-                Dur output = context.W();
+                ScriptStream output = context.W();
                 // With no current output only the feed can receive the bytes. With neither, the
                 // evaluated bytes are dropped.
                 if (output != null) {
@@ -154,7 +154,7 @@ namespace rro220s {
                     context.g.Na(bytes);
                 }
             } catch (System.Exception ex) {
-                throw new KeywordException(keyword.FN(), DrP.B(ex), keyword.element);
+                throw new KeywordException(keyword.FN(), ErrorTexts.B(ex), keyword.element);
             }
         }
         internal static byte[] GetBytes(PrintKeyword keyword, ScriptContext context, bool flag) {
@@ -162,9 +162,9 @@ namespace rro220s {
             if (text == null) {
                 return null;
             }
-            // The flag chooses which Drb method turns the text into bytes. The Ng path always
+            // The flag chooses which TextByteHelpers method turns the text into bytes. The Ng path always
             // passes DeN.n.
-            return flag ? Drb.H(text) : Drb.M(text);
+            return flag ? TextByteHelpers.H(text) : TextByteHelpers.M(text);
         }
         internal static string Evaluate(PrintKeyword keyword, ScriptContext context) {
             if (keyword.literal) {
@@ -180,18 +180,18 @@ namespace rro220s {
         public string FN() {
             return this.keywordName;
         }
-        public void Nx(Dwt target) {
-            Dwu writer = target as Dwu;
+        public void Nx(CodeWriter target) {
+            CompiledScriptWriter writer = target as CompiledScriptWriter;
             if (writer != null) {
                 WriteCompiled(writer);
             } else {
                 target.X(this.FN());
             }
         }
-        private void WriteCompiled(Dwu writer) {
+        private void WriteCompiled(CompiledScriptWriter writer) {
             // The raw content is written first, followed by a line break.
             writer.p(content.ToString()).E();
-            DoF text = content;
+            TextBuffer text = content;
             bool isLiteral = literal;
             if (!isLiteral) {
                 // When the expression has no dynamic part, it is evaluated once now with a null
@@ -200,7 +200,7 @@ namespace rro220s {
                 if (!expression.n()) {
                     writer.p("No Dynamic content, the compiled code is optimized.").E();
                     isLiteral = true;
-                    text = new DoF(expression.M(null));
+                    text = new TextBuffer(expression.M(null));
                 }
             }
             // p() is taken as the content length. At exactly ChunkSize the single-literal form is
@@ -212,13 +212,13 @@ namespace rro220s {
             } else {
                 // Oversize content is emitted as a buffer variable that is built up by repeated
                 // concatenation, and that variable is passed in place of the literal.
-                Dwg buffer = new Dwg();
+                BufferVariable buffer = new BufferVariable();
                 buffer.B = writer.C("buffer");
                 writer.J("String ").J(buffer.B).J(" = \"\"").T();
                 // Each piece covers [offset, min(length, offset+ChunkSize)). For a length of 70000
                 // the pieces are 0–32768, 32768–65536 and 65536–70000.
                 for (int offset = 0; offset < text.p(); offset += ChunkSize) {
-                    writer.J(buffer.B).J(" += ").G(Dou.O(text, offset, System.Math.Min(text.p(), offset + ChunkSize))).T();
+                    writer.J(buffer.B).J(" += ").G(StringHelpers.O(text, offset, System.Math.Min(text.p(), offset + ChunkSize))).T();
                 }
                 writer.J("MIRORELPrintKeyWord.Exec(");
                 writer.d("MIRORELPrintKeyWord", new object[] { this.FN(), buffer, printToFeed, isLiteral }).J(", ");
@@ -231,14 +231,14 @@ namespace rro220s {
     /// Formats each item as it arrives and writes the text straight to the response stream
     /// context.g, flushing after every piece, so items are streamed instead of gathered.
     /// </summary>
-    internal sealed class FeedResponseWriter : Dtx, hYo {
-        private Dts formatter = null;
-        private DoF buffer = new DoF();
-        public FeedResponseWriter(Dts formatter) {
+    internal sealed class FeedResponseWriter : IResponseWriter, IItemReceiver {
+        private IFeedFormatter formatter = null;
+        private TextBuffer buffer = new TextBuffer();
+        public FeedResponseWriter(IFeedFormatter formatter) {
             this.formatter = formatter;
         }
         public void Yo(ScriptContext context, ScriptItem item) {
-            DNx wrapper = new DNx(item);
+            FormatterItemView wrapper = new FormatterItemView(item);
             // The wrapper gets FV(false) before formatting. Nl wraps its item without this call.
             wrapper.FV(false);
             string text = this.formatter.Nm(wrapper);
@@ -256,30 +256,30 @@ namespace rro220s {
             }
         }
         /// <summary>
-        /// Encodes the buffer with Drb.M. When context.g is null the text is discarded, but the
+        /// Encodes the buffer with TextByteHelpers.M. When context.g is null the text is discarded, but the
         /// buffer is still reset.
         /// </summary>
         private void Flush(ScriptContext context) {
             try {
-                byte[] bytes = Drb.M(buffer.ToString());
+                byte[] bytes = TextByteHelpers.M(buffer.ToString());
                 if (context.g != null) {
                     context.g.Na(bytes);
                     context.g.FP();
                 }
                 // The buffer is reset only after a write that succeeds. If the write throws, the
                 // buffer text stays and is sent again with the next flush.
-                buffer = new DoF();
+                buffer = new TextBuffer();
             } catch (System.Exception ex) {
-                // Any write failure becomes an sF carrying the cause text from DrP.B.
-                throw new sF("mirorel:repsonse", "Unable to write to the response.The write failed because of the following error." + DrP.B(ex));
+                // Any write failure becomes an ScriptEngineException carrying the cause text from ErrorTexts.B.
+                throw new ScriptEngineException("mirorel:repsonse", "Unable to write to the response.The write failed because of the following error." + ErrorTexts.B(ex));
             }
         }
-        public void wm(ScriptContext context, sF exception) {
+        public void wm(ScriptContext context, ScriptEngineException exception) {
             // Errors are rethrown unchanged and are not written into the response.
             throw exception;
         }
         public void Nl(ScriptContext context) {
-            string text = this.formatter.wh(new DNx(context.J()), null);
+            string text = this.formatter.wh(new FormatterItemView(context.J()), null);
             if (!string.IsNullOrEmpty(text)) {
                 buffer.Ps(text);
                 Flush(context);
@@ -302,14 +302,14 @@ namespace rro220s {
         public PushKeyword(ScriptElement element) {
             this.element = element;
             keywordName = Descriptor.A(element);
-            DPV attributes = this.element.j.Po();
+            ListIterator attributes = this.element.j.Po();
             while (attributes.PF()) {
-                Drx attribute = (Drx)attributes.PN();
+                ElementAttribute attribute = (ElementAttribute)attributes.PN();
                 string name = attribute.E();
                 string value = attribute.J();
-                if (Dou.J(name, "item")) {
+                if (StringHelpers.J(name, "item")) {
                     this.item = new ScriptExpression(value, this.element);
-                } else if (Dou.J(name, "title")) {
+                } else if (StringHelpers.J(name, "title")) {
                     title = new ScriptExpression(value, this.element);
                 } else if (name.ToLower().StartsWith("desc")) {
                     description = new ScriptExpression(value, this.element);
@@ -327,7 +327,7 @@ namespace rro220s {
             context.U(this);
             try {
                 G(this, context);
-            } catch (sF ex) {
+            } catch (ScriptEngineException ex) {
                 context.S((IScriptKeyword)this, ex);
                 throw;
             } finally {
@@ -345,10 +345,10 @@ namespace rro220s {
                 if (keyword.pushedItem == null) {
                     throw new KeywordException(keyword.FN(), "No such item " + keyword.item.M(context), keyword.element);
                 }
-                // When context.m.chy is set and neither Dwc flag 40 nor 41 is on, a copy is pushed
+                // When context.m.chy is set and neither EngineSettings flag 40 nor 41 is on, a copy is pushed
                 // and the original is cleared with Ft("*"). This keeps one item from being pushed
                 // and then changed under the feed.
-                if (context.m.chy && !Dwc.K(40) && !Dwc.K(41)) {
+                if (context.m.chy && !EngineSettings.K(40) && !EngineSettings.K(41)) {
                     ScriptItem copy = ScriptItem.W(keyword.pushedItem, true);
                     keyword.pushedItem.Ft("*");
                     keyword.pushedItem = copy;
@@ -383,15 +383,15 @@ namespace rro220s {
         public string FN() {
             return keywordName;
         }
-        public void Nx(Dwt target) {
-            Dwu writer = target as Dwu;
+        public void Nx(CodeWriter target) {
+            CompiledScriptWriter writer = target as CompiledScriptWriter;
             if (writer != null) {
                 WriteCompiled(writer);
             } else {
                 target.X(this.FN());
             }
         }
-        private void WriteCompiled(Dwu writer) {
+        private void WriteCompiled(CompiledScriptWriter writer) {
             // The element is dereferenced without a null check a few lines below, so this check
             // only guards the header write.
             if (this.element != null) {
@@ -399,13 +399,13 @@ namespace rro220s {
             }
             writer.J("MIRORELPushKeyWord.Exec(");
             writer.d("MIRORELPushKeyWord", new object[] { this.FN(), this.item, title, description, meta, encoding });
-            DPk children = this.element.R();
+            ScriptList children = this.element.R();
             // With child keywords the call receives an execChildren body that contains each
             // child's own compiled code. Without children a null is passed.
             if (children.PN() > 0) {
                 writer.E(1).J("/*@*/) {/*@*/").E().i();
                 writer.J("/*@*/protected void execChildren/*@*//*#, delegate#*/(MIRORELIntContext ").J(writer.f()).J(") throws MIRORELException {").E().i();
-                DPV iterator = children.Po();
+                ListIterator iterator = children.Po();
                 while (iterator.PF()) {
                     ScriptElement child = (ScriptElement)iterator.PN();
                     IScriptKeyword keyword = (IScriptKeyword)child.con;
@@ -429,7 +429,7 @@ namespace rro220s {
     /// discarded buffer. Input and output items are passed through, and nested catch and finally
     /// blocks are supported.
     /// </summary>
-    internal sealed class RenderKeyword : IScriptKeyword, ISectionedKeyword, hYo {
+    internal sealed class RenderKeyword : IScriptKeyword, ISectionedKeyword, IItemReceiver {
         private ScriptElement element;
         private ScriptExpression input;
         private ScriptExpression output;
@@ -439,9 +439,9 @@ namespace rro220s {
         private ScriptExpression templateData = null;
         private ScriptExpression saveAs = null;
         internal FinallySection finallyBlock = null;
-        private DPk catchBlocks = new DPk();
+        private ScriptList catchBlocks = new ScriptList();
         private string errorMessage = null;
-        private sF pendingException = null;
+        private ScriptEngineException pendingException = null;
         private ScriptItem inputItem = new ScriptItem("mirorel:render input item");
         private string onError = null;
         private string workingDirectory = null;
@@ -452,25 +452,25 @@ namespace rro220s {
             // Template paths and saveas paths are resolved against the directory of the script
             // that contains this element.
             workingDirectory = this.element.coo.coc;
-            catchBlocks = new DPk();
-            DPV attributes = element.j.Po();
+            catchBlocks = new ScriptList();
+            ListIterator attributes = element.j.Po();
             while (attributes.PF()) {
-                Drx attribute = (Drx)attributes.PN();
+                ElementAttribute attribute = (ElementAttribute)attributes.PN();
                 string name = attribute.E();
                 string value = attribute.J();
-                if (Dou.J(name, "templatedata")) {
+                if (StringHelpers.J(name, "templatedata")) {
                     templateData = new ScriptExpression(value, this.element);
-                } else if (Dou.J(name, "in") || Dou.J(name, "input")) {
+                } else if (StringHelpers.J(name, "in") || StringHelpers.J(name, "input")) {
                     this.input = new ScriptExpression(value, this.element);
-                } else if (Dou.J(name, "out") || Dou.J(name, "output")) {
+                } else if (StringHelpers.J(name, "out") || StringHelpers.J(name, "output")) {
                     output = new ScriptExpression(value, this.element);
-                } else if (Dou.J(name, "to")) {
+                } else if (StringHelpers.J(name, "to")) {
                     target = new ScriptExpression(value, this.element);
-                } else if (Dou.J(name, "saveas")) {
+                } else if (StringHelpers.J(name, "saveas")) {
                     saveAs = new ScriptExpression(value, this.element);
                 } else if (name.StartsWith("runlocal")) {
                     runLocal = value.ToLower().Equals("true") || value.ToLower().Equals("1");
-                } else if (Dou.J(name, "onerror")) {
+                } else if (StringHelpers.J(name, "onerror")) {
                     onError = value;
                 } else if (name.ToLower().StartsWith("template")) {
                     templatePath = new ScriptExpression(value, this.element);
@@ -492,7 +492,7 @@ namespace rro220s {
             context.U(this);
             try {
                 B(this, context);
-            } catch (sF ex) {
+            } catch (ScriptEngineException ex) {
                 context.S((IScriptKeyword)this, ex);
                 throw;
             } finally {
@@ -501,9 +501,9 @@ namespace rro220s {
         }
         public static void B(RenderKeyword keyword, ScriptContext context) {
             ScriptContext renderContext = null;
-            Dur stream = null;
+            ScriptStream stream = null;
             try {
-                Dlk template = keyword.LoadTemplate(context);
+                IRunnableScript template = keyword.LoadTemplate(context);
                 // Renders nested more than 200 deep are treated as a circular reference. The depth
                 // comes from the stack that is pushed before each render and popped after it.
                 if (context.m.p.K() > 200) {
@@ -515,16 +515,16 @@ namespace rro220s {
                     try {
                         // saveas output goes to a file. A missing directory shows up as
                         // FileNotFoundException and is reported with this keyword's name.
-                        stream = new Dox(path);
+                        stream = new FileScriptStream(path);
                     } catch (System.IO.FileNotFoundException ex) {
                         throw new KeywordException(keyword.FN(), "Unable to render template because: " + ex.Message + ".", keyword.element);
                     }
-                    renderContext = context.T((hYo)keyword, (Dur)null, stream);
-                } else if (keyword.target != null || (keyword.onError != null && wo.ap(keyword.onError, "clear"))) {
-                    stream = new DoP();
-                    renderContext = context.T((hYo)keyword, (Dur)null, stream);
+                    renderContext = context.T((IItemReceiver)keyword, (ScriptStream)null, stream);
+                } else if (keyword.target != null || (keyword.onError != null && ScriptTextHelpers.ap(keyword.onError, "clear"))) {
+                    stream = new MemoryScriptStream();
+                    renderContext = context.T((IItemReceiver)keyword, (ScriptStream)null, stream);
                 } else {
-                    renderContext = context.T((hYo)keyword, (Dur)null, context.pB());
+                    renderContext = context.T((IItemReceiver)keyword, (ScriptStream)null, context.pB());
                 }
                 renderContext.m = context.m;
                 renderContext.crm = context.crm;
@@ -541,7 +541,7 @@ namespace rro220s {
                 // in the order they were listed, and a name that does not exist is an error.
                 inputs.Fw(keyword.inputItem);
                 if (keyword.input != null) {
-                    DPk names = DwF.jh(wo.ni(keyword.input.M(context)), null);
+                    ScriptList names = DwF.jh(ScriptTextHelpers.ni(keyword.input.M(context)), null);
                     for (int index = 0; index < names.PN(); index++) {
                         ScriptItem source = context.J((string)names.T(index));
                         if (source == null) {
@@ -551,7 +551,7 @@ namespace rro220s {
                     }
                 }
                 if (keyword.output != null) {
-                    DPk names = DwF.jh(wo.ni(keyword.output.M(context)), null);
+                    ScriptList names = DwF.jh(ScriptTextHelpers.ni(keyword.output.M(context)), null);
                     for (int index = 0; index < names.PN(); index++) {
                         ScriptItem result = context.O((string)names.T(index));
                         // Output items are registered in the child by the name held in coz, so the
@@ -563,8 +563,8 @@ namespace rro220s {
                 try {
                     try {
                         template.Fl(renderContext);
-                        if (stream is DoP) {
-                            byte[] rendered = ((DoP)stream).M();
+                        if (stream is MemoryScriptStream) {
+                            byte[] rendered = ((MemoryScriptStream)stream).M();
                             try {
                                 if (rendered != null && rendered.Length > 0) {
                                     // Buffered output with no target means onerror="clear" was
@@ -580,27 +580,27 @@ namespace rro220s {
                                         int dot = targetName.IndexOf('.');
                                         ScriptItem targetItem = null;
                                         if (dot > 0) {
-                                            targetItem = context.O(Dou.L(targetName, 0, dot));
-                                            targetName = Dou.H(targetName, dot + 1);
+                                            targetItem = context.O(StringHelpers.L(targetName, 0, dot));
+                                            targetName = StringHelpers.H(targetName, dot + 1);
                                         } else {
                                             targetItem = context.E();
                                         }
-                                        targetItem.tY(targetName, Drb.G(rendered));
+                                        targetItem.tY(targetName, TextByteHelpers.G(rendered));
                                     }
                                 }
                             } catch (System.Exception ex) {
-                                throw new KeywordException(keyword.FN(), DrP.B(ex), keyword.element);
+                                throw new KeywordException(keyword.FN(), ErrorTexts.B(ex), keyword.element);
                             }
                         }
                     } catch (EndCallException) {
-                    } catch (sF ex) {
+                    } catch (ScriptEngineException ex) {
                         bool handled = false;
                         try {
                             // An exception thrown by a catch block takes effect when no block
                             // handled the error. If no block handled it, the original exception
                             // wins over one thrown by a catch block.
                             handled = keyword.RunCatches(ex, context);
-                        } catch (sF inner) {
+                        } catch (ScriptEngineException inner) {
                             keyword.pendingException = inner;
                         }
                         if (!handled) {
@@ -615,7 +615,7 @@ namespace rro220s {
                         keyword.RunFinally(context);
                     } finally {
                         if (keyword.pendingException != null) {
-                            sF pending = keyword.pendingException;
+                            ScriptEngineException pending = keyword.pendingException;
                             keyword.pendingException = null;
                             throw pending;
                         }
@@ -637,7 +637,7 @@ namespace rro220s {
                 finallyBlock.Ng(context);
             }
         }
-        protected internal bool RunCatches(sF exception, ScriptContext context) {
+        protected internal bool RunCatches(ScriptEngineException exception, ScriptContext context) {
             for (int index = 0; index < catchBlocks.PN(); index++) {
                 CatchSection block = (CatchSection)catchBlocks.T(index);
                 // Catch blocks run in order, and each receives the exception before it runs. The
@@ -650,8 +650,8 @@ namespace rro220s {
             }
             return false;
         }
-        private Dlk LoadTemplate(ScriptContext context) {
-            Dlk template = null;
+        private IRunnableScript LoadTemplate(ScriptContext context) {
+            IRunnableScript template = null;
             if (templateData != null) {
                 string data = templateData.M(context);
                 ScriptDocument inline = new ScriptDocument((string)null);
@@ -663,10 +663,10 @@ namespace rro220s {
                 bool useDocumentTemplate = false;
                 if (path.StartsWith("template://")) {
                     useDocumentTemplate = true;
-                    path = Dou.H(path, "template://".Length);
+                    path = StringHelpers.H(path, "template://".Length);
                 }
                 if (path.StartsWith("compiled://")) {
-                    path = Dou.H(path, "compiled://".Length);
+                    path = StringHelpers.H(path, "compiled://".Length);
                 }
                 path = DwF.X(path, inputItem);
                 // .xlsx and .xltx paths are treated as document templates even without the prefix.
@@ -687,21 +687,21 @@ namespace rro220s {
                     directory = DwF.U(path);
                 }
                 if (useDocumentTemplate) {
-                    Dur stream = context == null ? null : context.L(path);
+                    ScriptStream stream = context == null ? null : context.L(path);
                     if (stream != null) {
-                        DPP document = new DPP(path, new DPx(path).v());
+                        DocumentTemplate document = new DocumentTemplate(path, new PathParts(path).v());
                         document.Ps(stream);
                         template = document;
                     } else {
-                        DPP document = new DPP(path, directory);
+                        DocumentTemplate document = new DocumentTemplate(path, directory);
                         document.y();
                         template = document;
                     }
                 } else {
-                    // Loading is tried through three DwF.d calls, the first only when Dwc flag 1
+                    // Loading is tried through three DwF.d calls, the first only when EngineSettings flag 1
                     // is off. A file is read from disk only when all of them return null, and a
                     // missing file gives an error naming the unresolved path.
-                    if (!Dwc.K(1)) {
+                    if (!EngineSettings.K(1)) {
                         template = DwF.d(context, path, directory);
                     }
                     if (template == null) {
@@ -713,7 +713,7 @@ namespace rro220s {
                     if (template == null) {
                         ScriptDocument file = new ScriptDocument(path, directory);
                         if (!file.W()) {
-                            throw new sF("mirorel:parse", "The file '" + originalPath + "' does not exist.");
+                            throw new ScriptEngineException("mirorel:parse", "The file '" + originalPath + "' does not exist.");
                         }
                         file.M();
                         template = file;
@@ -746,15 +746,15 @@ namespace rro220s {
         public string FN() {
             return keywordName;
         }
-        public void Nx(Dwt target) {
-            Dwu writer = target as Dwu;
+        public void Nx(CodeWriter target) {
+            CompiledScriptWriter writer = target as CompiledScriptWriter;
             if (writer != null) {
                 this.WriteCompiled(writer);
             } else {
                 target.X(this.FN());
             }
         }
-        private void WriteCompiled(Dwu writer) {
+        private void WriteCompiled(CompiledScriptWriter writer) {
             if (this.element != null) {
                 writer.f(this.element).E();
             }
@@ -773,8 +773,8 @@ namespace rro220s {
                     }
                     writer.J("return ").J(writer.T("caughtEx")).T();
                     writer.B().J("}").E();
-                    ((Dwt)writer).y("caughtEx");
-                    ((Dwt)writer).y("exr");
+                    ((CodeWriter)writer).y("caughtEx");
+                    ((CodeWriter)writer).y("exr");
                     writer.p();
                 } else {
                     writer.J("/*#, null#*/");

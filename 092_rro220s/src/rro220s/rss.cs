@@ -151,8 +151,8 @@ sealed class AzureStorageLocation : IFileLocation {
 
     private void ParseQueryString(Uri pUri)
     {
-        var comps = Dww.A(pUri.Query, '&');
-        foreach (Dww comp in comps)
+        var comps = QueryStringPart.A(pUri.Query, '&');
+        foreach (QueryStringPart comp in comps)
         {
             if (comp.lV("ContentType"))
             {
@@ -168,7 +168,7 @@ sealed class AzureStorageLocation : IFileLocation {
             // they are restored before the key is base64-decoded for signing.
             key = key.Replace(' ', '+');
         } else {
-            throw new sF("mscs:FileService", "The Azure SharedKey is required on the query string");
+            throw new ScriptEngineException("mscs:FileService", "The Azure SharedKey is required on the query string");
         }
     }
 
@@ -351,7 +351,7 @@ sealed class AzureStorageLocation : IFileLocation {
             // A HEAD answer has no body: its status tells the error.
             if (request.Method == "HEAD") {
                 using (HttpWebResponse head = (HttpWebResponse)resp)
-                    return new sF("rd:FileService", string.Format("({0}) {1}", (int)head.StatusCode, head.StatusDescription));
+                    return new ScriptEngineException("rd:FileService", string.Format("({0}) {1}", (int)head.StatusCode, head.StatusDescription));
             }
 
             // Parse error response as XML (this is common to blobs, queues, and tables)
@@ -377,7 +377,7 @@ sealed class AzureStorageLocation : IFileLocation {
 
             // Code or message stays null if the error body has no such element, giving text like
             // "() ".
-            return new sF("rd:FileService", string.Format("({0}) {1}", code, message));
+            return new ScriptEngineException("rd:FileService", string.Format("({0}) {1}", code, message));
         }
     }
 
@@ -595,7 +595,7 @@ sealed class AzureStorageLocation : IFileLocation {
         lastModified = lastModified.ToLocalTime();
 
         // LastModified is converted to local time before its ticks are passed on.
-        res = DPg.d(lastModified.Ticks);
+        res = TimeHelpers.d(lastModified.Ticks);
         return res;
     }
 
@@ -603,13 +603,13 @@ sealed class AzureStorageLocation : IFileLocation {
     {
         if (mode.IndexOf('r') >= 0 && mode.IndexOf('w') >= 0)
         {
-            throw new sF("mscs:FileService", "Opening a file in Read/Write mode is not supported.");
+            throw new ScriptEngineException("mscs:FileService", "Opening a file in Read/Write mode is not supported.");
         }
 
         // Append mode not currently supported
         if (mode.IndexOf('+') >= 0)
         {
-            throw new sF("mscs:FileService", "Append mode is not supported at this time.");
+            throw new ScriptEngineException("mscs:FileService", "Append mode is not supported at this time.");
         }
     }
 
@@ -651,75 +651,75 @@ using System.Transactions;
 
 
 
-internal sealed class DeP
+internal sealed class ServiceLoader
 {
 
     private static object syncRoot = new object();
 
     private static Hashtable methodCache = new Hashtable();
 
-    public DeP()
+    public ServiceLoader()
     {
     }
 
-    public cw S(string name, ScriptContext ctx)
+    public IScriptOperation S(string name, ScriptContext ctx)
     {
         var t = Resolve(name, 1, ctx);
         if (t == null) {
-            throw new sF("mirorel:load_operation", "The operation '" + name + "' could not be found.");
+            throw new ScriptEngineException("mirorel:load_operation", "The operation '" + name + "' could not be found.");
         }
 
-        cw res = (cw)t;
+        IScriptOperation res = (IScriptOperation)t;
         return res;
     }
 
-    public hIo E(string name, ScriptContext ctx)
+    public IFormatter E(string name, ScriptContext ctx)
     {
         var t = Resolve(name, 2, ctx);
         if (t == null) {
-            throw new sF("mirorel:load_formatter", "The formatter '" + name + "' could not be found.");
+            throw new ScriptEngineException("mirorel:load_formatter", "The formatter '" + name + "' could not be found.");
         }
 
-        hIo res = (hIo)t;
+        IFormatter res = (IFormatter)t;
         return res;
     }
 
-    public Dtt W(string name, ScriptContext ctx)
+    public IItemFormatter W(string name, ScriptContext ctx)
     {
         var t = Resolve(name, 3, ctx);
         if (t == null) {
-            throw new sF("mirorel:load_formatter", "The formatter '" + name + "' could not be found.");
+            throw new ScriptEngineException("mirorel:load_formatter", "The formatter '" + name + "' could not be found.");
         }
 
-        Dtt res = (Dtt)t;
+        IItemFormatter res = (IItemFormatter)t;
         return res;
     }
 
-    public Dts O(string name, ScriptContext ctx)
+    public IFeedFormatter O(string name, ScriptContext ctx)
     {
         var t = Resolve(name, 4, ctx);
         if (t == null) {
-            throw new sF("mirorel:load_formatter", "The formatter '" + name + "' could not be found.");
+            throw new ScriptEngineException("mirorel:load_formatter", "The formatter '" + name + "' could not be found.");
         }
 
-        Dts res = (Dts)t;
+        IFeedFormatter res = (IFeedFormatter)t;
         return res;
     }
 
-    public Dlk p(string name, ScriptContext ctx)
+    public IRunnableScript p(string name, ScriptContext ctx)
     {
         var t = ctx.d().tP(name, 5);
         if (t == null || t.N == null) {
-            throw new sF("mirorel:load_compiled_script", "The compiled script type '" + name + "' could not be found.");
+            throw new ScriptEngineException("mirorel:load_compiled_script", "The compiled script type '" + name + "' could not be found.");
         }
 
-        var res = (Dlk)Instantiate(t, 5);
+        var res = (IRunnableScript)Instantiate(t, 5);
         return res;
     }
 
     private object Resolve(string name, int iType, ScriptContext ctx)
     {
-        DFl pType = null;
+        FoundType pType = null;
         var res = default(object);
 
         var ns = ctx.d();
@@ -794,7 +794,7 @@ internal sealed class DeP
         return res;
     }
 
-    private object Instantiate(DFl t, int iType)
+    private object Instantiate(FoundType t, int iType)
     {
         object alo = null, res = null;
         if (t == null) {
@@ -820,15 +820,15 @@ internal sealed class DeP
     private int KindOf(object alo)
     {
         int res;
-        if (alo is cw) {
+        if (alo is IScriptOperation) {
             res = 1;
-        } else if (alo is hIo) {
+        } else if (alo is IFormatter) {
             res = 2;
-        } else if (alo is Dts) {
+        } else if (alo is IFeedFormatter) {
             res = 4;
-        } else if (alo is Dtt) {
+        } else if (alo is IItemFormatter) {
             res = 3;
-        } else if (alo is Dlk) {
+        } else if (alo is IRunnableScript) {
             res = 5;
         } else {
             res = -1;
@@ -842,9 +842,9 @@ internal sealed class DeP
         // with the same count share one entry.
         string key = ns + "." + name + ":" + (args == null ? 0 : args.Length);
 
-        lock (DeP.syncRoot) {
-            if (DeP.methodCache.ContainsKey(key)) {
-                return (MethodInfo)DeP.methodCache[key];
+        lock (ServiceLoader.syncRoot) {
+            if (ServiceLoader.methodCache.ContainsKey(key)) {
+                return (MethodInfo)ServiceLoader.methodCache[key];
             }
         }
 
@@ -852,16 +852,16 @@ internal sealed class DeP
         // later result overwrites the earlier.
         var pType = ctx.d().tP(ns, 1);
         if (pType == null || pType.N == null) {
-            throw new sF("mirorel:load_function", "The function type '" + ns + "' could not be found.");
+            throw new ScriptEngineException("mirorel:load_function", "The function type '" + ns + "' could not be found.");
         }
 
         var mInfo = pType.R(name, args);
         if (mInfo == null) {
-            throw new sF("mirorel:load_function", "The function '" + name + "' could not be found.");
+            throw new ScriptEngineException("mirorel:load_function", "The function '" + name + "' could not be found.");
         }
 
-        lock (DeP.syncRoot) {
-            DeP.methodCache[key] = mInfo;
+        lock (ServiceLoader.syncRoot) {
+            ServiceLoader.methodCache[key] = mInfo;
         }
 
         return mInfo;
@@ -894,11 +894,11 @@ using System.Transactions;
 internal abstract class DeN : IDisposable
 {
 
-    internal Drs dbf = null;
-    private hqD mSessionId = null;
+    internal EngineSession dbf = null;
+    private SessionId mSessionId = null;
     private int mPoolSize = 8;
 
-    private static DNN sEngine = null;
+    private static SharedEngine sEngine = null;
 
     public DeN() : base()
     {
@@ -906,25 +906,25 @@ internal abstract class DeN : IDisposable
         string strUser = null;
         EnsureEngine(strHost, strUser);
 
-        dbf = sEngine.Q(new DFa(null), null, null, mSessionId, mPoolSize);
+        dbf = sEngine.Q(new SessionOptions(null), null, null, mSessionId, mPoolSize);
     }
 
-    public DeN(string host, string user, hqD sessionID, int poolSize) : base()
+    public DeN(string host, string user, SessionId sessionID, int poolSize) : base()
     {
         mPoolSize = poolSize;
 
         EnsureEngine(host, user);
 
         mSessionId = sessionID;
-        dbf = sEngine.Q(new DFa(null), null, null, sessionID, mPoolSize);
+        dbf = sEngine.Q(new SessionOptions(null), null, null, sessionID, mPoolSize);
     }
 
-    public Drs J()
+    public EngineSession J()
     {
-        return sEngine.Q(new DFa(null), null, null, mSessionId, mPoolSize);
+        return sEngine.Q(new SessionOptions(null), null, null, mSessionId, mPoolSize);
     }
 
-    public Drs G()
+    public EngineSession G()
     {
         return dbf;
     }
@@ -947,7 +947,7 @@ internal abstract class DeN : IDisposable
                 // code locking on the same interned string.
                 Monitor.Enter(lck = "v2", ref addTo);
                 if (sEngine == null) {
-                    sEngine = new DNN(a, e);
+                    sEngine = new SharedEngine(a, e);
                 }
             }
             finally {
@@ -958,13 +958,13 @@ internal abstract class DeN : IDisposable
         }
     }
 
-    internal static void W(ScriptContext groupCtx, oP[] schemas)
+    internal static void W(ScriptContext groupCtx, ISharedSchema[] schemas)
     {
-        foreach (oP e in schemas) {
+        foreach (ISharedSchema e in schemas) {
             // A schema name that is already present in cht makes Add throw, depending on that
             // collection.
             groupCtx.m.cht.Add(e.sh());
-            groupCtx.r[e.sh()] = new DlP(e);
+            groupCtx.r[e.sh()] = new SharedSchemaItem(e);
         }
     }
 
@@ -982,7 +982,7 @@ internal class DeF : DeN {
     public DeF() : base() {
     }
 
-    public DeF(string host, string user, hqD sessionID, int poolSize) : base(host, user, sessionID, poolSize) {
+    public DeF(string host, string user, SessionId sessionID, int poolSize) : base(host, user, sessionID, poolSize) {
     }
 
     public static string A(string s)

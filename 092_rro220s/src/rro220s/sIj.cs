@@ -4,9 +4,9 @@ namespace rro220s
 {
     internal partial class sIj
     {
-        private static void PushFrame(sIj.ZF state, int start, int end, sIj.ZI node)
+        private static void PushFrame(sIj.WalkState state, int start, int end, sIj.RangeNode node)
         {
-            sIj.Zn frame = new sIj.Zn();
+            sIj.RangeFrame frame = new sIj.RangeFrame();
             state.o++;
             // Pre-increment means the first frame lands in slot 1 when o starts at 0; 99 is the
             // last slot written.

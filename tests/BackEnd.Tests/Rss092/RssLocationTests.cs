@@ -145,12 +145,12 @@ namespace BackEnd.Tests.Rss092
                 ServicePointManager.FindServicePoint(new Uri(server.BaseUrl)).ConnectionLimit = 2;
                 string root = server.BaseUrl.Replace("http://", "mscs://") + "acct/feeds/";
                 AzureStorageLocation location = new AzureStorageLocation();
-                Assert.Equal(DPg.d(new DateTime(2021, 3, 2, 10, 0, 0, DateTimeKind.Utc).ToLocalTime().Ticks), location.NY(root + "news.xml?SharedKey=AQID"));
+                Assert.Equal(TimeHelpers.d(new DateTime(2021, 3, 2, 10, 0, 0, DateTimeKind.Utc).ToLocalTime().Ticks), location.NY(root + "news.xml?SharedKey=AQID"));
                 Task copy = Task.Run(() => location.mj(root + "news.xml?SharedKey=AQID", root + "copy.xml?SharedKey=AQID"));
                 Assert.True(copy.Wait(TimeSpan.FromSeconds(30)), "The copy did not complete.");
                 lock (blobs)
                     Assert.Equal(Feed, blobs["/acct/feeds/copy.xml"]);
-                sF error = Assert.Throws<sF>(() => location.NY(root + "missing.xml?SharedKey=AQID"));
+                ScriptEngineException error = Assert.Throws<ScriptEngineException>(() => location.NY(root + "missing.xml?SharedKey=AQID"));
                 Assert.Equal("(404) Not Found", error.Message);
             }
         }
@@ -165,7 +165,7 @@ namespace BackEnd.Tests.Rss092
             using (LocalHttpServer server = ServeFolder(folder, SignedWith("AQID")))
             {
                 string url = server.BaseUrl.Replace("http://", "mscs://") + path;
-                sF error = Assert.Throws<sF>(() => new AzureStorageLocation().Db(url, "r", false).Dispose());
+                ScriptEngineException error = Assert.Throws<ScriptEngineException>(() => new AzureStorageLocation().Db(url, "r", false).Dispose());
                 Assert.Equal(message, error.Message);
             }
         }

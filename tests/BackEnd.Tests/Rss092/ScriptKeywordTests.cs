@@ -9,9 +9,9 @@ using Xunit;
 namespace BackEnd.Tests.Rss092
 {
     /// <summary>An operation of the tests: one row per title of its input's "titles" attribute (comma-separated).</summary>
-    public sealed class TitlesOperation : RSSStreamable, cw
+    public sealed class TitlesOperation : RSSStreamable, IScriptOperation
     {
-        void Dut.wl(ScriptContext context, bool forQuery)
+        void ICallOperation.wl(ScriptContext context, bool forQuery)
         {
             foreach (string title in context.M().wz("titles", false).Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries))
             {
@@ -34,14 +34,14 @@ namespace BackEnd.Tests.Rss092
     public class ScriptKeywordTests
     {
         /// <summary>A feed formatter writing RSS: the channel's title from the meta item, one item element per row.</summary>
-        private sealed class RssFormatter : Dts
+        private sealed class RssFormatter : IFeedFormatter
         {
-            public string wh(DNx meta, string title)
+            public string wh(FormatterItemView meta, string title)
             {
                 return "<rss version=\"2.0\"><channel><title>" + meta.Value("title") + "</title>";
             }
 
-            public string Nm(DNx item)
+            public string Nm(FormatterItemView item)
             {
                 return "<item><title>" + item.Value("title") + "</title></item>";
             }
@@ -69,8 +69,8 @@ namespace BackEnd.Tests.Rss092
         [Fact]
         public void Print_WritesItsTextWithReferencesFilledIn()
         {
-            DoP output = new DoP();
-            DoP feed = new DoP();
+            MemoryScriptStream output = new MemoryScriptStream();
+            MemoryScriptStream feed = new MemoryScriptStream();
             ScriptContext context = new ScriptContext(null, new ScriptGroup(), new ScriptResults(), output);
             context.g = feed;
             context.d("_input").ts("name", "World");
@@ -78,8 +78,8 @@ namespace BackEnd.Tests.Rss092
 
             Script("<api:print>Hello [name] from [site.title]!</api:print><api:print literal=\"true\" printtofeed=\"true\">[raw]</api:print>").Fl(context);
 
-            Assert.Equal("Hello World from News![raw]", Drb.G(output.M()));
-            Assert.Equal("[raw]", Drb.G(feed.M()));
+            Assert.Equal("Hello World from News![raw]", TextByteHelpers.G(output.M()));
+            Assert.Equal("[raw]", TextByteHelpers.G(feed.M()));
             // 1.cs's CurrentItemProxy follows the current input item as it changes
             ScriptItem current = new CurrentItemProxy(context);
             ScriptItem row = new ScriptItem("row");
@@ -95,7 +95,7 @@ namespace BackEnd.Tests.Rss092
         public void Push_PushesTheNamedItemIntoTheFeed()
         {
             ScriptResults results = new ScriptResults();
-            ScriptContext context = new ScriptContext(null, new ScriptGroup(), results, new DoP());
+            ScriptContext context = new ScriptContext(null, new ScriptGroup(), results, new MemoryScriptStream());
             ScriptItem story = context.d("story");
             story.ts("title", "First");
             story.tw("category", "a");
@@ -108,15 +108,15 @@ namespace BackEnd.Tests.Rss092
             Assert.Equal("a,b", results.Items[0].we("category", true));
             Assert.Equal("true", results.Items[0].wz("_evdefen_description", true));
             Assert.Null(results.Items[1].wz("title", true));
-            sF error = Assert.Throws<KeywordException>(() => Script("<api:push item=\"nothing\"/>").Fl(new ScriptContext(null, new ScriptGroup(), results, null)));
+            ScriptEngineException error = Assert.Throws<KeywordException>(() => Script("<api:push item=\"nothing\"/>").Fl(new ScriptContext(null, new ScriptGroup(), results, null)));
             Assert.Equal("No such item nothing", error.Message);
         }
 
         [Fact]
         public void Call_RunsItsOperationAndPushesEachRowToTheFeedWriter()
         {
-            DoP feed = new DoP();
-            ScriptContext context = new ScriptContext(TestTypes(), new ScriptGroup(), new FeedResponseWriter(new RssFormatter()), new DoP());
+            MemoryScriptStream feed = new MemoryScriptStream();
+            ScriptContext context = new ScriptContext(TestTypes(), new ScriptGroup(), new FeedResponseWriter(new RssFormatter()), new MemoryScriptStream());
             context.g = feed;
             context.d("_meta").ts("title", "Local");
             context.d("query").ts("titles", "First,Second");
@@ -124,12 +124,12 @@ namespace BackEnd.Tests.Rss092
             Script("<api:call op=\"BackEnd.Tests.Rss092.TitlesOperation\" in=\"query\"><api:push/></api:call>").Fl(context);
 
             Assert.Equal("<rss version=\"2.0\"><channel><title>Local</title><item><title>First</title></item>" +
-                "<item><title>Second</title></item></channel></rss>", Drb.G(feed.M()));
+                "<item><title>Second</title></item></channel></rss>", TextByteHelpers.G(feed.M()));
 
             // paging lets the second row alone through; with no row the else section runs; an operation that can't be
             // found is an error naming it
             ScriptResults results = new ScriptResults();
-            DoP output = new DoP();
+            MemoryScriptStream output = new MemoryScriptStream();
             ScriptContext paged = new ScriptContext(TestTypes(), new ScriptGroup(), results, output);
             paged.d("query").ts("titles", "A,B,C");
             paged.d("none").ts("titles", "");
@@ -137,7 +137,7 @@ namespace BackEnd.Tests.Rss092
                 "<api:call op=\"BackEnd.Tests.Rss092.TitlesOperation\" in=\"none\"><api:push/>" +
                 "<api:else><api:print>none</api:print></api:else></api:call>").Fl(paged);
             Assert.Equal(new[] { "B" }, results.Items.ConvertAll(item => item.wz("title", true)).ToArray());
-            Assert.Equal("none", Drb.G(output.M()));
+            Assert.Equal("none", TextByteHelpers.G(output.M()));
             Sf(() => Script("<api:call op=\"NoSuchOperation\"/>").Fl(paged), "Unable to load the operation NoSuchOperation.The operation 'NoSuchOperation' could not be found.");
         }
 
@@ -153,7 +153,7 @@ namespace BackEnd.Tests.Rss092
 
         private static void Sf(Action action, string message)
         {
-            sF error = Assert.Throws<KeywordException>(action);
+            ScriptEngineException error = Assert.Throws<KeywordException>(action);
             Assert.Equal(message, error.Message);
         }
 
@@ -161,7 +161,7 @@ namespace BackEnd.Tests.Rss092
         public void Render_RendersATemplateIntoAnItemAttribute()
         {
             ScriptResults results = new ScriptResults();
-            ScriptContext context = new ScriptContext(null, new ScriptGroup(), results, new DoP());
+            ScriptContext context = new ScriptContext(null, new ScriptGroup(), results, new MemoryScriptStream());
             context.d("story").ts("title", "First");
 
             Script("<api:render templatedata=\"Title: \\[title\\]\" in=\"story\" to=\"page.body\"/>").Fl(context);
@@ -173,7 +173,7 @@ namespace BackEnd.Tests.Rss092
         [Fact]
         public void Print_CompilesToAnExecCall()
         {
-            Dwu writer = new Dwu();
+            CompiledScriptWriter writer = new CompiledScriptWriter();
             ScriptDocument script = Script("<api:print>Hi [name]</api:print>");
             ScriptElement element = new ScriptElement("api:print", 1, script);
             element.coh = "Hi [name]";
@@ -186,8 +186,8 @@ namespace BackEnd.Tests.Rss092
         public void sIj_PushFrame_StoresFramesUntilTheStackIsFull()
         {
             MethodInfo push = typeof(sIj).GetMethod("PushFrame", BindingFlags.NonPublic | BindingFlags.Static);
-            sIj.ZF state = new sIj.ZF();
-            sIj.ZI node = new sIj.ZI();
+            sIj.WalkState state = new sIj.WalkState();
+            sIj.RangeNode node = new sIj.RangeNode();
             for (int index = 0; index < 100; index++)
                 push.Invoke(null, new object[] { state, index, index + 5, node });
 

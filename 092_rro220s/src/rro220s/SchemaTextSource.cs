@@ -2,10 +2,10 @@ using System.Data.CData.RSS;
 
 namespace rro220s
 {
-	class sau : zk
+	class SchemaTextSource : ISchemaTextSource
 	{
 
-		public sau(System.Data.CData.RSS.ISchemaDefinition schemaDefinition)
+		public SchemaTextSource(System.Data.CData.RSS.ISchemaDefinition schemaDefinition)
 		{
 			this.schemaDefinition = schemaDefinition;
 		}
