@@ -15,8 +15,8 @@ namespace rno220O {
 			return Get(index);
 		}
 
-		public uaV<T> D() {
-			return new uaV<T>(GetEnumerator());
+		public ListEnumerator<T> D() {
+			return new ListEnumerator<T>(GetEnumerator());
 		}
 
 		public int S() {
@@ -47,7 +47,7 @@ namespace rno220O {
 	/// <summary>
 	/// The list of extracted XML nodes: S the count, H the last item, J an item by index.
 	/// </summary>
-	internal class uqe<T> : ItemList<T> {
+	internal class NodeList<T> : ItemList<T> {
 		public int S() {
 			return Count();
 		}
@@ -64,10 +64,10 @@ namespace rno220O {
 	/// <summary>
 	/// An enumerator over a list (XhG.D).
 	/// </summary>
-	internal class uaV<T> : IEnumerator<T> {
+	internal class ListEnumerator<T> : IEnumerator<T> {
 		private readonly IEnumerator<T> inner;
 
-		public uaV(IEnumerator<T> inner) {
+		public ListEnumerator(IEnumerator<T> inner) {
 			this.inner = inner;
 		}
 
@@ -108,7 +108,7 @@ namespace rno220O {
 	/// <summary>
 	/// Named values in the order they are added (query-string parameters, XPath-to-column maps); C reads one.
 	/// </summary>
-	internal class uaX : KeyValueMap<string, object> {
+	internal class NamedValueMap : KeyValueMap<string, object> {
 		public void B(string name, object value) {
 			Put(name, value);
 		}
@@ -121,14 +121,14 @@ namespace rno220O {
 	/// <summary>
 	/// A text buffer; Uy appends and returns the buffer.
 	/// </summary>
-	internal class uaa {
+	internal class TextBufferBase {
 		protected readonly StringBuilder text;
 
-		public uaa(string start) {
+		public TextBufferBase(string start) {
 			text = new StringBuilder(start);
 		}
 
-		public uaa Uy(string value) {
+		public TextBufferBase Uy(string value) {
 			text.Append(value);
 			return this;
 		}
@@ -141,7 +141,7 @@ namespace rno220O {
 	/// <summary>
 	/// A byte buffer; k writes, G returns the bytes written.
 	/// </summary>
-	internal class uam : MemoryStream {
+	internal class ByteBuffer : MemoryStream {
 		public void k(byte[] buffer, int offset, int count) {
 			Write(buffer, offset, count);
 		}
@@ -204,9 +204,9 @@ namespace System.Data.CData.QuickBooksOnline {
 	}
 
 	/// <summary>
-	/// The part's text buffer (uaa) under the name QuickBooksOnlineCmdProxy calls.
+	/// The part's text buffer (TextBufferBase) under the name QuickBooksOnlineCmdProxy calls.
 	/// </summary>
-	internal class TextBuffer : rno220O.uaa {
+	internal class TextBuffer : rno220O.TextBufferBase {
 		public TextBuffer(string start) : base(start) {
 		}
 

@@ -6,7 +6,7 @@ namespace rno220O {
 	/// A set of named values, each name with one or more values (names ignore case): the inputs of an operation,
 	/// a result row.
 	/// </summary>
-	internal class ulW {
+	internal class NamedValueSet {
 		private readonly Dictionary<string, List<string>> values = new Dictionary<string, List<string>>(StringComparer.OrdinalIgnoreCase);
 		private readonly List<string> order = new List<string>();
 
@@ -61,13 +61,13 @@ namespace rno220O {
 		/// <summary>
 		/// A copy of the values (jg) that UM puts into another row.
 		/// </summary>
-		public ulW jg() {
-			ulW copy = new ulW();
+		public NamedValueSet jg() {
+			NamedValueSet copy = new NamedValueSet();
 			System.Data.CData.QuickBooksOnline.Utils.CopyValues(this, copy, false);
 			return copy;
 		}
 
-		public void UM(ulW source) {
+		public void UM(NamedValueSet source) {
 			System.Data.CData.QuickBooksOnline.Utils.CopyValues(source, this, false);
 		}
 
@@ -104,7 +104,7 @@ namespace rno220O {
 	/// Takes the rows an operation run through OperationContext.MF reports.
 	/// </summary>
 	internal interface IRowReceiver {
-		void bh(ulW row);
+		void bh(NamedValueSet row);
 	}
 
 	/// <summary>
@@ -112,7 +112,7 @@ namespace rno220O {
 	/// </summary>
 	internal interface IResponseRowHandler {
 		void e(OperationContext context);
-		void g(XhG<ulW> rows);
+		void g(XhG<NamedValueSet> rows);
 	}
 
 	/// <summary>
@@ -140,17 +140,17 @@ namespace rno220O {
 	/// fills (qh) and commits (jP), and the rows committed so far (or the IRowReceiver they are handed to).
 	/// </summary>
 	internal class OperationContext {
-		private ulW inputs;
+		private NamedValueSet inputs;
 		private readonly Dictionary<string, object> objects;
 		private readonly IRowReceiver sink;
 		private readonly OperationContext parent;
-		private ulW current = new ulW();
-		public readonly XhG<ulW> Rows = new XhG<ulW>();
+		private NamedValueSet current = new NamedValueSet();
+		public readonly XhG<NamedValueSet> Rows = new XhG<NamedValueSet>();
 
-		public OperationContext(ulW inputs) : this(inputs, new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase), null, null) {
+		public OperationContext(NamedValueSet inputs) : this(inputs, new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase), null, null) {
 		}
 
-		protected OperationContext(ulW inputs, Dictionary<string, object> objects, IRowReceiver sink, OperationContext parent) {
+		protected OperationContext(NamedValueSet inputs, Dictionary<string, object> objects, IRowReceiver sink, OperationContext parent) {
 			this.inputs = inputs;
 			this.objects = objects;
 			this.sink = sink;
@@ -169,7 +169,7 @@ namespace rno220O {
 			return inputs.FI(name, index);
 		}
 
-		public ulW jj() {
+		public NamedValueSet jj() {
 			return inputs;
 		}
 
@@ -180,13 +180,13 @@ namespace rno220O {
 			qO(counter, inputs);
 		}
 
-		public void qO(IRequestHandler operation, ulW values) {
+		public void qO(IRequestHandler operation, NamedValueSet values) {
 			inputs = values;
 			operation.br(this);
 		}
 
-		public ulW jh() {
-			return new ulW();
+		public NamedValueSet jh() {
+			return new NamedValueSet();
 		}
 
 		public object jh(string name) {
@@ -202,7 +202,7 @@ namespace rno220O {
 			current.Fj(name, value);
 		}
 
-		public ulW jU() {
+		public NamedValueSet jU() {
 			return current;
 		}
 
@@ -210,12 +210,12 @@ namespace rno220O {
 		/// Commits the current output row and starts a new one.
 		/// </summary>
 		public void jP() {
-			ulW row = current;
-			current = new ulW();
+			NamedValueSet row = current;
+			current = new NamedValueSet();
 			Commit(row);
 		}
 
-		private void Commit(ulW row) {
+		private void Commit(NamedValueSet row) {
 			if(sink != null) {
 				sink.bh(row);
 			} else if(parent != null) {
@@ -229,17 +229,17 @@ namespace rno220O {
 		/// Runs another operation on the given inputs in a context of its own that shares the objects; its rows go
 		/// to rowSink (or, without one, to this context's rows).
 		/// </summary>
-		public void MF(IRequestHandler operation, ulW values, IRowReceiver rowSink) {
-			ulW copy = values.jg();
-			operation.br(new uCJ(copy, objects, rowSink, this));
+		public void MF(IRequestHandler operation, NamedValueSet values, IRowReceiver rowSink) {
+			NamedValueSet copy = values.jg();
+			operation.br(new RequestContext(copy, objects, rowSink, this));
 		}
 	}
 
-	internal class uCJ : System.Data.CData.QuickBooksOnline.RequestExecutor {
-		public uCJ(ulW inputs) : base(inputs) {
+	internal class RequestContext : System.Data.CData.QuickBooksOnline.RequestExecutor {
+		public RequestContext(NamedValueSet inputs) : base(inputs) {
 		}
 
-		public uCJ(ulW inputs, Dictionary<string, object> objects, IRowReceiver sink, OperationContext parent) : base(inputs, objects, sink, parent) {
+		public RequestContext(NamedValueSet inputs, Dictionary<string, object> objects, IRowReceiver sink, OperationContext parent) : base(inputs, objects, sink, parent) {
 		}
 	}
 }
@@ -248,9 +248,9 @@ namespace System.Data.CData.QuickBooksOnline {
 	using rno220O;
 
 	/// <summary>
-	/// ulW under the names QuickBooksOnlineCmdProxy calls.
+	/// NamedValueSet under the names QuickBooksOnlineCmdProxy calls.
 	/// </summary>
-	internal class NameValues : ulW {
+	internal class NameValues : NamedValueSet {
 		public string Get(string name) {
 			return jW(name);
 		}
@@ -268,10 +268,10 @@ namespace System.Data.CData.QuickBooksOnline {
 	/// The request context (OperationContext) under the names QuickBooksOnlineCmdProxy calls.
 	/// </summary>
 	internal class RequestCommand : OperationContext {
-		public RequestCommand(ulW inputs) : base(inputs) {
+		public RequestCommand(NamedValueSet inputs) : base(inputs) {
 		}
 
-		protected RequestCommand(ulW inputs, Collections.Generic.Dictionary<string, object> objects, IRowReceiver sink, OperationContext parent) : base(inputs, objects, sink, parent) {
+		protected RequestCommand(NamedValueSet inputs, Collections.Generic.Dictionary<string, object> objects, IRowReceiver sink, OperationContext parent) : base(inputs, objects, sink, parent) {
 		}
 
 		public object GetObject(string name) {
@@ -306,10 +306,10 @@ namespace System.Data.CData.QuickBooksOnline {
 	}
 
 	internal class RequestExecutor : RequestCommand {
-		public RequestExecutor(ulW inputs) : base(inputs) {
+		public RequestExecutor(NamedValueSet inputs) : base(inputs) {
 		}
 
-		protected RequestExecutor(ulW inputs, Collections.Generic.Dictionary<string, object> objects, IRowReceiver sink, OperationContext parent) : base(inputs, objects, sink, parent) {
+		protected RequestExecutor(NamedValueSet inputs, Collections.Generic.Dictionary<string, object> objects, IRowReceiver sink, OperationContext parent) : base(inputs, objects, sink, parent) {
 		}
 
 		public void Execute(IRequestHandler operation, NameValues values) {

@@ -27,7 +27,7 @@ namespace rno220O {
 		/// </summary>
 		public void R(string constraintTypes, string operationName) {
 			if(dK.To(GetConnectionProperty("ReadOnly"), false)) {
-				throw new fa("ReadOnly", "The connection is read-only; " + operationName + " is not allowed.");
+				throw new CodedException("ReadOnly", "The connection is read-only; " + operationName + " is not allowed.");
 			}
 		}
 
@@ -112,7 +112,7 @@ namespace rno220O {
 
 		public override IResultSet ExecuteQuery(IDataStatement statement, QueryParameterCollection commandParameters, int behavior) {
 			SqlParser query = statement.GetQuery().GetQuery();
-			uCJ context = new uCJ(new NameValues());
+			RequestContext context = new RequestContext(new NameValues());
 			context.SetObject("connection", connection);
 			context.SetObject("query", query);
 			switch(query.GetStatementType()) {
@@ -131,7 +131,7 @@ namespace rno220O {
 					new DeleteOperation().RetrieveData(context);
 					return RowsResultSet.Of(context.Rows, null);
 				default:
-					throw new fa("500", "The statement " + query.GetStatementType() + " is not supported by QuickBooks Online.");
+					throw new CodedException("500", "The statement " + query.GetStatementType() + " is not supported by QuickBooks Online.");
 			}
 		}
 
@@ -146,7 +146,7 @@ namespace rno220O {
 			QboTableInfo table = new TableLister(connection).Find(query.GetStatement().GetTableName());
 			string entity = table.GetExtraInfo("other:entityname");
 			if(criteria != null && !dK.jV(table.GetExtraInfo("other:linekey")) && (Metadata.GetCriteriaValue(criteria, entity + "Id") == null || Metadata.GetCriteriaValue(criteria, "LineId") == null)) {
-				throw new fa("500", "A line is changed or deleted by its " + entity + "Id and LineId, each given by an equality that every row must meet.");
+				throw new CodedException("500", "A line is changed or deleted by its " + entity + "Id and LineId, each given by an equality that every row must meet.");
 			}
 			if(criteria == null || dK.jV(connection.GetConnectionProperty("CompanyId")) || Metadata.GetCriteriaValue(criteria, "Id") == null && Metadata.GetCriteriaValue(criteria, entity + "Id") == null || RowFilter.Without(criteria, c => c.GetOperator() == ComparisonType.EQUAL && c.GetLeft() is SqlColumn
 				&& Array.Exists(new[] { "Id", "LineId", entity + "Id" }, key => dK.Tl(key, ((SqlColumn)c.GetLeft()).GetColumnName()) && Metadata.GetCriteriaValue(c, key) == Metadata.GetCriteriaValue(criteria, key))) == null && dK.jV(table.GetExtraInfo("other:linekey"))) {
@@ -154,20 +154,20 @@ namespace rno220O {
 			}
 			SqlParser select = SqlParser.Parse("SELECT * FROM " + query.GetStatement().GetTableName());
 			((SqlQueryStatement)select.GetStatement()).SetCriteria(criteria);
-			uCJ context = new uCJ(new NameValues());
+			RequestContext context = new RequestContext(new NameValues());
 			context.SetObject("connection", connection);
 			context.SetObject("query", select);
 			return new SearchOperation().Run(context).Next();
 		}
 
-		private static ulW Affected() {
-			ulW row = new ulW();
+		private static NamedValueSet Affected() {
+			NamedValueSet row = new NamedValueSet();
 			row.Fj("@affectedrows", "0");
 			return row;
 		}
 
 		public override void TestConnection() {
-			uCJ context = new uCJ(new NameValues());
+			RequestContext context = new RequestContext(new NameValues());
 			context.SetObject("connection", connection);
 			new TestConnectionHandler().br(context);
 		}
@@ -228,21 +228,21 @@ namespace rno220O {
 	/// </summary>
 	internal class RowsResultSet : IResultSet {
 		private readonly ColumnInfo[] columns;
-		private readonly List<ulW> rows;
+		private readonly List<NamedValueSet> rows;
 		private int position = -1;
 
-		private RowsResultSet(ColumnInfo[] columns, List<ulW> rows) {
+		private RowsResultSet(ColumnInfo[] columns, List<NamedValueSet> rows) {
 			this.columns = columns;
 			this.rows = rows;
 		}
 
-		public static RowsResultSet Of(IEnumerable<ulW> source, string[] names) {
-			List<ulW> rows = new List<ulW>(source);
+		public static RowsResultSet Of(IEnumerable<NamedValueSet> source, string[] names) {
+			List<NamedValueSet> rows = new List<NamedValueSet>(source);
 			List<string> columns = new List<string>();
 			if(names != null) {
 				columns.AddRange(names);
 			} else {
-				foreach(ulW row in rows) {
+				foreach(NamedValueSet row in rows) {
 					foreach(string name in row.Names()) {
 						if(!columns.Exists(c => dK.Tl(c, name))) {
 							columns.Add(name);

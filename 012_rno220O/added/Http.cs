@@ -9,9 +9,9 @@ namespace rno220O {
 	/// used when I is set), sends requests to the QuickBooks Online REST API and writes entity XML back from
 	/// extracted nodes.
 	/// </summary>
-	internal abstract class VuR {
+	internal abstract class ServiceOperationBase {
 		protected internal OperationContext U;
-		protected internal ulW C;
+		protected internal NamedValueSet C;
 		protected internal OAuthSettings S;
 		protected internal bool I;
 		// The line (line key and Id) an update of one line changes: the inputs go into it only.
@@ -40,20 +40,20 @@ namespace rno220O {
 			I = useOAuth;
 		}
 
-		protected string u(rE request, string method, string url, uaX parameters, string edition, string body, bool sign) {
+		protected string u(HttpExchange request, string method, string url, NamedValueMap parameters, string edition, string body, bool sign) {
 			return l(request, method, url, parameters, edition, body, sign, "application/xml", 0);
 		}
 
-		protected string l(rE request, string method, string url, uaX parameters, string edition, string body, bool sign, string accept) {
+		protected string l(HttpExchange request, string method, string url, NamedValueMap parameters, string edition, string body, bool sign, string accept) {
 			return l(request, method, url, parameters, edition, body, sign, accept, 0);
 		}
 
 		/// <summary>
 		/// Sends one request (the parameters are added to the URL's query as they are given, already encoded where
-		/// needed) and returns the response text; a status other than 2xx raises fa with the status and the
+		/// needed) and returns the response text; a status other than 2xx raises CodedException with the status and the
 		/// service's message.
 		/// </summary>
-		protected string l(rE request, string method, string url, uaX parameters, string edition, string body, bool sign, string accept, int timeout) {
+		protected string l(HttpExchange request, string method, string url, NamedValueMap parameters, string edition, string body, bool sign, string accept, int timeout) {
 			StringBuilder full = new StringBuilder(url);
 			if(parameters != null) {
 				foreach(var entry in parameters) {
@@ -84,8 +84,8 @@ namespace rno220O {
 		/// an element whose key (Line_Amount, DisplayName) the inputs name takes the input's value, or is left out where
 		/// that value is NULL. With skipFirst the list is a node's children, written as they are.
 		/// </summary>
-		protected string R(XmlNodeExtractor extractor, uqe<XmlTreeNode> nodes, bool fromNode) {
-			uqe<XmlTreeNode> list = nodes ?? extractor.C();
+		protected string R(XmlNodeExtractor extractor, NodeList<XmlTreeNode> nodes, bool fromNode) {
+			NodeList<XmlTreeNode> list = nodes ?? extractor.C();
 			if(!fromNode && extractor != null && list.S() == 1) {
 				list = list.H().R;
 			}
@@ -96,7 +96,7 @@ namespace rno220O {
 			// A column the statement sets (other than to NULL) that is no element here would be dropped: refused instead.
 			for(int index = 0; C != null && index < C.je("setcolumns"); index++) {
 				if(C.jW(C.FI("setcolumns", index)) != null && !written.Contains(C.FI("setcolumns", index))) {
-					throw new fa("500", "The column " + C.FI("setcolumns", index) + " is not a field of the record read; it can not be set by this update.");
+					throw new CodedException("500", "The column " + C.FI("setcolumns", index) + " is not a field of the record read; it can not be set by this update.");
 				}
 			}
 			return xml.ToString();
@@ -106,7 +106,7 @@ namespace rno220O {
 		/// As R, leaving out the line (an element named lineKey, "Line" by default) whose Id is lineId.
 		/// </summary>
 		protected string Q(XmlNodeExtractor extractor, string lineId, string lineKey) {
-			uqe<XmlTreeNode> list = extractor.C();
+			NodeList<XmlTreeNode> list = extractor.C();
 			if(list.S() == 1) {
 				list = list.H().R;
 			}
@@ -193,11 +193,11 @@ namespace rno220O {
 		/// <summary>
 		/// One HTTP exchange: p its request properties, E its transport; w and x read the response.
 		/// </summary>
-		internal class rE {
+		internal class HttpExchange {
 			public readonly Properties p = new Properties();
 			public readonly Transport E;
 
-			public rE(ulW inputs) {
+			public HttpExchange(NamedValueSet inputs) {
 				E = new Transport(this);
 			}
 
@@ -237,12 +237,12 @@ namespace rno220O {
 		}
 
 		internal class Transport {
-			private readonly rE owner;
+			private readonly HttpExchange owner;
 			public byte[] Body;
 			public byte[] Response;
 			public WebHeaderCollection ResponseHeaders = new WebHeaderCollection();
 
-			public Transport(rE owner) {
+			public Transport(HttpExchange owner) {
 				this.owner = owner;
 			}
 
@@ -283,11 +283,11 @@ namespace rno220O {
 					response = (HttpWebResponse)request.GetResponse();
 				} catch(WebException ex) {
 					if(ex.Response == null) {
-						throw new fa("500", ex.Message);
+						throw new CodedException("500", ex.Message);
 					}
 					using(HttpWebResponse error = (HttpWebResponse)ex.Response) {
 						string text = Encoding.UTF8.GetString(Read(error));
-						throw new fa(((int)error.StatusCode).ToString(), "HTTP " + (int)error.StatusCode + ": " + text);
+						throw new CodedException(((int)error.StatusCode).ToString(), "HTTP " + (int)error.StatusCode + ": " + text);
 					}
 				}
 				using(response) {
@@ -311,15 +311,15 @@ namespace rno220O {
 	/// new token, which needs Intuit's OAuth server and a browser.
 	/// </summary>
 	internal class OAuthAuthorizer {
-		public static string H(VuR.OAuthSettings settings, string method, string url) {
+		public static string H(ServiceOperationBase.OAuthSettings settings, string method, string url) {
 			if(settings == null || dK.jV(settings.AccessToken)) {
-				throw new fa("401", "OAuthAccessToken must be set to sign requests to QuickBooks Online.");
+				throw new CodedException("401", "OAuthAccessToken must be set to sign requests to QuickBooks Online.");
 			}
 			return "Bearer " + settings.AccessToken;
 		}
 
 		public static void C(OAuthAuthorizationState helper, OperationContext context, bool refresh, int mode) {
-			throw new fa("OAuth", "The OAuth authorization needs Intuit's OAuth server, which cannot be reached from here; set OAuthAccessToken instead.");
+			throw new CodedException("OAuth", "The OAuth authorization needs Intuit's OAuth server, which cannot be reached from here; set OAuthAccessToken instead.");
 		}
 	}
 
@@ -330,8 +330,8 @@ namespace rno220O {
 		private readonly OperationContext context;
 		private string successMessage;
 		private string failureMessage;
-		private readonly uaX returned = new uaX();
-		private readonly uaX callback = new uaX();
+		private readonly NamedValueMap returned = new NamedValueMap();
+		private readonly NamedValueMap callback = new NamedValueMap();
 
 		public OAuthAuthorizationState(OperationContext context) {
 			this.context = context;
@@ -340,8 +340,8 @@ namespace rno220O {
 		public void DT(string message) { successMessage = message; }
 		public void Dm(string message) { failureMessage = message; }
 		public string m() { return context.jd("oauthaccesstoken"); }
-		public uaX xC() { return returned; }
-		public uaX xe() { return callback; }
+		public NamedValueMap xC() { return returned; }
+		public NamedValueMap xe() { return callback; }
 		public string o() { return context.jd("oauthurl"); }
 		public string xy() { return (string)returned.C("status"); }
 		public string xb() { return (string)returned.C("contenttype"); }

@@ -10,10 +10,10 @@ namespace EvdeFen.Sql.Metadata {
 	/// </summary>
 	internal class mS {
 		private readonly string[] columns;
-		private readonly List<rno220O.ulW> rows;
+		private readonly List<rno220O.NamedValueSet> rows;
 		private int position = -1;
 
-		public mS(string[] columns, List<rno220O.ulW> rows) {
+		public mS(string[] columns, List<rno220O.NamedValueSet> rows) {
 			this.columns = columns;
 			this.rows = rows;
 		}
@@ -47,16 +47,16 @@ namespace rno220O {
 	/// The connection's cache of tables read (H gives a reader over one; the query path puts them in).
 	/// </summary>
 	internal class TableCache {
-		private readonly Dictionary<string, KeyValuePair<string[], List<ulW>>> tables = new Dictionary<string, KeyValuePair<string[], List<ulW>>>(StringComparer.OrdinalIgnoreCase);
+		private readonly Dictionary<string, KeyValuePair<string[], List<NamedValueSet>>> tables = new Dictionary<string, KeyValuePair<string[], List<NamedValueSet>>>(StringComparer.OrdinalIgnoreCase);
 
-		public void Put(string table, string[] columns, List<ulW> rows) {
-			tables[table] = new KeyValuePair<string[], List<ulW>>(columns, rows);
+		public void Put(string table, string[] columns, List<NamedValueSet> rows) {
+			tables[table] = new KeyValuePair<string[], List<NamedValueSet>>(columns, rows);
 		}
 
 		public mS H(SqlTable table) {
-			KeyValuePair<string[], List<ulW>> cached;
+			KeyValuePair<string[], List<NamedValueSet>> cached;
 			if(!tables.TryGetValue(table.GetName(), out cached)) {
-				throw new fa("500", "The table " + table.GetName() + " is not cached; run its SELECT first.");
+				throw new CodedException("500", "The table " + table.GetName() + " is not cached; run its SELECT first.");
 			}
 			return new TableReader(cached.Key, cached.Value);
 		}
@@ -80,10 +80,10 @@ namespace rno220O {
 	/// connection's settings and the table's schema; the query (W), the table's object type (n: IPPEntity,
 	/// IPPTransaction, IPPLineItem), entity name (i), line key (c) and line id column (u); the result rows (b).
 	/// </summary>
-	internal class VuX : IRowReceiver {
+	internal class TableOperationBase : IRowReceiver {
 		public static readonly OperationHandlers csi = new OperationHandlers();
-		protected internal ulW F;
-		protected internal XhG<ulW> b = new XhG<ulW>();
+		protected internal NamedValueSet F;
+		protected internal XhG<NamedValueSet> b = new XhG<NamedValueSet>();
 		protected internal string c = "";
 		protected internal string i = "";
 		protected internal string u = "lineid";
@@ -120,11 +120,11 @@ namespace rno220O {
 		/// <summary>
 		/// Puts a row's values into the parameters.
 		/// </summary>
-		protected void k(ulW row) {
+		protected void k(NamedValueSet row) {
 			Utils.CopyValues(row, F, false);
 		}
 
-		public void bh(ulW row) {
+		public void bh(NamedValueSet row) {
 			b.Add(row);
 		}
 
@@ -132,15 +132,15 @@ namespace rno220O {
 		/// The rows of a sub-select grouped by their parent (the column named by keyColumn, "&lt;entity&gt;id"): one row
 		/// per parent, holding every line's values.
 		/// </summary>
-		protected ulW[] C(TableInfo table, mS rows, string keyColumn, SubSelectColumnMap mapping) {
-			Dictionary<string, ulW> byParent = new Dictionary<string, ulW>();
-			List<ulW> order = new List<ulW>();
+		protected NamedValueSet[] C(TableInfo table, mS rows, string keyColumn, SubSelectColumnMap mapping) {
+			Dictionary<string, NamedValueSet> byParent = new Dictionary<string, NamedValueSet>();
+			List<NamedValueSet> order = new List<NamedValueSet>();
 			string key = dK.TB(keyColumn, i + "id");
 			while(rows.bN()) {
 				string parent = rows.MK(rows.MP(key)) ?? "";
-				ulW grouped;
+				NamedValueSet grouped;
 				if(!byParent.TryGetValue(parent, out grouped)) {
-					byParent[parent] = grouped = new ulW();
+					byParent[parent] = grouped = new NamedValueSet();
 					order.Add(grouped);
 				}
 				foreach(string column in rows.bq()) {
@@ -158,7 +158,7 @@ namespace rno220O {
 		/// <summary>
 		/// The columns the request returns ("*": all of the table's).
 		/// </summary>
-		protected string a(TableInfo table, VuX operation, string columns, string tableName) {
+		protected string a(TableInfo table, TableOperationBase operation, string columns, string tableName) {
 			return columns;
 		}
 
@@ -173,7 +173,7 @@ namespace rno220O {
 		/// Commits the result rows (b) as the request's output and clears them.
 		/// </summary>
 		protected void o(bool fromBatch) {
-			foreach(ulW row in b) {
+			foreach(NamedValueSet row in b) {
 				foreach(string name in row.Names()) {
 					Z.qh(name, row.jW(name));
 				}
@@ -215,7 +215,7 @@ namespace rno220O {
 			this.countryCode = countryCode;
 		}
 
-		public void u(SqlParser query, ulW parameters, TableInfo table, bool fromSubSelect) {
+		public void u(SqlParser query, NamedValueSet parameters, TableInfo table, bool fromSubSelect) {
 			if(fromSubSelect) {
 				return;
 			}
@@ -282,9 +282,9 @@ namespace System.Data.CData.QuickBooksOnline {
 	}
 
 	/// <summary>
-	/// VuX under the names QuickBooksOnlineCmdProxy calls.
+	/// TableOperationBase under the names QuickBooksOnlineCmdProxy calls.
 	/// </summary>
-	internal class OperationBase : VuX {
+	internal class OperationBase : TableOperationBase {
 		protected internal TableInfo columns;
 		protected internal RequestCommand ReqCmd;
 		protected internal SqlParser Query;
@@ -300,7 +300,7 @@ namespace System.Data.CData.QuickBooksOnline {
 			set { F = value; }
 		}
 
-		protected internal XhG<ulW> Results {
+		protected internal XhG<NamedValueSet> Results {
 			get { return b; }
 		}
 
@@ -354,7 +354,7 @@ namespace System.Data.CData.QuickBooksOnline {
 	/// Puts the connection's properties into an operation's parameters (CompanyId also as the realm id).
 	/// </summary>
 	internal class ConnectionSettings {
-		public static void Apply(ulW parameters, aC connection) {
+		public static void Apply(NamedValueSet parameters, aC connection) {
 			foreach(string name in connection.ListConnectionPropertyNames()) {
 				parameters.Fj(name, connection.GetConnectionProperty(name));
 			}
@@ -437,7 +437,7 @@ namespace System.Data.CData.QuickBooksOnline {
 	/// The cached-table reader (mS) under the names QuickBooksOnlineCmdProxy calls.
 	/// </summary>
 	internal class TableReader : mS {
-		public TableReader(string[] columns, List<ulW> rows) : base(columns, rows) {
+		public TableReader(string[] columns, List<NamedValueSet> rows) : base(columns, rows) {
 		}
 
 		public bool Read() { return bN(); }
@@ -459,22 +459,22 @@ namespace System.Data.CData.QuickBooksOnline {
 	/// Runs a report: GET /v3/company/{realmId}/reports/{reporttype} with the report's filters, its rows pushed
 	/// from the ReportResponse Rows.
 	/// </summary>
-	internal class ReportHandler : VuR, IRequestHandler {
+	internal class ReportHandler : ServiceOperationBase, IRequestHandler {
 		public void br(OperationContext context) {
 			U = context;
 			H(true);
 			string baseUrl = dK.jV(U.jd("CustomBaseURL")) ? "https://quickbooks.api.intuit.com" : U.jd("CustomBaseURL");
 			string url = baseUrl + "/v3/company/" + dK.jd(U.jd("realmid")) + "/reports/" + dK.jd(dK.xl(U.jd("reporttype"), "The report type is required."));
-			uaX parameters = new uaX();
+			NamedValueMap parameters = new NamedValueMap();
 			foreach(string name in new string[] { "StartDate", "EndDate", "StartDueDate", "EndDueDate", "ReportDate", "DateMacro", "AccountingMethod", "Columns", "SummarizeColumnsBy" }) {
 				if(!dK.jV(U.jd(name))) {
 					parameters.B(name.ToLowerInvariant(), dK.jd(U.jd(name)));
 				}
 			}
 			parameters.B("minorversion", dK.TB(U.jd("minorversion"), "8"));
-			VuR.rE request = new VuR.rE(U.jj());
+			ServiceOperationBase.HttpExchange request = new ServiceOperationBase.HttpExchange(U.jj());
 			string response = u(request, "GET", url, parameters, U.jd("qbedition"), "", I);
-			VVl rows = new VVl(U, "/Report/Rows/Row/ColData", "/Report/Rows/Row", "Report", request, new uaX(), new uaX(), true, "xml");
+			QueryRowReader rows = new QueryRowReader(U, "/Report/Rows/Row/ColData", "/Report/Rows/Row", "Report", request, new NamedValueMap(), new NamedValueMap(), true, "xml");
 			if(rows.L() != null) {
 				throw rows.L();
 			}

@@ -59,7 +59,7 @@ namespace rno220O {
 					return new QboTableInfo(table[0], table[1], table[2], table[3]);
 				}
 			}
-			throw new fa("500", "The table " + name + " does not exist.");
+			throw new CodedException("500", "The table " + name + " does not exist.");
 		}
 	}
 
@@ -76,7 +76,7 @@ namespace rno220O {
 
 		public ColumnInfo[] W(string table, string column) {
 			QboTableInfo info = new TableLister(connection).Find(table);
-			uCJ context = SearchOperation.Context(connection, info, "SELECT * FROM " + info.GetExtraInfo("other:entityname") + " MAXRESULTS 1000");
+			RequestContext context = SearchOperation.Context(connection, info, "SELECT * FROM " + info.GetExtraInfo("other:entityname") + " MAXRESULTS 1000");
 			List<ColumnInfo> columns = new List<ColumnInfo>();
 			if(context.Rows.Fh() > 0) {
 				foreach(string name in Array.ConvertAll(RowsResultSet.Of(context.Rows, null).GetMetadata(), c => c.GetColumnName())) {
@@ -111,7 +111,7 @@ namespace rno220O {
 	/// OFFSET/LIMIT where the query could not take them) is applied to them, typed, by the engine's RowFilter.
 	/// </summary>
 	internal class SearchOperation {
-		public IResultSet Run(uCJ request) {
+		public IResultSet Run(RequestContext request) {
 			aC connection = (aC)request.jh("connection");
 			SqlParser query = (SqlParser)request.jh("query");
 			SqlStatement select = query.GetStatement();
@@ -146,10 +146,10 @@ namespace rno220O {
 				rest.SetLimitExpr(null);
 			}
 			int limit = whole ? -1 : ((SqlQueryStatement)select).GetLimit();
-			List<ulW> rows = new List<ulW>();
+			List<NamedValueSet> rows = new List<NamedValueSet>();
 			for(int start = (whole ? 0 : Math.Max(((SqlQueryStatement)select).GetOffset(), 0)) + 1, size = 0; limit < 0 || rows.Count < limit; start += size) {
 				size = limit < 0 ? 1000 : Math.Min(1000, limit - rows.Count);
-				uCJ context = Context(connection, table, text + " STARTPOSITION " + start + " MAXRESULTS " + size);
+				RequestContext context = Context(connection, table, text + " STARTPOSITION " + start + " MAXRESULTS " + size);
 				rows.AddRange(context.Rows);
 				if(context.Rows.Fh() < size) {
 					break;
@@ -192,7 +192,7 @@ namespace rno220O {
 		/// <summary>
 		/// Runs a QuickBooks query on the connection and returns the context holding its rows.
 		/// </summary>
-		internal static uCJ Context(aC connection, QboTableInfo table, string query) {
+		internal static RequestContext Context(aC connection, QboTableInfo table, string query) {
 			NameValues inputs = new NameValues();
 			ConnectionSettings.Apply(inputs, connection);
 			inputs.Fj("entityname", table.GetExtraInfo("other:entityname"));
@@ -201,7 +201,7 @@ namespace rno220O {
 				// A line-item table's rows are the lines (the element its line key names) of the entity's query.
 				inputs.Fj("xpath", "/IntuitResponse/QueryResponse/" + table.GetExtraInfo("other:entityname") + "/" + table.GetExtraInfo("other:linekey"));
 			}
-			uCJ context = new uCJ(inputs);
+			RequestContext context = new RequestContext(inputs);
 			context.SetObject("connection", connection);
 			new GetObjectHandler().br(context);
 			return context;
@@ -252,7 +252,7 @@ namespace rno220O {
 		public void br(OperationContext context) {
 			aC connection = (aC)context.jh("connection");
 			if(dK.jV(connection.GetConnectionProperty("CompanyId"))) {
-				throw new fa("500", "The CompanyID must be specified in order to communicate with QuickBooks Online.");
+				throw new CodedException("500", "The CompanyID must be specified in order to communicate with QuickBooks Online.");
 			}
 			SearchOperation.Context(connection, new TableLister(connection).Find("CompanyInfo"), "SELECT * FROM CompanyInfo");
 		}
@@ -281,18 +281,18 @@ namespace rno220O {
 	/// <summary>
 	/// Sends an invoice by e-mail: POST /v3/company/{realmId}/invoice/{id}/send (sendTo when given).
 	/// </summary>
-	internal class SendInvoiceHandler : VuR, IRequestHandler {
+	internal class SendInvoiceHandler : ServiceOperationBase, IRequestHandler {
 		public void br(OperationContext context) {
 			U = context;
 			H(true);
 			string baseUrl = dK.jV(U.jd("CustomBaseURL")) ? "https://quickbooks.api.intuit.com" : U.jd("CustomBaseURL");
 			string id = dK.xl(U.jd("InvoiceId"), "InvoiceId is required for this operation.");
-			uaX parameters = new uaX();
+			NamedValueMap parameters = new NamedValueMap();
 			if(!dK.jV(U.jd("SendTo"))) {
 				parameters.B("sendTo", dK.jd(U.jd("SendTo")));
 			}
 			parameters.B("minorversion", dK.TB(U.jd("minorversion"), "8"));
-			VuR.rE request = new VuR.rE(U.jj());
+			ServiceOperationBase.HttpExchange request = new ServiceOperationBase.HttpExchange(U.jj());
 			request.p.hF("application/octet-stream");
 			string response = u(request, "POST", baseUrl + "/v3/company/" + dK.jd(U.jd("realmid")) + "/invoice/" + dK.jd(id) + "/send", parameters, U.jd("qbedition"), "", I);
 			new ChangeResponseReader(U).J("/IntuitResponse", "Invoice", response);

@@ -57,7 +57,7 @@ namespace System.Data.CData.QuickBooksOnline {
 		/// Copies every value (all values of a multi-valued name) from one set to another; with skipExisting a name
 		/// the target holds already keeps its value.
 		/// </summary>
-		public static void CopyValues(rno220O.ulW from, rno220O.ulW to, bool skipExisting) {
+		public static void CopyValues(rno220O.NamedValueSet from, rno220O.NamedValueSet to, bool skipExisting) {
 			foreach(string name in from.Names()) {
 				if(skipExisting && to.je(name) > 0) {
 					continue;
@@ -72,7 +72,7 @@ namespace System.Data.CData.QuickBooksOnline {
 		/// <summary>
 		/// Sets each default whose name the set does not hold yet.
 		/// </summary>
-		public static void ApplyDefaults(rno220O.ulW values, string[] names, string[] defaults) {
+		public static void ApplyDefaults(rno220O.NamedValueSet values, string[] names, string[] defaults) {
 			for(int i = 0; i < names.Length; i++) {
 				if(values.je(names[i]) == 0) {
 					values.Fj(names[i], defaults[i]);
@@ -102,9 +102,9 @@ namespace System.Data.CData.QuickBooksOnline {
 	}
 
 	/// <summary>
-	/// The provider's error (fa) raised by QuickBooksOnlineCmdProxy's operations.
+	/// The provider's error (CodedException) raised by QuickBooksOnlineCmdProxy's operations.
 	/// </summary>
-	internal class ProviderException : rno220O.fa {
+	internal class ProviderException : rno220O.CodedException {
 		public ProviderException(string code, string message) : base(code, message) {
 		}
 	}
@@ -122,10 +122,10 @@ namespace rno220O {
 	/// <summary>
 	/// The provider's error: a code (an HTTP status or a name) and a message.
 	/// </summary>
-	internal class fa : Exception {
+	internal class CodedException : Exception {
 		public readonly string Code;
 
-		public fa(string code, string message) : base(message) {
+		public CodedException(string code, string message) : base(message) {
 			Code = code;
 		}
 	}
@@ -133,16 +133,16 @@ namespace rno220O {
 	/// <summary>
 	/// A general error of an operation, from a message or from another error (whose message it keeps).
 	/// </summary>
-	internal class GR : fa {
-		public GR(string message) : base("", message) {
+	internal class OperationException : CodedException {
+		public OperationException(string message) : base("", message) {
 		}
 
-		public GR(Exception inner) : base("", inner.Message) {
+		public OperationException(Exception inner) : base("", inner.Message) {
 		}
 	}
 
 	internal class VVa : Errors {
-		public static fa T(string code, string message) {
+		public static CodedException T(string code, string message) {
 			return Create(code, message);
 		}
 	}
@@ -156,7 +156,7 @@ namespace rno220O {
 		public static bool Tl(string a, string b) { return EqualsIgnoreCase(a, b); }
 		public static string TB(string value, string defaultValue) { return DefaultIfEmpty(value, defaultValue); }
 		public static string KZ(Exception ex) { return GetMessage(ex); }
-		public static void UX(ulW from, ulW to, bool skipExisting) { CopyValues(from, to, skipExisting); }
+		public static void UX(NamedValueSet from, NamedValueSet to, bool skipExisting) { CopyValues(from, to, skipExisting); }
 		public static string jb(int value) { return IntToString(value); }
 		public static string jp(string value) { return XmlEncode(value); }
 		public static string XK(string value, string oldValue, string newValue) { return Replace(value, oldValue, newValue); }
@@ -183,7 +183,7 @@ namespace rno220O {
 		/// </summary>
 		public static string xl(string value, string message) {
 			if(IsNullOrEmpty(value)) {
-				throw new fa("500", message);
+				throw new CodedException("500", message);
 			}
 			return value;
 		}
@@ -198,7 +198,7 @@ namespace rno220O {
 	/// <summary>
 	/// Java-style substring helpers: G(start, end), Y(start); a compares ignoring case.
 	/// </summary>
-	internal class uap {
+	internal class SubstringHelpers {
 		public static string G(string value, int start, int end) { return value.Substring(start, end - start); }
 		public static string Y(string value, int start) { return value.Substring(start); }
 		public static bool a(string a, string b) { return Utils.EqualsIgnoreCase(a, b); }

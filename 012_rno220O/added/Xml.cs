@@ -74,7 +74,7 @@ namespace rno220O {
 			return attribute == null ? null : attribute.Value;
 		}
 
-		public static void Flatten(XElement element, string prefix, ulW row) {
+		public static void Flatten(XElement element, string prefix, NamedValueSet row) {
 			foreach(XAttribute attribute in element.Attributes()) {
 				if(!attribute.IsNamespaceDeclaration && attribute.Name.LocalName != "type" && attribute.Name.LocalName != "item") {
 					Put(row, prefix + attribute.Name.LocalName, attribute.Value);
@@ -92,7 +92,7 @@ namespace rno220O {
 			}
 		}
 
-		private static void Put(ulW row, string name, string value) {
+		private static void Put(NamedValueSet row, string name, string value) {
 			if(row.je(name) == 0) {
 				row.Fj(name, value);
 			}
@@ -101,14 +101,14 @@ namespace rno220O {
 		/// <summary>
 		/// The message of a QuickBooks fault (Fault/Error/Message and Detail) in a response, or null.
 		/// </summary>
-		public static fa Fault(XElement root) {
+		public static CodedException Fault(XElement root) {
 			foreach(XElement fault in root.DescendantsAndSelf()) {
 				if(fault.Name.LocalName == "Fault") {
 					foreach(XElement error in fault.Elements()) {
 						string code = (string)error.Attribute("code");
 						string message = Child(error, "Message");
 						string detail = Child(error, "Detail");
-						return new fa(code ?? "500", message + (dK.jV(detail) ? "" : " " + detail));
+						return new CodedException(code ?? "500", message + (dK.jV(detail) ? "" : " " + detail));
 					}
 				}
 			}
@@ -225,7 +225,7 @@ namespace rno220O {
 		public void tP(string path) {
 			selected = ResponseXml.Value(document, path);
 			if(selected == null) {
-				throw new fa("xml", "The XPath " + path + " was not found.");
+				throw new CodedException("xml", "The XPath " + path + " was not found.");
 			}
 		}
 
@@ -240,18 +240,18 @@ namespace rno220O {
 	/// at agpaths are added to every row. Where the XPath is a repeat element below the entity's node (an invoice's
 	/// Line), each is a row of its entity holding only that line (Line_Amount, ...), keyed by &lt;entity&gt;Id and LineId.
 	/// </summary>
-	internal class VVl {
+	internal class QueryRowReader {
 		private readonly OperationContext context;
 		private readonly string xpath;
 		private readonly string nodeName;
 		private readonly string entityName;
-		private readonly VuR.rE response;
-		private readonly uaX xpaths;
-		private readonly uaX agpaths;
+		private readonly ServiceOperationBase.HttpExchange response;
+		private readonly NamedValueMap xpaths;
+		private readonly NamedValueMap agpaths;
 		private readonly string format;
 		private XElement root;
 
-		public VVl(OperationContext context, string xpath, string nodeName, string entityName, VuR.rE response, uaX xpaths, uaX agpaths, bool pushRows, string format) {
+		public QueryRowReader(OperationContext context, string xpath, string nodeName, string entityName, ServiceOperationBase.HttpExchange response, NamedValueMap xpaths, NamedValueMap agpaths, bool pushRows, string format) {
 			this.context = context;
 			this.xpath = xpath;
 			this.nodeName = nodeName;
@@ -276,7 +276,7 @@ namespace rno220O {
 		public void R() {
 			XElement document = Root();
 			foreach(XElement element in ResponseXml.Select(document, xpath)) {
-				ulW row = new ulW();
+				NamedValueSet row = new NamedValueSet();
 				XElement entity = element;
 				if(xpath.StartsWith(nodeName + "/")) {
 					entity = new XElement(element.Parent);
@@ -328,7 +328,7 @@ namespace rno220O {
 			XElement document = ResponseXml.Load(response, "xml");
 			List<XElement> items = ResponseXml.Select(document, rootPath);
 			if(items.Count == 0) {
-				fa fault = ResponseXml.Fault(document);
+				CodedException fault = ResponseXml.Fault(document);
 				if(fault != null) {
 					throw fault;
 				}
@@ -341,13 +341,13 @@ namespace rno220O {
 					}
 				}
 				if(entity == null) {
-					fa fault = ResponseXml.Fault(item);
+					CodedException fault = ResponseXml.Fault(item);
 					context.qh("Success", "false");
 					context.qh("ErrorMessage", fault == null ? null : fault.Message);
 					context.jP();
 					continue;
 				}
-				ulW parent = new ulW();
+				NamedValueSet parent = new NamedValueSet();
 				ResponseXml.Flatten(entity, "", parent);
 				List<XElement> lines = new List<XElement>();
 				if(!dK.jV(lineKey)) {
@@ -361,7 +361,7 @@ namespace rno220O {
 					Push(parent, entity, null, entityName);
 				}
 				foreach(XElement line in lines) {
-					ulW row = new ulW();
+					NamedValueSet row = new NamedValueSet();
 					ResponseXml.Flatten(line, "", row);
 					row.Fj(entityName + "id", parent.jW("Id"));
 					row.Fj(lineKey, row.jW("Id"));
@@ -370,7 +370,7 @@ namespace rno220O {
 			}
 		}
 
-		private void Push(ulW row, XElement entity, XElement line, string entityName) {
+		private void Push(NamedValueSet row, XElement entity, XElement line, string entityName) {
 			foreach(string name in row.Names()) {
 				context.qh(name, row.jW(name));
 			}
@@ -392,7 +392,7 @@ namespace rno220O {
 		private bool paged;
 		private int pageSize = 1000;
 		private string format = "xml";
-		private readonly XhG<ulW> rows = new XhG<ulW>();
+		private readonly XhG<NamedValueSet> rows = new XhG<NamedValueSet>();
 
 		public ResponseRowReader(OperationContext context) {
 			this.context = context;
@@ -414,15 +414,15 @@ namespace rno220O {
 		/// </summary>
 		public void u(System.Net.WebHeaderCollection headers) { }
 
-		public XhG<ulW> w() {
+		public XhG<NamedValueSet> w() {
 			return rows;
 		}
 
 		public void T(string text, string path) {
 			XElement root = ResponseXml.Load(text, format);
-			XhG<ulW> page = new XhG<ulW>();
+			XhG<NamedValueSet> page = new XhG<NamedValueSet>();
 			foreach(XElement element in ResponseXml.Select(root, dK.TB(path, "/" + root.Name.LocalName))) {
-				ulW row = new ulW();
+				NamedValueSet row = new NamedValueSet();
 				ResponseXml.Flatten(element, "", row);
 				if(handler == null) {
 					rows.Add(row);
@@ -430,7 +430,7 @@ namespace rno220O {
 					page.Add(row);
 					if(page.Fh() == pageSize) {
 						handler.g(page);
-						page = new XhG<ulW>();
+						page = new XhG<NamedValueSet>();
 					}
 				} else {
 					context.jU().Ur(true);

@@ -3,13 +3,13 @@ using System.Data.CData.QuickBooksOnline;
 
 namespace rno220O
 {
-	internal class AddObjectHandler : VuR, IRequestHandler
+	internal class AddObjectHandler : ServiceOperationBase, IRequestHandler
 	{
 
 		public void br(OperationContext rSet) // execute
 		{
 			U = rSet;
-			VuR.rE response;
+			ServiceOperationBase.HttpExchange response;
 			bool hasrowcount = dK.To(U.jd("FROMRECORDCOUNTER"), false);
 			if (!hasrowcount)
 			{
@@ -18,7 +18,7 @@ namespace rno220O
 			}
 			this.C = rSet.jh();
 			dK.UX(rSet.jj(), this.C, false);
-			response = new VuR.rE(U.jj());
+			response = new ServiceOperationBase.HttpExchange(U.jj());
 			isBatch = dK.Tl(this.C.jW("isBatchOperation"), "true");
 			try
 			{
@@ -30,22 +30,22 @@ namespace rno220O
 			}
 		}
 		
-		private string PostRequest(VuR.rE response)
+		private string PostRequest(ServiceOperationBase.HttpExchange response)
 		{
 			return BuildAndPost(response, false, U, this.C);
 		}
 		
-		public string o(VuR.rE response, bool limitQueryResults, OperationContext subrSet, ulW subcreq)
+		public string o(ServiceOperationBase.HttpExchange response, bool limitQueryResults, OperationContext subrSet, NamedValueSet subcreq)
 		{
 			return BuildAndPost(response, limitQueryResults, subrSet, subcreq);
 		}
 
-		private string BuildAndPost(VuR.rE response, bool limitQueryResults, OperationContext subrSet, ulW subcreq)
+		private string BuildAndPost(ServiceOperationBase.HttpExchange response, bool limitQueryResults, OperationContext subrSet, NamedValueSet subcreq)
 		{
 			U = subrSet;
 			this.C = subcreq;
 			string result, nextq;
-			uaX varriables;
+			NamedValueMap varriables;
 			string postdata = "<" + this.C.jW("entityname") + " xmlns=\"http://schema.intuit.com/finance/v3\">\r\n" + L() + "</" + this.C.jW("entityname") + ">\r\n";
 			if (limitQueryResults)
 			{
@@ -54,7 +54,7 @@ namespace rno220O
 			}
 			nextq = "";
 			H(true);
-			varriables = new uaX();
+			varriables = new NamedValueMap();
 
 			string baseurl = dK.jV(this.C.jW("CustomBaseURL")) ? "https://quickbooks.api.intuit.com" : this.C.jW("CustomBaseURL");
 			if (!dK.jV(this.C.jW("usesandbox")) && dK.To(this.C.jW("usesandbox"), false)) {
@@ -77,7 +77,7 @@ namespace rno220O
 			return result;
 		}
 
-		private void Process(VuR.rE response)
+		private void Process(ServiceOperationBase.HttpExchange response)
 		{
 			string retr = PostRequest(response);
 			ChangeResponseReader processor = new ChangeResponseReader(U);

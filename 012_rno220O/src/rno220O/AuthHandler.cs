@@ -20,7 +20,7 @@ namespace rno220O
 
 			if (dK.jV(rSet.jd("client_id")) || dK.jV(rSet.jd("client_secret")))
 			{
-				throw new GR("OAuth Client ID and OAuth Client Secret must be specified.");
+				throw new OperationException("OAuth Client ID and OAuth Client Secret must be specified.");
 			}
 
 			
@@ -42,7 +42,7 @@ namespace rno220O
 					OAuthAuthorizer.C(helper, rSet, true, 0); // Web/browser
 				}
 			}
-			catch(fa gdEx)
+			catch(CodedException gdEx)
 			{
 				string status = helper.xy();
 				string contentType = helper.xb();
@@ -51,7 +51,7 @@ namespace rno220O
 				throw gdEx;
 			}
 
-			uaX results = helper.xC();
+			NamedValueMap results = helper.xC();
 			
 			long expiresIn = 3600;
 			
@@ -85,7 +85,7 @@ namespace rno220O
 		private static void ThrowResponseError(OperationContext rSet, string status, string traceResponseBody)
 		{
 			bool tryParse = true;
-			XhG<ulW> obj = null;
+			XhG<NamedValueSet> obj = null;
 
 			if (traceResponseBody.Contains("application/json"))
 			{
@@ -95,7 +95,7 @@ namespace rno220O
 			}
 			else if (traceResponseBody.Contains("text/plain"))
 			{
-				throw new fa("", status);
+				throw new CodedException("", status);
 			}
 			else
 			{
@@ -104,7 +104,7 @@ namespace rno220O
 
 			if (tryParse && obj != null && obj.Fh() > 0)
 			{
-				ulW resp = obj.qy(0);
+				NamedValueSet resp = obj.qy(0);
 				string strexcp = "";
 				if (resp.jW("error") != null)
 				{
@@ -116,7 +116,7 @@ namespace rno220O
 				}
 				if (!"".Equals(strexcp))
 				{
-					throw new fa("", strexcp);
+					throw new CodedException("", strexcp);
 				}
 			}
 		}

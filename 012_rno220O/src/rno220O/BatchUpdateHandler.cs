@@ -8,7 +8,7 @@ namespace rno220O {
   /// Update handler that sends changes as batch requests of up to ten rows, either from a single
   /// WHERE-filtered update or from each row of a sub-select.
   /// </summary>
-  internal class BatchUpdateHandler : VuX, IRequestHandler, IRowReceiver {
+  internal class BatchUpdateHandler : TableOperationBase, IRequestHandler, IRowReceiver {
     private XZt<int, bool> rowStates = null;
 
     public void br(OperationContext context) {
@@ -58,15 +58,15 @@ namespace rno220O {
             }
 
             
-            ulW[] batchRows = C(csj, subSelectTable, attributeValue, vui);
+            NamedValueSet[] batchRows = C(csj, subSelectTable, attributeValue, vui);
 
             idQuery = "Select * from " + entityName.ToLower() + " Where Id IN (";
             Int32 count = 0;
 
-            foreach (ulW row in batchRows) {
+            foreach (NamedValueSet row in batchRows) {
               // The current field set is copied into a fresh row before it is cleared, so each
               // pending row keeps its own values after the loop reuses the shared fields.
-              ulW backupF = context.jh();
+              NamedValueSet backupF = context.jh();
               for (int i = 0; i < row.je(base.c); i++) {
                 lineKeys.Add(row.FI(base.c, i));
               }
@@ -90,7 +90,7 @@ namespace rno220O {
               }
               if (!dK.jV(idLines))
               {
-                idLines = uap.G(idLines, 1, idLines.Length);
+                idLines = SubstringHelpers.G(idLines, 1, idLines.Length);
               }
               lineIdsById.J(base.F.jW("id"), idLines);
               dK.UX(base.F, backupF, false);
@@ -122,7 +122,7 @@ namespace rno220O {
         
           try {
             mS subSelectTable = cso.H(new SqlTable(subSelectTableName));
-            ulW backupF = context.jh();
+            NamedValueSet backupF = context.jh();
             dK.UX(base.F, backupF, false);
             idQuery = "Select * from " + entityName.ToLower() + " Where Id IN (";
             Int32 count = 0;
@@ -130,7 +130,7 @@ namespace rno220O {
             // carry over.
             while (subSelectTable.bN()) {
 
-              ulW row = context.jh();
+              NamedValueSet row = context.jh();
               base.F.jz(null);
 
               dK.UX(backupF, base.F, false);
@@ -209,14 +209,14 @@ namespace rno220O {
         // are reported.
         base.b.Clear();
         base.F.Fj("isNormalUpdate", "true");
-        ((uCJ) context).MF(VuX.csi.B(operationName), base.F, this);
+        ((RequestContext) context).MF(TableOperationBase.csi.B(operationName), base.F, this);
       }
       // Returned rows are filtered to the changed line keys. The first row is kept only when no
       // line key was given or it holds none.
       if (!dK.jV(base.c)) {
         base.c = base.c.ToLower();
         for (int i = 0; i < base.b.S(); i++) {
-          ulW weD = base.b.u(i);
+          NamedValueSet weD = base.b.u(i);
           if (!dK.jV(weD.jW(base.c))) {
             if (!lineKeys.Contains(weD.jW(base.c))) {
               if (i > 0 || lineKeys.S() > 0) {
@@ -245,7 +245,7 @@ namespace rno220O {
       base.F.jz("propertyvalue");
       base.F.jz("propertytype");
       base.F.jz("property");
-      updateBuilder.u(VuX.x(csj, tableName));
+      updateBuilder.u(TableOperationBase.x(csj, tableName));
 
       updateBuilder.w(base.R.GetConnectionProperty("CountryCode"));
       updateBuilder.D(csk);
@@ -268,7 +268,7 @@ namespace rno220O {
     /// Collects each result row. For sub-select line items, a row is counted as a success only when
     /// its line id was part of this update. Rows without a line key are still counted as affected.
     /// </summary>
-    public void bh(ulW row) {
+    public void bh(NamedValueSet row) {
       if (isSubSelect && !dK.jV(base.c)) {
         if (!dK.jV(row.jW(base.c)) && Array.IndexOf(lineIdsById.u(row.jW(base.i + "id")).Split(','), row.jW("lineid")) >= 0) {
           row.Fj("Success", "true");
@@ -322,7 +322,7 @@ namespace rno220O {
 
     private void SendBatch(OperationContext context, bool isLast) {
       // Drops the leading comma before closing the IN list.
-      idList = uap.G(idList, 1, idList.Length);
+      idList = SubstringHelpers.G(idList, 1, idList.Length);
       idQuery = idQuery + idList + ")";
       string[] activeTables = new string[] { "Accounts", "Customers", "items", "Employees", "Departments", "Class", "PaymentMethods" };
       // For these tables, inactive records are also included in the lookup by id.
@@ -366,7 +366,7 @@ namespace rno220O {
     private string tableName = "";
     private bool isSubSelect = false;
     private XhG<string> lineKeys = new XhG<string>();
-    private uaa batchRequest = new uaa("<IntuitBatchRequest xmlns=\"http://schema.intuit.com/finance/v3\">\n");
+    private TextBufferBase batchRequest = new TextBufferBase("<IntuitBatchRequest xmlns=\"http://schema.intuit.com/finance/v3\">\n");
     private int requestIndex = 1;
     private bool batchStarted = false;
     private string batchUrl = "";
@@ -378,7 +378,7 @@ namespace rno220O {
 
     private string entityName = "";
     private int batchNumber = 1;
-    private XhG<ulW> pendingRows = new XhG<ulW>();
+    private XhG<NamedValueSet> pendingRows = new XhG<NamedValueSet>();
 
     private XZt<string, string> lineIdsById = new XZt<string, string>();
   }
@@ -419,7 +419,7 @@ namespace rno220O {
         } 
       } 
       if (detailResolver == null)
-        throw new GR("Unable to resolve an operation for " + operationName + ".");
+        throw new OperationException("Unable to resolve an operation for " + operationName + ".");
       return detailResolver;
     }
   }

@@ -5,7 +5,7 @@ using System.Data.CData.QuickBooksOnline;
 
 namespace rno220O
 {
-	internal class ChangeDataCaptureHandler : VuR, IRequestHandler, IResponseRowHandler
+	internal class ChangeDataCaptureHandler : ServiceOperationBase, IRequestHandler, IResponseRowHandler
 	{
 
 		public void br(OperationContext rSet) // execute
@@ -22,7 +22,7 @@ namespace rno220O
 			}
 			string uriPath = baseurl + "/v3/company/" + dK.jd(U.jd("realmId")) + "/cdc?entities=" + entityName + "&changedSince=" + dK.jd(lookBackTime).ToUpper();
 			
-			VuR.rE response = new VuR.rE(rSet.jj());
+			ServiceOperationBase.HttpExchange response = new ServiceOperationBase.HttpExchange(rSet.jj());
 			try {
 				string nextr = l(response, "GET", uriPath, null, null, null, this.I, "application/json");
 				ResponseRowReader processor = new ResponseRowReader(rSet);
@@ -41,7 +41,7 @@ namespace rno220O
 			
 		}
 
-		public void g(XhG<ulW> rSFHU) // parsePagedOutputData
+		public void g(XhG<NamedValueSet> rSFHU) // parsePagedOutputData
 		{
 			bool pagined = false;
 			string nextr = null;
@@ -55,12 +55,12 @@ namespace rno220O
 				U.jU().Ur(true);
 				U.jU().Ul(rSFHU.qy(0).je());
 			}
-			uaV<ulW> rows = rSFHU.D();
+			ListEnumerator<NamedValueSet> rows = rSFHU.D();
 			try
 			{
 				while (rows.MoveNext())
 				{
-					ulW result = rows.Current;
+					NamedValueSet result = rows.Current;
 					U.jU().UM(result.jg());
 					if (pagined) {
 						U.qh("rows@next", nextr);

@@ -3,12 +3,12 @@ using System.Data.CData.QuickBooksOnline;
 
 namespace rno220O
 {
-	internal class DeleteObjectHandler : VuR, IRequestHandler
+	internal class DeleteObjectHandler : ServiceOperationBase, IRequestHandler
 	{
 
 		public void br(OperationContext rSet) // execute
 		{
-			VuR.rE response;
+			ServiceOperationBase.HttpExchange response;
 			bool hasrowcount = dK.To(rSet.jd("FROMRECORDCOUNTER"), false);
 
 			if (!hasrowcount)
@@ -20,7 +20,7 @@ namespace rno220O
 				U = rSet;
 				this.C = rSet.jh();
 				dK.UX(rSet.jj(), this.C, false);
-				response = new VuR.rE(U.jj());
+				response = new ServiceOperationBase.HttpExchange(U.jj());
 
 				this.isBatch = dK.Tl(this.C.jW("isBatchOperation"), "true");
 				try
@@ -34,7 +34,7 @@ namespace rno220O
 			}
 		}
 
-		public string B(VuR.rE response, OperationContext subrSet, ulW subrecreq, bool limitQueryResults)
+		public string B(ServiceOperationBase.HttpExchange response, OperationContext subrSet, NamedValueSet subrecreq, bool limitQueryResults)
 		{
 			U = subrSet;
 			this.C = subrecreq;
@@ -48,7 +48,7 @@ namespace rno220O
 			{
 				H(true);
 			}
-			uaX varriables = new uaX();
+			NamedValueMap varriables = new NamedValueMap();
 
 			string baseurl = dK.jV(this.C.jW("CustomBaseURL")) ? "https://quickbooks.api.intuit.com" : this.C.jW("CustomBaseURL");
 			if (!dK.jV(this.C.jW("usesandbox")) && dK.To(this.C.jW("usesandbox"), false)) {
@@ -77,7 +77,7 @@ namespace rno220O
 					queryProcessor.o("/IntuitResponse", idField, nextr);
 					if (queryProcessor.C().S() < 1)
 					{
-						throw new GR ("Unable to locate a match for the specified " + idField + " Id.");
+						throw new OperationException ("Unable to locate a match for the specified " + idField + " Id.");
 					}
 
 					int bIndex = nextr.IndexOf("<" + idField + " ");
@@ -86,9 +86,9 @@ namespace rno220O
 						bIndex = nextr.IndexOf("<" + idField + ">");
 					}
 					
-					bIndex = uap.Y(nextr, bIndex + 1).IndexOf(">") + bIndex + 2;
+					bIndex = SubstringHelpers.Y(nextr, bIndex + 1).IndexOf(">") + bIndex + 2;
 					int iIndex = nextr.IndexOf ("</" + idField + ">");
-					string objectData = uap.G(nextr, bIndex, iIndex);
+					string objectData = SubstringHelpers.G(nextr, bIndex, iIndex);
 					postbody = "<" + idField + " xmlns=\"http://schema.intuit.com/finance/v3\">\r\n" + objectData + "</" + idField + ">\r\n";
 
 					if (limitQueryResults)
@@ -101,7 +101,7 @@ namespace rno220O
 					{
 						return dK.KZ(ex) + " ErrorBatchDelete";
 					}
-					throw new GR(dK.KZ(ex));
+					throw new OperationException(dK.KZ(ex));
 				}
 			}
 			else
@@ -143,9 +143,9 @@ namespace rno220O
 			return "";
 		}
 
-		public string T(OperationContext rSet, ulW subrecreq)
+		public string T(OperationContext rSet, NamedValueSet subrecreq)
 		{
-			return this.B(new VuR.rE(subrecreq), rSet, subrecreq, true);
+			return this.B(new ServiceOperationBase.HttpExchange(subrecreq), rSet, subrecreq, true);
 		}
 		
 		private bool isBatch = false;

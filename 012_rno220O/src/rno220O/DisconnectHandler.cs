@@ -3,13 +3,13 @@ using System.Data.CData.QuickBooksOnline;
 
 namespace rno220O
 {
-	internal class DisconnectHandler : VuR, IRequestHandler
+	internal class DisconnectHandler : ServiceOperationBase, IRequestHandler
 	{
 
 		public void br(OperationContext rSet) // execute
 		{
 			U = rSet;
-			VuR.rE response = new VuR.rE(U.jj());
+			ServiceOperationBase.HttpExchange response = new ServiceOperationBase.HttpExchange(U.jj());
 			try
 			{
 				Disconnect(response);
@@ -25,7 +25,7 @@ namespace rno220O
 					U.jP();
 				}
 				else
-					throw new GR(dK.KZ(ex));
+					throw new OperationException(dK.KZ(ex));
 			}
 			finally
 			{
@@ -33,14 +33,14 @@ namespace rno220O
 			}
 		}
 
-		private void Disconnect(VuR.rE response)
+		private void Disconnect(ServiceOperationBase.HttpExchange response)
 		{
 			string nextr = "";
 			H(true);
 			// This is the url to QBO.
 			string baseUrl = "https://appcenter.intuit.com";
 			bool retry = true;
-			uaX headers = new uaX();
+			NamedValueMap headers = new NamedValueMap();
 			string connectionUri = null;
 			if (!dK.jV(U.jd("secret_key"))) {
 				connectionUri = baseUrl + "/api/v1/connection/disconnect";
@@ -55,12 +55,12 @@ namespace rno220O
 					if (!"0".Equals(p.a()))
 					{
 						p.tP("/PlatformResponse/ErrorMessage");
-						throw new GR(p.a());
+						throw new OperationException(p.a());
 					}
 				}
 				catch (System.Exception ex) {
 					if(!dK.KZ(ex).Contains("OAuth Token rejected"))
-						throw new GR(ex);
+						throw new OperationException(ex);
 				}
 			}
 			else {

@@ -7,7 +7,7 @@ using System.IO.Compression;
 
 namespace rno220O
 {
-	internal class DownloadAttachmentHandler : VuR, IRequestHandler, IResponseRowHandler
+	internal class DownloadAttachmentHandler : ServiceOperationBase, IRequestHandler, IResponseRowHandler
 	{
 
 		public void br(OperationContext rSet) // execute
@@ -28,8 +28,8 @@ namespace rno220O
 			string folder = U.jd("DownloadFolder");
 			
 			baseurl = baseurl + "/v3/company/" + realmId;
-			ulW args = U.jj();
-			VuR.rE response = new VuR.rE(args);
+			NamedValueSet args = U.jj();
+			ServiceOperationBase.HttpExchange response = new ServiceOperationBase.HttpExchange(args);
 			
 			string urispec = dK.jd("SELECT * FROM Attachable WHERE Id = '" + (attachmentId ?? "").Replace("'", "\\'") + "'")
 				.Replace("*", "%2A").Replace("%3d", "%3D");
@@ -51,7 +51,7 @@ namespace rno220O
 			
 			processor.T(response.w(), "/json/QueryResponse/Attachable");
 			
-			response = new VuR.rE(args);
+			response = new ServiceOperationBase.HttpExchange(args);
 			response.p.Lr(downloadUri);
 			response.E.T();
 			string localName = System.IO.Path.GetFileName(fileName ?? "");
@@ -71,12 +71,12 @@ namespace rno220O
 		
 		public void e(OperationContext irRs) // parseOutputData
 		{
-			ulW qfRq = irRs.jU();
+			NamedValueSet qfRq = irRs.jU();
 			fileName = qfRq.jW("FileName");
 			downloadUri = qfRq.jW("TempDownloadUri");
 		}
 
-		public void g(XhG<ulW> rSFHU) // parsePagedOutputData
+		public void g(XhG<NamedValueSet> rSFHU) // parsePagedOutputData
 		{}
 		
 		private string fileName = "";

@@ -3,7 +3,7 @@ using System.Data.CData.QuickBooksOnline;
 
 namespace rno220O
 {
-	internal class DownloadPdfHandler : VuR, IRequestHandler
+	internal class DownloadPdfHandler : ServiceOperationBase, IRequestHandler
 	{
 
 		public void br(OperationContext rSet) // execute
@@ -14,17 +14,17 @@ namespace rno220O
 			
 			string txnid = U.jd("");
 			if (dK.jV(txnid)) {
-				throw new fa("QBOnlineDownloadPDF", "TxnId must be set");
+				throw new CodedException("QBOnlineDownloadPDF", "TxnId must be set");
 			}
 			if (dK.jV(U.jd("TxnType"))) {
-				throw new fa("QBOnlineDoqnloadPDF", "TxnType must be set");
+				throw new CodedException("QBOnlineDoqnloadPDF", "TxnType must be set");
 			}
 			string txntype = U.jd("TxnType").ToLower();
 			if (!txntype.Equals("invoice") && !txntype.Equals("salesreceipt") && !txntype.Equals("estimate")) {
-				throw new fa("QBOnlineDoqnloadPDF", "Invalid TxnType. Options are invoice, estimate or salesreceipt");
+				throw new CodedException("QBOnlineDoqnloadPDF", "Invalid TxnType. Options are invoice, estimate or salesreceipt");
 			}
 			if (dK.jV(U.jd("DownloadFolder"))) {
-				throw new fa("QBOnlineDoqnloadPDF", "DownloadFolder must be set");
+				throw new CodedException("QBOnlineDoqnloadPDF", "DownloadFolder must be set");
 			}
 			string pdffile = U.jd("DownloadFolder") + "/" + txntype + txnid + ".pdf";
 			
@@ -36,8 +36,8 @@ namespace rno220O
 			string realmId = U.jd("realmid");
 			
 			baseurl = baseurl + "/v3/company/" + realmId + "/";
-			ulW args = U.jj();
-			VuR.rE response = new VuR.rE(args);
+			NamedValueSet args = U.jj();
+			ServiceOperationBase.HttpExchange response = new ServiceOperationBase.HttpExchange(args);
 			
 			string uriPath = baseurl + txntype + "/" + txnid + "/pdf";
 			if (tryRest)

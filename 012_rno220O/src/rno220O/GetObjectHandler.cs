@@ -3,7 +3,7 @@ using System.Data.CData.QuickBooksOnline;
 
 namespace rno220O
 {
-	internal class GetObjectHandler : VuR, IRequestHandler
+	internal class GetObjectHandler : ServiceOperationBase, IRequestHandler
 	{
 
 		/// <summary>
@@ -12,7 +12,7 @@ namespace rno220O
 		public void br(OperationContext rSet) // execute
 		{
 			U = rSet;
-			VuR.rE response = new VuR.rE(U.jj());
+			ServiceOperationBase.HttpExchange response = new ServiceOperationBase.HttpExchange(U.jj());
 			try {
 				this.RunQuery(response);
 			}
@@ -21,10 +21,10 @@ namespace rno220O
 			}
 		}
 
-		private void RunQuery(VuR.rE response)
+		private void RunQuery(ServiceOperationBase.HttpExchange response)
 		{
 			H(true);
-			uaX varriables = new uaX();
+			NamedValueMap varriables = new NamedValueMap();
 
 			string entityname = dK.xl(U.jd("entityname"), "EntityName is required for this operation.");
 			string format = "xml";
@@ -54,7 +54,7 @@ namespace rno220O
 				urlname = "https://qbo.sbfinance.intuit.com/manage/entitlements/v3/" + dK.jd(U.jd("realmid"));
 				
 				if (!dK.jV(U.jd("usesandbox")) && dK.To(U.jd("usesandbox"), false)) {
-					throw new fa("500", "Entitlements are only available to production accounts.");
+					throw new CodedException("500", "Entitlements are only available to production accounts.");
 				}
 
 			} else {
@@ -71,8 +71,8 @@ namespace rno220O
 			}
 
 			string xpath = nodeName + (!dK.jV(U.jd("xpath")) ? U.jd("xpath") : "");
-			uaX xpaths = new uaX();
-			uaX agpaths = new uaX();
+			NamedValueMap xpaths = new NamedValueMap();
+			NamedValueMap agpaths = new NamedValueMap();
 
 			if (query.ToLower().StartsWith("select%20count%28"))
 			{
@@ -96,7 +96,7 @@ namespace rno220O
 					xpaths.B("/json/QueryResponse/maxResults", "maxResults");
 					xpaths.B("/json/QueryResponse/startPosition", "startPosition");
 
-					if (uap.a(entityname, "journalcode"))
+					if (SubstringHelpers.a(entityname, "journalcode"))
 					{
 						// JSON request for JournalCode has XMLAttribute NodeName
 						xpaths.B("/IntuitResponse/QueryResponse/JournalCode/domain", "domain");
@@ -108,7 +108,7 @@ namespace rno220O
 					xpaths.B("/IntuitResponse/QueryResponse@maxResults", "maxResults");
 					xpaths.B("/IntuitResponse/QueryResponse@startPosition", "startPosition");
 
-					if (uap.a(entityname, "journalcode"))
+					if (SubstringHelpers.a(entityname, "journalcode"))
 					{
 						xpaths.B("/IntuitResponse/QueryResponse/JournalCode@domain", "domain");
 						xpaths.B("/IntuitResponse/QueryResponse/JournalCode@sparse", "sparse");
@@ -122,7 +122,7 @@ namespace rno220O
 			}
 			xpath = dK.jV(U.jd("xpath")) ? xpath : U.jd("xpath");
 			
-			VVl processor = new VVl(U, xpath, nodeName, entityname, response, xpaths, agpaths, true, format);
+			QueryRowReader processor = new QueryRowReader(U, xpath, nodeName, entityname, response, xpaths, agpaths, true, format);
 
 			l(response, "GET", urlname, varriables, U.jd("qbedition"), "", I, format.Equals("json") ? "application/json" : "application/xml", 10000);
 

@@ -2,19 +2,19 @@ namespace rno220O {
     /// <summary>
     /// URL:  /v3/company/{realmId}/{entity}/{entityId}
     /// </summary>
-    internal class UpdateObjectHandler : VuR, IRequestHandler {
+    internal class UpdateObjectHandler : ServiceOperationBase, IRequestHandler {
         /// <summary>
         /// Runs only when the caller flags the call as coming from the record counter; otherwise it
         /// hands itself, wrapped in RecordCounterOperation, back to the context and returns without sending anything.
         /// </summary>
         public void br(OperationContext context) {
-            VuR.rE request;
+            ServiceOperationBase.HttpExchange request;
             bool fromRecordCounter = dK.To(context.jd("FROMRECORDCOUNTER"), false);
             if (!fromRecordCounter) {
                 context.qO(new RecordCounterOperation(this), context.jj());
             } else {
                 U = context;
-                request = new VuR.rE(context.jj());
+                request = new ServiceOperationBase.HttpExchange(context.jj());
                 isBatch = dK.Tl(context.jd("isBatchOperation"), "true");
                 try {
                     // The query path is taken only when none of isNormalUpdate, IsInsert or
@@ -36,11 +36,11 @@ namespace rno220O {
         /// Single-record update: a GET of the record by Id, then a POST of the rebuilt entity to
         /// the entity endpoint.
         /// </summary>
-        public void J(VuR.rE request) {
+        public void J(ServiceOperationBase.HttpExchange request) {
             string response = "";
             this.C = U.jj();
             H(true);
-            uaX queryParams = new uaX();
+            NamedValueMap queryParams = new NamedValueMap();
             // An empty CustomBaseURL falls back to the production host; usesandbox set to true
             // then overrides both.
             string baseUrl = dK.jV(U.jd("CustomBaseURL")) ? "https://quickbooks.api.intuit.com" : U.jd("CustomBaseURL");
@@ -61,16 +61,16 @@ namespace rno220O {
             try {
                 response = u(request, "GET", url, queryParams, U.jd("qbedition"), "", I);
             } catch (System.Exception ex) {
-                // Any failure of the GET is rethrown as GR carrying the text of the original
+                // Any failure of the GET is rethrown as OperationException carrying the text of the original
                 // exception.
-                throw new GR(dK.KZ(ex));
+                throw new OperationException(dK.KZ(ex));
             }
             XmlNodeExtractor extractor = new XmlNodeExtractor(U);
             extractor.o("/IntuitResponse", entityName, response);
             // Zero extracted nodes means the Id matched nothing, and this stops before any POST is
             // made.
             if (extractor.C().S() < 1) {
-                throw new GR("Unable to locate a match for the specified " + entityName + " Id.");
+                throw new OperationException("Unable to locate a match for the specified " + entityName + " Id.");
             }
             // The POST goes to the entity collection URL without the Id suffix.
             url = baseUrl + "/v3/company/" + dK.jd(U.jd("realmid")) + "/" + entityName.ToLower();
@@ -78,7 +78,7 @@ namespace rno220O {
             // When deleteelement or lineid is empty the body is built by R from the whole
             // extracted record; otherwise Q builds it around the given line id and line key.
             if (dK.jV(U.jd("deleteelement")) || dK.jV(U.jd("lineid"))) {
-                postData = "<" + entityName + " xmlns=\"http://schema.intuit.com/finance/v3\">\r\n" + R(extractor, (uqe<XmlTreeNode>)null, false) + "</" + entityName + ">\r\n";
+                postData = "<" + entityName + " xmlns=\"http://schema.intuit.com/finance/v3\">\r\n" + R(extractor, (NodeList<XmlTreeNode>)null, false) + "</" + entityName + ">\r\n";
                 request.p.hF("application/xml");
                 S.mS("application/xml");
             } else {
@@ -106,13 +106,13 @@ namespace rno220O {
         /// BatchItemRequest, and returns the finished batch XML once the last match is added. In
         /// batch mode it POSTs the prebuilt batchUrl and postDataBatch instead.
         /// </summary>
-        public string E(VuR.rE request, OperationContext context, XhG<ulW> records, ulW record) {
+        public string E(ServiceOperationBase.HttpExchange request, OperationContext context, XhG<NamedValueSet> records, NamedValueSet record) {
             U = context;
             this.C = record;
             string response = "";
             string query = "";
             u(true, true);
-            uaX queryParams = new uaX();
+            NamedValueMap queryParams = new NamedValueMap();
             string baseUrl = dK.jV(this.C.jW("CustomBaseURL")) ? "https://quickbooks.api.intuit.com" : this.C.jW("CustomBaseURL");
             if (!dK.jV(this.C.jW("usesandbox")) && dK.To(this.C.jW("usesandbox"), false)) {
                 baseUrl = "https://sandbox-quickbooks.api.intuit.com";
@@ -128,9 +128,9 @@ namespace rno220O {
                     response = u(request, "GET", requestUrl, queryParams, this.C.jW("qbedition"), "", I);
                 }
             } catch (System.Exception ex) {
-                // A failed query is rethrown as GR; in batch mode the query is never sent.
+                // A failed query is rethrown as OperationException; in batch mode the query is never sent.
                 if (!isBatch) {
-                    throw new GR(dK.KZ(ex));
+                    throw new OperationException(dK.KZ(ex));
                 }
             }
             if (!isBatch) {
@@ -143,10 +143,10 @@ namespace rno220O {
                 // Id of each incoming record; with no match, C keeps the record from the previous
                 // node or the one passed in.
                 foreach (XmlTreeNode node in extractor.C()) {
-                    uaV<ulW> enumerator = records != null ? records.D() : null;
+                    ListEnumerator<NamedValueSet> enumerator = records != null ? records.D() : null;
                     try {
                         while (enumerator != null && enumerator.MoveNext()) {
-                            ulW candidate = enumerator.Current;
+                            NamedValueSet candidate = enumerator.Current;
                             if (dK.Tl(node.R.J(0).s, candidate.jW("Id"))) {
                                 this.C = candidate;
                                 break;
@@ -206,8 +206,8 @@ namespace rno220O {
             return result;
         }
 
-        public string k(OperationContext context, XhG<ulW> records, ulW record) {
-            return E(new VuR.rE(record), context, records, record);
+        public string k(OperationContext context, XhG<NamedValueSet> records, NamedValueSet record) {
+            return E(new ServiceOperationBase.HttpExchange(record), context, records, record);
         }
 
         /// <summary>
@@ -231,7 +231,7 @@ namespace rno220O {
         /// <summary>
         /// Opens the batch root; G appends the items and the closing tag.
         /// </summary>
-        private uaa batchXml = new uaa("<IntuitBatchRequest xmlns=\"http://schema.intuit.com/finance/v3\">\n");
+        private TextBufferBase batchXml = new TextBufferBase("<IntuitBatchRequest xmlns=\"http://schema.intuit.com/finance/v3\">\n");
         private int itemCount = 0;
         private string itemXml = "";
     }
@@ -239,7 +239,7 @@ namespace rno220O {
     /// <summary>
     /// URL:  /v3/company/{realmId}/upload
     /// </summary>
-    internal class UploadAttachmentHandler : VuR, IRequestHandler, IResponseRowHandler {
+    internal class UploadAttachmentHandler : ServiceOperationBase, IRequestHandler, IResponseRowHandler {
         /// <summary>
         /// Uploads one file with its Attachable metadata as multipart/form-data, then copies the
         /// parsed response fields back into the context.
@@ -265,7 +265,7 @@ namespace rno220O {
                 fromData = true;
                 source = U.jd("FileData");
                 if (dK.jV(fileName)) {
-                    throw new fa("500", "File must be set with either a FilePath or (FileData & Filename).");
+                    throw new CodedException("500", "File must be set with either a FilePath or (FileData & Filename).");
                 }
             }
             string contentType = U.jd("ContentType");
@@ -302,7 +302,7 @@ namespace rno220O {
             // below.
             string boundary = dK.gD("{0}:N", new string[] { "WUlKV_AtI1-uGU0dtt-ebGl0zL9pZudYnaI8t2g" });
             string multipartContentType = "multipart/form-data; boundary=" + boundary;
-            uam body = new uam();
+            ByteBuffer body = new ByteBuffer();
             string metadata = "\r\n--{0}\r\nContent-Disposition: form-data; name=\"{1}\"\r\nContent-Type: application/xml; charset=UTF-8\r\nContent-Transfer-Encoding: 8bit\r\n\r\n<?xml version=\"1.0\" encoding=\"UTF-8\" standalone=\"yes\"?><Attachable xmlns=\"http://schema.intuit.com/finance/v3\"><FileName>"
                 + System.Security.SecurityElement.Escape(fileName) + "</FileName><Size>" + content.Length + "</Size><ContentType>" + System.Security.SecurityElement.Escape(contentType)
                 + "</ContentType><Category>" + System.Security.SecurityElement.Escape(category) + "</Category><Lat>" + System.Security.SecurityElement.Escape(latitude) + "</Lat><Long>" + System.Security.SecurityElement.Escape(longitude)
@@ -326,7 +326,7 @@ namespace rno220O {
             byte[] closingBytes = System.Text.Encoding.UTF8.GetBytes(closing);
             body.k(closingBytes, 0, closingBytes.Length);
             byte[] payload = body.G();
-            VuR.rE request = new VuR.rE(U.jj());
+            ServiceOperationBase.HttpExchange request = new ServiceOperationBase.HttpExchange(U.jj());
             request.p.Lr(url);
             request.p.hF(multipartContentType);
             request.E.S(payload);
@@ -361,13 +361,13 @@ namespace rno220O {
         /// attachableresponse_attachable_.
         /// </summary>
         public void e(OperationContext context) {
-            ulW row = context.jU();
+            NamedValueSet row = context.jU();
             for (int index = 0; index < ResponseFields.Length; index++) {
                 responseValues[index] = row.jW("attachableresponse_attachable_" + ResponseFields[index]);
             }
         }
 
-        public void g(XhG<ulW> rows) {
+        public void g(XhG<NamedValueSet> rows) {
         }
 
         private string[] responseValues = new string[ResponseFields.Length];
@@ -377,13 +377,13 @@ namespace rno220O {
     /// <summary>
     /// URL:  /v3/company/{realmId}/invoice?operation=void
     /// </summary>
-    internal class VoidInvoiceHandler : VuR, IRequestHandler {
+    internal class VoidInvoiceHandler : ServiceOperationBase, IRequestHandler {
         /// <summary>
         /// Voids an invoice. SyncToken and InvoiceId are always sent, and BillEmail only when set.
         /// </summary>
         public void br(OperationContext context) {
             U = context;
-            VuR.rE request = new VuR.rE(U.jj());
+            ServiceOperationBase.HttpExchange request = new ServiceOperationBase.HttpExchange(U.jj());
             try {
                 string url = dK.To(U.jd("usesandbox"), false) ? "https://sandbox-quickbooks.api.intuit.com" : "https://quickbooks.api.intuit.com";
                 // A non-empty CustomBaseURL overrides the sandbox choice here, which is the
@@ -399,7 +399,7 @@ namespace rno220O {
                 if (!noEmail) {
                     json.u("JSON/BillEmail", U.jd("BillEmail"), uB<JsonBuilderValueKind>.aim);
                 }
-                l(request, "POST", url, new uaX(), U.jd("qbedition"), json.ToString(), true, "application/json");
+                l(request, "POST", url, new NamedValueMap(), U.jd("qbedition"), json.ToString(), true, "application/json");
                 U.qh("status", "Success");
                 U.jP();
             } finally {
@@ -415,9 +415,9 @@ namespace rno220O {
     /// <summary>
     /// Extracts the elements of an XML response into a tree of nodes.
     /// </summary>
-    internal class XmlNodeExtractor : VuR, IXmlEventHandler {
+    internal class XmlNodeExtractor : ServiceOperationBase, IXmlEventHandler {
         private XmlEventParser parser = new XmlEventParser();
-        private uqe<XmlTreeNode> nodes = new uqe<XmlTreeNode>();
+        private NodeList<XmlTreeNode> nodes = new NodeList<XmlTreeNode>();
         private string rootPath = "";
         private string elementName = "";
         private string currentElement = "";
@@ -437,12 +437,12 @@ namespace rno220O {
             parser.tF(true);
             parser.ts(xml);
             // Errors raised inside parser callbacks are stored and rethrown only after parsing
-            // ends; an fa error is rethrown as is, any other is wrapped.
+            // ends; an CodedException error is rethrown as is, any other is wrapped.
             if (error != null) {
-                if (error is fa) {
-                    throw (fa)error;
+                if (error is CodedException) {
+                    throw (CodedException)error;
                 }
-                throw new fa("xml", dK.KZ(error));
+                throw new CodedException("xml", dK.KZ(error));
             }
         }
 
@@ -502,7 +502,7 @@ namespace rno220O {
                 // The node key is the path below the element with slashes turned into underscores,
                 // for example /IntuitResponse/Invoice/Line/Amount gives Line_Amount.
                 int prefixLength = (rootPath + "/" + elementName + "/").Length;
-                node.u = dK.XK(uap.Y(currentPath, prefixLength), "/", "_");
+                node.u = dK.XK(SubstringHelpers.Y(currentPath, prefixLength), "/", "_");
                 for (int index = 0; index < parser.B(); index++) {
                     XmlTreeNode attribute = new XmlTreeNode();
                     attribute.T = parser.tA(index);
@@ -519,11 +519,11 @@ namespace rno220O {
 
         public void M(string uri, string localName, string name, bool empty) {
             if (currentPath.Length > 0 && currentPath.LastIndexOf("/") > -1) {
-                currentPath = uap.G(currentPath, 0, currentPath.LastIndexOf("/"));
+                currentPath = SubstringHelpers.G(currentPath, 0, currentPath.LastIndexOf("/"));
             }
-            // A RestResponse ErrorDesc is turned into an fa error holding the text read so far.
+            // A RestResponse ErrorDesc is turned into an CodedException error holding the text read so far.
             if (currentPath.Equals("/RestResponse/Error") && name.Equals("ErrorDesc")) {
-                error = new fa("500", text);
+                error = new CodedException("500", text);
             }
             text = "";
         }
@@ -532,7 +532,7 @@ namespace rno220O {
         /// Adds the node as a sibling when it is at the same depth as the last entry, descends into
         /// the last entry while the path continues through it, and otherwise appends it.
         /// </summary>
-        private void AddChild(uqe<XmlTreeNode> list, string path, XmlTreeNode node) {
+        private void AddChild(NodeList<XmlTreeNode> list, string path, XmlTreeNode node) {
             if (list.S() > 0) {
                 XmlTreeNode last = list.H();
                 if (currentPath.LastIndexOf("/") == (path + "/" + last.T).LastIndexOf("/")) {
@@ -551,7 +551,7 @@ namespace rno220O {
         /// Follows the last entry at each level until its path equals the current path; this
         /// assumes each list on the way is non-empty.
         /// </summary>
-        private void SetText(uqe<XmlTreeNode> list, string path, string value) {
+        private void SetText(NodeList<XmlTreeNode> list, string path, string value) {
             XmlTreeNode last = list.H();
             path = path + "/" + last.T;
             if (currentPath.Equals(path)) {
@@ -563,12 +563,12 @@ namespace rno220O {
 
         private string LocalName(string name) {
             if (name.IndexOf(":") != -1) {
-                return uap.Y(name, name.IndexOf(":") + 1);
+                return SubstringHelpers.Y(name, name.IndexOf(":") + 1);
             }
             return name;
         }
 
-        public uqe<XmlTreeNode> C() {
+        public NodeList<XmlTreeNode> C() {
             return nodes;
         }
     }

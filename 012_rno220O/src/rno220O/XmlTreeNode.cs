@@ -1,8 +1,8 @@
 namespace rno220O {
 		internal class XmlTreeNode
 		{
-			public uqe<XmlTreeNode> R = new uqe<XmlTreeNode>();
-			public uqe<XmlTreeNode> B = new uqe<XmlTreeNode>();
+			public NodeList<XmlTreeNode> R = new NodeList<XmlTreeNode>();
+			public NodeList<XmlTreeNode> B = new NodeList<XmlTreeNode>();
 			
 			public string T = "";
 			public string s = "";

@@ -255,7 +255,7 @@ namespace BackEnd.Tests.Provider012 {
 			IDataAccess access = Access("123");
 
 			Assert.Contains("@affectedrows=0", Rows(Run(access, "UPDATE InvoiceLineItems SET Line_Amount = 5 WHERE InvoiceId = '1' AND LineId = '2' AND Line_Amount > 50"))[0]);
-			Assert.ThrowsAny<fa>(() => Run(access, "DELETE FROM InvoiceLineItems WHERE InvoiceId = '1' AND (LineId = '1' OR LineId = '2')"));
+			Assert.ThrowsAny<CodedException>(() => Run(access, "DELETE FROM InvoiceLineItems WHERE InvoiceId = '1' AND (LineId = '1' OR LineId = '2')"));
 			Assert.Contains("@affectedrows=0", Rows(Run(access, "DELETE FROM InvoiceLineItems WHERE InvoiceId = '1' AND LineId = '9'"))[0]);
 			Assert.Contains(requests, r => r.Contains("SELECT * FROM Invoice WHERE Id = '1' STARTPOSITION 1 MAXRESULTS 1000"));
 			Assert.DoesNotContain(requests, r => r.StartsWith("POST"));
@@ -283,7 +283,7 @@ namespace BackEnd.Tests.Provider012 {
 			answer = request => "<IntuitResponse xmlns=\"http://schema.intuit.com/finance/v3\"><Customer><Id>5</Id><SyncToken>2</SyncToken><DisplayName>Ann</DisplayName><PrimaryEmailAddr><Address>ann@example.com</Address></PrimaryEmailAddr></Customer></IntuitResponse>";
 			IDataAccess access = Access("123");
 
-			Assert.Contains("Notes", Assert.ThrowsAny<fa>(() => Run(access, "UPDATE Customers SET Notes = 'vip' WHERE Id = '5'")).Message);
+			Assert.Contains("Notes", Assert.ThrowsAny<CodedException>(() => Run(access, "UPDATE Customers SET Notes = 'vip' WHERE Id = '5'")).Message);
 			Assert.DoesNotContain(requests, r => r.StartsWith("POST"));
 			Run(access, "UPDATE Customers SET PrimaryEmailAddr_Address = NULL, DisplayName = 'Ann B' WHERE Id = '5'");
 			Assert.Contains("<Id>5</Id><SyncToken>2</SyncToken><DisplayName>Ann B</DisplayName><PrimaryEmailAddr></PrimaryEmailAddr></Customer>", requests.Find(r => r.StartsWith("POST")).Replace("\r\n", ""));
@@ -293,7 +293,7 @@ namespace BackEnd.Tests.Provider012 {
 		public void DeleteWithoutCompanyIdIsRefusedBeforeAnyRequest() {
 			answer = request => Customers;
 
-			fa error = Assert.ThrowsAny<fa>(() => Run(Access(null), "DELETE FROM Customers WHERE Id = '5'"));
+			CodedException error = Assert.ThrowsAny<CodedException>(() => Run(Access(null), "DELETE FROM Customers WHERE Id = '5'"));
 
 			Assert.Equal("The CompanyID must be specified in order to communicate with QuickBooks Online.", error.Message);
 			Assert.Empty(requests);
@@ -303,7 +303,7 @@ namespace BackEnd.Tests.Provider012 {
 		public void AFaultOfTheServiceIsRaisedWithItsMessage() {
 			answer = request => "<IntuitResponse xmlns=\"http://schema.intuit.com/finance/v3\"><Fault type=\"ValidationFault\"><Error code=\"4000\"><Message>Error parsing query</Message><Detail>QueryParserError: Encountered \"Bogus\"</Detail></Error></Fault></IntuitResponse>";
 
-			fa error = Assert.ThrowsAny<fa>(() => Run(Access("123"), "SELECT Id FROM Customers"));
+			CodedException error = Assert.ThrowsAny<CodedException>(() => Run(Access("123"), "SELECT Id FROM Customers"));
 
 			Assert.Equal("400", error.Code);
 			Assert.Contains("Error parsing query", error.Message);
