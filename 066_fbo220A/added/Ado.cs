@@ -4,18 +4,18 @@ namespace fbo220A {
 	using System.Data.Common;
 
 	/// <summary>The base of the provider's factory.</summary>
-	public abstract class Rk : DbProviderFactory {
+	public abstract class ProviderFactoryBase : DbProviderFactory {
 	}
 
 	/// <summary>The base of the provider's parameter collection.</summary>
-	public abstract class Rf : DbParameterCollection {
+	public abstract class ParameterCollectionBase : DbParameterCollection {
 	}
 
 	/// <summary>
 	/// The base of the provider's parameter: its name (aya), value (w), source column (ayc), nullability (H),
 	/// source version (X), direction (axz), type (D; u: given on purpose), size (q) and source-column null mapping.
 	/// </summary>
-	public abstract class Rg : DbParameter {
+	public abstract class ParameterBase : DbParameter {
 		internal string aya;
 		internal object w;
 		internal string ayc;

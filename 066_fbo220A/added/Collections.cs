@@ -25,8 +25,8 @@ namespace fbo220A {
 			return Count;
 		}
 
-		public lRj t() {
-			return new lRj(new List<object>(ToObjects(Keys)));
+		public KeyWalker t() {
+			return new KeyWalker(new List<object>(ToObjects(Keys)));
 		}
 
 		private static IEnumerable<object> ToObjects(IEnumerable<K> keys) {
@@ -37,11 +37,11 @@ namespace fbo220A {
 	}
 
 	/// <summary>A walk over keys: qB moves to the next, qA is the current one.</summary>
-	internal class lRj {
+	internal class KeyWalker {
 		private readonly List<object> items;
 		private int at = -1;
 
-		public lRj(List<object> items) {
+		public KeyWalker(List<object> items) {
 			this.items = items;
 		}
 
@@ -62,7 +62,7 @@ namespace fbo220A {
 	}
 
 	/// <summary>A map of names to values: K puts, s gets.</summary>
-	internal class lRY : KeyValueMap<string, object> {
+	internal class NamedValueMap : KeyValueMap<string, object> {
 		public void K(string key, object value) {
 			Put(key, value);
 		}
@@ -73,10 +73,10 @@ namespace fbo220A {
 	}
 
 	/// <summary>A text builder: qq appends a value and gives the builder back.</summary>
-	internal class lcA {
+	internal class TextBuilder {
 		private readonly StringBuilder text = new StringBuilder();
 
-		public lcA qq(object value) {
+		public TextBuilder qq(object value) {
 			text.Append(value);
 			return this;
 		}

@@ -121,11 +121,11 @@ namespace fbo220A {
 		}
 	}
 
-	/// <summary>The metadata of a connection for the normalizations (PkS): its tables and columns.</summary>
-	internal class PkS : IDataMetadata {
+	/// <summary>The metadata of a connection for the normalizations (NormalizationMetadata): its tables and columns.</summary>
+	internal class NormalizationMetadata : IDataMetadata {
 		private readonly BusinessCentralDataConnection connection;
 
-		public PkS(BusinessCentralDataConnection connection) {
+		public NormalizationMetadata(BusinessCentralDataConnection connection) {
 			this.connection = connection;
 		}
 

@@ -93,7 +93,7 @@ namespace fbo220A {
 	}
 
 	/// <summary>Checks of the connection's properties (F: a property that must be given) and statements.</summary>
-	internal static class Ek {
+	internal static class PropertyChecks {
 		public static void F(IDataConnection connection, string name) {
 			if (string.IsNullOrEmpty(connection.GetConnectionProperty(name))) {
 				throw new MR("", "The " + name + " connection property is required.");
@@ -110,7 +110,7 @@ namespace fbo220A {
 	/// The OAuth part of a request's settings: the access token given in OAuthAccessToken. Signing in to get one
 	/// (InitiateOAuth) would reach the Microsoft identity platform, which is not reached from here.
 	/// </summary>
-	internal static class BlS {
+	internal static class OAuthRequestSettings {
 		public static void l(IDataConnection connection, lhR settings, string clientId, string clientSecret) {
 			string token = connection.GetConnectionProperty("OAuthAccessToken");
 			if (string.IsNullOrEmpty(token)) {

@@ -108,7 +108,7 @@ namespace fbo220A
 		}  
 		private string odataVersion = "4.0";
 		private bool isCustomApi = false;
-		private fbo220A.lRY entityPaths = new fbo220A.lRY();
+		private fbo220A.NamedValueMap entityPaths = new fbo220A.NamedValueMap();
 		/// <summary>
 		/// Called after the partner is initialized.
 		/// This method helps modify connection properties prior to executing statements.
@@ -118,7 +118,7 @@ namespace fbo220A
 		public override void wO(fbo220A.lkl state, fbo220A.lhR settings)
 		{ 
 			EvdeFen.Sql.IDataConnection conn = (EvdeFen.Sql.IDataConnection)state.uS("connection");
-			fbo220A.Ek.F(conn, "OrganizationUrl");
+			fbo220A.PropertyChecks.F(conn, "OrganizationUrl");
 			string orgURl = conn.GetConnectionProperty("OrganizationUrl");
             ValidateOrganizationUrl(orgURl);
 			orgURl = h(orgURl, null, conn);
@@ -156,7 +156,7 @@ namespace fbo220A
 				{
 					throw new fbo220A.MR("500", "OAuthAccessToken is required for InitiateOAuth=OFF.");
 				} 
-				fbo220A.BlS.l(conn, settings, SV(), SX()); 
+				fbo220A.OAuthRequestSettings.l(conn, settings, SV(), SX()); 
 			} 
 			settings.Lu("company", company);
 			// This check runs after the auth settings are built, so the access-key scheme on the
@@ -356,7 +356,7 @@ namespace fbo220A
 		public override EvdeFen.Sql.IResultSet ExecuteQuery(EvdeFen.Sql.IDataStatement statement, EvdeFen.Sql.QueryParameterCollection queryParameters, int timeoutInSeconds)
 		{
 			EvdeFen.Sql.SQLQuery query = statement.GetQuery();
-			if (fbo220A.Ek.YV(w, statement))
+			if (fbo220A.PropertyChecks.YV(w, statement))
 			{
 				b(query);
 			}
@@ -406,15 +406,15 @@ namespace fbo220A
 				C(aStatement.GetCriteria(), aliasEntityName);
 			}
 
-			fbo220A.PgP<CriteriaDataAccess.jh> lGeneratorElements = j(entityName, aliasEntityName);
+			fbo220A.PgP<CriteriaDataAccess.GeneratorElement> lGeneratorElements = j(entityName, aliasEntityName);
 
 			if (lGeneratorElements != null && lGeneratorElements.LX() > 0)
 			{
 				lGeneratorElements = FilterGenerators(entityName, aliasEntityName, lGeneratorElements);
 
 				int offsetSum = 0;
-				fbo220A.PgP<CriteriaDataAccess.jh> lGeneratorElementsRemove = new fbo220A.PgP<CriteriaDataAccess.jh>();
-				foreach (CriteriaDataAccess.jh e in lGeneratorElements)
+				fbo220A.PgP<CriteriaDataAccess.GeneratorElement> lGeneratorElementsRemove = new fbo220A.PgP<CriteriaDataAccess.GeneratorElement>();
+				foreach (CriteriaDataAccess.GeneratorElement e in lGeneratorElements)
 				{
 					e.dat = ClassifyGenerator(e, w);
 
@@ -435,7 +435,7 @@ namespace fbo220A
 					}
 				}
 
-				foreach (CriteriaDataAccess.jh e in lGeneratorElementsRemove)
+				foreach (CriteriaDataAccess.GeneratorElement e in lGeneratorElementsRemove)
 				{
 					// Y names the columns whose conditions are copied into the generated subquery
 					// as its WHERE clause. For example, with Y = {"DocumentId"} and criteria
@@ -457,7 +457,7 @@ namespace fbo220A
 
 		private string BuildCriteria(EvdeFen.Sql.SqlExpression expr, string[] column)
 		{
-			fbo220A.lcA p = new fbo220A.lcA();
+			fbo220A.TextBuilder p = new fbo220A.TextBuilder();
 
 			// AND nodes are combined only when both sides yield text. If one side is empty, the
 			// other side is kept alone. OR and other node kinds yield nothing.
@@ -624,15 +624,15 @@ namespace fbo220A
 			}
 		}
 
-		public virtual fbo220A.PgP<CriteriaDataAccess.jh> j(string aTableName, string aTableA)
+		public virtual fbo220A.PgP<CriteriaDataAccess.GeneratorElement> j(string aTableName, string aTableA)
 		{
-			fbo220A.PgP<CriteriaDataAccess.jh> retval = SJ(aTableName);
+			fbo220A.PgP<CriteriaDataAccess.GeneratorElement> retval = SJ(aTableName);
 			return retval;
 		}
 
-		public virtual fbo220A.PgP<CriteriaDataAccess.jh> SJ(string aTableName)
+		public virtual fbo220A.PgP<CriteriaDataAccess.GeneratorElement> SJ(string aTableName)
 		{
-			fbo220A.PgP<CriteriaDataAccess.jh> lGeneratorElements = null;
+			fbo220A.PgP<CriteriaDataAccess.GeneratorElement> lGeneratorElements = null;
 			return lGeneratorElements;
 		}
 
@@ -641,7 +641,7 @@ namespace fbo220A
 		/// generator with f set is always CONNECTION_PROPERTY, whatever its other fields, which
 		/// covers every generator LineTableCriteriaDataAccess creates.
 		/// </summary>
-		private static CriteriaDataAccess.jF ClassifyGenerator(CriteriaDataAccess.jh e, fbo220A.BusinessCentralDataConnection conn)
+		private static CriteriaDataAccess.jF ClassifyGenerator(CriteriaDataAccess.GeneratorElement e, fbo220A.BusinessCentralDataConnection conn)
 		{ 
 			if (!fbo220A.OS.EY(e.f))
 			{
@@ -670,13 +670,13 @@ namespace fbo220A
 		/// toward it. For example, with a maximum of 1 and one generator already constrained, no
 		/// generator is added. With none constrained, only the first unconstrained one is added.
 		/// </summary>
-		private fbo220A.PgP<CriteriaDataAccess.jh> FilterGenerators(string entityName, string aAlias, fbo220A.PgP<CriteriaDataAccess.jh> lGeneratorElements)
+		private fbo220A.PgP<CriteriaDataAccess.GeneratorElement> FilterGenerators(string entityName, string aAlias, fbo220A.PgP<CriteriaDataAccess.GeneratorElement> lGeneratorElements)
 		{
-			fbo220A.PgP<CriteriaDataAccess.jh> filteredGenerators = new fbo220A.PgP<CriteriaDataAccess.jh>();
+			fbo220A.PgP<CriteriaDataAccess.GeneratorElement> filteredGenerators = new fbo220A.PgP<CriteriaDataAccess.GeneratorElement>();
 			int remainingFilteredGenerators = 0;
 			int maximumOffsetLength = s.ContainsKey(entityName.ToLower()) ? s.W(entityName.ToLower()) : 1;
 			
-			foreach (CriteriaDataAccess.jh generator in lGeneratorElements)
+			foreach (CriteriaDataAccess.GeneratorElement generator in lGeneratorElements)
 			{
 				if (l(aAlias, generator.D))
 				{
@@ -684,7 +684,7 @@ namespace fbo220A
 				}
 			}
 
-			foreach (CriteriaDataAccess.jh generator in lGeneratorElements)
+			foreach (CriteriaDataAccess.GeneratorElement generator in lGeneratorElements)
 			{
 				if ((!l(aAlias, generator.D)) && (remainingFilteredGenerators < maximumOffsetLength))
 				{
@@ -701,11 +701,11 @@ namespace fbo220A
 			private readonly string entityName;
 			private readonly fbo220A.BusinessCentralDataConnection connection;
 			private readonly string alias;
-			private readonly CriteriaDataAccess.jh generator;
+			private readonly CriteriaDataAccess.GeneratorElement generator;
 			private bool skipNext = false;
 			private fbo220A.PgP<EvdeFen.Sql.SqlTable> tables = new fbo220A.PgP<EvdeFen.Sql.SqlTable>();
 			private readonly fbo220A.PgP<EvdeFen.Sql.SqlStatement> injectedQueries = new fbo220A.PgP<EvdeFen.Sql.SqlStatement>();
-			public CriteriaInjector(fbo220A.BusinessCentralDataConnection conn, string entityName, string aliasEntityName, CriteriaDataAccess.jh e)
+			public CriteriaInjector(fbo220A.BusinessCentralDataConnection conn, string entityName, string aliasEntityName, CriteriaDataAccess.GeneratorElement e)
 			{
 				connection = conn;
 				this.entityName = entityName;
@@ -783,7 +783,7 @@ namespace fbo220A
 			}
 			private EvdeFen.Sql.SqlConditionNode BuildCondition()
 			{
-				fbo220A.lcA gquery = new fbo220A.lcA();
+				fbo220A.TextBuilder gquery = new fbo220A.TextBuilder();
 
 				string entity;
 
@@ -827,7 +827,7 @@ namespace fbo220A
 				EvdeFen.Sql.SqlParser aSQLQuery = EvdeFen.Sql.SqlParser.Parse(query);
 				// Aliases are resolved before the WHERE clause is taken from the parsed query, so
 				// the returned condition can be grafted onto the outer statement.
-				aSQLQuery.Normalize(EvdeFen.Sql.NormalizationOption.BuildNormalizationOption("ResolveTableAlias"), new fbo220A.PkS(connection));
+				aSQLQuery.Normalize(EvdeFen.Sql.NormalizationOption.BuildNormalizationOption("ResolveTableAlias"), new fbo220A.NormalizationMetadata(connection));
 				EvdeFen.Sql.SqlConditionNode retval = aSQLQuery.GetSelect().GetCriteria();
 				return retval;
 			}
@@ -837,7 +837,7 @@ namespace fbo220A
 		{
 			NULL, CONNECTION_PROPERTY, DYNAMIC_PROPERTY, CONSTANT_LIST, OFFSET
 		}
-		public sealed class jh
+		public sealed class GeneratorElement
 		{
 			public string D;
 			public string f;
@@ -847,12 +847,12 @@ namespace fbo220A
 			public string[] w;
 			public CriteriaDataAccess.jF dat;
 
-			public jh(string a, string c, string d) : this(a, c, d, null, null)
+			public GeneratorElement(string a, string c, string d) : this(a, c, d, null, null)
 			{
 			}
 			public string[] Y = new string[0];
 
-			public jh(string a, string c, string d, string e, string i)
+			public GeneratorElement(string a, string c, string d, string e, string i)
 			{
 				D = a;
 				f = c;
@@ -901,37 +901,37 @@ namespace fbo220A
 		{
 			this.w = (fbo220A.BusinessCentralDataConnection)connection;
 		}
-		public override fbo220A.PgP<fbo220A.CriteriaDataAccess.jh> SJ(string aTableName)
+		public override fbo220A.PgP<fbo220A.CriteriaDataAccess.GeneratorElement> SJ(string aTableName)
 		{
-			fbo220A.PgP<fbo220A.CriteriaDataAccess.jh> lGeneratorElements = new fbo220A.PgP<fbo220A.CriteriaDataAccess.jh>();
+			fbo220A.PgP<fbo220A.CriteriaDataAccess.GeneratorElement> lGeneratorElements = new fbo220A.PgP<fbo220A.CriteriaDataAccess.GeneratorElement>();
 			// Each line table is narrowed through a single generator that points at its parent
 			// document table.
 			if (fbo220A.lcO.g(aTableName, "SalesInvoiceLines"))
 			{
-				lGeneratorElements.Add(new fbo220A.CriteriaDataAccess.jh("DocumentId", "SalesInvoices", "Id"));
+				lGeneratorElements.Add(new fbo220A.CriteriaDataAccess.GeneratorElement("DocumentId", "SalesInvoices", "Id"));
 			}
 			else if (fbo220A.lcO.g(aTableName, "salesQuoteLines"))
 			{
-				lGeneratorElements.Add(new fbo220A.CriteriaDataAccess.jh("DocumentId", "SalesQuotes", "Id"));
+				lGeneratorElements.Add(new fbo220A.CriteriaDataAccess.GeneratorElement("DocumentId", "SalesQuotes", "Id"));
 			}
 			else if (fbo220A.lcO.g(aTableName, "salesOrderLines"))
 			{
-				lGeneratorElements.Add(new fbo220A.CriteriaDataAccess.jh("DocumentId", "SalesOrders", "Id"));
+				lGeneratorElements.Add(new fbo220A.CriteriaDataAccess.GeneratorElement("DocumentId", "SalesOrders", "Id"));
 			}
 			else if (fbo220A.lcO.g(aTableName, "salesCreditMemoLines"))
 			{
-				lGeneratorElements.Add(new fbo220A.CriteriaDataAccess.jh("DocumentId", "salesCreditMemos", "Id"));
+				lGeneratorElements.Add(new fbo220A.CriteriaDataAccess.GeneratorElement("DocumentId", "salesCreditMemos", "Id"));
 			}
 			else if (fbo220A.lcO.g(aTableName, "purchaseInvoiceLines"))
 			{
-				lGeneratorElements.Add(new fbo220A.CriteriaDataAccess.jh("DocumentId", "purchaseInvoices", "Id"));
+				lGeneratorElements.Add(new fbo220A.CriteriaDataAccess.GeneratorElement("DocumentId", "purchaseInvoices", "Id"));
 			}
 			else if (fbo220A.lcO.g(aTableName, "generalLedgerEntryAttachments"))
 			{
-				lGeneratorElements.Add(new fbo220A.CriteriaDataAccess.jh("generalLedgerEntryNumber", "generalLedgerEntries", "Id"));
+				lGeneratorElements.Add(new fbo220A.CriteriaDataAccess.GeneratorElement("generalLedgerEntryNumber", "generalLedgerEntries", "Id"));
 			}
 
-			fbo220A.PgP<fbo220A.CriteriaDataAccess.jh> retval = lGeneratorElements;
+			fbo220A.PgP<fbo220A.CriteriaDataAccess.GeneratorElement> retval = lGeneratorElements;
 			return retval;
 		}
 	}

@@ -68,7 +68,7 @@ namespace fbo220A {
 		}
 
 		public string[] GetScriptNames() {
-			lRj enumer = scripts.t();
+			KeyWalker enumer = scripts.t();
 			// The array is sized from the count taken before the walk. The walk then fills it in
 			// the enumerator's order.
 			string[] result = new string[scripts.l()];

@@ -6,7 +6,7 @@ namespace  System.Data.CData.D365BusinessCentral {
 	/// <summary>
 	/// Represents a parameter to a command.
 	/// </summary>
-	public class D365BusinessCentralParameter : fbo220A.Rg, ICloneable {
+	public class D365BusinessCentralParameter : fbo220A.ParameterBase, ICloneable {
 		/// <summary>
 		/// Name, value and source column start as null, and the rest take the defaults set in the
 		/// private constructor.
@@ -114,7 +114,7 @@ namespace  System.Data.CData.D365BusinessCentral {
 		}
 
 		public static bool IsParam(string name) {
-			bool flag = fbo220A.Rg.P(name);
+			bool flag = fbo220A.ParameterBase.P(name);
 			return flag;
 		}
 
@@ -147,7 +147,7 @@ namespace  System.Data.CData.D365BusinessCentral {
 		/// </summary>
 		/// <value></value>
 		public override DbType DbType {
-			// Each override passes straight to the Rg base member with the short name, so any
+			// Each override passes straight to the ParameterBase base member with the short name, so any
 			// rules on these properties come from there.
 			get {
 				return this.P();

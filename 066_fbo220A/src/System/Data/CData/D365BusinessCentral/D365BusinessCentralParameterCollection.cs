@@ -10,7 +10,7 @@ namespace  System.Data.CData.D365BusinessCentral {
 	/// <summary>
 	/// Represents a collection of <see cref="D365BusinessCentralParameter"/> objects.
 	/// </summary>
-	public class D365BusinessCentralParameterCollection : fbo220A.Rf {
+	public class D365BusinessCentralParameterCollection : fbo220A.ParameterCollectionBase {
         private KeyedCollection<string, D365BusinessCentralParameter> _parameters = new MyCollection();
 
 	    /// <summary>

@@ -10,7 +10,7 @@ namespace System.Data.CData.D365BusinessCentral {
     /// <summary>
     /// Represents a set of methods for creating instances of the provider's implementation of the data source classes.
     /// </summary>
-    public class D365BusinessCentralProviderFactory : fbo220A.Rk, IServiceProvider {
+    public class D365BusinessCentralProviderFactory : fbo220A.ProviderFactoryBase, IServiceProvider {
        
         /// <summary>
         /// Specifies the <see cref="D365BusinessCentralProviderFactory"/> for this provider.
