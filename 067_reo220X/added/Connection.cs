@@ -12,7 +12,7 @@ namespace reo220X {
 	/// The base of the provider's public connection: its connection string (D), its property map (awa), the data
 	/// connection (L) that runs statements, and its events; GetSchema's collections come from the data connection.
 	/// </summary>
-	public abstract class rg : DbConnection {
+	public abstract class EmailConnectionBase : DbConnection {
 		public delegate void XV(object sender, string message);
 
 		internal string D = "";
@@ -68,7 +68,7 @@ namespace reo220X {
 			}
 			string table = restrictions != null && restrictions.Length > 2 ? restrictions[2] : null;
 			DataTable result = new DataTable(collection);
-			if (pH.kd(collection, rz.h)) {
+			if (pH.kd(collection, SchemaCollectionNames.h)) {
 				result.Columns.Add("CollectionName");
 				result.Rows.Add("Tables");
 				result.Rows.Add("Columns");
@@ -102,7 +102,7 @@ namespace reo220X {
 		/// <summary>
 		/// A development command (name=value pairs): each pair is set as a connection property.
 		/// </summary>
-		internal string B(Vak state) {
+		internal string B(ConfigPairs state) {
 			foreach (KeyValuePair<string, string> pair in state.Pairs) {
 				awa.x(pH.Ji(pair.Key), pair.Value);
 				if (L != null) {
@@ -132,12 +132,12 @@ namespace reo220X {
 	/// provider's module builds, and the statement runs through it.
 	/// </summary>
 	internal abstract class DataConnectionBase : IDataConnection {
-		private static En tokenStoreFactory;
+		private static TokenStoreFactoryHolder tokenStoreFactory;
 		private readonly Func<IDataConnection, DataAccessOptions, IDataAccess> module;
 		private KeyValueMap<string, object> properties = new KeyValueMap<string, object>();
 		private IDataAccess access;
 		private ISchemaSource schemaDefinition;
-		private kU logger;
+		private ConnectionLogger logger;
 		private int isolationLevel;
 
 		/// <summary>
@@ -151,7 +151,7 @@ namespace reo220X {
 			this.module = module;
 		}
 
-		internal static void K(En factory) {
+		internal static void K(TokenStoreFactoryHolder factory) {
 			tokenStoreFactory = factory;
 		}
 
@@ -163,7 +163,7 @@ namespace reo220X {
 			schemaDefinition = definition;
 		}
 
-		internal void f(kU log) {
+		internal void f(ConnectionLogger log) {
 			logger = log;
 		}
 
@@ -197,7 +197,7 @@ namespace reo220X {
 		}
 
 		/// <summary>
-		/// Whether the connection lets an operation change (qU.w) or create (qU.N) data: not when Readonly is set.
+		/// Whether the connection lets an operation change (OperationRequirements.w) or create (OperationRequirements.N) data: not when Readonly is set.
 		/// </summary>
 		internal bool Kf(uint permission) {
 			return !pH.kk(GetConnectionProperty("Readonly"), false);
@@ -294,7 +294,7 @@ namespace reo220X {
 		}
 
 		public void RegisterFunction(IFunction function) {
-			Op.E(function);
+			CustomFunctions.E(function);
 		}
 
 		public IFunctionResolver GetFunctionResolver(SqlStatement statement) {
@@ -307,7 +307,7 @@ namespace reo220X {
 	}
 
 	/// <summary>
-	/// The Email provider's data connection (its module: tVp.m).
+	/// The Email provider's data connection (its module: ProviderDescription.m).
 	/// </summary>
 	internal class EmailDataConnection : DataConnectionBase {
 		public EmailDataConnection(Func<IDataConnection, DataAccessOptions, IDataAccess> module) : base(module) {
@@ -317,7 +317,7 @@ namespace reo220X {
 	/// <summary>
 	/// The provider's description: its data source name (i) and its module (m), which builds the data-access chain.
 	/// </summary>
-	internal static class tVp {
+	internal static class ProviderDescription {
 		public const string i = "Email";
 		public static readonly Func<IDataConnection, DataAccessOptions, IDataAccess> m = EmailADOFactory.CreateDataAccess;
 	}
@@ -415,7 +415,7 @@ namespace reo220X {
 	/// <summary>
 	/// The custom functions registered for queries (EmailConnection.RegisterFunction).
 	/// </summary>
-	internal static class Op {
+	internal static class CustomFunctions {
 		internal static readonly List<IFunction> Functions = new List<IFunction>();
 
 		public static void E(IFunction function) {
@@ -428,10 +428,10 @@ namespace reo220X {
 	/// <summary>
 	/// A development command's name=value pairs (EmailConnection.Config).
 	/// </summary>
-	internal class Vak {
+	internal class ConfigPairs {
 		internal readonly List<KeyValuePair<string, string>> Pairs = new List<KeyValuePair<string, string>>();
 
-		public Vak(string config) {
+		public ConfigPairs(string config) {
 			qI reader = new qI(config ?? "");
 			qc entry;
 			while ((entry = reader.E()) != null) {
@@ -443,10 +443,10 @@ namespace reo220X {
 	/// <summary>
 	/// The token store factory a caller sets (EmailConnection.SetTokenStoreFactory).
 	/// </summary>
-	internal class En {
+	internal class TokenStoreFactoryHolder {
 		internal readonly object Factory;
 
-		public En(object factory) {
+		public TokenStoreFactoryHolder(object factory) {
 			Factory = factory;
 		}
 	}
@@ -499,14 +499,14 @@ namespace reo220X {
 	/// <summary>
 	/// The schema collection names.
 	/// </summary>
-	internal static class rz {
+	internal static class SchemaCollectionNames {
 		public const string h = "MetaDataCollections";
 	}
 
 	/// <summary>
 	/// A logger the data connection writes to.
 	/// </summary>
-	internal class kU {
+	internal class ConnectionLogger {
 	}
 
 	/// <summary>

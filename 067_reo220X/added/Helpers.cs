@@ -96,7 +96,7 @@ namespace reo220X {
 		}
 	}
 
-	internal static class VsM {
+	internal static class SubstringHelpers {
 		public static string U(string value, int start, int end) {
 			return value.Substring(start, end - start);
 		}
@@ -109,7 +109,7 @@ namespace reo220X {
 	/// <summary>
 	/// A text being put together.
 	/// </summary>
-	internal class Vsr {
+	internal class TextBuilder {
 		private readonly StringBuilder text = new StringBuilder();
 
 		public void cW(string value) {
@@ -148,7 +148,7 @@ namespace reo220X {
 
 	internal static class EngineExtensions {
 		/// <summary>
-		/// The property map's setter (rg.awa).
+		/// The property map's setter (EmailConnectionBase.awa).
 		/// </summary>
 		public static void x<TKey, TValue>(this KeyValueMap<TKey, TValue> map, TKey key, TValue value) {
 			map.Put(key, value);

@@ -275,7 +275,7 @@ namespace reo220X {
 	/// <summary>
 	/// An error with a code (as "403").
 	/// </summary>
-	internal static class dp {
+	internal static class CodedErrors {
 		public static ProviderException M(string code, string format, object[] args) {
 			return new ProviderException("[" + code + "] " + string.Format(format, args));
 		}
@@ -284,7 +284,7 @@ namespace reo220X {
 	/// <summary>
 	/// What an operation asks of the connection (DataConnectionBase.Kf): to change data (w) and to create (N).
 	/// </summary>
-	internal static class qU {
+	internal static class OperationRequirements {
 		public const uint w = 2;
 		public const uint N = 4;
 	}

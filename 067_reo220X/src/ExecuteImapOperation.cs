@@ -40,7 +40,7 @@ namespace reo220X {
 					} else {
 						flag = !pH.kd(str, "imapSetFlags");
 						if (!flag) {
-							this.y(qU.w);
+							this.y(OperationRequirements.w);
 							string lower = info.qv("operationtype").ToLower();
 							flag = !lower.ToLower().Equals("add");
 							if (!flag) {
@@ -59,7 +59,7 @@ namespace reo220X {
 						} else {
 							flag = !pH.kd(str, "imapSetLabels");
 							if (!flag) {
-								this.y(qU.w);
+								this.y(OperationRequirements.w);
 								string lower = info.qv("operationtype").ToLower();
 								flag = !lower.ToLower().Equals("add");
 								if (!flag) {
@@ -78,12 +78,12 @@ namespace reo220X {
 							} else {
 								flag = !pH.kd(str, "imapMoveEmails");
 								if (!flag) {
-									this.y(qU.w);
+									this.y(OperationRequirements.w);
 									ic.Oe();
 								} else {
 									flag = !pH.kd(str, "imapCreateMailbox");
 									if (!flag) {
-										this.y(qU.N);
+										this.y(OperationRequirements.N);
 										ic.OX();
 									} else {
 										flag = !pH.kd(str, "imapGetMailboxInfo");
@@ -161,7 +161,7 @@ namespace reo220X {
 				{
 					base.t
 				};
-				throw dp.M(code, format, args);
+				throw CodedErrors.M(code, format, args);
 			}
 		}
 	}

@@ -101,8 +101,8 @@ namespace reo220X {
 			if (!flag) {
 				flag = !text2.Contains(";");
 				if (!flag) {
-					this.Y.LA("startpageindex", VsM.U(text2, 0, text2.IndexOf(";")));
-					this.Y.LA("messagestolist", VsM.V(text2, 1 + text2.IndexOf(";")));
+					this.Y.LA("startpageindex", SubstringHelpers.U(text2, 0, text2.IndexOf(";")));
+					this.Y.LA("messagestolist", SubstringHelpers.V(text2, 1 + text2.IndexOf(";")));
 				} else {
 					this.Y.LA("startpageindex", text2);
 				}
@@ -243,7 +243,7 @@ namespace reo220X {
 					throw OperationErrors.O("MailMessages", "This feature is limited to use with Google only.", new object[0]);
 				}
 				info.LA("operationType", "replace");
-				Vsr labelList = new Vsr();
+				TextBuilder labelList = new TextBuilder();
 				string text = this.ad.eg(base.e.GetStatement().GetColumns(), "labels");
 				string[] array = pH.kE(text, ",");
 				for (int i = 0; i < array.Length; i++) {
@@ -257,7 +257,7 @@ namespace reo220X {
 					info.LA("operationType", "replace");
 					string text2 = this.ad.eg(base.e.GetStatement().GetColumns(), "flags");
 					string[] array2 = pH.kE(text2, ",");
-					Vsr flagList = new Vsr();
+					TextBuilder flagList = new TextBuilder();
 					for (int ix = 0; ix < array2.Length; ix++) {
 						flagList.cW(((flagList.w() == 0) ? "" : " ") + "\\" + array2[ix].Trim());
 					}

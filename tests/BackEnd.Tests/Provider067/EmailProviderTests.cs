@@ -257,7 +257,7 @@ namespace BackEnd.Tests.Provider067 {
 				properties.Put("readonly", readOnly);
 				properties.Put("protocol", protocol);
 				properties.Put("uidmode", UidMode);
-				EmailDataConnection connection = new EmailDataConnection(tVp.m);
+				EmailDataConnection connection = new EmailDataConnection(ProviderDescription.m);
 				connection.y(properties);
 				connection.Open();
 				return connection;
