@@ -23,8 +23,8 @@ namespace bj220w {
             return Get(index);
         }
 
-        public NDF<T> X() {
-            return new NDF<T>(this);
+        public SnapshotEnumerator<T> X() {
+            return new SnapshotEnumerator<T>(this);
         }
 
         public void Q(IEnumerable<T> items) {
@@ -60,13 +60,13 @@ namespace bj220w {
     /// A forward walk over a snapshot of a list's items (Current and get_Current give the item at the position;
     /// callers read both, so Current is a field).
     /// </summary>
-    internal sealed class NDF<T> : IEnumerator<T> {
+    internal sealed class SnapshotEnumerator<T> : IEnumerator<T> {
         private readonly List<T> items;
         private int position = -1;
 
         public T Current;
 
-        public NDF(IEnumerable<T> source) {
+        public SnapshotEnumerator(IEnumerable<T> source) {
             items = new List<T>(source);
         }
 
@@ -125,13 +125,13 @@ namespace bj220w {
             return values;
         }
 
-        public NDD E() {
-            return new NDD(new List<TKey>(Keys));
+        public KeyEnumerator E() {
+            return new KeyEnumerator(new List<TKey>(Keys));
         }
 
         /// <summary>A walk over a snapshot of the keys (also enumerable as keys).</summary>
-        public NDD<TKey> b() {
-            return new NDD<TKey>(new List<TKey>(Keys));
+        public KeyEnumerator<TKey> b() {
+            return new KeyEnumerator<TKey>(new List<TKey>(Keys));
         }
 
         public virtual object Clone() {
@@ -147,11 +147,11 @@ namespace bj220w {
     /// <summary>
     /// A forward walk over a snapshot of keys: WD tells whether one is left, Wq takes it.
     /// </summary>
-    internal class NDD {
+    internal class KeyEnumerator {
         private readonly IList keys;
         private int position;
 
-        public NDD(IList keys) {
+        public KeyEnumerator(IList keys) {
             this.keys = keys;
         }
 
@@ -194,10 +194,10 @@ namespace bj220w {
 
 namespace bj220w {
     /// <summary>A walk over a snapshot of keys of a type, that also enumerates them.</summary>
-    internal sealed class NDD<T> : NDD, IEnumerable<T> {
+    internal sealed class KeyEnumerator<T> : KeyEnumerator, IEnumerable<T> {
         private readonly List<T> items;
 
-        public NDD(List<T> keys) : base(keys) {
+        public KeyEnumerator(List<T> keys) : base(keys) {
             items = keys;
         }
 

@@ -6,8 +6,8 @@ using EvdeFen.Sql;
 namespace bj220w {
     // The state that the members of the part's request framework (written from their callers) keep.
 
-    internal partial class NWs {
-        internal readonly NDK values = new NDK();
+    internal partial class OperationContext {
+        internal readonly NameValueMap values = new NameValueMap();
         internal readonly Dictionary<string, VjL> stores = new Dictionary<string, VjL>(StringComparer.OrdinalIgnoreCase);
         internal readonly Dictionary<string, object> handlers = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
         internal readonly List<object> executors = new List<object>();
@@ -17,7 +17,7 @@ namespace bj220w {
 
     internal partial class NWc {
         /// <summary>Hands a row of an answer to the registered handlers.</summary>
-        internal void Row(NLB row) {
+        internal void Row(ValueRow row) {
             foreach (NhL handler in handlers) {
                 handler.Add(row);
             }
@@ -25,13 +25,13 @@ namespace bj220w {
     }
 
     internal partial class NhL {
-        internal void Add(NLB row) {
+        internal void Add(ValueRow row) {
             collector.rows.Add(row);
         }
     }
 
     /// <summary>A named operation: the executor that runs it.</summary>
-    internal partial class FK {
+    internal partial class OperationDefinition {
         internal TI operation;
     }
 
@@ -50,7 +50,7 @@ namespace bj220w {
     }
 
     internal partial class NZX {
-        internal readonly NDK values = new NDK();
+        internal readonly NameValueMap values = new NameValueMap();
     }
 
     internal partial class pg {
@@ -58,7 +58,7 @@ namespace bj220w {
     }
 
     internal partial class mV {
-        internal readonly List<NDK> rows = new List<NDK>();
+        internal readonly List<NameValueMap> rows = new List<NameValueMap>();
         internal int position = -1;
     }
 
@@ -73,23 +73,23 @@ namespace bj220w {
 
     internal partial class VgT {
         internal readonly VBA<gg> errors = new VBA<gg>();
-        internal readonly VBA<NLB> rows = new VBA<NLB>();
+        internal readonly VBA<ValueRow> rows = new VBA<ValueRow>();
     }
 
     internal partial class NLg {
-        internal readonly Queue<NLB> queue = new Queue<NLB>();
+        internal readonly Queue<ValueRow> queue = new Queue<ValueRow>();
     }
 
     /// <summary>An executor is an operation the runner (OperationRunner) runs, and the handler of its answer's rows.</summary>
-    internal partial class NZu : TI, AI {
-        internal NWs settings;
+    internal partial class OperationExecutor : TI, AI {
+        internal OperationContext settings;
     }
 
     internal partial class AX {
-        internal readonly VBA<NLB> rows = new VBA<NLB>();
+        internal readonly VBA<ValueRow> rows = new VBA<ValueRow>();
     }
 
-    internal abstract partial class KE<T> {
+    internal abstract partial class KeyComparer<T> {
         internal readonly VBA<string> sorted = new VBA<string>();
     }
 
@@ -100,7 +100,7 @@ namespace bj220w {
     internal partial class NOV {
         internal Xp connection;
         internal Nju correlation;
-        internal NNB model;
+        internal PlanningCapabilities model;
         internal SqlTable table;
     }
 
@@ -113,11 +113,11 @@ namespace bj220w {
         internal int level;
         internal int position;
         internal bool distinct;
-        internal readonly VBA<NjR> referenced = new VBA<NjR>();
+        internal readonly VBA<QueryColumnNode> referenced = new VBA<QueryColumnNode>();
     }
 
     internal partial class Nju {
-        internal readonly VBA<NjW> columns = new VBA<NjW>();
+        internal readonly VBA<OuterColumnReference> columns = new VBA<OuterColumnReference>();
         internal VZI row;
     }
 
@@ -135,8 +135,8 @@ namespace bj220w {
         internal readonly VBA<VZR> items = new VBA<VZR>();
     }
 
-    internal partial class yg {
-        internal readonly NDK values = new NDK();
+    internal partial class JsonRequestBody {
+        internal readonly NameValueMap values = new NameValueMap();
     }
 
     internal partial class NNO {
@@ -155,18 +155,18 @@ namespace bj220w {
     }
 
     /// <summary>Runs a plan's statement through the query's data access (NNO) with the parameters and row limit.</summary>
-    internal partial class NOX {
+    internal partial class PlanExecutor {
         private readonly NNO options;
         private readonly IDataStatement statement;
 
-        public NOX(NNO options, IDataStatement statement) {
+        public PlanExecutor(NNO options, IDataStatement statement) {
             this.options = options;
             this.statement = statement;
         }
     }
 
-    internal abstract partial class NZI {
-        internal readonly VBA<NLB> rows = new VBA<NLB>();
+    internal abstract partial class RequestBuilderBase {
+        internal readonly VBA<ValueRow> rows = new VBA<ValueRow>();
     }
 
     internal partial class NOu<TKey, TValue> {
@@ -174,46 +174,46 @@ namespace bj220w {
     }
 
     internal partial class NZO {
-        internal NWs settings;
+        internal OperationContext settings;
         internal IDataConnection connection;
-        internal NLB properties;
-        internal readonly NDK marked = new NDK();
+        internal ValueRow properties;
+        internal readonly NameValueMap marked = new NameValueMap();
     }
 }
 
 namespace bj220w {
     internal partial class OperationRunner {
-        internal ED connection;
+        internal DataConnectionBase connection;
         /// <summary>The service the requests go to.</summary>
         internal JiraService service;
         /// <summary>How many requests the service answered.</summary>
         internal int sent;
-        internal readonly Dictionary<string, FK> definitions = new Dictionary<string, FK>(StringComparer.OrdinalIgnoreCase);
-        private List<NLB> received;
+        internal readonly Dictionary<string, OperationDefinition> definitions = new Dictionary<string, OperationDefinition>(StringComparer.OrdinalIgnoreCase);
+        private List<ValueRow> received;
 
         /// <summary>
         /// Runs an operation (one of the part's executors) in a context: the parameters go into its request, the
         /// executor writes the request (fA), and the request is sent when the executor marks it (cmo or G) with
         /// its URL (cll) unless the request names one. Gives the rows of the answers.
         /// </summary>
-        private List<NLB> Run(NWs context, TI operation, NDK parameters) {
-            NZu executor = (NZu)operation;
+        private List<ValueRow> Run(OperationContext context, TI operation, NameValueMap parameters) {
+            OperationExecutor executor = (OperationExecutor)operation;
             context.runner = this;
             executor.n = context;
             executor.C = operation;
             if (executor.V == null) {
-                executor.V = new NLB();
+                executor.V = new ValueRow();
             }
             if (parameters != null) {
                 foreach (System.Collections.DictionaryEntry parameter in parameters) {
                     executor.V.cW((string)parameter.Key, parameter.Value);
                 }
             }
-            received = new List<NLB>();
-            if (executor is NZp) {
-                ((NZp)executor).fA();
-            } else if (executor is NZB) {
-                ((NZB)executor).fA();
+            received = new List<ValueRow>();
+            if (executor is InsertExecutorBase) {
+                ((InsertExecutorBase)executor).fA();
+            } else if (executor is UpdateDeleteExecutorBase) {
+                ((UpdateDeleteExecutorBase)executor).fA();
             }
             if (executor.cmo || executor.G) {
                 if (executor.V.Hn("url") == null) {
@@ -229,15 +229,15 @@ namespace bj220w {
         /// one of the executor's statement. Each row of the answer (the items under repeatelementxpath, else the
         /// answer itself) goes to the handler (an insert executor's fA) and to the context's handlers.
         /// </summary>
-        internal void Send(NWs context, TI operation, NLB request, AI handler) {
-            string method = request.Hn("requesttype") ?? Method(((NZu)operation).L.M);
+        internal void Send(OperationContext context, TI operation, ValueRow request, AI handler) {
+            string method = request.Hn("requesttype") ?? Method(((OperationExecutor)operation).L.M);
             string body = method == "post" || method == "put" ? request.Hn("postdata") : null;
             string answer = service.Send(method.ToUpperInvariant(), request.Hn("url"), body);
             sent++;
-            foreach (NLB row in Rows(answer, request.Hn("repeatelementxpath"))) {
+            foreach (ValueRow row in Rows(answer, request.Hn("repeatelementxpath"))) {
                 received.Add(row);
-                if (handler is NZp) {
-                    ((NZp)handler).fA(row);
+                if (handler is InsertExecutorBase) {
+                    ((InsertExecutorBase)handler).fA(row);
                 }
                 if (context is NWc) {
                     ((NWc)context).Row(row);
@@ -255,8 +255,8 @@ namespace bj220w {
         }
 
         /// <summary>The rows of a JSON answer (none when it is empty), each value under its path (a.b).</summary>
-        private static List<NLB> Rows(string answer, string repeat) {
-            List<NLB> rows = new List<NLB>();
+        private static List<ValueRow> Rows(string answer, string repeat) {
+            List<ValueRow> rows = new List<ValueRow>();
             if (string.IsNullOrWhiteSpace(answer)) {
                 return rows;
             }
@@ -270,7 +270,7 @@ namespace bj220w {
                 return rows;
             }
             foreach (Newtonsoft.Json.Linq.JToken item in items is Newtonsoft.Json.Linq.JArray ? (IEnumerable<Newtonsoft.Json.Linq.JToken>)items : new[] { items }) {
-                NLB row = new NLB();
+                ValueRow row = new ValueRow();
                 foreach (Newtonsoft.Json.Linq.JValue value in item is Newtonsoft.Json.Linq.JContainer ? ((Newtonsoft.Json.Linq.JContainer)item).Descendants().OfType<Newtonsoft.Json.Linq.JValue>() : Enumerable.Empty<Newtonsoft.Json.Linq.JValue>()) {
                     row.cW(value.Path.Substring(item.Path.Length).TrimStart('.'), value.Type == Newtonsoft.Json.Linq.JTokenType.Null ? null : value.ToString());
                 }
@@ -283,7 +283,7 @@ namespace bj220w {
 
 namespace bj220w {
     /// <summary>The kinds of metadata the cache (MetadataCache) keeps.</summary>
-    internal enum VVE {
+    internal enum MetadataKind {
         CATALOGSPROPERTY,
         SCHEMASPROPERTY,
         TABLESPROPERTY,
@@ -292,13 +292,13 @@ namespace bj220w {
     }
 
     /// <summary>The state of a cached metadata level: never loaded, loaded in full, or loaded in part.</summary>
-    internal enum VVq {
+    internal enum MetadataLoadState {
         Unknown,
         Complete,
         Partial
     }
 
-    internal partial class yg {
+    internal partial class JsonRequestBody {
         /// <summary>The request body: the values put under their paths (/JSON/name), as JSON of their kind.</summary>
         public override string ToString() {
             Newtonsoft.Json.Linq.JObject body = new Newtonsoft.Json.Linq.JObject();

@@ -9,10 +9,10 @@ namespace bj220w {
     /// regard to case) and the schema readers, which list the
     /// tables and columns of the part's table catalog (JiraTables).
     /// </summary>
-    internal partial class ED : Xp {
+    internal partial class DataConnectionBase : Xp {
         private readonly KeyValueMap<string, string> properties = new KeyValueMap<string, string>(StringComparer.OrdinalIgnoreCase);
 
-        public ED(string connectionString) {
+        public DataConnectionBase(string connectionString) {
             foreach (string pair in (connectionString ?? "").Split(';')) {
                 int equals = pair.IndexOf('=');
                 if (equals > 0) {
@@ -119,16 +119,16 @@ namespace bj220w {
         }
 
         /// <summary>The last batch the connection ran: null, as no batch here records itself.</summary>
-        internal VjZ Bx() {
+        internal LastBatchInfo Bx() {
             return null;
         }
 
         /// <summary>The provider of the connection's own tables (LastResultInfo).</summary>
-        internal my Bf() {
-            return new my(this);
+        internal LastResultInfoProvider Bf() {
+            return new LastResultInfoProvider(this);
         }
 
-        /// <summary>Whether the link filters of the data access (Oyj) are off: they are on.</summary>
+        /// <summary>Whether the link filters of the data access (LinkFilterDataAccess) are off: they are on.</summary>
         internal bool ii() {
             return false;
         }
@@ -159,7 +159,7 @@ namespace bj220w {
     /// <summary>
     /// The JIRA connection: the data connection that the system tables read.
     /// </summary>
-    internal partial class Jira : ED {
+    internal partial class Jira : DataConnectionBase {
         private IDataAccess dataAccess;
 
         public Jira(string connectionString) : base(connectionString) {
@@ -222,10 +222,10 @@ namespace bj220w {
     }
 
     /// <summary>A metadata view of a data connection (its tables and columns).</summary>
-    internal sealed class VIX : IDataMetadata {
+    internal sealed class ConnectionMetadataView : IDataMetadata {
         private readonly IDataConnection connection;
 
-        public VIX(IDataConnection connection) {
+        public ConnectionMetadataView(IDataConnection connection) {
             this.connection = connection;
         }
 
@@ -255,7 +255,7 @@ namespace bj220w {
     }
 
     /// <summary>An error that may go away when the call is tried again (h reports it, M tells whether to retry).</summary>
-    internal interface VjI {
+    internal interface IRetryableError {
         void h(Exception ex);
         bool M(Exception cause);
     }

@@ -9,8 +9,8 @@ namespace bj220w {
 }
 
 namespace bj220w {
-    /// <summary>How a table link filters a query (Oyj picks the SQL template by it).</summary>
-    internal enum Lr {
+    /// <summary>How a table link filters a query (LinkFilterDataAccess picks the SQL template by it).</summary>
+    internal enum LinkFilterKind {
         NONE,
         NON_QUERY_TABLE,
         REFER_CONNECTION_PROPERTY,
@@ -21,10 +21,10 @@ namespace bj220w {
     /// <summary>
     /// A link from a table's column to another table: l is the column, k the linked table, c the linked column,
     /// W a connection property that gives the value, L a list of values, H an extra condition; s is how it
-    /// filters (set by Oyj).
+    /// filters (set by LinkFilterDataAccess).
     /// </summary>
-    internal sealed class Ln {
-        public Lr s;
+    internal sealed class TableLink {
+        public LinkFilterKind s;
         public string l;
         public string k;
         public string c;
@@ -33,9 +33,9 @@ namespace bj220w {
         public string H;
     }
 
-    internal partial class Oyj {
+    internal partial class LinkFilterDataAccess {
         /// <summary>The data connection whose properties the links read.</summary>
-        private readonly ED h;
+        private readonly DataConnectionBase h;
 
         /// <summary>Under OR, neither branch is recorded when this is set.</summary>
         private bool cps = true;
@@ -46,18 +46,18 @@ namespace bj220w {
         /// <summary>How many links of a table may be applied (1 when a table is not listed).</summary>
         private NjI<string, int> l = new NjI<string, int>();
 
-        public Oyj(ED connection, IDataAccess next) : base(connection, next) {
+        public LinkFilterDataAccess(DataConnectionBase connection, IDataAccess next) : base(connection, next) {
             h = connection;
         }
 
         private sealed partial class LB {
             /// <summary>The data connection.</summary>
-            private ED A;
+            private DataConnectionBase A;
             /// <summary>The table and its alias that the link filters.</summary>
             private string T;
             private string Q;
             /// <summary>The link.</summary>
-            private Ln cpt;
+            private TableLink cpt;
             /// <summary>The tables seen in the statement being modified.</summary>
             private VBA<SqlTable> S;
             /// <summary>The sub-queries this modifier inserted itself.</summary>
@@ -101,15 +101,15 @@ namespace bj220w {
     /// query of the statement, then passes the statement on); fP lists, per table, the parent columns that
     /// can give its required inputs.
     /// </summary>
-    internal abstract partial class NZh : ProxyIDataAccess {
+    internal abstract partial class QueryExecutorBase : ProxyIDataAccess {
         /// <summary>The data connection.</summary>
         protected IDataConnection j;
 
-        protected NZh(IDataConnection connection, IDataAccess next) : base(connection, next) {
+        protected QueryExecutorBase(IDataConnection connection, IDataAccess next) : base(connection, next) {
             j = connection;
         }
 
-        public abstract VBA<NZh.LI> fP(string table);
+        public abstract VBA<QueryExecutorBase.LI> fP(string table);
 
         public virtual void fs(SQLQuery query) {
         }
@@ -149,27 +149,27 @@ namespace bj220w {
     }
 
     /// <summary>A data access that gives its data connection.</summary>
-    internal interface VNW {
-        ED GetConnection();
+    internal interface IDataConnectionSource {
+        DataConnectionBase GetConnection();
     }
 
-    internal partial class Oyj : JIRADataSource, VNW {
+    internal partial class LinkFilterDataAccess : JIRADataSource, IDataConnectionSource {
         Jira JIRADataSource.GetConnection() {
             return h as Jira;
         }
 
-        ED VNW.GetConnection() {
+        DataConnectionBase IDataConnectionSource.GetConnection() {
             return h;
         }
     }
 
     /// <summary>The last batch a connection ran: its statement (a), table (r), batch id (V) and result rows (N).</summary>
-    internal sealed class VjZ {
+    internal sealed class LastBatchInfo {
         private readonly SqlParser statement;
         private readonly string batch;
-        private readonly VBA<NLB> results;
+        private readonly VBA<ValueRow> results;
 
-        public VjZ(SqlParser statement, string batch, VBA<NLB> results) {
+        public LastBatchInfo(SqlParser statement, string batch, VBA<ValueRow> results) {
             this.statement = statement;
             this.batch = batch;
             this.results = results;
@@ -178,14 +178,14 @@ namespace bj220w {
         internal SqlParser a() { return statement; }
         internal SqlTable r() { return statement.GetStatement().GetTable(); }
         internal string V() { return batch; }
-        internal VBA<NLB> N() { return results; }
+        internal VBA<ValueRow> N() { return results; }
     }
 
     /// <summary>The provider of a connection's own tables (LastResultInfo): statements and access through its data access.</summary>
-    internal sealed class my {
+    internal sealed class LastResultInfoProvider {
         private readonly Jira connection;
 
-        public my(ED connection) {
+        public LastResultInfoProvider(DataConnectionBase connection) {
             this.connection = connection as Jira;
         }
 

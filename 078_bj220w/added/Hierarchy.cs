@@ -3,10 +3,10 @@ using EvdeFen.Sql;
 namespace bj220w {
     /// <summary>
     /// A node of the evaluator that holds no children and gives no value of its own (functions, conditions and
-    /// formula columns that the part's query plans list): a leaf with the VZu defaults.
+    /// formula columns that the part's query plans list): a leaf with the EvaluatorNodeBase defaults.
     /// </summary>
-    internal abstract class EvaluatorNode : VZu {
-        protected EvaluatorNode(string label, VZy parent) : base(label, parent) {
+    internal abstract class EvaluatorNode : EvaluatorNodeBase {
+        protected EvaluatorNode(string label, IExpressionNode parent) : base(label, parent) {
         }
 
         public override VBA<VZR> Mg() {
@@ -17,7 +17,7 @@ namespace bj220w {
             return new ColumnInfo(null, null, Mo(), Mo(), dataType, 0);
         }
 
-        protected override VZj cn(VZI row) {
+        protected override IEvaluatorValue cn(VZI row) {
             return null;
         }
 
@@ -27,7 +27,7 @@ namespace bj220w {
         public override void cj(Njj collector) {
         }
 
-        public override VZj cP(VZI row) {
+        public override IEvaluatorValue cP(VZI row) {
             return cs(row);
         }
 
@@ -66,91 +66,91 @@ namespace bj220w {
             return 0;
         }
 
-        public override VZy[] MR() {
-            return new VZy[0];
+        public override IExpressionNode[] MR() {
+            return new IExpressionNode[0];
         }
     }
 
-    internal partial class Nyh {
+    internal partial class WherePlan {
         /// <summary>The plan's query: the statement the plan was made for.</summary>
-        protected override SqlQueryStatement DW(NyW owner) {
+        protected override SqlQueryStatement DW(UnsupportedOperationTracker owner) {
             return owner.K() as SqlQueryStatement;
         }
     }
 
-    internal partial class NyL {
+    internal partial class JoinPlan {
         /// <summary>The plan's query: the statement the plan was made for.</summary>
-        protected override SqlQueryStatement DW(NyW owner) {
+        protected override SqlQueryStatement DW(UnsupportedOperationTracker owner) {
             return owner.K() as SqlQueryStatement;
         }
     }
 
-    internal partial class NyD {
+    internal partial class GroupingPlan {
         /// <summary>The plan's query: the statement the plan was made for.</summary>
-        protected override SqlQueryStatement DW(NyW owner) {
+        protected override SqlQueryStatement DW(UnsupportedOperationTracker owner) {
             return owner.K() as SqlQueryStatement;
         }
     }
 
-    internal partial class NyE {
+    internal partial class HavingPlan {
         /// <summary>The plan's query: the statement the plan was made for.</summary>
-        protected override SqlQueryStatement DW(NyW owner) {
+        protected override SqlQueryStatement DW(UnsupportedOperationTracker owner) {
             return owner.K() as SqlQueryStatement;
         }
     }
 
-    internal partial class Nyq {
+    internal partial class OrderByPlan {
         /// <summary>The plan's query: the statement the plan was made for.</summary>
-        protected override SqlQueryStatement DW(NyW owner) {
+        protected override SqlQueryStatement DW(UnsupportedOperationTracker owner) {
             return owner.K() as SqlQueryStatement;
         }
     }
 
-    internal partial class NyK {
+    internal partial class OffsetPlan {
         /// <summary>The plan's query: the statement the plan was made for.</summary>
-        protected override SqlQueryStatement DW(NyW owner) {
+        protected override SqlQueryStatement DW(UnsupportedOperationTracker owner) {
             return owner.K() as SqlQueryStatement;
         }
     }
 
-    internal partial class Nym {
+    internal partial class LimitPlan {
         /// <summary>The plan's query: the statement the plan was made for.</summary>
-        protected override SqlQueryStatement DW(NyW owner) {
+        protected override SqlQueryStatement DW(UnsupportedOperationTracker owner) {
             return owner.K() as SqlQueryStatement;
         }
     }
 
-    internal partial class NyT {
+    internal partial class SubSelectPlan {
         /// <summary>The plan's query: the statement the plan was made for.</summary>
-        protected override SqlQueryStatement DW(NyW owner) {
+        protected override SqlQueryStatement DW(UnsupportedOperationTracker owner) {
             return owner.K() as SqlQueryStatement;
         }
     }
 
-    internal partial class NyF {
+    internal partial class UnionPlan {
         /// <summary>The plan's query: the statement the plan was made for.</summary>
-        protected override SqlQueryStatement DW(NyW owner) {
+        protected override SqlQueryStatement DW(UnsupportedOperationTracker owner) {
             return owner.K() as SqlQueryStatement;
         }
     }
 
-    internal partial class Nyp {
+    internal partial class SelectListItemPlan {
         /// <summary>The plan's query: the statement the plan was made for.</summary>
-        protected override SqlQueryStatement DW(NyW owner) {
+        protected override SqlQueryStatement DW(UnsupportedOperationTracker owner) {
             return owner.K() as SqlQueryStatement;
         }
     }
 
-    internal partial class NyA {
+    internal partial class FullPlan {
         /// <summary>The plan's query: the statement the plan was made for.</summary>
-        protected override SqlQueryStatement DW(NyW owner) {
+        protected override SqlQueryStatement DW(UnsupportedOperationTracker owner) {
             return owner.K() as SqlQueryStatement;
         }
     }
 
-    internal partial class NyX {
+    internal partial class DefaultPlan {
         /// <summary>The plan's query: the statement the plan was made for.</summary>
-        protected override SqlQueryStatement DW(NyW owner) {
+        protected override SqlQueryStatement DW(UnsupportedOperationTracker owner) {
             return owner.K() as SqlQueryStatement;
         }
     }
@@ -158,14 +158,14 @@ namespace bj220w {
 
 namespace bj220w {
     /// <summary>A node of the tree of (sub-)queries: DH is the node it hangs under; ql lets a visitor walk it.</summary>
-    internal abstract class NVZ<T> {
-        private readonly NVZ<T> parent;
+    internal abstract class QueryTreeNode<T> {
+        private readonly QueryTreeNode<T> parent;
 
-        protected NVZ(NVZ<T> parent) {
+        protected QueryTreeNode(QueryTreeNode<T> parent) {
             this.parent = parent;
         }
 
-        public NVZ<T> DH() {
+        public QueryTreeNode<T> DH() {
             return parent;
         }
 
@@ -173,8 +173,8 @@ namespace bj220w {
     }
 
     /// <summary>A query-tree node that passes a visitor to its own walk (qn); DB builds its formulas.</summary>
-    internal abstract class NNV<T> : NVZ<T> {
-        protected NNV(NVZ<T> parent) : base(parent) {
+    internal abstract class NNV<T> : QueryTreeNode<T> {
+        protected NNV(QueryTreeNode<T> parent) : base(parent) {
         }
 
         /// <summary>The source of the formula builder of the query's columns.</summary>
@@ -282,18 +282,18 @@ namespace bj220w {
             }
         }
 
-        internal static VZj G(VZj left, VZj right, NOV context) {
+        internal static IEvaluatorValue G(IEvaluatorValue left, IEvaluatorValue right, NOV context) {
             if (left == null || right == null || left.cI() || right.cI()) {
-                return new VZN(null);
+                return new EvaluatorValue(null);
             }
-            return new VZN(System.Convert.ToDecimal(left.cY()) + System.Convert.ToDecimal(right.cY()));
+            return new EvaluatorValue(System.Convert.ToDecimal(left.cY()) + System.Convert.ToDecimal(right.cY()));
         }
 
-        internal static VZj t(VZj value, int divisor) {
+        internal static IEvaluatorValue t(IEvaluatorValue value, int divisor) {
             if (value == null || value.cI()) {
-                return new VZN(null);
+                return new EvaluatorValue(null);
             }
-            return new VZN(System.Convert.ToDecimal(value.cY()) / divisor);
+            return new EvaluatorValue(System.Convert.ToDecimal(value.cY()) / divisor);
         }
     }
 }

@@ -14,15 +14,15 @@ namespace bj220w {
     /// Password) sign the request (Basic).
     /// </summary>
     internal sealed class JiraService : ProxyIDataAccess {
-        private readonly ED connection;
+        private readonly DataConnectionBase connection;
 
-        public JiraService(ED connection) : base(connection, null) {
+        public JiraService(DataConnectionBase connection) : base(connection, null) {
             this.connection = connection;
         }
 
         /// <summary>The part's chain of data-access layers over this service, for a connection.</summary>
         internal static IDataAccess Chain(Jira connection) {
-            IDataAccess access = new Oyj(connection, new OVy(connection, new OOc(connection, new JiraQueryExecutor(connection, new JiraService(connection)))));
+            IDataAccess access = new LinkFilterDataAccess(connection, new OVy(connection, new OOc(connection, new JiraQueryExecutor(connection, new JiraService(connection)))));
             connection.SetDataAccess(access);
             return access;
         }
@@ -109,20 +109,20 @@ namespace bj220w {
             if (sql.GetStatementType() != StatementType.INSERT && (key == null || key.GetOperator() != ComparisonType.EQUAL || !JiraTables.IsOneOf(key.GetResolvedLeftName(), "Key", "Id") || !(key.GetRight() is SqlValueExpression))) {
                 throw new uT("JiraService", "An UPDATE or DELETE of " + table.Name + " takes one row by its key: WHERE Key = value (or Id = value), and no other condition.");
             }
-            NZu executor = sql.GetStatementType() == StatementType.INSERT ? (NZu)new InsertExecutor() : new UpdateDeleteExecutor();
+            OperationExecutor executor = sql.GetStatementType() == StatementType.INSERT ? (OperationExecutor)new InsertExecutor() : new UpdateDeleteExecutor();
             executor.I = table.Name;
             executor.h = "rest/api/2/";
             executor.L = Builder(table, sql);
-            executor.V = new NLB();
-            executor.b = new VBA<NLB>();
+            executor.V = new ValueRow();
+            executor.b = new VBA<ValueRow>();
             OperationRunner runner = new OperationRunner();
             runner.connection = connection;
             runner.service = this;
-            VgA task = new VgA(runner, new NWc(), executor, null);
+            EagerPagedIteratorStrategy task = new EagerPagedIteratorStrategy(runner, new NWc(), executor, null);
             task.xP();
             List<object[]> rows = new List<object[]>();
             ColumnInfo[] columns = connection.GetColumns(null, null, table.Name);
-            foreach (NLB answer in task.xl()) {
+            foreach (ValueRow answer in task.xl()) {
                 object[] row = new object[table.Columns.Length];
                 for (int i = 0; i < row.Length; i++) {
                     row[i] = RowFilter.Typed(answer.Hn(table.Columns[i][1]), columns[i].GetDataType());

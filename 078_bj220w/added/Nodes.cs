@@ -7,21 +7,21 @@ namespace bj220w {
     /// A value of the part's evaluator: cI tells whether it is null, cY gives the value, cZ its data type, ec
     /// compares it with another value.
     /// </summary>
-    internal partial interface VZj {
+    internal partial interface IEvaluatorValue {
         bool cI();
         object cY();
         int cZ();
-        int ec(VZj other, NOV context);
+        int ec(IEvaluatorValue other, NOV context);
     }
 
     /// <summary>
     /// A node of the evaluator's expression tree: Mv is its parent, Mg its children, eM replaces a child (or adds
     /// one when the old child is null), Mo its label.
     /// </summary>
-    internal partial interface VZy {
+    internal partial interface IExpressionNode {
         bool eD(VZR child, Njj collector);
         void eM(VZR oldChild, VZR newChild);
-        void eM(VZR oldChild, VZy newChild);
+        void eM(VZR oldChild, IExpressionNode newChild);
         bool MB();
         bool Mc();
         bool Me();
@@ -34,34 +34,34 @@ namespace bj220w {
         VBA<VZR> Mg();
         string MH();
         void Ms();
-        VZy Mv();
+        IExpressionNode Mv();
         bool Mx();
         bool MD();
     }
 
     /// <summary>A node that stands as a child in the expression tree.</summary>
-    internal partial interface VZR : VZy {
+    internal partial interface VZR : IExpressionNode {
     }
 
     /// <summary>
     /// The base of the evaluator's nodes: a label and a parent. cs gives the node's value for a row (through cn),
     /// eq its column description (through eA).
     /// </summary>
-    internal abstract partial class VZu : VZR, VZj {
+    internal abstract partial class EvaluatorNodeBase : VZR, IEvaluatorValue {
         private readonly string label;
-        private VZy parent;
+        private IExpressionNode parent;
 
-        protected VZu(string label, VZy parent) {
+        protected EvaluatorNodeBase(string label, IExpressionNode parent) {
             this.label = label;
             this.parent = parent;
         }
 
         public abstract VBA<VZR> Mg();
         protected abstract ColumnInfo eA(int index, int dataType);
-        protected abstract VZj cn(VZI row);
+        protected abstract IEvaluatorValue cn(VZI row);
         public abstract void eM(VZR oldChild, VZR newChild);
         public abstract void cj(Njj collector);
-        public abstract VZj cP(VZI row);
+        public abstract IEvaluatorValue cP(VZI row);
         public abstract bool MB();
         public abstract bool MM();
         public abstract bool Mq();
@@ -71,9 +71,9 @@ namespace bj220w {
         public abstract string MH();
         public abstract int MW();
         public abstract int Mf();
-        public abstract VZy[] MR();
+        public abstract IExpressionNode[] MR();
 
-        public virtual VZj cs(VZI row) {
+        public virtual IEvaluatorValue cs(VZI row) {
             return cn(row);
         }
 
@@ -85,11 +85,11 @@ namespace bj220w {
             return label;
         }
 
-        public virtual VZy Mv() {
+        public virtual IExpressionNode Mv() {
             return parent;
         }
 
-        public virtual void Mn(VZy newParent) {
+        public virtual void Mn(IExpressionNode newParent) {
             parent = newParent;
         }
 
@@ -132,7 +132,7 @@ namespace bj220w {
             return 0;
         }
 
-        public virtual int ec(VZj other, NOV context) {
+        public virtual int ec(IEvaluatorValue other, NOV context) {
             return Equals(cY(), other == null ? null : other.cY()) ? 0 : -1;
         }
 
@@ -152,10 +152,10 @@ namespace bj220w {
     }
 
     /// <summary>The base of the nodes that copy themselves (Do): Q is the alias of a node with no table.</summary>
-    internal abstract partial class Njg : VZu {
+    internal abstract partial class Njg : EvaluatorNodeBase {
         public const string Q = "";
 
-        protected Njg(string label, VZy parent) : base(label, parent) {
+        protected Njg(string label, IExpressionNode parent) : base(label, parent) {
         }
 
         protected abstract Njg Do();
@@ -165,7 +165,7 @@ namespace bj220w {
     /// A column of a query in the evaluator: its expression, alias, table and name; qT is its ordinal in the row,
     /// cs reads its value from a row at that ordinal.
     /// </summary>
-    internal abstract partial class NjR : Njg {
+    internal abstract partial class QueryColumnNode : Njg {
         private SqlExpression expression;
         private SqlExpression source;
         private string alias;
@@ -176,9 +176,9 @@ namespace bj220w {
         private ColumnInfo columnInfo;
         private SelectBinder.CM.CF field;
         private bool hidden;
-        private NjR matched;
+        private QueryColumnNode matched;
 
-        protected NjR(SqlExpression expression, SqlExpression source, string alias, SqlTable table, string name, string tableAlias, VZy parent) : base(name, parent) {
+        protected QueryColumnNode(SqlExpression expression, SqlExpression source, string alias, SqlTable table, string name, string tableAlias, IExpressionNode parent) : base(name, parent) {
             this.expression = expression;
             this.source = source;
             this.alias = alias;
@@ -187,7 +187,7 @@ namespace bj220w {
             this.tableAlias = tableAlias;
         }
 
-        protected NjR(NjR other) : base(other.Mo(), other.Mv()) {
+        protected QueryColumnNode(QueryColumnNode other) : base(other.Mo(), other.Mv()) {
             expression = other.expression;
             source = other.source;
             alias = other.alias;
@@ -208,8 +208,8 @@ namespace bj220w {
             return columnInfo;
         }
 
-        protected override VZj cn(VZI row) {
-            IList<VZj> values = row as IList<VZj>;
+        protected override IEvaluatorValue cn(VZI row) {
+            IList<IEvaluatorValue> values = row as IList<IEvaluatorValue>;
             return values != null && ordinal >= 0 && ordinal < values.Count ? values[ordinal] : null;
         }
 
@@ -219,7 +219,7 @@ namespace bj220w {
         public override void cj(Njj collector) {
         }
 
-        public override VZj cP(VZI row) {
+        public override IEvaluatorValue cP(VZI row) {
             return cs(row);
         }
 
@@ -260,8 +260,8 @@ namespace bj220w {
             return 1;
         }
 
-        public override VZy[] MR() {
-            return new VZy[0];
+        public override IExpressionNode[] MR() {
+            return new IExpressionNode[0];
         }
 
         public void cR(int position) {
@@ -274,21 +274,21 @@ namespace bj220w {
         }
 
         /// <summary>A copy of this column bound to the field of a table at a position.</summary>
-        public NjR eT(int position, SelectBinder.CM.CF tableField) {
-            NjR copy = qI();
+        public QueryColumnNode eT(int position, SelectBinder.CM.CF tableField) {
+            QueryColumnNode copy = qI();
             copy.ordinal = position;
             copy.field = tableField;
             return copy;
         }
 
-        public NEu MI(NEu builder) {
+        public TextBuilder MI(TextBuilder builder) {
             if (!string.IsNullOrEmpty(tableAlias)) {
                 builder.WH(tableAlias).WH(".");
             }
             return builder.WH(name);
         }
 
-        public void Mk(NjR candidate) {
+        public void Mk(QueryColumnNode candidate) {
             matched = candidate;
         }
 
@@ -308,8 +308,8 @@ namespace bj220w {
             hidden = value;
         }
 
-        public NjR qI() {
-            return (NjR)Do();
+        public QueryColumnNode qI() {
+            return (QueryColumnNode)Do();
         }
 
         public SqlExpression qn() {
@@ -340,16 +340,16 @@ namespace bj220w {
     }
 
     /// <summary>The base of the columns that are built from an expression (NNI and its kin).</summary>
-    internal partial class NjB : NjR {
+    internal partial class NjB : QueryColumnNode {
 
-        protected NjB(NjR other) : base(other) {
+        protected NjB(QueryColumnNode other) : base(other) {
         }
 
-        protected NjB(SqlExpression expression, SqlExpression source, string alias, SqlTable table, string name, string tableAlias, VZy parent) : base(expression, source, alias, table, name, tableAlias, parent) {
+        protected NjB(SqlExpression expression, SqlExpression source, string alias, SqlTable table, string name, string tableAlias, IExpressionNode parent) : base(expression, source, alias, table, name, tableAlias, parent) {
         }
 
         /// <summary>A column of a table as a node of the query.</summary>
-        public NjB(SqlColumn column, VZy parent, SqlTable sqlTable) : base(column, column, column.GetAlias(), sqlTable, column.GetColumnName(), sqlTable == null ? null : sqlTable.GetAlias() ?? sqlTable.GetName(), parent)
+        public NjB(SqlColumn column, IExpressionNode parent, SqlTable sqlTable) : base(column, column, column.GetAlias(), sqlTable, column.GetColumnName(), sqlTable == null ? null : sqlTable.GetAlias() ?? sqlTable.GetName(), parent)
         {
         }
 
@@ -358,7 +358,7 @@ namespace bj220w {
         }
 
         /// <summary>Appends a text to a builder and gives the builder back.</summary>
-        internal static NEu r(NEu builder, string text) {
+        internal static TextBuilder r(TextBuilder builder, string text) {
             return builder.WH(text);
         }
 
@@ -372,15 +372,15 @@ namespace bj220w {
 
 namespace bj220w {
     /// <summary>A value of the evaluator: the value, its data type (0 when not given) and the options it came with.</summary>
-    internal sealed class VZN : VZj {
+    internal sealed class EvaluatorValue : IEvaluatorValue {
         private readonly object value;
         private readonly int type;
         private readonly object options;
 
-        public VZN(object value) : this(value, 0, null) {
+        public EvaluatorValue(object value) : this(value, 0, null) {
         }
 
-        public VZN(object value, int type, object options) {
+        public EvaluatorValue(object value, int type, object options) {
             this.value = value;
             this.type = type;
             this.options = options;
@@ -399,7 +399,7 @@ namespace bj220w {
         }
 
         /// <summary>Compares the values: null first, then numbers by value, then text without regard to case.</summary>
-        public int ec(VZj other, NOV context) {
+        public int ec(IEvaluatorValue other, NOV context) {
             object right = other == null ? null : other.cY();
             if (cI() || right == null) {
                 return cI() ? (right == null ? 0 : -1) : 1;
@@ -414,11 +414,11 @@ namespace bj220w {
     }
 
     /// <summary>A named key of a group (its name and value); keys compare by their value.</summary>
-    internal class VZc : VZs, VZj {
+    internal class GroupKey : VZs, IEvaluatorValue {
         private readonly string name;
         private readonly object value;
 
-        public VZc(string name, object value) {
+        public GroupKey(string name, object value) {
             this.name = name;
             this.value = value;
         }
@@ -435,12 +435,12 @@ namespace bj220w {
             return 0;
         }
 
-        public int ec(VZj other, NOV context) {
-            return new VZN(value).ec(other, context);
+        public int ec(IEvaluatorValue other, NOV context) {
+            return new EvaluatorValue(value).ec(other, context);
         }
 
         public int ej<NNT>(NNT right, NOV context) where NNT : VZm {
-            VZj other = right as VZj;
+            IEvaluatorValue other = right as IEvaluatorValue;
             return other == null ? 1 : ec(other, context);
         }
 
@@ -450,19 +450,19 @@ namespace bj220w {
     }
 
     /// <summary>A column of an outer query that a correlated sub-query refers to (L is the column).</summary>
-    internal class NjW : NjB {
-        private readonly NjR reference;
+    internal class OuterColumnReference : NjB {
+        private readonly QueryColumnNode reference;
 
-        public NjW(NjR reference) : base(reference) {
+        public OuterColumnReference(QueryColumnNode reference) : base(reference) {
             this.reference = reference;
         }
 
-        public NjR L() {
+        public QueryColumnNode L() {
             return reference;
         }
 
         protected override Njg Do() {
-            return new NjW(reference);
+            return new OuterColumnReference(reference);
         }
     }
 }
@@ -472,21 +472,21 @@ namespace bj220w {
     /// The keys of a GROUP BY or ORDER BY node: their nodes (Mg), the directions and null orders of the order,
     /// and a row's key value (K, cs: the keys' values of the row joined into one value).
     /// </summary>
-    internal sealed class VZK {
+    internal sealed class GroupOrderKeys {
         private readonly VBA<VZR> keys = new VBA<VZR>();
         private readonly bool grouped;
-        private readonly NND owner;
+        private readonly OrderGroupNode owner;
         private int[] directions = new int[0];
         private int[] nullOrders = new int[0];
         private NNp comparer;
 
-        private VZK(bool grouped, NND owner) {
+        private GroupOrderKeys(bool grouped, OrderGroupNode owner) {
             this.grouped = grouped;
             this.owner = owner;
         }
 
-        internal static VZK w(bool grouped, string label, NND owner, object first, object second) {
-            return new VZK(grouped, owner);
+        internal static GroupOrderKeys w(bool grouped, string label, OrderGroupNode owner, object first, object second) {
+            return new GroupOrderKeys(grouped, owner);
         }
 
         internal void a(int[] directions, int[] nullOrders) {
@@ -496,7 +496,7 @@ namespace bj220w {
 
         internal void cj(Njj collector) {
             foreach (VZR key in keys) {
-                VZu node = key as VZu;
+                EvaluatorNodeBase node = key as EvaluatorNodeBase;
                 if (node != null) {
                     node.cj(collector);
                 }
@@ -507,21 +507,21 @@ namespace bj220w {
             return keys.Size();
         }
 
-        internal VZj uH(int index) {
-            return keys.Get(index) as VZj;
+        internal IEvaluatorValue uH(int index) {
+            return keys.Get(index) as IEvaluatorValue;
         }
 
-        internal VZj K(VZI row) {
+        internal IEvaluatorValue K(VZI row) {
             System.Text.StringBuilder key = new System.Text.StringBuilder();
             foreach (VZR node in keys) {
-                VZu value = node as VZu;
-                VZj cell = value == null ? null : value.cs(row);
+                EvaluatorNodeBase value = node as EvaluatorNodeBase;
+                IEvaluatorValue cell = value == null ? null : value.cs(row);
                 key.Append(cell == null || cell.cI() ? "" : System.Convert.ToString(cell.cY(), System.Globalization.CultureInfo.InvariantCulture)).Append('\u0001');
             }
-            return new VZN(key.ToString());
+            return new EvaluatorValue(key.ToString());
         }
 
-        internal VZj cs(VZI row) {
+        internal IEvaluatorValue cs(VZI row) {
             return K(row);
         }
 
@@ -535,11 +535,11 @@ namespace bj220w {
         }
 
         internal ColumnInfo eq(int index, int dataType) {
-            VZu node = keys.Get(index) as VZu;
+            EvaluatorNodeBase node = keys.Get(index) as EvaluatorNodeBase;
             return node == null ? null : node.eq(index, dataType);
         }
 
-        internal void J(int index, VZj moved) {
+        internal void J(int index, IEvaluatorValue moved) {
             keys.Insert(index, (VZR)moved);
         }
 
@@ -555,8 +555,8 @@ namespace bj220w {
             return keys;
         }
 
-        internal VZy[] MR() {
-            VZy[] nodes = new VZy[keys.Size()];
+        internal IExpressionNode[] MR() {
+            IExpressionNode[] nodes = new IExpressionNode[keys.Size()];
             for (int i = 0; i < nodes.Length; i++) {
                 nodes[i] = keys.Get(i);
             }

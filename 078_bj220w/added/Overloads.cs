@@ -15,7 +15,7 @@ namespace bj220w {
 
     internal static partial class gV {
         /// <summary>The part's error of a function: the function's name as its source and the formatted message.</summary>
-        internal static uT K(VAL y, string function, string message, object[] args) {
+        internal static uT K(FunctionErrors y, string function, string message, object[] args) {
             return new uT(function, K(y, message, args));
         }
     }
@@ -55,7 +55,7 @@ namespace bj220w {
         private bool done;
     }
 
-    internal abstract partial class NZI {
+    internal abstract partial class RequestBuilderBase {
         /// <summary>The table's information (from the table catalog).</summary>
         public void E(object tableInfo) {
             T = tableInfo;
@@ -76,8 +76,8 @@ namespace bj220w {
         private Njj collector;
     }
 
-    internal abstract partial class VZu {
-        public void eM(VZR oldChild, VZy newChild) {
+    internal abstract partial class EvaluatorNodeBase {
+        public void eM(VZR oldChild, IExpressionNode newChild) {
             eM(oldChild, newChild as VZR);
         }
     }

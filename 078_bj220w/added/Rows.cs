@@ -6,8 +6,8 @@ namespace bj220w {
     /// <summary>
     /// A map of values by name (names without regard to case): y puts, G reads, t counts, C walks the names.
     /// </summary>
-    internal class NDK : System.Collections.Hashtable {
-        public NDK() : base(StringComparer.OrdinalIgnoreCase) {
+    internal class NameValueMap : System.Collections.Hashtable {
+        public NameValueMap() : base(StringComparer.OrdinalIgnoreCase) {
         }
 
         public void y(object name, object value) {
@@ -30,12 +30,12 @@ namespace bj220w {
             return Count;
         }
 
-        public NDD C() {
+        public KeyEnumerator C() {
             List<string> names = new List<string>();
             foreach (object key in Keys) {
                 names.Add(Convert.ToString(key));
             }
-            return new NDD(names);
+            return new KeyEnumerator(names);
         }
     }
 
@@ -71,7 +71,7 @@ namespace bj220w {
         }
 
         /// <summary>A row whose columns are given by a map of name to position.</summary>
-        public NLR(bool readOnly, NDK ordinals, NDI values, object extra) {
+        public NLR(bool readOnly, NameValueMap ordinals, NDI values, object extra) {
             List<ColumnInfo> columns = new List<ColumnInfo>();
             foreach (System.Collections.DictionaryEntry entry in ordinals) {
                 int ordinal = Convert.ToInt32(entry.Value);
@@ -96,7 +96,7 @@ namespace bj220w {
     /// the values of a name (0 or 1), HR removes one, cq sets one from a name and a value.
     /// </summary>
     internal sealed class NIF {
-        private readonly NDK values = new NDK();
+        private readonly NameValueMap values = new NameValueMap();
 
         public NIF() {
         }
@@ -115,7 +115,7 @@ namespace bj220w {
 
         public string Name { get; private set; }
 
-        internal NDK Values {
+        internal NameValueMap Values {
             get { return values; }
         }
 
@@ -144,13 +144,13 @@ namespace bj220w {
     /// <summary>
     /// A row of values by name: Hn reads one as text, cW sets one, HI gives the values, Hk the names.
     /// </summary>
-    internal class NLB {
-        private readonly NDK values;
+    internal class ValueRow {
+        private readonly NameValueMap values;
 
-        public NLB() : this(new NDK()) {
+        public ValueRow() : this(new NameValueMap()) {
         }
 
-        protected NLB(NDK values) {
+        protected ValueRow(NameValueMap values) {
             this.values = values;
         }
 
@@ -167,7 +167,7 @@ namespace bj220w {
             values.Put(name, value);
         }
 
-        public NDK HI() {
+        public NameValueMap HI() {
             return values;
         }
 
@@ -186,7 +186,7 @@ namespace bj220w {
     }
 
     /// <summary>A row made from an entity (its values by name); HY tells whether it may not be changed.</summary>
-    internal class NLW : NLB {
+    internal class NLW : ValueRow {
         private readonly bool readOnly;
 
         public NLW(NIF entity) : this(entity, false) {
@@ -232,10 +232,10 @@ namespace bj220w {
     /// The column map of an INSERT ... SELECT: w holds the names of the selected columns, A the target table's
     /// columns in the order of the INSERT's columns.
     /// </summary>
-    internal sealed class mj {
+    internal sealed class InsertSelectColumnMap {
         internal readonly string[] w;
 
-        public mj(mV reader, SqlCollection<SqlColumn> selectColumns, SqlCollection<SqlColumn> insertColumns, SqlTable table, IDataConnection connection) {
+        public InsertSelectColumnMap(mV reader, SqlCollection<SqlColumn> selectColumns, SqlCollection<SqlColumn> insertColumns, SqlTable table, IDataConnection connection) {
             w = new string[selectColumns == null ? 0 : selectColumns.Size()];
             for (int i = 0; i < w.Length; i++) {
                 SqlColumn column = selectColumns.Get(i);

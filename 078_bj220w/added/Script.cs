@@ -6,26 +6,26 @@ namespace bj220w {
     /// keyword's query, S the keyword's name and arguments, r closes the arguments, X ends the line, E a
     /// separator after the query).
     /// </summary>
-    internal class NgV {
+    internal class ScriptKeywordWriter {
         private readonly StringBuilder code = new StringBuilder();
 
-        public NgV h(NIL query) {
+        public ScriptKeywordWriter h(NIL query) {
             code.Append("/* query */ ");
             return this;
         }
 
-        public NgV E() {
+        public ScriptKeywordWriter E() {
             code.AppendLine();
             return this;
         }
 
-        public NgV y(string text) {
+        public ScriptKeywordWriter y(string text) {
             code.Append(text);
             return this;
         }
 
         /// <summary>Writes the keyword's name, its script name and its arguments (null ones as null).</summary>
-        public NgV S(string keyword, string name, params NXO[] arguments) {
+        public ScriptKeywordWriter S(string keyword, string name, params NXO[] arguments) {
             code.Append('"').Append(keyword).Append("\", \"").Append(name).Append('"');
             foreach (NXO argument in arguments) {
                 code.Append(", ").Append(argument == null ? "null" : "\"" + argument + "\"");
@@ -33,7 +33,7 @@ namespace bj220w {
             return this;
         }
 
-        public NgV r() {
+        public ScriptKeywordWriter r() {
             return this;
         }
 
@@ -47,7 +47,7 @@ namespace bj220w {
     }
 
     /// <summary>A code generator that only writes a comment line for a keyword (L).</summary>
-    internal class Ngj : NgV {
+    internal class Ngj : ScriptKeywordWriter {
         public void L(string text) {
             y("' ").y(text).X();
         }

@@ -6,18 +6,18 @@ namespace bj220w {
     /// The part's text builder: WH appends (and gives itself back), K is the length, cl inserts at a position,
     /// E reverses the text.
     /// </summary>
-    internal sealed class NEu {
+    internal sealed class TextBuilder {
         private readonly StringBuilder text;
 
-        public NEu() {
+        public TextBuilder() {
             text = new StringBuilder();
         }
 
-        public NEu(string value) {
+        public TextBuilder(string value) {
             text = new StringBuilder(value);
         }
 
-        public NEu WH(object value) {
+        public TextBuilder WH(object value) {
             text.Append(value);
             return this;
         }
@@ -26,12 +26,12 @@ namespace bj220w {
             return text.Length;
         }
 
-        public NEu cl(int index, string value) {
+        public TextBuilder cl(int index, string value) {
             text.Insert(index, value);
             return this;
         }
 
-        public NEu E() {
+        public TextBuilder E() {
             char[] chars = text.ToString().ToCharArray();
             Array.Reverse(chars);
             text.Length = 0;
@@ -48,7 +48,7 @@ namespace bj220w {
     /// Name helpers: X compares two names without regard to case (null only equals null), V tells whether a
     /// name is null or empty.
     /// </summary>
-    internal static class NRX {
+    internal static class NameHelper {
         public static bool X(string left, string right) {
             return string.Equals(left, right, StringComparison.OrdinalIgnoreCase);
         }
@@ -67,7 +67,7 @@ namespace bj220w {
     /// Text helpers: Q compares without regard to case, K and w take a part of a text from a position (w for a
     /// length), L splits a text at a separator.
     /// </summary>
-    internal static class NEV {
+    internal static class TextHelper {
         public static bool Q(string left, string right) {
             return string.Equals(left, right, StringComparison.OrdinalIgnoreCase);
         }

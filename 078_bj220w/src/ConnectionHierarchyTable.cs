@@ -26,9 +26,9 @@ namespace bj220w {
             bhm[ConnectionHierarchyTable.r] = K(ConnectionHierarchyTable.r, "Definition", 20000);
             base.un();
         }
-        public override VBA<NLB> gx(EvdeFen.Sql.IDataAccess dataAccess, EvdeFen.Sql.SqlQueryStatement query, EvdeFen.Sql.QueryParameterCollection parameters) {
+        public override VBA<ValueRow> gx(EvdeFen.Sql.IDataAccess dataAccess, EvdeFen.Sql.SqlQueryStatement query, EvdeFen.Sql.QueryParameterCollection parameters) {
             string context = h(query, "Context", parameters);
-            VBA<NLB> rows = new VBA<NLB>();
+            VBA<ValueRow> rows = new VBA<ValueRow>();
             for (int i = 0; i < ConnectionHierarchyTable.e.Length; i++) {
                 string name = ConnectionHierarchyTable.e[i];
                 // With no Context criterion every context is returned; otherwise only the ones
@@ -48,7 +48,7 @@ namespace bj220w {
                     row.r(bhm.Length);
                     row.i(ConnectionHierarchyTable.K, name);
                     row.i(ConnectionHierarchyTable.r, definition);
-                    NLB record = new NLW(new NIF("", new NLR(false, T, row, null)), true);
+                    ValueRow record = new NLW(new NIF("", new NLR(false, T, row, null)), true);
                     rows.Add(record);
                 }
             }

@@ -19,17 +19,17 @@ namespace bj220w
     /// <summary>
     /// The set of all columns used in the query.
     /// </summary>
-    private VBA<VZy> queryColumns;
+    private VBA<IExpressionNode> queryColumns;
 
     /// <summary>
     /// The external result objects.
     /// </summary>
-    private VBA<VZy> externalResults = new VBA<VZy>();
+    private VBA<IExpressionNode> externalResults = new VBA<IExpressionNode>();
 
     /// <summary>
     /// The external result objects owned by an outer query.
     /// </summary>
-    private VBA<VZy> outerResults = new VBA<VZy>();
+    private VBA<IExpressionNode> outerResults = new VBA<IExpressionNode>();
 
     /// <summary>
     /// Represents whether result objects owned by an outer query are collected.
@@ -79,7 +79,7 @@ namespace bj220w
     /// <summary>
     /// The list of all column references.
     /// </summary>
-    private VBA<NjR> columnReferences;
+    private VBA<QueryColumnNode> columnReferences;
 
     /// <summary>
     /// The column list specified by the user.
@@ -106,15 +106,15 @@ namespace bj220w
     /// <param name="markUnused">A boolean value that describes whether columns not used on the remote data source are marked.</param>
     private void InitializeReferences(bool markUnused)
     {
-      VBA<NjR> references = new VBA<NjR>();
+      VBA<QueryColumnNode> references = new VBA<QueryColumnNode>();
       System.Collections.Generic.HashSet<string> remoteKeys = markUnused ? new System.Collections.Generic.HashSet<string>() : null;
       int index = 0;
       // The index walks the sorted query columns. InitializeReferences treats the first
       // remoteColumnCount entries as the remote ones, so remoteKeys is filled only from those.
-      using (NDF<VZy> columnEnum = queryColumns.X()) while (columnEnum.MoveNext())
+      using (SnapshotEnumerator<IExpressionNode> columnEnum = queryColumns.X()) while (columnEnum.MoveNext())
       {
-        VZy column = columnEnum.Current;
-        VBA<NjR> found = CollectColumns(column);
+        IExpressionNode column = columnEnum.Current;
+        VBA<QueryColumnNode> found = CollectColumns(column);
         references.Q(found);
 
         if (!markUnused)
@@ -123,9 +123,9 @@ namespace bj220w
         }
         else
         {
-          using(NDF<NjR> foundEnum = found.X()) while (foundEnum.MoveNext())
+          using(SnapshotEnumerator<QueryColumnNode> foundEnum = found.X()) while (foundEnum.MoveNext())
           {
-		    NjR reference = foundEnum.Current;
+		    QueryColumnNode reference = foundEnum.Current;
 			EvdeFen.Sql.SqlExpression expression = reference.qn();
 			if (!(expression is EvdeFen.Sql.SqlColumn))
 			{
@@ -161,37 +161,37 @@ namespace bj220w
 
       // Only the first external and the first outer result are walked. qc puts the root at index
       // 0, and its subtree already contains the flattened entries that follow it.
-      VBA<NjR> external = new VBA<NjR>();
+      VBA<QueryColumnNode> external = new VBA<QueryColumnNode>();
       // The first result object is the root; its subtree holds the others.
-      using (NDF<VZy> resultEnum = externalResults.X())
+      using (SnapshotEnumerator<IExpressionNode> resultEnum = externalResults.X())
       {
         if (resultEnum.MoveNext())
         {
-          VZy root = resultEnum.Current;
+          IExpressionNode root = resultEnum.Current;
           external.Q(CollectColumns(root));
         }
       }
 
-      using (NDF<VZy> resultEnum = outerResults.X())
+      using (SnapshotEnumerator<IExpressionNode> resultEnum = outerResults.X())
       {
         if (resultEnum.MoveNext())
         {
-          VZy root = resultEnum.Current;
+          IExpressionNode root = resultEnum.Current;
           external.Q(CollectColumns(root));
         }
       }
 
-      using(NDF<NjR> externalEnum = external.X()) while (externalEnum.MoveNext())
+      using(SnapshotEnumerator<QueryColumnNode> externalEnum = external.X()) while (externalEnum.MoveNext())
       {
-        NjR reference = externalEnum.Current;
+        QueryColumnNode reference = externalEnum.Current;
         references.Add(reference);
       }
 
-      // cj(this) is called for every reference with MB set, except NNX references.
-      using(NDF<NjR> referenceEnum = references.X()) while (referenceEnum.MoveNext())
+      // cj(this) is called for every reference with MB set, except SubqueryNode references.
+      using(SnapshotEnumerator<QueryColumnNode> referenceEnum = references.X()) while (referenceEnum.MoveNext())
       {
-        NjR reference = referenceEnum.Current;
-        if (reference.MB() && !(reference is NNX))
+        QueryColumnNode reference = referenceEnum.Current;
+        if (reference.MB() && !(reference is SubqueryNode))
         {
           reference.cj(this);
         }
@@ -204,12 +204,12 @@ namespace bj220w
     /// Flattens the given expression list into its leaf expressions.
     /// </summary>
     /// <param name="expressions">a collection of expressions.</param>
-    private VBA<VZy> Flatten(VBA<VZR> expressions)
+    private VBA<IExpressionNode> Flatten(VBA<VZR> expressions)
     {
-      VBA<VZy> flattened = new VBA<VZy>();
-      using (NDF<VZR> expressionEnum = expressions.X()) while (expressionEnum.MoveNext())
+      VBA<IExpressionNode> flattened = new VBA<IExpressionNode>();
+      using (SnapshotEnumerator<VZR> expressionEnum = expressions.X()) while (expressionEnum.MoveNext())
       {
-        VZy expression = expressionEnum.Current;
+        IExpressionNode expression = expressionEnum.Current;
 	    // VZg nodes are kept whole without descending into them. Other nodes are replaced by their
 	    // leaves, in depth-first order.
 	    if (expression is VZg)
@@ -230,15 +230,14 @@ namespace bj220w
         }
       }
 
-      VBA<VZy> result = flattened;
-      return result;
+      return flattened;
     }
 
     /// <summary>
     /// Determine whether a expression tree participates in the query schema.
     /// </summary>
     /// <param name="node">an expression.</param>
-    private bool IsSchemaExpression(VZy node)
+    private bool IsSchemaExpression(IExpressionNode node)
     {
       // Mv is followed to the topmost node; only that root decides whether the tree is a schema
       // expression.
@@ -247,7 +246,7 @@ namespace bj220w
         node = node.Mv();
       }
 
-      bool isSchema = node is NNh;
+      bool isSchema = node is CorrelatedSubquery;
       return isSchema;
     }
 
@@ -262,7 +261,7 @@ namespace bj220w
         using(EvdeFen.Sql.SqlCollectionEnum<EvdeFen.Sql.SqlColumn> columnEnum = targetColumns.GetEnumerator()) while (columnEnum.MoveNext())
         {
           EvdeFen.Sql.SqlColumn column = columnEnum.Current;
-          if (NRX.X(alias, column.GetAlias()))
+          if (NameHelper.X(alias, column.GetAlias()))
           {
             return true;
           }
@@ -283,24 +282,24 @@ namespace bj220w
     /// <param name="node">an object being decomposed into columns.</param>
     /// <param name="table">a table associated to a server query.</param>
     /// <param name="offset">the ordinal offset of the columns.</param>
-    private VBA<NjR> ResolveColumns(bool analyzed, bool qualified, NjI<string, VBA<EvdeFen.Sql.ColumnInfo>> columnsByName, EvdeFen.Sql.ColumnInfo[] columnInfos, VZy node, EvdeFen.Sql.SqlTable table, int offset)
+    private VBA<QueryColumnNode> ResolveColumns(bool analyzed, bool qualified, NjI<string, VBA<EvdeFen.Sql.ColumnInfo>> columnsByName, EvdeFen.Sql.ColumnInfo[] columnInfos, IExpressionNode node, EvdeFen.Sql.SqlTable table, int offset)
     {
       // Children are resolved first, and each wildcard child is replaced in its parent through eM,
       // one call per expanded column. A non-null list is returned only when this node is a "*"
       // reference on the given table; all other paths return null.
       VBA<VZR> children = node.Mg();
-      VBA<NjR> expanded = null;
+      VBA<QueryColumnNode> expanded = null;
       if (children != null)
       {
-        using(NDF<VZR> childEnum = children.X()) while (childEnum.MoveNext())
+        using(SnapshotEnumerator<VZR> childEnum = children.X()) while (childEnum.MoveNext())
         {
           VZR child = childEnum.Current;
           expanded = ResolveColumns(analyzed, qualified, columnsByName, columnInfos, child, table, offset);
           if (expanded != null)
           {
-            using(NDF<NjR> expandedEnum = expanded.X()) while (expandedEnum.MoveNext())
+            using(SnapshotEnumerator<QueryColumnNode> expandedEnum = expanded.X()) while (expandedEnum.MoveNext())
             {
-              NjR column = expandedEnum.Current;
+              QueryColumnNode column = expandedEnum.Current;
               node.eM(child, column);
             }
             expanded = null;
@@ -308,30 +307,30 @@ namespace bj220w
         }
       }
 
-      if (node is NjR)
+      if (node is QueryColumnNode)
       {
-        NjR reference = (NjR)node;
+        QueryColumnNode reference = (QueryColumnNode)node;
         bool bySchema = IsSchemaExpression(node);
         // Schema expressions are matched on table name, all others on table alias. A reference for
         // a different table returns null here, so it is neither resolved nor reported as unknown
         // for this table.
         string referenceTable = bySchema ? reference.qs().GetName() : reference.qs().GetAlias();
         string tableName = bySchema ? table.GetName() : table.GetAlias();
-        if (!NRX.X(referenceTable, tableName))
+        if (!NameHelper.X(referenceTable, tableName))
         {
           return null;
         }
 
         bool resolved = false;
-        if (NRX.X(reference.qP(), "*"))
+        if (NameHelper.X(reference.qP(), "*"))
         {
-          expanded = new VBA<NjR>();
+          expanded = new VBA<QueryColumnNode>();
           resolved = true;
           foreach (EvdeFen.Sql.ColumnInfo info in columnInfos)
           {
             // When qualified, the wildcard expands only to metadata whose table alias equals this
             // table's alias.
-            if (qualified && !(NRX.X(info.GetTableAlias(), table.GetAlias())))
+            if (qualified && !(NameHelper.X(info.GetTableAlias(), table.GetAlias())))
             {
               continue;
             }
@@ -343,7 +342,7 @@ namespace bj220w
               continue;
             }
 
-            NjR copy = reference.qI();
+            QueryColumnNode copy = reference.qI();
             expanded.Add(copy);
             // The ordinal is shifted by offset. For example, offset 10 and metadata ordinal 3 give
             // 13.
@@ -361,7 +360,7 @@ namespace bj220w
           {
             foreach (EvdeFen.Sql.ColumnInfo info in columnInfos)
             {
-              if (NRX.X(info.GetColumnAlias(), reference.MA()))
+              if (NameHelper.X(info.GetColumnAlias(), reference.MA()))
               {
                 match = info;
                 break;
@@ -401,11 +400,11 @@ namespace bj220w
         }
 
         // A reference on a matching table that stays unresolved throws, unless MP is set. The
-        // message uses "table.column", or just the column when NRX.V holds for the table part.
+        // message uses "table.column", or just the column when NameHelper.V holds for the table part.
         if (!resolved && !((VZR)reference).MP())
         {
           string name = node.MH();
-          name = NRX.V(name) ? node.Mo() : name + "." + node.Mo();
+          name = NameHelper.V(name) ? node.Mo() : name + "." + node.Mo();
           throw new System.Exception("Column or function '" + name + "' is not recognized");
         }
       }
@@ -464,13 +463,13 @@ namespace bj220w
     /// </summary>
     /// <param name="table">the query table.</param>
     /// <param name="tables">a table list that receives the tables of the query.</param>
-    private NjI<EvdeFen.Sql.SqlTable, VBA<NjR>> GroupReferencesByTable(EvdeFen.Sql.SqlTable table, VBA<EvdeFen.Sql.SqlTable> tables)
+    private NjI<EvdeFen.Sql.SqlTable, VBA<QueryColumnNode>> GroupReferencesByTable(EvdeFen.Sql.SqlTable table, VBA<EvdeFen.Sql.SqlTable> tables)
     {
       // For a plain table, the group is the unique references for its alias.
-      NjI<EvdeFen.Sql.SqlTable, VBA<NjR>> grouped = new NjI<EvdeFen.Sql.SqlTable, VBA<NjR>>();
+      NjI<EvdeFen.Sql.SqlTable, VBA<QueryColumnNode>> grouped = new NjI<EvdeFen.Sql.SqlTable, VBA<QueryColumnNode>>();
       if (!table.IsNestedJoinTable())
       {
-        VBA<NjR> references = MM(table.GetAlias());
+        VBA<QueryColumnNode> references = MM(table.GetAlias());
 
         grouped.eZ(table, references);
         tables.Add(table);
@@ -480,14 +479,14 @@ namespace bj220w
         // For a nested join, all unique references are handed out to the joined tables in order. A
         // reference leaves the pool once claimed, so it lands in at most one table. References
         // matching no table are dropped.
-        VBA<NjR> remaining = MM(null);
+        VBA<QueryColumnNode> remaining = MM(null);
 
         VBA<EvdeFen.Sql.SqlTable> joinedTables = SelectBinder.N(table);
-        using(NDF<EvdeFen.Sql.SqlTable> tableEnum = joinedTables.X()) while (tableEnum.MoveNext())
+        using(SnapshotEnumerator<EvdeFen.Sql.SqlTable> tableEnum = joinedTables.X()) while (tableEnum.MoveNext())
         {
           EvdeFen.Sql.SqlTable joinedTable = tableEnum.Current;
           string alias = joinedTable.GetAlias();
-          VBA<NjR> references = new VBA<NjR>();
+          VBA<QueryColumnNode> references = new VBA<QueryColumnNode>();
           grouped.eZ(joinedTable, references);
           tables.Add(joinedTable);
 
@@ -495,8 +494,8 @@ namespace bj220w
           // item into the current slot.
           for (int index = 0; index < remaining.cR(); )
           {
-            NjR reference = remaining.uH(index);
-            if (NEV.Q(alias, reference.MH()))
+            QueryColumnNode reference = remaining.uH(index);
+            if (TextHelper.Q(alias, reference.MH()))
             {
               remaining.RemoveAt(index);
               references.Add(reference);
@@ -553,25 +552,25 @@ namespace bj220w
     /// <param name="columnsByName">column metadata indexed by name.</param>
     /// <param name="columnInfos">array of aggregated database column metadata.</param>
     /// <param name="offset">the ordinal offset of the columns.</param>
-    private void ExpandColumns(VBA<VZy> columns, bool analyzed, bool qualified, VBA<EvdeFen.Sql.SqlTable> tables, NjI<string, VBA<EvdeFen.Sql.ColumnInfo>> columnsByName, EvdeFen.Sql.ColumnInfo[] columnInfos, int offset)
+    private void ExpandColumns(VBA<IExpressionNode> columns, bool analyzed, bool qualified, VBA<EvdeFen.Sql.SqlTable> tables, NjI<string, VBA<EvdeFen.Sql.ColumnInfo>> columnsByName, EvdeFen.Sql.ColumnInfo[] columnInfos, int offset)
     {
       // A resolved "*" is replaced in place by its expansion, and index skips the inserted items.
       // For example, "*" becoming 5 columns removes 1 and inserts 5, so index and
       // remoteColumnCount both grow by 4.
       for (int index = 0; index < columns.cR(); index++)
       {
-        VZy column = columns.uH(index);
-        using(NDF<EvdeFen.Sql.SqlTable> tableEnum = tables.X()) while (tableEnum.MoveNext())
+        IExpressionNode column = columns.uH(index);
+        using(SnapshotEnumerator<EvdeFen.Sql.SqlTable> tableEnum = tables.X()) while (tableEnum.MoveNext())
         {
           EvdeFen.Sql.SqlTable table = tableEnum.Current;
-          VBA<NjR> expanded = ResolveColumns(analyzed, qualified, columnsByName, columnInfos, column, table, offset);
+          VBA<QueryColumnNode> expanded = ResolveColumns(analyzed, qualified, columnsByName, columnInfos, column, table, offset);
           if (expanded != null && expanded.cR() > 0)
           {
             columns.RemoveAt(index);
             int position = index;
-            using(NDF<NjR> expandedEnum = expanded.X()) while (expandedEnum.MoveNext())
+            using(SnapshotEnumerator<QueryColumnNode> expandedEnum = expanded.X()) while (expandedEnum.MoveNext())
             {
-              NjR item = expandedEnum.Current;
+              QueryColumnNode item = expandedEnum.Current;
               columns.J(position++, item);
             }
             int added = -1 + expanded.cR();
@@ -584,32 +583,32 @@ namespace bj220w
       // External results, outer results and server controller columns are resolved against each
       // table so their references get ordinals too. Their return values are not spliced into any
       // list.
-      using(NDF<EvdeFen.Sql.SqlTable> tableEnum = tables.X()) while (tableEnum.MoveNext())
+      using(SnapshotEnumerator<EvdeFen.Sql.SqlTable> tableEnum = tables.X()) while (tableEnum.MoveNext())
       {
         EvdeFen.Sql.SqlTable table = tableEnum.Current;
-        using(NDF<VZy> resultEnum = externalResults.X())
+        using(SnapshotEnumerator<IExpressionNode> resultEnum = externalResults.X())
         {
           if (resultEnum.MoveNext())
           {
-            VZy result = resultEnum.Current;
+            IExpressionNode result = resultEnum.Current;
             ResolveColumns(analyzed, qualified, columnsByName, columnInfos, result, table, offset);
           }
         }
 
-        using(NDF<VZy> resultEnum = outerResults.X())
+        using(SnapshotEnumerator<IExpressionNode> resultEnum = outerResults.X())
         {
           if (resultEnum.MoveNext())
           {
-            VZy result = resultEnum.Current;
+            IExpressionNode result = resultEnum.Current;
             ResolveColumns(analyzed, qualified, columnsByName, columnInfos, result, table, offset);
           }
         }
 
         foreach (Nju controller in serverControllers.Values)
         {
-          using(NDF<NjW> serverColumnEnum = controller.J().X()) while (serverColumnEnum.MoveNext())
+          using(SnapshotEnumerator<OuterColumnReference> serverColumnEnum = controller.J().X()) while (serverColumnEnum.MoveNext())
           {
-            NjW serverColumn = serverColumnEnum.Current;
+            OuterColumnReference serverColumn = serverColumnEnum.Current;
             ResolveColumns(analyzed, qualified, columnsByName, columnInfos, serverColumn, table, offset);
           }
         }
@@ -628,9 +627,9 @@ namespace bj220w
     {
       if (queryColumns != null)
       {
-        using(NDF<VZy> columnEnum = queryColumns.X()) while (columnEnum.MoveNext())
+        using(SnapshotEnumerator<IExpressionNode> columnEnum = queryColumns.X()) while (columnEnum.MoveNext())
         {
-          VZy column = columnEnum.Current;
+          IExpressionNode column = columnEnum.Current;
           column.Ms();
         }
 
@@ -638,9 +637,9 @@ namespace bj220w
 
       if (externalResults != null)
       {
-        using(NDF<VZy> resultEnum = externalResults.X()) while (resultEnum.MoveNext())
+        using(SnapshotEnumerator<IExpressionNode> resultEnum = externalResults.X()) while (resultEnum.MoveNext())
         {
-          VZy result = resultEnum.Current;
+          IExpressionNode result = resultEnum.Current;
           result.Ms();
         }
 
@@ -648,9 +647,9 @@ namespace bj220w
 
       if (outerResults != null)
       {
-        using(NDF<VZy> resultEnum = outerResults.X()) while (resultEnum.MoveNext())
+        using(SnapshotEnumerator<IExpressionNode> resultEnum = outerResults.X()) while (resultEnum.MoveNext())
         {
-          VZy result = resultEnum.Current;
+          IExpressionNode result = resultEnum.Current;
           result.Ms();
         }
       }
@@ -662,7 +661,7 @@ namespace bj220w
     /// Passes the query columns to the server query controller of the connection.
     /// </summary>
     /// <param name="columns">the columns used in the query.</param>
-    private void ApplyRequiredColumns(VBA<VZy> columns)
+    private void ApplyRequiredColumns(VBA<IExpressionNode> columns)
     {
       Nju controller = connection.Ac();
       if (controller != null)
@@ -700,13 +699,13 @@ namespace bj220w
     /// Traverses the expression tree recursively to detect columns and external result objects.
     /// </summary>
     /// <param name="node">a subtree node.</param>
-    private VBA<NjR> CollectColumns(VZy node)
+    private VBA<QueryColumnNode> CollectColumns(IExpressionNode node)
     {
-      VBA<NjR> columns = new VBA<NjR>();
+      VBA<QueryColumnNode> columns = new VBA<QueryColumnNode>();
       VBA<VZR> children = node.Mg();
       if (children != null)
       {
-        using(NDF<VZR> childEnum = children.X()) while (childEnum.MoveNext())
+        using(SnapshotEnumerator<VZR> childEnum = children.X()) while (childEnum.MoveNext())
         {
           VZR child = childEnum.Current;
           columns.Q(CollectColumns(child));
@@ -714,13 +713,12 @@ namespace bj220w
 
       }
 
-      if (node is NjR)
+      if (node is QueryColumnNode)
       {
-        columns.Add((NjR)node);
+        columns.Add((QueryColumnNode)node);
       }
 
-      VBA<NjR> result = columns;
-      return result;
+      return columns;
     }
 
     /// <summary>
@@ -728,7 +726,7 @@ namespace bj220w
     /// </summary>
     /// <param name="builder">the query being built.</param>
     /// <param name="table">a query table.</param>
-    private NEu AppendTable(NEu builder, EvdeFen.Sql.SqlTable table)
+    private TextBuilder AppendTable(TextBuilder builder, EvdeFen.Sql.SqlTable table)
     {
       bool qualified = false;
       if (table.GetCatalog() != null)
@@ -757,7 +755,7 @@ namespace bj220w
       }
 
       string alias = table.GetAlias();
-      if (!NRX.V(alias))
+      if (!NameHelper.V(alias))
       {
         builder.WH(" AS ");
         builder = NjB.r(builder, alias);
@@ -770,8 +768,7 @@ namespace bj220w
         builder.WH(sqlBuilder.BuildCrossApply(crossApply));
       }
 
-      NEu result = builder;
-      return result;
+      return builder;
     }
 
     /// <summary>
@@ -798,7 +795,7 @@ namespace bj220w
     /// <summary>
     /// Returns a list of all unique columns reachable from the root table.
     /// </summary>
-    public VBA<VZy> qc()
+    public VBA<IExpressionNode> qc()
     {
       // The result is computed once and cached in queryColumns. Later calls, including those from
       // MM, c, MW and es, return the same list.
@@ -807,16 +804,16 @@ namespace bj220w
         return queryColumns;
       }
 
-      VZy externalRoot = null;
-      VZy outerRoot = null;
+      IExpressionNode externalRoot = null;
+      IExpressionNode outerRoot = null;
 
-      System.Collections.Generic.HashSet<VZy> roots = new System.Collections.Generic.HashSet<VZy>();
+      System.Collections.Generic.HashSet<IExpressionNode> roots = new System.Collections.Generic.HashSet<IExpressionNode>();
       foreach (NOO source in availableColumns.Values)
       {
-        using(NDF<NjR> referenceEnum = source.As().X()) while (referenceEnum.MoveNext())
+        using(SnapshotEnumerator<QueryColumnNode> referenceEnum = source.As().X()) while (referenceEnum.MoveNext())
         {
-          NjR reference = referenceEnum.Current;
-          VZy root = reference;
+          QueryColumnNode reference = referenceEnum.Current;
+          IExpressionNode root = reference;
           while (root.Mv() != null)
           {
             root = root.Mv();
@@ -864,20 +861,20 @@ namespace bj220w
         outerResults.Insert(0, outerRoot);
       }
 
-      VBA<VZy> columns = new VBA<VZy>();
-      foreach (VZy root in roots)
+      VBA<IExpressionNode> columns = new VBA<IExpressionNode>();
+      foreach (IExpressionNode root in roots)
       {
         columns.Add(root);
       }
 
-      VZy[] sorted = columns.G(typeof(VZy));
+      IExpressionNode[] sorted = columns.G(typeof(IExpressionNode));
       // Od orders by Mf ascending, and Array.Sort is not stable, so ties may come out in any
       // order.
       System.Array.Sort(sorted, new ExpressionAnalyzer.Od());
 
       // Columns with MM, Mq or Me set are not counted as remote.
       remoteColumnCount = 0;
-      foreach (VZy column in sorted)
+      foreach (IExpressionNode column in sorted)
       {
           if (column.MM() || column.Mq() || column.Me())
           {
@@ -944,7 +941,7 @@ namespace bj220w
     /// <summary>
     /// Gets external result objects.
     /// </summary>
-    public VBA<VZy> qM()
+    public VBA<IExpressionNode> qM()
     {
       return externalResults;
     }
@@ -952,7 +949,7 @@ namespace bj220w
     /// <summary>
     /// Gets external result objects that are owned by an outer query.
     /// </summary>
-    public VBA<VZy> qq()
+    public VBA<IExpressionNode> qq()
     {
       return outerResults;
     }
@@ -1077,7 +1074,7 @@ namespace bj220w
           throw new System.Exception("The native query cannot be spotted from the SELECT statement with table-valued function");
         }
 
-        NEu nativeQuery = new NEu();
+        TextBuilder nativeQuery = new TextBuilder();
         EvdeFen.Sql.SqlValue value = values.Get(0).Evaluate();
         if (value == null || value.GetValueType() != EvdeFen.Sql.SqlValueType.STRING)
         {
@@ -1093,9 +1090,9 @@ namespace bj220w
       // Every later step walks this list, so it fixes the order in which tables contribute columns
       // to the SELECT list.
       VBA<EvdeFen.Sql.SqlTable> tables = new VBA<EvdeFen.Sql.SqlTable>();
-      NjI<EvdeFen.Sql.SqlTable, VBA<NjR>> referencesByTable = GroupReferencesByTable(table, tables);
+      NjI<EvdeFen.Sql.SqlTable, VBA<QueryColumnNode>> referencesByTable = GroupReferencesByTable(table, tables);
 
-      NEu query = new NEu();
+      TextBuilder query = new TextBuilder();
       query.WH("SELECT ");
       if (distinct)
       {
@@ -1105,7 +1102,7 @@ namespace bj220w
       // True only when no table has any column reference at all. The first wildcard table then
       // gets a minimal key-based column list in place of "*".
       bool noReferences = true;
-      using (NDF<EvdeFen.Sql.SqlTable> tableEnum = tables.X()) while (tableEnum.MoveNext())
+      using (SnapshotEnumerator<EvdeFen.Sql.SqlTable> tableEnum = tables.X()) while (tableEnum.MoveNext())
       {
         EvdeFen.Sql.SqlTable current = tableEnum.Current;
         if (referencesByTable.F(current).cR() > 0)
@@ -1116,18 +1113,18 @@ namespace bj220w
       }
 
       bool hasColumns = false;
-      using (NDF<EvdeFen.Sql.SqlTable> tableEnum = tables.X()) while(tableEnum.MoveNext())
+      using (SnapshotEnumerator<EvdeFen.Sql.SqlTable> tableEnum = tables.X()) while(tableEnum.MoveNext())
       {
         EvdeFen.Sql.SqlTable current = tableEnum.Current;
-        VBA<NjR> references = referencesByTable.F(current);
+        VBA<QueryColumnNode> references = referencesByTable.F(current);
         // A table with no references, or with any reference whose alias is "*", is selected with a
         // wildcard rather than column by column.
         bool useWildcard = references.cR() == 0;
         bool hasSpecial = false;
-        using(NDF<NjR> referenceEnum = references.X()) while (referenceEnum.MoveNext())
+        using(SnapshotEnumerator<QueryColumnNode> referenceEnum = references.X()) while (referenceEnum.MoveNext())
         {
-          NjR reference = referenceEnum.Current;
-          useWildcard = useWildcard || NRX.X(reference.MA(), "*");
+          QueryColumnNode reference = referenceEnum.Current;
+          useWildcard = useWildcard || NameHelper.X(reference.MA(), "*");
           // Server functions and pseudo-columns (MP or Ml) cannot be covered by "*", so they are
           // still listed after the wildcard.
           hasSpecial = hasSpecial || ((VZR)reference).MP() || ((VZR)reference).Ml();
@@ -1164,7 +1161,7 @@ namespace bj220w
               if(selected.Size() == 0) {
                 foreach (EvdeFen.Sql.ColumnInfo info in infos)
                 {
-                  if(!NRX.X(info.GetExtraInfo("IsPseudoColumn"), "true"))
+                  if(!NameHelper.X(info.GetExtraInfo("IsPseudoColumn"), "true"))
                   {
                     selected.Add(new EvdeFen.Sql.SqlGeneralColumn(current, info.GetColumnName()));
                     break;
@@ -1197,9 +1194,9 @@ namespace bj220w
         // Ml references are appended.
         if (!useWildcard || hasSpecial)
         {
-          using (NDF<NjR> referenceEnum = references.X()) while (referenceEnum.MoveNext())
+          using (SnapshotEnumerator<QueryColumnNode> referenceEnum = references.X()) while (referenceEnum.MoveNext())
           {
-            NjR reference = referenceEnum.Current;
+            QueryColumnNode reference = referenceEnum.Current;
             if (useWildcard && !(((VZR)reference).MP() || ((VZR)reference).Ml()))
             {
               continue;
@@ -1239,7 +1236,7 @@ namespace bj220w
 
           string functionName = pivot.GetType() == EvdeFen.Sql.PIVOTType.PIVOT ? "_@@@PIVOT@@@_" : "_@@@UNPIVOT@@@_";
           string alias = current.GetAlias();
-          EvdeFen.Sql.SqlFormulaColumn formula = NRX.V(alias) ? new EvdeFen.Sql.SqlFormulaColumn(functionName, parameters) : new EvdeFen.Sql.SqlFormulaColumn(functionName, alias, parameters);
+          EvdeFen.Sql.SqlFormulaColumn formula = NameHelper.V(alias) ? new EvdeFen.Sql.SqlFormulaColumn(functionName, parameters) : new EvdeFen.Sql.SqlFormulaColumn(functionName, alias, parameters);
           EvdeFen.Sql.SqlCollection<EvdeFen.Sql.SqlColumn> formulaColumns = new EvdeFen.Sql.SqlCollection<EvdeFen.Sql.SqlColumn>();
           formulaColumns.Add(formula);
           query.WH(", ").WH(EvdeFen.Sql.SqlBuilder.CreateBuilder().BuildColumns(formulaColumns));
@@ -1270,7 +1267,7 @@ namespace bj220w
       int index = 0;
       foreach (string condition in conditions)
       {
-        NEu fullQuery = new NEu(query.ToString());
+        TextBuilder fullQuery = new TextBuilder(query.ToString());
         fullQuery.WH(" ").WH(condition);
 
         EvdeFen.Sql.SqlParser parser = EvdeFen.Sql.SqlParser.Parse(fullQuery.ToString());
@@ -1316,20 +1313,20 @@ namespace bj220w
     /// Constructs a list of unique column references for the given table.
     /// </summary>
     /// <param name="tableAlias">the alias of a server query table.</param>
-    public VBA<NjR> MM(string tableAlias)
+    public VBA<QueryColumnNode> MM(string tableAlias)
     {
       // qc is called for its side effect of building columnReferences.
       this.qc();
       object marker = new object();
       NjI<string, object> seen = new NjI<string, object>();
-      VBA<NjR> unique = new VBA<NjR>();
-      using (NDF<NjR> referenceEnum = columnReferences.X()) while (referenceEnum.MoveNext())
+      VBA<QueryColumnNode> unique = new VBA<QueryColumnNode>();
+      using (SnapshotEnumerator<QueryColumnNode> referenceEnum = columnReferences.X()) while (referenceEnum.MoveNext())
       {
-        NjR reference = referenceEnum.Current;
+        QueryColumnNode reference = referenceEnum.Current;
         NVV.y(!(reference.qs() == null));
         // With a null tableAlias, all references pass except NNI ones, which must have a null
         // table alias.
-        if ((tableAlias != null || reference is NNI) && !NRX.X(reference.qs().GetAlias(), tableAlias))
+        if ((tableAlias != null || reference is NNI) && !NameHelper.X(reference.qs().GetAlias(), tableAlias))
         {
           continue;
         }
@@ -1390,8 +1387,7 @@ namespace bj220w
         }
       }
 
-      VBA<NjR> result = unique;
-      return result;
+      return unique;
     }
 
     /// <summary>
@@ -1412,7 +1408,7 @@ namespace bj220w
       if (table.GetPivot() != null && statement is EvdeFen.Sql.SqlSelectStatement)
       {
         EvdeFen.Sql.SqlPivot pivot = table.GetPivot();
-        string alias = NRX.V(table.GetAlias()) ? "" : table.GetAlias();
+        string alias = NameHelper.V(table.GetAlias()) ? "" : table.GetAlias();
 
         // PIVOT requires the value column to be a formula whose name SelectBinder.L accepts. Anything else
         // is rejected before the statement is touched.
@@ -1431,7 +1427,7 @@ namespace bj220w
           EvdeFen.Sql.SqlCollection<EvdeFen.Sql.SqlColumn> knownColumns = pivot.GetType() == EvdeFen.Sql.PIVOTType.UNPIVOT ? ExtractColumns(pivot.GetColumnList()) : CollectAggregateColumns(pivot.GetValueColumn(), null);
           foreach (string name in pivotColumnNames)
           {
-            if (pivot.GetType() == EvdeFen.Sql.PIVOTType.PIVOT && NRX.X(name, pivot.GetPivotColumn().GetColumnName()))
+            if (pivot.GetType() == EvdeFen.Sql.PIVOTType.PIVOT && NameHelper.X(name, pivot.GetPivotColumn().GetColumnName()))
             {
               continue;
             }
@@ -1441,7 +1437,7 @@ namespace bj220w
               using(EvdeFen.Sql.SqlCollectionEnum<EvdeFen.Sql.SqlColumn> knownEnum = knownColumns.GetEnumerator()) while (knownEnum.MoveNext())
               {
                 EvdeFen.Sql.SqlColumn column = knownEnum.Current;
-                if (NRX.X(name, column.GetColumnName()))
+                if (NameHelper.X(name, column.GetColumnName()))
                 {
                   known = true;
                   break;
@@ -1467,7 +1463,7 @@ namespace bj220w
           EvdeFen.Sql.SqlColumn column = columnEnum.Current;
           // Wildcards are removed because the rewritten statement must name its columns explicitly
           // for the grouping below.
-          if (column is EvdeFen.Sql.SqlWildcardColumn || NRX.X(column.GetColumnName(), "*"))
+          if (column is EvdeFen.Sql.SqlWildcardColumn || NameHelper.X(column.GetColumnName(), "*"))
           {
             continue;
           }
@@ -1561,7 +1557,7 @@ namespace bj220w
           }
 
           string aggregationName = "_@@@PIVOT_AGGREGATION@@@_";
-          bool isCount = NRX.X(pivot.GetValueColumn().GetColumnName(), NVh.U);
+          bool isCount = NameHelper.X(pivot.GetValueColumn().GetColumnName(), NVh.U);
           // A value column named NVh.U gets the count alias, so the count case stays
           // distinguishable. The function name is the same in both cases.
           string aggregationAlias = isCount ? "_@@@PIVOT_COUNT_AGGREGATION@@@_" : "_@@@PIVOT_AGGREGATION@@@_";
@@ -1668,7 +1664,7 @@ namespace bj220w
     /// <param name="second">A database column</param>
     private bool HaveSameName(EvdeFen.Sql.SqlColumn first, EvdeFen.Sql.SqlColumn second)
     {
-      return NRX.X(first.GetColumnName(), second.GetColumnName());
+      return NameHelper.X(first.GetColumnName(), second.GetColumnName());
     }
 
     /// <summary>
@@ -1702,7 +1698,7 @@ namespace bj220w
     /// <summary>
     /// A comparer that orders expressions by their ordering priority.
     /// </summary>
-    public sealed class Od : System.Collections.Generic.IComparer<VZy>
+    public sealed class Od : System.Collections.Generic.IComparer<IExpressionNode>
     {
 
       /// <summary>
@@ -1710,7 +1706,7 @@ namespace bj220w
       /// </summary>
       /// <param name="first">an expression.</param>
       /// <param name="second">another expression.</param>
-      public int Compare(VZy first, VZy second)
+      public int Compare(IExpressionNode first, IExpressionNode second)
       {
         // Negative, zero or positive by Mf difference, which puts lower Mf values first.
         int difference = first.Mf() - second.Mf();

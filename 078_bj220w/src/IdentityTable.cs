@@ -31,20 +31,20 @@ namespace bj220w {
             bhm[IdentityTable.K] = K(IdentityTable.K, "Message", 255);
             base.un();
         }
-        public override VBA<NLB> gx(EvdeFen.Sql.IDataAccess dataAccess, EvdeFen.Sql.SqlQueryStatement query, EvdeFen.Sql.QueryParameterCollection parameters) {
-            // Assumes the data access is a VNW whose connection is an ED; any other implementation
+        public override VBA<ValueRow> gx(EvdeFen.Sql.IDataAccess dataAccess, EvdeFen.Sql.SqlQueryStatement query, EvdeFen.Sql.QueryParameterCollection parameters) {
+            // Assumes the data access is an IDataConnectionSource whose connection is a DataConnectionBase; any other implementation
             // fails the casts with an exception.
-            ED connection = (ED)((VNW)dataAccess).GetConnection();
-            VjZ lastExecution = connection.Bx();
+            DataConnectionBase connection = (DataConnectionBase)((IDataConnectionSource)dataAccess).GetConnection();
+            LastBatchInfo lastExecution = connection.Bx();
 
-            VBA<NLB> rows = new VBA<NLB>();
+            VBA<ValueRow> rows = new VBA<ValueRow>();
 
             // With no previous execution the table is empty rather than an error.
             if (lastExecution != null) {
                 // Empty when the affected table is unknown or has no key column; rows then read
                 // their Id from a column literally named "Id".
                 string idColumn = IdentityTable.r(lastExecution.r(), connection);
-                VBA<NLB> batchResults = lastExecution.N();
+                VBA<ValueRow> batchResults = lastExecution.N();
                 string batch = lastExecution.V();
                 EvdeFen.Sql.SqlParser parser = lastExecution.a();
                 // Statement types other than the four recognised ones are reported as "UNKNOWN".
@@ -67,9 +67,9 @@ namespace bj220w {
                 // Results held in memory are preferred; only when none were kept is the
                 // LastResultInfo table queried.
                 if (batchResults != null) {
-                    using (NDF<NLB> enumerator = batchResults.X()) {
+                    using (SnapshotEnumerator<ValueRow> enumerator = batchResults.X()) {
                         while (enumerator.MoveNext()) {
-                            NLB result = enumerator.get_Current();
+                            ValueRow result = enumerator.get_Current();
                             NDI row = new NDI(bhm.Length);
                             row.r(bhm.Length);
                             row.i(IdentityTable.C, result.Hn(gp.Va(idColumn) ? "Id" : idColumn));
@@ -90,14 +90,14 @@ namespace bj220w {
                                 }
                             }
 
-                            NLB record = new NLW(new NIF("", new NLR(false, T, row, null)), true);
+                            ValueRow record = new NLW(new NIF("", new NLR(false, T, row, null)), true);
                             rows.Add(record);
                         }
                     }
                 }
                 else {
                     // Read from LastResultInfo and create records from there
-                    my provider = connection.Bf();
+                    LastResultInfoProvider provider = connection.Bf();
 
                     EvdeFen.Sql.IDataStatement statement = null;
                     EvdeFen.Sql.IResultSet resultSet = null;
@@ -147,7 +147,7 @@ namespace bj220w {
                                 }
                             }
 
-                            NLB record = new NLW(new NIF("", new NLR(false, T, row, null)), true);
+                            ValueRow record = new NLW(new NIF("", new NLR(false, T, row, null)), true);
                             rows.Add(record);
                         }
                     }

@@ -41,8 +41,8 @@ namespace bj220w {
         /// <summary>
         /// Always exactly one row, whatever the query criteria.
         /// </summary>
-        public override VBA<NLB> gx(EvdeFen.Sql.IDataAccess dataAccess, EvdeFen.Sql.SqlQueryStatement query, EvdeFen.Sql.QueryParameterCollection parameters) {
-            VBA<NLB> rows = new VBA<NLB>();
+        public override VBA<ValueRow> gx(EvdeFen.Sql.IDataAccess dataAccess, EvdeFen.Sql.SqlQueryStatement query, EvdeFen.Sql.QueryParameterCollection parameters) {
+            VBA<ValueRow> rows = new VBA<ValueRow>();
             NDI row = new NDI(bhm.Length);
             row.r(bhm.Length);
             row.i(InformationTable.g, ygD.y("Product"));

@@ -48,8 +48,7 @@ namespace bj220w
             // An UPDATE or DELETE without WHERE, or with criteria that cannot be pushed down,
             // reports no support.
             bool supported = criteria != null && xe(criteria);
-            EvdeFen.Sql.IQueryEvaluationResult result = supported ? new ZB(EvdeFen.Sql.ResultInfo.Complete) : new ZB(EvdeFen.Sql.ResultInfo.None);
-            return result;
+            return supported ? new ZB(EvdeFen.Sql.ResultInfo.Complete) : new ZB(EvdeFen.Sql.ResultInfo.None);
         }
     }
 }

@@ -7,7 +7,7 @@ using CData.CDataJSON;
 using Property = System.Collections.Generic.Dictionary<System.String, System.String>;
 namespace bj220w
 {
-    class JiraQueryExecutor : NZh
+    class JiraQueryExecutor : QueryExecutorBase
     {
  
         public JiraQueryExecutor(IDataConnection connection, IDataAccess dataAccess)
@@ -115,74 +115,74 @@ namespace bj220w
         /// <summary>
         /// Lists, per table, the parent table columns that can supply its required inputs.
         /// </summary>
-        public override VBA<NZh.LI> fP(string table)
+        public override VBA<QueryExecutorBase.LI> fP(string table)
         {
-            VBA<NZh.LI> lookups = new VBA<NZh.LI>();
-            NZh.LI lookup;
-            VBA<NZh.LI> result;
-            bool other = !(NEV.Q(table, "ProjectVersions")) && !(NEV.Q(table, "ProjectComponents")) && !(NEV.Q(table, "ProjectRoles"));
+            VBA<QueryExecutorBase.LI> lookups = new VBA<QueryExecutorBase.LI>();
+            QueryExecutorBase.LI lookup;
+            VBA<QueryExecutorBase.LI> result;
+            bool other = !(TextHelper.Q(table, "ProjectVersions")) && !(TextHelper.Q(table, "ProjectComponents")) && !(TextHelper.Q(table, "ProjectRoles"));
             if (!(other))
             {
-                lookups.Add(new NZh.LI("ProjectId", "Projects", "Id"));
-                lookups.Add(new NZh.LI("ProjectKey", "Projects", "Key"));
-                other = !(NEV.Q(table, "ProjectVersions"));
+                lookups.Add(new QueryExecutorBase.LI("ProjectId", "Projects", "Id"));
+                lookups.Add(new QueryExecutorBase.LI("ProjectKey", "Projects", "Key"));
+                other = !(TextHelper.Q(table, "ProjectVersions"));
                 if (!(other))
                 {
-                    lookups.Add(new NZh.LI("Id", "ProjectVersions", "Id"));
+                    lookups.Add(new QueryExecutorBase.LI("Id", "ProjectVersions", "Id"));
                 }
                 else
                 {
-                    other = !(NEV.Q(table, "ProjectComponents"));
+                    other = !(TextHelper.Q(table, "ProjectComponents"));
                     if (!(other))
                     {
-                        lookups.Add(new NZh.LI("Id", "ProjectComponents", "Id"));
+                        lookups.Add(new QueryExecutorBase.LI("Id", "ProjectComponents", "Id"));
                     }
                 }
             }
             else
             {
-                other = !(NEV.Q(table, "BoardSprints")) && !(NEV.Q(table, "BoardIssues")) && !(NEV.Q(table, "BoardConfiguration"));
+                other = !(TextHelper.Q(table, "BoardSprints")) && !(TextHelper.Q(table, "BoardIssues")) && !(TextHelper.Q(table, "BoardConfiguration"));
                 if (!(other))
                 {
-                    lookups.Add(new NZh.LI("BoardId", "Boards", "Id"));
+                    lookups.Add(new QueryExecutorBase.LI("BoardId", "Boards", "Id"));
                 }
                 else
                 {
-                    other = !(NEV.Q(table, "Sprints"));
+                    other = !(TextHelper.Q(table, "Sprints"));
                     if (!(other))
                     {
-                        lookups.Add(new NZh.LI("Id", "BoardSprints", "Id"));
+                        lookups.Add(new QueryExecutorBase.LI("Id", "BoardSprints", "Id"));
                     }
                     else
                     {
-                        other = !(NEV.Q(table, "SprintIssues"));
+                        other = !(TextHelper.Q(table, "SprintIssues"));
                         if (!(other))
                         {
-                            lookups.Add(new NZh.LI("SprintId", "Sprints", "Id"));
-                            lookups.Add(new NZh.LI("SprintId", "SprintIssues", "SprintId"));
+                            lookups.Add(new QueryExecutorBase.LI("SprintId", "Sprints", "Id"));
+                            lookups.Add(new QueryExecutorBase.LI("SprintId", "SprintIssues", "SprintId"));
                         }
                         else
                         {
-                            other = !(NEV.Q(table, "Epics"));
+                            other = !(TextHelper.Q(table, "Epics"));
                             if (!(other))
                             {
-                                lookups.Add(new NZh.LI("BoardId", "Boards", "Id"));
-                                lookups.Add(new NZh.LI("Id", "Epics", "Id"));
-                                lookups.Add(new NZh.LI("Key", "Epics", "Key"));
+                                lookups.Add(new QueryExecutorBase.LI("BoardId", "Boards", "Id"));
+                                lookups.Add(new QueryExecutorBase.LI("Id", "Epics", "Id"));
+                                lookups.Add(new QueryExecutorBase.LI("Key", "Epics", "Key"));
                             }
                             else
                             {
-                                other = !(NEV.Q(table, "SecurityLevels"));
+                                other = !(TextHelper.Q(table, "SecurityLevels"));
                                 if (!(other))
                                 {
-                                    lookups.Add(new NZh.LI("SecuritySchemeId", "SecuritySchemes", "Id"));
-                                    lookups.Add(new NZh.LI("Id", "SecurityLevels", "Id"));
+                                    lookups.Add(new QueryExecutorBase.LI("SecuritySchemeId", "SecuritySchemes", "Id"));
+                                    lookups.Add(new QueryExecutorBase.LI("Id", "SecurityLevels", "Id"));
                                 }
                                 else
                                 {
                                     // IssueChangelogs gets a lookup only when a DataSync
                                     // updated-date filter was captured.
-                                    other = !(NEV.Q(table, "IssueChangelogs")) || gp.Va(filterOperator) || gp.Va(filterValue);
+                                    other = !(TextHelper.Q(table, "IssueChangelogs")) || gp.Va(filterOperator) || gp.Va(filterValue);
                                     if (!(other))
                                     {
                                         string column = "Created";
@@ -199,7 +199,7 @@ namespace bj220w
                                         // The parent table and column are empty; the lookup
                                         // carries only the WHERE text, e.g. WHERE
                                         // Created>='2020-01-01'.
-                                        lookup = new NZh.LI(column, parentTable, parentColumn, string.Concat(parts));
+                                        lookup = new QueryExecutorBase.LI(column, parentTable, parentColumn, string.Concat(parts));
                                         lookups.Add(lookup);
                                     }
                                 }

@@ -63,8 +63,7 @@ namespace bj220w {
 	        row[IsRunning] = x.executing ? "true" : "false";
 	        // Concatenation turns the count into its decimal text, e.g. 42 becomes "42".
 	        row[AffectedRows] = string.Empty + x.count;
-	        IRow r = new PropRow(new Prop("", new BaseRow(false, TableDef, row, null)), true);
-	        return r;
+	        return new PropRow(new Prop("", new BaseRow(false, TableDef, row, null)), true);
 		}
 
 		public static readonly int Id = 0;

@@ -228,13 +228,11 @@ namespace bj220w {
 	        row.Resize(columns.Length);
 	        row[Name] = name;
 	        row[Value] = val;
-	        IRow m_row = new PropRow(new Prop("", new BaseRow(false, TableDef, row, null)), true);
-	        return m_row;
+	        return new PropRow(new Prop("", new BaseRow(false, TableDef, row, null)), true);
 		}
 
 		private static String[] getOperators() {
-	        String[] o = JIRAConnectionProperties.GetOperators();
-			return o;
+	        return JIRAConnectionProperties.GetOperators();
 	    }
 
 		/// <summary>

@@ -4,7 +4,7 @@ namespace bj220w
 	/// Transforms a SQL statement into a JQL-specific search URL that most accurately queries the remote data. In many cases the constructed JQL statement is the optimal search and queries are often a 1:1 match of the input SQL statement.
 	/// However, in some cases the input SQL may need to be transformed or division of responsibility may need to be made between JQL and local execution.
 	/// </summary>
-	internal class JqlBuilder : NZI
+	internal class JqlBuilder : RequestBuilderBase
 	{
 		private const int DateDataType = 5;
 		private const int TimestampDataType = 6;
@@ -29,7 +29,7 @@ namespace bj220w
 				string sbParameters = qE.Ws(queryParameters);
 				if (!gp.Va(sbParameters) && search.Contains("?"))
 				{
-					sbParameters = "&" + NEV.K(sbParameters, 1); // The URL already has parameters, so join with &
+					sbParameters = "&" + TextHelper.K(sbParameters, 1); // The URL already has parameters, so join with &
 				}
 
 				search += sbParameters;
@@ -65,7 +65,7 @@ namespace bj220w
 		// The result column list, i.e. "SELECT col1,col2", becomes the list of requested fields
 		public override void ff(EvdeFen.Sql.SqlCollection<EvdeFen.Sql.SqlColumn> cols)
 		{
-			NEu bfields = new NEu();
+			TextBuilder bfields = new TextBuilder();
 			NjI<string, bool> hUniqueValues = new NjI<string, bool>(); // Prevents the same column (as can happen wih JunctionColumns) from being added twice
 			foreach (EvdeFen.Sql.SqlColumn col in cols)
 			{
@@ -198,7 +198,7 @@ namespace bj220w
 
 						if (RequiresLocalFilter(ci, enumOperator))
 						{
-							cls.Add(new Ojj(Zg.f, EvdeFen.Sql.OperationRank.Where));
+							cls.Add(new Ojj(ConditionMarkers.f, EvdeFen.Sql.OperationRank.Where));
 						}
 						// This is a JQL-supported condition
 						return BuildCondition(enumOperator, bIsParentExprInverted, sFilterValue, bIsList, sFieldName, EvdeFen.Sql.SqlCriteria.GetOperatorAsString(enumOperator), ci);
@@ -219,7 +219,7 @@ namespace bj220w
 			if (jqlWhere || forceJqlWhere)
 			{
 				jqlBuilder.WH(BuildJql(condExpr, bIsParentExprInverted));
-				NDF<Ojj> ienu = cls.X();
+				SnapshotEnumerator<Ojj> ienu = cls.X();
 				while (ienu.MoveNext())
 				{
 					if (ienu.get_Current().K == EvdeFen.Sql.OperationRank.Where)
@@ -231,8 +231,7 @@ namespace bj220w
 			}
 			else
 			{
-				bool bool9 = base.BP(condExpr, subConditions, bIsParentExprInverted);
-				return bool9;
+				return base.BP(condExpr, subConditions, bIsParentExprInverted);
 			}
 		}
 
@@ -340,7 +339,7 @@ namespace bj220w
 				bool bAddFilter = RequiresLocalFilter(ci, cmpType);
 				if (bAddFilter)
 				{
-					cls.Add(new Ojj(Zg.f, EvdeFen.Sql.OperationRank.Where));
+					cls.Add(new Ojj(ConditionMarkers.f, EvdeFen.Sql.OperationRank.Where));
 				}
 
 				return !bAddFilter;
@@ -357,7 +356,7 @@ namespace bj220w
 		/// </summary>
 		private string BuildValueList(pg field, pg value)
 		{
-			NEu sb = new NEu("(");
+			TextBuilder sb = new TextBuilder("(");
 			for (int i = 0; i < value.xB().cR(); i++)
 			{
 				string str = value.xB().uH(i);
@@ -395,7 +394,7 @@ namespace bj220w
 
 		private string BuildCondition(EvdeFen.Sql.ComparisonType cmpType, bool bIsInverted, string value, bool bIsList, string column, string _filterType, EvdeFen.Sql.ColumnInfo ci)
 		{
-			NEu jql = new NEu();
+			TextBuilder jql = new TextBuilder();
 			if (bIsInverted && gp.vS(_filterType, "LIKE"))
 			{
 				_filterType = "NOT LIKE";
@@ -412,7 +411,7 @@ namespace bj220w
 					// Strip leading wildcards
 					while (value.StartsWith("%") && value.Length > 1)
 					{
-						value = NEV.K(value, 1);
+						value = TextHelper.K(value, 1);
 					}
 
 					value = EscapeJqlText(value);
@@ -710,7 +709,7 @@ namespace bj220w
 			}
 		}
 
-		private void AddTableFilter(NEu jql)
+		private void AddTableFilter(TextBuilder jql)
 		{
 			string ffsql;
 			if (gp.vS(A, "Attachments"))
@@ -779,7 +778,7 @@ namespace bj220w
 
 		private string EscapeJqlText(string text)
 		{
-			NEu sb = new NEu();
+			TextBuilder sb = new TextBuilder();
 			foreach (char ch in text.ToCharArray())
 			{
 				switch (ch)
@@ -811,7 +810,7 @@ namespace bj220w
 		{
 			if (queryParameters != null && queryParameters.cR() > 0)
 			{
-				NDF<gT> ienu = queryParameters.X();
+				SnapshotEnumerator<gT> ienu = queryParameters.X();
 				while (ienu.MoveNext())
 				{
 					if (gp.vS(ienu.get_Current().s, name))
@@ -875,9 +874,9 @@ namespace bj220w
 							up dat = up.r(qvar.F, false, true);
 
 							string fmtdate = dat.vR("");
-							if (NEV.K(fmtdate, fmtdate.Length - 4).Contains(":")) // Remove the colon from the time zone offset
+							if (TextHelper.K(fmtdate, fmtdate.Length - 4).Contains(":")) // Remove the colon from the time zone offset
 							{
-								fmtdate = NEV.w(fmtdate, 0, fmtdate.LastIndexOf(":")) + NEV.K(fmtdate, fmtdate.LastIndexOf(":") + 1);
+								fmtdate = TextHelper.w(fmtdate, 0, fmtdate.LastIndexOf(":")) + TextHelper.K(fmtdate, fmtdate.LastIndexOf(":") + 1);
 							}
 
 							qvar.F = fmtdate;
@@ -924,11 +923,11 @@ namespace bj220w
 		{
 			ts = TrimQuotes(ts);
 			ts = TrimParentheses(ts);
-			NEu fEj = new NEu();
+			TextBuilder fEj = new TextBuilder();
 			if (ts.Contains(","))
 			{
 				fEj.WH("(\"");
-				string[] unwrappedArr = NEV.L(ts, ",");
+				string[] unwrappedArr = TextHelper.L(ts, ",");
 				bool bFirstElement = true;
 				foreach (string element in unwrappedArr)
 				{
@@ -959,7 +958,7 @@ namespace bj220w
 		{
 			if (ts.StartsWith("\"") && ts.EndsWith("\""))
 			{
-				ts = NEV.w(ts, 1, ts.Length - 1);
+				ts = TextHelper.w(ts, 1, ts.Length - 1);
 			}
 
 			return ts;
@@ -970,7 +969,7 @@ namespace bj220w
 		{
 			if (ts.StartsWith("(") && ts.EndsWith(")"))
 			{
-				ts = NEV.w(ts, 1, ts.Length - 1);
+				ts = TextHelper.w(ts, 1, ts.Length - 1);
 			}
 
 			return ts;
@@ -1003,8 +1002,8 @@ namespace bj220w
 
 		private string BuildPostBody(VBA<gT> parameters)
 		{
-			yg lngz = new yg();
-			NDF<gT> ienu = parameters.X();
+			JsonRequestBody lngz = new JsonRequestBody();
+			SnapshotEnumerator<gT> ienu = parameters.X();
 			while (ienu.MoveNext())
 			{
 				gT param = ienu.get_Current();
@@ -1025,8 +1024,7 @@ namespace bj220w
 				}
 			}
 
-			string result = lngz.ToString();
-			return result;
+			return lngz.ToString();
 		}
 
 		private string ToJsonArray(string value)
@@ -1125,10 +1123,10 @@ namespace bj220w
 		private string postBody = "";
 		private EvdeFen.Sql.SqlCollection<EvdeFen.Sql.SqlColumn> columns = null;
 		private bool jqlWhere = false;
-		private readonly NEu jqlBuilder = new NEu();
+		private readonly TextBuilder jqlBuilder = new TextBuilder();
 		private string fieldList = null;
 		private bool forceJqlWhere = false;
-		private readonly NEu orderBy = new NEu();
+		private readonly TextBuilder orderBy = new TextBuilder();
 		private string timeZone = "GMT";
 		private bool defaultOrderById = true;
 

@@ -24,7 +24,7 @@ namespace bj220w
             // the script used.
             keywordName = Keyword.K(query);
 
-            NDD iterator = this.query.caf.b();
+            KeyEnumerator iterator = this.query.caf.b();
             while (iterator.WD())
             {
                 NIW arg = (NIW)iterator.Wq();
@@ -32,15 +32,15 @@ namespace bj220w
                 string strArg = arg.i();
                 // Each of item, attr and ns may appear once; a repeated argument replaces the
                 // earlier one, and any other argument name fails at parse time.
-                if (NEV.Q(str, "item"))
+                if (TextHelper.Q(str, "item"))
                 {
                     item = new NXO(strArg, this.query);
                 }
-                else if (NEV.Q(str, "attr"))
+                else if (TextHelper.Q(str, "attr"))
                 {
                     attr = new NXO(strArg, this.query);
                 }
-                else if (NEV.Q(str, "ns"))
+                else if (TextHelper.Q(str, "ns"))
                 {
                     ns = new NXO(strArg, this.query);
                 }
@@ -104,8 +104,8 @@ namespace bj220w
                 // name; "a.b.c" gives item "a" and attribute "b.c".
                 if ((num = objStr.IndexOf('.')) != -1)
                 {
-                    obj = context.z(NEV.w(objStr, 0, num));
-                    objStr = NEV.K(objStr, num + 1);
+                    obj = context.z(TextHelper.w(objStr, 0, num));
+                    objStr = TextHelper.K(objStr, num + 1);
                 }
             }
             if (unset.ns != null)
@@ -152,12 +152,12 @@ namespace bj220w
         }
 
         /// <summary>
-        /// Code generators of the NgV kind get a direct call to Exec; any other generator only gets
+        /// Code generators of the ScriptKeywordWriter kind get a direct call to Exec; any other generator only gets
         /// the keyword name.
         /// </summary>
         public void AT(Ngj gen)
         {
-            NgV vbGen = gen as NgV;
+            ScriptKeywordWriter vbGen = gen as ScriptKeywordWriter;
             if (vbGen != null)
             {
                 WriteCode(vbGen);
@@ -168,7 +168,7 @@ namespace bj220w
             }
         }
 
-        private void WriteCode(NgV g)
+        private void WriteCode(ScriptKeywordWriter g)
         {
             if (query != null)
             {
@@ -207,7 +207,7 @@ namespace bj220w
         {
             Query = query;
             keywordName = Keyword.K(query);
-            NDD iterator = Query.caf.b();
+            KeyEnumerator iterator = Query.caf.b();
             while (iterator.WD())
             {
                 NIW arg = (NIW)iterator.Wq();
@@ -285,9 +285,9 @@ namespace bj220w
                 // "a".
                 if ((num = text.IndexOf('.')) >= 0)
                 {
-                    text2 = NEV.w(text, 0, num);
+                    text2 = TextHelper.w(text, 0, num);
                     obj = context.z(text2);
-                    text = NEV.K(text, num + 1);
+                    text = TextHelper.K(text, num + 1);
                 }
                 else if (validate.Item == null)
                 {
@@ -350,7 +350,7 @@ namespace bj220w
 
         public void AT(Ngj gen)
         {
-            NgV vbGen = gen as NgV;
+            ScriptKeywordWriter vbGen = gen as ScriptKeywordWriter;
             if (vbGen != null)
             {
                 WriteCode(vbGen);
@@ -361,7 +361,7 @@ namespace bj220w
             }
         }
 
-        private void WriteCode(NgV g)
+        private void WriteCode(ScriptKeywordWriter g)
         {
             if (Query != null)
             {

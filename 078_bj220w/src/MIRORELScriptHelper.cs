@@ -117,7 +117,7 @@ namespace bj220w
             try
             {
                 // Each event runs in its own script instance with the event's variables.
-                NWs script = environment.V(null, null, null, eevent.Variables, 8);
+                OperationContext script = environment.V(null, null, null, eevent.Variables, 8);
                 script.j(eevent.Name, (eevent.Body == null) ? null : new NLW(eevent.Body), eevent.Function, (eevent.AnonymousFunction == null) ? null : new NLW(eevent.AnonymousFunction), (eevent.Context == null) ? null : new NLW(eevent.Context));
             }
             catch (Exception ex)

@@ -3,9 +3,9 @@ using EvdeFen.Sql;
 
 namespace bj220w {
     /// <summary>
-    /// Root of a three-level metadata cache: catalogs hold schemas (VVT), schemas hold table types
-    /// and table matches (VVF), and each table type holds table entries (VVp). Every level tracks
-    /// its own VVq state, so a lookup can tell "cached as empty" apart from "never loaded".
+    /// Root of a three-level metadata cache: catalogs hold schemas (CatalogCacheEntry), schemas hold table types
+    /// and table matches (SchemaCacheEntry), and each table type holds table entries (TableTypeCacheEntry). Every level tracks
+    /// its own MetadataLoadState state, so a lookup can tell "cached as empty" apart from "never loaded".
     /// </summary>
     internal sealed class MetadataCache {
         /// <summary>
@@ -14,25 +14,25 @@ namespace bj220w {
         /// </summary>
         private long loadedAt;
 
-        private VVA options;
-        private ED provider;
-        private VVs catalogs;
-        public VVq bhf;
+        private MetadataCacheFlags options;
+        private DataConnectionBase provider;
+        private LockedOrderedDictionary catalogs;
+        public MetadataLoadState bhf;
 
-        public MetadataCache(ED provider, VVA options) {
-            bhf = VVq.Unknown;
+        public MetadataCache(DataConnectionBase provider, MetadataCacheFlags options) {
+            bhf = MetadataLoadState.Unknown;
             this.options = options;
             this.provider = provider;
             loadedAt = -1;
-            catalogs = new VVs();
+            catalogs = new LockedOrderedDictionary();
         }
 
-        public void b(VVE kind, string catalog, string schema, string name) {
-            if (VVE.CATALOGSPROPERTY == kind) {
+        public void b(MetadataKind kind, string catalog, string schema, string name) {
+            if (MetadataKind.CATALOGSPROPERTY == kind) {
                 if (null == catalog) {
-                    options = new VVA();
-                    catalogs = new VVs();
-                    bhf = VVq.Unknown;
+                    options = new MetadataCacheFlags();
+                    catalogs = new LockedOrderedDictionary();
+                    bhf = MetadataLoadState.Unknown;
                 } else {
                     // Keys are always passed through VVm.t before use, so lookups, writes and
                     // removals here must use the same transform or they will miss each other.
@@ -41,18 +41,18 @@ namespace bj220w {
                         // Removal happens on a copy that is then swapped in, so an enumerator
                         // already taken from the old dictionary keeps walking an unchanged
                         // collection.
-                        VVs copy = catalogs.h();
+                        LockedOrderedDictionary copy = catalogs.h();
                         copy.U(key);
                         catalogs = copy;
                         // Once a single catalog is dropped, the full catalog list can no longer be
                         // served from the cache, so the state falls back to Partial.
-                        bhf = VVq.Partial;
+                        bhf = MetadataLoadState.Partial;
                     }
                 }
             } else if (null == catalog) {
                 // X() returns a snapshot list, so the loop does not enumerate the live dictionary
                 // while entries change it.
-                using (NDF<VVT> entries = X().X()) {
+                using (SnapshotEnumerator<CatalogCacheEntry> entries = X().X()) {
                     while (entries.MoveNext()) {
                         entries.Current.J(kind, schema, name);
                     }
@@ -60,7 +60,7 @@ namespace bj220w {
             } else {
                 // A catalog that was never cached has nothing to invalidate, because xT returns
                 // null for unknown keys.
-                VVT entry = xT(catalog);
+                CatalogCacheEntry entry = xT(catalog);
                 if (entry != null) {
                     entry.J(kind, schema, name);
                 }
@@ -75,29 +75,29 @@ namespace bj220w {
             loadedAt = -1;
         }
 
-        public VVT xT(string catalog) {
-            VVT entry = null;
+        public CatalogCacheEntry xT(string catalog) {
+            CatalogCacheEntry entry = null;
             string key = VVm.t((string) catalog);
             if (catalogs.J(key)) {
-                entry = (VVT) catalogs.h(key);
+                entry = (CatalogCacheEntry) catalogs.h(key);
             }
             return entry;
         }
 
-        public VBA<VVT> X() {
-            VBA<VVT> list = new VBA<VVT>();
-            // Locks the VVs wrapper, which is the same object the VVs methods lock, so this lock
+        public VBA<CatalogCacheEntry> X() {
+            VBA<CatalogCacheEntry> list = new VBA<CatalogCacheEntry>();
+            // Locks the LockedOrderedDictionary wrapper, which is the same object the LockedOrderedDictionary methods lock, so this lock
             // and those exclude each other.
             lock (catalogs) {
                 System.Collections.IDictionaryEnumerator entries = catalogs.J();
                 while (entries.MoveNext()) {
-                    list.Add((VVT) entries.Value);
+                    list.Add((CatalogCacheEntry) entries.Value);
                 }
             }
             return list;
         }
 
-        public void w(VVE kind, string catalog, string schema, string name, object info) {
+        public void w(MetadataKind kind, string catalog, string schema, string name, object info) {
             string key = VVm.t((string) catalog);
             // The timestamp is taken at the first write only, so later writes do not extend the
             // expiry.
@@ -106,19 +106,19 @@ namespace bj220w {
             }
             // A catalog write always replaces the entry, so any schemas cached under that catalog
             // are dropped with it.
-            if (VVE.CATALOGSPROPERTY == kind) {
+            if (MetadataKind.CATALOGSPROPERTY == kind) {
                 if (catalogs.J(key)) {
                     catalogs.U(key);
-                    catalogs.V((object) key, (object) new VVT(new CatalogInfo((string) catalog, null), provider, options));
+                    catalogs.V((object) key, (object) new CatalogCacheEntry(new CatalogInfo((string) catalog, null), provider, options));
                 } else {
-                    catalogs.V((object) key, (object) new VVT(new CatalogInfo((string) catalog, null), provider, options));
+                    catalogs.V((object) key, (object) new CatalogCacheEntry(new CatalogInfo((string) catalog, null), provider, options));
                 }
             } else {
-                VVT entry;
+                CatalogCacheEntry entry;
                 if (catalogs.J(key)) {
-                    entry = (VVT) catalogs.h(key);
+                    entry = (CatalogCacheEntry) catalogs.h(key);
                 } else {
-                    entry = new VVT(new CatalogInfo((string) catalog, null), provider, options);
+                    entry = new CatalogCacheEntry(new CatalogInfo((string) catalog, null), provider, options);
                     catalogs.V((object) key, (object) entry);
                 }
                 entry.K(kind, schema, name, info);
@@ -130,9 +130,9 @@ namespace bj220w {
         /// "known to be empty". With a null catalog, the catalog list must be Complete before the
         /// result is trusted.
         /// </summary>
-        public VBA<object> i(VVE kind, string catalog, string schema, string name, string[] types) {
-            VBA<VVT> selected = new VBA<VVT>();
-            VVT entry;
+        public VBA<object> i(MetadataKind kind, string catalog, string schema, string name, string[] types) {
+            VBA<CatalogCacheEntry> selected = new VBA<CatalogCacheEntry>();
+            CatalogCacheEntry entry;
             VBA<object> result;
             if (null == catalog) {
                 selected.Q(X());
@@ -142,14 +142,14 @@ namespace bj220w {
                     selected.Add(entry);
                 }
             }
-            if (VVE.CATALOGSPROPERTY == kind) {
-                if (null == catalog && VVq.Complete != bhf) {
+            if (MetadataKind.CATALOGSPROPERTY == kind) {
+                if (null == catalog && MetadataLoadState.Complete != bhf) {
                     result = null;
-                } else if (selected.cR() == 0 && VVq.Complete != bhf) {
+                } else if (selected.cR() == 0 && MetadataLoadState.Complete != bhf) {
                     result = null;
                 } else {
                     VBA<object> infos = new VBA<object>();
-                    using (NDF<VVT> entries = selected.X()) {
+                    using (SnapshotEnumerator<CatalogCacheEntry> entries = selected.X()) {
                         while (entries.MoveNext()) {
                             infos.Add(entries.Current.C());
                         }
@@ -159,8 +159,8 @@ namespace bj220w {
             } else {
                 // When the options say the tables are Complete, a tables lookup skips the
                 // catalog-level checks and is answered from whatever catalogs are cached.
-                if (!(VVq.Complete == options.R && VVE.TABLESPROPERTY == kind)) {
-                    if (null == catalog && VVq.Complete != bhf) {
+                if (!(MetadataLoadState.Complete == options.R && MetadataKind.TABLESPROPERTY == kind)) {
+                    if (null == catalog && MetadataLoadState.Complete != bhf) {
                         return null;
                     }
                     if (selected.cR() == 0) {
@@ -168,7 +168,7 @@ namespace bj220w {
                     }
                 }
                 VBA<object> rows = new VBA<object>();
-                using (NDF<VVT> entries = selected.X()) {
+                using (SnapshotEnumerator<CatalogCacheEntry> entries = selected.X()) {
                     while (entries.MoveNext()) {
                         VBA<object> part = entries.Current.r(kind, schema, name, types);
                         if (part == null) {
@@ -202,41 +202,41 @@ namespace bj220w {
     /// One cached catalog: its schemas by transformed name plus the Complete/Partial/Unknown state
     /// of that schema list in l.
     /// </summary>
-    internal sealed class VVT {
-        public VVq l;
-        private VVA options;
+    internal sealed class CatalogCacheEntry {
+        public MetadataLoadState l;
+        private MetadataCacheFlags options;
         private CatalogInfo catalog;
-        private ED provider;
-        private VVs schemas;
+        private DataConnectionBase provider;
+        private LockedOrderedDictionary schemas;
 
-        public VVT(CatalogInfo catalog, ED provider, VVA options) {
+        public CatalogCacheEntry(CatalogInfo catalog, DataConnectionBase provider, MetadataCacheFlags options) {
             this.catalog = catalog;
             this.options = options;
             this.provider = provider;
-            l = VVq.Unknown;
-            schemas = new VVs();
+            l = MetadataLoadState.Unknown;
+            schemas = new LockedOrderedDictionary();
         }
 
         public CatalogInfo C() {
             return catalog;
         }
 
-        public void J(VVE kind, string schema, string name) {
-            if (VVE.SCHEMASPROPERTY == kind) {
+        public void J(MetadataKind kind, string schema, string name) {
+            if (MetadataKind.SCHEMASPROPERTY == kind) {
                 if (null == schema) {
-                    schemas = new VVs();
-                    l = VVq.Unknown;
+                    schemas = new LockedOrderedDictionary();
+                    l = MetadataLoadState.Unknown;
                 } else {
                     string key = VVm.t((string) schema);
                     if (schemas.J(key)) {
-                        VVs copy = schemas.h();
+                        LockedOrderedDictionary copy = schemas.h();
                         copy.U(key);
                         schemas = copy;
-                        l = VVq.Partial;
+                        l = MetadataLoadState.Partial;
                     }
                 }
             } else if (null == schema) {
-                using (NDF<VVF> entries = AllSchemas().X()) {
+                using (SnapshotEnumerator<SchemaCacheEntry> entries = AllSchemas().X()) {
                     while (entries.MoveNext()) {
                         entries.Current.K(kind, name);
                     }
@@ -244,28 +244,28 @@ namespace bj220w {
             } else {
                 // A schema that was never cached has nothing to invalidate, because a(schema)
                 // returns null.
-                VVF entry = a(schema);
+                SchemaCacheEntry entry = a(schema);
                 if (entry != null) {
                     entry.K(kind, name);
                 }
             }
         }
 
-        public VVF a(string schema) {
-            VVF entry = null;
+        public SchemaCacheEntry a(string schema) {
+            SchemaCacheEntry entry = null;
             string key = VVm.t((string) schema);
             if (schemas.J(key)) {
-                entry = (VVF) schemas.h(key);
+                entry = (SchemaCacheEntry) schemas.h(key);
             }
             return entry;
         }
 
-        private VBA<VVF> AllSchemas() {
-            VBA<VVF> list = new VBA<VVF>();
+        private VBA<SchemaCacheEntry> AllSchemas() {
+            VBA<SchemaCacheEntry> list = new VBA<SchemaCacheEntry>();
             lock (schemas) {
                 System.Collections.IDictionaryEnumerator entries = schemas.J();
                 while (entries.MoveNext()) {
-                    list.Add((VVF) entries.Value);
+                    list.Add((SchemaCacheEntry) entries.Value);
                 }
             }
             return list;
@@ -275,41 +275,41 @@ namespace bj220w {
         /// Sets the table-list state of one schema, or of every cached schema when schema is null,
         /// for the given table types.
         /// </summary>
-        public void F(string schema, string[] types, VVq state) {
-            ApplyState(VVE.TABLESPROPERTY, state, schema, types);
+        public void F(string schema, string[] types, MetadataLoadState state) {
+            ApplyState(MetadataKind.TABLESPROPERTY, state, schema, types);
         }
 
-        public void J(string schema, VVq state) {
-            ApplyState(VVE.TABLEMATCHPROPERTY, state, schema, null);
+        public void J(string schema, MetadataLoadState state) {
+            ApplyState(MetadataKind.TABLEMATCHPROPERTY, state, schema, null);
         }
 
-        public void K(VVE kind, string schema, string name, object info) {
-            if (VVE.SCHEMASPROPERTY == kind) {
+        public void K(MetadataKind kind, string schema, string name, object info) {
+            if (MetadataKind.SCHEMASPROPERTY == kind) {
                 string key = VVm.t((string) name);
                 if (schemas.J(key)) {
                     schemas.U(key);
-                    schemas.V((object) key, (object) new VVF((SchemaInfo) info, provider, options));
+                    schemas.V((object) key, (object) new SchemaCacheEntry((SchemaInfo) info, provider, options));
                 } else {
-                    schemas.V((object) key, (object) new VVF((SchemaInfo) info, provider, options));
+                    schemas.V((object) key, (object) new SchemaCacheEntry((SchemaInfo) info, provider, options));
                 }
             } else {
-                VVF entry = null;
+                SchemaCacheEntry entry = null;
                 string schemaKey = VVm.t((string) schema);
                 if (schemas.J(schemaKey)) {
-                    entry = (VVF) schemas.h(schemaKey);
+                    entry = (SchemaCacheEntry) schemas.h(schemaKey);
                 } else {
                     // A schema created on demand takes its catalog name from this entry, or null
                     // when this entry has no catalog info.
-                    entry = new VVF(new SchemaInfo((catalog == null) ? null : catalog.GetCatalogName(), schema, (System.Collections.Generic.IList<string>) null), provider, options);
+                    entry = new SchemaCacheEntry(new SchemaInfo((catalog == null) ? null : catalog.GetCatalogName(), schema, (System.Collections.Generic.IList<string>) null), provider, options);
                     schemas.V((object) schemaKey, (object) entry);
                 }
                 entry.V(kind, name, info);
             }
         }
 
-        public VBA<object> r(VVE kind, string schema, string name, string[] types) {
-            VBA<VVF> selected = new VBA<VVF>();
-            VVF entry;
+        public VBA<object> r(MetadataKind kind, string schema, string name, string[] types) {
+            VBA<SchemaCacheEntry> selected = new VBA<SchemaCacheEntry>();
+            SchemaCacheEntry entry;
             VBA<object> result;
             if (null == schema) {
                 selected.Q(AllSchemas());
@@ -319,14 +319,14 @@ namespace bj220w {
                     selected.Add(entry);
                 }
             }
-            if (VVE.SCHEMASPROPERTY == kind) {
-                if (null == schema && VVq.Complete != l) {
+            if (MetadataKind.SCHEMASPROPERTY == kind) {
+                if (null == schema && MetadataLoadState.Complete != l) {
                     result = null;
-                } else if (selected.cR() == 0 && VVq.Complete != l) {
+                } else if (selected.cR() == 0 && MetadataLoadState.Complete != l) {
                     result = null;
                 } else {
                     VBA<object> infos = new VBA<object>();
-                    using (NDF<VVF> entries = selected.X()) {
+                    using (SnapshotEnumerator<SchemaCacheEntry> entries = selected.X()) {
                         while (entries.MoveNext()) {
                             infos.Add(entries.Current.r());
                         }
@@ -334,18 +334,18 @@ namespace bj220w {
                     result = infos;
                 }
             } else {
-                if (!(VVq.Complete == options.R && VVE.TABLESPROPERTY == kind)) {
-                    if (null == schema && VVq.Complete != l) {
+                if (!(MetadataLoadState.Complete == options.R && MetadataKind.TABLESPROPERTY == kind)) {
+                    if (null == schema && MetadataLoadState.Complete != l) {
                         return null;
                     }
                     // Unlike the catalog level, a missing named schema is accepted here when the
                     // schema list is Complete, and the loop below then yields an empty result.
-                    if (selected.cR() == 0 && VVq.Complete != l) {
+                    if (selected.cR() == 0 && MetadataLoadState.Complete != l) {
                         return null;
                     }
                 }
                 VBA<object> rows = new VBA<object>();
-                using (NDF<VVF> entries = selected.X()) {
+                using (SnapshotEnumerator<SchemaCacheEntry> entries = selected.X()) {
                     while (entries.MoveNext()) {
                         VBA<object> part = entries.Current.y(kind, name, types);
                         if (part == null) {
@@ -363,15 +363,15 @@ namespace bj220w {
         /// Schemas that are not cached are skipped silently, so a state set before the schema is
         /// written is lost.
         /// </summary>
-        private void ApplyState(VVE kind, VVq state, string schema, string[] types) {
+        private void ApplyState(MetadataKind kind, MetadataLoadState state, string schema, string[] types) {
             if (null == schema) {
-                using (NDF<VVF> entries = AllSchemas().X()) {
+                using (SnapshotEnumerator<SchemaCacheEntry> entries = AllSchemas().X()) {
                     while (entries.MoveNext()) {
                         entries.Current.G(kind, state, types);
                     }
                 }
             } else {
-                VVF entry = a(schema);
+                SchemaCacheEntry entry = a(schema);
                 if (entry != null) {
                     entry.G(kind, state, types);
                 }
@@ -380,23 +380,23 @@ namespace bj220w {
     }
 
     /// <summary>
-    /// One schema: one VVp bucket per table and view type reported by the provider, keyed by the
+    /// One schema: one TableTypeCacheEntry bucket per table and view type reported by the provider, keyed by the
     /// upper-cased type name, plus a separate table-match map with its own state.
     /// </summary>
-    internal sealed class VVF {
-        private VVq matchState;
+    internal sealed class SchemaCacheEntry {
+        private MetadataLoadState matchState;
         private SchemaInfo schema;
-        private VVA options;
-        private VVs matches;
-        private VVs tableTypes;
-        private ED provider;
+        private MetadataCacheFlags options;
+        private LockedOrderedDictionary matches;
+        private LockedOrderedDictionary tableTypes;
+        private DataConnectionBase provider;
 
-        internal VVF(SchemaInfo schema, ED provider, VVA options) {
+        internal SchemaCacheEntry(SchemaInfo schema, DataConnectionBase provider, MetadataCacheFlags options) {
             this.schema = schema;
             this.options = options;
-            matchState = VVq.Unknown;
-            matches = new VVs();
-            tableTypes = new VVs();
+            matchState = MetadataLoadState.Unknown;
+            matches = new LockedOrderedDictionary();
+            tableTypes = new LockedOrderedDictionary();
             this.provider = provider;
             {
                 // The type buckets are fixed when the schema entry is built; types the provider
@@ -407,16 +407,16 @@ namespace bj220w {
                     // OrderedDictionary.Add throws on duplicate keys, so a type that differs from
                     // another only by case, or appears as both table and view type, makes this
                     // constructor throw.
-                    tableTypes.V(types[index].ToUpper(), (object) new VVp((string) types[index], options));
+                    tableTypes.V(types[index].ToUpper(), (object) new TableTypeCacheEntry((string) types[index], options));
                 }
                 string[] views = extension.GetViewTypes();
                 for (int index = 0; index < views.Length; ++index) {
-                    tableTypes.V(views[index].ToUpper(), (object) new VVp((string) views[index], options));
+                    tableTypes.V(views[index].ToUpper(), (object) new TableTypeCacheEntry((string) views[index], options));
                 }
             }
         }
 
-        private static VBA<object> Select(VVq state, string name, VVs source) {
+        private static VBA<object> Select(MetadataLoadState state, string name, LockedOrderedDictionary source) {
             VBA<object> list = new VBA<object>();
             if (null == name) {
                 lock (source) {
@@ -433,10 +433,10 @@ namespace bj220w {
             }
             // Listing everything needs a Complete state; a named miss is only trusted as "absent"
             // under Complete too.
-            if (null == name && VVq.Complete != state) {
+            if (null == name && MetadataLoadState.Complete != state) {
                 return null;
             }
-            if (list.cR() == 0 && VVq.Complete != state) {
+            if (list.cR() == 0 && MetadataLoadState.Complete != state) {
                 return null;
             }
             return list;
@@ -446,56 +446,56 @@ namespace bj220w {
             return schema;
         }
 
-        public void K(VVE kind, string name) {
-            VVp entry;
-            if (VVE.TABLESPROPERTY == kind) {
+        public void K(MetadataKind kind, string name) {
+            TableTypeCacheEntry entry;
+            if (MetadataKind.TABLESPROPERTY == kind) {
                 // Invalidation targets only the buckets whose key is exactly "TABLE" or "VIEW";
                 // other type names are never cleared by these branches.
                 if (tableTypes.J("TABLE")) {
-                    entry = (VVp) tableTypes.h("TABLE");
+                    entry = (TableTypeCacheEntry) tableTypes.h("TABLE");
                     entry.E(name);
                 }
-            } else if (VVE.VIEWSPROPERTY == kind) {
+            } else if (MetadataKind.VIEWSPROPERTY == kind) {
                 if (tableTypes.J("VIEW")) {
-                    entry = (VVp) tableTypes.h("VIEW");
+                    entry = (TableTypeCacheEntry) tableTypes.h("VIEW");
                     entry.E(name);
                 }
-            } else if (VVE.TABLEMATCHPROPERTY == kind) {
+            } else if (MetadataKind.TABLEMATCHPROPERTY == kind) {
                 if (null != name) {
                     string key = VVm.t((string) name);
-                    VVs copy = matches.h();
+                    LockedOrderedDictionary copy = matches.h();
                     copy.U(key);
                     matches = copy;
-                    matchState = VVq.Partial;
+                    matchState = MetadataLoadState.Partial;
                 } else {
-                    matches = new VVs();
-                    matchState = VVq.Unknown;
+                    matches = new LockedOrderedDictionary();
+                    matchState = MetadataLoadState.Unknown;
                 }
             }
         }
 
-        public void G(VVE kind, VVq state, string[] types) {
-            if (VVE.TABLESPROPERTY == kind) {
-                using (NDF<VVp> entries = SelectTypes(types).X()) {
+        public void G(MetadataKind kind, MetadataLoadState state, string[] types) {
+            if (MetadataKind.TABLESPROPERTY == kind) {
+                using (SnapshotEnumerator<TableTypeCacheEntry> entries = SelectTypes(types).X()) {
                     while (entries.MoveNext()) {
-                        VVp entry = entries.Current;
+                        TableTypeCacheEntry entry = entries.Current;
                         // A bucket already Complete is never lowered here; only E() or a fresh
                         // entry resets it.
-                        if (VVq.Complete != entry.a) {
+                        if (MetadataLoadState.Complete != entry.a) {
                             entry.a = state;
                         }
                     }
                 }
-            } else if (VVE.TABLEMATCHPROPERTY == kind) {
-                if (VVq.Complete != matchState) {
+            } else if (MetadataKind.TABLEMATCHPROPERTY == kind) {
+                if (MetadataLoadState.Complete != matchState) {
                     matchState = state;
                 }
             }
         }
 
-        public void V(VVE kind, string name, object info) {
-            VVp entry;
-            if (VVE.TABLESPROPERTY == kind) {
+        public void V(MetadataKind kind, string name, object info) {
+            TableTypeCacheEntry entry;
+            if (MetadataKind.TABLESPROPERTY == kind) {
                 entry = null;
                 string type = ((TableInfo) info).GetTableType();
                 if (null == type) {
@@ -506,12 +506,12 @@ namespace bj220w {
                     type = type.ToUpper();
                 }
                 if (tableTypes.J(type)) {
-                    entry = (VVp) tableTypes.h(type);
+                    entry = (TableTypeCacheEntry) tableTypes.h(type);
                 }
                 if (entry != null) {
                     entry.L(name, info);
                 }
-            } else if (VVE.TABLEMATCHPROPERTY == kind) {
+            } else if (MetadataKind.TABLEMATCHPROPERTY == kind) {
                 string key = VVm.t((string) name);
                 if (matches.J(key)) {
                     matches.U(key);
@@ -522,25 +522,25 @@ namespace bj220w {
             }
         }
 
-        public VBA<object> y(VVE kind, string name, string[] types) {
-            if (VVE.TABLEMATCHPROPERTY == kind) {
+        public VBA<object> y(MetadataKind kind, string name, string[] types) {
+            if (MetadataKind.TABLEMATCHPROPERTY == kind) {
                 return SelectMatches((string) name);
             }
-            if (VVE.TABLESPROPERTY == kind) {
+            if (MetadataKind.TABLESPROPERTY == kind) {
                 return SelectTables((string) name, (string[]) types);
             }
             return null;
         }
 
-        private VBA<VVp> SelectTypes(string[] types) {
-            VBA<VVp> list = new VBA<VVp>();
+        private VBA<TableTypeCacheEntry> SelectTypes(string[] types) {
+            VBA<TableTypeCacheEntry> list = new VBA<TableTypeCacheEntry>();
             // A null array, or one whose first element is null, selects all buckets; otherwise
             // unknown type names are skipped.
             if (null == types || null == types[0]) {
                 lock (tableTypes) {
                     System.Collections.IDictionaryEnumerator entries = tableTypes.J();
                     while (entries.MoveNext()) {
-                        list.Add((VVp) entries.Value);
+                        list.Add((TableTypeCacheEntry) entries.Value);
                     }
                 }
             } else {
@@ -549,7 +549,7 @@ namespace bj220w {
                     if (!tableTypes.J(key)) {
                         continue;
                     }
-                    list.Add((VVp) tableTypes.h(key));
+                    list.Add((TableTypeCacheEntry) tableTypes.h(key));
                 }
             }
             return list;
@@ -581,7 +581,7 @@ namespace bj220w {
                 if (!tableTypes.J(key)) {
                     continue;
                 }
-                VVp entry = (VVp) tableTypes.h(key);
+                TableTypeCacheEntry entry = (TableTypeCacheEntry) tableTypes.h(key);
                 VBA<object> part = entry.w((string) name);
                 if (part == null) {
                     // Any bucket that cannot answer discards results already gathered from the
@@ -598,17 +598,17 @@ namespace bj220w {
     /// One table type within a schema: table entries by transformed name and the state a of that
     /// list.
     /// </summary>
-    internal sealed class VVp {
-        public VVq a;
+    internal sealed class TableTypeCacheEntry {
+        public MetadataLoadState a;
         private string typeName;
-        private VVA options;
-        private VVs entries;
+        private MetadataCacheFlags options;
+        private LockedOrderedDictionary entries;
 
-        public VVp(string typeName, VVA options) {
+        public TableTypeCacheEntry(string typeName, MetadataCacheFlags options) {
             this.typeName = typeName;
-            entries = new VVs();
+            entries = new LockedOrderedDictionary();
             this.options = options;
-            a = VVq.Unknown;
+            a = MetadataLoadState.Unknown;
         }
 
         public void L(string name, object info) {
@@ -636,10 +636,10 @@ namespace bj220w {
                     list.Add(entries.h(key));
                 }
             }
-            if (null == name && VVq.Complete != a) {
+            if (null == name && MetadataLoadState.Complete != a) {
                 return null;
             }
-            if (list.cR() == 0 && VVq.Complete != a) {
+            if (list.cR() == 0 && MetadataLoadState.Complete != a) {
                 return null;
             }
             return list;
@@ -651,14 +651,14 @@ namespace bj220w {
         /// </summary>
         public void E(string name) {
             if (null == name) {
-                entries = new VVs();
-                a = VVq.Unknown;
+                entries = new LockedOrderedDictionary();
+                a = MetadataLoadState.Unknown;
             } else {
                 string key = VVm.t((string) name);
-                VVs copy = entries.h();
+                LockedOrderedDictionary copy = entries.h();
                 copy.U(key);
                 entries = copy;
-                a = VVq.Partial;
+                a = MetadataLoadState.Partial;
             }
         }
     }
@@ -667,25 +667,25 @@ namespace bj220w {
     /// Shared completeness flags handed to every level; R is read above as the state of the table
     /// list.
     /// </summary>
-    internal sealed class VVA {
-        public VVq R = VVq.Unknown;
-        public VVq Q = VVq.Unknown;
-        public VVq p = VVq.Unknown;
-        public VVq a = VVq.Unknown;
+    internal sealed class MetadataCacheFlags {
+        public MetadataLoadState R = MetadataLoadState.Unknown;
+        public MetadataLoadState Q = MetadataLoadState.Unknown;
+        public MetadataLoadState p = MetadataLoadState.Unknown;
+        public MetadataLoadState a = MetadataLoadState.Unknown;
     }
 
     /// <summary>
     /// Thin wrapper over OrderedDictionary: insertion order is kept, and single operations lock the
     /// wrapper.
     /// </summary>
-    internal sealed class VVs {
+    internal sealed class LockedOrderedDictionary {
         private System.Collections.Specialized.OrderedDictionary entries;
 
-        public VVs() {
+        public LockedOrderedDictionary() {
             entries = new System.Collections.Specialized.OrderedDictionary();
         }
 
-        public VVs(System.Collections.Specialized.OrderedDictionary entries) {
+        public LockedOrderedDictionary(System.Collections.Specialized.OrderedDictionary entries) {
             this.entries = entries;
         }
 
@@ -724,14 +724,14 @@ namespace bj220w {
         /// The copy is taken under the wrapper lock and keeps insertion order; the new wrapper owns
         /// its own dictionary.
         /// </summary>
-        public VVs h() {
+        public LockedOrderedDictionary h() {
             lock (this) {
                 System.Collections.Specialized.OrderedDictionary copy = new System.Collections.Specialized.OrderedDictionary(entries.Count);
                 System.Collections.IDictionaryEnumerator items = this.entries.GetEnumerator();
                 while (items.MoveNext()) {
                     copy.Add(items.Key, items.Value);
                 }
-                return new VVs(copy);
+                return new LockedOrderedDictionary(copy);
             }
         }
     }
@@ -740,19 +740,19 @@ namespace bj220w {
     /// Column set for one result table: ordinals are stored by both the given and the lower-cased
     /// name, so lookups by exact or lower-case spelling both work.
     /// </summary>
-    internal class VVc {
+    internal class ResultColumnSet {
         private SqlTable table;
         private TZ columnList;
-        private VBA<NLB> rows;
-        private NDK columnIndex;
+        private VBA<ValueRow> rows;
+        private NameValueMap columnIndex;
         private NjI<string, int> ordinals;
 
-        public VVc(SqlTable table, VBA<ColumnInfo> columns) {
+        public ResultColumnSet(SqlTable table, VBA<ColumnInfo> columns) {
             this.table = (SqlTable) table;
             ordinals = new NjI<string, int>();
-            rows = new VBA<NLB>();
+            rows = new VBA<ValueRow>();
             if (null != columns) {
-                using (NDF<ColumnInfo> items = columns.X()) {
+                using (SnapshotEnumerator<ColumnInfo> items = columns.X()) {
                     while (items.MoveNext()) {
                         i(items.Current);
                     }
@@ -781,7 +781,7 @@ namespace bj220w {
             ordinals.eZ(name, ordinal);
             ordinals.eZ(lowerName, ordinal);
             if (null == columnIndex) {
-                columnIndex = new NDK();
+                columnIndex = new NameValueMap();
             }
             if (null == columnList) {
                 columnList = new TZ();
@@ -816,7 +816,7 @@ namespace bj220w {
             return -1;
         }
 
-        public NDK Q() {
+        public NameValueMap Q() {
             return columnIndex;
         }
 
@@ -834,7 +834,7 @@ namespace bj220w {
                 return columnList.S();
             }
             if (rows.cR() > 0) {
-                string[] names = ((NLB) rows.uH(0)).Hk();
+                string[] names = ((ValueRow) rows.uH(0)).Hk();
                 foreach (string name in names) {
                     list.Add(new ColumnInfo(name, (string) name));
                 }
@@ -845,17 +845,17 @@ namespace bj220w {
         /// <summary>
         /// Returns a copy, so callers may add or clear without touching the stored rows.
         /// </summary>
-        public VBA<NLB> K() {
-            VBA<NLB> list = new VBA<NLB>();
-            using (NDF<NLB> items = rows.X()) {
+        public VBA<ValueRow> K() {
+            VBA<ValueRow> list = new VBA<ValueRow>();
+            using (SnapshotEnumerator<ValueRow> items = rows.X()) {
                 while (items.MoveNext()) {
-                    list.Add((NLB) items.Current);
+                    list.Add((ValueRow) items.Current);
                 }
             }
             return list;
         }
 
-        public void E(NLB row) {
+        public void E(ValueRow row) {
             rows.Add(row);
         }
 
@@ -863,7 +863,7 @@ namespace bj220w {
             // The new row is built over the current columnIndex, so columns must be added before
             // rows are added this way.
             NLW nLW = new NLW(new NIF("", new NLR(false, columnIndex, values, (NDI) null)), true);
-            E((NLB) nLW);
+            E((ValueRow) nLW);
         }
 
         public void i() {
@@ -880,7 +880,7 @@ namespace bj220w {
             columnList = null;
             columnIndex = null;
             if (null != columns) {
-                using (NDF<ColumnInfo> items = columns.X()) {
+                using (SnapshotEnumerator<ColumnInfo> items = columns.X()) {
                     while (items.MoveNext()) {
                         i(items.Current);
                     }
@@ -899,11 +899,11 @@ namespace bj220w {
         /// </summary>
         public static VVZ w(string key) {
             if (instances.ContainsKey(key)) {
-                return (VVZ) instances.F(key);
+                return instances.F(key);
             }
             lock (syncRoot) {
                 if (instances.ContainsKey(key)) {
-                    return (VVZ) instances.F(key);
+                    return instances.F(key);
                 }
                 VVZ instance = new VVZ();
                 instances.eZ(key, instance);
@@ -919,7 +919,7 @@ namespace bj220w {
 
         public string eY(string name) {
             if (values.ContainsKey(name)) {
-                return (string) values.F(name);
+                return values.F(name);
             }
             return null;
         }
@@ -951,7 +951,7 @@ namespace bj220w {
         public override ColumnInfo ge(SqlTable table, SqlColumn column) {
             int index = selected.IndexOf(column);
             if (index > -1) {
-                return ((ColumnInfo) this.columns[index]);
+                return this.columns[index];
             }
             return null;
         }

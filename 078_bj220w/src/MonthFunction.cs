@@ -6,7 +6,7 @@ namespace bj220w
 	/// Returns the integer that represents the month of the date.
 	/// @see http://msdn.microsoft.com/library/windows/desktop/ms187809.aspx
 	/// </summary>
-	internal class MonthFunction : VpR, Vpg
+	internal class MonthFunction : FunctionBase, IFunctionInfo
 	{
 		private static readonly Npg F = new Npg();
 
@@ -21,7 +21,7 @@ namespace bj220w
 		{
 			if(args.Length != 1)
 			{
-				throw VAL.O("MONTH", 
+				throw FunctionErrors.O("MONTH", 
 					 "You must set one parameter.");
 			}
 

@@ -129,22 +129,22 @@ namespace bj220w
 
 		public static void i(string name, string param)
 		{
-			throw VAL.O(name, "Unable to cast [{0}] to a float." , param);		
+			throw FunctionErrors.O(name, "Unable to cast [{0}] to a float." , param);		
 		}
 
 		public static void F(string name, string param)
 		{
-			throw VAL.O(name, "Unable to cast [{0}] to an integer.", param);
+			throw FunctionErrors.O(name, "Unable to cast [{0}] to an integer.", param);
 		}
 
 		public static void L(string name, string param)
 		{
-			throw VAL.O(name, "Unable to cast [{0}] to number.", param);
+			throw FunctionErrors.O(name, "Unable to cast [{0}] to number.", param);
 		}
 
 		public static void S(string name, string param)
 		{
-			throw VAL.O(
+			throw FunctionErrors.O(
 				name, "This argument requires a positive number. Provided: [{0}].", param);
 		}
 		

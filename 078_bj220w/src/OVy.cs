@@ -20,8 +20,7 @@ namespace bj220w {
 
             }
 
-            TableInfo[] result = tables;
-            return result;
+            return tables;
         }
         
         /// <summary>
@@ -31,8 +30,7 @@ namespace bj220w {
             TableInfo[] combined = new TableInfo[(first.Length + second.Length)];
             NDg.K(first, 0, combined, 0, first.Length);
             NDg.K(second, 0, combined, first.Length, second.Length);
-            TableInfo[] result = combined;
-            return result;
+            return combined;
         }
         
         /// <summary>

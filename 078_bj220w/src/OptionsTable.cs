@@ -27,8 +27,8 @@ namespace bj220w {
         /// Only a single comparison on one column is filtered here; compound or other criteria
         /// return all options unfiltered.
         /// </summary>
-        public override VBA<NLB> gx(EvdeFen.Sql.IDataAccess dataAccess, EvdeFen.Sql.SqlQueryStatement query, EvdeFen.Sql.QueryParameterCollection parameters) {
-            VBA<NLB> options = GetOptions();
+        public override VBA<ValueRow> gx(EvdeFen.Sql.IDataAccess dataAccess, EvdeFen.Sql.SqlQueryStatement query, EvdeFen.Sql.QueryParameterCollection parameters) {
+            VBA<ValueRow> options = GetOptions();
             EvdeFen.Sql.SqlConditionNode node = query.GetCriteria();
             if (node is EvdeFen.Sql.SqlCriteria) {
                 EvdeFen.Sql.SqlCriteria criteria = (EvdeFen.Sql.SqlCriteria)node;
@@ -47,11 +47,11 @@ namespace bj220w {
         /// Rows whose cell is null never match, and any operator other than LIKE or "=" matches
         /// nothing.
         /// </summary>
-        private static VBA<NLB> Filter(string column, string op, string value, VBA<NLB> rows) {
-            VBA<NLB> matches = new VBA<NLB>();
-            using (NDF<NLB> enumerator = rows.X()) {
+        private static VBA<ValueRow> Filter(string column, string op, string value, VBA<ValueRow> rows) {
+            VBA<ValueRow> matches = new VBA<ValueRow>();
+            using (SnapshotEnumerator<ValueRow> enumerator = rows.X()) {
                 while (enumerator.MoveNext()) {
-                    NLB row = enumerator.get_Current();
+                    ValueRow row = enumerator.get_Current();
                     String cellValue = row.Hn(column);
                     if (cellValue != null) {
                         bool matched = false;
@@ -71,7 +71,7 @@ namespace bj220w {
             }
             return matches;
         }
-        private NLB CreateRow(string name, string value) {
+        private ValueRow CreateRow(string name, string value) {
             NDI row = new NDI(bhm.Length);
             row.r(bhm.Length);
             row.i(OptionsTable.g, name);
@@ -82,8 +82,8 @@ namespace bj220w {
         /// Options that are unset, or whose value is not a string, bool, int or string array, are
         /// left out of the table.
         /// </summary>
-        private VBA<NLB> GetOptions() {
-            VBA<NLB> rows = new VBA<NLB>();
+        private VBA<ValueRow> GetOptions() {
+            VBA<ValueRow> rows = new VBA<ValueRow>();
 
             Array values = Enum.GetValues(typeof(EvdeFen.Sql.DbOptions));
             if (values != null) {

@@ -7,7 +7,7 @@ namespace bj220w
 	/// Returns the starting position of the first occurrence of a pattern in a specified expression, or zeros if the pattern is not found, on all valid text and character data types.
 	/// @see http://msdn.microsoft.com/en-us/library/ms188395.aspx
 	/// </summary>
-	internal class PatIndexFunction : VpR, Vpg
+	internal class PatIndexFunction : FunctionBase, IFunctionInfo
 	{
 		#region IFunctionResolver Members
 
@@ -41,7 +41,7 @@ namespace bj220w
 			}
 			if(startMatch && endMatch)
 			{
-				pattern = NEV.w(pattern, 1, pattern.Length - 1);
+				pattern = TextHelper.w(pattern, 1, pattern.Length - 1);
 			}
 			else if(startMatch && !endMatch)
 			{

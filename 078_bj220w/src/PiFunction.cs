@@ -5,7 +5,7 @@ namespace bj220w
 	/// Returns the constant value of the PI.
 	/// @see http://msdn.microsoft.com/library/windows/desktop/ms177596.aspx
 	/// </summary>
-	internal class PiFunction : VpR, Vpg
+	internal class PiFunction : FunctionBase, IFunctionInfo
 	{
 		public string ck()
 		{
@@ -17,7 +17,7 @@ namespace bj220w
 		{
 			if(args.Length != 0)
 			{
-				throw VAL.O("LOG", "No parameters are accepted.");
+				throw FunctionErrors.O("LOG", "No parameters are accepted.");
 			}
 
 			return Math.PI.ToString();

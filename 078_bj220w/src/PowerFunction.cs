@@ -4,7 +4,7 @@ namespace bj220w
 	/// <summary>
 	/// Returns the value of the specified expression to the specified power.
 	/// </summary>
-	internal class PowerFunction : VpR, Vpg
+	internal class PowerFunction : FunctionBase, IFunctionInfo
 	{
 		#region IFunctionResolver Members
 
@@ -18,7 +18,7 @@ namespace bj220w
 		{
 			if(args.Length != 2)
 			{
-				throw VAL.O("POWER", 
+				throw FunctionErrors.O("POWER", 
 					 "Two parameters are required.");
 			}
 

@@ -12,8 +12,7 @@ namespace bj220w {
             Evaluate(query);
         }
         public EvdeFen.Sql.ResultInfo GetResultInfo() {
-            EvdeFen.Sql.ResultInfo result = resultInfo;
-            return result;
+            return resultInfo;
         }
         /// <summary>
         /// No rewritten query is ever offered; callers get null.

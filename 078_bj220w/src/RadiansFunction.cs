@@ -4,7 +4,7 @@ namespace bj220w
 	/// Converts degrees to radians. 
 	/// @see http://msdn.microsoft.com/en-us/library/ms174193.aspx
 	/// </summary>
-	internal class RadiansFunction : VpR, Vpg
+	internal class RadiansFunction : FunctionBase, IFunctionInfo
 	{
 		public string ck()
 		{
@@ -16,7 +16,7 @@ namespace bj220w
 		{
 			if(args.Length < 1)
 			{
-				throw VAL.O("RADIANS", "You must set one parameter.");
+				throw FunctionErrors.O("RADIANS", "You must set one parameter.");
 			}
 
 			double[] input = new double[1];

@@ -4,7 +4,7 @@ namespace bj220w
 	/// Returns a pseudo-random float value from 0 through 1, exclusive.
 	/// @see http://msdn.microsoft.com/en-us/library/ms177610.aspx
 	/// </summary>
-	internal class RandFunction : VpR, Vpg
+	internal class RandFunction : FunctionBase, IFunctionInfo
 	{
 		#region IFunctionResolver Members
 

@@ -47,7 +47,7 @@ namespace bj220w
                 // The entry is removed before recursing, so names that list each other as
                 // alternatives cannot recurse forever.
                 alternatives.d(name);
-                NDF<string> enumerator = related.X();
+                SnapshotEnumerator<string> enumerator = related.X();
                 try
                 {
                     while (enumerator.MoveNext())
@@ -67,7 +67,7 @@ namespace bj220w
         }
         public bool IsRequired(string name)
         {
-            NDF<string> enumerator = required.X();
+            SnapshotEnumerator<string> enumerator = required.X();
             try
             {
                 while (enumerator.MoveNext())
@@ -93,7 +93,7 @@ namespace bj220w
             // With required names left, every one is listed, comma-separated, in a single error.
             if (required.cR() > 0)
             {
-                NEu message = new NEu("At least ");
+                TextBuilder message = new TextBuilder("At least ");
                 for (Int32 index = 0; index < required.cR(); ++index)
                 {
                     if (index > 0)

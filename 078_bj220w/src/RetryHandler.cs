@@ -13,12 +13,12 @@ namespace bj220w
         /// </summary>
         public override void eY()
         {
-            // The retrying wrapper is only built when the wrapped object is a VjI, because the
+            // The retrying wrapper is only built when the wrapped object is an IRetryableError, because the
             // retry loop reports errors and asks whether to retry through that interface; any
             // other object leaves bau null.
-            if (q is VjI)
+            if (q is IRetryableError)
             {
-                bau = new ph(q, (VjI)q, c);
+                bau = new ph(q, (IRetryableError)q, c);
             }
             else
             {
@@ -31,13 +31,13 @@ namespace bj220w
             private int retryDelay;
             private int maxRetries;
             private EvdeFen.Sql.IDataAccess dataAccess;
-            private VjI networkError;
+            private IRetryableError networkError;
             private EvdeFen.Sql.IDataConnection connection;
 
             /// <summary>
             /// {@inheritDoc}
             /// </summary>
-            public ph(EvdeFen.Sql.IDataAccess access, VjI error, EvdeFen.Sql.IDataConnection dataConnection)
+            public ph(EvdeFen.Sql.IDataAccess access, IRetryableError error, EvdeFen.Sql.IDataConnection dataConnection)
             {
                 dataAccess = access;
                 networkError = error;

@@ -4,7 +4,7 @@ namespace bj220w
 	/// Returns the reverse order of a string value. 
 	/// @see http://msdn.microsoft.com/en-us/library/ms188746.aspx
 	/// </summary>
-	internal class ReverseFunction : VpR, Vpg
+	internal class ReverseFunction : FunctionBase, IFunctionInfo
 	{
 		public string ck()
 		{
@@ -16,7 +16,7 @@ namespace bj220w
 		{
 			if(args.Length != 1)
 			{
-				throw VAL.O("reverse", 
+				throw FunctionErrors.O("reverse", 
 					 "You must set one parameter.");
 			}
 
@@ -25,7 +25,7 @@ namespace bj220w
 				return null;
 			}
 
-			NEu strb = new NEu(args[0]);
+			TextBuilder strb = new TextBuilder(args[0]);
 			return (strb.E()).ToString();
 		}
 	}

@@ -5,7 +5,7 @@ namespace bj220w
 	/// Returns the right part of a character string with the specified number of characters. 
 	/// @see http://msdn.microsoft.com/en-us/library/ms177532.aspx
 	/// </summary>
-	internal class RightFunction : VpR, Vpg
+	internal class RightFunction : FunctionBase, IFunctionInfo
 	{
 		public string ck()
 		{
@@ -18,7 +18,7 @@ namespace bj220w
 		{
 			if(args.Length != 2)
 			{
-				throw VAL.O("left", 
+				throw FunctionErrors.O("left", 
 					 "You must set two parameters.");
 			}
 
@@ -39,11 +39,11 @@ namespace bj220w
 
 			if(nrVars < 0)
 			{
-				throw VAL.O("right", 
+				throw FunctionErrors.O("right", 
 					 "You must provide a positive number for the characters to count.");
 			}
 
-			return NEV.w(x, Math.Max(0, x.Length - nrVars), x.Length);
+			return TextHelper.w(x, Math.Max(0, x.Length - nrVars), x.Length);
 		}
 	}
 }

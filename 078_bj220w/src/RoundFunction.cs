@@ -5,7 +5,7 @@ namespace bj220w
 	/// Returns a numeric value, rounded to the specified length or precision. 
 	/// @see http://msdn.microsoft.com/en-us/library/ms175003.aspx
 	/// </summary>
-	internal class RoundFunction : VpR, Vpg
+	internal class RoundFunction : FunctionBase, IFunctionInfo
 	{
 		public string ck()
 		{
@@ -18,13 +18,13 @@ namespace bj220w
 		{
 			if(args.Length < 2)
 			{
-				throw VAL.O("ROUND", 
+				throw FunctionErrors.O("ROUND", 
 					 "You must set at least two parameters.");
 			}
 
 			if (args.Length > 3)
 			{
-				throw VAL.O("ROUND", 
+				throw FunctionErrors.O("ROUND", 
 					 "You can set at most three parameters.");
 			}
 

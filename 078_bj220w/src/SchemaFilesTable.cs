@@ -29,8 +29,8 @@ namespace bj220w {
             bhm[SchemaFilesTable.J] = K(SchemaFilesTable.J, "Location", 2000);
             base.un();
         }
-        public override VBA<NLB> gx(EvdeFen.Sql.IDataAccess dataAccess, EvdeFen.Sql.SqlQueryStatement query, EvdeFen.Sql.QueryParameterCollection parameters) {
-            ED connection = (ED)((VNW)dataAccess).GetConnection();
+        public override VBA<ValueRow> gx(EvdeFen.Sql.IDataAccess dataAccess, EvdeFen.Sql.SqlQueryStatement query, EvdeFen.Sql.QueryParameterCollection parameters) {
+            DataConnectionBase connection = (DataConnectionBase)((IDataConnectionSource)dataAccess).GetConnection();
 
             String catalog = h(query, "CatalogName", parameters);
             String schema = h(query, "SchemaName", parameters);
@@ -52,9 +52,9 @@ namespace bj220w {
             }
             // A null listing gives an empty table rather than an error.
             if (tables == null) {
-                return new VBA<NLB>();
+                return new VBA<ValueRow>();
             }
-            VBA<NLB> rows = new VBA<NLB>();
+            VBA<ValueRow> rows = new VBA<ValueRow>();
             for (int i = 0; i < tables.Length; i++) {
                 EvdeFen.Sql.TableInfo table = tables[i];
                 string location = table.GetExtraInfo("Location");
@@ -71,7 +71,7 @@ namespace bj220w {
                 row.i(SchemaFilesTable.l, table.GetTableName());
                 row.i(SchemaFilesTable.x, table.GetTableType());
                 row.i(SchemaFilesTable.J, location);
-                NLB record = new NLW(new NIF("", new NLR(false, T, row, null)), true);
+                ValueRow record = new NLW(new NIF("", new NLR(false, T, row, null)), true);
                 rows.Add(record);
 
             }

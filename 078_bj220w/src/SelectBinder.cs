@@ -36,12 +36,12 @@ namespace bj220w
         /// </summary>
         public static bool L(string name)
         {
-            return NRX.X(name, NVh.n) || NRX.X(name, NVh.x) || NRX.X(name, NVh.U) || NRX.X(name, NVh.o) || NRX.X(name, NVh.k) || NRX.X(name, NVh.L) || NRX.X(name, NVh.t) || NRX.X(name, NVh.c) || NRX.X(name, NVh.W) || NRX.X(name, NVh.v) || NRX.X(name, NVh.A) || NRX.X(name, "_@@@PIVOT_AGGREGATION@@@_");
+            return NameHelper.X(name, NVh.n) || NameHelper.X(name, NVh.x) || NameHelper.X(name, NVh.U) || NameHelper.X(name, NVh.o) || NameHelper.X(name, NVh.k) || NameHelper.X(name, NVh.L) || NameHelper.X(name, NVh.t) || NameHelper.X(name, NVh.c) || NameHelper.X(name, NVh.W) || NameHelper.X(name, NVh.v) || NameHelper.X(name, NVh.A) || NameHelper.X(name, "_@@@PIVOT_AGGREGATION@@@_");
         }
 
         public static bool w(string name)
         {
-            return NRX.X(name, "TumblingWindow") || NRX.X(name, "HoppingWindow") || NRX.X(name, "_ROW_NUMBER_");
+            return NameHelper.X(name, "TumblingWindow") || NameHelper.X(name, "HoppingWindow") || NameHelper.X(name, "_ROW_NUMBER_");
         }
 
         /// <summary>
@@ -49,7 +49,7 @@ namespace bj220w
         /// </summary>
         public static bool r(EvdeFen.Sql.SqlTable table)
         {
-            return table.IsFunctionValueTable() && NRX.X(table.GetName(), "NativeQuery");
+            return table.IsFunctionValueTable() && NameHelper.X(table.GetName(), "NativeQuery");
         }
 
         /// <summary>
@@ -66,9 +66,9 @@ namespace bj220w
         /// inner sub-expression. A null node, or a node with no parent, leaves clause null, which
         /// throws a NullReferenceException on Mo().
         /// </summary>
-        private static void ThrowWildcardNotAllowed(NjR node)
+        private static void ThrowWildcardNotAllowed(QueryColumnNode node)
         {
-            VZy clause = node == null ? null : node.Mv();
+            IExpressionNode clause = node == null ? null : node.Mv();
             if (clause != null)
             {
                 while (clause.Mv() != null)
@@ -84,10 +84,10 @@ namespace bj220w
         /// Like the wildcard error, this reports the outermost enclosing clause. With no parent,
         /// the message carries only the column name, and ".." stands in when the node is null.
         /// </summary>
-        private static void ThrowUnknownColumn(NjR node, System.Exception inner)
+        private static void ThrowUnknownColumn(QueryColumnNode node, System.Exception inner)
         {
             string columnName = node == null ? ".." : node.qP();
-            VZy clause = node == null ? null : node.Mv();
+            IExpressionNode clause = node == null ? null : node.Mv();
             if (clause != null)
             {
                 while (clause.Mv() != null)
@@ -109,7 +109,7 @@ namespace bj220w
         /// </summary>
         private static void ThrowNotInGroupBy(string columnText, string expressionText, string clauseName)
         {
-            NEu message = new NEu();
+            TextBuilder message = new TextBuilder();
             if (expressionText.Length == 0)
             {
                 message.WH("Column or expression '").WH(columnText);
@@ -138,24 +138,24 @@ namespace bj220w
 
             // The target's nodes are copied into a separate list first, because the loop below
             // adds to and removes from target.
-            VBA<NjR> pending = new VBA<NjR>();
+            VBA<QueryColumnNode> pending = new VBA<QueryColumnNode>();
             foreach (SelectBinder.CM.CF entry in target.Values)
             {
-                using (NDF<NjR> entryNodes = entry.O().X())
+                using (SnapshotEnumerator<QueryColumnNode> entryNodes = entry.O().X())
                 {
                     while (entryNodes.MoveNext())
                     {
-                        NjR node = entryNodes.get_Current();
+                        QueryColumnNode node = entryNodes.get_Current();
                         pending.Add(node);
                     }
                 }
             }
 
-            using (NDF<NjR> pendingNodes = pending.X())
+            using (SnapshotEnumerator<QueryColumnNode> pendingNodes = pending.X())
             {
                 while (pendingNodes.MoveNext())
                 {
-                    NjR node = pendingNodes.get_Current();
+                    QueryColumnNode node = pendingNodes.get_Current();
                     string columnName = node.qP();
                     string tableName = node.qs().GetName();
                     // Wildcard expansion: for each child column group, the first non-Me candidate
@@ -177,11 +177,11 @@ namespace bj220w
                             // The wildcard node is removed before its replacements are added. Its
                             // position was read on the line above, before the removal.
                             target.Q(node);
-                            using (NDF<NjR> candidates = sourceEntry.O().X())
+                            using (SnapshotEnumerator<QueryColumnNode> candidates = sourceEntry.O().X())
                             {
                                 while (candidates.MoveNext())
                                 {
-                                    NjR candidate = candidates.get_Current();
+                                    QueryColumnNode candidate = candidates.get_Current();
                                     if (candidate.Me())
                                     {
                                         continue;
@@ -207,11 +207,11 @@ namespace bj220w
                             X(node.qP(), node.qs());
                         }
 
-                        using (NDF<NjR> candidates = sourceEntry.O().X())
+                        using (SnapshotEnumerator<QueryColumnNode> candidates = sourceEntry.O().X())
                         {
                             while (candidates.MoveNext())
                             {
-                                NjR candidate = candidates.get_Current();
+                                QueryColumnNode candidate = candidates.get_Current();
                                 if (candidate.Me())
                                 {
                                     continue;
@@ -230,11 +230,11 @@ namespace bj220w
             // assigns it a position through ResolvePosition.
             foreach (SelectBinder.CM.CF sourceEntry in source.Values)
             {
-                using (NDF<NjR> candidates = sourceEntry.O().X())
+                using (SnapshotEnumerator<QueryColumnNode> candidates = sourceEntry.O().X())
                 {
                     while (candidates.MoveNext())
                     {
-                        NjR candidate = candidates.get_Current();
+                        QueryColumnNode candidate = candidates.get_Current();
                         if (!candidate.Me())
                         {
                             continue;
@@ -250,7 +250,7 @@ namespace bj220w
         /// Only nodes that already have a table may enter the map. The key depends on the table
         /// name.
         /// </summary>
-        private void RegisterColumn(NjR node)
+        private void RegisterColumn(QueryColumnNode node)
         {
             NVV.y(node.qs() != null);
             columnMap.p(this.X(), -1, node);
@@ -262,11 +262,11 @@ namespace bj220w
         /// per table, and any other column is resolved through d().AM(). An empty table list always
         /// throws as an unknown column.
         /// </summary>
-        protected void r(NjR node, VBA<EvdeFen.Sql.SqlTable> tables)
+        protected void r(QueryColumnNode node, VBA<EvdeFen.Sql.SqlTable> tables)
         {
             NVV.y(node != null);
             // A node must either report MB() or carry a non-empty column name.
-            NVV.y(node.MB() || !NRX.V(node.qP()));
+            NVV.y(node.MB() || !NameHelper.V(node.qP()));
             EvdeFen.Sql.SqlTable table = node.qs();
             if (table == null)
             {
@@ -276,27 +276,27 @@ namespace bj220w
                     ThrowUnknownColumn(node, null);
                 }
 
-                // The cast to VZR assumes every NjR reaching this point is also a VZR. MP() on it
+                // The cast to VZR assumes every QueryColumnNode reaching this point is also a VZR. MP() on it
                 // exempts the node from multi-table resolution.
                 if (tables.cR() > 1 && !((VZR)node).MP())
                 {
                     // An unqualified "*" over several tables is copied once for each underlying
                     // table, nested joins included (see N). The original node is never registered
                     // itself.
-                    if (NEV.Q(columnName, "*"))
+                    if (TextHelper.Q(columnName, "*"))
                     {
-                        using (NDF<EvdeFen.Sql.SqlTable> sources = tables.X())
+                        using (SnapshotEnumerator<EvdeFen.Sql.SqlTable> sources = tables.X())
                         {
                             while (sources.MoveNext())
                             {
                                 EvdeFen.Sql.SqlTable source = sources.get_Current();
                                 VBA<EvdeFen.Sql.SqlTable> expanded = N(source);
-                                using (NDF<EvdeFen.Sql.SqlTable> expandedTables = expanded.X())
+                                using (SnapshotEnumerator<EvdeFen.Sql.SqlTable> expandedTables = expanded.X())
                                 {
                                     while (expandedTables.MoveNext())
                                     {
                                         EvdeFen.Sql.SqlTable expandedTable = expandedTables.get_Current();
-                                        NjR copy = node.qI();
+                                        QueryColumnNode copy = node.qI();
                                         copy.MP(expandedTable);
                                         RegisterColumn(copy);
                                     }
@@ -378,8 +378,7 @@ namespace bj220w
                 crossApply = crossApply.GetCrossApply();
             }
 
-            VBA<EvdeFen.Sql.SqlTable> result = tables;
-            return result;
+            return tables;
         }
 
         /// <summary>
@@ -388,7 +387,7 @@ namespace bj220w
         /// and local functions each get their own node type. Parameters are built at the end,
         /// except on the early NuD returns.
         /// </summary>
-        private VZR BuildColumnNode(EvdeFen.Sql.SqlColumn column, VZy parent, bool inHaving, VBA<EvdeFen.Sql.SqlTable> tables)
+        private VZR BuildColumnNode(EvdeFen.Sql.SqlColumn column, IExpressionNode parent, bool inHaving, VBA<EvdeFen.Sql.SqlTable> tables)
         {
             if (column is EvdeFen.Sql.SqlFormulaColumn)
             {
@@ -421,23 +420,23 @@ namespace bj220w
                 }
                 else
                 {
-                    if (NRX.X(functionName, "_@@@UNPIVOT@@@_"))
+                    if (NameHelper.X(functionName, "_@@@UNPIVOT@@@_"))
                     {
                         node = new NRW(formulaColumn, parent, tables);
                     }
-                    else if (NRX.X(functionName, "_@@@PIVOT@@@_"))
+                    else if (NameHelper.X(functionName, "_@@@PIVOT@@@_"))
                     {
                         node = new NyV(formulaColumn, parent, tables);
                     }
-                    else if (NRX.X(functionName, "DISTINCT"))
+                    else if (NameHelper.X(functionName, "DISTINCT"))
                     {
                         node = new NVX(formulaColumn, parent);
                     }
-                    else if (NRX.X(functionName, VZT.K))
+                    else if (NameHelper.X(functionName, VZT.K))
                     {
                         node = new VZT(functionName, parent);
                     }
-                    else if (NRX.X(functionName, NjZ.H))
+                    else if (NameHelper.X(functionName, NjZ.H))
                     {
                         node = new NjZ(functionName, parent, this.d());
                     }
@@ -542,7 +541,7 @@ namespace bj220w
 
                 foreach (EvdeFen.Sql.SqlExpression parameter in formulaColumn.GetParameters())
                 {
-                    VZy parameterNode = BuildExpressionNode(parameter, formulaColumn.GetAlias(), detachParameters ? null : (VZy)node, null, inHaving, tables);
+                    IExpressionNode parameterNode = BuildExpressionNode(parameter, formulaColumn.GetAlias(), detachParameters ? null : (IExpressionNode)node, null, inHaving, tables);
                     node.eM(null, parameterNode);
                 }
 
@@ -581,11 +580,11 @@ namespace bj220w
         /// differing only in case count as one table. Tables without an alias, or with the Njg.Q
         /// alias, are ignored, so they never count toward a single-table match.
         /// </summary>
-        private void CollectReferencedTables(VZy node, NjI<string, EvdeFen.Sql.SqlTable> referencedTables)
+        private void CollectReferencedTables(IExpressionNode node, NjI<string, EvdeFen.Sql.SqlTable> referencedTables)
         {
             if (node.Mg() != null)
             {
-                using (NDF<VZR> children = node.Mg().X())
+                using (SnapshotEnumerator<VZR> children = node.Mg().X())
                 {
                     while (children.MoveNext())
                     {
@@ -595,13 +594,13 @@ namespace bj220w
                 }
             }
 
-            if (node is NjR)
+            if (node is QueryColumnNode)
             {
-                EvdeFen.Sql.SqlTable table = ((NjR)node).qs();
+                EvdeFen.Sql.SqlTable table = ((QueryColumnNode)node).qs();
                 if (table != null)
                 {
                     string alias = table.GetAlias();
-                    if (alias == null || NEV.Q(alias, Njg.Q))
+                    if (alias == null || TextHelper.Q(alias, Njg.Q))
                     {
                         return;
                     }
@@ -611,7 +610,7 @@ namespace bj220w
             }
         }
 
-        private VZR BuildConditionNode(EvdeFen.Sql.SqlConditionNode condition, string alias, VZy parent, EvdeFen.Sql.SqlJoin join, bool inHaving, VBA<EvdeFen.Sql.SqlTable> tables)
+        private VZR BuildConditionNode(EvdeFen.Sql.SqlConditionNode condition, string alias, IExpressionNode parent, EvdeFen.Sql.SqlJoin join, bool inHaving, VBA<EvdeFen.Sql.SqlTable> tables)
         {
             if (condition is EvdeFen.Sql.SqlCondition)
             {
@@ -653,7 +652,7 @@ namespace bj220w
             else if (condition is EvdeFen.Sql.SqlConditionExists)
             {
                 EvdeFen.Sql.SqlQueryStatement subQuery = ((EvdeFen.Sql.SqlConditionExists)condition).GetSubQuery();
-                VBA<NjW> outerReferences = ResolveOuterReferences(subQuery, tables);
+                VBA<OuterColumnReference> outerReferences = ResolveOuterReferences(subQuery, tables);
                 EvdeFen.Sql.SqlSubQueryExpression subQueryExpression = new EvdeFen.Sql.SqlSubQueryExpression(subQuery);
                 VZR existsNode = new NNL(outerReferences, subQueryExpression, alias, parent, inHaving, queryContext, this.d());
                 return existsNode;
@@ -670,7 +669,7 @@ namespace bj220w
         /// skipped when the subquery has its own table with the same alias (case-insensitive) and
         /// the same name, because that inner table shadows the outer one.
         /// </summary>
-        private VBA<NjW> ResolveOuterReferences(EvdeFen.Sql.SqlQueryStatement subQuery, VBA<EvdeFen.Sql.SqlTable> outerTables)
+        private VBA<OuterColumnReference> ResolveOuterReferences(EvdeFen.Sql.SqlQueryStatement subQuery, VBA<EvdeFen.Sql.SqlTable> outerTables)
         {
             SelectBinder subQueryBinder = new SelectBinder(this.d(), queryContext, subQuery, null);
             Njj collector = new ExpressionAnalyzer(this.d());
@@ -682,7 +681,7 @@ namespace bj220w
             while (table != null)
             {
                 string alias = table.GetAlias();
-                if (!NRX.V(alias))
+                if (!NameHelper.V(alias))
                 {
                     innerTables.eZ(table.GetAlias().ToLower(), table);
                 }
@@ -690,14 +689,14 @@ namespace bj220w
                 table = table.GetJoin() == null ? null : table.GetJoin().GetTable();
             }
 
-            VBA<NjW> outerReferences = new VBA<NjW>();
-            using (NDF<EvdeFen.Sql.SqlTable> outer = outerTables.X())
+            VBA<OuterColumnReference> outerReferences = new VBA<OuterColumnReference>();
+            using (SnapshotEnumerator<EvdeFen.Sql.SqlTable> outer = outerTables.X())
             {
                 while (outer.MoveNext())
                 {
                     EvdeFen.Sql.SqlTable outerTable = outer.get_Current();
                     string alias = outerTable.GetAlias();
-                    if (!NRX.V(alias))
+                    if (!NameHelper.V(alias))
                     {
                         alias = alias.ToLower();
                     }
@@ -705,7 +704,7 @@ namespace bj220w
                     if (innerTables.ContainsKey(alias))
                     {
                         table = innerTables.F(alias);
-                        if (NRX.X(outerTable.GetName(), table.GetName()))
+                        if (NameHelper.X(outerTable.GetName(), table.GetName()))
                         {
                             continue;
                         }
@@ -713,27 +712,26 @@ namespace bj220w
 
                     // The original outer alias, not the lowercased one, is passed to the
                     // collector.
-                    VBA<NjR> references = collector.MM(outerTable.GetAlias());
-                    using (NDF<NjR> referenceNodes = references.X())
+                    VBA<QueryColumnNode> references = collector.MM(outerTable.GetAlias());
+                    using (SnapshotEnumerator<QueryColumnNode> referenceNodes = references.X())
                     {
                         while (referenceNodes.MoveNext())
                         {
-                            NjR reference = referenceNodes.get_Current();
-                            outerReferences.Add(new NjW(reference));
+                            QueryColumnNode reference = referenceNodes.get_Current();
+                            outerReferences.Add(new OuterColumnReference(reference));
                         }
                     }
                 }
             }
 
-            VBA<NjW> result = outerReferences;
-            return result;
+            return outerReferences;
         }
 
         /// <summary>
         /// A null expression is treated as a SQL NULL literal, so callers may pass sides that are
         /// absent.
         /// </summary>
-        private VZR BuildExpressionNode(EvdeFen.Sql.SqlExpression expression, string alias, VZy parent, EvdeFen.Sql.SqlJoin join, bool inHaving, VBA<EvdeFen.Sql.SqlTable> tables)
+        private VZR BuildExpressionNode(EvdeFen.Sql.SqlExpression expression, string alias, IExpressionNode parent, EvdeFen.Sql.SqlJoin join, bool inHaving, VBA<EvdeFen.Sql.SqlTable> tables)
         {
             if (expression == null)
             {
@@ -775,16 +773,16 @@ namespace bj220w
                         return new NuR((EvdeFen.Sql.SqlSubQueryExpression)expression, alias, parent, inHaving, queryContext, this.d(), columnCount);
                     }
 
-                    VBA<NjW> outerReferences = ResolveOuterReferences(query, tables);
-                    // Uncorrelated subqueries get NuI. Correlated ones get NNh, whose first flag
+                    VBA<OuterColumnReference> outerReferences = ResolveOuterReferences(query, tables);
+                    // Uncorrelated subqueries get UncorrelatedSubquery. Correlated ones get CorrelatedSubquery, whose first flag
                     // is true unless the subquery is the top-level expression.
                     if (outerReferences == null || outerReferences.cR() == 0)
                     {
-                        return new NuI((EvdeFen.Sql.SqlSubQueryExpression)expression, alias, parent, inHaving, queryContext, this.d());
+                        return new UncorrelatedSubquery((EvdeFen.Sql.SqlSubQueryExpression)expression, alias, parent, inHaving, queryContext, this.d());
                     }
 
                     bool isTopLevel = parent == null;
-                    VZR subQueryNode = new NNh(!isTopLevel, outerReferences, (EvdeFen.Sql.SqlSubQueryExpression)expression, alias, parent, inHaving, queryContext, this.d());
+                    VZR subQueryNode = new CorrelatedSubquery(!isTopLevel, outerReferences, (EvdeFen.Sql.SqlSubQueryExpression)expression, alias, parent, inHaving, queryContext, this.d());
                     return subQueryNode;
                 }
             }
@@ -798,7 +796,7 @@ namespace bj220w
             throw new System.Exception("Expression is not supported: " + expression.ToString());
         }
 
-        private VZR BuildExpressionListNode(EvdeFen.Sql.SqlExpressionList list, string alias, VZy parent, EvdeFen.Sql.SqlJoin join, bool inHaving, VBA<EvdeFen.Sql.SqlTable> tables)
+        private VZR BuildExpressionListNode(EvdeFen.Sql.SqlExpressionList list, string alias, IExpressionNode parent, EvdeFen.Sql.SqlJoin join, bool inHaving, VBA<EvdeFen.Sql.SqlTable> tables)
         {
             EvdeFen.Sql.SqlExpression[] expressions = list.GetExprList();
             Nug listNode = new Nug(parent);
@@ -817,9 +815,9 @@ namespace bj220w
         /// names that match select-list aliases are replaced by the select-list expression. The
         /// replacement is then rescanned with no select list, so an alias cannot resolve again.
         /// </summary>
-        protected VBA<NjR> F(VZy node, EvdeFen.Sql.SqlCollection<EvdeFen.Sql.SqlColumn> selectColumns, EvdeFen.Sql.SqlJoin join, bool inHaving, VBA<EvdeFen.Sql.SqlTable> tables)
+        protected VBA<QueryColumnNode> F(IExpressionNode node, EvdeFen.Sql.SqlCollection<EvdeFen.Sql.SqlColumn> selectColumns, EvdeFen.Sql.SqlJoin join, bool inHaving, VBA<EvdeFen.Sql.SqlTable> tables)
         {
-            VBA<NjR> result = new VBA<NjR>();
+            VBA<QueryColumnNode> result = new VBA<QueryColumnNode>();
             if (node == null)
             {
                 return result;
@@ -835,12 +833,12 @@ namespace bj220w
                 }
             }
 
-            if (!(node is NjR) || node is NNL)
+            if (!(node is QueryColumnNode) || node is NNL)
             {
                 return result;
             }
 
-            NjR columnNode = (NjR)node;
+            QueryColumnNode columnNode = (QueryColumnNode)node;
             int position = -1;
             if (columnNode.Mq())
             {
@@ -868,7 +866,7 @@ namespace bj220w
             if (position >= 0)
             {
                 EvdeFen.Sql.SqlColumn selectColumn = selectColumns.Get(position);
-                VZy parent = node.Mv();
+                IExpressionNode parent = node.Mv();
                 VZR replacement = BuildExpressionNode((EvdeFen.Sql.SqlExpression)selectColumn, selectColumn.GetAlias(), parent, join, inHaving, tables);
                 if (parent != null)
                 {
@@ -946,7 +944,7 @@ namespace bj220w
         /// another alias is skipped. Two other matches make the reference ambiguous. Returns -1
         /// when nothing matches.
         /// </summary>
-        private int FindSelectColumnIndex(NjR node, EvdeFen.Sql.SqlCollection<EvdeFen.Sql.SqlColumn> selectColumns)
+        private int FindSelectColumnIndex(QueryColumnNode node, EvdeFen.Sql.SqlCollection<EvdeFen.Sql.SqlColumn> selectColumns)
         {
             if (selectColumns == null)
             {
@@ -961,7 +959,7 @@ namespace bj220w
             foreach (EvdeFen.Sql.SqlColumn selectColumn in selectColumns)
             {
                 index++;
-                if (NRX.X(name, selectColumn.GetAlias()))
+                if (NameHelper.X(name, selectColumn.GetAlias()))
                 {
                     if (tableAlias != null)
                     {
@@ -969,9 +967,9 @@ namespace bj220w
                         if (columnTable != null)
                         {
                             string columnTableAlias = columnTable.GetAlias();
-                            if (!NRX.V(columnTableAlias))
+                            if (!NameHelper.V(columnTableAlias))
                             {
-                                if (NRX.X(columnTableAlias, tableAlias))
+                                if (NameHelper.X(columnTableAlias, tableAlias))
                                 {
                                     return index;
                                 }
@@ -1006,14 +1004,14 @@ namespace bj220w
                 return false;
             }
 
-            VBA<NjR> orderColumns = null;
-            NND orderNode = null;
-            NjI<VZy, EvdeFen.Sql.SqlOrderSpec> orderSpecs = null;
+            VBA<QueryColumnNode> orderColumns = null;
+            OrderGroupNode orderNode = null;
+            NjI<IExpressionNode, EvdeFen.Sql.SqlOrderSpec> orderSpecs = null;
             bool separateOrdering = false;
             if (orderBy != null && orderBy.Size() > 0)
             {
-                orderSpecs = new NjI<VZy, EvdeFen.Sql.SqlOrderSpec>();
-                orderNode = new NND(null, orderBy);
+                orderSpecs = new NjI<IExpressionNode, EvdeFen.Sql.SqlOrderSpec>();
+                orderNode = new OrderGroupNode(null, orderBy);
                 orderNode.E(orderSpecs);
                 foreach (EvdeFen.Sql.SqlOrderSpec spec in orderBy)
                 {
@@ -1026,21 +1024,21 @@ namespace bj220w
                 // second pass, without them, collects the final column list from the rewritten
                 // tree.
                 orderColumns = F(orderNode, selectColumns, null, false, tables);
-                using (NDF<NjR> columns = orderColumns.X())
+                using (SnapshotEnumerator<QueryColumnNode> columns = orderColumns.X())
                 {
                     while (columns.MoveNext())
                     {
-                        NjR column = columns.get_Current();
+                        QueryColumnNode column = columns.get_Current();
                         this.r(column, tables);
                     }
                 }
 
                 orderColumns = F(orderNode, null, null, false, tables);
-                using (NDF<NjR> columns = orderColumns.X())
+                using (SnapshotEnumerator<QueryColumnNode> columns = orderColumns.X())
                 {
                     while (columns.MoveNext())
                     {
-                        NjR column = columns.get_Current();
+                        QueryColumnNode column = columns.get_Current();
                         if (column.Mc())
                         {
                             separateOrdering = true;
@@ -1050,13 +1048,13 @@ namespace bj220w
                 }
             }
 
-            VBA<NjR> groupColumns = null;
-            NND groupNode = null;
+            VBA<QueryColumnNode> groupColumns = null;
+            OrderGroupNode groupNode = null;
             if (groupBy != null && groupBy.Size() > 0)
             {
                 // The GROUP BY node carries the ORDER BY specs only while ordering can still be
                 // merged into grouping.
-                groupNode = new NND(groupBy, separateOrdering ? null : orderBy);
+                groupNode = new OrderGroupNode(groupBy, separateOrdering ? null : orderBy);
                 foreach (EvdeFen.Sql.SqlExpression expression in groupBy)
                 {
                     VZR expressionNode = BuildExpressionNode(expression, null, groupNode, null, false, tables);
@@ -1064,11 +1062,11 @@ namespace bj220w
                 }
 
                 groupColumns = F(groupNode, selectColumns, null, false, tables);
-                using (NDF<NjR> columns = groupColumns.X())
+                using (SnapshotEnumerator<QueryColumnNode> columns = groupColumns.X())
                 {
                     while (columns.MoveNext())
                     {
-                        NjR column = columns.get_Current();
+                        QueryColumnNode column = columns.get_Current();
                         this.r(column, tables);
                     }
                 }
@@ -1098,11 +1096,11 @@ namespace bj220w
                             // BY child's column references leave the column map, so each column
                             // stays registered only once.
                             groupNode.V(groupChild);
-                            using (NDF<NjR> removed = F(orderChild, null, null, false, tables).X())
+                            using (SnapshotEnumerator<QueryColumnNode> removed = F(orderChild, null, null, false, tables).X())
                             {
                                 while (removed.MoveNext())
                                 {
-                                    NjR removedColumn = removed.get_Current();
+                                    QueryColumnNode removedColumn = removed.get_Current();
                                     columnMap.Q(removedColumn);
                                 }
                             }
@@ -1155,12 +1153,12 @@ namespace bj220w
             }
 
             VZR conditionNode = BuildExpressionNode((EvdeFen.Sql.SqlExpression)condition, null, null, join, inHaving, tables);
-            VBA<NjR> columns = F(conditionNode, selectColumns, join, inHaving, tables);
-            using (NDF<NjR> columnNodes = columns.X())
+            VBA<QueryColumnNode> columns = F(conditionNode, selectColumns, join, inHaving, tables);
+            using (SnapshotEnumerator<QueryColumnNode> columnNodes = columns.X())
             {
                 while (columnNodes.MoveNext())
                 {
-                    NjR column = columnNodes.get_Current();
+                    QueryColumnNode column = columnNodes.get_Current();
                     this.r(column, tables);
                 }
             }
@@ -1181,17 +1179,17 @@ namespace bj220w
             System.Collections.Generic.HashSet<VZR> havingNodes = new System.Collections.Generic.HashSet<VZR>();
             foreach (NOO group in columnsByTable.Values)
             {
-                using (NDF<NjR> columns = group.As().X())
+                using (SnapshotEnumerator<QueryColumnNode> columns = group.As().X())
                 {
                     while (columns.MoveNext())
                     {
-                        NjR column = columns.get_Current();
+                        QueryColumnNode column = columns.get_Current();
                         if (column.Mc())
                         {
                             hasAggregate = true;
                         }
 
-                        if (NRX.X(column.qP(), "*"))
+                        if (NameHelper.X(column.qP(), "*"))
                         {
                             if (column.Me() || column.MM())
                             {
@@ -1200,7 +1198,7 @@ namespace bj220w
 
                             if (column.Mc())
                             {
-                                VZy root = column;
+                                IExpressionNode root = column;
                                 while (root.Mv() != null)
                                 {
                                     root = root.Mv();
@@ -1246,10 +1244,10 @@ namespace bj220w
         /// Adds the highest ancestor that is still a VZR below the clause root. The check then
         /// compares whole expressions, such as a+b, against GROUP BY rather than single columns.
         /// </summary>
-        private static void AddTopmostNode(NjR column, System.Collections.Generic.HashSet<VZR> nodes)
+        private static void AddTopmostNode(QueryColumnNode column, System.Collections.Generic.HashSet<VZR> nodes)
         {
             VZR topmost = column;
-            VZy current = topmost;
+            IExpressionNode current = topmost;
             while (current is VZR && current.Mv() != null)
             {
                 topmost = (VZR)current;
@@ -1268,7 +1266,7 @@ namespace bj220w
                     continue;
                 }
 
-                VZy ungrouped = a((VZy)node, groupByNodes, collector);
+                IExpressionNode ungrouped = a((IExpressionNode)node, groupByNodes, collector);
                 if (ungrouped != null)
                 {
                     ThrowNotInGroupBy(ungrouped.Mo(), object.ReferenceEquals(node, ungrouped) ? "" : node.Mo(), clauseName);
@@ -1278,11 +1276,11 @@ namespace bj220w
 
         /// <summary>
         /// Returns the first sub-expression not covered by GROUP BY, or null when node is covered.
-        /// A node is covered when it equals a GROUP BY node, or when its parent is an NNX.
+        /// A node is covered when it equals a GROUP BY node, or when its parent is an SubqueryNode.
         /// Otherwise every child must be covered, skipping MB() children and aggregated children. A
         /// leaf that matches nothing is returned itself.
         /// </summary>
-        internal static VZy a(VZy node, System.Collections.Generic.HashSet<VZR> groupByNodes, Njj collector)
+        internal static IExpressionNode a(IExpressionNode node, System.Collections.Generic.HashSet<VZR> groupByNodes, Njj collector)
         {
             foreach (VZR groupByNode in groupByNodes)
             {
@@ -1292,7 +1290,7 @@ namespace bj220w
                 }
             }
 
-            if (node.Mv() != null && node.Mv() is NNX)
+            if (node.Mv() != null && node.Mv() is SubqueryNode)
             {
                 return null;
             }
@@ -1300,7 +1298,7 @@ namespace bj220w
             VBA<VZR> children = node.Mg();
             if (children != null)
             {
-                using (NDF<VZR> childNodes = children.X())
+                using (SnapshotEnumerator<VZR> childNodes = children.X())
                 {
                     while (childNodes.MoveNext())
                     {
@@ -1315,7 +1313,7 @@ namespace bj220w
                             continue;
                         }
 
-                        VZy ungrouped = a(child, groupByNodes, collector);
+                        IExpressionNode ungrouped = a(child, groupByNodes, collector);
                         if (ungrouped != null)
                         {
                             return ungrouped;
@@ -1355,7 +1353,7 @@ namespace bj220w
         /// <summary>
         /// The column map is reset after the base class has finished with the child binders.
         /// </summary>
-        protected override void Ds(VBA<NVZ<NOV>> binders)
+        protected override void Ds(VBA<QueryTreeNode<NOV>> binders)
         {
             base.Ds(binders);
             columnMap.Clear();
@@ -1378,8 +1376,7 @@ namespace bj220w
         protected override EvdeFen.Sql.SqlTable DP(EvdeFen.Sql.SqlStatement statement)
         {
             EvdeFen.Sql.SqlTable table = base.DP(statement);
-            EvdeFen.Sql.SqlTable result = ResolveImplicitJoins(statement, table);
-            return result;
+            return ResolveImplicitJoins(statement, table);
         }
 
         protected virtual void xW(EvdeFen.Sql.SqlCollection<EvdeFen.Sql.SqlColumn> selectColumns, VBA<EvdeFen.Sql.SqlTable> tables)
@@ -1387,12 +1384,12 @@ namespace bj220w
             foreach (EvdeFen.Sql.SqlColumn column in selectColumns)
             {
                 VZR columnNode = BuildExpressionNode(column, column.GetAlias(), null, null, false, tables);
-                VBA<NjR> columns = F(columnNode, null, null, false, tables);
-                using (NDF<NjR> columnNodes = columns.X())
+                VBA<QueryColumnNode> columns = F(columnNode, null, null, false, tables);
+                using (SnapshotEnumerator<QueryColumnNode> columnNodes = columns.X())
                 {
                     while (columnNodes.MoveNext())
                     {
-                        NjR referencedColumn = columnNodes.get_Current();
+                        QueryColumnNode referencedColumn = columnNodes.get_Current();
                         this.r(referencedColumn, tables);
                     }
                 }
@@ -1469,13 +1466,13 @@ namespace bj220w
                     continue;
                 }
 
-                VBA<NjW> outerReferences = ResolveOuterReferences(table.GetQuery(), tables);
-                using (NDF<NjW> references = outerReferences.X())
+                VBA<OuterColumnReference> outerReferences = ResolveOuterReferences(table.GetQuery(), tables);
+                using (SnapshotEnumerator<OuterColumnReference> references = outerReferences.X())
                 {
                     while (references.MoveNext())
                     {
-                        NjW reference = references.get_Current();
-                        NjR column = reference.L();
+                        OuterColumnReference reference = references.get_Current();
+                        QueryColumnNode column = reference.L();
                         // The reference is detached before the column is bound into this binder.
                         reference.Mn(null);
                         this.r(column, tables);
@@ -1565,7 +1562,7 @@ namespace bj220w
             /// Callers must work through the map's node and not the one they passed in. The grouped
             /// cache is not cleared here.
             /// </summary>
-            public void p(int index, int position, NjR node)
+            public void p(int index, int position, QueryColumnNode node)
             {
                 SelectBinder.CM.CF entry;
                 string key = MakeKey(node.MA(), node.MH());
@@ -1586,7 +1583,7 @@ namespace bj220w
             /// Removes the node from the entry it was copied into and drops the key once that entry
             /// is empty. It asserts that the node belongs to an entry.
             /// </summary>
-            public void Q(NjR node)
+            public void Q(QueryColumnNode node)
             {
                 SelectBinder.CM.CF entry = node.qZ();
                 string key = MakeKey(node.MA(), node.MH());
@@ -1614,11 +1611,11 @@ namespace bj220w
                 NjK<string, NOO> result = new NjK<string, NOO>(new NOj());
                 foreach (SelectBinder.CM.CF entry in Values)
                 {
-                    using (NDF<NjR> nodes = entry.O().X())
+                    using (SnapshotEnumerator<QueryColumnNode> nodes = entry.O().X())
                     {
                         while (nodes.MoveNext())
                         {
-                            NjR node = nodes.get_Current();
+                            QueryColumnNode node = nodes.get_Current();
                             string tableName = node.qs().GetFullName();
                             NOO group;
                             if (result.ContainsKey(tableName))
@@ -1642,7 +1639,7 @@ namespace bj220w
 
             public sealed class CF
             {
-                private VBA<NjR> nodes = new VBA<NjR>();
+                private VBA<QueryColumnNode> nodes = new VBA<QueryColumnNode>();
 
                 public CF()
                 {
@@ -1652,11 +1649,11 @@ namespace bj220w
                 /// Replaces node with its copy in the parent, so the tree and the map hold the same
                 /// instance.
                 /// </summary>
-                public void Q(int index, int position, NjR node)
+                public void Q(int index, int position, QueryColumnNode node)
                 {
                     NVV.y(node != null);
-                    VZy parent = node.Mv();
-                    NjR copy = node.eT(index, this);
+                    IExpressionNode parent = node.Mv();
+                    QueryColumnNode copy = node.eT(index, this);
                     copy.cR(position);
                     if (parent != null)
                     {
@@ -1673,11 +1670,11 @@ namespace bj220w
                 public bool y()
                 {
                     int count = 0;
-                    using (NDF<NjR> items = this.nodes.X())
+                    using (SnapshotEnumerator<QueryColumnNode> items = this.nodes.X())
                     {
                         while (items.MoveNext())
                         {
-                            NjR item = items.get_Current();
+                            QueryColumnNode item = items.get_Current();
                             if (!item.Me())
                             {
                                 count++;
@@ -1689,14 +1686,14 @@ namespace bj220w
                     return isAmbiguous;
                 }
 
-                public VBA<NjR> O()
+                public VBA<QueryColumnNode> O()
                 {
                     return this.nodes;
                 }
             }
         }
 
-        public sealed class CC : VBA<NjR>, NOO
+        public sealed class CC : VBA<QueryColumnNode>, NOO
         {
             private int index;
 
@@ -1715,12 +1712,12 @@ namespace bj220w
                 index = value;
             }
 
-            public VBA<NjR> As()
+            public VBA<QueryColumnNode> As()
             {
                 return this;
             }
 
-            public void DM(NjR node)
+            public void DM(QueryColumnNode node)
             {
                 this.Add(node);
             }
@@ -1746,7 +1743,7 @@ namespace bj220w
             {
             }
 
-            public override VZj cs(VZI context)
+            public override IEvaluatorValue cs(VZI context)
             {
                 try
                 {

@@ -4,7 +4,7 @@ namespace bj220w
 	/// Returns the positive (+1), zero (0), or negative (-1) sign of the specified expression. SIGN returns -1.0, or +1.0 as a float.
 	/// @see http://msdn.microsoft.com/en-us/library/ms188420.aspx
 	/// </summary>
-	internal class SignFunction : VpR, Vpg
+	internal class SignFunction : FunctionBase, IFunctionInfo
 	{
 		public string ck()
 		{
@@ -16,7 +16,7 @@ namespace bj220w
 		{
 			if(args.Length != 1)
 			{
-				throw VAL.O("SIGN", 
+				throw FunctionErrors.O("SIGN", 
 					 "You must set one parameter.");
 			}
 

@@ -5,7 +5,7 @@ namespace bj220w
 	/// Returns the trigonometric sine of the specified angle, in radians, in an approximate numeric expression. 
 	/// @see http://msdn.microsoft.com/en-us/library/ms189508.aspx
 	/// </summary>
-	internal class SinFunction : VpR, Vpg
+	internal class SinFunction : FunctionBase, IFunctionInfo
 	{
 		public string ck()
 		{
@@ -17,7 +17,7 @@ namespace bj220w
 		{
 			if(args.Length != 1)
 			{
-				throw VAL.O("SIN", 
+				throw FunctionErrors.O("SIN", 
 					 "You must set one parameter.");
 			}
 

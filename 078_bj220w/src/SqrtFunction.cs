@@ -5,7 +5,7 @@ namespace bj220w
 	/// Returns the square root of the specified float value.
 	/// @see http://msdn.microsoft.com/library/ms189509.aspx
 	/// </summary>
-	internal class SqrtFunction : VpR, Vpg
+	internal class SqrtFunction : FunctionBase, IFunctionInfo
 	{
 		public string ck()
 		{
@@ -17,7 +17,7 @@ namespace bj220w
 		{
 			if(args.Length < 1)
 			{
-				throw VAL.O("SQRT", 
+				throw FunctionErrors.O("SQRT", 
 					 "You must set one parameter.");
 			}
 

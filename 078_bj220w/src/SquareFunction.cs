@@ -4,7 +4,7 @@ namespace bj220w
 	/// Returns the square of the specified float value.
 	/// @see http://msdn.microsoft.com/library/ms188902.aspx
 	/// </summary>
-	internal class SquareFunction : VpR, Vpg
+	internal class SquareFunction : FunctionBase, IFunctionInfo
 	{
 		public string ck()
 		{
@@ -16,7 +16,7 @@ namespace bj220w
 		{
 			if(args.Length < 1)
 			{
-				throw VAL.O("SQUARE", 
+				throw FunctionErrors.O("SQUARE", 
 					 "You must set one parameter.");
 			}
 

@@ -6,7 +6,7 @@ namespace bj220w
   /// Formatter for the SQL Server STR function.  The STR function returns the passed in numeric value as
   /// a character string.
   /// </summary>
-  internal class StrFunction : VpR, Vpg
+  internal class StrFunction : FunctionBase, IFunctionInfo
   {
     /// <summary>
     ///  Override that returns the description of the formatter, including all supported parameters.
@@ -36,12 +36,12 @@ namespace bj220w
 
       if ( args.Length < 1)
       {
-        throw VAL.O("STR", "You must set one parameter.");
+        throw FunctionErrors.O("STR", "You must set one parameter.");
       }
 
       if ( args.Length > 3)
       {
-        throw VAL.O("STR", "You can set at most three parameters.");
+        throw FunctionErrors.O("STR", "You can set at most three parameters.");
       }
 
       try
@@ -50,7 +50,7 @@ namespace bj220w
       }
       catch ( Exception e)
       {
-        throw VAL.O("STR", "You must provide a number to convert.");
+        throw FunctionErrors.O("STR", "You must provide a number to convert.");
       }
 
       // A missing length falls back to 10; a present but unparsable length stays -1 and is
@@ -69,7 +69,7 @@ namespace bj220w
 
         if (nLength < 0)
         {
-          throw VAL.O("STR", "You must specify a positive number for the length.");
+          throw FunctionErrors.O("STR", "You must specify a positive number for the length.");
         }
       }
 
@@ -94,7 +94,7 @@ namespace bj220w
 
         if (decimal_part < 0)
         {
-          throw VAL.O("STR", "You must provide a positive number for the decimal parameter.");
+          throw FunctionErrors.O("STR", "You must provide a positive number for the decimal parameter.");
         }
 
         // Decimal places are clamped to 16 instead of being rejected.

@@ -4,7 +4,7 @@ namespace bj220w
   /// Formatter for the SQL Server SYSDATETIME function.  The function returns the system date and 
   /// time.
   /// </summary>
-  internal class SysDateTimeFunction : VpA, Vpg
+  internal class SysDateTimeFunction : CurrentTimestampFunctionBase, IFunctionInfo
   {
     /// <summary>
     ///  Override that returns the description of the formatter, including all supported 

@@ -6,7 +6,7 @@ namespace bj220w
   /// Formatter for the SQL Server TAN function.  The TAN function returns the tangent of the 
   /// passed in numberic value.
   /// </summary>
-  internal class TanFunction : VpR, Vpg
+  internal class TanFunction : FunctionBase, IFunctionInfo
   {
     /// <summary>
     ///  Override that returns the description of the formatter, including all supported parameters.
@@ -34,7 +34,7 @@ namespace bj220w
 
       if ( args.Length < 1)
       {
-        throw VAL.O("TAN", "You must set one parameter.");
+        throw FunctionErrors.O("TAN", "You must set one parameter.");
       }
 
       float_parts = new double[1];

@@ -4,7 +4,7 @@ namespace bj220w
   /// Formatter for the SQL Server TOSTRING function.  The function returns the string representation of 
   /// the passed in value.
   /// </summary>
-  internal class ToStringFunction : VpR, Vpg
+  internal class ToStringFunction : FunctionBase, IFunctionInfo
   {
     /// <summary>
     ///  Override that returns the description of the formatter, including all supported parameters.

@@ -5,7 +5,7 @@ namespace bj220w
   /// <summary>
   /// Formatter for the SQL Server UPPER function.  The UPPER function changes all characters to uppercase.
   /// </summary>
-  internal class UpperFunction : VpR, Vpg
+  internal class UpperFunction : FunctionBase, IFunctionInfo
   {
     /// <summary>
     ///  Override that returns the description of the formatter, including all supported 
@@ -31,7 +31,7 @@ namespace bj220w
       string str;
       if ( args.Length != 1)
       {
-        throw VAL.O( "upper", "You must set one parameter.");
+        throw FunctionErrors.O( "upper", "You must set one parameter.");
       }
 
       // Null passes through unchanged. ToUpper uses the current culture's rules.

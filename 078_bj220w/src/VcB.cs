@@ -6,7 +6,7 @@ namespace bj220w
   /// Formatter for the SQL Server TIMEFROMPARTS function.  The function constructs a time with the 
   /// specified time part and precision.
   /// </summary>
-  internal class VcB : VpR, Vpg
+  internal class VcB : FunctionBase, IFunctionInfo
   {
     /// <summary>
     ///  Override that returns the description of the formatter, including all supported 
@@ -48,7 +48,7 @@ namespace bj220w
       // All five parts are required, and each must parse as an int before any range is checked.
       if (args.Length != 5)
       {
-        throw VAL.O( gp.mD(this), "You must set five parameters.");
+        throw FunctionErrors.O( gp.mD(this), "You must set five parameters.");
       }
 
       try
@@ -58,7 +58,7 @@ namespace bj220w
       catch (Exception ex)
       {
         e = ex;
-        throw VAL.O( gp.mD(this), "Hour is not a valid value.");
+        throw FunctionErrors.O( gp.mD(this), "Hour is not a valid value.");
       }
 
       try
@@ -68,7 +68,7 @@ namespace bj220w
       catch (Exception ex)
       {
         e = ex;
-        throw VAL.O( gp.mD(this), "Minutes is not a valid value.");
+        throw FunctionErrors.O( gp.mD(this), "Minutes is not a valid value.");
       }
 
       try
@@ -78,7 +78,7 @@ namespace bj220w
       catch (Exception ex)
       {
         e = ex;
-        throw VAL.O( gp.mD(this), "Seconds is not a valid value.");
+        throw FunctionErrors.O( gp.mD(this), "Seconds is not a valid value.");
       }
 
       try
@@ -88,7 +88,7 @@ namespace bj220w
       catch (Exception ex)
       {
         e = ex;
-        throw VAL.O( gp.mD(this), "Fraction is not valid.");
+        throw FunctionErrors.O( gp.mD(this), "Fraction is not valid.");
       }
 
       try
@@ -98,7 +98,7 @@ namespace bj220w
       catch (Exception ex)
       {
         e = ex;
-        throw VAL.O( gp.mD(this), "Precision parameter is not valid.");
+        throw FunctionErrors.O( gp.mD(this), "Precision parameter is not valid.");
       }
 
       //DON'T PERFORM ROUNDING

@@ -4,7 +4,7 @@ namespace bj220w
   /// Formatter for the SQL Server TRIM function.  The function removes spaces from the left and right 
   /// side of a character expression.
   /// </summary>
-  internal class VcI : VpR, Vpg
+  internal class VcI : FunctionBase, IFunctionInfo
   {
     /// <summary>
     ///  Override that returns the description of the formatter, including all supported parameters.
@@ -31,7 +31,7 @@ namespace bj220w
       // Exactly one argument is required; trimming is handed to the shared Nsu instance.
       if ( args.Length != 1)
       {
-        throw VAL.O( gp.mD(this), "You must set one parameter.");
+        throw FunctionErrors.O( gp.mD(this), "You must set one parameter.");
       }
 
       retVal = trimFormatter.eu(args[0], new string[0]);

@@ -6,7 +6,7 @@ namespace bj220w
 	/// Returns 1 if character_expression begins with the specified character_prefix; otherwise, returns 0.
 	/// @see http://msdn.microsoft.com/en-us/library/ms187931.aspx
 	/// </summary>
-	internal class VcN : VpR, Vpg
+	internal class VcN : FunctionBase, IFunctionInfo
 	{
 		private static readonly NAL s = new NAL();
 		#region IFunctionResolver Members
@@ -22,7 +22,7 @@ namespace bj220w
 		{
 			if(args.Length != 2)
 			{
-				throw VAL.O(gp.mD(this), 
+				throw FunctionErrors.O(gp.mD(this), 
 					 "Two parameters are required.");
 			}
 

@@ -4,7 +4,7 @@ namespace bj220w
   /// Formatter for the SQL Server UNICODE function.  The function returns the unicode value of the first
   /// character of the passed in value.
   /// </summary>
-  internal class VcX : VpR, Vpg
+  internal class VcX : FunctionBase, IFunctionInfo
   {
     /// <summary>
     ///  Override that returns the description of the formatter, including all supported parameters.
@@ -32,7 +32,7 @@ namespace bj220w
       // Exactly one argument is required.
       if ( args.Length != 1)
       {
-        throw VAL.O( gp.mD(this), "You must set one parameter.");
+        throw FunctionErrors.O( gp.mD(this), "You must set one parameter.");
       }
 
       // A null input gives "0", not null.

@@ -6,7 +6,7 @@ namespace bj220w
   /// Formatter for the SQL Server STUFF function.  The STUFF function deletes a specified length of
   /// characters and inserts another set of characters at a specified starting point.
   /// </summary>
-  internal class Vcy : VpR, Vpg
+  internal class Vcy : FunctionBase, IFunctionInfo
   {
     /// <summary>
     ///  Override that returns the description of the formatter, including all supported parameters.
@@ -40,7 +40,7 @@ namespace bj220w
       // STUFF needs exactly four arguments; a null array gets the same error.
       if ( args == null || args.Length != 4)
       {
-        throw VAL.O( gp.mD(this), "You must set four parameters.");
+        throw FunctionErrors.O( gp.mD(this), "You must set four parameters.");
       }
 
       // A null source string gives null without the other arguments being parsed.
@@ -60,7 +60,7 @@ namespace bj220w
       catch ( Exception ex)
       {
         e = ex;
-        throw VAL.O( gp.mD(this), "You must specify an integer for the start position.");
+        throw FunctionErrors.O( gp.mD(this), "You must specify an integer for the start position.");
       }
 
       try
@@ -70,7 +70,7 @@ namespace bj220w
       catch ( Exception ex)
       {
         e = ex;
-        throw VAL.O( gp.mD(this), "You must specify an integer for the length.");
+        throw FunctionErrors.O( gp.mD(this), "You must specify an integer for the length.");
       }
 
       //zero-indexed string, SqlServer is 1

@@ -6,7 +6,7 @@ namespace bj220w
   /// Formatter for the SQL Server SUBSTRING function.  The SUBSTRING function returns part of a 
   /// string.
   /// </summary>
-  internal class Vcu : VpR, Vpg
+  internal class Vcu : FunctionBase, IFunctionInfo
   {
     /// <summary>
     ///  Override that returns the description of the formatter, including all supported parameters.
@@ -37,7 +37,7 @@ namespace bj220w
       // SUBSTRING needs exactly three arguments; a null array gets the same error.
       if ( args == null || args.Length != 3)
       {
-        throw VAL.O( gp.mD(this), "You must set three parameters.");
+        throw FunctionErrors.O( gp.mD(this), "You must set three parameters.");
       }
 
       if (args[0] == null)
@@ -84,12 +84,12 @@ namespace bj220w
 
       if (iLength < 0)
       {
-        throw VAL.O( gp.mD(this), "You must specify a positive number for the length.");
+        throw FunctionErrors.O( gp.mD(this), "You must specify a positive number for the length.");
       }
 
       // The third argument is an end index capped at the string length, not a count: start 2,
       // length 3 on "abcdef" passes 1 and 4.
-      return NEV.w( strExpression, iIndex, System.Math.Min(strExpression.Length, iIndex + iLength));
+      return TextHelper.w( strExpression, iIndex, System.Math.Min(strExpression.Length, iIndex + iLength));
     }
   }
 }

@@ -5,7 +5,7 @@ namespace bj220w
 	/// Returns the Unicode character represented by the code which can be entered with Unicode data or with ASCII character data inserted with explicit type conversion.
 	/// @see http://msdn.microsoft.com/en-us/library/windows/desktop/ms182673.aspx
 	/// </summary>
-	internal class VsB : VpR, Vpg
+	internal class VsB : FunctionBase, IFunctionInfo
 	{
 		#region IFunctionResolver Members
 
@@ -20,7 +20,7 @@ namespace bj220w
 		{
 			if(args.Length != 1)
 			{
-				throw VAL.O(gp.mD(this), 
+				throw FunctionErrors.O(gp.mD(this), 
 					 "You must set one parameter.");
 			}
 

@@ -4,7 +4,7 @@ namespace bj220w
 	/// Replaces all occurrences of a specified string value with another string value. 
 	/// @see http://msdn.microsoft.com/en-us/library/ms186862.aspx
 	/// </summary>
-	internal class VsE : VpR, Vpg
+	internal class VsE : FunctionBase, IFunctionInfo
 	{
 		private	static readonly
 				NpZ l = new NpZ();
@@ -20,7 +20,7 @@ namespace bj220w
 		{
 			if(args == null ||args.Length != 3)
 			{
-				throw VAL.O(gp.mD(this), 
+				throw FunctionErrors.O(gp.mD(this), 
 					 "You must set three parameters.");
 			}
 

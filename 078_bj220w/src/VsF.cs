@@ -4,7 +4,7 @@ namespace bj220w
 	/// Returns a character string after truncating all trailing blanks.
 	/// @see http://msdn.microsoft.com/en-us/library/ms180209.aspx
 	/// </summary>
-	internal class VsF : VpR, Vpg
+	internal class VsF : FunctionBase, IFunctionInfo
 	{
 		private static readonly NsR X = new NsR();
 
@@ -19,7 +19,7 @@ namespace bj220w
 		{
 			if(args.Length != 1)
 			{
-				throw VAL.O(gp.mD(this), 
+				throw FunctionErrors.O(gp.mD(this), 
 					 "You must set one parameter.");
 			}
 

@@ -5,7 +5,7 @@ namespace bj220w
 	/// Returns a valid SQL Server-delimited identifier by adding the necessary delimiters to the specified Unicode string.
 	/// @see http://msdn.microsoft.com/en-us/library/ms176073.aspx
 	/// </summary>
-	internal class VsL : VpR, Vpg
+	internal class VsL : FunctionBase, IFunctionInfo
 	{
 		#region IFunctionResolver Members
 		public string ck()
@@ -18,13 +18,13 @@ namespace bj220w
 		{
 			if(args.Length < 1)
 			{
-				throw VAL.O(gp.mD(this), 
+				throw FunctionErrors.O(gp.mD(this), 
 					 "At least one parameter is required.");
 			}
 
 			if(args.Length > 2)
 			{
-				throw VAL.O(gp.mD(this), 
+				throw FunctionErrors.O(gp.mD(this), 
 					 "You must set two parameters.");
 			}
 

@@ -5,7 +5,7 @@ namespace bj220w
 	/// Returns character data, repeated a specified number of times.
 	/// @see http://msdn.microsoft.com/en-us/library/ms188375.aspx
 	/// </summary>
-	internal class VsZ : VpR, Vpg
+	internal class VsZ : FunctionBase, IFunctionInfo
 	{
 		public string ck()
 		{
@@ -18,7 +18,7 @@ namespace bj220w
 		{
 			if(args.Length != 1)
 			{
-				throw VAL.O(gp.mD(this), 
+				throw FunctionErrors.O(gp.mD(this), 
 					 "You must set one parameter.");
 			}
 

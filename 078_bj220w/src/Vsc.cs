@@ -5,7 +5,7 @@ namespace bj220w
 	/// Returns a four-character (SOUNDEX) code to evaluate the similarity of two strings.
 	/// @see http://msdn.microsoft.com/en-us/library/ms187384.aspx
 	/// </summary>
-	internal class Vsc : VpR, Vpg
+	internal class Vsc : FunctionBase, IFunctionInfo
 	{
 		public string ck()
 		{
@@ -18,7 +18,7 @@ namespace bj220w
 		{
 			if(args.Length != 1)
 			{
-				throw VAL.O(gp.mD(this), 
+				throw FunctionErrors.O(gp.mD(this), 
 					 "You must set one parameter.");
 			}
 

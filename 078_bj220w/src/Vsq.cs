@@ -6,7 +6,7 @@ namespace bj220w
 	/// Repeats a string value a specified number of times. 
 	/// @see http://msdn.microsoft.com/en-us/library/ms174383.aspx
 	/// </summary>
-	internal class Vsq : VpR, Vpg
+	internal class Vsq : FunctionBase, IFunctionInfo
 	{
 		public string ck()
 		{
@@ -19,7 +19,7 @@ namespace bj220w
 		{
 			if(args.Length != 2)
 			{
-				throw VAL.O(gp.mD(this), 
+				throw FunctionErrors.O(gp.mD(this), 
 					 "You must set two parameters.");
 			}
 
@@ -35,7 +35,7 @@ namespace bj220w
 			}
 			catch(Exception)
 			{
-				throw VAL.O(
+				throw FunctionErrors.O(
 					"replicate", "You must provide a positive number for the repeat count.");
 			}
 

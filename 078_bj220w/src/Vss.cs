@@ -5,7 +5,7 @@ namespace bj220w
 	/// Returns a datetime value representing the specified date and time, with precision to the minute.
 	/// @see http://msdn.microsoft.com/en-us/library/hh213228.aspx
 	/// </summary>
-	internal class Vss : VpR, Vpg
+	internal class Vss : FunctionBase, IFunctionInfo
 	{
 		public string ck()
 		{
@@ -18,7 +18,7 @@ namespace bj220w
 		{
 			if(args.Length != 5)
 			{
-				throw VAL.O(gp.mD(this), 
+				throw FunctionErrors.O(gp.mD(this), 
 					 "You must set five parameters.");
 			}
 
@@ -29,7 +29,7 @@ namespace bj220w
 			}
 			catch(Exception)
 			{
-				throw VAL.O(
+				throw FunctionErrors.O(
 					gp.mD(this), "Year is not a valid value.");
 			}
 
@@ -40,7 +40,7 @@ namespace bj220w
 			}
 			catch(Exception)
 			{
-				throw VAL.O(
+				throw FunctionErrors.O(
 					gp.mD(this), "Month is not a valid value.");
 			}
 
@@ -51,7 +51,7 @@ namespace bj220w
 			}
 			catch(Exception)
 			{
-				throw VAL.O(
+				throw FunctionErrors.O(
 					gp.mD(this), "Day is not a valid value.");
 			}
 
@@ -62,7 +62,7 @@ namespace bj220w
 			}
 			catch(Exception)
 			{
-				throw VAL.O(
+				throw FunctionErrors.O(
 					gp.mD(this), "Hour is not a valid value.");
 			}
 
@@ -73,7 +73,7 @@ namespace bj220w
 			}
 			catch(Exception)
 			{
-				throw VAL.O(
+				throw FunctionErrors.O(
 					gp.mD(this), "Minutes is not a valid value.");
 			}
 

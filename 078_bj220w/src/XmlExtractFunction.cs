@@ -4,7 +4,7 @@ namespace bj220w
   /// Formatter for the XML_EXTRACT Function.  This function returns the results of parsing an XML
   /// document using an XPath expression.
   /// </summary>
-  internal class XmlExtractFunction : VpR, Vpg
+  internal class XmlExtractFunction : FunctionBase, IFunctionInfo
   {
     /// <summary>
     ///  Override that returns the description of the formatter, including all supported parameters.
@@ -32,7 +32,7 @@ namespace bj220w
       // The error is reported under the name FLATTENXML, not XML_EXTRACT.
       if ( args.Length < 2)
       {
-        throw VAL.O("FLATTENXML", "You must set at least two parameters.");
+        throw FunctionErrors.O("FLATTENXML", "You must set at least two parameters.");
       }
 
       // The XML document goes to the extractor as the input value, and the XPath plus the optional

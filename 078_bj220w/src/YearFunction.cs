@@ -4,7 +4,7 @@ namespace bj220w
   /// Formatter for the SQL Server YEAR function.  The YEAR function returns the four digit year part
   /// of a date.
   /// </summary>
-  internal class YearFunction : VpR, Vpg
+  internal class YearFunction : FunctionBase, IFunctionInfo
   {
     /// <summary>
     ///  Override that returns the description of the formatter, including all supported parameters.
@@ -37,7 +37,7 @@ namespace bj220w
       // Nsm instance.
       if ( args.Length != 1)
       {
-        throw VAL.O( "YEAR", "You must set one parameter.");
+        throw FunctionErrors.O( "YEAR", "You must set one parameter.");
       }
 
       retVal = yearFormatter.eu( args[0], new string[0]);

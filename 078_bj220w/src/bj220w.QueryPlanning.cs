@@ -8,14 +8,14 @@ using System;
 using System.Collections.Generic;
 using EvdeFen.Sql;
 using System.Transactions;
-internal sealed class NNg : NNR, IDataStatement, ISubStatementSupport
+internal sealed class StatementWrapper : NNR, IDataStatement, ISubStatementSupport
 {
 private IDataStatement statement;
 private SQLQuery query;
 private SqlTable table;
 private Nju parameters = null;
 private bool disableThreading = false;
-public NNg(IDataStatement statement, SQLQuery query, Nju parameters) {
+public StatementWrapper(IDataStatement statement, SQLQuery query, Nju parameters) {
 this.statement = statement;
 this.query = query;
 this.parameters = parameters;
@@ -71,8 +71,7 @@ return parameters;
 }
 public bool Ds() {
 // Reports whether correlation parameters have been attached.
-bool result = parameters!=null;
-return result;
+return parameters!=null;
 }
 public void qT(SqlTable value) {
 this.table = value;
@@ -88,7 +87,7 @@ using System;
 using System.Collections.Generic;
 using EvdeFen.Sql;
 using System.Transactions;
-internal abstract class NNB
+internal abstract class PlanningCapabilities
 {
 private bool primaryFlag = false;
 /// <summary>
@@ -102,12 +101,12 @@ private VBA<JoinType> joinTypes = new VBA<JoinType>();
 private bool secondaryFlag = true;
 private bool extendedFlag = false;
 private int depthLimit = 10;
-public NNB()
+public PlanningCapabilities()
 {
 joinTypes.Add(JoinType.INNER);
 joinTypes.Add(JoinType.RIGHT);
 }
-public virtual NNB Dl() {
+public virtual PlanningCapabilities Dl() {
 return null;
 }
 protected virtual void K(bool value) {
@@ -163,7 +162,7 @@ return extendedFlag;
 public int i() {
 return depthLimit;
 }
-public static NNB f = new NNW();
+public static PlanningCapabilities f = new DefaultPlanningCapabilities();
 }
 }
 namespace bj220w
@@ -172,10 +171,10 @@ using System;
 using System.Collections.Generic;
 using EvdeFen.Sql;
 using System.Transactions;
-internal sealed class NNW : NNB
+internal sealed class DefaultPlanningCapabilities : PlanningCapabilities
 {
-public override NNB Dl() {
-return new NNW();
+public override PlanningCapabilities Dl() {
+return new DefaultPlanningCapabilities();
 }
 }
 }
@@ -187,11 +186,11 @@ using EvdeFen.Sql;
 using System.Transactions;
 internal class NNI : NjB
 {
-internal NNI(SqlValueExpression expression, VZy parent, string alias) : this((SqlExpression)expression, parent, alias, alias) {
+internal NNI(SqlValueExpression expression, IExpressionNode parent, string alias) : this((SqlExpression)expression, parent, alias, alias) {
 }
-protected NNI(SqlExpression expression, VZy parent, string alias, string name) : base(expression, expression, alias, DefaultTable, name, Njg.Q, parent) {
+protected NNI(SqlExpression expression, IExpressionNode parent, string alias, string name) : base(expression, expression, alias, DefaultTable, name, Njg.Q, parent) {
 }
-protected NNI(NNI other) : base((NjR)other) {
+protected NNI(NNI other) : base((QueryColumnNode)other) {
 }
 protected override Njg Do() {
 return new NNI(this);
@@ -205,19 +204,19 @@ using System;
 using System.Collections.Generic;
 using EvdeFen.Sql;
 using System.Transactions;
-internal abstract class NNX : NNI
+internal abstract class SubqueryNode : NNI
 {
 private SqlSubQueryExpression subQuery;
 private NNO owner;
 private NOV context;
-private VZj cachedValue;
+private IEvaluatorValue cachedValue;
 private string alias;
 private bool cacheable;
 private bool flag;
-protected abstract Njg M(SqlSubQueryExpression subQuery, string alias, VZy parent, bool flag, NNO owner, NOV context);
+protected abstract Njg M(SqlSubQueryExpression subQuery, string alias, IExpressionNode parent, bool flag, NNO owner, NOV context);
 protected abstract bool qZ(IResultSet resultSet);
-protected abstract VZj Do(IResultSet resultSet);
-internal NNX(SqlSubQueryExpression subQuery, string alias, VZy parent, bool flag, bool cacheable, NNO owner, NOV context) : base(subQuery, parent, alias, alias) {
+protected abstract IEvaluatorValue Do(IResultSet resultSet);
+internal SubqueryNode(SqlSubQueryExpression subQuery, string alias, IExpressionNode parent, bool flag, bool cacheable, NNO owner, NOV context) : base(subQuery, parent, alias, alias) {
 this.subQuery = subQuery;
 // Walks the data access chain to the first NNO and runs the sub-query on that. If there is none,
 // or the walk throws, the owner passed in is used.
@@ -246,14 +245,13 @@ foreach (SqlValueExpression parameter in statement.GetParameterList()) {
 QueryParameter queryParameter = new QueryParameter(parameter.GetParameterName(), parameter.GetParameterDataType(), parameter.GetParameterValue());
 queryParameters.Add(queryParameter);
 }
-Nju result = null;
-return result;
+return null;
 }
 protected NOV L() {
 return context;
 }
-protected VZj d() {
-VZj result;
+protected IEvaluatorValue d() {
+IEvaluatorValue result;
 // Once a result is cached it is returned with no new query. cs clears the cache first when the
 // sub-query is not cacheable, so a correlated sub-query runs again for each row.
 if (cachedValue != null) {
@@ -288,8 +286,7 @@ return result;
 }
 public override int cZ() {
 // -99 is the answer given before any value has been cached.
-int result = cachedValue != null ? cachedValue.cZ() : -99;
-return result;
+return cachedValue != null ? cachedValue.cZ() : -99;
 }
 public override bool Mx() {
 return Mv()!=null && Mv().Mx() || flag;
@@ -302,11 +299,11 @@ return null;
 public override bool MB() {
 return true;
 }
-public override int ec(VZj other, NOV comparisonContext) {
+public override int ec(IEvaluatorValue other, NOV comparisonContext) {
 try {
 // Two sub-query values match only when qn returns the same object reference. Anything else, or an
 // exception, counts as different, never as greater.
-bool same = other is NNX && (object)this.qn() == (object)((NNX)other).qn();
+bool same = other is SubqueryNode && (object)this.qn() == (object)((SubqueryNode)other).qn();
 return same ? 0 : -1;
 } catch (Exception) {
 return -1;
@@ -314,14 +311,13 @@ return -1;
 }
 public override void cj(Njj value) {
 }
-public override VZj cs(VZI row) {
+public override IEvaluatorValue cs(VZI row) {
 if (!cacheable) {
 cachedValue = null;
 }
-VZj result = this.d();
-return result;
+return this.d();
 }
-public override VZj cP(VZI row) {
+public override IEvaluatorValue cP(VZI row) {
 return this.cs(row);
 }
 protected override Njg Do() {
@@ -336,8 +332,7 @@ catch(Exception) {
 }
 // When building the column info fails or yields nothing, a default column with data type 16 is
 // used.
-ColumnInfo result = info == null ? K(index, 16) : info;
-return result;
+return info == null ? K(index, 16) : info;
 }
 private Nju CollectParameters(QueryParameterCollection queryParameters) {
 try {
@@ -355,7 +350,7 @@ catch(Exception) {
 throw;
 }
 }
-private VZj ReadValue(IResultSet resultSet) {
+private IEvaluatorValue ReadValue(IResultSet resultSet) {
 try {
 return this.Do(resultSet);
 }
@@ -371,7 +366,7 @@ using System;
 using System.Collections.Generic;
 using EvdeFen.Sql;
 using System.Transactions;
-internal class NNL : NNX
+internal class NNL : SubqueryNode
 {
 private VBA<VZR> dummyColumns;
 private Nju correlation;
@@ -379,12 +374,12 @@ private Nju correlation;
 /// The result is cached only when there are no correlated columns, because then it does not depend
 /// on the outer row.
 /// </summary>
-public NNL(VBA<NjW> columns, SqlSubQueryExpression subQuery, string alias, VZy parent, bool flag, NNO owner, NOV context) : base(subQuery, alias, parent, flag, columns == null || columns.cR() == 0, owner, context) {
+public NNL(VBA<OuterColumnReference> columns, SqlSubQueryExpression subQuery, string alias, IExpressionNode parent, bool flag, NNO owner, NOV context) : base(subQuery, alias, parent, flag, columns == null || columns.cR() == 0, owner, context) {
 correlation = new Nju(columns);
-using (NDF<NjW> items = columns.X()) {
+using (SnapshotEnumerator<OuterColumnReference> items = columns.X()) {
 while (items.MoveNext()) {
-NjR column = items.get_Current();
-VZy columnParent = column.Mv();
+QueryColumnNode column = items.get_Current();
+IExpressionNode columnParent = column.Mv();
 if (columnParent != null) {
 // Each correlated column is unhooked from its old parent and attached to this sub-query.
 columnParent.eM(column, this);
@@ -399,25 +394,24 @@ dummyColumns = new VBA<VZR>();
 dummyColumns.Add(new NuD(new SqlFormulaColumn("dummy", new SqlCollection<SqlExpression>()), this, new SqlTable("dummy")));
 }
 }
-protected VBA<NjW> C() {
-VBA<NjW> copy = new VBA<NjW>();
-using (NDF<NjW> items = correlation.J().X()) {
+protected VBA<OuterColumnReference> C() {
+VBA<OuterColumnReference> copy = new VBA<OuterColumnReference>();
+using (SnapshotEnumerator<OuterColumnReference> items = correlation.J().X()) {
 while (items.MoveNext()) {
-NjW item = items.get_Current();
+OuterColumnReference item = items.get_Current();
 copy.Add(item);
 }
 }
-VBA<NjW> result = copy;
-return result;
+return copy;
 }
 public override void eM(VZR oldColumn, VZR newColumn) {
-// Only NjR replacements are passed on to the correlated columns.
-if (!(newColumn is NjR)) {
+// Only QueryColumnNode replacements are passed on to the correlated columns.
+if (!(newColumn is QueryColumnNode)) {
 return;
 }
-VBA<NjW> columns = correlation.J();
+VBA<OuterColumnReference> columns = correlation.J();
 for (int index = 0; index < columns.cR(); index++) {
-NjW column = columns.uH(index);
+OuterColumnReference column = columns.uH(index);
 column.eM(oldColumn, newColumn);
 }
 if (dummyColumns != null) {
@@ -433,10 +427,10 @@ public override VBA<VZR> Mg() {
 VBA<VZR> result;
 if (correlation.J().cR() > 0) {
 VBA<VZR> columns = new VBA<VZR>();
-using (NDF<NjW> items = correlation.J().X()) {
+using (SnapshotEnumerator<OuterColumnReference> items = correlation.J().X()) {
 while (items.MoveNext()) {
-VZy item = items.get_Current();
-columns.Add((NjR)item);
+IExpressionNode item = items.get_Current();
+columns.Add((QueryColumnNode)item);
 }
 }
 result = columns;
@@ -445,7 +439,7 @@ result = dummyColumns;
 }
 return result;
 }
-protected override Njg M(SqlSubQueryExpression subQuery, string alias, VZy parent, bool flag, NNO owner, NOV context) {
+protected override Njg M(SqlSubQueryExpression subQuery, string alias, IExpressionNode parent, bool flag, NNO owner, NOV context) {
 return new NNL(C(), subQuery, alias, parent, flag, owner, context);
 }
 public override bool Me() {
@@ -455,24 +449,20 @@ public override void cj(Njj value) {
 base.cj(value);
 correlation.J(value);
 }
-public override VZj cs(VZI row) {
+public override IEvaluatorValue cs(VZI row) {
 correlation.i(row);
-VZj result = base.cs(row);
-return result;
+return base.cs(row);
 }
 protected override Nju xc(SqlQueryStatement statement, QueryParameterCollection queryParameters) {
 base.xc(statement, queryParameters);
-Nju result = correlation;
-return result;
+return correlation;
 }
 protected override bool qZ(IResultSet resultSet) {
-bool result = resultSet != null;
-return result;
+return resultSet != null;
 }
-protected override VZj Do(IResultSet resultSet) {
+protected override IEvaluatorValue Do(IResultSet resultSet) {
 // EXISTS semantics: the answer is true if any row comes back and false if none does.
-VZj result = resultSet.Next() ? VZD.X : VZD.U;
-return result;
+return resultSet.Next() ? ExistsValues.X : ExistsValues.U;
 }
 }
 }
@@ -482,19 +472,18 @@ using System;
 using System.Collections.Generic;
 using EvdeFen.Sql;
 using System.Transactions;
-internal sealed class NNh : NNL
+internal sealed class CorrelatedSubquery : NNL
 {
 private bool scalarFlag;
-public NNh(bool scalarFlag, VBA<NjW> columns, SqlSubQueryExpression subQuery, string alias, VZy parent, bool flag, NNO owner, NOV context) : base(columns, subQuery, alias, parent, flag, owner, context) {
+public CorrelatedSubquery(bool scalarFlag, VBA<OuterColumnReference> columns, SqlSubQueryExpression subQuery, string alias, IExpressionNode parent, bool flag, NNO owner, NOV context) : base(columns, subQuery, alias, parent, flag, owner, context) {
 this.scalarFlag = scalarFlag;
 }
-protected override Njg M(SqlSubQueryExpression subQuery, string alias, VZy parent, bool flag, NNO owner, NOV context) {
-return new NNh(scalarFlag, C(), subQuery, alias, parent, flag, owner, context);
+protected override Njg M(SqlSubQueryExpression subQuery, string alias, IExpressionNode parent, bool flag, NNO owner, NOV context) {
+return new CorrelatedSubquery(scalarFlag, C(), subQuery, alias, parent, flag, owner, context);
 }
-protected override VZj Do(IResultSet resultSet) {
+protected override IEvaluatorValue Do(IResultSet resultSet) {
 // Only the first column of the first row is read. No rows gives VZh.G.
-VZj result = resultSet.Next() ? new VZN(resultSet.GetValue(0), resultSet.GetMetadata()[0].GetDataType(), L().AH()) : VZh.G;
-return result;
+return resultSet.Next() ? new EvaluatorValue(resultSet.GetValue(0), resultSet.GetMetadata()[0].GetDataType(), L().AH()) : VZh.G;
 }
 public override bool Me() {
 return scalarFlag;
@@ -507,17 +496,17 @@ using System;
 using System.Collections.Generic;
 using EvdeFen.Sql;
 using System.Transactions;
-internal sealed class NND : VZu, VZR, VZy, VZO, VZj
+internal sealed class OrderGroupNode : EvaluatorNodeBase, VZR, IExpressionNode, VZO, IEvaluatorValue
 {
-private VZK keys;
+private GroupOrderKeys keys;
 private bool grouped;
 private SqlCollection<SqlOrderSpec> orderSpecs;
-private NjI<VZy, SqlOrderSpec> orderSpecMap;
+private NjI<IExpressionNode, SqlOrderSpec> orderSpecMap;
 /// <summary>
 /// The base name is "ORDER BY" only when groupBy is null. An empty GROUP BY list is still named
 /// "GROUP" but is not treated as grouped.
 /// </summary>
-public NND(SqlCollection<SqlExpression> groupBy, SqlCollection<SqlOrderSpec> orderBy) : base(groupBy == null ? "ORDER BY" : "GROUP", null) {
+public OrderGroupNode(SqlCollection<SqlExpression> groupBy, SqlCollection<SqlOrderSpec> orderBy) : base(groupBy == null ? "ORDER BY" : "GROUP", null) {
 this.grouped = groupBy != null && groupBy.Size() > 0;
 if (orderBy != null && orderBy.Size() > 0) {
 this.orderSpecs = new SqlCollection<SqlOrderSpec>();
@@ -546,13 +535,13 @@ return keys.Mg();
 protected override ColumnInfo eA(int index, int dataType) {
 return keys.eq(index, dataType);
 }
-protected override VZj cn(VZI row) {
+protected override IEvaluatorValue cn(VZI row) {
 return keys.cs(row);
 }
 public override void eM(VZR oldColumn, VZR newColumn) {
 if (keys == null) {
 // The key set is built on first use, because eM can run before cj.
-keys = VZK.w(grouped, this.Mo(), this, null, null);
+keys = GroupOrderKeys.w(grouped, this.Mo(), this, null, null);
 }
 keys.eM(oldColumn, newColumn);
 if (oldColumn != null && orderSpecMap != null && orderSpecMap.ContainsKey(oldColumn)) {
@@ -576,7 +565,7 @@ keys.a(directions, nullOrders);
 }
 keys.cj(value);
 }
-public override VZj cP(VZI row) {
+public override IEvaluatorValue cP(VZI row) {
 return keys.K(row);
 }
 public override bool MB() {
@@ -613,13 +602,13 @@ if (keys == null) {
 return;
 }
 for (int index = 0; index < keys.cR(); index++) {
-VZj key = keys.uH(index);
-VZy current = column;
+IEvaluatorValue key = keys.uH(index);
+IExpressionNode current = column;
 // When column, or any of its ancestors, is one of the keys, that key is moved to the front. Keys
 // are matched by reference.
 while(current.Mv()!=null) {
 if (key == current) {
-VZj moved = keys.uH(index);
+IEvaluatorValue moved = keys.uH(index);
 keys.RemoveAt(index);
 keys.J(0, moved);
 return;
@@ -628,7 +617,7 @@ current = current.Mv();
 }
 }
 }
-public override VZy[] MR() {
+public override IExpressionNode[] MR() {
 return keys.MR();
 }
 public void p(VZR column) {
@@ -648,7 +637,7 @@ orderSpecs = null;
 }
 a(spec);
 }
-public void E(NjI<VZy, SqlOrderSpec> map) {
+public void E(NjI<IExpressionNode, SqlOrderSpec> map) {
 orderSpecMap = map;
 }
 }
@@ -678,8 +667,7 @@ this.context = context;
 public int Compare(NNT left, NNT right) {
 // A null left sorts before any non-null right, and two nulls compare equal. A null right with a
 // non-null left is passed to ej.
-int result = left == null ? right == null ? 0 : -2147483647 : left.ej(right, context);
-return result;
+return left == null ? right == null ? 0 : -2147483647 : left.ej(right, context);
 }
 }
 }
@@ -707,8 +695,7 @@ public NNs Dv(VZs key) {
 if (key == null) {
 key = NullKey;
 }
-NNs result = MT(key);
-return result;
+return MT(key);
 }
 public void Dg(VBA<VZs> keys) {
 // A null key list clears every group, while a list removes only the keys it names.
@@ -716,7 +703,7 @@ if (keys == null) {
 this.Clear();
 return;
 }
-using (NDF<VZs> items = keys.X()) {
+using (SnapshotEnumerator<VZs> items = keys.X()) {
 while (items.MoveNext()) {
 VZs key = items.get_Current();
 this.Remove(key);
@@ -726,8 +713,8 @@ this.Remove(key);
 public bool DY() {
 return Count == 0;
 }
-private static VZc NullKey = new PseudoNullKey();
-private sealed class PseudoNullKey : VZc
+private static GroupKey NullKey = new PseudoNullKey();
+private sealed class PseudoNullKey : GroupKey
 {
 public PseudoNullKey() : base("pseudonull", null) {
 }
@@ -743,7 +730,7 @@ using System;
 using System.Collections.Generic;
 using EvdeFen.Sql;
 using System.Transactions;
-internal class NNc : VZX, NNs, VZI, IList<VZj>, ICollection<VZj>, IEnumerable<VZj>, System.Collections.IEnumerable
+internal class NNc : VZX, NNs, VZI, IList<IEvaluatorValue>, ICollection<IEvaluatorValue>, IEnumerable<IEvaluatorValue>, System.Collections.IEnumerable
 {
 private bool active;
 private VZs groupKey;
@@ -819,8 +806,7 @@ foreach (VZI row in rows.Values) {
 all.Add(row);
 }
 }
-VBA<VZI> result = all;
-return result;
+return all;
 }
 }
 }
@@ -838,47 +824,46 @@ public NOW(NOV context) {
 comparer = new Fz(context);
 this.context = context;
 }
-private VZj SortedMedian(VBA<VZj> values) {
+private IEvaluatorValue SortedMedian(VBA<IEvaluatorValue> values) {
 int count = values.cR();
-VZj[] sorted = values.G(typeof(VZj));
+IEvaluatorValue[] sorted = values.G(typeof(IEvaluatorValue));
 Array.Sort(sorted, comparer);
 // count / 2 is the upper middle index. For 4 sorted values it is index 2, and for 5 it is index 2,
 // the exact middle.
-VZj middle = sorted[count / 2];
-VZj result;
+IEvaluatorValue middle = sorted[count / 2];
+IEvaluatorValue result;
 if (count % 2 == 1) {
 result = middle;
 } else {
-VZj lower = sorted[count / 2 - 1];
+IEvaluatorValue lower = sorted[count / 2 - 1];
 // For an even count the result is (lower + middle) / 2. For sorted 1, 3, 5, 7 that gives (3 + 5) /
 // 2 = 4.
 result = VZV.t(VZV.G(lower, middle, context), 2);
 }
 return result;
 }
-private VZj EstimatePivot(VBA<VZj> values) {
+private IEvaluatorValue EstimatePivot(VBA<IEvaluatorValue> values) {
 int count = values.cR();
 if (count < GroupSize) {
-VZj median = this.SortedMedian(values);
+IEvaluatorValue median = this.SortedMedian(values);
 return median;
 }
-VBA<VBA<VZj>> groups = SplitIntoGroups(values, GroupSize);
-VBA<VZj> medians = new VBA<VZj>();
-using (NDF<VBA<VZj>> items = groups.X()) {
+VBA<VBA<IEvaluatorValue>> groups = SplitIntoGroups(values, GroupSize);
+VBA<IEvaluatorValue> medians = new VBA<IEvaluatorValue>();
+using (SnapshotEnumerator<VBA<IEvaluatorValue>> items = groups.X()) {
 while (items.MoveNext()) {
-VBA<VZj> group = items.get_Current();
-VZj groupMedian = this.SortedMedian(group);
+VBA<IEvaluatorValue> group = items.get_Current();
+IEvaluatorValue groupMedian = this.SortedMedian(group);
 medians.Add(groupMedian);
 }
 }
-VZj result = Median(medians);
-return result;
+return Median(medians);
 }
-private VBA<VBA<VZj>> SplitIntoGroups(VBA<VZj> values, int size) {
-VBA<VBA<VZj>> groups = new VBA<VBA<VZj>>();
+private VBA<VBA<IEvaluatorValue>> SplitIntoGroups(VBA<IEvaluatorValue> values, int size) {
+VBA<VBA<IEvaluatorValue>> groups = new VBA<VBA<IEvaluatorValue>>();
 // The last group may be shorter than size. 20 values with size 9 give groups of 9, 9 and 2.
 for (int start = 0; start < values.cR(); start = start + size) {
-VBA<VZj> group = new VBA<VZj>();
+VBA<IEvaluatorValue> group = new VBA<IEvaluatorValue>();
 for (int offset = 0; offset < size; offset++) {
 int index = start + offset;
 if (index >= values.cR()) {
@@ -888,27 +873,26 @@ group.Add(values.uH(index));
 }
 groups.Add(group);
 }
-VBA<VBA<VZj>> result = groups;
-return result;
+return groups;
 }
 /// <summary>
 /// Quickselect with a three-way partition around the estimated pivot. position is zero-based within
 /// values and must be less than values.cR(). An empty list would reach SortedMedian and index past
 /// the end.
 /// </summary>
-private VZj SelectNth(VBA<VZj> values, int position) {
-VZj result;
+private IEvaluatorValue SelectNth(VBA<IEvaluatorValue> values, int position) {
+IEvaluatorValue result;
 if (values.cR() == 1) {
-VZj only = values.uH(0);
+IEvaluatorValue only = values.uH(0);
 result = only;
 } else {
-VZj pivot = this.EstimatePivot(values);
-VBA<VZj> lower = new VBA<VZj>();
-VBA<VZj> higher = new VBA<VZj>();
-VBA<VZj> equal = new VBA<VZj>();
-using (NDF<VZj> items = values.X()) {
+IEvaluatorValue pivot = this.EstimatePivot(values);
+VBA<IEvaluatorValue> lower = new VBA<IEvaluatorValue>();
+VBA<IEvaluatorValue> higher = new VBA<IEvaluatorValue>();
+VBA<IEvaluatorValue> equal = new VBA<IEvaluatorValue>();
+using (SnapshotEnumerator<IEvaluatorValue> items = values.X()) {
 while (items.MoveNext()) {
-VZj value = items.get_Current();
+IEvaluatorValue value = items.get_Current();
 // Values equal to the pivot are kept apart, so repeated values end the recursion instead of
 // landing in lower or higher again.
 int comparison = value.ec(pivot, context);
@@ -923,40 +907,39 @@ equal.Add(value);
 }
 int lowerCount = lower.cR();
 if (position < lowerCount) {
-VZj found = this.SelectNth(lower, position);
+IEvaluatorValue found = this.SelectNth(lower, position);
 result = found;
 } else {
 int equalCount = equal.cR();
 if (position < lowerCount+equalCount) {
 // Every entry in equal compares as 0 to the pivot, so any one of them answers a position that
 // falls inside that band.
-VZj found = equal.uH(0);
+IEvaluatorValue found = equal.uH(0);
 result = found;
 } else {
 // The position is shifted past the lower and equal bands. With 3 lower, 2 equal and position 6,
 // the search continues in higher at position 1.
-VZj found = this.SelectNth(higher, position - lowerCount - equalCount);
+IEvaluatorValue found = this.SelectNth(higher, position - lowerCount - equalCount);
 result = found;
 }
 }
 }
 return result;
 }
-private VZj ToNumeric(VZj value, int dataType) {
+private IEvaluatorValue ToNumeric(IEvaluatorValue value, int dataType) {
 // Adding the value to a zero of the target type makes the result Decimal when dataType is 7 and
 // double otherwise.
-VZj result = VZV.G(new VZN(dataType == 7 ? (Object)(Decimal)0 : (Object)(double)0), value, context);
-return result;
+return VZV.G(new EvaluatorValue(dataType == 7 ? (Object)(Decimal)0 : (Object)(double)0), value, context);
 }
-private VZj Median(VBA<VZj> values) {
+private IEvaluatorValue Median(VBA<IEvaluatorValue> values) {
 int count = values.cR();
-VZj middle = this.SelectNth(values, count / 2);
-VZj result;
+IEvaluatorValue middle = this.SelectNth(values, count / 2);
+IEvaluatorValue result;
 if (count % 2 == 1) {
 result = middle;
 } else {
-VZj lower = this.SelectNth(values, count / 2 - 1);
-VZj average = VZV.t(VZV.G(lower, middle, context), 2);
+IEvaluatorValue lower = this.SelectNth(values, count / 2 - 1);
+IEvaluatorValue average = VZV.t(VZV.G(lower, middle, context), 2);
 result = average;
 }
 return result;
@@ -966,17 +949,17 @@ return result;
 /// requested type, so an even count yields a fractional average in that type. values must not be
 /// empty.
 /// </summary>
-public VZj L(VBA<VZj> values, int dataType) {
+public IEvaluatorValue L(VBA<IEvaluatorValue> values, int dataType) {
 int count = values.cR();
-VZj middle = this.SelectNth(values, count / 2);
+IEvaluatorValue middle = this.SelectNth(values, count / 2);
 middle = ToNumeric(middle, dataType);
-VZj result;
+IEvaluatorValue result;
 if (count % 2 == 1) {
 result = middle;
 } else {
-VZj lower = this.SelectNth(values, count / 2 - 1);
+IEvaluatorValue lower = this.SelectNth(values, count / 2 - 1);
 lower = this.ToNumeric(lower, dataType);
-VZj average = VZV.t(VZV.G(lower, middle, context), 2);
+IEvaluatorValue average = VZV.t(VZV.G(lower, middle, context), 2);
 // The division by 2 may change the type, so the average is converted again.
 average = this.ToNumeric(average, dataType);
 result = average;
@@ -984,13 +967,13 @@ result = average;
 return result;
 }
 private static int GroupSize = 9;
-public sealed class Fz : IComparer<VZj>
+public sealed class Fz : IComparer<IEvaluatorValue>
 {
 private NOV context;
 public Fz(NOV context) {
 this.context = context;
 }
-public int Compare(VZj left, VZj right) {
+public int Compare(IEvaluatorValue left, IEvaluatorValue right) {
 return left.ec(right, context);
 }
 }

@@ -2,12 +2,12 @@ using System;
 using System.Globalization;
 namespace bj220w
 {
-    internal class VAV : VpR, Vpg
+    internal class VAV : FunctionBase, IFunctionInfo
     {
-        private static NDK DateParts;
+        private static NameValueMap DateParts;
         static VAV()
         {
-            DateParts = new NDK();
+            DateParts = new NameValueMap();
             DateParts.y("year", 0);
             DateParts.y("yy", 0);
             DateParts.y("yyyy", 0);
@@ -50,8 +50,7 @@ namespace bj220w
         }
         public string ck()
         {
-            string info = "<mirorel:info title='DATEPART(datepart, date [,datefirst])' desc='Returns a character string that represents the specified date part of the specified date.'><ns prefix=SqlDate         name=http://www.formatters.example/formatters/string /><input name='datepart' desc='The part of the date to return. The valid values and abbreviations are year (yy, yyyy), quarter (qq, q), month (mm, m), dayofyear (dy, y), day (dd, d), week (wk, ww), weekday (dw), hour (hh), minute (mi, n), second (ss, s), millisecond (ms), microsecond (mcs), nanosecond (ns), TZoffset (tz), and ISO_WEEK (isowk,isoww).' req=true/><input name='date' desc='The datetime string.' req=true/><input name='datefirst' desc='The optional datetime string.' /><output desc='The string that represents the specified date part of the specified date.'/></mirorel:info>";
-            return info;
+            return "<mirorel:info title='DATEPART(datepart, date [,datefirst])' desc='Returns a character string that represents the specified date part of the specified date.'><ns prefix=SqlDate         name=http://www.formatters.example/formatters/string /><input name='datepart' desc='The part of the date to return. The valid values and abbreviations are year (yy, yyyy), quarter (qq, q), month (mm, m), dayofyear (dy, y), day (dd, d), week (wk, ww), weekday (dw), hour (hh), minute (mi, n), second (ss, s), millisecond (ms), microsecond (mcs), nanosecond (ns), TZoffset (tz), and ISO_WEEK (isowk,isoww).' req=true/><input name='date' desc='The datetime string.' req=true/><input name='datefirst' desc='The optional datetime string.' /><output desc='The string that represents the specified date part of the specified date.'/></mirorel:info>";
         }
         public override string cM(string[] args)
         {
@@ -64,17 +63,17 @@ namespace bj220w
             bool ok = args.Length >= 2;
             if (!ok)
             {
-                throw VAL.O(gp.mD(this), "You must set at least two parameters.", new object[0]);
+                throw FunctionErrors.O(gp.mD(this), "You must set at least two parameters.", new object[0]);
             }
             ok = args.Length <= 3;
             if (!ok)
             {
-                throw VAL.O(gp.mD(this), "You can set at most three parameters.", new object[0]);
+                throw FunctionErrors.O(gp.mD(this), "You can set at most three parameters.", new object[0]);
             }
             ok = args[0] != null && args[0].Length > 0;
             if (!ok)
             {
-                throw VAL.O(gp.mD(this), "The date part cannot be null.", new object[0]);
+                throw FunctionErrors.O(gp.mD(this), "The date part cannot be null.", new object[0]);
             }
             string dateText = args[1];
             string dateFirstText = "";
@@ -90,7 +89,7 @@ namespace bj220w
             }
             catch (Exception)
             {
-                throw VAL.O(gp.mD(this), "Invalid date-time string.", new object[0]);
+                throw FunctionErrors.O(gp.mD(this), "Invalid date-time string.", new object[0]);
             }
             dateFirst = 7;
             valid = false;
@@ -114,7 +113,7 @@ namespace bj220w
             ok = valid;
             if (!ok)
             {
-                throw VAL.O(gp.mD(this), "The datefirst parameter must be an integer from 1 to 7.", new object[0]);
+                throw FunctionErrors.O(gp.mD(this), "The datefirst parameter must be an integer from 1 to 7.", new object[0]);
             }
             dateFirst = dateFirst % 7 + 1;
             partIndex = -1;
@@ -174,22 +173,21 @@ namespace bj220w
                     result = date.vR("");
                     break;
                 case 13:
-                    throw VAL.O(gp.mD(this), "TZoffset is not yet supported.", new object[0]);
+                    throw FunctionErrors.O(gp.mD(this), "TZoffset is not yet supported.", new object[0]);
                 case 14:
                     result = CultureInfo.CurrentCulture.Calendar.GetWeekOfYear(date.Le(), CalendarWeekRule.FirstDay, (DayOfWeek)(dateFirst - 1)).ToString();
                     break;
                 default:
-                    throw new gO(VAL.V("Invalid date-part string.", new object[0]));
+                    throw new gO(FunctionErrors.V("Invalid date-part string.", new object[0]));
             }
             return result;
         }
     }
-    internal class VAN : VpR, Vpg
+    internal class VAN : FunctionBase, IFunctionInfo
     {
         public string ck()
         {
-            string info = "<mirorel:info title='DATETIME2FROMPARTS(integer_year, integer_month, integer_day, integer_hour, integer_minute, integer_seconds, integer_fractions, integer_precision)' desc='Returns the datetime value for the specified year, month, and day.'><ns prefix=SqlDate         name=http://www.formatters.example/formatters/string /><input name='year' desc='The integer expression specifying the year.' req=true/><input name='month' desc='The integer expression specifying the month.' req=true/><input name='day' desc='The integer expression specifying the day.' req=true/><input name='hour' desc='The integer expression specifying the hour.' req=true/><input name='minute' desc='The integer expression specifying the minute.' req=true/><input name='seconds' desc='The integer expression specifying the seconds.' req=true/><input name='fractions' desc='The integer expression specifying the fractions of the second.' req=true/><input name='precision' desc='The integer expression specifying the precision of the fraction.' req=true/><output desc='The datetime value for the specified date and time and with the specified precision.' xs:type='datetime'/></mirorel:info>";
-            return info;
+            return "<mirorel:info title='DATETIME2FROMPARTS(integer_year, integer_month, integer_day, integer_hour, integer_minute, integer_seconds, integer_fractions, integer_precision)' desc='Returns the datetime value for the specified year, month, and day.'><ns prefix=SqlDate         name=http://www.formatters.example/formatters/string /><input name='year' desc='The integer expression specifying the year.' req=true/><input name='month' desc='The integer expression specifying the month.' req=true/><input name='day' desc='The integer expression specifying the day.' req=true/><input name='hour' desc='The integer expression specifying the hour.' req=true/><input name='minute' desc='The integer expression specifying the minute.' req=true/><input name='seconds' desc='The integer expression specifying the seconds.' req=true/><input name='fractions' desc='The integer expression specifying the fractions of the second.' req=true/><input name='precision' desc='The integer expression specifying the precision of the fraction.' req=true/><output desc='The datetime value for the specified date and time and with the specified precision.' xs:type='datetime'/></mirorel:info>";
         }
         public override string cM(string[] args)
         {
@@ -204,7 +202,7 @@ namespace bj220w
             bool ok = args.Length == 8;
             if (!ok)
             {
-                throw VAL.O(gp.mD(this), "Eight parameters are required.", new object[0]);
+                throw FunctionErrors.O(gp.mD(this), "Eight parameters are required.", new object[0]);
             }
             try
             {
@@ -212,7 +210,7 @@ namespace bj220w
             }
             catch (Exception)
             {
-                throw VAL.O(gp.mD(this), "Year is not a valid value.", new object[0]);
+                throw FunctionErrors.O(gp.mD(this), "Year is not a valid value.", new object[0]);
             }
             try
             {
@@ -220,7 +218,7 @@ namespace bj220w
             }
             catch (Exception)
             {
-                throw VAL.O(gp.mD(this), "Month is not a valid value.", new object[0]);
+                throw FunctionErrors.O(gp.mD(this), "Month is not a valid value.", new object[0]);
             }
             try
             {
@@ -228,7 +226,7 @@ namespace bj220w
             }
             catch (Exception)
             {
-                throw VAL.O(gp.mD(this), "Day is not a valid value.", new object[0]);
+                throw FunctionErrors.O(gp.mD(this), "Day is not a valid value.", new object[0]);
             }
             try
             {
@@ -236,7 +234,7 @@ namespace bj220w
             }
             catch (Exception)
             {
-                throw VAL.O(gp.mD(this), "Hour is not a valid value.", new object[0]);
+                throw FunctionErrors.O(gp.mD(this), "Hour is not a valid value.", new object[0]);
             }
             try
             {
@@ -244,7 +242,7 @@ namespace bj220w
             }
             catch (Exception)
             {
-                throw VAL.O(gp.mD(this), "Minutes is not a valid value.", new object[0]);
+                throw FunctionErrors.O(gp.mD(this), "Minutes is not a valid value.", new object[0]);
             }
             try
             {
@@ -252,7 +250,7 @@ namespace bj220w
             }
             catch (Exception)
             {
-                throw VAL.O(gp.mD(this), "Seconds is not a valid value.", new object[0]);
+                throw FunctionErrors.O(gp.mD(this), "Seconds is not a valid value.", new object[0]);
             }
             try
             {
@@ -260,7 +258,7 @@ namespace bj220w
             }
             catch (Exception)
             {
-                throw VAL.O(gp.mD(this), "Fraction is not valid.", new object[0]);
+                throw FunctionErrors.O(gp.mD(this), "Fraction is not valid.", new object[0]);
             }
             try
             {
@@ -268,7 +266,7 @@ namespace bj220w
             }
             catch (Exception)
             {
-                throw VAL.O(gp.mD(this), "Precision parameter is not valid.", new object[0]);
+                throw FunctionErrors.O(gp.mD(this), "Precision parameter is not valid.", new object[0]);
             }
             up dateTime = new up(year, month, day, hour, minute, second);
             string text = dateTime.vR("yyyy-MM-dd HH:mm:ss");
@@ -292,7 +290,7 @@ namespace bj220w
                 }
                 else
                 {
-                    digits = NEV.w(digits, 0, precision);
+                    digits = TextHelper.w(digits, 0, precision);
                 }
             }
             ok = digits.Length > 0;
@@ -303,12 +301,11 @@ namespace bj220w
             return text;
         }
     }
-    internal class VAO : VpR, Vpg
+    internal class VAO : FunctionBase, IFunctionInfo
     {
         public string ck()
         {
-            string info = "<mirorel:info title='DATETIMEFROMPARTS(integer_year, integer_month, integer_day, integer_hour, integer_minute, integer_seconds, integer_milliseconds)' desc='Returns the datetime value for the specified year, month, and day.'><ns prefix=SqlDate         name=http://www.formatters.example/formatters/string /><input name='year' desc='The integer expression specifying the year.' req=true/><input name='month' desc='The integer expression specifying the month.' req=true/><input name='day' desc='The integer expression specifying the day.' req=true/><input name='hour' desc='The integer expression specifying the hour.' req=true/><input name='minute' desc='The integer expression specifying the minute.' req=true/><input name='seconds' desc='The integer expression specifying the seconds.' req=true/><input name='milliseconds' desc='The integer expression specifying the milliseconds.' req=true/><output desc='The datetime value for the specified date and time.' xs:type='datetime'/></mirorel:info>";
-            return info;
+            return "<mirorel:info title='DATETIMEFROMPARTS(integer_year, integer_month, integer_day, integer_hour, integer_minute, integer_seconds, integer_milliseconds)' desc='Returns the datetime value for the specified year, month, and day.'><ns prefix=SqlDate         name=http://www.formatters.example/formatters/string /><input name='year' desc='The integer expression specifying the year.' req=true/><input name='month' desc='The integer expression specifying the month.' req=true/><input name='day' desc='The integer expression specifying the day.' req=true/><input name='hour' desc='The integer expression specifying the hour.' req=true/><input name='minute' desc='The integer expression specifying the minute.' req=true/><input name='seconds' desc='The integer expression specifying the seconds.' req=true/><input name='milliseconds' desc='The integer expression specifying the milliseconds.' req=true/><output desc='The datetime value for the specified date and time.' xs:type='datetime'/></mirorel:info>";
         }
         public override string cM(string[] args)
         {
@@ -322,7 +319,7 @@ namespace bj220w
             bool ok = args.Length == 7;
             if (!ok)
             {
-                throw VAL.O(gp.mD(this), "You must set seven parameters.", new object[0]);
+                throw FunctionErrors.O(gp.mD(this), "You must set seven parameters.", new object[0]);
             }
             try
             {
@@ -330,7 +327,7 @@ namespace bj220w
             }
             catch (Exception)
             {
-                throw VAL.O(gp.mD(this), "Year is not a valid value.", new object[0]);
+                throw FunctionErrors.O(gp.mD(this), "Year is not a valid value.", new object[0]);
             }
             try
             {
@@ -338,7 +335,7 @@ namespace bj220w
             }
             catch (Exception)
             {
-                throw VAL.O(gp.mD(this), "Month is not a valid value.", new object[0]);
+                throw FunctionErrors.O(gp.mD(this), "Month is not a valid value.", new object[0]);
             }
             try
             {
@@ -346,7 +343,7 @@ namespace bj220w
             }
             catch (Exception)
             {
-                throw VAL.O(gp.mD(this), "Day is not a valid value.", new object[0]);
+                throw FunctionErrors.O(gp.mD(this), "Day is not a valid value.", new object[0]);
             }
             try
             {
@@ -354,7 +351,7 @@ namespace bj220w
             }
             catch (Exception)
             {
-                throw VAL.O(gp.mD(this), "Hour is not a valid value.", new object[0]);
+                throw FunctionErrors.O(gp.mD(this), "Hour is not a valid value.", new object[0]);
             }
             try
             {
@@ -362,7 +359,7 @@ namespace bj220w
             }
             catch (Exception)
             {
-                throw VAL.O(gp.mD(this), "Minutes is not a valid value.", new object[0]);
+                throw FunctionErrors.O(gp.mD(this), "Minutes is not a valid value.", new object[0]);
             }
             try
             {
@@ -370,7 +367,7 @@ namespace bj220w
             }
             catch (Exception)
             {
-                throw VAL.O(gp.mD(this), "Seconds is not a valid value.", new object[0]);
+                throw FunctionErrors.O(gp.mD(this), "Seconds is not a valid value.", new object[0]);
             }
             try
             {
@@ -378,44 +375,40 @@ namespace bj220w
             }
             catch (Exception)
             {
-                throw VAL.O(gp.mD(this), "Milliseconds are not a valid value.", new object[0]);
+                throw FunctionErrors.O(gp.mD(this), "Milliseconds are not a valid value.", new object[0]);
             }
-            string result = new up(year, month, day, hour, minute, second, millisecond).vR("yyyy-MM-dd HH:mm:ss.fff");
-            return result;
+            return new up(year, month, day, hour, minute, second, millisecond).vR("yyyy-MM-dd HH:mm:ss.fff");
         }
     }
-    internal class DayFunction : VpR, Vpg
+    internal class DayFunction : FunctionBase, IFunctionInfo
     {
         public string ck()
         {
-            string info = "<mirorel:info title='DAY(date)' desc='Returns the integer that specifies the day component of the specified date.'><ns prefix=SqlDate         name=http://www.formatters.example/formatters/string /><input name='date' desc='The datetime string that specifies the date.' req=true/><output desc='The integer that specifies the day of the specified date.' xs:type='int'/></mirorel:info>";
-            return info;
+            return "<mirorel:info title='DAY(date)' desc='Returns the integer that specifies the day component of the specified date.'><ns prefix=SqlDate         name=http://www.formatters.example/formatters/string /><input name='date' desc='The datetime string that specifies the date.' req=true/><output desc='The integer that specifies the day of the specified date.' xs:type='int'/></mirorel:info>";
         }
         public override string cM(string[] args)
         {
             bool ok = args.Length == 1;
             if (!ok)
             {
-                throw VAL.O("DAY", "You must set one parameter.", new object[0]);
+                throw FunctionErrors.O("DAY", "You must set one parameter.", new object[0]);
             }
-            string result = DayFormatter.eu(args[0], new string[0]);
-            return result;
+            return DayFormatter.eu(args[0], new string[0]);
         }
         private static NmA DayFormatter = new NmA();
     }
-    internal class DegreesFunction : VpR, Vpg
+    internal class DegreesFunction : FunctionBase, IFunctionInfo
     {
         public string ck()
         {
-            string info = "<mirorel:info title='DEGREES ( numeric_expression )' desc='Returns the angle in degrees for the angle specified in radians.'><ns prefix=SqlMath        name=http://www.formatters.example/formatters/string /><input name='numeric_expression' desc='The angle in radians, an expression of an indeterminate numeric data type except for the bit data type.' required='true' /><output desc='The angle in degrees for the angle specified in radians.' xs:type='double'/></mirorel:info>";
-            return info;
+            return "<mirorel:info title='DEGREES ( numeric_expression )' desc='Returns the angle in degrees for the angle specified in radians.'><ns prefix=SqlMath        name=http://www.formatters.example/formatters/string /><input name='numeric_expression' desc='The angle in radians, an expression of an indeterminate numeric data type except for the bit data type.' required='true' /><output desc='The angle in degrees for the angle specified in radians.' xs:type='double'/></mirorel:info>";
         }
         public override string cM(string[] args)
         {
             bool ok = args.Length == 1;
             if (!ok)
             {
-                throw VAL.O("DEGREES", "You must set one parameter.", new object[0]);
+                throw FunctionErrors.O("DEGREES", "You must set one parameter.", new object[0]);
             }
             double[] values = new double[1];
             ok = NumberParser.J(args[0], values);
@@ -423,23 +416,21 @@ namespace bj220w
             {
                 NumberParser.L("DEGREES", args[0]);
             }
-            string result = Convert.ToString(NumberParser.G(values[0]));
-            return result;
+            return Convert.ToString(NumberParser.G(values[0]));
         }
     }
-    internal class VAR : VpR, Vpg
+    internal class VAR : FunctionBase, IFunctionInfo
     {
         public string ck()
         {
-            string info = "<mirorel:info title='ENDSWITH(character_expression, character_suffix)' desc='Returns 1 if character_expression ends with character_suffix; otherwise, 0.'><ns prefix=SqlString         name=http://www.formatters.example/formatters/string /><input name='character_expression' desc='The character expression.' req='true'/><input name='character_suffix' desc='The character suffix to search for.' req='true'/><output desc='Returns 1 if character_expression ends with character_suffix; otherwise, 0.' xs:type='int'/></mirorel:info>";
-            return info;
+            return "<mirorel:info title='ENDSWITH(character_expression, character_suffix)' desc='Returns 1 if character_expression ends with character_suffix; otherwise, 0.'><ns prefix=SqlString         name=http://www.formatters.example/formatters/string /><input name='character_expression' desc='The character expression.' req='true'/><input name='character_suffix' desc='The character suffix to search for.' req='true'/><output desc='Returns 1 if character_expression ends with character_suffix; otherwise, 0.' xs:type='int'/></mirorel:info>";
         }
         public override string cM(string[] args)
         {
             bool ok = args.Length == 2;
             if (!ok)
             {
-                throw VAL.O(gp.mD(this), "Two parameters are required.", new object[0]);
+                throw FunctionErrors.O(gp.mD(this), "Two parameters are required.", new object[0]);
             }
             string result = EndsWithFormatter.eu(args[0], new string[]
             {
@@ -451,24 +442,23 @@ namespace bj220w
         }
         private static NKg EndsWithFormatter = new NKg();
     }
-    internal class VAg : VpR, Vpg
+    internal class VAg : FunctionBase, IFunctionInfo
     {
         public string ck()
         {
-            string info = "<mirorel:info title='EOMONTH(start_date [, integer_month_to_add ])' desc='Returns the last day of the month that contains the specified date with an optional offset.'><ns prefix=SqlDate         name=http://www.formatters.example/formatters/string /><input name='start_date' desc='The datetime expression specifying the date for which to return the last day of the month.' req=true /><input name='month_to_add' desc='The optional integer expression specifying the number of months to add to start_date.' /><output desc='The date of the last day of the month.' xs:type='date'/></mirorel:info>";
-            return info;
+            return "<mirorel:info title='EOMONTH(start_date [, integer_month_to_add ])' desc='Returns the last day of the month that contains the specified date with an optional offset.'><ns prefix=SqlDate         name=http://www.formatters.example/formatters/string /><input name='start_date' desc='The datetime expression specifying the date for which to return the last day of the month.' req=true /><input name='month_to_add' desc='The optional integer expression specifying the number of months to add to start_date.' /><output desc='The date of the last day of the month.' xs:type='date'/></mirorel:info>";
         }
         public override string cM(string[] args)
         {
             bool b = args.Length >= 1;
             if (!b)
             {
-                throw VAL.O(gp.mD(this), "At least one parameter is required.", new object[0]);
+                throw FunctionErrors.O(gp.mD(this), "At least one parameter is required.", new object[0]);
             }
             b = args.Length <= 2;
             if (!b)
             {
-                throw VAL.O(gp.mD(this), "You must set two parameters.", new object[0]);
+                throw FunctionErrors.O(gp.mD(this), "You must set two parameters.", new object[0]);
             }
             string text = args[0];
             string text2 = "";
@@ -481,7 +471,7 @@ namespace bj220w
             b = (text == null || text.Length <= 0);
             if (b)
             {
-                throw VAL.O(gp.mD(this), "The value for start_date is not a valid date.", new object[0]);
+                throw FunctionErrors.O(gp.mD(this), "The value for start_date is not a valid date.", new object[0]);
             }
             up upVar;
             try
@@ -490,7 +480,7 @@ namespace bj220w
             }
             catch (Exception)
             {
-                throw VAL.O(gp.mD(this), "The value for start_date is not a valid date.", new object[0]);
+                throw FunctionErrors.O(gp.mD(this), "The value for start_date is not a valid date.", new object[0]);
             }
             try
             {
@@ -502,28 +492,26 @@ namespace bj220w
             }
             catch (Exception)
             {
-                throw VAL.O(gp.mD(this), "The value for month_to_add must be an integer.", new object[0]);
+                throw FunctionErrors.O(gp.mD(this), "The value for month_to_add must be an integer.", new object[0]);
             }
             upVar.K(num + 1);
             up upVar2 = new up(upVar.T(), upVar.h(), 1);
             upVar2.Q(-1);
-            string result = upVar2.vR("yyyy-MM-dd");
-            return result;
+            return upVar2.vR("yyyy-MM-dd");
         }
     }
-    internal class ExpFunction : VpR, Vpg
+    internal class ExpFunction : FunctionBase, IFunctionInfo
     {
         public string ck()
         {
-            string info = "<mirorel:info title='EXP ( float_expression )' desc='Returns the exponential value of the specified float expression. For example, EXP(LOG(20)) is 20.'><ns prefix=SqlMath        name=http://www.formatters.example/formatters/string /><input name='float_expression' desc='The float expression.' req=true /><output desc='The exponent of the float expression.' xs:type='float''/></mirorel:info>";
-            return info;
+            return "<mirorel:info title='EXP ( float_expression )' desc='Returns the exponential value of the specified float expression. For example, EXP(LOG(20)) is 20.'><ns prefix=SqlMath        name=http://www.formatters.example/formatters/string /><input name='float_expression' desc='The float expression.' req=true /><output desc='The exponent of the float expression.' xs:type='float''/></mirorel:info>";
         }
         public override string cM(string[] args)
         {
             bool ok = args.Length == 1;
             if (!ok)
             {
-                throw VAL.O("EXP", "You must set one parameter.", new object[0]);
+                throw FunctionErrors.O("EXP", "You must set one parameter.", new object[0]);
             }
             float[] values = new float[1];
             ok = NumberParser.h(args[0], values);
@@ -531,24 +519,22 @@ namespace bj220w
             {
                 NumberParser.i("EXP", args[0]);
             }
-            string result = Convert.ToString(Math.Pow(2.718281828459045, (double)values[0]));
-            return result;
+            return Convert.ToString(Math.Pow(2.718281828459045, (double)values[0]));
         }
     }
-    internal class ExprFunction : VpR, Vpg
+    internal class ExprFunction : FunctionBase, IFunctionInfo
     {
         private NjI<string, RN> cache = new NjI<string, RN>();
         public string ck()
         {
-            string info = "<mirorel:info title='EXPR ( expression )' desc='Evaluates the expression.'><ns prefix=SqlMath        name=http://www.formatters.example/formatters/string /><input name='expression' desc='The expression. Operators allowed are +, -, *, /, ==, !=, >, <, >=, and <=.' required='true' /><output desc='The value of the expression.' xs:type='string'/></mirorel:info>";
-            return info;
+            return "<mirorel:info title='EXPR ( expression )' desc='Evaluates the expression.'><ns prefix=SqlMath        name=http://www.formatters.example/formatters/string /><input name='expression' desc='The expression. Operators allowed are +, -, *, /, ==, !=, >, <, >=, and <=.' required='true' /><output desc='The value of the expression.' xs:type='string'/></mirorel:info>";
         }
         public override string cM(string[] args)
         {
             bool b = args.Length >= 1;
             if (!b)
             {
-                throw VAL.O("EXPR", "You must set one parameter.", new object[0]);
+                throw FunctionErrors.O("EXPR", "You must set one parameter.", new object[0]);
             }
             string expr = args[0];
             RN rN = null;
@@ -583,19 +569,18 @@ namespace bj220w
             return result;
         }
     }
-    internal class FloorFunction : VpR, Vpg
+    internal class FloorFunction : FunctionBase, IFunctionInfo
     {
         public string ck()
         {
-            string info = "<mirorel:info title='FLOOR ( numeric_expression )' desc='Returns the largest integer less than or equal to the numeric expression.'><ns prefix=SqlMath        name=http://www.formatters.example/formatters/string /><input name='numeric_expression' desc='The expression of an indeterminate numeric data type except for the bit data type.' required='true' /><output desc='The largest integer less than or equal to the specified number.' xs:type='int'/></mirorel:info>";
-            return info;
+            return "<mirorel:info title='FLOOR ( numeric_expression )' desc='Returns the largest integer less than or equal to the numeric expression.'><ns prefix=SqlMath        name=http://www.formatters.example/formatters/string /><input name='numeric_expression' desc='The expression of an indeterminate numeric data type except for the bit data type.' required='true' /><output desc='The largest integer less than or equal to the specified number.' xs:type='int'/></mirorel:info>";
         }
         public override string cM(string[] args)
         {
             bool ok = args.Length == 1;
             if (!ok)
             {
-                throw VAL.O("FLOOR", "You must set one parameter.", new object[0]);
+                throw FunctionErrors.O("FLOOR", "You must set one parameter.", new object[0]);
             }
             double[] values = new double[1];
             ok = NumberParser.J(args[0], values);
@@ -603,23 +588,21 @@ namespace bj220w
             {
                 NumberParser.L("FLOOR", args[0]);
             }
-            string result = Convert.ToString(NumberParser.J(Math.Floor(values[0])));
-            return result;
+            return Convert.ToString(NumberParser.J(Math.Floor(values[0])));
         }
     }
-    internal class VAX : VpR, Vpg
+    internal class VAX : FunctionBase, IFunctionInfo
     {
         public string ck()
         {
-            string info = "<mirorel:info title='FORMAT(value, format)' desc='Returns the value formatted with the specified format.'><ns prefix=SqlString         name=http://www.formatters.example/formatters/string /><input name='value' desc='The string to format.' req='true' /><input name='format' desc='The string specifying the syntax of the date format.' req='true'/><output desc='The formatted string.'/></mirorel:info>";
-            return info;
+            return "<mirorel:info title='FORMAT(value, format)' desc='Returns the value formatted with the specified format.'><ns prefix=SqlString         name=http://www.formatters.example/formatters/string /><input name='value' desc='The string to format.' req='true' /><input name='format' desc='The string specifying the syntax of the date format.' req='true'/><output desc='The formatted string.'/></mirorel:info>";
         }
         public override string cM(string[] args)
         {
             bool b = args != null && args.Length == 2;
             if (!b)
             {
-                throw VAL.O(gp.mD(this), "Two parameters are required.", new object[0]);
+                throw FunctionErrors.O(gp.mD(this), "Two parameters are required.", new object[0]);
             }
             string text = args[0];
             string text2 = args[1];
@@ -645,11 +628,11 @@ namespace bj220w
             return result;
         }
     }
-    internal class VAL : Nq
+    internal class FunctionErrors : Nq
     {
         private NjI<string, string> translations = null;
-        public static VAL y = new VAL();
-        protected internal VAL()
+        public static FunctionErrors y = new FunctionErrors();
+        protected internal FunctionErrors()
         {
             this.translations = new NjI<string, string>();
             this.translations.eZ("You must set one parameter.", "1つのパラメータを設定する必要があります。");
@@ -728,19 +711,18 @@ namespace bj220w
             return gV.K(y, function, message, args);
         }
     }
-    internal class FromUnixTimeFunction : VpR, Vpg
+    internal class FromUnixTimeFunction : FunctionBase, IFunctionInfo
     {
         public string ck()
         {
-            string info = "<mirorel:info title='FROM_UNIXTIME(time, format, issecond)' desc='Returns a representation of the unix_timestamp argument as a value in 'YYYY-MM-DD HH:MM:SS' or YYYYMMDDHHMMSS format.  The default format value is expressed in the current time zone'><ns prefix=SqlString         name=http://www.formatters.example/formatters/string /><input name='time' desc='The time stamp value from epoch time, milliseconds is accepted.' required='true'/><input name='format' desc='The format of output.'/><input name='issecond' desc='Indicate the time stamp value is milliseconds to epoch time.'/><output desc='Returns a representation of the unix_timestamp argument as a value in 'YYYY-MM-DD HH:MM:SS' or YYYYMMDDHHMMSS format.' xsi:type='string'/></mirorel:info>";
-            return info;
+            return "<mirorel:info title='FROM_UNIXTIME(time, format, issecond)' desc='Returns a representation of the unix_timestamp argument as a value in 'YYYY-MM-DD HH:MM:SS' or YYYYMMDDHHMMSS format.  The default format value is expressed in the current time zone'><ns prefix=SqlString         name=http://www.formatters.example/formatters/string /><input name='time' desc='The time stamp value from epoch time, milliseconds is accepted.' required='true'/><input name='format' desc='The format of output.'/><input name='issecond' desc='Indicate the time stamp value is milliseconds to epoch time.'/><output desc='Returns a representation of the unix_timestamp argument as a value in 'YYYY-MM-DD HH:MM:SS' or YYYYMMDDHHMMSS format.' xsi:type='string'/></mirorel:info>";
         }
         public override string cM(string[] args)
         {
             bool b = args.Length >= 1;
             if (!b)
             {
-                throw VAL.O("FROM_UNIXTIME", "You must set at least one parameter.", new object[0]);
+                throw FunctionErrors.O("FROM_UNIXTIME", "You must set at least one parameter.", new object[0]);
             }
             long num = gp.vE(args[0], -1L);
             string text = "";
@@ -788,59 +770,54 @@ namespace bj220w
             return result;
         }
     }
-    internal class GetDateFunction : VpA, Vpg
+    internal class GetDateFunction : CurrentTimestampFunctionBase, IFunctionInfo
     {
         public override string ck()
         {
-            string info = "<mirorel:info title='GETDATE()' desc='Returns the current time stamp of the database system as a datetime value. This value is equal to CURRENT_TIMESTAMP and SYSDATETIME.'><ns prefix=SqlDate         name=http://www.formatters.example/formatters/string /><output desc='Returns current time stamp of the database system.' xs:type='datetime'/></mirorel:info>";
-            return info;
+            return "<mirorel:info title='GETDATE()' desc='Returns the current time stamp of the database system as a datetime value. This value is equal to CURRENT_TIMESTAMP and SYSDATETIME.'><ns prefix=SqlDate         name=http://www.formatters.example/formatters/string /><output desc='Returns current time stamp of the database system.' xs:type='datetime'/></mirorel:info>";
         }
     }
-    internal class VAE : VpR, Vpg
+    internal class VAE : FunctionBase, IFunctionInfo
     {
         public virtual string ck()
         {
-            string info = "<mirorel:info title='SYSUTCDATETIME()' desc='Returns the current system date and time as a UTC datetime value. It is equal to GETUTCDATE.'><ns prefix=SqlDate         name=http://www.formatters.example/formatters/string /><output desc='The current system date formatted as specified.' xs:type='datetime'/></mirorel:info>";
-            return info;
+            return "<mirorel:info title='SYSUTCDATETIME()' desc='Returns the current system date and time as a UTC datetime value. It is equal to GETUTCDATE.'><ns prefix=SqlDate         name=http://www.formatters.example/formatters/string /><output desc='The current system date formatted as specified.' xs:type='datetime'/></mirorel:info>";
         }
         public override string cM(string[] args)
         {
             bool ok = args.Length == 0;
             if (!ok)
             {
-                throw VAL.O(gp.mD(this), "No parameters are accepted.", new object[0]);
+                throw FunctionErrors.O(gp.mD(this), "No parameters are accepted.", new object[0]);
             }
-            string result = DateTime.UtcNow.ToString();
-            return result;
+            return DateTime.UtcNow.ToString();
         }
     }
-    internal class VAq : VAE, Vpg
+    internal class VAq : VAE, IFunctionInfo
     {
         public override string ck()
         {
-            string info = "<mirorel:info title='GETUTCDATE()' desc='Returns the current time stamp of the database system formatted as a UTC datetime value. This value is equal to SYSUTCDATETIME.'><ns prefix=SqlDate         name=http://www.formatters.example/formatters/string /><output desc='The current time stamp of the database system formatted as a UTC datetime value.' xs:type='datetime'/></mirorel:info>";
-            return info;
+            return "<mirorel:info title='GETUTCDATE()' desc='Returns the current time stamp of the database system formatted as a UTC datetime value. This value is equal to SYSUTCDATETIME.'><ns prefix=SqlDate         name=http://www.formatters.example/formatters/string /><output desc='The current time stamp of the database system formatted as a UTC datetime value.' xs:type='datetime'/></mirorel:info>";
         }
     }
-    internal class VAm : VpR, Vpg
+    internal class VAm : FunctionBase, IFunctionInfo
     {
         private static NKc IndexFormatter = new NKc();
         public string ck()
         {
-            string info = "<mirorel:info title='INDEXOF(expressionToSearch, expressionToFind [,start_location ])' desc='Returns the starting position of the specified expression in the character string.'><ns prefix=SqlString         name=http://www.formatters.example/formatters/string /><input name='expressionToSearch' desc='The character expression, typically a column, to search.' req=true/><input name='expressionToFind' desc='The character expression to find.' req=true/><input name='start_location' desc='The optional character position to start searching for expressionToFind in expressionToSearch.'/><output desc='The starting position if found. Otherwise, returns -1.' xs:type='int'/></mirorel:info>";
-            return info;
+            return "<mirorel:info title='INDEXOF(expressionToSearch, expressionToFind [,start_location ])' desc='Returns the starting position of the specified expression in the character string.'><ns prefix=SqlString         name=http://www.formatters.example/formatters/string /><input name='expressionToSearch' desc='The character expression, typically a column, to search.' req=true/><input name='expressionToFind' desc='The character expression to find.' req=true/><input name='start_location' desc='The optional character position to start searching for expressionToFind in expressionToSearch.'/><output desc='The starting position if found. Otherwise, returns -1.' xs:type='int'/></mirorel:info>";
         }
         public override string cM(string[] args)
         {
             bool flag = args.Length >= 2;
             if (!flag)
             {
-                throw VAL.O(gp.mD(this), "You must set at least two parameters.", new object[0]);
+                throw FunctionErrors.O(gp.mD(this), "You must set at least two parameters.", new object[0]);
             }
             flag = (args.Length <= 3);
             if (!flag)
             {
-                throw VAL.O(gp.mD(this), "You can set at most three parameters.", new object[0]);
+                throw FunctionErrors.O(gp.mD(this), "You can set at most three parameters.", new object[0]);
             }
             NKc nKc = VAm.IndexFormatter;
             string table = args[0];

@@ -342,22 +342,22 @@ namespace bj220w {
 		public override void uY() {
 		}
 	}
-	internal class VyN : qq, VjR {
+	internal class PageRingBuffer : qq, VjR {
 		private int mode;
-		private Vyy readCounter;
-		private Vyy writeCounter;
+		private AtomicCounter readCounter;
+		private AtomicCounter writeCounter;
 		private int slotCount;
-		private VyO[] slots;
-		private ED logger;
-		public VyN(int slotCount, int mode, ED logger) {
+		private PageSlot[] slots;
+		private DataConnectionBase logger;
+		public PageRingBuffer(int slotCount, int mode, DataConnectionBase logger) {
 			this.mode = mode;
 			this.slotCount = slotCount;
 			this.logger = logger;
-			this.readCounter = new Vyy(0);
-			this.writeCounter = new Vyy(0);
-			this.slots = new VyO[this.slotCount];
+			this.readCounter = new AtomicCounter(0);
+			this.writeCounter = new AtomicCounter(0);
+			this.slots = new PageSlot[this.slotCount];
 			for (int index = 0; index < this.slotCount; index++) {
-				this.slots[index] = new VyO(0);
+				this.slots[index] = new PageSlot(0);
 			}
 		}
 		/// <summary>
@@ -365,14 +365,14 @@ namespace bj220w {
 		/// taken from writeCounter, so concurrent loaders fill pages in arrival order rather than
 		/// by their own numbering.
 		/// </summary>
-		public void Bc(int page, VBA<NLB> rows) {
+		public void Bc(int page, VBA<ValueRow> rows) {
 			if (this.mode == 2) {
 				page = this.writeCounter.G();
 			}
 			this.PushPage(page, rows);
 		}
-		public VBA<NLB> G(long startTime) {
-			VBA<NLB> result = this.TakePage(startTime);
+		public VBA<ValueRow> G(long startTime) {
+			VBA<ValueRow> result = this.TakePage(startTime);
 			return result;
 		}
 		public void ee() {
@@ -387,12 +387,12 @@ namespace bj220w {
 		/// pushed yet, so the caller must poll again. Pages are handed out strictly in order: page
 		/// p maps to slot p % slotCount in round p / slotCount.
 		/// </summary>
-		private VBA<NLB> TakePage(long startTime) {
-			VBA<NLB> rows = null;
+		private VBA<ValueRow> TakePage(long startTime) {
+			VBA<ValueRow> rows = null;
 			int page = this.readCounter.y();
 			int slotIndex = page % this.slotCount;
 			int round = page / this.slotCount;
-			VyO slot = this.slots[slotIndex];
+			PageSlot slot = this.slots[slotIndex];
 			Monitor.Enter(slot);
 			try {
 				// A slot is ready only when its state is 1 (filled) and it holds the current
@@ -415,7 +415,7 @@ namespace bj220w {
 			}
 			if (rows != null) {
 				long now = NDg.K();
-				NEu message = new NEu();
+				TextBuilder message = new TextBuilder();
 				message.WH("[Read] ").WH("page [").WH(page).WH(" ").WH(slotIndex).WH("/").WH(round).WH("], rows[").WH(slot.n.cR()).WH("], time [").WH(now - startTime).WH("].");
 				if (this.logger != null) {
 					this.logger.n(message.ToString(), 2, "EXEC", "Page  ");
@@ -423,15 +423,15 @@ namespace bj220w {
 			}
 			return rows;
 		}
-		private void PushPage(int page, VBA<NLB> rows) {
+		private void PushPage(int page, VBA<ValueRow> rows) {
 			int slotIndex = page % this.slotCount;
 			int round = page / this.slotCount;
-			NEu message = new NEu();
+			TextBuilder message = new TextBuilder();
 			message.WH("[Download ] prepare push page [").WH(page).WH(", ").WH(slotIndex).WH("/").WH(round).WH("], rows [").WH(rows.cR()).WH("].");
 			if (this.logger != null) {
 				this.logger.n(message.ToString(), 2, "EXEC", "Page  ");
 			}
-			VyO slot = this.slots[slotIndex];
+			PageSlot slot = this.slots[slotIndex];
 			long start = NDg.K();
 			Monitor.Enter(slot);
 			try {
@@ -446,7 +446,7 @@ namespace bj220w {
 				Monitor.Exit(slot);
 			}
 			long end = NDg.K();
-			message = new NEu();
+			message = new TextBuilder();
 			message.WH("[Download ] push page [").WH(page).WH(", ").WH(slotIndex).WH("/").WH(round).WH("] rows [").WH(rows.cR()).WH("] time [").WH(end - start).WH("].");
 			if (this.logger != null) {
 				this.logger.n(message.ToString(), 2, "EXEC", "Page  ");
@@ -467,21 +467,21 @@ namespace bj220w {
 			Monitor.PulseAll(target);
 		}
 	}
-	internal sealed class VyO {
+	internal sealed class PageSlot {
 		public int L;
-		public Vyy e;
-		public VBA<NLB> n;
-		public VyO(int state) {
+		public AtomicCounter e;
+		public VBA<ValueRow> n;
+		public PageSlot(int state) {
 			this.L = 0;
-			this.e = new Vyy(state);
+			this.e = new AtomicCounter(state);
 		}
 	}
-	internal sealed class Vyy {
+	internal sealed class AtomicCounter {
 		private int value;
-		public Vyy(int value) {
+		public AtomicCounter(int value) {
 			this.value = value;
 		}
-		public Vyy() : this(0) {
+		public AtomicCounter() : this(0) {
 		}
 		public int y() {
 			return this.value;
@@ -500,9 +500,9 @@ namespace bj220w {
 	}
 	internal abstract class Vyu : ZZ, VjO, RW {
 		protected internal py bif;
-		protected internal ED b;
-		protected internal NDK X;
-		protected internal NWs P;
+		protected internal DataConnectionBase b;
+		protected internal NameValueMap X;
+		protected internal OperationContext P;
 		protected internal object K;
 		protected internal IDataStatement I;
 		protected internal SQLQuery f;
@@ -512,15 +512,15 @@ namespace bj220w {
 		protected internal long r;
 		protected internal Exception d;
 		protected internal bool H;
-		protected internal VBA<NLB> c;
-		protected internal VBA<NLB> D;
+		protected internal VBA<ValueRow> c;
+		protected internal VBA<ValueRow> D;
 		protected internal TZ bij;
 		protected internal Queue<string> R;
 		public abstract bool xY();
 		public abstract string xI();
-		protected internal abstract VBA<NLB> uI();
+		protected internal abstract VBA<ValueRow> uI();
 		public abstract void vs(string value);
-		protected internal Vyu(py owner, ED connection, NWs state, NDK properties, IDataStatement statement, SQLQuery query, object context, int behavior) {
+		protected internal Vyu(py owner, DataConnectionBase connection, OperationContext state, NameValueMap properties, IDataStatement statement, SQLQuery query, object context, int behavior) {
 			this.bif = owner;
 			this.b = connection;
 			this.X = properties;
@@ -534,7 +534,7 @@ namespace bj220w {
 			this.R = new Queue<string>();
 			this.P.uk("pageprovider", this);
 		}
-		public VBA<NLB> xZ() {
+		public VBA<ValueRow> xZ() {
 			return this.D;
 		}
 		public TZ uo() {
@@ -544,11 +544,11 @@ namespace bj220w {
 		/// The first page is fetched once and cached in c. Later calls return the cache until xk
 		/// clears it.
 		/// </summary>
-		public VBA<NLB> xT() {
+		public VBA<ValueRow> xT() {
 			if (this.c != null) {
 				return this.c;
 			}
-			VBA<NLB> rows = null;
+			VBA<ValueRow> rows = null;
 			try {
 				rows = this.uI();
 			} catch (uT ex) {
@@ -559,7 +559,7 @@ namespace bj220w {
 				if (!keyNotFound || this.b.vI("ThrowsKeyNotFound", false)) {
 					throw;
 				}
-				rows = new VBA<NLB>();
+				rows = new VBA<ValueRow>();
 				this.d = ex;
 			}
 			if (!this.H) {
@@ -592,10 +592,10 @@ namespace bj220w {
 						// Depending on the behaviour flags, the cached result holds no rows, only
 						// the first row, or the whole page.
 						if (KK.J(this.big)) {
-							this.c = new VBA<NLB>();
+							this.c = new VBA<ValueRow>();
 						} else if (KK.F(this.big)) {
 							if (rows != null && rows.cR() > 0) {
-								VBA<NLB> first = new VBA<NLB>();
+								VBA<ValueRow> first = new VBA<ValueRow>();
 								first.Add(rows.uH(0));
 								this.c = first;
 							}
@@ -604,10 +604,10 @@ namespace bj220w {
 						}
 					} else if (this.p(rows)) {
 						bool inSchemaRows = true;
-						this.D = new VBA<NLB>();
-						VBA<NLB> dataRows = new VBA<NLB>();
+						this.D = new VBA<ValueRow>();
+						VBA<ValueRow> dataRows = new VBA<ValueRow>();
 						for (int index = 0; index < rows.cR(); index++) {
-							NLB row = rows.uH(index);
+							ValueRow row = rows.uH(index);
 							// Schema rows are taken only from the leading run of @isschema rows.
 							// After the first data row following them, later marked rows count as
 							// data.
@@ -621,10 +621,10 @@ namespace bj220w {
 							}
 						}
 						if (KK.J(this.big)) {
-							this.c = new VBA<NLB>();
+							this.c = new VBA<ValueRow>();
 						} else if (KK.F(this.big)) {
 							if (dataRows != null && dataRows.cR() > 0) {
-								VBA<NLB> first = new VBA<NLB>();
+								VBA<ValueRow> first = new VBA<ValueRow>();
 								first.Add(dataRows.uH(0));
 								this.c = first;
 							}
@@ -633,10 +633,10 @@ namespace bj220w {
 						}
 					} else {
 						if (KK.J(this.big)) {
-							this.c = new VBA<NLB>();
+							this.c = new VBA<ValueRow>();
 						} else if (KK.F(this.big)) {
 							if (rows != null && rows.cR() > 0) {
-								VBA<NLB> first = new VBA<NLB>();
+								VBA<ValueRow> first = new VBA<ValueRow>();
 								first.Add(rows.uH(0));
 								this.c = first;
 							}
@@ -660,7 +660,7 @@ namespace bj220w {
 			}
 			return this.c;
 		}
-		protected internal static void N(ED connection, ZX request) {
+		protected internal static void N(DataConnectionBase connection, ZX request) {
 			VgT task = new VgT(connection, request);
 			task.xP();
 			VBA<gg> errors = task.N();
@@ -668,21 +668,21 @@ namespace bj220w {
 				throw errors.uH(0);
 			}
 		}
-		protected internal VBA<NLB> V(VgT task) {
-			VBA<NLB> rows = task.xl();
+		protected internal VBA<ValueRow> V(VgT task) {
+			VBA<ValueRow> rows = task.xl();
 			VBA<gg> errors = task.N();
 			if (errors.cR() > 0) {
 				throw errors.uH(0);
 			}
 			return rows;
 		}
-		protected internal static NDK m(NDK source) {
-			NDK result;
+		protected internal static NameValueMap m(NameValueMap source) {
+			NameValueMap result;
 			if (source == null) {
-				result = new NDK();
+				result = new NameValueMap();
 			} else {
-				NDK copy = new NDK();
-				NDD keys = source.C();
+				NameValueMap copy = new NameValueMap();
+				KeyEnumerator keys = source.C();
 				while (keys.WD()) {
 					object key = keys.Wq();
 					copy.y(key, source.G(key));
@@ -707,10 +707,10 @@ namespace bj220w {
 		/// Row lookups that throw are skipped, so a row that cannot be inspected counts as not
 		/// being a schema row.
 		/// </summary>
-		protected internal bool p(VBA<NLB> rows) {
+		protected internal bool p(VBA<ValueRow> rows) {
 			if (rows != null && rows.cR() > 0) {
 				for (int index = 0; index < rows.cR(); index++) {
-					NLB row = rows.uH(index);
+					ValueRow row = rows.uH(index);
 					try {
 						if (row.Hn("@isschema") != null) {
 							return true;
@@ -726,7 +726,7 @@ namespace bj220w {
 		/// field table when it has one, otherwise from every row, each added as a string of size
 		/// 2000 with no duplicates.
 		/// </summary>
-		private TZ Q(string catalog, string schema, string tableName, VBA<NLB> rows) {
+		private TZ Q(string catalog, string schema, string tableName, VBA<ValueRow> rows) {
 			VBE columns = this.b.h(catalog, schema, tableName);
 			VBA<ColumnInfo> columnInfos = new VBA<ColumnInfo>();
 			VBA<string> names = new VBA<string>();
@@ -760,7 +760,7 @@ namespace bj220w {
 				fields = ((NLW)rows.uH(0)).HI();
 			}
 			if (fields != null) {
-				VBN fieldNames = new VBN(fields);
+				ClientKeyComparer fieldNames = new ClientKeyComparer(fields);
 				fieldNames.K();
 				for (int index = 0; index < fieldNames.Q(); index++) {
 					string name = fieldNames.b(index);
@@ -770,10 +770,10 @@ namespace bj220w {
 					}
 				}
 			} else if (rows != null) {
-				NDF<NLB> enumerator = rows.X();
+				SnapshotEnumerator<ValueRow> enumerator = rows.X();
 				try {
 					while (enumerator.MoveNext()) {
-						NLB row = enumerator.Current;
+						ValueRow row = enumerator.Current;
 						string[] keys = row.Hk();
 						for (int keyIndex = 0; keyIndex < keys.Length; keyIndex++) {
 							string key = keys[keyIndex];
@@ -821,7 +821,7 @@ namespace bj220w {
 			return result;
 		}
 		private bool ContainsName(VBA<string> names, string name) {
-			NDF<string> enumerator = names.X();
+			SnapshotEnumerator<string> enumerator = names.X();
 			try {
 				while (enumerator.MoveNext()) {
 					if (gp.vS(enumerator.Current, name)) {

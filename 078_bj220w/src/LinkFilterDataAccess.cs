@@ -2,7 +2,7 @@ namespace bj220w {
     using System;
     using EvdeFen.Sql;
     
-    internal partial class Oyj : ProxyIDataAccess {
+    internal partial class LinkFilterDataAccess : ProxyIDataAccess {
         /// <summary>
         /// The parent filters are added to the parsed statement before the base class runs it, so
         /// they take effect on this execution.
@@ -12,8 +12,7 @@ namespace bj220w {
                 this.a(statement.GetQuery());
             }
 
-            IResultSet result = base.ExecuteQuery(statement, parameters, limit);
-            return result;
+            return base.ExecuteQuery(statement, parameters, limit);
         }
         
         /// <summary>
@@ -24,7 +23,7 @@ namespace bj220w {
             if ((query.GetQuery().GetStatementType() == StatementType.SELECT)) {
                 Lz collector = new Lz(query.GetQuery());
                 VBA<SqlQueryStatement> statements = collector.Collect();
-                NDF<SqlQueryStatement> enumerator = statements.X();
+                SnapshotEnumerator<SqlQueryStatement> enumerator = statements.X();
                 try {
                     for (
                     ; enumerator.MoveNext(); 
@@ -76,24 +75,24 @@ namespace bj220w {
                 this.O(statement.GetCriteria(), tableAlias);
             }
 
-            VBA<Ln> links = this.V(tableName);
+            VBA<TableLink> links = this.V(tableName);
             if (((links != null) 
                         && (links.cR() > 0))) {
-                VBA<Ln> candidates = this.FilterLinks(tableName, tableAlias, links);
+                VBA<TableLink> candidates = this.FilterLinks(tableName, tableAlias, links);
                 int columnLinks = 0;
-                VBA<Ln> selected = new VBA<Ln>();
-                NDF<Ln> enumerator = candidates.X();
+                VBA<TableLink> selected = new VBA<TableLink>();
+                SnapshotEnumerator<TableLink> enumerator = candidates.X();
                 try {
                     for (
                     ; enumerator.MoveNext(); 
                     ) {
-                        Ln link = enumerator.get_Current();
+                        TableLink link = enumerator.get_Current();
                         // The classification is stored on the link so that LB.BuildCondition can
                         // pick its SQL template.
-                        Lr type = Classify(link, h);
+                        LinkFilterKind type = Classify(link, h);
                         link.s = type;
-                        if (((type == Lr.JOIN_TWO_TABLES) 
-                                    || (type == Lr.TABLE_COLUMN))) {
+                        if (((type == LinkFilterKind.JOIN_TWO_TABLES) 
+                                    || (type == LinkFilterKind.TABLE_COLUMN))) {
                             // Of the links that join tables or list values, only the first is
                             // applied; other kinds are all applied, and NONE is dropped.
                             if ((columnLinks == 0)) {
@@ -103,7 +102,7 @@ namespace bj220w {
                             columnLinks = (columnLinks + 1);
                         }
                         else {
-                            if ((type != Lr.NONE)) {
+                            if ((type != LinkFilterKind.NONE)) {
                                 selected.Add(link);
                             }
                         }
@@ -121,7 +120,7 @@ namespace bj220w {
                     for (
                     ; enumerator.MoveNext(); 
                     ) {
-                        Ln link = enumerator.get_Current();
+                        TableLink link = enumerator.get_Current();
                         new LB(h, tableName, tableAlias, link).Apply(statement);
                     }
                 }
@@ -153,8 +152,7 @@ namespace bj220w {
                 if ((expression is SqlConditionNot)) {
                     // Nothing under NOT is recorded, because a negated condition does not limit
                     // the column to the compared value.
-                    bool result = false;
-                    return result;
+                    return false;
                 }
                 else {
                     if ((expression is SqlCriteria)) {
@@ -251,7 +249,7 @@ namespace bj220w {
         /// <summary>
         /// The base version has no links; returning null skips all filtering in N.
         /// </summary>
-        public virtual VBA<Ln> V(string tableName) {
+        public virtual VBA<TableLink> V(string tableName) {
             return null;
         }
         
@@ -259,26 +257,26 @@ namespace bj220w {
         /// The order of tests sets the priority. An empty link.k wins, then a connection property
         /// that has a value, then a fixed value list, then a column link.
         /// </summary>
-        private static Lr Classify(Ln link, ED connection) {
+        private static LinkFilterKind Classify(TableLink link, DataConnectionBase connection) {
             if (gp.Va(link.k)) {
-                return Lr.NON_QUERY_TABLE;
+                return LinkFilterKind.NON_QUERY_TABLE;
             }
             else {
                 if (((link.W != null) 
                             && !gp.Va(connection.GetConnectionProperty(link.W)))) {
-                    return Lr.REFER_CONNECTION_PROPERTY;
+                    return LinkFilterKind.REFER_CONNECTION_PROPERTY;
                 }
                 else {
                     if (((link.L != null) 
                                 && (link.L.Length > 0))) {
-                        return Lr.JOIN_TWO_TABLES;
+                        return LinkFilterKind.JOIN_TWO_TABLES;
                     }
                     else {
                         if (!gp.Va(link.c)) {
-                            return Lr.TABLE_COLUMN;
+                            return LinkFilterKind.TABLE_COLUMN;
                         }
                         else {
-                            return Lr.NONE;
+                            return LinkFilterKind.NONE;
                         }
 
                     }
@@ -293,16 +291,16 @@ namespace bj220w {
         /// max defaults to 1 unless l holds a count for the table. Links the query already filters
         /// count toward max first, so with max 1 and one such link, no further link is returned.
         /// </summary>
-        private VBA<Ln> FilterLinks(string tableName, string alias, VBA<Ln> links) {
-            VBA<Ln> result = new VBA<Ln>();
+        private VBA<TableLink> FilterLinks(string tableName, string alias, VBA<TableLink> links) {
+            VBA<TableLink> result = new VBA<TableLink>();
             int count = 0;
             int max = (l.ContainsKey(tableName.ToLower()) ? l.F(tableName.ToLower()) : 1);
-            NDF<Ln> enumerator = links.X();
+            SnapshotEnumerator<TableLink> enumerator = links.X();
             try {
                 for (
                 ; enumerator.MoveNext(); 
                 ) {
-                    Ln link = enumerator.get_Current();
+                    TableLink link = enumerator.get_Current();
                     if (this.V(alias, link.l)) {
                         count = (count + 1);
                     }
@@ -320,7 +318,7 @@ namespace bj220w {
                 for (
                 ; enumerator.MoveNext(); 
                 ) {
-                    Ln link = enumerator.get_Current();
+                    TableLink link = enumerator.get_Current();
                     if ((!this.V(alias, link.l) 
                                 && (count < max))) {
                         result.Add(link);
@@ -339,7 +337,7 @@ namespace bj220w {
         }
         
         private sealed partial class LB : SqlModifier {
-            public LB(ED connection, string tableName, string tableAlias, Ln link) {
+            public LB(DataConnectionBase connection, string tableName, string tableAlias, TableLink link) {
                 S = new VBA<SqlTable>();
                 M = new VBA<SqlStatement>();
                 A = connection;
@@ -369,16 +367,14 @@ namespace bj220w {
                     return false;
                 }
                 else {
-                    bool result = base.Modify(statement);
-                    return result;
+                    return base.Modify(statement);
                 }
 
             }
             
             protected override SqlTable Visit(SqlTable table) {
                 S.Add(table);
-                SqlTable result = base.Visit(table);
-                return result;
+                return base.Visit(table);
             }
             
             protected override SqlConditionNode Visit(SqlConditionNode condition) {
@@ -402,13 +398,12 @@ namespace bj220w {
 
                 }
 
-                SqlConditionNode result = base.Visit(condition);
-                return result;
+                return base.Visit(condition);
             }
             
             private bool ContainsTargetTable() {
                 bool found = false;
-                NDF<SqlTable> enumerator = S.X();
+                SnapshotEnumerator<SqlTable> enumerator = S.X();
                 try {
                     for (
                     ; enumerator.MoveNext(); 
@@ -432,19 +427,19 @@ namespace bj220w {
             }
             
             private SqlConditionNode BuildCondition() {
-                NEu builder = new NEu();
+                TextBuilder builder = new TextBuilder();
                 // Placeholders: {0} is the alias or else the table name, {1} is link.l, {2} is link.k, {3} is link.c, {4}
                 // is link.H or an empty string.
                 string source = (gp.Va(Q) ? ((("[" + T)) + "]") : (((((("[" + T)) + "] AS [") + Q)) + "]"));
-                if ((cpt.s == Lr.NON_QUERY_TABLE)) {
+                if ((cpt.s == LinkFilterKind.NON_QUERY_TABLE)) {
                     builder.WH("Select * From ").WH(source).WH(" {4}");
                 }
                 else {
-                    if ((cpt.s == Lr.REFER_CONNECTION_PROPERTY)) {
+                    if ((cpt.s == LinkFilterKind.REFER_CONNECTION_PROPERTY)) {
                         builder.WH("Select * From ").WH(source).WH(" WHERE [{0}].[{1}] = \'").WH(Escape(A.GetConnectionProperty(cpt.W))).WH("\'");
                     }
                     else {
-                        if ((cpt.s == Lr.JOIN_TWO_TABLES)) {
+                        if ((cpt.s == LinkFilterKind.JOIN_TWO_TABLES)) {
                             builder.WH("Select * From ").WH(source).WH(" WHERE [{0}].[{1}] IN (");
                             for (int i = 0; (i < cpt.L.Length); i = (i + 1)) {
                                 builder.WH((i == 0 ? "" : ",")).WH("\'").WH(Escape(cpt.L[i])).WH("\'");
@@ -453,7 +448,7 @@ namespace bj220w {
                             builder.WH(")");
                         }
                         else {
-                            if ((cpt.s == Lr.TABLE_COLUMN)) {
+                            if ((cpt.s == LinkFilterKind.TABLE_COLUMN)) {
                                 builder.WH("Select * From ").WH(source).WH(" WHERE [{0}].[{1}] IN (SELECT [{2}].[{3}] FROM [{2}] {4})");
                             }
 
@@ -468,9 +463,8 @@ namespace bj220w {
                 SqlParser parser = SqlParser.Parse(sql);
                 // Table aliases are resolved against the connection before the WHERE clause is
                 // taken out of the parsed SELECT.
-                parser.Normalize(NormalizationOption.BuildNormalizationOption("ResolveTableAlias"), new VIX(A));
-                SqlConditionNode result = parser.GetSelect().GetCriteria();
-                return result;
+                parser.Normalize(NormalizationOption.BuildNormalizationOption("ResolveTableAlias"), new ConnectionMetadataView(A));
+                return parser.GetSelect().GetCriteria();
             }
         }
         
@@ -488,8 +482,7 @@ namespace bj220w {
                     C.Add(((SqlQueryStatement)(statement)));
                 }
 
-                bool result = base.Modify(statement);
-                return result;
+                return base.Modify(statement);
             }
             
             public VBA<SqlQueryStatement> Collect() {
@@ -500,8 +493,7 @@ namespace bj220w {
                     throw new uT("", gp.mh(ex));
                 }
 
-                VBA<SqlQueryStatement> result = C;
-                return result;
+                return C;
             }
         }
     }

@@ -4,19 +4,19 @@ using System.Collections.Generic;
 namespace bj220w {
 
     // Tracks which operations of a statement cannot be executed by the data source.
-    internal partial class NyW
+    internal partial class UnsupportedOperationTracker
     {
         private EvdeFen.Sql.SqlStatement statement;
         private bool hasUnsupported;
         private NjI<object, object> executionTips;
         private NOI bsy;
-        private NNB bsz;
+        private PlanningCapabilities bsz;
         private Xp connection;
         private EvdeFen.Sql.OperationRank minimumRank = EvdeFen.Sql.OperationRank.Full;
         private NjI<EvdeFen.Sql.OperationRank, VBA<object>> unsupportedOperations = new NjI<EvdeFen.Sql.OperationRank, VBA<object>>();
         private EvdeFen.Sql.ResultInfo resultInfo = EvdeFen.Sql.ResultInfo.None;
 
-        public NyW(EvdeFen.Sql.SqlStatement statement, Xp connection, NNB model)
+        public UnsupportedOperationTracker(EvdeFen.Sql.SqlStatement statement, Xp connection, PlanningCapabilities model)
         {
             this.statement = statement;
             bsy = new NOI(connection);
@@ -58,7 +58,7 @@ namespace bj220w {
             if(!check)
             {
                 VBA<object> whereElements = new VBA<object>();
-                whereElements.Add(Zg.f);
+                whereElements.Add(ConditionMarkers.f);
                 unsupportedOperations.eZ(EvdeFen.Sql.OperationRank.Where, whereElements);
             }
 
@@ -84,7 +84,7 @@ namespace bj220w {
         private void AddElements(VBA<object> elements)
         {
             if(elements == null) return;
-            NDF<object> items = elements.X();
+            SnapshotEnumerator<object> items = elements.X();
             try
             {
                 while(items.MoveNext())
@@ -147,35 +147,35 @@ namespace bj220w {
         // Determines the operation a node of the statement belongs to.
         private EvdeFen.Sql.OperationRank GetRank(object node)
         {
-            NyW.CJ match;
+            UnsupportedOperationTracker.CJ match;
             EvdeFen.Sql.SqlTable table;
             EvdeFen.Sql.SqlJoin join;
             EvdeFen.Sql.SqlCollection<EvdeFen.Sql.SqlExpression> groupBy;
 
             // The marker added in X for a forced filter maps straight back to Where.
-            if(node == Zg.f)
+            if(node == ConditionMarkers.f)
             {
                 return EvdeFen.Sql.OperationRank.Where;
             }
 
-            if(node == Zg.K)
+            if(node == ConditionMarkers.K)
             {
                 return EvdeFen.Sql.OperationRank.Grouping;
             }
             // The filter is checked first, so a node that appears in both the filter and the
             // select list is ranked as Where.
-            if(Q((EvdeFen.Sql.SqlExpression)statement.GetCriteria(), node) != NyW.CJ.NotFound)
+            if(Q((EvdeFen.Sql.SqlExpression)statement.GetCriteria(), node) != UnsupportedOperationTracker.CJ.NotFound)
             {
                 return EvdeFen.Sql.OperationRank.Where;
             }
             if(statement is EvdeFen.Sql.SqlSelectStatement)
             {
                 match = Q((EvdeFen.Sql.SqlExpression)((EvdeFen.Sql.SqlSelectStatement)statement).GetHavingClause(), node);
-                if(match != NyW.CJ.NotFound)
+                if(match != UnsupportedOperationTracker.CJ.NotFound)
                 {
                     // A node inside an aggregate in HAVING needs grouping, which is a lower rank
                     // than Having.
-                    return match == NyW.CJ.Found ? EvdeFen.Sql.OperationRank.Having : EvdeFen.Sql.OperationRank.Grouping;
+                    return match == UnsupportedOperationTracker.CJ.Found ? EvdeFen.Sql.OperationRank.Having : EvdeFen.Sql.OperationRank.Grouping;
                 }
             }
             if(node is EvdeFen.Sql.SqlSubQueryExpression || node is EvdeFen.Sql.SqlConditionExists || node is EvdeFen.Sql.SqlConditionInSelect)
@@ -193,7 +193,7 @@ namespace bj220w {
             while(join != null)
             {
                 table = join.GetTable();
-                if(Q((EvdeFen.Sql.SqlExpression)join.GetCondition(), node) != NyW.CJ.NotFound)
+                if(Q((EvdeFen.Sql.SqlExpression)join.GetCondition(), node) != UnsupportedOperationTracker.CJ.NotFound)
                 {
                     return EvdeFen.Sql.OperationRank.Join;
                 }
@@ -213,11 +213,11 @@ namespace bj220w {
                     while(columns.MoveNext())
                     {
                         match = Q(columns.Current, node);
-                        if(match != NyW.CJ.NotFound)
+                        if(match != UnsupportedOperationTracker.CJ.NotFound)
                         {
                             // A select-list node inside an aggregate is ranked as Grouping rather
                             // than SelectListItem.
-                            return match == NyW.CJ.Found ? EvdeFen.Sql.OperationRank.SelectListItem : EvdeFen.Sql.OperationRank.Grouping;
+                            return match == UnsupportedOperationTracker.CJ.Found ? EvdeFen.Sql.OperationRank.SelectListItem : EvdeFen.Sql.OperationRank.Grouping;
                         }
                     }
                 } finally
@@ -242,9 +242,9 @@ namespace bj220w {
                     return EvdeFen.Sql.OperationRank.Offset;
                 }
                 match = FindInOrderBy(select.GetOrderBy(), node);
-                if(match != NyW.CJ.NotFound)
+                if(match != UnsupportedOperationTracker.CJ.NotFound)
                 {
-                    return match == NyW.CJ.Found ? EvdeFen.Sql.OperationRank.OrderBy : EvdeFen.Sql.OperationRank.Grouping;
+                    return match == UnsupportedOperationTracker.CJ.Found ? EvdeFen.Sql.OperationRank.OrderBy : EvdeFen.Sql.OperationRank.Grouping;
                 }
                 groupBy = select.GetGroupBy();
                 if(groupBy != null)
@@ -254,7 +254,7 @@ namespace bj220w {
                     {
                         while(groups.MoveNext())
                         {
-                            if(Q(groups.Current, node) != NyW.CJ.NotFound)
+                            if(Q(groups.Current, node) != UnsupportedOperationTracker.CJ.NotFound)
                             {
                                 return EvdeFen.Sql.OperationRank.Grouping;
                             }
@@ -277,9 +277,9 @@ namespace bj220w {
                     return EvdeFen.Sql.OperationRank.Offset;
                 }
                 match = FindInOrderBy(union.GetOrderBy(), node);
-                if(match != NyW.CJ.NotFound)
+                if(match != UnsupportedOperationTracker.CJ.NotFound)
                 {
-                    return match == NyW.CJ.Found ? EvdeFen.Sql.OperationRank.OrderBy : EvdeFen.Sql.OperationRank.Grouping;
+                    return match == UnsupportedOperationTracker.CJ.Found ? EvdeFen.Sql.OperationRank.OrderBy : EvdeFen.Sql.OperationRank.Grouping;
                 }
             }
             return EvdeFen.Sql.OperationRank.None;
@@ -293,7 +293,7 @@ namespace bj220w {
             EvdeFen.Sql.OperationRank elementRank;
 
             if(elements == null) return;
-            NDF<object> items = elements.X();
+            SnapshotEnumerator<object> items = elements.X();
             try
             {
                 while(items.MoveNext())
@@ -314,9 +314,9 @@ namespace bj220w {
         }
 
         // Finds a node in a sort order collection.
-        private NyW.CJ FindInOrderBy(EvdeFen.Sql.SqlCollection<EvdeFen.Sql.SqlOrderSpec> orderBy, object node)
+        private UnsupportedOperationTracker.CJ FindInOrderBy(EvdeFen.Sql.SqlCollection<EvdeFen.Sql.SqlOrderSpec> orderBy, object node)
         {
-            NyW.CJ match;
+            UnsupportedOperationTracker.CJ match;
 
             if(orderBy != null)
             {
@@ -326,7 +326,7 @@ namespace bj220w {
                     while(specs.MoveNext())
                     {
                         match = Q(specs.Current.GetExpr(), node);
-                        if(match != NyW.CJ.NotFound)
+                        if(match != UnsupportedOperationTracker.CJ.NotFound)
                         {
                             return match;
                         }
@@ -336,15 +336,15 @@ namespace bj220w {
                     if(specs != null) ((System.IDisposable)specs).Dispose();
                 }
             }
-            return NyW.CJ.NotFound;
+            return UnsupportedOperationTracker.CJ.NotFound;
         }
 
-        private NOX CreateExecutor(NuZ factory, NNO options)
+        private PlanExecutor CreateExecutor(NuZ factory, NNO options)
         {
             return factory.b(options);
         }
 
-        private void ReleaseExecutor(NOX executor)
+        private void ReleaseExecutor(PlanExecutor executor)
         {
         }
 
@@ -353,7 +353,7 @@ namespace bj220w {
         /// Limit and Offset, which are all-or-nothing. Ranks below the minimum are pushed; ranks
         /// above it are not.
         /// </summary>
-        private NyW.CS GetPushdown(EvdeFen.Sql.OperationRank rank)
+        private UnsupportedOperationTracker.CS GetPushdown(EvdeFen.Sql.OperationRank rank)
         {
             VBA<object> elements;
             if(minimumRank.CompareTo(rank) == 0)
@@ -361,39 +361,39 @@ namespace bj220w {
                 elements = y(rank);
                 if(elements == null)
                 {
-                    return NyW.CS.NotPushed;
+                    return UnsupportedOperationTracker.CS.NotPushed;
                 }
                 if(elements.cR() > 0 && rank != EvdeFen.Sql.OperationRank.Limit && rank != EvdeFen.Sql.OperationRank.Offset)
                 {
-                    return NyW.CS.PartiallyPushed;
+                    return UnsupportedOperationTracker.CS.PartiallyPushed;
                 }
-                return NyW.CS.NotPushed;
+                return UnsupportedOperationTracker.CS.NotPushed;
             }
-            return minimumRank.CompareTo(rank) > 0 ? NyW.CS.Pushed : NyW.CS.NotPushed;
+            return minimumRank.CompareTo(rank) > 0 ? UnsupportedOperationTracker.CS.Pushed : UnsupportedOperationTracker.CS.NotPushed;
         }
 
         // Determines whether a node occurs in an expression and whether it is inside an aggregate.
-        public static NyW.CJ Q(EvdeFen.Sql.SqlExpression expression, object node)
+        public static UnsupportedOperationTracker.CJ Q(EvdeFen.Sql.SqlExpression expression, object node)
         {
-            NyW.CJ match;
+            UnsupportedOperationTracker.CJ match;
             bool aggregate;
 
             if(expression == null)
             {
-                return NyW.CJ.NotFound;
+                return UnsupportedOperationTracker.CJ.NotFound;
             }
             if(node == expression)
             {
                 // A match on the whole expression counts as in-aggregate when the expression
                 // itself is a formula whose name SelectBinder.L accepts.
                 aggregate = expression is EvdeFen.Sql.SqlFormulaColumn && SelectBinder.L(((EvdeFen.Sql.SqlFormulaColumn)expression).GetColumnName());
-                return aggregate ? NyW.CJ.InAggregate : NyW.CJ.Found;
+                return aggregate ? UnsupportedOperationTracker.CJ.InAggregate : UnsupportedOperationTracker.CJ.Found;
             }
             if(expression is EvdeFen.Sql.SqlCondition)
             {
                 EvdeFen.Sql.SqlCondition condition = (EvdeFen.Sql.SqlCondition)expression;
                 match = Q(condition.GetLeft(), node);
-                if(match != NyW.CJ.NotFound)
+                if(match != UnsupportedOperationTracker.CJ.NotFound)
                 {
                     return match;
                 }
@@ -403,7 +403,7 @@ namespace bj220w {
             {
                 EvdeFen.Sql.SqlCriteria criteria = (EvdeFen.Sql.SqlCriteria)expression;
                 match = Q(criteria.GetLeft(), node);
-                if(match != NyW.CJ.NotFound)
+                if(match != UnsupportedOperationTracker.CJ.NotFound)
                 {
                     return match;
                 }
@@ -423,11 +423,11 @@ namespace bj220w {
                     while(parameters.MoveNext())
                     {
                         match = Q(parameters.Current, node);
-                        if(match != NyW.CJ.NotFound)
+                        if(match != UnsupportedOperationTracker.CJ.NotFound)
                         {
                             // Any match inside an aggregate's parameters is reported as
                             // InAggregate, whatever was found deeper.
-                            return aggregate ? NyW.CJ.InAggregate : match;
+                            return aggregate ? UnsupportedOperationTracker.CJ.InAggregate : match;
                         }
                     }
                 } finally
@@ -438,17 +438,17 @@ namespace bj220w {
             {
                 EvdeFen.Sql.SqlOperationExpression operation = (EvdeFen.Sql.SqlOperationExpression)expression;
                 match = Q(operation.GetLeft(), node);
-                if(match != NyW.CJ.NotFound)
+                if(match != UnsupportedOperationTracker.CJ.NotFound)
                 {
                     return match;
                 }
                 match = Q(operation.GetRight(), node);
-                if(match != NyW.CJ.NotFound)
+                if(match != UnsupportedOperationTracker.CJ.NotFound)
                 {
                     return match;
                 }
             }
-            return NyW.CJ.NotFound;
+            return UnsupportedOperationTracker.CJ.NotFound;
         }
 
         // Determines whether the data source reported unsupported operations.
@@ -473,7 +473,7 @@ namespace bj220w {
             }
             else
             {
-                result = GetPushdown(EvdeFen.Sql.OperationRank.Limit) == NyW.CS.Pushed;
+                result = GetPushdown(EvdeFen.Sql.OperationRank.Limit) == UnsupportedOperationTracker.CS.Pushed;
             }
             return result;
         }
@@ -481,8 +481,7 @@ namespace bj220w {
         // Determines whether the offset is executed by the data source.
         public bool V()
         {
-            bool v = GetPushdown(EvdeFen.Sql.OperationRank.Offset) == NyW.CS.Pushed;
-            return v;
+            return GetPushdown(EvdeFen.Sql.OperationRank.Offset) == UnsupportedOperationTracker.CS.Pushed;
         }
 
         // Determines whether the sort order is executed by the data source.
@@ -497,13 +496,13 @@ namespace bj220w {
             bool a;
             // Sorting is claimed to be done at the source only when the filter runs there at least
             // partly and nothing in sorting, grouping, having or joins is listed as unsupported.
-            if(GetPushdown(EvdeFen.Sql.OperationRank.OrderBy) == NyW.CS.Pushed)
+            if(GetPushdown(EvdeFen.Sql.OperationRank.OrderBy) == UnsupportedOperationTracker.CS.Pushed)
             {
                 a = true;
             } else if(resultInfo == EvdeFen.Sql.ResultInfo.None)
             {
                 a = false;
-            } else if(GetPushdown(EvdeFen.Sql.OperationRank.Where) == NyW.CS.NotPushed)
+            } else if(GetPushdown(EvdeFen.Sql.OperationRank.Where) == UnsupportedOperationTracker.CS.NotPushed)
             {
                 a = false;
             } else if((v = y(EvdeFen.Sql.OperationRank.OrderBy)) != null && v.cR() > 0)
@@ -580,8 +579,7 @@ namespace bj220w {
         // Determines whether the filter is at least partly executed by the data source.
         public bool G()
         {
-            bool v = !(GetPushdown(EvdeFen.Sql.OperationRank.Where) == NyW.CS.NotPushed);
-            return v;
+            return !(GetPushdown(EvdeFen.Sql.OperationRank.Where) == UnsupportedOperationTracker.CS.NotPushed);
         }
 
         // Returns the unsupported nodes of an operation.
@@ -611,11 +609,11 @@ namespace bj220w {
         // Returns a result set for the specified statement.
         public EvdeFen.Sql.IResultSet Q(EvdeFen.Sql.IDataStatement dataStatement, EvdeFen.Sql.QueryParameterCollection parameters, int rowLimit, NNO options, Xp context)
         {
-            NOX executor = null;
+            PlanExecutor executor = null;
             EvdeFen.Sql.SqlQueryStatement query;
             EvdeFen.Sql.IFunctionResolver resolver;
             NuZ factory;
-            NyI plan;
+            ExecutionPlan plan;
 
             try
             {
@@ -664,7 +662,7 @@ namespace bj220w {
                 }
 
                 // The fallback plan is chosen from the lowest operation the source cannot execute.
-                plan = NyI.V(this);
+                plan = ExecutionPlan.V(this);
                 factory = new NRO(plan, dataStatement, resolver);
                 executor = CreateExecutor(factory, options);
                 if(executor != null)
@@ -700,7 +698,7 @@ namespace bj220w {
             return bsy;
         }
 
-        public NNB d()
+        public PlanningCapabilities d()
         {
             return bsz;
         }

@@ -1,14 +1,14 @@
 namespace bj220w
 {
     // Plans the execution strategy for individual portions of a statement.
-    internal abstract class NyI
+    internal abstract class ExecutionPlan
     {
-        private NyW owner;
+        private UnsupportedOperationTracker owner;
         private EvdeFen.Sql.SqlQueryStatement query;
 
-        protected abstract EvdeFen.Sql.SqlQueryStatement DW(NyW p0);
+        protected abstract EvdeFen.Sql.SqlQueryStatement DW(UnsupportedOperationTracker p0);
 
-        public NyI(NyW a)
+        public ExecutionPlan(UnsupportedOperationTracker a)
         {
             owner = a;
         }
@@ -39,47 +39,47 @@ namespace bj220w
         }
 
         // Creates the plan matching the lowest operation the data source cannot execute.
-        public static NyI V(NyW bch)
+        public static ExecutionPlan V(UnsupportedOperationTracker bch)
         {
-            NyI result;
+            ExecutionPlan result;
             switch(bch.h())
             {
                 case EvdeFen.Sql.OperationRank.Where:
-                    result = new Nyh(bch);
+                    result = new WherePlan(bch);
                     break;
                 case EvdeFen.Sql.OperationRank.Join:
-                    result = new NyL(bch);
+                    result = new JoinPlan(bch);
                     break;
                 case EvdeFen.Sql.OperationRank.Grouping:
-                    result = new NyD(bch);
+                    result = new GroupingPlan(bch);
                     break;
                 case EvdeFen.Sql.OperationRank.Having:
-                    result = new NyE(bch);
+                    result = new HavingPlan(bch);
                     break;
                 case EvdeFen.Sql.OperationRank.OrderBy:
-                    result = new Nyq(bch);
+                    result = new OrderByPlan(bch);
                     break;
                 case EvdeFen.Sql.OperationRank.Offset:
-                    result = new NyK(bch);
+                    result = new OffsetPlan(bch);
                     break;
                 case EvdeFen.Sql.OperationRank.Limit:
-                    result = new Nym(bch);
+                    result = new LimitPlan(bch);
                     break;
                 case EvdeFen.Sql.OperationRank.SubSelect:
-                    result = new NyT(bch);
+                    result = new SubSelectPlan(bch);
                     break;
                 case EvdeFen.Sql.OperationRank.Union:
-                    result = new NyF(bch);
+                    result = new UnionPlan(bch);
                     break;
                 case EvdeFen.Sql.OperationRank.SelectListItem:
-                    result = new Nyp(bch);
+                    result = new SelectListItemPlan(bch);
                     break;
                 case EvdeFen.Sql.OperationRank.Full:
-                    result = new NyA(bch);
+                    result = new FullPlan(bch);
                     break;
 
                 default:
-                    result = new NyX(bch);
+                    result = new DefaultPlan(bch);
                     break;
             }
 
@@ -89,7 +89,7 @@ namespace bj220w
         // Returns the given prefix followed by a unique number.
         public static string N(string a)
         {
-            return string.Concat(a, NyI.nextId++);
+            return string.Concat(a, ExecutionPlan.nextId++);
         }
 
         private static int nextId = 1000;

@@ -4,7 +4,7 @@ using System;
 
 namespace bj220w
 {
-	class NuB : NjK<VZj, object>, VZj
+	class ValueSet : NjK<IEvaluatorValue, object>, IEvaluatorValue
 	{
 		private int entityType;
 		private NOV h;
@@ -13,13 +13,13 @@ namespace bj220w
 		/// </summary>
 		private static object NULL = new object();
 
-		public sealed class CO : IComparer<VZj>
+		public sealed class CO : IComparer<IEvaluatorValue>
 		{
 			NOV w;
 
 			public CO(NOV i) { this.w = i; }
 
-			public int Compare (VZj x, VZj y)
+			public int Compare (IEvaluatorValue x, IEvaluatorValue y)
 			{
 				// Values where cI() is true sort before all others and compare equal to each
 				// other, so ec() only ever sees two values for which cI() is false.
@@ -27,24 +27,24 @@ namespace bj220w
 			}
 		}
 
-		public NuB (int i, NOV h) : base (new NuB.CO (h))
+		public ValueSet (int i, NOV h) : base (new ValueSet.CO (h))
 		{
 			this.entityType = i;
 			this.h = h;
 		}
 
-		public virtual bool Dj(VZj j)
+		public virtual bool Dj(IEvaluatorValue j)
 		{
 			// For entity type 16, a probe value is rebuilt through h before lookup so it matches
 			// the form the stored keys were added in; values where cI() is true are looked up
 			// unchanged.
 			if (entityType == 16 && !j.cI())
-				j = new VZN(h.Du(false).Vw(j.cY()));
+				j = new EvaluatorValue(h.Du(false).Vw(j.cY()));
 
 			return (ContainsKey(j));
 		}
 
-		public void L(VZj j)
+		public void L(IEvaluatorValue j)
 		{
 			// Adding a value already present does nothing, so each key is stored once with the
 			// shared NULL marker as its value.
@@ -67,7 +67,7 @@ namespace bj220w
 			return V() == 0;
 		}
 
-		public int ec(VZj a_oOperandRight, NOV pV)
+		public int ec(IEvaluatorValue a_oOperandRight, NOV pV)
 		{
 			return 0;
 		}
@@ -82,11 +82,11 @@ namespace bj220w
 			return -99;
 		}
 	}
-	sealed class NuW : NuB
+	sealed class ExactValueSet : ValueSet
 	{
-		public NuW(NOV pV) : base(-99, pV) { }
+		public ExactValueSet(NOV pV) : base(-99, pV) { }
 
-		public override bool Dj(VZj x)
+		public override bool Dj(IEvaluatorValue x)
 		{
 			// Skips the entity-type conversion in the base class and looks up the value exactly as
 			// given.
@@ -94,19 +94,19 @@ namespace bj220w
 		}
 	}
 
-	class NuI : NNX
+	class UncorrelatedSubquery : SubqueryNode
 	{
-		internal NuI (SqlSubQueryExpression querySubQuery, string functionName, VZy parent, bool isSubqueryExpression, NNO j, NOV h) :
+		internal UncorrelatedSubquery (SqlSubQueryExpression querySubQuery, string functionName, IExpressionNode parent, bool isSubqueryExpression, NNO j, NOV h) :
 			base(querySubQuery, functionName, parent, isSubqueryExpression, true, j, h)
 		{
 
 		}
 
-		protected override Njg M (SqlSubQueryExpression a, string tV, VZy a_rParent, bool a_bIsSubqueryExpression, NNO a_pAVManager, NOV pV)
+		protected override Njg M (SqlSubQueryExpression a, string tV, IExpressionNode a_rParent, bool a_bIsSubqueryExpression, NNO a_pAVManager, NOV pV)
 		{
 			Njg relation;
 
-			relation = new NuI(a, tV, a_rParent, a_bIsSubqueryExpression, a_pAVManager, pV);
+			relation = new UncorrelatedSubquery(a, tV, a_rParent, a_bIsSubqueryExpression, a_pAVManager, pV);
 
 			return (relation);
 		}
@@ -119,12 +119,12 @@ namespace bj220w
 			return a_rSet.GetColumnCount() == 1 && nEstimatedRecords <= 1;
 		}
         ColumnInfo resultColumn;
-		protected override VZj Do (IResultSet a_rSet)
+		protected override IEvaluatorValue Do (IResultSet a_rSet)
 		{
 			int type = a_rSet.GetMetadata()[0].GetDataType();
             resultColumn = K(0, type);
 			// When the result has no row, the constant VZh.G is returned in place of a value.
-			return (a_rSet.Next() ? (VZj)(new VZN(a_rSet.GetValue(0, type), type, L().AH())) : VZh.G);
+			return (a_rSet.Next() ? (IEvaluatorValue)(new EvaluatorValue(a_rSet.GetValue(0, type), type, L().AH())) : VZh.G);
 		}
 
 		public override void cj (Njj indices)
@@ -141,16 +141,16 @@ namespace bj220w
 
 	abstract class NuX<TItem> : NNV<TItem>
 	{
-		private VBA<NVZ<TItem>> children;
+		private VBA<QueryTreeNode<TItem>> children;
 		private SqlStatement statement;
 		private TItem item;
 
 
-		protected NuX(TItem a, SqlStatement a_rSelect, NVZ<TItem> r) :
+		protected NuX(TItem a, SqlStatement a_rSelect, QueryTreeNode<TItem> r) :
 			base(r)
 
 		{
-			this.children = new VBA<NVZ<TItem>>();
+			this.children = new VBA<QueryTreeNode<TItem>>();
 			this.statement = a_rSelect;
 			this.item = a;
 		}
@@ -159,7 +159,7 @@ namespace bj220w
 
 		protected TItem d() { return (item); }
 
-		public VBA<NVZ<TItem>> L() { return children; }
+		public VBA<QueryTreeNode<TItem>> L() { return children; }
 
 		public SqlStatement i() { return (statement); }
 
@@ -168,7 +168,7 @@ namespace bj220w
 			int n = 0;
 			// Counts the links in the DH() chain starting from this node; n is zero when DH()
 			// returns null.
-			for (NVZ<TItem> rChild = DH(); rChild != null; rChild = rChild.DH(), n++) ;
+			for (QueryTreeNode<TItem> rChild = DH(); rChild != null; rChild = rChild.DH(), n++) ;
 
 			return (n);
 		}
@@ -179,7 +179,7 @@ namespace bj220w
 			try { Ds (children); } catch (Exception) { }
 		}
 
-		protected virtual void Ds (VBA<NVZ<TItem>> e)
+		protected virtual void Ds (VBA<QueryTreeNode<TItem>> e)
 		{
 			e.Clear();
 		}

@@ -1,8 +1,8 @@
 namespace bj220w {
     using System;
     
-    internal class VBT : KE<NLB> {
-        public override int gW(NLB left, NLB right) {
+    internal class ColumnNameComparer : KeyComparer<ValueRow> {
+        public override int gW(ValueRow left, ValueRow right) {
             if ((left != null && right != null)) {
                 string[] keys = new string[] {
                         "ColumnName"};
@@ -31,7 +31,7 @@ namespace bj220w {
             }
         }
         
-        protected internal override string eo(NLB row) {
+        protected internal override string eo(ValueRow row) {
             try {
                 return row.Hn("ColumnName");
             }

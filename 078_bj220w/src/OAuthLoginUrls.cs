@@ -3,7 +3,7 @@ namespace bj220w
     using System;
     using EvdeFen.Sql;
 
-    class OOF
+    class OAuthLoginUrls
     {
         // The login URL endpoint
         private static string GetLoginBase(string environment)
@@ -168,7 +168,7 @@ namespace bj220w
     {
         private OuB connectionHelper = (OuB)null;
         /// <inheritdoc />
-        public override void Bs(NWs settings, IDataConnection connection, NLB properties)
+        public override void Bs(OperationContext settings, IDataConnection connection, ValueRow properties)
         {
             base.d(settings, connection, properties);
             this.connectionHelper = new OuB(settings, connection, properties);
@@ -194,20 +194,20 @@ namespace bj220w
         }
     }
 
-    class OyO : OVL
+    class CustomFieldValueMapper : RowProcessorBase
     {
         private NjI<string, NZR.LS> customFieldTypes;
 
         private VBA<string> handledFields = new VBA<string>();
 
-        public override void Rv(NWs settings)
+        public override void Rv(OperationContext settings)
         {
             this.customFieldTypes = (NjI<string, NZR.LS>)((NjI<string, NZR.LS>)qE.HS(qE.Wl(settings), "customFieldsType")).Clone();
         }
 
-        public override void RB(NLB row)
+        public override void RB(ValueRow row)
         {
-            NDD keys = this.customFieldTypes.E();
+            KeyEnumerator keys = this.customFieldTypes.E();
             while(keys.WD())
             {
                 string fieldKey = (string) keys.Wq();
@@ -233,9 +233,9 @@ namespace bj220w
             }
         }
 
-        private string BuildFieldValue(NZR.LS fieldType, NLB row, string fieldKey)
+        private string BuildFieldValue(NZR.LS fieldType, ValueRow row, string fieldKey)
         {
-            NEu result = new NEu();
+            TextBuilder result = new TextBuilder();
             // Cascading selects join parent and child as "parent->child"; the child is read only
             // when the parent key exists.
             if (fieldType.j == NZR.LX.CASCADINGSELECT)
@@ -258,7 +258,7 @@ namespace bj220w
             {
                 int lastUnderscore = fieldType.D.LastIndexOf("_");
                 bool hasKnownKey = !gp.Va(fieldType.U);
-                NEu indexedName = new NEu(fieldType.D);
+                TextBuilder indexedName = new TextBuilder(fieldType.D);
                 indexedName.cl(lastUnderscore + 1, "{0}_");
                 string indexedPrefix = fieldType.D + "_{0}_";
                 // A field with a remembered key (U) tries only that key; otherwise candidates run
@@ -299,32 +299,32 @@ namespace bj220w
             return result.ToString();
         }
 
-        private void RenameKey(NLB row, string newKey, string oldKey)
+        private void RenameKey(ValueRow row, string newKey, string oldKey)
         {
             // The value is copied to the lowercased new key before the old key is removed, so the
             // value is never lost.
-            NDK values = (NDK) row.HI();
+            NameValueMap values = (NameValueMap) row.HI();
             values.y(newKey.ToLower(), values.G(oldKey));
             values.Remove(oldKey);
         }
     }
 
-    class UpdateDeleteExecutor : NZB
+    class UpdateDeleteExecutor : UpdateDeleteExecutorBase
     {
         /// <inheritdoc />
         public override void fA()
         {
-            ((NZu) this).L.t();
-            this.cll = ((NZu) this).h + ((NZu) this).L.i();
-            this.V.cW("postdata", this.S(((JqlBuilder)(object)((NZu) this).L).j, this.I, false, false, this.n));
+            ((OperationExecutor) this).L.t();
+            this.cll = ((OperationExecutor) this).h + ((OperationExecutor) this).L.i();
+            this.V.cW("postdata", this.S(((JqlBuilder)(object)((OperationExecutor) this).L).j, this.I, false, false, this.n));
             this.G = true;
         }
     }
 
-    class Oyu : NZR, TI
+    class StoredProcedureExecutor : NZR, TI
     {
         /// <inheritdoc />
-        public void ev(NWs settings)
+        public void ev(OperationContext settings)
         {
             this.fM(settings);
             this.V.cW("IsStoredProcedure", "true");
@@ -335,7 +335,7 @@ namespace bj220w
             // audience and consent-prompt parameters.
             if (gp.vS(operationName, "ChangeIssueStatus"))
             {
-                settings.uP(new OyZ(), this.V);
+                settings.uP(new ChangeIssueStatusExecutor(), this.V);
             }
             else if (gp.vS(operationName, "GetOAuthAccessToken"))
             {
@@ -376,28 +376,28 @@ namespace bj220w
             {
                 // Attachment transfers clear the error-message encoding before they run.
                 this.V.cW("errormessageencoding", (string)null);
-                settings.uP(new OuV(), this.V);
+                settings.uP(new DownloadAttachmentExecutor(), this.V);
             }
             else if (gp.vS(operationName, "UploadAttachment"))
             {
                 this.V.cW("errormessageencoding", (string)null);
-                settings.uP(new Oys(), this.V);
+                settings.uP(new UploadAttachmentExecutor(), this.V);
             }
             else if (gp.vS(operationName, "CreateCustomField"))
             {
-                settings.uP(new Ouj(), this.V);
+                settings.uP(new CreateCustomFieldExecutor(), this.V);
             }
             else if (gp.vS(operationName, "SelectTimeTrackingProvider"))
             {
-                settings.uP(new Ouu(), this.V);
+                settings.uP(new SelectTimeTrackingProviderExecutor(), this.V);
             }
             else if (gp.vS(operationName, "SetTimeTrackingSettings"))
             {
-                settings.uP(new OuR(), this.V);
+                settings.uP(new SetTimeTrackingSettingsExecutor(), this.V);
             }
             else if (gp.vS(operationName, "GetTimeTrackingSettings"))
             {
-                settings.uP(new OuO(), this.V);
+                settings.uP(new GetTimeTrackingSettingsExecutor(), this.V);
             }
         }
 
@@ -408,7 +408,7 @@ namespace bj220w
         }
     }
 
-    class InsertExecutor : NZp
+    class InsertExecutor : InsertExecutorBase
     {
         /// <inheritdoc />
         public override void fA()
@@ -422,9 +422,9 @@ namespace bj220w
                 this.V.cW("filename", this.Q());
             }
 
-            ((NZu) this).L.t();
-            this.cll = ((NZu) this).h + ((NZu) this).L.i();
-            this.V.cW("postdata", this.S(((JqlBuilder)(object)((NZu) this).L).j, this.I, false, false, this.n));
+            ((OperationExecutor) this).L.t();
+            this.cll = ((OperationExecutor) this).h + ((OperationExecutor) this).L.i();
+            this.V.cW("postdata", this.S(((JqlBuilder)(object)((OperationExecutor) this).L).j, this.I, false, false, this.n));
             this.cmo = true;
         }
 
@@ -437,11 +437,11 @@ namespace bj220w
             {
                 if (gp.vb(this.V.Hn("IsCloudInstance"), false))
                 { 
-                    this.cll = gp.pa(((NZu) this).h, "rest/api/2", "rest/api/3") + "issue/bulk";
+                    this.cll = gp.pa(((OperationExecutor) this).h, "rest/api/2", "rest/api/3") + "issue/bulk";
                 }
                 else
                 {
-                    this.cll = ((NZu) this).h + "issue/bulk";
+                    this.cll = ((OperationExecutor) this).h + "issue/bulk";
                 }
                 this.V.cW("requesttype", "post");
                 this.V.cW("repeatelementxpath", "/json/issues");
@@ -458,7 +458,7 @@ namespace bj220w
             }
             else
             {
-                mj columnMap = new mj(reader, this.t.GetInsert().GetSelect().GetColumns(), this.t.GetInsert().GetColumns(), this.t.GetInsert().GetTable(), (IDataConnection) this.w);
+                InsertSelectColumnMap columnMap = new InsertSelectColumnMap(reader, this.t.GetInsert().GetSelect().GetColumns(), this.t.GetInsert().GetColumns(), this.t.GetInsert().GetTable(), (IDataConnection) this.w);
                 string[] sourceNames = columnMap.w;
                 ColumnInfo[] targetColumns = columnMap.A;
                 this.V.cW("requesttype", "post");
@@ -477,11 +477,11 @@ namespace bj220w
                         }
                     }
 
-                    ((JqlBuilder)(object)((NZu) this).L).VV(columns);
-                    ((NZu) this).L.t();
+                    ((JqlBuilder)(object)((OperationExecutor) this).L).VV(columns);
+                    ((OperationExecutor) this).L.t();
                     this.V.cW("repeatelementxpath", this.X);
-                    this.V.cW("url", ((NZu) this).h + ((NZu) this).L.i());
-                    this.V.cW("postdata", this.S(((JqlBuilder)(object)((NZu) this).L).j, this.I, false, false, this.n));
+                    this.V.cW("url", ((OperationExecutor) this).h + ((OperationExecutor) this).L.i());
+                    this.V.cW("postdata", this.S(((JqlBuilder)(object)((OperationExecutor) this).L).j, this.I, false, false, this.n));
                     this.n.Bc((TI) this.C, this.V, (AI) this);
                 }
 
@@ -490,13 +490,13 @@ namespace bj220w
         }
 
         /// <inheritdoc />
-        public override void fH(NLB row)
+        public override void fH(ValueRow row)
         {
-            ((NZu) this).b.Add(row);
+            ((OperationExecutor) this).b.Add(row);
         }
 
         /// <inheritdoc />
-        public override void fA(NLB row)
+        public override void fA(ValueRow row)
         {
             row.cW("Success", "true");
             this.L.Add(row);
@@ -516,20 +516,20 @@ namespace bj220w
         }
     }
 
-    class Oyg : OVL
+    class CustomFieldColumnNamer : RowProcessorBase
     {
         private TZ issuesTable = new TZ();
 
         private bool isCustom = false;
 
         /// <inheritdoc />
-        public override void Rv(NWs settings)
+        public override void Rv(OperationContext settings)
         {
             this.issuesTable = qE.G(settings, "Issues");
         }
 
         /// <inheritdoc />
-        public override void Rg(NLB row)
+        public override void Rg(ValueRow row)
         {
             this.isCustom = gp.vb(row.Hn("Custom"), false);
         }
@@ -541,7 +541,7 @@ namespace bj220w
         }
 
         /// <inheritdoc />
-        public override void RB(NLB row)
+        public override void RB(ValueRow row)
         {
             if (this.isCustom)
             {
@@ -551,7 +551,7 @@ namespace bj220w
             }
         }
 
-        private string FindColumnName(NLB row)
+        private string FindColumnName(ValueRow row)
         {
             ColumnInfo[] columns = this.issuesTable.S();
             string fieldId = row.Hn("Id");
@@ -568,7 +568,7 @@ namespace bj220w
         }
     }
 
-    class OyB : OVL
+    class FieldColumnBuilder : RowProcessorBase
     {
         private VBA<NZX> columns;
 
@@ -587,13 +587,13 @@ namespace bj220w
         private VBA<string> usedNames = new VBA<string>();
 
         /// <inheritdoc />
-        public OyB(VBA<NZX> columns) : base(true, true)
+        public FieldColumnBuilder(VBA<NZX> columns) : base(true, true)
         {
             this.columns = columns;
         }
 
         /// <inheritdoc />
-        public override void Rv(NWs settings)
+        public override void Rv(OperationContext settings)
         {
             this.RenameColumns();
             this.useSimpleNames = gp.vb(settings.Hc("UseSimpleNames"), false);
@@ -604,7 +604,7 @@ namespace bj220w
         }
 
         /// <inheritdoc />
-        public override void Rg(NLB row)
+        public override void Rg(ValueRow row)
         {
             string fieldId = row.Hn("id");
             string fieldName = row.Hn("name");
@@ -622,14 +622,14 @@ namespace bj220w
 
         public override bool RB()
         {
-            // The result is inverted: true means the row is kept, which matches RB(NLB) only
+            // The result is inverted: true means the row is kept, which matches RB(ValueRow) only
             // running for fields that are not skipped.
             bool skip = !this.skipRow;
             return skip;
         }
 
         /// <inheritdoc />
-        public override void RB(NLB row)
+        public override void RB(ValueRow row)
         {
             string separator = "/";
             string fieldId = row.Hn("id");
@@ -972,7 +972,7 @@ namespace bj220w
         {
             foreach (NZX column in this.columns)
             {
-                NDK extraInfo = column.IE();
+                NameValueMap extraInfo = column.IE();
                 string urlName = (string) extraInfo.G("other:urlname");
                 string columnId = (string) extraInfo.G("jiracolumnid");
                 if ((gp.vS(fieldName, urlName) || gp.vS(fieldName, columnId)) && !column.U)

@@ -7,17 +7,17 @@ namespace bj220w
     /// <summary>
     /// Base class for initiating paged result set iterators.
     /// </summary>
-    internal abstract class Vgp : ZX
+    internal abstract class PagedIteratorStrategy : ZX
     {
         public abstract void xP();
 
-        public abstract VBA<NLB> xl();
+        public abstract VBA<ValueRow> xl();
 
-        protected internal ED S;
+        protected internal DataConnectionBase S;
 
         protected internal OperationRunner F;
 
-        protected internal NWs R;
+        protected internal OperationContext R;
 
         /// <summary>
         /// A query, query builder or table name.
@@ -27,12 +27,12 @@ namespace bj220w
         /// <summary>
         /// Optional parameters for the request.
         /// </summary>
-        protected internal NDK r;
+        protected internal NameValueMap r;
 
         /// <summary>
         /// {@inheritDoc}
         /// </summary>
-        protected internal Vgp(OperationRunner source, NWs context, Object query, NDK parameters)
+        protected internal PagedIteratorStrategy(OperationRunner source, OperationContext context, Object query, NameValueMap parameters)
         {
             this.R = context;
             this.bkj = query;
@@ -41,7 +41,7 @@ namespace bj220w
             this.S = this.F.y();
         }
 
-        public ED Q()
+        public DataConnectionBase Q()
         {
             return S;
         }
@@ -50,20 +50,20 @@ namespace bj220w
     /// <summary>
     /// Eager strategy for initiating paged result set iterators.
     /// </summary>
-    internal sealed class VgA : Vgp
+    internal sealed class EagerPagedIteratorStrategy : PagedIteratorStrategy
     {
         private AX collector;
 
         /// <summary>
         /// {@inheritDoc}
         /// </summary>
-        public VgA(OperationRunner source, NWs context, Object query, NDK parameters) : base(source, context, query, parameters)
+        public EagerPagedIteratorStrategy(OperationRunner source, OperationContext context, Object query, NameValueMap parameters) : base(source, context, query, parameters)
         {
         }
 
         public override void xP()
         {
-            FK definition = null;
+            OperationDefinition definition = null;
             if (bkj is String)
             {
                 definition = F.O((String)bkj);
@@ -86,16 +86,16 @@ namespace bj220w
             }
         }
 
-        public override VBA<NLB> xl()
+        public override VBA<ValueRow> xl()
         {
-            VBA<NLB> rows = null;
+            VBA<ValueRow> rows = null;
             if (collector != null)
             {
                 rows = collector.L();
             }
             if (rows == null)
             {
-                rows = new VBA<NLB>();
+                rows = new VBA<ValueRow>();
             }
             return rows;
         }
@@ -104,7 +104,7 @@ namespace bj220w
     /// <summary>
     /// A paged result set iterator.
     /// </summary>
-    internal sealed class Vgs : Vgp
+    internal sealed class PagedResultIterator : PagedIteratorStrategy
     {
         private Vyg handler;
         private NLg iterator;
@@ -115,7 +115,7 @@ namespace bj220w
         /// <summary>
         /// {@inheritDoc}
         /// </summary>
-        public Vgs(OperationRunner source, NWs context, Object query, NDK parameters, EvdeFen.Sql.SQLQuery sqlQuery, Vyg rowHandler) : base(source, context, query, parameters)
+        public PagedResultIterator(OperationRunner source, OperationContext context, Object query, NameValueMap parameters, EvdeFen.Sql.SQLQuery sqlQuery, Vyg rowHandler) : base(source, context, query, parameters)
         {
             handler = rowHandler;
             if (sqlQuery != null)
@@ -139,8 +139,8 @@ namespace bj220w
             // finally block, so xl must be called once for every xP or the slot and its semaphore
             // permit stay held.
             pageNumber = AcquirePage(S, queryId, out pageSemaphore);
-            FK definition = null;
-            NDK parameters = null;
+            OperationDefinition definition = null;
+            NameValueMap parameters = null;
             if (bkj is String)
             {
                 definition = F.O((String)bkj);
@@ -150,7 +150,7 @@ namespace bj220w
                 parameters = r;
                 if (parameters == null)
                 {
-                    parameters = new NDK();
+                    parameters = new NameValueMap();
                 }
                 // The slot number is passed as the iterator key so that concurrent iterators on
                 // the same user connection each get a distinct key.
@@ -184,12 +184,12 @@ namespace bj220w
         /// <summary>
         /// {@inheritDoc}
         /// </summary>
-        public override VBA<NLB> xl()
+        public override VBA<ValueRow> xl()
         {
-            VBA<NLB> rows;
+            VBA<ValueRow> rows;
             try
             {
-                rows = new VBA<NLB>();
+                rows = new VBA<ValueRow>();
                 if (iterator != null)
                 {
                     // Rows are drained until the iterator reports done or w(-1) returns false; the
@@ -296,13 +296,13 @@ namespace bj220w
                     }
                 }
             }
-            Vgc holder = null;
+            PageHolder holder = null;
             {
                 lock (pageHolders)
                 {
                     if (!pageHolders.ContainsKey(userConnection))
                     {
-                        holder = new Vgc();
+                        holder = new PageHolder();
                         pageHolders.eZ(userConnection, holder);
                     }
                     else
@@ -329,8 +329,7 @@ namespace bj220w
 
             acquired = semaphore;
             page = holder.F();
-            int result = page;
-            return result;
+            return page;
         }
 
         /// <summary>
@@ -358,7 +357,7 @@ namespace bj220w
                 {
                     if (pageHolders.ContainsKey(userConnection))
                     {
-                        Vgc holder = pageHolders.F(userConnection);
+                        PageHolder holder = pageHolders.F(userConnection);
                         holder.b(page);
                     }
                 }
@@ -381,7 +380,7 @@ namespace bj220w
             {
                 lock (semaphores)
                 {
-                    NDD keys = semaphores.E();
+                    KeyEnumerator keys = semaphores.E();
                     while (keys.WD())
                     {
                         String key = (String)keys.Wq();
@@ -398,13 +397,13 @@ namespace bj220w
             {
                 lock (pageHolders)
                 {
-                    NDD keys = pageHolders.E();
+                    KeyEnumerator keys = pageHolders.E();
                     while (keys.WD())
                     {
                         String key = (String)keys.Wq();
                         if (key.StartsWith(userConnection + ":"))
                         {
-                            Vgc holder = pageHolders.F(key);
+                            PageHolder holder = pageHolders.F(key);
                             holder.p();
                         }
                     }
@@ -438,7 +437,7 @@ namespace bj220w
                 {
                     if (pageHolders.ContainsKey(userConnection))
                     {
-                        Vgc holder = pageHolders.F(userConnection);
+                        PageHolder holder = pageHolders.F(userConnection);
                         // Frees only slots that b() marked earlier, not slots that are still in
                         // use.
                         holder.d();
@@ -447,14 +446,14 @@ namespace bj220w
             }
         }
 
-        private static NjI<String, Vgc> pageHolders = new NjI<String, Vgc>();
+        private static NjI<String, PageHolder> pageHolders = new NjI<String, PageHolder>();
         private static NjI<String, System.Threading.Semaphore> semaphores = new NjI<String, System.Threading.Semaphore>();
     }
 
     /// <summary>
     /// Page holder used to store pages.
     /// </summary>
-    internal sealed class Vgc
+    internal sealed class PageHolder
     {
         private VBA<int> pages;
         private Object syncRoot = new Object();
@@ -462,7 +461,7 @@ namespace bj220w
         /// <summary>
         /// {@inheritDoc}
         /// </summary>
-        public Vgc()
+        public PageHolder()
         {
             pages = new VBA<int>();
         }
@@ -591,7 +590,7 @@ namespace bj220w
     /// <summary>
     /// A lazy strategy for initiating paged result set iterators.
     /// </summary>
-    internal sealed class VgZ : Vgp
+    internal sealed class LazyPagedIteratorStrategy : PagedIteratorStrategy
     {
         private Vyg handler;
         private NLg iterator;
@@ -599,7 +598,7 @@ namespace bj220w
         /// <summary>
         /// {@inheritDoc}
         /// </summary>
-        public VgZ(OperationRunner source, NWs context, Object query, NDK parameters, Vyg rowHandler) : base(source, context, query, parameters)
+        public LazyPagedIteratorStrategy(OperationRunner source, OperationContext context, Object query, NameValueMap parameters, Vyg rowHandler) : base(source, context, query, parameters)
         {
             handler = rowHandler;
         }
@@ -611,14 +610,14 @@ namespace bj220w
         {
             // The cast assumes a string query; any other query type throws an InvalidCastException
             // here.
-            FK definition = F.O((String)bkj);
-            NDK parameters = null;
+            OperationDefinition definition = F.O((String)bkj);
+            NameValueMap parameters = null;
             if (definition != null)
             {
                 parameters = r;
                 if (parameters == null)
                 {
-                    parameters = new NDK();
+                    parameters = new NameValueMap();
                 }
                 iterator = F.i(R, definition, parameters, handler);
             }
@@ -636,9 +635,9 @@ namespace bj220w
         /// <summary>
         /// {@inheritDoc}
         /// </summary>
-        public override VBA<NLB> xl()
+        public override VBA<ValueRow> xl()
         {
-            VBA<NLB> rows = new VBA<NLB>();
+            VBA<ValueRow> rows = new VBA<ValueRow>();
             // With no iterator, the result is an empty list and never null.
             if (iterator == null)
             {
@@ -696,14 +695,14 @@ namespace bj220w
     /// <summary>
     /// Client key comparator.
     /// </summary>
-    internal sealed class VBN : KE<String>
+    internal sealed class ClientKeyComparer : KeyComparer<String>
     {
         private System.Collections.Hashtable ranks = null;
 
         /// <summary>
         /// {@inheritDoc}
         /// </summary>
-        public VBN(System.Collections.Hashtable values) : base(new String[0])
+        public ClientKeyComparer(System.Collections.Hashtable values) : base(new String[0])
         {
             foreach (Object key in values.Keys)
             {
