@@ -9,10 +9,10 @@ namespace quabera {
 	/// connection's temporary tables (which INSERT ... SELECT reads), answers the schema calls from the connection, and
 	/// the connection test through testconnection.
 	/// </summary>
-	internal class xCJ : ProxyIDataAccess {
+	internal class OperationDataAccess : ProxyIDataAccess {
 		private readonly ContactsConnection connection;
 
-		public xCJ(IDataConnection a, IDataAccess b) : base(a, b) {
+		public OperationDataAccess(IDataConnection a, IDataAccess b) : base(a, b) {
 			connection = (ContactsConnection)a;
 		}
 
@@ -24,12 +24,12 @@ namespace quabera {
 			return Array.FindAll(connection.GetColumns(catalog, schema, table), c => column == null || CT.Og(c.GetColumnName(), column));
 		}
 
-		public override IDataStatement CreateStatement(SQLQuery query) { return new uB(connection, query); }
+		public override IDataStatement CreateStatement(SQLQuery query) { return new DataStatement(connection, query); }
 
 		public override IResultSet ExecuteQuery(IDataStatement statement, QueryParameterCollection commandParameters, int behavior) {
 			SqlParser query = statement.GetQuery().GetQuery();
 			Bind(query.GetStatement(), commandParameters ?? statement.GetQueryParameters());
-			pK source = connection.xi();
+			TempTables source = connection.xi();
 			if(query.GetStatementType() == StatementType.INSERT && query.GetStatement().GetTableName().EndsWith("#TEMP", StringComparison.OrdinalIgnoreCase)) {
 				return Keep(source, query.GetInsert());
 			}
@@ -38,7 +38,7 @@ namespace quabera {
 			foreach(string name in connection.ListConnectionPropertyNames()) {
 				input.Vh(name, connection.GetConnectionProperty(name));
 			}
-			QOO context = new QOO(input);
+			OperationContext context = new OperationContext(input);
 			if(query.GetSelect() != null) {
 				context.MaxRows = query.GetSelect().GetLimit();
 			}
@@ -48,7 +48,7 @@ namespace quabera {
 			SqlCriteria ids = Ids(query);
 			SqlExpression list = ids == null ? null : ids.GetRight();
 			List<SqlExpression> values = ids == null ? null : new List<SqlExpression>(((SqlExpressionList)list).GetExprList());
-			int size = ids == null ? -1 : ((QTx)new RequestBuilderFactory().xl(query.GetStatement().GetTableName(), "Id")).Size;
+			int size = ids == null ? -1 : ((LookupPaging)new RequestBuilderFactory().xl(query.GetStatement().GetTableName(), "Id")).Size;
 			for(int start = 0; start == 0 || (size > 0 && start < values.Count); start += Math.Max(size, 1)) {
 				if(size > 0) {
 					ids.SetRight(new SqlExpressionList(values.GetRange(start, Math.Min(size, values.Count - start)).ToArray()));
@@ -74,14 +74,14 @@ namespace quabera {
 		public override void TestConnection() {
 			QFu values = new QFu();
 			values.Vh("operationname", "testconnection");
-			connection.Run(wxQ.C().xK(connection, null, new QZJ(new QOO(values))), null, values);
+			connection.Run(ProviderRegistrations.C().xK(connection, null, new StatementFlags(new OperationContext(values))), null, values);
 		}
 
 		public override void Connect() { }
 		public override void Disconnect() { }
 
 		/// <summary>The rows of an INSERT into a "#TEMP" table, kept in the connection's temporary tables for an INSERT ... SELECT.</summary>
-		private static IResultSet Keep(pK source, SqlInsertStatement insert) {
+		private static IResultSet Keep(TempTables source, SqlInsertStatement insert) {
 			xdd<QFu> rows = source.Tables.Get(insert.GetTableName());
 			if(rows == null) {
 				rows = new xdd<QFu>();
@@ -115,7 +115,7 @@ namespace quabera {
 		}
 
 		private ColumnInfo[] Selected(SqlParser query) {
-			GO columns = Ae.D(connection, query.GetStatement().GetTableName());
+			TableColumns columns = StatementHelper.D(connection, query.GetStatement().GetTableName());
 			List<ColumnInfo> selected = new List<ColumnInfo>();
 			foreach(SqlColumn column in query.GetStatement().GetColumns()) {
 				if(column is SqlWildcardColumn) {
@@ -141,13 +141,13 @@ namespace quabera {
 	}
 
 	/// <summary>The proxy layer over the bottom one: the part's table-to-source mapping (ResourceMapper), which fills a group table's ids.</summary>
-	internal class xCA : ResourceMapper {
-		public xCA(IDataConnection a, IDataAccess b) : base(a, b) { }
+	internal class ResourceMapperDataAccess : ResourceMapper {
+		public ResourceMapperDataAccess(IDataConnection a, IDataAccess b) : base(a, b) { }
 	}
 
 	/// <summary>The enhanced-query layer (DataAccessOptions.EnhancedQuery); it passes every call on.</summary>
-	internal class Qxp : ProxyIDataAccess {
-		public Qxp(IDataConnection a, IDataAccess b) : base(a, b) { }
+	internal class EnhancedQueryDataAccess : ProxyIDataAccess {
+		public EnhancedQueryDataAccess(IDataConnection a, IDataAccess b) : base(a, b) { }
 	}
 
 	/// <summary>
@@ -155,8 +155,8 @@ namespace quabera {
 	/// is applied to the rows, all its rows); the engine's row filter then applies the statement to the rows, with its
 	/// condition less the AND-joined comparisons of input columns (SearchTerms), which the rows do not hold.
 	/// </summary>
-	internal class eT : ProxyIDataAccess {
-		public eT(IDataConnection a, IDataAccess b) : base(a, b) { }
+	internal class EvaluationDataAccess : ProxyIDataAccess {
+		public EvaluationDataAccess(IDataConnection a, IDataAccess b) : base(a, b) { }
 
 		public override IResultSet ExecuteQuery(IDataStatement statement, QueryParameterCollection commandParameters, int behavior) {
 			SqlQueryStatement select = statement.GetQuery().GetQuery().GetSelect();
@@ -196,18 +196,18 @@ namespace quabera {
 	}
 
 	/// <summary>The OAuth layer (DbOptions.UseOAuth set); it passes every call on.</summary>
-	internal class Ne : ProxyIDataAccess {
-		public Ne(IDataConnection a, IDataAccess b) : base(a, b) { }
+	internal class OAuthDataAccess : ProxyIDataAccess {
+		public OAuthDataAccess(IDataConnection a, IDataAccess b) : base(a, b) { }
 	}
 
 	/// <summary>The tracing layer, on top when W is set; it passes every call on.</summary>
-	internal class QZN : ProxyIDataAccess {
+	internal class TracingDataAccess : ProxyIDataAccess {
 		public static bool W = false;
-		public QZN(IDataConnection a, IDataAccess b) : base(a, b) { }
+		public TracingDataAccess(IDataConnection a, IDataAccess b) : base(a, b) { }
 	}
 
 	/// <summary>A statement of the chain: the query, its parameters and timeout.</summary>
-	internal sealed class uB : IDataStatement {
+	internal sealed class DataStatement : IDataStatement {
 		private readonly IDataConnection connection;
 		private readonly string id = Guid.NewGuid().ToString();
 		private readonly KeyValueMap<string, string> variables = new KeyValueMap<string, string>();
@@ -216,7 +216,7 @@ namespace quabera {
 		private int timeout;
 		private bool passThrough;
 
-		public uB(IDataConnection a, SQLQuery b) {
+		public DataStatement(IDataConnection a, SQLQuery b) {
 			connection = a;
 			query = b;
 		}
@@ -272,7 +272,7 @@ namespace quabera {
 	/// conditions (Jl), orders (JN) and columns (Jt) whether the source takes them; what it does not is kept (T) by
 	/// rank, and the result is Complete, Partial or None.
 	/// </summary>
-	internal abstract class eJ : IQueryEvaluation {
+	internal abstract class QueryEvaluationBase : IQueryEvaluation {
 		protected internal IDataConnection G;
 		private KeyValueMap<object, OperationRank> unsupported = new KeyValueMap<object, OperationRank>();
 
@@ -337,9 +337,9 @@ namespace quabera {
 	}
 
 	/// <summary>The connection's tables and columns as an alias-resolving normalization reads them (SqlDataAccessImpl).</summary>
-	internal sealed class xOm : IDataMetadata {
+	internal sealed class ConnectionMetadata : IDataMetadata {
 		private readonly ContactsConnection connection;
-		public xOm(ContactsConnection a) { connection = a; }
+		public ConnectionMetadata(ContactsConnection a) { connection = a; }
 
 		public ColumnInfo[] GetColumnMetadata(string catalog, string schema, string table) { return connection.GetColumns(catalog, schema, table); }
 		public TableInfo[] GetTableMetadata(string catalog, string schema, string table) { return connection.GetTables(catalog, schema, table); }

@@ -11,11 +11,11 @@ namespace quabera {
 	/// columns (from the table's script, or from listtablecolumnsop for the contact-group tables and the view), its
 	/// data-access chain (Nd, with the part's SqlDataAccessImpl on top) and its temporary tables (xi).
 	/// </summary>
-	internal class ContactsConnection : Zm, IDataConnection {
+	internal class ContactsConnection : ConnectionObjectStore, IDataConnection {
 		/// <summary>The tables whose columns their own script gives.</summary>
 		internal static readonly string[] ScriptTables = new string[] { "ContactGroups", "ContactOrganizations", "GroupMembers", "OtherContacts" };
 		private readonly KeyValueMap<string, string> properties = new KeyValueMap<string, string>(StringComparer.OrdinalIgnoreCase);
-		private readonly pK temporaryTables = new pK();
+		private readonly TempTables temporaryTables = new TempTables();
 		private TableInfo[] tables;
 		private IDataAccess access;
 
@@ -27,7 +27,7 @@ namespace quabera {
 			}
 		}
 
-		public pK xi() { return temporaryTables; }
+		public TempTables xi() { return temporaryTables; }
 		public bool rm() { return false; }
 		public int lc(string a, int b) { return CT.Om(GetConnectionProperty(a), b); }
 
@@ -39,7 +39,7 @@ namespace quabera {
 		}
 
 		/// <summary>Runs a statement handler with the connection's properties and the given values; its rows are in the returned context.</summary>
-		internal QOO Run(IStatementHandler handler, SqlParser query, QFu values) {
+		internal OperationContext Run(IStatementHandler handler, SqlParser query, QFu values) {
 			QFu input = new QFu();
 			foreach(KeyValuePair<string, string> p in properties) {
 				input.Vh(p.Key, p.Value);
@@ -49,10 +49,10 @@ namespace quabera {
 					input.Vh(name, values.Mp(name));
 				}
 			}
-			QOO context = new QOO(input);
+			OperationContext context = new OperationContext(input);
 			context.Put("connection", this);
 			context.Put("query", query);
-			handler.xF(this, query, new QZJ(context));
+			handler.xF(this, query, new StatementFlags(context));
 			return context;
 		}
 
@@ -77,7 +77,7 @@ namespace quabera {
 		public TableInfo[] GetTables(string catalog, string schema, string table) {
 			if(tables == null) {
 				List<TableInfo> all = new List<TableInfo>();
-				ux reader = new ux(this, null);
+				TableScriptReader reader = new TableScriptReader(this, null);
 				foreach(string name in ScriptTables) {
 					QFu info = reader.G(reader.C(name + ".rsd"))[0];
 					all.Add(Info(name, info.Mp("other:insert") != null ? "TABLE" : "VIEW", info.Mp("info:description"), info, "other:"));
@@ -108,8 +108,8 @@ namespace quabera {
 		/// <summary>The columns of a table: its script's, or those listtablecolumnsop lists.</summary>
 		public ColumnInfo[] GetColumns(string catalog, string schema, string table) {
 			string name = Table(table).GetTableName();
-			xdd<QZT> columns = new xdd<QZT>();
-			QOO listed = null;
+			xdd<ColumnDefinition> columns = new xdd<ColumnDefinition>();
+			OperationContext listed = null;
 			if(CT.Xt(ScriptTables, name, true)) {
 				QZi.A(name, name + ".rsd", columns, this);
 			} else {
@@ -119,7 +119,7 @@ namespace quabera {
 			}
 			List<ColumnInfo> r = new List<ColumnInfo>();
 			if(listed == null) {
-				foreach(QZT c in columns) {
+				foreach(ColumnDefinition c in columns) {
 					r.Add(Column(r.Count + 1, c));
 				}
 			} else {
@@ -130,8 +130,8 @@ namespace quabera {
 			return r.ToArray();
 		}
 
-		private ColumnInfo Column(int ordinal, QZT c) {
-			QOO properties = new QOO(new QFu());
+		private ColumnInfo Column(int ordinal, ColumnDefinition c) {
+			OperationContext properties = new OperationContext(new QFu());
 			properties.Put("connection", this);
 			QZi.SetColumnProperties(c, properties);
 			return Column(ordinal, properties.Rows[0]);
@@ -165,7 +165,7 @@ namespace quabera {
 
 		public SpInfo[] GetProcedures(string catalog, string schema, string procedure) { return new SpInfo[0]; }
 		public SpParameterInfo[] GetProcedureParameters(string catalog, string schema, string procedure) { return new SpParameterInfo[0]; }
-		public object GetDbOption(DbOptions option) { return wxQ.dcx.GetConfigAsObject(option); }
+		public object GetDbOption(DbOptions option) { return ProviderRegistrations.dcx.GetConfigAsObject(option); }
 
 		public void RegisterFunction(IFunction function) {
 			throw new NotSupportedException("The provider has no functions of its own.");
@@ -176,7 +176,7 @@ namespace quabera {
 	}
 
 	/// <summary>The provider's registrations: its statement router (C) and its engine options (dcx).</summary>
-	internal static class wxQ {
+	internal static class ProviderRegistrations {
 		public static readonly DbOptionBuilder dcx = new DbOptionBuilder();
 		public static IOperationFactory C() { return new OperationFactory(); }
 	}

@@ -26,28 +26,28 @@ namespace quabera {
 	}
 
 	/// <summary>Takes the response's headers (i) and body bytes (l, kind 1).</summary>
-	internal interface xT {
+	internal interface IResponseDataReceiver {
 		void i(string name, string value);
 		void l(int kind, long offset, int length, byte[] data);
 	}
 
 	/// <summary>Takes the response's status (h).</summary>
-	internal interface xR {
+	internal interface IResponseStatusReceiver {
 		void h(int status, string description);
 	}
 
 	/// <summary>Takes decoded text.</summary>
-	internal interface TY {
+	internal interface ITextReceiver {
 		void d(char[] chars, int offset, int count);
 	}
 
 	/// <summary>Takes the response text.</summary>
-	internal interface Qp {
+	internal interface IResponseTextReceiver {
 		void K(char[] chars, int offset, int count);
 	}
 
 	/// <summary>Hears a response's end: xp with its status, first bytes and error; ia with its content type.</summary>
-	internal interface QZV {
+	internal interface IResponseEndListener {
 		void xp(int status, byte[] data, Tw error);
 		void ia(string contentType);
 	}
@@ -57,13 +57,13 @@ namespace quabera {
 	/// status, headers and body to the listener; an answer of 400 or more ends in a Tw with the message and code read
 	/// at the request's error paths. K is the status.
 	/// </summary>
-	internal sealed class xi {
+	internal sealed class WebRequestSender {
 		private readonly ServiceRequest request;
 		private object listener;
 		private string body;
 		private int status;
 
-		public xi(ServiceRequest a) { request = a; }
+		public WebRequestSender(ServiceRequest a) { request = a; }
 		public void k(object a) { listener = a; }
 		public void v(string a) { body = a; }
 		public int K() { return status; }
@@ -95,8 +95,8 @@ namespace quabera {
 			}
 			using(response) {
 				status = (int)response.StatusCode;
-				if(listener is xR) {
-					((xR)listener).h(status, response.StatusDescription);
+				if(listener is IResponseStatusReceiver) {
+					((IResponseStatusReceiver)listener).h(status, response.StatusDescription);
 				}
 				byte[] data;
 				using(Stream s = response.GetResponseStream()) {
@@ -104,7 +104,7 @@ namespace quabera {
 					s.CopyTo(m);
 					data = m.ToArray();
 				}
-				xT headers = listener as xT;
+				IResponseDataReceiver headers = listener as IResponseDataReceiver;
 				if(headers != null) {
 					foreach(string name in response.Headers.AllKeys) {
 						headers.i(name, response.Headers[name]);
@@ -135,7 +135,7 @@ namespace quabera {
 				return null;
 			}
 			foreach(string path in paths) {
-				List<JToken> found = wQ.Select(root, path);
+				List<JToken> found = JsonResponseParser.Select(root, path);
 				if(found.Count > 0 && found[0] is JValue) {
 					return found[0].ToString();
 				}
@@ -145,11 +145,11 @@ namespace quabera {
 	}
 
 	/// <summary>Decodes bytes in a charset and passes the text on (D).</summary>
-	internal sealed class Cx {
+	internal sealed class CharsetDecoder {
 		private readonly Decoder decoder;
-		private readonly TY target;
+		private readonly ITextReceiver target;
 
-		public Cx(string charset, TY a) {
+		public CharsetDecoder(string charset, ITextReceiver a) {
 			decoder = Encoding.GetEncoding(charset).GetDecoder();
 			target = a;
 		}
@@ -162,7 +162,7 @@ namespace quabera {
 	}
 
 	/// <summary>A byte buffer: I the length, v appends, D the bytes.</summary>
-	internal sealed class Sd {
+	internal sealed class ByteBuffer {
 		private readonly MemoryStream data = new MemoryStream();
 		public int I() { return (int)data.Length; }
 		public void v(byte[] a) { data.Write(a, 0, a.Length); }
@@ -171,7 +171,7 @@ namespace quabera {
 
 	/// <summary>Sends a request on its own, the method given where a parser takes a response path (m).</summary>
 	internal sealed class xe {
-		public void m(xi request, string method) {
+		public void m(WebRequestSender request, string method) {
 			request.W(method);
 		}
 	}
@@ -180,19 +180,19 @@ namespace quabera {
 	/// Sends a request through WinHttpResponseEventListener and hands the response text to its parser: e sends a
 	/// GET, y a POST (of the body o sets, or a PATCH for an update), j() a DELETE; j(listener) sets what hears the end.
 	/// </summary>
-	internal sealed class RequestSender : Qp {
+	internal sealed class RequestSender : IResponseTextReceiver {
 		private readonly ServiceRequest request;
-		private readonly wQ parser;
+		private readonly JsonResponseParser parser;
 		private readonly StringBuilder text = new StringBuilder();
-		private QZV listener;
+		private IResponseEndListener listener;
 		private string body;
 
-		public RequestSender(ServiceRequest a, wQ b) {
+		public RequestSender(ServiceRequest a, JsonResponseParser b) {
 			request = a;
 			parser = b;
 		}
 
-		public void j(QZV a) { listener = a; }
+		public void j(IResponseEndListener a) { listener = a; }
 		public void o(string a) { body = a; }
 		public void e() { Send("GET"); }
 		public void y() { Send("POST"); }
@@ -223,25 +223,25 @@ namespace quabera {
 	/// items by index; an object or array also as its JSON text), plus the values the column map (lN) reads at root
 	/// paths under their names. y is the most rows; each row goes to the taker (j).
 	/// </summary>
-	internal sealed class wQ {
-		private readonly QOO resultSet;
+	internal sealed class JsonResponseParser {
+		private readonly OperationContext resultSet;
 		private IRowReceiver taker;
 		private int maxRows;
 		private xdd<string> paths = new xdd<string>();
-		private QKR columnMap;
+		private ColumnValueMap columnMap;
 
-		public wQ(QOO a) { resultSet = a; }
+		public JsonResponseParser(OperationContext a) { resultSet = a; }
 		public void j(IRowReceiver a) { taker = a; }
 		public void y(int a) { maxRows = a; }
 		public void w(xdd<string> a) { paths = a; }
-		public void lN(QKR a) { columnMap = a; }
+		public void lN(ColumnValueMap a) { columnMap = a; }
 
 		public void Parse(string text) {
 			// Dates stay as the service wrote them.
 			JToken root = JToken.ReadFrom(new Newtonsoft.Json.JsonTextReader(new StringReader(text)) { DateParseHandling = Newtonsoft.Json.DateParseHandling.None });
 			QFu extra = new QFu();
 			if(columnMap != null) {
-				QKB keys = columnMap.H();
+				KeyIterator keys = columnMap.H();
 				while(keys.gE()) {
 					string path = (string)keys.ga();
 					List<JToken> found = Select(root, "/" + path.TrimStart('/'));
@@ -260,7 +260,7 @@ namespace quabera {
 						row.Vh(name, extra.Mp(name));
 					}
 					count++;
-					taker.Z(new QOO(row));
+					taker.Z(new OperationContext(row));
 				}
 			}
 		}
@@ -326,30 +326,30 @@ namespace quabera {
 	}
 
 	/// <summary>How a value is written into a JSON body: as text (Y), or as JSON text (m), a number (N) or a bool (B).</summary>
-	internal sealed class QY {
-		public static readonly QY Text = new QY();
-		public static readonly QY Raw = new QY();
-		public static readonly QY Number = new QY();
-		public static readonly QY Boolean = new QY();
+	internal sealed class BodyValueKind {
+		public static readonly BodyValueKind Text = new BodyValueKind();
+		public static readonly BodyValueKind Raw = new BodyValueKind();
+		public static readonly BodyValueKind Number = new BodyValueKind();
+		public static readonly BodyValueKind Boolean = new BodyValueKind();
 	}
 
 	/// <summary>The value kinds under the part's names.</summary>
 	internal static class Qu<T> {
-		public static readonly QY Y = QY.Text;
-		public static readonly QY m = QY.Raw;
+		public static readonly BodyValueKind Y = BodyValueKind.Text;
+		public static readonly BodyValueKind m = BodyValueKind.Raw;
 	}
 
 	/// <summary>
 	/// A JSON body built by paths ("/json/a/b[0]/c"; S sets a value there, making the objects and arrays on the way);
 	/// h empties it.
 	/// </summary>
-	internal sealed class wV {
+	internal sealed class JsonBodyBuilder {
 		private JObject root = new JObject();
 
 		public void h() { root = new JObject(); }
 		public override string ToString() { return root.ToString(Newtonsoft.Json.Formatting.None); }
 
-		public void S(string path, string value, QY kind) {
+		public void S(string path, string value, BodyValueKind kind) {
 			string[] steps = path.Trim('/').Split('/');
 			JToken node = root;
 			for(int i = 1; i < steps.Length; i++) {
@@ -376,7 +376,7 @@ namespace quabera {
 						o[name] = new JArray();
 					}
 					JArray a = (JArray)o[name];
-					if(last && kind == QY.Raw && value != null) {
+					if(last && kind == BodyValueKind.Raw && value != null) {
 						foreach(JToken item in JArray.Parse("[" + value + "]")) {
 							a.Add(item);
 						}
@@ -397,17 +397,17 @@ namespace quabera {
 			}
 		}
 
-		private static JToken Value(string value, QY kind) {
+		private static JToken Value(string value, BodyValueKind kind) {
 			if(value == null) {
 				return JValue.CreateNull();
 			}
-			if(kind == QY.Raw) {
+			if(kind == BodyValueKind.Raw) {
 				return JToken.Parse(value);
 			}
-			if(kind == QY.Number && value.Length > 0) {
+			if(kind == BodyValueKind.Number && value.Length > 0) {
 				return JToken.Parse(value);
 			}
-			if(kind == QY.Boolean && value.Length > 0) {
+			if(kind == BodyValueKind.Boolean && value.Length > 0) {
 				return new JValue(CT.Oa(value, false));
 			}
 			return new JValue(value);

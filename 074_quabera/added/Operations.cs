@@ -11,15 +11,15 @@ namespace quabera {
 	/// with other:rel_type or other:valueType its slice of the list).
 	/// </summary>
 	internal class SelectOperation : IStatementHandler, IRowReceiver {
-		private QOO resultSet;
+		private OperationContext resultSet;
 		private ColumnInfo[] columns;
 		private string pageToken;
 
-		public void xF(ContactsConnection conn, SqlParser sqlParser, QZJ rsch) {
+		public void xF(ContactsConnection conn, SqlParser sqlParser, StatementFlags rsch) {
 			resultSet = rsch.j();
 			string tableName = sqlParser.GetStatement().GetTableName();
-			TableInfo tableInfo = Ae.C(conn, tableName, true);
-			GO resolver = Ae.w(resultSet, tableName);
+			TableInfo tableInfo = StatementHelper.C(conn, tableName, true);
+			TableColumns resolver = StatementHelper.w(resultSet, tableName);
 			columns = resolver.j();
 			ContactsRequestBuilder req = new ContactsRequestBuilder(sqlParser.GetStatement(), resolver);
 			req.G(tableInfo);
@@ -30,22 +30,22 @@ namespace quabera {
 			do {
 				string url = CT.jF(pageToken) ? endPoint : endPoint + (endPoint.Contains("?") ? "&" : "?") + "pageToken=" + Uri.EscapeDataString(pageToken);
 				pageToken = null;
-				QKR customMap = new QKR();
+				ColumnValueMap customMap = new ColumnValueMap();
 				customMap.f("json/nextPageToken", "nextpagetoken");
 				RequestSender responder = new RequestSender(ContactTableHelper.P(conn, url), ContactTableHelper.C(resultSet, this, path, customMap));
 				responder.j(new ResponseErrorListener());
 				responder.e();
-			} while(!CT.jF(pageToken) && Ae.XM(resultSet));
+			} while(!CT.jF(pageToken) && StatementHelper.XM(resultSet));
 		}
 
-		public void Vc(QFY filterInfo, QZJ rsch) {
+		public void Vc(CommandIterator filterInfo, StatementFlags rsch) {
 		}
 
-		public bool iE(QZJ rsch) {
+		public bool iE(StatementFlags rsch) {
 			return false;
 		}
 
-		public void Z(QOO rowOp) {
+		public void Z(OperationContext rowOp) {
 			QFu row = rowOp.Mg();
 			pageToken = row.Mp("nextpagetoken");
 			foreach(ColumnInfo c in columns) {
@@ -91,11 +91,11 @@ namespace quabera {
 	/// builder gives, as a PUT for a contact group and a PATCH for a contact; one row is affected.
 	/// </summary>
 	internal class UpdateOperation : IStatementHandler, IRowReceiver {
-		public void xF(ContactsConnection conn, SqlParser sqlParser, QZJ rsch) {
-			QOO rSet = rsch.j();
+		public void xF(ContactsConnection conn, SqlParser sqlParser, StatementFlags rsch) {
+			OperationContext rSet = rsch.j();
 			string tableName = sqlParser.GetStatement().GetTableName();
-			TableInfo tableInfo = Ae.C(conn, tableName, true);
-			GO resolver = Ae.w(rSet, tableName);
+			TableInfo tableInfo = StatementHelper.C(conn, tableName, true);
+			TableColumns resolver = StatementHelper.w(rSet, tableName);
 			ContactsRequestBuilder req = new ContactsRequestBuilder(sqlParser.GetStatement(), resolver);
 			req.G(tableInfo);
 			req.L(StatementType.UPDATE);
@@ -105,24 +105,24 @@ namespace quabera {
 			responder.j(new ResponseErrorListener());
 			responder.o(body);
 			responder.S(CT.Og(tableName, "ContactGroups") ? "PUT" : "PATCH");
-			QZu.m(rSet, 1);
+			StatementOutcome.m(rSet, 1);
 			rSet.MY();
 		}
 
-		public void Vc(QFY filterInfo, QZJ rsch) {
+		public void Vc(CommandIterator filterInfo, StatementFlags rsch) {
 		}
 
-		public bool iE(QZJ rsch) {
+		public bool iE(StatementFlags rsch) {
 			return false;
 		}
 
-		public void Z(QOO rowOp) {
+		public void Z(OperationContext rowOp) {
 		}
 	}
 
 	/// <summary>Tests the connection: one GET of the contact groups (as ListTablesOperation lists them) with the access token.</summary>
 	internal class TestConnectionOperation : IStatementHandler {
-		public void xF(ContactsConnection conn, SqlParser sqlParser, QZJ rsch) {
+		public void xF(ContactsConnection conn, SqlParser sqlParser, StatementFlags rsch) {
 			RequestSender responder = new RequestSender(ContactTableHelper.P(conn, "contactGroups?pageSize=1000"), null);
 			responder.j(new ResponseErrorListener());
 			responder.e();
@@ -130,24 +130,24 @@ namespace quabera {
 			rsch.j().MY();
 		}
 
-		public void Vc(QFY filterInfo, QZJ rsch) {
+		public void Vc(CommandIterator filterInfo, StatementFlags rsch) {
 		}
 
-		public bool iE(QZJ rsch) {
+		public bool iE(StatementFlags rsch) {
 			return false;
 		}
 	}
 
 	/// <summary>The OAuth sign-in (GetOAuthAccessToken, GetOAuthAuthorizationURL): refused, a token is given as OAuthAccessToken.</summary>
 	internal class OAuthTokenOperation : IStatementHandler {
-		public void xF(ContactsConnection conn, SqlParser sqlParser, QZJ rsch) {
+		public void xF(ContactsConnection conn, SqlParser sqlParser, StatementFlags rsch) {
 			throw GoogleContactsErrorMgr.j("500", "The OAuth sign-in is not available here; give the access token in OAuthAccessToken.");
 		}
 
-		public void Vc(QFY filterInfo, QZJ rsch) {
+		public void Vc(CommandIterator filterInfo, StatementFlags rsch) {
 		}
 
-		public bool iE(QZJ rsch) {
+		public bool iE(StatementFlags rsch) {
 			return false;
 		}
 	}
@@ -157,27 +157,27 @@ namespace quabera {
 	/// their inputs, but no file of the part names the requests they send, so they are refused.
 	/// </summary>
 	internal class ModifyGroupMembersOperation : IStatementHandler {
-		public void xF(ContactsConnection conn, SqlParser sqlParser, QZJ rsch) {
+		public void xF(ContactsConnection conn, SqlParser sqlParser, StatementFlags rsch) {
 			throw GoogleContactsErrorMgr.j("500", "The procedure {0} is not available in this provider.", "ModifyContactGroupMembers");
 		}
 
-		public void Vc(QFY filterInfo, QZJ rsch) {
+		public void Vc(CommandIterator filterInfo, StatementFlags rsch) {
 		}
 
-		public bool iE(QZJ rsch) {
+		public bool iE(StatementFlags rsch) {
 			return false;
 		}
 	}
 
 	internal class ContactPhotoOperation : IStatementHandler {
-		public void xF(ContactsConnection conn, SqlParser sqlParser, QZJ rsch) {
+		public void xF(ContactsConnection conn, SqlParser sqlParser, StatementFlags rsch) {
 			throw GoogleContactsErrorMgr.j("500", "The procedure {0} is not available in this provider.", "UpdateOrDeleteContactPhoto");
 		}
 
-		public void Vc(QFY filterInfo, QZJ rsch) {
+		public void Vc(CommandIterator filterInfo, StatementFlags rsch) {
 		}
 
-		public bool iE(QZJ rsch) {
+		public bool iE(StatementFlags rsch) {
 			return false;
 		}
 	}

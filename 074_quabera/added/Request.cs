@@ -8,27 +8,27 @@ namespace quabera {
 	/// column values (iU, dak) and then the endpoint (iV, which picks from the table's ';' list with D). H gives the
 	/// endpoint with its {placeholders} filled from the filters and the other filters as query parameters.
 	/// </summary>
-	internal abstract class RequestBuilderBase : QZQ {
+	internal abstract class RequestBuilderBase : IRequestCapabilities {
 		protected internal SqlStatement dam;
-		protected internal GO dao;
+		protected internal TableColumns dao;
 		protected internal TableInfo dap;
 		protected internal StatementType dan;
-		protected internal QKR daj = new QKR();
-		protected internal QKR dak = new QKR();
+		protected internal ColumnValueMap daj = new ColumnValueMap();
+		protected internal ColumnValueMap dak = new ColumnValueMap();
 		protected internal bool dal;
 		private string endpoint;
 		/// <summary>Whether the endpoint names one item (it has placeholders).</summary>
 		public bool Single;
 		private readonly List<string> usedFilters = new List<string>();
 
-		protected RequestBuilderBase(SqlStatement a, GO b) {
+		protected RequestBuilderBase(SqlStatement a, TableColumns b) {
 			dam = a;
 			dao = b;
 		}
 
 		public void G(TableInfo a) { dap = a; }
 		public void L(StatementType a) { dan = a; }
-		public QKR u() { return dak; }
+		public ColumnValueMap u() { return dak; }
 
 		public bool T() {
 			if(dam.GetCriteria() != null) {
@@ -58,27 +58,27 @@ namespace quabera {
 			if(!(c.GetLeft() is SqlGeneralColumn)) {
 				return false;
 			}
-			uJ left = new uJ();
+			ConditionSide left = new ConditionSide();
 			left.m = dao.B(((SqlGeneralColumn)c.GetLeft()).GetColumnName());
-			uJ right = new uJ();
-			Ae.Q(c.GetRight(), right);
+			ConditionSide right = new ConditionSide();
+			StatementHelper.Q(c.GetRight(), right);
 			return lc(c.GetOperator(), left, right, false);
 		}
 
 		public bool ir(SqlOrderSpec a) { return false; }
 		public bool iV(SqlColumn a) { return true; }
-		public xdd<QZG> ir() { return new xdd<QZG>(); }
+		public xdd<UnsupportedOperation> ir() { return new xdd<UnsupportedOperation>(); }
 
-		public virtual bool lc(ComparisonType comp, uJ lCnd, uJ rCnd, bool nDw) { return false; }
+		public virtual bool lc(ComparisonType comp, ConditionSide lCnd, ConditionSide rCnd, bool nDw) { return false; }
 		protected internal virtual void iV() { }
 		protected internal virtual void iU() { }
-		public void S(QZS a) { dak.f(a.iE(), a); }
+		public void S(ColumnFilter a) { dak.f(a.iE(), a); }
 
 		/// <summary>
 		/// Picks the endpoint: of the listed ones, the one whose {placeholders} the filters fill, using the most of them
 		/// (the first of equals).
 		/// </summary>
-		protected internal bool D(QKR filters, string[] ops, bool success, bool and, bool pushDown, bool format, bool wrap) {
+		protected internal bool D(ColumnValueMap filters, string[] ops, bool success, bool and, bool pushDown, bool format, bool wrap) {
 			int best = -1;
 			foreach(string op in ops) {
 				List<string> holders = Placeholders(op);
@@ -98,14 +98,14 @@ namespace quabera {
 			string path = endpoint;
 			List<string> holders = Placeholders(endpoint);
 			foreach(string h in holders) {
-				path = path.Replace("{" + h + "}", ((QZS)daj.T(h)).ih());
+				path = path.Replace("{" + h + "}", ((ColumnFilter)daj.T(h)).ih());
 			}
 			string query = "";
 			foreach(KeyValuePair<string, object> f in daj) {
 				if(holders.Exists(h => CT.Og(h, f.Key))) {
 					continue;
 				}
-				QZS v = (QZS)f.Value;
+				ColumnFilter v = (ColumnFilter)f.Value;
 				query += (query.Length == 0 ? "?" : "&") + Uri.EscapeDataString(v.iE()) + "=" + Uri.EscapeDataString(v.ih() ?? "");
 			}
 			return path + query;
@@ -124,16 +124,16 @@ namespace quabera {
 	}
 
 	/// <summary>The paging of a lookup by Id (RequestBuilderFactory.xl): a mode and a page size (-1: none).</summary>
-	internal sealed class QTx {
+	internal sealed class LookupPaging {
 		internal enum qf { f, F, o }
 		public readonly qf Mode;
 		public readonly int Size;
-		public QTx(qf a, int b) { Mode = a; Size = b; }
+		public LookupPaging(qf a, int b) { Mode = a; Size = b; }
 	}
 
 	/// <summary>Makes the request builder that evaluates a statement (Vd) and the paging of a lookup (xl) for the evaluation layer.</summary>
 	internal abstract class RequestBuilderFactoryBase {
-		protected internal abstract QZQ Vd(GO a, SqlStatement b);
+		protected internal abstract IRequestCapabilities Vd(TableColumns a, SqlStatement b);
 		protected internal abstract object xl(string a, string b);
 	}
 
@@ -152,7 +152,7 @@ namespace quabera {
 			b = a;
 		}
 
-		public abstract xdd<qw> iU(string a);
+		public abstract xdd<TableSource> iU(string a);
 
 		public override IResultSet ExecuteQuery(IDataStatement statement, QueryParameterCollection commandParameters, int behavior) {
 			SqlQueryStatement select = statement.GetQuery().GetQuery().GetSelect();
@@ -164,9 +164,9 @@ namespace quabera {
 				return base.ExecuteQuery(statement, commandParameters, behavior);
 			}
 			V = new KeyValueMap<string, string>(StringComparer.OrdinalIgnoreCase);
-			xCJ.Bind(select, commandParameters ?? statement.GetQueryParameters());
+			OperationDataAccess.Bind(select, commandParameters ?? statement.GetQueryParameters());
 			Values(select.GetCriteria());
-			foreach(qw source in iU(select.GetTable().GetName())) {
+			foreach(TableSource source in iU(select.GetTable().GetName())) {
 				SqlCollection<SqlExpression> ids = new SqlCollection<SqlExpression>();
 				IResultSet found = next.ExecuteQuery(next.CreateStatement(new SQLQuery(SqlParser.Parse("SELECT [" + source.SourceColumn + "] FROM [" + source.Table + "] " + source.B), 0)), null, behavior);
 				while(found.Next()) {
@@ -194,10 +194,10 @@ namespace quabera {
 		/// </summary>
 		private IResultSet Each(SqlStatement write, IDataStatement statement, QueryParameterCollection commandParameters, int behavior) {
 			SqlConditionNode criteria = write.GetCriteria();
-			xCJ.Bind(write, commandParameters ?? statement.GetQueryParameters());
+			OperationDataAccess.Bind(write, commandParameters ?? statement.GetQueryParameters());
 			SqlParser read = SqlParser.Parse("SELECT [Id] FROM [" + write.GetTableName().Replace("]", "]]") + "]");
 			read.GetSelect().SetCriteria(criteria);
-			IResultSet ids = ((ContactsConnection)b).Nd().ExecuteQuery(new uB((ContactsConnection)b, new SQLQuery(read, 0)), null, behavior);
+			IResultSet ids = ((ContactsConnection)b).Nd().ExecuteQuery(new DataStatement((ContactsConnection)b, new SQLQuery(read, 0)), null, behavior);
 			int count = 0;
 			try {
 				while(ids.Next()) {
@@ -225,7 +225,7 @@ namespace quabera {
 				Values(((SqlCondition)a).GetLeft());
 				Values(((SqlCondition)a).GetRight());
 			} else if(a is SqlCriteria && ((SqlCriteria)a).GetLeft() is SqlGeneralColumn) {
-				string value = Ae.RM(a, ((SqlGeneralColumn)((SqlCriteria)a).GetLeft()).GetColumnName());
+				string value = StatementHelper.RM(a, ((SqlGeneralColumn)((SqlCriteria)a).GetLeft()).GetColumnName());
 				if(value != null) {
 					V.Put(((SqlGeneralColumn)((SqlCriteria)a).GetLeft()).GetColumnName(), value);
 				}
@@ -233,24 +233,24 @@ namespace quabera {
 		}
 
 		/// <summary>A source of a table: the column that links it, the source table, its column, and a condition (B).</summary>
-		internal sealed class qw {
+		internal sealed class TableSource {
 			public readonly string Column;
 			public readonly string Table;
 			public readonly string SourceColumn;
 			public string B;
-			public qw(string a, string c, string d) { Column = a; Table = c; SourceColumn = d; }
+			public TableSource(string a, string c, string d) { Column = a; Table = c; SourceColumn = d; }
 		}
 	}
 
 	/// <summary>The part's helpers over the engine's statements, connection and columns.</summary>
-	internal static class Ae {
-		public static Zm Xe(QOO a) { return (ContactsConnection)a.ME("connection"); }
+	internal static class StatementHelper {
+		public static ConnectionObjectStore Xe(OperationContext a) { return (ContactsConnection)a.ME("connection"); }
 		public static TableInfo C(IDataConnection a, string table, bool required) { return ((ContactsConnection)a).Table(table); }
-		public static GO w(QOO a, string table) { return D((ContactsConnection)a.ME("connection"), table); }
-		public static GO D(ContactsConnection a, string table) { return new GO(a.GetColumns(null, null, table)); }
-		public static GO H(IDataConnection a, SqlTable table) { return D((ContactsConnection)a, table.GetName()); }
+		public static TableColumns w(OperationContext a, string table) { return D((ContactsConnection)a.ME("connection"), table); }
+		public static TableColumns D(ContactsConnection a, string table) { return new TableColumns(a.GetColumns(null, null, table)); }
+		public static TableColumns H(IDataConnection a, SqlTable table) { return D((ContactsConnection)a, table.GetName()); }
 		public static ServiceRequest Xc(ContactsConnection a) { return new ServiceRequest(); }
-		public static bool XM(QOO a) { return a.MaxRows < 0 || a.Rows.Vs() < a.MaxRows; }
+		public static bool XM(OperationContext a) { return a.MaxRows < 0 || a.Rows.Vs() < a.MaxRows; }
 		public static string Q(StatementType a) { return a.ToString(); }
 
 		/// <summary>The value a condition tree sets for a column with =, or null.</summary>
@@ -260,7 +260,7 @@ namespace quabera {
 			}
 			SqlCriteria c = a as SqlCriteria;
 			if(c != null && c.GetOperator() == ComparisonType.EQUAL && c.GetLeft() is SqlGeneralColumn && CT.Og(((SqlGeneralColumn)c.GetLeft()).GetColumnName(), column)) {
-				uJ v = new uJ();
+				ConditionSide v = new ConditionSide();
 				Q(c.GetRight(), v);
 				return v.T;
 			}
@@ -268,10 +268,10 @@ namespace quabera {
 		}
 
 		/// <summary>Reads an expression's value (T) and, for a list, its values (v).</summary>
-		public static void Q(SqlExpression a, uJ b) {
+		public static void Q(SqlExpression a, ConditionSide b) {
 			if(a is SqlExpressionList) {
 				foreach(SqlExpression e in ((SqlExpressionList)a).GetExprList()) {
-					uJ item = new uJ();
+					ConditionSide item = new ConditionSide();
 					Q(e, item);
 					b.v.Add(item.T);
 				}
@@ -283,12 +283,12 @@ namespace quabera {
 		}
 
 		/// <summary>How a column's value is written into a body: numbers and bools as such, the rest as given.</summary>
-		public static QY Rv(int dataType, QY other) {
+		public static BodyValueKind Rv(int dataType, BodyValueKind other) {
 			switch(dataType) {
 				case (int)System.Data.DbType.Int32: case (int)System.Data.DbType.Int64: case (int)System.Data.DbType.Double: case (int)System.Data.DbType.Decimal:
-					return QY.Number;
+					return BodyValueKind.Number;
 				case (int)System.Data.DbType.Boolean:
-					return QY.Boolean;
+					return BodyValueKind.Boolean;
 			}
 			return other;
 		}
@@ -315,40 +315,40 @@ namespace quabera {
 		}
 
 		/// <summary>Keeps the rows of a statement run in batches on the source connection, for the run's result.</summary>
-		public static void u(object a, pK b, QVm<QFu> rows) { b.Results = rows; }
+		public static void u(object a, TempTables b, QVm<QFu> rows) { b.Results = rows; }
 	}
 
 	/// <summary>The column values of SELECT ... in SqlDataAccessImplBase: it points at the part's schema reader.</summary>
 	internal class QZi : SqlDataAccessImplBase {
 		public static QFu[] v(string a, ContactsConnection b) { return QueryProperties(a, b); }
-		public static void A(string a, string b, xdd<QZT> c, ContactsConnection d) { ListColumns(a, b, c, d); }
-		public static void L(xdd<QZT> a, QOO b) { SetColumnProperties(a, b); }
+		public static void A(string a, string b, xdd<ColumnDefinition> c, ContactsConnection d) { ListColumns(a, b, c, d); }
+		public static void L(xdd<ColumnDefinition> a, OperationContext b) { SetColumnProperties(a, b); }
 	}
 
 	/// <summary>
 	/// The connection's temporary tables (the rows an INSERT ... SELECT or DELETE ... IN reads; names end in "#TEMP"):
 	/// S opens one; Results keeps the rows of a batch run.
 	/// </summary>
-	internal sealed class pK {
+	internal sealed class TempTables {
 		public readonly KeyValueMap<string, xdd<QFu>> Tables = new KeyValueMap<string, xdd<QFu>>(StringComparer.OrdinalIgnoreCase);
 		public QVm<QFu> Results;
 
-		public pH S(SqlTable a) {
+		public TempTableReader S(SqlTable a) {
 			xdd<QFu> rows = Tables.Get(a.GetName());
 			if(rows == null) {
 				throw GoogleContactsErrorMgr.j("404", "The temporary table {0} does not exist.", a.GetName());
 			}
-			return new pH(rows);
+			return new TempTableReader(rows);
 		}
 	}
 
 	/// <summary>Reads a temporary table: bJ moves on, br names the columns, xs finds one, xY says it has a value, xp reads it.</summary>
-	internal sealed class pH {
+	internal sealed class TempTableReader {
 		private readonly xdd<QFu> rows;
 		private int position = -1;
 		private string[] names = new string[0];
 
-		public pH(xdd<QFu> a) {
+		public TempTableReader(xdd<QFu> a) {
 			rows = a;
 			if(a.Vs() > 0) {
 				names = a[0].MO();
@@ -363,11 +363,11 @@ namespace quabera {
 	}
 
 	/// <summary>The columns an INSERT ... SELECT takes from its source (W) and the columns of the table they go to (bfn).</summary>
-	internal sealed class pO {
+	internal sealed class InsertSelectColumns {
 		public readonly string[] W;
 		public readonly ColumnInfo[] bfn;
 
-		public pO(pH a, SqlParser b, GO c, ContactsConnection d) {
+		public InsertSelectColumns(TempTableReader a, SqlParser b, TableColumns c, ContactsConnection d) {
 			SqlCollection<SqlColumn> columns = b.GetStatement().GetColumns();
 			W = new string[columns.Size()];
 			bfn = new ColumnInfo[columns.Size()];
@@ -379,8 +379,8 @@ namespace quabera {
 	}
 
 	/// <summary>Reads the rows of a temporary table (W).</summary>
-	internal static class xBe {
-		public static QFu[] W(pK a, string table, string alias, string criteria, bool all, bool close) {
+	internal static class TempTableRows {
+		public static QFu[] W(TempTables a, string table, string alias, string criteria, bool all, bool close) {
 			return a.Tables.Get(table) == null ? new QFu[0] : a.Tables.Get(table).Q();
 		}
 	}

@@ -65,7 +65,7 @@ namespace quabera {
 	}
 
 	/// <summary>Makes an empty property set.</summary>
-	internal static class xCu {
+	internal static class PropertySetFactory {
 		public static QFu H() { return new QFu(); }
 	}
 
@@ -74,7 +74,7 @@ namespace quabera {
 	/// writes (ri sets a value of the row being written, MY ends that row). An operation reads a response row given
 	/// to it through a context whose input is that row.
 	/// </summary>
-	internal sealed class QOO {
+	internal sealed class OperationContext {
 		private readonly QFu input;
 		private readonly Dictionary<string, object> objects = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
 		private QFu row = new QFu();
@@ -83,7 +83,7 @@ namespace quabera {
 		/// <summary>The most rows wanted (a SELECT's LIMIT; -1: all); rows past it are not kept.</summary>
 		public int MaxRows = -1;
 
-		public QOO(QFu input) { this.input = input; }
+		public OperationContext(QFu input) { this.input = input; }
 
 		public string Mb(string a) { return input.Mp(a); }
 		public QFu Mg() { return input; }
@@ -105,15 +105,15 @@ namespace quabera {
 		}
 
 		/// <summary>Makes the iterator of a command that passes its rows in turns (StatementExecutor).</summary>
-		public QFY rq(Ju command, object context) { return new QFY(command, context); }
+		public CommandIterator rq(ICommand command, object context) { return new CommandIterator(command, context); }
 		public object MM() { return this; }
 	}
 
 	/// <summary>Writes a statement's outcome: m the affected rows, T rows given as property sets.</summary>
-	internal static class QZu {
-		public static void m(QOO a, int count) { a.AffectedRows = count; }
+	internal static class StatementOutcome {
+		public static void m(OperationContext a, int count) { a.AffectedRows = count; }
 
-		public static void T(QOO a, xdd<QFu> rows) {
+		public static void T(OperationContext a, xdd<QFu> rows) {
 			foreach(QFu r in rows) {
 				foreach(string name in r.MO()) {
 					a.ri(name, r.Mp(name));
@@ -124,56 +124,56 @@ namespace quabera {
 	}
 
 	/// <summary>A statement's flags: its connection (H), parsed statement (B), context (j) and the data passed in turns (u).</summary>
-	internal sealed class QZJ {
-		private readonly QOO properties;
-		public QZJ(QOO a) { properties = a; }
+	internal sealed class StatementFlags {
+		private readonly OperationContext properties;
+		public StatementFlags(OperationContext a) { properties = a; }
 		public ContactsConnection H() { return (ContactsConnection)properties.ME("connection"); }
 		public SqlParser B() { return (SqlParser)properties.ME("query"); }
-		public QOO j() { return properties; }
+		public OperationContext j() { return properties; }
 		public string u() { return properties.Mb("data"); }
 	}
 
 	/// <summary>A command: bO its name, bt runs it on a context.</summary>
-	internal interface Ju {
+	internal interface ICommand {
 		string bO();
-		void bt(QOO properties);
+		void bt(OperationContext properties);
 	}
 
 	/// <summary>Picks the statement handler for a statement (OperationFactory).</summary>
 	internal interface IOperationFactory {
-		IStatementHandler xK(ContactsConnection conn, SqlParser stmt, QZJ flags);
+		IStatementHandler xK(ContactsConnection conn, SqlParser stmt, StatementFlags flags);
 	}
 
 	/// <summary>A statement handler: xF runs it, Vc passes data in turns, iE says whether it takes data in turns.</summary>
 	internal interface IStatementHandler {
-		void xF(ContactsConnection connection, SqlParser parser, QZJ statement);
-		void Vc(QFY a, QZJ b);
-		bool iE(QZJ a);
+		void xF(ContactsConnection connection, SqlParser parser, StatementFlags statement);
+		void Vc(CommandIterator a, StatementFlags b);
+		bool iE(StatementFlags a);
 	}
 
 	/// <summary>Takes each row that a response parser reads.</summary>
 	internal interface IRowReceiver {
-		void Z(QOO rowOp);
+		void Z(OperationContext rowOp);
 	}
 
 	/// <summary>The iterator of a command run in turns: its command, its context, the page size (gx) and timeout (gJ).</summary>
-	internal sealed class QFY {
-		public readonly Ju Command;
+	internal sealed class CommandIterator {
+		public readonly ICommand Command;
 		public readonly object Context;
 		public int PageSize;
 		public int Timeout;
-		public QFY(Ju command, object context) { Command = command; Context = context; }
+		public CommandIterator(ICommand command, object context) { Command = command; Context = context; }
 		public void gx(int a) { PageSize = a; }
 		public void gJ(int a) { Timeout = a; }
 	}
 
 	/// <summary>Holds a statement's iterator between calls on a connection.</summary>
-	internal sealed class xCp {
-		public QFY W;
+	internal sealed class IteratorHolder {
+		public CommandIterator W;
 	}
 
 	/// <summary>Objects a connection keeps between statements: JM reads, xE keeps, Jg drops.</summary>
-	internal class Zm {
+	internal class ConnectionObjectStore {
 		private readonly Dictionary<string, object> cache = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
 
 		public object JM(string a) {

@@ -6,9 +6,9 @@ using EvdeFen.Sql;
 
 namespace quabera {
 	/// <summary>The columns of a table: B finds one by name (ignoring case), j lists them.</summary>
-	internal sealed class GO {
+	internal sealed class TableColumns {
 		private readonly ColumnInfo[] columns;
-		public GO(ColumnInfo[] a) { columns = a; }
+		public TableColumns(ColumnInfo[] a) { columns = a; }
 
 		public ColumnInfo B(string a) {
 			foreach(ColumnInfo c in columns) {
@@ -23,10 +23,10 @@ namespace quabera {
 	}
 
 	/// <summary>
-	/// A column read from a table script or built by an operation (qc): its table, catalog, schema, flags, type
+	/// A column read from a table script or built by an operation (ColumnBuilder): its table, catalog, schema, flags, type
 	/// name, internal and filter names, texts, size, and its other:* settings (Ia).
 	/// </summary>
-	internal sealed class QZT {
+	internal sealed class ColumnDefinition {
 		internal string table, catalog, schema, name, type = "string", internalName, filterName, aggregate, description, values, defaultValue, references, precision, scale;
 		internal bool key, readOnly, required, hidden, pseudo, filterable;
 		internal int size = -1;
@@ -56,30 +56,30 @@ namespace quabera {
 		public xZY<string, string> Ia() { return other; }
 
 		/// <summary>Builds a column; D() gives it.</summary>
-		internal sealed class qc {
-			private readonly QZT c = new QZT();
-			public qc D(string a) { c.catalog = a; return this; }
-			public qc R(string a) { c.schema = a; return this; }
-			public qc H(string a) { c.table = a; return this; }
-			public qc j(string a) { c.name = a; return this; }
-			public qc f(string a) { c.type = a; return this; }
-			public qc I(string a) { c.internalName = a; return this; }
-			public qc Q(string a) { c.description = a; return this; }
-			public qc S(bool a) { c.readOnly = a; return this; }
-			public qc v(bool a) { c.key = a; return this; }
-			public qc u(bool a) { c.filterable = a; return this; }
-			public qc T(string a) { c.filterName = a; return this; }
-			public qc X(string a) { c.aggregate = a; return this; }
-			public qc vy(int a) { c.size = a; return this; }
-			public qc k(bool a) { c.required = a; return this; }
-			public qc vp(string a) { c.references = a; return this; }
-			public qc vW(string a) { c.values = a; return this; }
-			public qc vv(string a) { c.defaultValue = a; return this; }
-			public qc y(bool a) { c.pseudo = a; return this; }
-			public qc vS(string a) { c.precision = a; return this; }
-			public qc vk(string a) { c.scale = a; return this; }
-			public qc w(string a, string b) { c.other.T(a, b); return this; }
-			public QZT D() { return c; }
+		internal sealed class ColumnBuilder {
+			private readonly ColumnDefinition c = new ColumnDefinition();
+			public ColumnBuilder D(string a) { c.catalog = a; return this; }
+			public ColumnBuilder R(string a) { c.schema = a; return this; }
+			public ColumnBuilder H(string a) { c.table = a; return this; }
+			public ColumnBuilder j(string a) { c.name = a; return this; }
+			public ColumnBuilder f(string a) { c.type = a; return this; }
+			public ColumnBuilder I(string a) { c.internalName = a; return this; }
+			public ColumnBuilder Q(string a) { c.description = a; return this; }
+			public ColumnBuilder S(bool a) { c.readOnly = a; return this; }
+			public ColumnBuilder v(bool a) { c.key = a; return this; }
+			public ColumnBuilder u(bool a) { c.filterable = a; return this; }
+			public ColumnBuilder T(string a) { c.filterName = a; return this; }
+			public ColumnBuilder X(string a) { c.aggregate = a; return this; }
+			public ColumnBuilder vy(int a) { c.size = a; return this; }
+			public ColumnBuilder k(bool a) { c.required = a; return this; }
+			public ColumnBuilder vp(string a) { c.references = a; return this; }
+			public ColumnBuilder vW(string a) { c.values = a; return this; }
+			public ColumnBuilder vv(string a) { c.defaultValue = a; return this; }
+			public ColumnBuilder y(bool a) { c.pseudo = a; return this; }
+			public ColumnBuilder vS(string a) { c.precision = a; return this; }
+			public ColumnBuilder vk(string a) { c.scale = a; return this; }
+			public ColumnBuilder w(string a, string b) { c.other.T(a, b); return this; }
+			public ColumnDefinition D() { return c; }
 		}
 	}
 
@@ -89,8 +89,8 @@ namespace quabera {
 	/// info:description, info:iskey, info:isreadonly, info:required, info:columnsize, info:values and the other:*
 	/// settings).
 	/// </summary>
-	internal sealed class ux {
-		public ux(ContactsConnection a, object b) { }
+	internal sealed class TableScriptReader {
+		public TableScriptReader(ContactsConnection a, object b) { }
 
 		public string C(string a) {
 			string script = ScriptStore.I().I(a);
@@ -146,14 +146,14 @@ namespace quabera {
 	}
 
 	/// <summary>A column's value or a filter: name (iE/Q), value (ih/R), column (ia/B), comparison (w) and table (iM/T).</summary>
-	internal sealed class QZS {
+	internal sealed class ColumnFilter {
 		private string name, value;
 		private ColumnInfo column;
 		private ComparisonType comparison;
 		private SqlTable table;
 
-		public QZS() { }
-		public QZS(string a, string b, ComparisonType c, ColumnInfo d) { name = a; value = b; comparison = c; column = d; }
+		public ColumnFilter() { }
+		public ColumnFilter(string a, string b, ComparisonType c, ColumnInfo d) { name = a; value = b; comparison = c; column = d; }
 
 		public string iE() { return name; }
 		public void Q(string a) { name = a; }
@@ -168,23 +168,23 @@ namespace quabera {
 	}
 
 	/// <summary>One side of a condition: its column (m), value (T) and the values of an IN list (v).</summary>
-	internal sealed class uJ {
+	internal sealed class ConditionSide {
 		public ColumnInfo m;
 		public string T;
 		public xdd<string> v = new xdd<string>();
 	}
 
 	/// <summary>An operation an evaluator could not take, with its rank (u) and element (C).</summary>
-	internal sealed class QZG {
+	internal sealed class UnsupportedOperation {
 		public OperationRank u;
 		public object C;
 	}
 
 	/// <summary>What a request builder can take on of a statement: a condition (iJ), an order (ir), a column (iV); ir() lists what it could not.</summary>
-	internal interface QZQ {
+	internal interface IRequestCapabilities {
 		bool iJ(SqlExpression a);
 		bool ir(SqlOrderSpec a);
 		bool iV(SqlColumn a);
-		xdd<QZG> ir();
+		xdd<UnsupportedOperation> ir();
 	}
 }

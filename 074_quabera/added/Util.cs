@@ -73,12 +73,12 @@ namespace quabera {
 		public static string H(string a, int start, int end) { return a.Substring(start, end - start); }
 		public static string S(string a, int start) { return a.Substring(start); }
 		public static bool o(string a, string b) { return CT.Og(a, b); }
-		public static string m(QKl a, int start, int end) { return H(a.ToString(), start, end); }
+		public static string m(TextBuilder a, int start, int end) { return H(a.ToString(), start, end); }
 	}
 
 	/// <summary>The engine's string builder: ga appends, v is the length, P the last place of a text, B cuts to a length.</summary>
-	internal sealed class QKl : rxo240o.JZB {
-		public QKl ga(string a) {
+	internal sealed class TextBuilder : rxo240o.JZB {
+		public TextBuilder ga(string a) {
 			We(a);
 			return this;
 		}
@@ -105,11 +105,11 @@ namespace quabera {
 
 		public int Vs() { return Count(); }
 		public T[] Q() { return ToArray(typeof(T)); }
-		public QKS<T> m() { return new QKS<T>(this); }
+		public ListEnumerator<T> m() { return new ListEnumerator<T>(this); }
 	}
 
 	/// <summary>Row limits: akc reads every row.</summary>
-	internal static class Qe {
+	internal static class RowLimits {
 		public const int akc = -1;
 	}
 
@@ -118,14 +118,14 @@ namespace quabera {
 	}
 
 	/// <summary>The engine's enumerator over a list; the callers dispose it.</summary>
-	internal sealed class QKS<T> : rxo240o.JZl<T> {
-		public QKS(IEnumerable<T> items) : base(items) { }
+	internal sealed class ListEnumerator<T> : rxo240o.JZl<T> {
+		public ListEnumerator(IEnumerable<T> items) : base(items) { }
 	}
 
 	/// <summary>The engine's forward iterator over the keys of a map: gE moves on to the next key, ga is that key.</summary>
-	internal sealed class QKB : rxo240o.JZh {
+	internal sealed class KeyIterator : rxo240o.JZh {
 		private object key;
-		public QKB(System.Collections.IEnumerable keys) : base(keys) { }
+		public KeyIterator(System.Collections.IEnumerable keys) : base(keys) { }
 
 		public bool gE() {
 			if(!WD()) {
@@ -147,14 +147,14 @@ namespace quabera {
 		public void f(TKey key, TValue value) { Put(key, value); }
 		public int j() { return Count; }
 
-		public QKB D() { return new QKB(new List<TKey>(Keys)); }
+		public KeyIterator D() { return new KeyIterator(new List<TKey>(Keys)); }
 
-		public QKB H() { return D(); }
+		public KeyIterator H() { return D(); }
 	}
 
 	/// <summary>A map of column names (ignoring case) to values or paths: the statement's column values, filters and column maps.</summary>
-	internal class QKR : xZY<string, object> {
-		public QKR() : base(StringComparer.OrdinalIgnoreCase) { }
+	internal class ColumnValueMap : xZY<string, object> {
+		public ColumnValueMap() : base(StringComparer.OrdinalIgnoreCase) { }
 	}
 
 	/// <summary>The provider's error: a code (j()) and a message (the engine's exception base).</summary>
@@ -175,22 +175,22 @@ namespace quabera {
 	}
 
 	/// <summary>A message table: d gives the text for a message of a kind (the key when it maps no text).</summary>
-	internal interface xV {
+	internal interface IMessageTable {
 		string d(string kind, string message);
 	}
 
 	/// <summary>Makes the provider's errors through a message table; t is the kind of a plain message.</summary>
-	internal static class SF {
+	internal static class ErrorFactory {
 		public static readonly string t = "message";
 
-		public static Tw S(xV table, string code, string message, object[] args) {
+		public static Tw S(IMessageTable table, string code, string message, object[] args) {
 			string text = table.d(t, message);
 			return new Tw(code, (args == null || args.Length == 0) ? text : CT.pS(text, args));
 		}
 	}
 
 	/// <summary>The message of the error that stopped a call (the inner one of a reflection call).</summary>
-	internal static class QAi {
+	internal static class InnerErrorMessage {
 		public static string w(Exception e) {
 			while(e is System.Reflection.TargetInvocationException && e.InnerException != null) {
 				e = e.InnerException;
@@ -200,20 +200,20 @@ namespace quabera {
 	}
 
 	/// <summary>A date read from text: m reads any date, w one of the listed formats, j a date that may be null; li writes it.</summary>
-	internal sealed class TT {
+	internal sealed class DateParser {
 		private readonly DateTime? value;
-		private TT(DateTime? value) { this.value = value; }
+		private DateParser(DateTime? value) { this.value = value; }
 
-		public static TT m(string a) {
-			return new TT(DateTime.Parse(a, CultureInfo.InvariantCulture));
+		public static DateParser m(string a) {
+			return new DateParser(DateTime.Parse(a, CultureInfo.InvariantCulture));
 		}
 
-		public static TT w(string a, string formats) {
-			return new TT(DateTime.ParseExact(a, CT.pm(formats, ","), CultureInfo.InvariantCulture, DateTimeStyles.None));
+		public static DateParser w(string a, string formats) {
+			return new DateParser(DateTime.ParseExact(a, CT.pm(formats, ","), CultureInfo.InvariantCulture, DateTimeStyles.None));
 		}
 
-		public static TT j(string a, bool utc, bool allowNull) {
-			return (CT.jF(a) && allowNull) ? new TT(null) : m(a);
+		public static DateParser j(string a, bool utc, bool allowNull) {
+			return (CT.jF(a) && allowNull) ? new DateParser(null) : m(a);
 		}
 
 		public string li(string format) {

@@ -32,7 +32,7 @@ namespace quabera {
 		protected internal static ServiceRequest P(ContactsConnection conn, string url) {
 		    // Authentication must be applied before the URL and error paths are set, because it
 		    // can throw when no token is configured.
-		    ServiceRequest request = Ae.Xc(conn);
+		    ServiceRequest request = StatementHelper.Xc(conn);
             PrepareRequest(conn, request);
                 
             // Every url passed in is relative to the People API v1 root, e.g.
@@ -82,9 +82,9 @@ namespace quabera {
  		/// <summary>
 		/// Creates the parser for the response, limited to the given number of rows.
 		/// </summary>
-        protected internal static wQ q(QOO resultSet, IRowReceiver inst, string xPath, QKR columnMap, int maxRowCount) {
+        protected internal static JsonResponseParser q(OperationContext resultSet, IRowReceiver inst, string xPath, ColumnValueMap columnMap, int maxRowCount) {
 
-            var parser = new wQ(resultSet);
+            var parser = new JsonResponseParser(resultSet);
 
             // xPath may hold several paths separated by ";", e.g.
             // "/json/responses/person;/json/results/person". Each path is tried as a row source.
@@ -105,23 +105,23 @@ namespace quabera {
 		/// <summary>
 		/// Sets request parameters for API calls with query, wherein all the items in json array must be returned.
 		/// </summary>
-		protected internal static wQ C(QOO resultSet, IRowReceiver inst, string xPath, QKR columnMap){
+		protected internal static JsonResponseParser C(OperationContext resultSet, IRowReceiver inst, string xPath, ColumnValueMap columnMap){
 
-			return q(resultSet, inst, xPath, columnMap, Qe.akc);
+			return q(resultSet, inst, xPath, columnMap, RowLimits.akc);
 		}
 		
 		/// <summary>
 		/// Constructs the update request body.
 		/// </summary>
-		protected internal static string a(ContactsConnection conn, QOO rSet, SqlParser sqlParser, QKR custom, TableInfo tableInfo, GO resolver) {
+		protected internal static string a(ContactsConnection conn, OperationContext rSet, SqlParser sqlParser, ColumnValueMap custom, TableInfo tableInfo, TableColumns resolver) {
 			
 			var extraInfo = new xZY<string, string>();	
 			var rowCount = new xZY<string, int>();
 			
-			var jsonObject = new wV();
+			var jsonObject = new JsonBodyBuilder();
 			// The target Id comes from the WHERE criteria. A null Id is searched as an empty
 			// string.
-			string tgtId = Ae.RM(sqlParser.GetStatement().GetCriteria(), "Id");
+			string tgtId = StatementHelper.RM(sqlParser.GetStatement().GetCriteria(), "Id");
 			
 			// The current row is read first to get its etag, which the update must send back.
 			// Single quotes in the Id are doubled so the value stays one SQL literal.
@@ -132,10 +132,10 @@ namespace quabera {
                 // Groups are sent with an explicit field mask and a nested etag. Contacts carry
                 // the etag at the top level.
                 if (CT.Og(tableInfo.GetTableName(), "ContactGroups")) {
-                    jsonObject.S("/json/updateGroupFields", G(resolver, sqlParser.GetStatement().GetColumns()), Qu<QY>.Y);
-                    jsonObject.S("/json/contactGroup/etag", rowData[0].Mp("etag"), Qu<QY>.Y);
+                    jsonObject.S("/json/updateGroupFields", G(resolver, sqlParser.GetStatement().GetColumns()), Qu<BodyValueKind>.Y);
+                    jsonObject.S("/json/contactGroup/etag", rowData[0].Mp("etag"), Qu<BodyValueKind>.Y);
                 } else {
-                    jsonObject.S("/json/etag", rowData[0].Mp("etag"), Qu<QY>.Y);
+                    jsonObject.S("/json/etag", rowData[0].Mp("etag"), Qu<BodyValueKind>.Y);
                 }
 				string[] colList = rowData[0].MO();
 				
@@ -150,7 +150,7 @@ namespace quabera {
 
                     // Writing a read-only column is an error, not a silent skip.
                     if (custom.ContainsKey(CT.jk(columnName))) {
-                        QZS sqlcol = (QZS)(custom.T(columnName));
+                        ColumnFilter sqlcol = (ColumnFilter)(custom.T(columnName));
 
                         if (column.GetIsReadonly()) {
                             throw GoogleContactsErrorMgr.j("500", CT.pS("The column {0} is a read-only column", columnName));
@@ -193,9 +193,9 @@ namespace quabera {
         /// The local count is not stored back into rowCount, so a types column and its values column
         /// (CustomUrlTypes and CustomUrls) fill the same elements.
         /// </summary>
-        public static void f(GO resolver, wV jsonObject, string context, xZY<string, string> extraInfo, xZY<string, int> rowCount) {
+        public static void f(TableColumns resolver, JsonBodyBuilder jsonObject, string context, xZY<string, string> extraInfo, xZY<string, int> rowCount) {
 			
-			QKB enumerator = extraInfo.D();
+			KeyIterator enumerator = extraInfo.D();
 			
 			while (enumerator.gE()) {
 				int count = 0;
@@ -219,7 +219,7 @@ namespace quabera {
 						if (CT.Og(key, "CustomEvents")) {
 							SetDateValue(context + CT.XR(colInfo.GetExtraInfo("other:inupdateName"), "[0]", "[" + count + "]"), multiValuedData[i], jsonObject);
 						} else {
-							jsonObject.S("/json/" + context + CT.XR(colInfo.GetExtraInfo("other:inupdateName"), "[0]", "[" + count + "]"), multiValuedData[i], Ae.Rv(colInfo.GetDataType(), Qu<QY>.Y));
+							jsonObject.S("/json/" + context + CT.XR(colInfo.GetExtraInfo("other:inupdateName"), "[0]", "[" + count + "]"), multiValuedData[i], StatementHelper.Rv(colInfo.GetDataType(), Qu<BodyValueKind>.Y));
 						}
 						count += 1;
 					}
@@ -229,7 +229,7 @@ namespace quabera {
 					if (CT.Og(key, "CustomEvents")) {
 						SetDateValue(context + "events[" + count + "]", value, jsonObject);
 					} else {
-						jsonObject.S("/json/" + context + CT.XR(colInfo.GetExtraInfo("other:inupdateName"), "[0]", "[" + count + "]"), value, Ae.Rv(colInfo.GetDataType(), Qu<QY>.Y));
+						jsonObject.S("/json/" + context + CT.XR(colInfo.GetExtraInfo("other:inupdateName"), "[0]", "[" + count + "]"), value, StatementHelper.Rv(colInfo.GetDataType(), Qu<BodyValueKind>.Y));
 					}
 					count += 1;
 				}
@@ -239,7 +239,7 @@ namespace quabera {
 		/// <summary>
 		/// Sets the value of an array column in the request body.
 		/// </summary>
-        private static void SetArrayValue(EvdeFen.Sql.ColumnInfo column, wV jsonNode, string propValue, string context, xZY<string, string> extraInfo, xZY<string, int> rowCount) {
+        private static void SetArrayValue(EvdeFen.Sql.ColumnInfo column, JsonBodyBuilder jsonNode, string propValue, string context, xZY<string, string> extraInfo, xZY<string, int> rowCount) {
 			
 			// count resumes from earlier columns that share the same API array. Several columns,
 			// such as home and work email, can then fill one array without overwriting each other.
@@ -258,12 +258,12 @@ namespace quabera {
 					// Event entries are written as a split date plus a type.
 					if (CT.Og(exName, "events")) {
 						SetDateValue(context + CT.XR(column.GetExtraInfo("other:inupdateName"), "[0]", "[" + count + "]"), multiValuedData[i], jsonNode);
-						jsonNode.S("/json/" + context + exName + "[" + count + "]/type", column.GetExtraInfo("other:rel_type"), Qu<QY>.Y);
+						jsonNode.S("/json/" + context + exName + "[" + count + "]/type", column.GetExtraInfo("other:rel_type"), Qu<BodyValueKind>.Y);
 					} else if (!CT.Og(column.GetExtraInfo("other:rel_type"), "type")) {
-						jsonNode.S("/json/" + context + exName + "[" + count + "]/" + column.GetExtraInfo("other:valueType"), multiValuedData[i], Ae.Rv(column.GetDataType(), Qu<QY>.Y));
-						jsonNode.S("/json/" + context + exName + "[" + count + "]/type", column.GetExtraInfo("other:rel_type"), Ae.Rv(column.GetDataType(), Qu<QY>.Y));
+						jsonNode.S("/json/" + context + exName + "[" + count + "]/" + column.GetExtraInfo("other:valueType"), multiValuedData[i], StatementHelper.Rv(column.GetDataType(), Qu<BodyValueKind>.Y));
+						jsonNode.S("/json/" + context + exName + "[" + count + "]/type", column.GetExtraInfo("other:rel_type"), StatementHelper.Rv(column.GetDataType(), Qu<BodyValueKind>.Y));
 					} else {
-						jsonNode.S("/json/" + context + CT.XR(column.GetExtraInfo("other:inupdateName"), "[0]", "[" + count + "]"), multiValuedData[i], Ae.Rv(column.GetDataType(), Qu<QY>.Y));
+						jsonNode.S("/json/" + context + CT.XR(column.GetExtraInfo("other:inupdateName"), "[0]", "[" + count + "]"), multiValuedData[i], StatementHelper.Rv(column.GetDataType(), Qu<BodyValueKind>.Y));
 					}
 					count += 1;
 				}
@@ -273,12 +273,12 @@ namespace quabera {
 			} else {
 				if (CT.Og(exName, "events")) {
 					SetDateValue(context + "events[" + count + "]", propValue, jsonNode);
-					jsonNode.S("/json/" + context + exName + "[" + count + "]/type", column.GetExtraInfo("other:rel_type"), Qu<QY>.Y);
+					jsonNode.S("/json/" + context + exName + "[" + count + "]/type", column.GetExtraInfo("other:rel_type"), Qu<BodyValueKind>.Y);
 				} else if (!CT.Og(column.GetExtraInfo("other:rel_type"), "type")) {
-					jsonNode.S("/json/" + context + exName + "[" + count + "]/" + column.GetExtraInfo("other:valueType"), propValue, Ae.Rv(column.GetDataType(), Qu<QY>.Y));
-					jsonNode.S("/json/" + context + exName + "[" + count + "]/type", column.GetExtraInfo("other:rel_type"), Ae.Rv(column.GetDataType(), Qu<QY>.Y));
+					jsonNode.S("/json/" + context + exName + "[" + count + "]/" + column.GetExtraInfo("other:valueType"), propValue, StatementHelper.Rv(column.GetDataType(), Qu<BodyValueKind>.Y));
+					jsonNode.S("/json/" + context + exName + "[" + count + "]/type", column.GetExtraInfo("other:rel_type"), StatementHelper.Rv(column.GetDataType(), Qu<BodyValueKind>.Y));
 				} else {
-					jsonNode.S("/json/" + context + CT.XR(column.GetExtraInfo("other:inupdateName"), "[0]", "[" + count + "]"), propValue, Ae.Rv(column.GetDataType(), Qu<QY>.Y));
+					jsonNode.S("/json/" + context + CT.XR(column.GetExtraInfo("other:inupdateName"), "[0]", "[" + count + "]"), propValue, StatementHelper.Rv(column.GetDataType(), Qu<BodyValueKind>.Y));
 				}
 				count += 1;
 				rowCount.T(exName, count);
@@ -288,11 +288,11 @@ namespace quabera {
 		/// <summary>
 		/// Constructs the insert request body.
 		/// </summary>
-		protected internal static string C(ContactsConnection conn, QOO rSet, SqlParser sqlParser, QKR custom, TableInfo tableInfo, GO resolver) {
+		protected internal static string C(ContactsConnection conn, OperationContext rSet, SqlParser sqlParser, ColumnValueMap custom, TableInfo tableInfo, TableColumns resolver) {
 
             var extraInfo = new xZY<string, string>();	
 			var rowCount = new xZY<string, int>();
-			var jsonObject = new wV();			
+			var jsonObject = new JsonBodyBuilder();			
 			
 			string tableName = sqlParser.GetStatement().GetTableName();
 
@@ -301,13 +301,13 @@ namespace quabera {
             if (!CT.Og(tableName, "ContactGroups"))
             {
                 string exName = "contactGroups/" + tableInfo.GetExtraInfo("groupId");
-                jsonObject.S("/json/memberships[0]/contactGroupMembership/contactGroupResourceName", exName, Qu<QY>.Y);
+                jsonObject.S("/json/memberships[0]/contactGroupMembership/contactGroupResourceName", exName, Qu<BodyValueKind>.Y);
             }
 
-            QKB enumerator = custom.H();
+            KeyIterator enumerator = custom.H();
 			
 			while (enumerator.gE()) {
-				QZS sqlCustomCol = (QZS)custom.T((string)enumerator.ga());
+				ColumnFilter sqlCustomCol = (ColumnFilter)custom.T((string)enumerator.ga());
 				EvdeFen.Sql.ColumnInfo column = sqlCustomCol.ia();
 				string colVal = sqlCustomCol.ih();
 				
@@ -327,13 +327,13 @@ namespace quabera {
         /// Sets a date value as separate day, month and year fields.
         /// </summary>
         /// <param name="colValue">Date value</param>
-        private static void SetDateValue(string propPath, string colValue, wV node)
+        private static void SetDateValue(string propPath, string colValue, JsonBodyBuilder node)
         {
 
             // An empty date is written as it is, so the field can be cleared.
             if (CT.jF(colValue))
             {
-                node.S("/json/" + propPath, colValue, Qu<QY>.Y);
+                node.S("/json/" + propPath, colValue, Qu<BodyValueKind>.Y);
             }
             else
             {
@@ -342,16 +342,16 @@ namespace quabera {
                 // FormatDate returns yyyy-MM-dd, e.g. "1990-04-23" splits into year 1990, month 04
                 // and day 23; a year-less "--04-23" gives month and day only.
                 var parts = CT.pY(dtStr, '-');
-                node.S("/json/" + propPath + "/day", parts[parts.Length - 1], Qu<QY>.Y);
-                node.S("/json/" + propPath + "/month", parts[parts.Length - 2], Qu<QY>.Y);
+                node.S("/json/" + propPath + "/day", parts[parts.Length - 1], Qu<BodyValueKind>.Y);
+                node.S("/json/" + propPath + "/month", parts[parts.Length - 2], Qu<BodyValueKind>.Y);
                 if (!dtStr.StartsWith("--"))
-                    node.S("/json/" + propPath + "/year", parts[0], Qu<QY>.Y);
+                    node.S("/json/" + propPath + "/year", parts[0], Qu<BodyValueKind>.Y);
 
                 // Birthdays also get the formatted text on the parent entry, one level above
                 // "/date".
                 if (CT.Xl(propPath, "birthdays", true))
                 {
-                    node.S("/json/" + CT.XR(propPath, "/date", "") + "/text", dtStr, Qu<QY>.Y);
+                    node.S("/json/" + CT.XR(propPath, "/date", "") + "/text", dtStr, Qu<BodyValueKind>.Y);
                 }
             }
         }
@@ -360,20 +360,20 @@ namespace quabera {
 		/// <summary>
 		/// Constructs json for columns with relational values read from a temporary table.
 		/// </summary>		
-		private static void SetRelationalValues(ContactsConnection conn, string subQuery, wV jsonNode, bool isbatch, string index, string tabNAme, EvdeFen.Sql.StatementType statementType) {
+		private static void SetRelationalValues(ContactsConnection conn, string subQuery, JsonBodyBuilder jsonNode, bool isbatch, string index, string tabNAme, EvdeFen.Sql.StatementType statementType) {
 			
 			try {
                 // colVal names a temporary table whose rows give the elements of one array field.
-                QFu[] results = xBe.W(conn.xi(), subQuery, subQuery, "", true, true);
+                QFu[] results = TempTableRows.W(conn.xi(), subQuery, subQuery, "", true, true);
 				// The table name is the part before the last "#". ClientData rows are described by
 				// the owning table's columns.
 				string subTableName = QKV.H(subQuery, 0, subQuery.LastIndexOf('#'));
-				GO resolver = null;
+				TableColumns resolver = null;
 				
 				if (CT.Og(subTableName, "ClientData")) {
-					resolver = Ae.D(conn, tabNAme);
+					resolver = StatementHelper.D(conn, tabNAme);
 				} else {
-					resolver = Ae.D(conn, subTableName);
+					resolver = StatementHelper.D(conn, subTableName);
 				}
 				
 				for(int rowIndex=0; rowIndex < results.Length; rowIndex++) {
@@ -396,7 +396,7 @@ namespace quabera {
 							if (CT.Og(col.GetColumnName(), "StartDate") || CT.Og(col.GetColumnName(), "EndDate")) {
 								SetDateValue(pathName, values.Mp(col.GetColumnName()), jsonNode);
 							} else {
-								jsonNode.S("/json/" + pathName, values.Mp(col.GetColumnName()), Ae.Rv(col.GetDataType(), Qu<QY>.Y));
+								jsonNode.S("/json/" + pathName, values.Mp(col.GetColumnName()), StatementHelper.Rv(col.GetDataType(), Qu<BodyValueKind>.Y));
 							}
 						}
 					}
@@ -409,14 +409,14 @@ namespace quabera {
 		/// <summary>
 		/// Executes the request for commands other than SELECT.
 		/// </summary>
-        protected internal static void d(ContactsConnection conn, QOO rSet, string url, string resPath, string requestBody) {
+        protected internal static void d(ContactsConnection conn, OperationContext rSet, string url, string resPath, string requestBody) {
 			
 			var success = "true";
             ServiceRequest request = P(conn, url);
 			request.Ih("application/json");
 			
 			try {                                
-                xi webStrm = new xi(request);
+                WebRequestSender webStrm = new WebRequestSender(request);
 				webStrm.v(requestBody);
 				
 				xe stmParser = new xe();				
@@ -434,11 +434,11 @@ namespace quabera {
         /// <summary>
         /// Returns the update string to be passed in partial update (for standard objects) query
         /// </summary>
-        public static string G(GO resolver, EvdeFen.Sql.SqlCollection<EvdeFen.Sql.SqlColumn> cols)
+        public static string G(TableColumns resolver, EvdeFen.Sql.SqlCollection<EvdeFen.Sql.SqlColumn> cols)
         {
 			
             // Builds the comma-separated field mask for a group update, e.g. "name,clientData".
-            var mask = new QKl();
+            var mask = new TextBuilder();
 			
 			foreach (EvdeFen.Sql.SqlColumn col in cols) {
                 EvdeFen.Sql.ColumnInfo column = resolver.B(col.GetColumnName());
@@ -477,16 +477,16 @@ namespace quabera {
 			try {
 			    // A date with a year is tried first. A year-less value falls back to the listed
 			    // month/day patterns and gives "--MM-dd".
-			    value = TT.m(dtStr).li("yyyy-MM-dd");
+			    value = DateParser.m(dtStr).li("yyyy-MM-dd");
 			
 			} catch (System.Exception) {
-			    value = TT.w(dtStr, "MM-dd,dd-MM,MM/dd,dd/MM")
+			    value = DateParser.w(dtStr, "MM-dd,dd-MM,MM/dd,dd/MM")
                              .li("--MM-dd");
             }
             return value;
 		}
 
-        public static void s(ContactsConnection conn, QOO rSet, SqlParser sqlParser, EvdeFen.Sql.ColumnInfo column, string colVal, wV jsonObject, string tabNAme, string resPath, string modPath, bool isbatch, xZY<string, string> extraInfo, xZY<string, int> rowCount) {
+        public static void s(ContactsConnection conn, OperationContext rSet, SqlParser sqlParser, EvdeFen.Sql.ColumnInfo column, string colVal, JsonBodyBuilder jsonObject, string tabNAme, string resPath, string modPath, bool isbatch, xZY<string, string> extraInfo, xZY<string, int> rowCount) {
             string columnName = column.GetColumnName();
 			int datatype = column.GetDataType();
 			
@@ -519,14 +519,14 @@ namespace quabera {
                     if (CT.XS(colVal, "#TEMP", false)) {
                         SetRelationalValues(conn, colVal, jsonObject, isbatch, resPath, tabNAme, sqlParser.GetStatementType());
                     } else {
-                        jsonObject.S("/json/" + modPath + exName, colVal, Qu<QY>.m);
+                        jsonObject.S("/json/" + modPath + exName, colVal, Qu<BodyValueKind>.m);
                     }
 
                 } else {
                     // To handle NULL in date time
-                    colVal = (datatype == 6 || datatype == 5) ? TT.j(colVal, false, true).li("yyyy-MM-dd") : colVal;
+                    colVal = (datatype == 6 || datatype == 5) ? DateParser.j(colVal, false, true).li("yyyy-MM-dd") : colVal;
                     // Other columns are scalars, written at modPath plus their update name.
-                    jsonObject.S("/json/" + modPath + exName, colVal, Ae.Rv(datatype, Qu<QY>.Y));
+                    jsonObject.S("/json/" + modPath + exName, colVal, StatementHelper.Rv(datatype, Qu<BodyValueKind>.Y));
                 }
             }
 		}

@@ -11,7 +11,7 @@ namespace quabera
   ///
   internal class ContactsRequestBuilder : RequestBuilderBase
   {
-    public ContactsRequestBuilder(EvdeFen.Sql.SqlStatement stmt, GO ctxt)
+    public ContactsRequestBuilder(EvdeFen.Sql.SqlStatement stmt, TableColumns ctxt)
       : base(stmt, ctxt)
     {
 
@@ -25,7 +25,7 @@ namespace quabera
       Boolean pushDown = true;
 
       // check if filter can be pushed or not
-      String[] pushDownAllowedOps = CT.pY(dap.GetExtraInfo("other:" + Ae.Q(dan).ToLower()), ';');
+      String[] pushDownAllowedOps = CT.pY(dap.GetExtraInfo("other:" + StatementHelper.Q(dan).ToLower()), ';');
 
       // Check - if filter can be pushed down or not
       dcg = dap.GetTableName();
@@ -98,12 +98,12 @@ namespace quabera
     /// Pushes a condition as a request parameter only when the column is filterable and supports
     /// the operator; otherwise returns false so it is evaluated locally.
     /// </summary>
-    public override Boolean lc(EvdeFen.Sql.ComparisonType comp, uJ lCnd, uJ rCnd, Boolean nDw)
+    public override Boolean lc(EvdeFen.Sql.ComparisonType comp, ConditionSide lCnd, ConditionSide rCnd, Boolean nDw)
     {
       Boolean pushed = true;
 
       if (!(CT.Oa(lCnd.m.GetExtraInfo("other:filterable"), false) &&
-          Ae.RT(lCnd.m.GetExtraInfo("other:supportedoperators"), comp)))
+          StatementHelper.RT(lCnd.m.GetExtraInfo("other:supportedoperators"), comp)))
       {
         pushed = false;
       }
@@ -134,23 +134,23 @@ namespace quabera
         if (comp == EvdeFen.Sql.ComparisonType.IN)
         {
           Int32 count = 0;
-          QKS<string> values = rCnd.v.m();
+          ListEnumerator<string> values = rCnd.v.m();
           try
           {
             while (values.MoveNext())
             {
               var rv = values.Current;
               if (CT.Og(c.GetTableName(), "ContactGroups") && CT.Og(name, "resourceNames"))
-                daj.f(name + "_" + count, new QZS(name, "contactGroups/" + rv, EvdeFen.Sql.ComparisonType.EQUAL, null));
+                daj.f(name + "_" + count, new ColumnFilter(name, "contactGroups/" + rv, EvdeFen.Sql.ComparisonType.EQUAL, null));
               else if (CT.Og(name, "resourceNames"))
               {
                 // Adds "people/" only when missing, so "123" and "people/123" both give
                 // "people/123".
                 var value = (CT.XX(rv, "people/", false)) ? rv : "people/" + rv;
-                daj.f(name + "_" + count, new QZS(name, "" + value, EvdeFen.Sql.ComparisonType.EQUAL, null));
+                daj.f(name + "_" + count, new ColumnFilter(name, "" + value, EvdeFen.Sql.ComparisonType.EQUAL, null));
               }
               else
-                daj.f(name + "_" + count, new QZS(name, "" + rv, EvdeFen.Sql.ComparisonType.EQUAL, null));
+                daj.f(name + "_" + count, new ColumnFilter(name, "" + rv, EvdeFen.Sql.ComparisonType.EQUAL, null));
               count++;
             }
           }
@@ -162,7 +162,7 @@ namespace quabera
           }
         }
         else
-          daj.f(name, new QZS(name, colVal, EvdeFen.Sql.ComparisonType.EQUAL, null));
+          daj.f(name, new ColumnFilter(name, colVal, EvdeFen.Sql.ComparisonType.EQUAL, null));
       }
 
       return pushed;
@@ -170,7 +170,7 @@ namespace quabera
 
     public void I(String key, String value, EvdeFen.Sql.ComparisonType operation)
     {
-      daj.f(key, new QZS(key, value, operation, new EvdeFen.Sql.ColumnInfo(key, key)));
+      daj.f(key, new ColumnFilter(key, value, operation, new EvdeFen.Sql.ColumnInfo(key, key)));
     }
 
     public Boolean T()
@@ -191,7 +191,7 @@ namespace quabera
 
         foreach (var supportedOp in supportedOps)
         {
-          if (Ae.Xt(supportedOp) == comp)
+          if (StatementHelper.Xt(supportedOp) == comp)
           {
             return supportedMapping[0];
           }
@@ -208,7 +208,7 @@ namespace quabera
     ///
     public void m()
     {
-      QKl fList = new QKl();
+      TextBuilder fList = new TextBuilder();
       xdd<string> dup = new xdd<string>();
 
       // += Check which columns are real columns in the response
@@ -256,7 +256,7 @@ namespace quabera
     {
       foreach (EvdeFen.Sql.SqlColumn sc in dam.GetColumns())
       {
-        uJ VA = new uJ();
+        ConditionSide VA = new ConditionSide();
 
         // Skips a column with no value expression; later columns are still collected.
         if (sc.GetValueExpr() == null)
@@ -264,9 +264,9 @@ namespace quabera
           continue;
         }
 
-        Ae.Q(sc.GetValueExpr(), VA);
+        StatementHelper.Q(sc.GetValueExpr(), VA);
 
-        QZS filter = new QZS();
+        ColumnFilter filter = new ColumnFilter();
         EvdeFen.Sql.ColumnInfo c = dao.B(sc.GetColumnName());
         filter.Q(c.GetColumnName());
         filter.B(c);

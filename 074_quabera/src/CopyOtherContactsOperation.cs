@@ -9,9 +9,9 @@ namespace quabera
     /// Runs the copy operation as a POST on otherContacts/{Id}, sending FieldsToCopy as copyMask
     /// and Sources as the first sources entry.
     /// </summary>
-    public void xF(ContactsConnection conn, EvdeFen.Sql.SqlParser stmt, QZJ flags)
+    public void xF(ContactsConnection conn, EvdeFen.Sql.SqlParser stmt, StatementFlags flags)
     {
-      QOO p = flags.j();
+      OperationContext p = flags.j();
 
       String id = p.Mb("Id");
       String fieldsToCopy = p.Mb("FieldsToCopy");
@@ -19,21 +19,21 @@ namespace quabera
 
       String path = "otherContacts/" + id + ":copyOtherContactToMyContactsGroup";
 
-      wV b = new wV();
-      b.S("/json/copyMask", fieldsToCopy, Qu<QY>.Y);
-      b.S("/json/sources[0]", sources, Qu<QY>.Y);
+      JsonBodyBuilder b = new JsonBodyBuilder();
+      b.S("/json/copyMask", fieldsToCopy, Qu<BodyValueKind>.Y);
+      b.S("/json/sources[0]", sources, Qu<BodyValueKind>.Y);
 
       ContactTableHelper.d(conn, p, path, "POST", b.ToString());
     }
 
-    public void Vc(QFY qFY, QZJ flags)
+    public void Vc(CommandIterator qFY, StatementFlags flags)
     {
     }
 
     /// <summary>
     /// Filters are never pushed down for this operation.
     /// </summary>
-    public bool iE(QZJ flags)
+    public bool iE(StatementFlags flags)
     {
       bool canFilter = false;
 

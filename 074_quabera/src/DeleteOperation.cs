@@ -8,19 +8,19 @@ namespace quabera
     private QVm<QFu> j = new QVm<QFu>();
     private EvdeFen.Sql.SqlParser I = null;
     private RequestSender T = null;
-    private pK m = null;
+    private TempTables m = null;
 
-    public void xF(ContactsConnection conn, EvdeFen.Sql.SqlParser stmt, QZJ flags)
+    public void xF(ContactsConnection conn, EvdeFen.Sql.SqlParser stmt, StatementFlags flags)
     {
-      QOO p = flags.j();
+      OperationContext p = flags.j();
 
       I = stmt;
       // The delete counts as bulk when it holds a nested select that supplies the ids.
       bool bulk = (I.GetDelete().GetSelect() != null);
       string tableName = stmt.GetStatement().GetTableName();
-      EvdeFen.Sql.TableInfo ti = Ae.C(conn, tableName, true);
+      EvdeFen.Sql.TableInfo ti = StatementHelper.C(conn, tableName, true);
 
-      GO context = Ae.w(p, tableName);
+      TableColumns context = StatementHelper.w(p, tableName);
 
       // Bulk delete is refused unless the table metadata marks it as supported.
       if (bulk && !CT.Oa(ti.GetExtraInfo("other:supportsbulkdelete"), false))
@@ -46,12 +46,12 @@ namespace quabera
       {
         this.m = conn.xi();
         C();
-        Ae.u(null, this.m, this.j);
+        StatementHelper.u(null, this.m, this.j);
       }
       else
       {
         this.T.j();
-        QZu.m(p, 1);
+        StatementOutcome.m(p, 1);
       }
       p.MY();
     }
@@ -62,8 +62,8 @@ namespace quabera
     /// </summary>
     private void C()
     {
-      wV body = new wV();
-      pH dr;
+      JsonBodyBuilder body = new JsonBodyBuilder();
+      TempTableReader dr;
 
       try
       {
@@ -71,10 +71,10 @@ namespace quabera
       }
       catch (Exception e)
       {
-        throw new SV(QAi.w(e));
+        throw new SV(InnerErrorMessage.w(e));
       }
 
-      QKl sb = new QKl();
+      TextBuilder sb = new TextBuilder();
       // Starts at 1 because it is compared after the id is appended, so a flush happens on the
       // 500th id; setting it to 0 then incrementing starts the next batch back at 1.
       int currentChunkSize = 1;
@@ -107,26 +107,26 @@ namespace quabera
       }
     }
 
-    public void Vc(QFY qFY, QZJ flags)
+    public void Vc(CommandIterator qFY, StatementFlags flags)
     {
     }
 
-    public bool iE(QZJ flags)
+    public bool iE(StatementFlags flags)
     {
       bool canFilter = false;
 
       return canFilter;
     }
 
-    public void Z(QOO p)
+    public void Z(OperationContext p)
     {
     }
-    private void D(wV body, QKl batchList)
+    private void D(JsonBodyBuilder body, TextBuilder batchList)
     {
       string msg = null;
 
       // The list is a comma-joined string of quoted names written into the resourceNames field.
-      body.S("/json/resourceNames[0]", batchList.ToString(), Qu<QY>.m);
+      body.S("/json/resourceNames[0]", batchList.ToString(), Qu<BodyValueKind>.m);
       this.T.o(body.ToString());
 
       try
@@ -156,7 +156,7 @@ namespace quabera
       string[] batchIds = CT.pm(deleteData, ",");
       foreach (var item in batchIds)
       {
-        QFu data = xCu.H();
+        QFu data = PropertySetFactory.H();
         // Takes the part after "people/", so each item must contain a slash.
         data.Vh("id", CT.pm(item, "/")[1].TrimEnd('"'));
         data.Vh("Success", ("" + CT.jF(err)));

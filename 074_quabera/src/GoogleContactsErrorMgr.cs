@@ -3,7 +3,7 @@ using System;
 
 namespace quabera
 { 
-  internal class GoogleContactsErrorMgr : xV
+  internal class GoogleContactsErrorMgr : IMessageTable
   {
     #region Message Dictionaries
     private xZY<string, string> D = null;
@@ -23,14 +23,14 @@ namespace quabera
     #region Error Message Management
 
     /// <summary>
-    /// Swaps in a mapped message only for the SF.t kind and only when the mapping is non-empty;
+    /// Swaps in a mapped message only for the ErrorFactory.t kind and only when the mapping is non-empty;
     /// otherwise c is returned unchanged.
     /// </summary>
     public string d(string b, string c)
     {
       string msg = c;
 
-      if (b.Equals(SF.t))
+      if (b.Equals(ErrorFactory.t))
       {
         string value = D.T(c);
 
@@ -48,7 +48,7 @@ namespace quabera
     /// </summary>
     public static Tw j(string a, string b, params object[] c)
     {
-      Tw x = SF.S(dch, a, b, c);
+      Tw x = ErrorFactory.S(dch, a, b, c);
 
       return x;
     }

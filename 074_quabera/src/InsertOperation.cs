@@ -12,12 +12,12 @@ namespace quabera {
     	/// </summary>
     	class InsertOperation : IStatementHandler, IRowReceiver {
 
-            public void xF(ContactsConnection conn, EvdeFen.Sql.SqlParser sqlParser, QZJ rsch) {
+            public void xF(ContactsConnection conn, EvdeFen.Sql.SqlParser sqlParser, StatementFlags rsch) {
 
                 this.resultSet = rsch.j();
                 string tableName = sqlParser.GetStatement().GetTableName();
-                EvdeFen.Sql.TableInfo tableInfo = Ae.C(conn, tableName, true);
-				GO resolver = Ae.w(this.resultSet, tableName);
+                EvdeFen.Sql.TableInfo tableInfo = StatementHelper.C(conn, tableName, true);
+				TableColumns resolver = StatementHelper.w(this.resultSet, tableName);
                 // Only INSERT ... SELECT is sent through the batch endpoint.
                 bool isBatchOptimized = sqlParser.GetInsert().GetSelect() != null;
 
@@ -55,17 +55,17 @@ namespace quabera {
 				// Batch results are written back through the source connection. Single inserts
 				// return the parsed rows directly.
 				if (this.sourceConnection != null) {
-                    Ae.u(null, this.sourceConnection, this.results);
+                    StatementHelper.u(null, this.sourceConnection, this.results);
 				
 				} else if (this.items.Vs() > 0) {
-                    QZu.m(this.resultSet, this.items.Vs());
-                    QZu.T(this.resultSet, this.items);
+                    StatementOutcome.m(this.resultSet, this.items.Vs());
+                    StatementOutcome.T(this.resultSet, this.items);
 				}	
 
                 this.resultSet.MY();
             }
 			
-			public void Vc(QFY filterInfo, QZJ rsch) {
+			public void Vc(CommandIterator filterInfo, StatementFlags rsch) {
 				
 			}
 			
@@ -73,7 +73,7 @@ namespace quabera {
 			/// Indicates whether complete filters have been pushed down or not.
 			/// </summary>
 			/// <returns>false</returns>
-			public bool iE(QZJ rsch) {
+			public bool iE(StatementFlags rsch) {
 				return false;
 			}
 
@@ -81,7 +81,7 @@ namespace quabera {
 			/// Receives each parsed response row. In batch mode it is reduced to an id and a
 			/// success flag.
 			/// </summary>
-			public void Z(QOO rowOp) {
+			public void Z(OperationContext rowOp) {
                 QFu batchItem = rowOp.Mg();
 
 				if (this.sourceConnection != null) {
@@ -103,20 +103,20 @@ namespace quabera {
 			/// <summary>
 			/// Constructs and executes batch update and processes the responses. Optimized for multiple inserts converted from one insert.
 			/// </summary>
-			private void ExecuteBatch(ContactsConnection conn, QOO rSet, SqlParser sqlParser, TableInfo tableInfo, GO resolver) {
+			private void ExecuteBatch(ContactsConnection conn, OperationContext rSet, SqlParser sqlParser, TableInfo tableInfo, TableColumns resolver) {
 				
-				pK sourceConn = conn.xi();
+				TempTables sourceConn = conn.xi();
 				string tableName = sqlParser.GetStatement().GetTableName();
-				wV reqObj = new wV();
-				pH dt = null;
+				JsonBodyBuilder reqObj = new JsonBodyBuilder();
+				TempTableReader dt = null;
 				
 				try {
 					dt = sourceConn.S(new SqlTable(sqlParser.GetInsert().GetSelect().GetTableName()));
 				} catch (System.Exception ex) {
-					throw new SV(QAi.w(ex));
+					throw new SV(InnerErrorMessage.w(ex));
 				}
                 
-				var resolver2 = new pO(dt, sqlParser, resolver, conn);
+				var resolver2 = new InsertSelectColumns(dt, sqlParser, resolver, conn);
 				
 				string[] src = resolver2.W;
                 EvdeFen.Sql.ColumnInfo[] colList = resolver2.bfn;
@@ -135,7 +135,7 @@ namespace quabera {
 					String modPath = "contacts[" + rowIndex + "]/contactPerson/";
 					// Every contact in the batch joins this table's group. For ContactGroups the
 					// name stays empty.
-					reqObj.S("/json/contacts[" + rowIndex + "]/contactPerson/memberships[0]/contactGroupMembership/contactGroupResourceName", groupResourceName, Qu<QY>.Y);
+					reqObj.S("/json/contacts[" + rowIndex + "]/contactPerson/memberships[0]/contactGroupMembership/contactGroupResourceName", groupResourceName, Qu<BodyValueKind>.Y);
 					
 					for (int colIndex=0; colIndex < src.Length; colIndex++) {
 						
@@ -164,8 +164,8 @@ namespace quabera {
 						rowIndex = 0;
                         // readMask and sources are added only just before sending, so they appear
                         // once per body.
-                        reqObj.S("/json/readMask", "names", Qu<QY>.Y);
-                        reqObj.S("/json/sources[0]", "READ_SOURCE_TYPE_CONTACT", Qu<QY>.Y);
+                        reqObj.S("/json/readMask", "names", Qu<BodyValueKind>.Y);
+                        reqObj.S("/json/sources[0]", "READ_SOURCE_TYPE_CONTACT", Qu<BodyValueKind>.Y);
 						this.SendRequest(reqObj.ToString());
 						reqObj.h();
 					}
@@ -173,8 +173,8 @@ namespace quabera {
 				// Sends the last partial batch. An exact multiple of 200 has nothing left here.
 				if (rowIndex != 0) {
 					//finish pending request
-                    reqObj.S("/json/readMask", "names", Qu<QY>.Y);
-                    reqObj.S("/json/sources[0]", "READ_SOURCE_TYPE_CONTACT", Qu<QY>.Y);
+                    reqObj.S("/json/readMask", "names", Qu<BodyValueKind>.Y);
+                    reqObj.S("/json/sources[0]", "READ_SOURCE_TYPE_CONTACT", Qu<BodyValueKind>.Y);
 					this.SendRequest(reqObj.ToString());
 				}
 			}
@@ -193,11 +193,11 @@ namespace quabera {
 
             private xdd<QFu> items = new xdd<QFu>();
             private QVm<QFu> results = new QVm<QFu>();
-            private pK sourceConnection = null;
+            private TempTables sourceConnection = null;
             private RequestSender responder = null;
             private ServiceRequest request = null;
             private string relativePath;
-            private QOO resultSet = null;
+            private OperationContext resultSet = null;
 		
 		}
 
@@ -207,11 +207,11 @@ namespace quabera {
     	/// </summary>
     	class ListTableColumnsOperation : IStatementHandler, IRowReceiver {
 			
-            public void xF(ContactsConnection conn, EvdeFen.Sql.SqlParser sqlParser, QZJ rsch) {
-                QOO rSet = rsch.j();
+            public void xF(ContactsConnection conn, EvdeFen.Sql.SqlParser sqlParser, StatementFlags rsch) {
+                OperationContext rSet = rsch.j();
 
                 string tableName = rSet.Mb("tableName");
-                EvdeFen.Sql.TableInfo ti = Ae.C(conn, tableName, true);
+                EvdeFen.Sql.TableInfo ti = StatementHelper.C(conn, tableName, true);
 
                 if (CT.Og(tableName, "PeopleConnections"))
                 {
@@ -232,7 +232,7 @@ namespace quabera {
 						url += "&pageToken=" + pageToken;
                     }
 					
-                    QKR customMap = new QKR();
+                    ColumnValueMap customMap = new ColumnValueMap();
                     customMap.f("json/nextPageToken", "nextpagetoken");
                    
                     var p = ContactTableHelper.C(rSet, this, "/json/connections", customMap);
@@ -248,10 +248,10 @@ namespace quabera {
 
 				// Each collected key becomes a writable string column mapped to a userDefined
 				// key/value pair.
-				using (QKS<uE> keys = this.userDefinedKeys.m()) {
+				using (ListEnumerator<UserDefinedKey> keys = this.userDefinedKeys.m()) {
 					while (keys.MoveNext()) {
-						uE item = keys.Current;
-						var sqlcol = new QZT.qc();
+						UserDefinedKey item = keys.Current;
+						var sqlcol = new ColumnDefinition.ColumnBuilder();
 						sqlcol.D(conn.GetCatalogName());
 						sqlcol.R(conn.GetSchemaName());
 						sqlcol.H(ti.GetTableName());
@@ -271,7 +271,7 @@ namespace quabera {
                 QZi.L(this.columns, rSet);
             }
 			
-			public void Vc(QFY filterInfo, QZJ rsch) {
+			public void Vc(CommandIterator filterInfo, StatementFlags rsch) {
 				
 			}
 			
@@ -279,14 +279,14 @@ namespace quabera {
 			/// Indicates whether complete filters have been pushed down or not.
 			/// </summary>
 			/// <returns>false</returns>
-			public bool iE(QZJ rsch) {
+			public bool iE(StatementFlags rsch) {
 				return false;
 			}
 			
 			/// <summary>
 			/// Add unique items to user defined property list.
 			/// </summary>
-			public void Z(QOO rowOp) {
+			public void Z(OperationContext rowOp) {
 				QFu row = rowOp.Mg();
                 pageToken = row.Mp("nextpagetoken");
 				
@@ -308,7 +308,7 @@ namespace quabera {
 						key = newKey + "_1";
 					}
 					
-                    var ud = new uE(key, overrideProp, newKey, isduplicate);
+                    var ud = new UserDefinedKey(key, overrideProp, newKey, isduplicate);
                     // Keys count as equal by column name alone, so a key seen on many contacts
                     // adds only one column.
                     if (!this.userDefinedKeys.Contains(ud)) {
@@ -325,11 +325,11 @@ namespace quabera {
 			/// </summary>
 			private bool IsDuplicate(string tgtKey) {
 
-                using (QKS<QZT> enumerator = this.columns.m())
+                using (ListEnumerator<ColumnDefinition> enumerator = this.columns.m())
                 {
                     while (enumerator.MoveNext())
                     {
-                        QZT sqlCol = enumerator.Current;
+                        ColumnDefinition sqlCol = enumerator.Current;
 					    if (CT.Og(tgtKey, sqlCol.G())) {
                             return true;
 						
@@ -340,15 +340,15 @@ namespace quabera {
 			}
 
             private string pageToken;
-            private xdd<uE> userDefinedKeys = new xdd<uE>();
-            public sealed class uE
+            private xdd<UserDefinedKey> userDefinedKeys = new xdd<UserDefinedKey>();
+            public sealed class UserDefinedKey
             {
                 public string w = "";
                 public string N = "";
                 public string j = "";
                 public bool I = false;
 
-                public uE(string strColKey, string strColVal, string strnativeKey, bool isDup)
+                public UserDefinedKey(string strColKey, string strColVal, string strnativeKey, bool isDup)
                 {
                     this.N = strnativeKey;
                     this.w = strColKey;
@@ -361,9 +361,9 @@ namespace quabera {
                 /// </summary>
                 public override bool Equals(object obj)
                 {
-                    if (obj is uE)
+                    if (obj is UserDefinedKey)
                     {
-                        var key = (uE)obj;
+                        var key = (UserDefinedKey)obj;
                         return CT.Og(this.w, key.w);
                     }
                     else
@@ -373,7 +373,7 @@ namespace quabera {
                 }
 			}
 			
-            private xdd<QZT> columns = new xdd<QZT>();
+            private xdd<ColumnDefinition> columns = new xdd<ColumnDefinition>();
 		}
 
         /// <summary>
@@ -385,7 +385,7 @@ namespace quabera {
             /// Emits a fixed PeopleConnections view first, then one table for each contact group
             /// across all pages.
             /// </summary>
-            public void xF(ContactsConnection conn, EvdeFen.Sql.SqlParser sqlParser, QZJ rsch)
+            public void xF(ContactsConnection conn, EvdeFen.Sql.SqlParser sqlParser, StatementFlags rsch)
             {
                 this.resultSet = rsch.j();
                 this.connection = conn;
@@ -398,7 +398,7 @@ namespace quabera {
                 resultSet.ri("other:relativexPath", "/json/connections");
                 resultSet.MY();
                 // When the result set wants no more rows, the paged group calls are skipped.
-                if (!Ae.XM(this.resultSet))
+                if (!StatementHelper.XM(this.resultSet))
                     return;
                 do
                 {
@@ -408,7 +408,7 @@ namespace quabera {
                     if (!CT.jF(this.pageToken))
                         url = url + "&pageToken=" + this.pageToken;
 
-                    var customMap = new QKR();
+                    var customMap = new ColumnValueMap();
                     customMap.f("json/nextPageToken", "nextpagetoken");
 
                     var p = ContactTableHelper.C(this.resultSet, this, "/json/contactGroups", customMap);
@@ -424,7 +424,7 @@ namespace quabera {
                 while (!CT.jF(this.pageToken));
             }
 
-			public void Vc(QFY filterInfo, QZJ rsch) {
+			public void Vc(CommandIterator filterInfo, StatementFlags rsch) {
 				
 			}
 			
@@ -432,11 +432,11 @@ namespace quabera {
 			/// Indicates whether complete filters have been pushed down or not.
 			/// </summary>
 			/// <returns>false</returns>
-			public bool iE(QZJ rsch) {
+			public bool iE(StatementFlags rsch) {
 				return false;
 			}
 
-            public void Z(QOO rowOp)
+            public void Z(OperationContext rowOp)
             {
                 QFu row = rowOp.Mg();
                 pageToken = row.Mp("nextpagetoken");
@@ -466,7 +466,7 @@ namespace quabera {
                 this.resultSet.MY();
             }
 
-            private QOO resultSet;
+            private OperationContext resultSet;
             private ContactsConnection connection;
             private string pageToken;
 		}

@@ -12,7 +12,7 @@ namespace quabera
     /// Statements are sent by type; without a matching statement the "operationname" is matched
     /// case-insensitively.
     /// </summary>
-    public IStatementHandler xK(ContactsConnection conn, EvdeFen.Sql.SqlParser stmt, QZJ flags)
+    public IStatementHandler xK(ContactsConnection conn, EvdeFen.Sql.SqlParser stmt, StatementFlags flags)
     {
       if (stmt != null)
       {

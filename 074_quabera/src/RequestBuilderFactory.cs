@@ -4,9 +4,9 @@ namespace quabera
 { 
   internal class RequestBuilderFactory : RequestBuilderFactoryBase
   {
-    protected internal override QZQ Vd(GO a, EvdeFen.Sql.SqlStatement b)
+    protected internal override IRequestCapabilities Vd(TableColumns a, EvdeFen.Sql.SqlStatement b)
     {
-      QZQ c = new ContactsRequestBuilder(b, a);
+      IRequestCapabilities c = new ContactsRequestBuilder(b, a);
 
       return c;
     }
@@ -18,23 +18,23 @@ namespace quabera
     protected internal override object xl(string a, string b)
     {
       int c = -1;
-      QTx.qf d = QTx.qf.f;
+      LookupPaging.qf d = LookupPaging.qf.f;
       object r;
 
       if (!CT.Xt(ContactTableHelper.k, a, true) && CT.Og(b, "Id"))
       {
         if (CT.Og(a, "GroupMembers"))
         {
-          d = QTx.qf.F;
+          d = LookupPaging.qf.F;
         }
         else
         {
-          d = QTx.qf.o;
+          d = LookupPaging.qf.o;
           c = 50;
         }
       }
 
-      r = new QTx(d, c);
+      r = new LookupPaging(d, c);
 
       return r;
     }

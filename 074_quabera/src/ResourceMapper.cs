@@ -21,22 +21,22 @@ namespace quabera
     /// <summary>
     /// Gives the source tables that fill table a; the result is empty when no mapping applies.
     /// </summary>
-    public override xdd<qw> iU(string a)
+    public override xdd<TableSource> iU(string a)
     {
-      xdd<ResourceMapperBase.qw> r = new xdd<ResourceMapperBase.qw>();
-      EvdeFen.Sql.TableInfo ti = Ae.C((EvdeFen.Sql.IDataConnection)b, a, true);
+      xdd<ResourceMapperBase.TableSource> r = new xdd<ResourceMapperBase.TableSource>();
+      EvdeFen.Sql.TableInfo ti = StatementHelper.C((EvdeFen.Sql.IDataConnection)b, a, true);
 
       // += static resourceMapping for contactOrgs
       if (CT.Og(a, "ContactOrganizations"))
       {
-        ResourceMapperBase.qw entityMapping = new ResourceMapperBase.qw("Id", "PeopleConnections", "Id");
+        ResourceMapperBase.TableSource entityMapping = new ResourceMapperBase.TableSource("Id", "PeopleConnections", "Id");
         r.Add(entityMapping);
       }
 
       /// += Dynamic mapping for GroupMembers
       else if (CT.Og(ti.GetExtraInfo("other:entity"), "Contacts") && !V.ContainsKey("searchterms"))
       {
-        ResourceMapperBase.qw entityMapping = new ResourceMapperBase.qw("Id", "GroupMembers", "ContactId");
+        ResourceMapperBase.TableSource entityMapping = new ResourceMapperBase.TableSource("Id", "GroupMembers", "ContactId");
         // Single quotes are doubled so the group id stays inside the SQL literal.
         entityMapping.B = "WHERE GroupMembers.Id = '" + CT.OH(ti.GetExtraInfo("groupId"), "").Replace("'", "''") + "'";
 

@@ -2,7 +2,7 @@ using EvdeFen.Sql;
 
 namespace quabera
 { 
-  internal class ResponseErrorListener : QZV
+  internal class ResponseErrorListener : IResponseEndListener
   {
     public ResponseErrorListener()
     {

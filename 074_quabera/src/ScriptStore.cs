@@ -1409,8 +1409,7 @@ namespace quabera
 
 		public bool y(String name)
 		{
-			bool exists = null != I(name);
-			return exists;
+			return null != I(name);
 		}
 
 

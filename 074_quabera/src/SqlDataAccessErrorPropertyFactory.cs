@@ -1,6 +1,6 @@
 namespace quabera
 {
-    internal class SqlDataAccessErrorPropertyFactory : xV {
+    internal class SqlDataAccessErrorPropertyFactory : IMessageTable {
 		private xZY<string, string> m_tm = null;
 
 		protected internal SqlDataAccessErrorPropertyFactory() {
@@ -12,17 +12,17 @@ namespace quabera
         }
 
         public static Tw New(string c, string a, object[] b) {
-        	Tw e = SF.S(Instance, c, a, b);
+        	Tw e = ErrorFactory.S(Instance, c, a, b);
             return e;
         }
 
 	    /// <summary>
-	    /// For the message kind SF.t, swaps in the mapped text for key b when one exists; otherwise
+	    /// For the message kind ErrorFactory.t, swaps in the mapped text for key b when one exists; otherwise
 	    /// b is returned unchanged.
 	    /// </summary>
 	    public string d(string a, string b) {
 	        string r = b;
-	        bool q = a.Equals(SF.t);
+	        bool q = a.Equals(ErrorFactory.t);
 	        if(q) {
 	            string p;
 	            p = m_tm.T(b);

@@ -12,7 +12,7 @@ namespace quabera {
 		/// Keyed by "alias.column" in lower case, or just the column when the criterion names no
 		/// table; rebuilt for each statement while the column key map is made.
 		/// </summary>
-		protected internal xZY<string, QZS> conditionMap = new xZY<string, QZS>();
+		protected internal xZY<string, ColumnFilter> conditionMap = new xZY<string, ColumnFilter>();
 		/// <summary>
 		/// Per-table limit on how many templates Sort keeps, keyed by lower-case table name; a
 		/// table with no entry gets a limit of 1.
@@ -90,7 +90,7 @@ namespace quabera {
 			}
 			private bool HasTargetTable() {
 				bool r = false;
-				QKS<SqlTable> it = tables.m();
+				ListEnumerator<SqlTable> it = tables.m();
 				try {
 					while(it.MoveNext()) {
 						SqlTable qr = it.Current;
@@ -109,7 +109,7 @@ namespace quabera {
 			/// suffix or empty. For WHERE_IN with values a and b the text ends in IN ('a','b').
 			/// </summary>
 			private SqlConditionNode ModifyCriteria() {
-				QKl t = new QKl();
+				TextBuilder t = new TextBuilder();
 				string tableExpr = (CT.jF(alias))
 					? "[" + tableName + "]"
 					: "[" + tableName + "] AS [" + alias + "]";
@@ -135,7 +135,7 @@ namespace quabera {
 				SqlParser model = SqlParser.Parse(uri);
 				// Resolving table aliases makes the extracted criteria refer to the outer
 				// statement's table and not to the throwaway SELECT.
-				model.Normalize(NormalizationOption.BuildNormalizationOption(new string[] { "ResolveTableAlias" }), new xOm(connection));
+				model.Normalize(NormalizationOption.BuildNormalizationOption(new string[] { "ResolveTableAlias" }), new ConnectionMetadata(connection));
 				SqlConditionNode result = model.GetSelect().GetCriteria();
 
 				return result;
@@ -218,14 +218,14 @@ namespace quabera {
 			if(a.GetQuery().GetStatementType() == StatementType.SELECT) {
 				QueryCollector m = new QueryCollector(a.GetQuery());
 				xdd<SqlQueryStatement> queryList = m.Collect();
-				QKS<SqlQueryStatement> iter = queryList.m();
+				ListEnumerator<SqlQueryStatement> iter = queryList.m();
 
 				try {
 					while(iter.MoveNext()) {
 						SqlQueryStatement selectStmt = iter.Current;
 						// Cleared for each statement so equality tests seen in one SELECT do not
 						// count for another.
-						conditionMap = new xZY<string, QZS>();
+						conditionMap = new xZY<string, ColumnFilter>();
 
 						if(selectStmt.GetTable() != null) {
 							MakeInstanceExpr(selectStmt, selectStmt.GetTable().GetName(), selectStmt.GetTable().GetAlias());
@@ -240,7 +240,7 @@ namespace quabera {
 				}
 
 				/* 処理が終わったら、初期化しておく */
-				conditionMap = new xZY<string, QZS>();
+				conditionMap = new xZY<string, ColumnFilter>();
 				thresholdMap = new xZY<string, int>();
 			}
 		}
@@ -260,7 +260,7 @@ namespace quabera {
 				li = Sort(c, d, li);
 				int cnt = 0;
 				xdd<ConditionTemplate> l2 = new xdd<ConditionTemplate>();
-				QKS<ConditionTemplate> iter = li.m();
+				ListEnumerator<ConditionTemplate> iter = li.m();
 				try {
 					while (iter.MoveNext()) {
 						ConditionTemplate o = iter.Current;
@@ -281,7 +281,7 @@ namespace quabera {
 					((IDisposable)iter).Dispose();
 				}
 
-				QKS<ConditionTemplate> ite = l2.m();
+				ListEnumerator<ConditionTemplate> ite = l2.m();
 				try {
 					while (ite.MoveNext()) {
 						ConditionTemplate o = ite.Current;
@@ -322,7 +322,7 @@ namespace quabera {
 
 					if(col != null && val != null && val.Evaluate() != null) {
 						SqlTable t = col.GetTable();
-						QZS h = new QZS();
+						ColumnFilter h = new ColumnFilter();
 						h.Q(col.GetColumnName());
 						h.R(val.Evaluate().GetValueAsString(null));
 						h.T(t);
@@ -361,7 +361,7 @@ namespace quabera {
 		/// </summary>
 		protected internal bool GetFlag(string a, string c) {
 			c = CT.OH(c, "").ToLower();
-			QZS columnToHashTable = conditionMap.T(GetInstanceTemplateKey(a, c));
+			ColumnFilter columnToHashTable = conditionMap.T(GetInstanceTemplateKey(a, c));
 
 			if(columnToHashTable == null) {
 				columnToHashTable = conditionMap.T(c);
@@ -410,7 +410,7 @@ namespace quabera {
 			xdd<ConditionTemplate> r = new xdd<ConditionTemplate>();
 			int cnt = 0;
 			int threshold = thresholdMap.ContainsKey(a.ToLower()) ? thresholdMap.T(a.ToLower()) : 1;
-			QKS<ConditionTemplate> iter = d.m();
+			ListEnumerator<ConditionTemplate> iter = d.m();
 
 			try {
 				while(iter.MoveNext()) {

@@ -21,15 +21,15 @@ namespace quabera {
 		}
 
 		public static IDataAccess CreateDataAccess(IDataConnection a, DataAccessOptions b, IDataAccess c) {
-			// Wrappers are stacked inner to outer: xCJ, xCA, Qxp only for EnhancedQuery, eT, Ne
-			// only when OAuth is configured, then c's type and finally QZN when QZN.W is set.
-			bool auth = (!CT.jF(wxQ.dcx.GetConfigAsString(DbOptions.UseOAuth)));
+			// Wrappers are stacked inner to outer: OperationDataAccess, ResourceMapperDataAccess, EnhancedQueryDataAccess only for EnhancedQuery, EvaluationDataAccess, OAuthDataAccess
+			// only when OAuth is configured, then c's type and finally TracingDataAccess when TracingDataAccess.W is set.
+			bool auth = (!CT.jF(ProviderRegistrations.dcx.GetConfigAsString(DbOptions.UseOAuth)));
 			bool f = (b == DataAccessOptions.EnhancedQuery);
-			IDataAccess impl = new xCJ(a, null);
-			IDataAccess proxy = new xCA(a, impl);
-			IDataAccess fd = (f) ? new Qxp(a, proxy) : proxy;
-			IDataAccess gld = new eT(a, fd);
-			IDataAccess atc = (auth) ? new Ne(a, gld) : gld;
+			IDataAccess impl = new OperationDataAccess(a, null);
+			IDataAccess proxy = new ResourceMapperDataAccess(a, impl);
+			IDataAccess fd = (f) ? new EnhancedQueryDataAccess(a, proxy) : proxy;
+			IDataAccess gld = new EvaluationDataAccess(a, fd);
+			IDataAccess atc = (auth) ? new OAuthDataAccess(a, gld) : gld;
 			
 			IDataAccess dc = atc;
 			if (c != null) {
@@ -39,8 +39,8 @@ namespace quabera {
 				dc = (IDataAccess)Activator.CreateInstance(d, new object[]{a, atc});
 			}
 
-			if (QZN.W) {
-				return new QZN(a, dc);
+			if (TracingDataAccess.W) {
+				return new TracingDataAccess(a, dc);
 			} else {
 				return dc;
 			}
@@ -54,11 +54,11 @@ namespace quabera {
 			try {
                 // Runs the SELECT and returns one property set per row with every column as a
                 // string; null values become "".
-                r = b.Nd().ExecuteQuery(new uB(b, new SQLQuery(SqlParser.Parse(a), 1)), new QueryParameterCollection(), 0);
+                r = b.Nd().ExecuteQuery(new DataStatement(b, new SQLQuery(SqlParser.Parse(a), 1)), new QueryParameterCollection(), 0);
 				try {
 					xdd<QFu> o = new xdd<QFu>();
 					while(r.Next()) {
-						QFu properties = xCu.H();
+						QFu properties = PropertySetFactory.H();
 						ColumnInfo[] columns = r.GetMetadata();
 						for(int i = 0; i < columns.Length; i++) {
 							ColumnInfo c = columns[i];
@@ -77,15 +77,15 @@ namespace quabera {
 			}
 		}
 
-		public static void ListColumns(string a, string b, xdd<QZT> c, ContactsConnection d) {
+		public static void ListColumns(string a, string b, xdd<ColumnDefinition> c, ContactsConnection d) {
 			ListColumns(a, b, c, d, false);
 		}
 
-		public static void SetColumnProperties(xdd<QZT> a, QOO b) {
-			QKS<QZT> i = a.m();
+		public static void SetColumnProperties(xdd<ColumnDefinition> a, OperationContext b) {
+			ListEnumerator<ColumnDefinition> i = a.m();
 			try {
 				while(i.MoveNext()) {
-					QZT c = i.Current;
+					ColumnDefinition c = i.Current;
 					SetColumnProperties(c, b);
 				}
 			} finally {
@@ -93,7 +93,7 @@ namespace quabera {
 			}
 		}
 
-		public static void SetColumnProperties(QZT a, QOO b) {
+		public static void SetColumnProperties(ColumnDefinition a, OperationContext b) {
             ContactsConnection conn = (ContactsConnection)b.ME("connection");
 			b.ri("TableName", a.D());
 			b.ri("BaseCatalogName", CT.OH(a.B(), conn.GetCatalogName()));
@@ -119,7 +119,7 @@ namespace quabera {
 			if(a.IY() > -1) {
 				b.ri("ColumnSize", "" + a.IY());
 			}
-			QKB enu = a.Ia().H();
+			KeyIterator enu = a.Ia().H();
 			while(enu.gE()) {
 				string key = (string)enu.ga();
 				b.ri(key, (string)a.Ia().T(key));
@@ -134,10 +134,10 @@ namespace quabera {
 		private static void ListColumns(string a, string b, IList c, ContactsConnection d, bool e) {
 			if(!CT.jF(b)) {
 				try {
-					ux o = new ux(d, null);
+					TableScriptReader o = new TableScriptReader(d, null);
 					xdd<QFu> dataList = o.G(o.C(b));
 
-					QKS<QFu> enumerator = dataList.m();
+					ListEnumerator<QFu> enumerator = dataList.m();
 					try {
 						while (enumerator.MoveNext()) {
 							QFu l = enumerator.Current;
@@ -145,7 +145,7 @@ namespace quabera {
 							// Only metadata entries of type data or input become columns; any
 							// failure is raised to the caller.
 							if(p != null && (QKV.o(p, "data") || QKV.o(p, "input"))) {
-	                            QZT.qc r = new QZT.qc()
+	                            ColumnDefinition.ColumnBuilder r = new ColumnDefinition.ColumnBuilder()
 									.j(l.Mp("info:name"))
 									.H(a)
 									.R(d.GetSchemaName())
@@ -167,7 +167,7 @@ namespace quabera {
 									.vS(CT.OH(l.Mp("info:precision"), ""))
 									.vk(CT.OH(l.Mp("info:scale"), ""))
 									;
-								QKl values = new QKl();
+								TextBuilder values = new TextBuilder();
 								int i = 0;
 								int t = l.MF("info:value");
 								while(i < t) {

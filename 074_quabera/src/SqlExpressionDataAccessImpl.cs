@@ -2,9 +2,9 @@ using System;
 using EvdeFen.Sql;
 
 namespace quabera { 
-	internal abstract class SqlExpressionDataAccessImpl : eJ {
-		protected internal QZQ expression;
-		protected internal GO metaData;
+	internal abstract class SqlExpressionDataAccessImpl : QueryEvaluationBase {
+		protected internal IRequestCapabilities expression;
+		protected internal TableColumns metaData;
 		protected internal Exception error;
 
 		/// <summary>
@@ -25,7 +25,7 @@ namespace quabera {
 			}
 		}
 
-		protected internal virtual QZQ CreateExpression(GO b, SqlStatement c) {
+		protected internal virtual IRequestCapabilities CreateExpression(TableColumns b, SqlStatement c) {
 			return null;
 		}
 
@@ -34,7 +34,7 @@ namespace quabera {
 				// Only plain tables get an expression; for a subquery source the base checks
 				// apply. Failures here are ignored, which leaves the base checks in place.
 				if (b.GetTable().GetQuery() == null) {
-					metaData = Ae.H(G, b.GetTable());
+					metaData = StatementHelper.H(G, b.GetTable());
 					expression = CreateExpression(metaData, b);
 				}
 			} catch (Exception) {}
@@ -91,10 +91,10 @@ namespace quabera {
 		}
 
 		private void RegisterOperations(OperationRank b) {
-			QKS<QZG> iter = expression.ir().m();
+			ListEnumerator<UnsupportedOperation> iter = expression.ir().m();
 			try {
 				while(iter.MoveNext()) {
-					QZG o = iter.Current;
+					UnsupportedOperation o = iter.Current;
 					if(o.u == b) {
 						if(T() != null && T().ContainsKey(o.C)) {
 							// A criterion already registered is replaced by its right-hand side

@@ -1,14 +1,14 @@
 using EvdeFen.Sql;
 
 namespace quabera {
-	internal class StatementExecutor : Ju {
+	internal class StatementExecutor : ICommand {
 		public string bO() {
 			return null;
 		}
 
-		public void bt(QOO properties) {
-            QZJ m = new QZJ(properties);
-			IOperationFactory sf = wxQ.C();
+		public void bt(OperationContext properties) {
+            StatementFlags m = new StatementFlags(properties);
+			IOperationFactory sf = ProviderRegistrations.C();
 			IStatementHandler dsi = sf.xK(m.H(), m.B(), m);
 			if(dsi.iE(m)) {
 				ExecuteIterator(m, dsi);
@@ -22,19 +22,19 @@ namespace quabera {
 		/// reuse it and pass data only when a.u() is non-empty. On Tw it is removed so the next
 		/// call builds a fresh one.
 		/// </summary>
-		private void ExecuteIterator(QZJ a, IStatementHandler b) {
-			Zm connection = Ae.Xe(a.j());
-			xCp ic = (xCp)connection.JM("iterator");
+		private void ExecuteIterator(StatementFlags a, IStatementHandler b) {
+			ConnectionObjectStore connection = StatementHelper.Xe(a.j());
+			IteratorHolder ic = (IteratorHolder)connection.JM("iterator");
 			bool b1 = (ic == null);
 
             //初回のみの処理
 			if (b1) {
-				ic = new xCp();
+				ic = new IteratorHolder();
 				ic.W = a.j().rq(new StatementCommand(b), a.j().MM());
 				// Timeout comes from the "Timeout" property with a default of 120.
 				ic.W.gx(5);
 				ic.W.gJ(a.H().lc("Timeout", 120));
-				Ae.Xe(a.j()).xE("iterator", ic);
+				StatementHelper.Xe(a.j()).xE("iterator", ic);
 			}
 
 			if (b1 || CT.jF(a.u()) == false) {
@@ -47,7 +47,7 @@ namespace quabera {
 			}
 		}
 
-		public sealed class StatementCommand : Ju {
+		public sealed class StatementCommand : ICommand {
 			private IStatementHandler statement;
 
 			public StatementCommand(IStatementHandler a) {
@@ -58,8 +58,8 @@ namespace quabera {
 				return null;
 			}
 
-			public void bt(QOO properties) {
-				QZJ m = new QZJ(properties);
+			public void bt(OperationContext properties) {
+				StatementFlags m = new StatementFlags(properties);
 				statement.xF(m.H(), m.B(), m);
 			}
 		}

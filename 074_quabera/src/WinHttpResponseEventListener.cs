@@ -1,25 +1,25 @@
 using System;
 
 namespace quabera {
-	internal class WinHttpResponseEventListener : xT, xR, TY {
-		protected internal xi request;
+	internal class WinHttpResponseEventListener : IResponseDataReceiver, IResponseStatusReceiver, ITextReceiver {
+		protected internal WebRequestSender request;
 		protected internal ServiceRequest connection;
-		protected internal Qp handler;
-		protected internal QZV responseEvent;
-		private Cx decoder;
+		protected internal IResponseTextReceiver handler;
+		protected internal IResponseEndListener responseEvent;
+		private CharsetDecoder decoder;
 		protected internal Exception error = null;
-        protected internal Sd buffer = new Sd();
+        protected internal ByteBuffer buffer = new ByteBuffer();
 		/// <summary>
 		/// Only about the first 1024 bytes of the body are kept in buffer for the response event;
 		/// the decoder still receives all bytes.
 		/// </summary>
 		private int maxBufferSize = 1024;
 
-		public WinHttpResponseEventListener(ServiceRequest a, Qp q) {
+		public WinHttpResponseEventListener(ServiceRequest a, IResponseTextReceiver q) {
 			connection = a;
-			request = new xi(a);
+			request = new WebRequestSender(a);
 			request.k(this);
-			decoder = new Cx(a.p(), this);
+			decoder = new CharsetDecoder(a.p(), this);
 			handler = q;
 		}
 
@@ -79,7 +79,7 @@ namespace quabera {
 			request.v(a);
 		}
 
-		public void SetResponseEvent(QZV a) {
+		public void SetResponseEvent(IResponseEndListener a) {
 			responseEvent = a;
 		}
 
@@ -115,7 +115,7 @@ namespace quabera {
 						charset = "shift_jis";
 					}
 					try {
-						decoder = new Cx(charset, this);
+						decoder = new CharsetDecoder(charset, this);
 					} catch (Exception) {
 					}
 				}
