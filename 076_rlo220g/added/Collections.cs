@@ -25,15 +25,15 @@ namespace rlo220g {
 			}
 		}
 
-		public jra<T> x() {
-			return new jra<T>(GetEnumerator());
+		public ListWalker<T> x() {
+			return new ListWalker<T>(GetEnumerator());
 		}
 	}
 
 	/// <summary>
 	/// A list of rows (the engine's list): k is the count, S reads an item, W is the last item.
 	/// </summary>
-	internal class jrS<T> : ItemList<T> {
+	internal class RowList<T> : ItemList<T> {
 		public int k() {
 			return Count();
 		}
@@ -50,16 +50,16 @@ namespace rlo220g {
 	/// <summary>
 	/// An untyped list (spreadsheet ids or file rows).
 	/// </summary>
-	internal class jrl : ItemList<object> {
+	internal class ObjectList : ItemList<object> {
 	}
 
 	/// <summary>
 	/// Walks a PIQ; the callers dispose it.
 	/// </summary>
-	internal sealed class jra<T> : global::System.IDisposable {
+	internal sealed class ListWalker<T> : global::System.IDisposable {
 		private readonly IEnumerator<T> items;
 
-		public jra(IEnumerator<T> items) {
+		public ListWalker(IEnumerator<T> items) {
 			this.items = items;
 		}
 
@@ -79,10 +79,10 @@ namespace rlo220g {
 	/// <summary>
 	/// Walks the keys of a map (a copy taken when it starts): tV moves on, tt reads the key.
 	/// </summary>
-	internal sealed class jrE {
+	internal sealed class KeyWalker {
 		private readonly IEnumerator keys;
 
-		public jrE(ICollection keys) {
+		public KeyWalker(ICollection keys) {
 			this.keys = new ArrayList(keys).GetEnumerator();
 		}
 
@@ -112,8 +112,8 @@ namespace rlo220g {
 			return Count;
 		}
 
-		public jrE v() {
-			return new jrE(Keys);
+		public KeyWalker v() {
+			return new KeyWalker(Keys);
 		}
 	}
 
@@ -121,7 +121,7 @@ namespace rlo220g {
 	/// An untyped map (the engine's map over objects): U puts, E reads, o walks the
 	/// keys, A is the count, Contains looks for a value.
 	/// </summary>
-	internal class jrn : KeyValueMap<string, object> {
+	internal class ObjectMap : KeyValueMap<string, object> {
 		public void U(string key, object value) {
 			Put(key, value);
 		}
@@ -130,8 +130,8 @@ namespace rlo220g {
 			return Get(key);
 		}
 
-		public jrE o() {
-			return new jrE(Keys);
+		public KeyWalker o() {
+			return new KeyWalker(Keys);
 		}
 
 		public int A() {

@@ -20,14 +20,14 @@ namespace rlo220g {
 			{ "googlesheetsadoListSheets", typeof(ListSpreadsheetsOperation) },
 			{ "googlesheetsadoSelect", typeof(SheetSelectOperation) },
 			{ "googlesheetsadoInsert", typeof(InsertOperation) },
-			{ "googlesheetsadoDelete", typeof(YPF) },
+			{ "googlesheetsadoDelete", typeof(DeleteOperation) },
 			{ "googlesheetsadoTestConnection", typeof(TestConnectionOperation) },
-			{ "googlesheetsadoExecuteOperation", typeof(Yjj) }
+			{ "googlesheetsadoExecuteOperation", typeof(ExecuteOperation) }
 		};
 
 		private readonly KeyValueMap<string, string> properties = new KeyValueMap<string, string>(StringComparer.OrdinalIgnoreCase);
 		private readonly KeyValueMap<string, ColumnInfo[]> columns = new KeyValueMap<string, ColumnInfo[]>(StringComparer.OrdinalIgnoreCase);
-		private readonly nP store;
+		private readonly OtherTableRows store;
 		private List<TableInfo> tables;
 
 		public GoogleSheetsConnection(string connectionString) {
@@ -36,14 +36,14 @@ namespace rlo220g {
 			foreach(string name in builder.Keys) {
 				properties.Put(name, Convert.ToString(builder[name]));
 			}
-			store = new nP(this);
+			store = new OtherTableRows(this);
 		}
 
 		/// <summary>
 		/// Runs an operation the scripts name with the connection's properties and the input values (the statement and
 		/// the state store are handed to it); the rows it writes are in the returned context.
 		/// </summary>
-		internal jlb Run(string operation, jcx input, SqlParser query, Zg state) {
+		internal jlb Run(string operation, jcx input, SqlParser query, StateStore state) {
 			Type type;
 			if(!Operations.TryGetValue(operation ?? "", out type)) {
 				throw new Tn("500", "The operation [" + operation + "] is not supported.");
@@ -58,8 +58,8 @@ namespace rlo220g {
 			jlb context = new jlb(settings);
 			context.qO("connection", this);
 			context.qO("query", query);
-			context.qO("StateStore", state ?? new Zg());
-			((aI)Activator.CreateInstance(type)).fp(context);
+			context.qO("StateStore", state ?? new StateStore());
+			((IOperation)Activator.CreateInstance(type)).fp(context);
 			return context;
 		}
 
@@ -137,10 +137,10 @@ namespace rlo220g {
 			} else {
 				jcx input = new jcx();
 				input.qK("TableName", table);
-				jrS<jcx> rows = Run("googlesheetsadoListColumns", input, null, null).Rows;
+				RowList<jcx> rows = Run("googlesheetsadoListColumns", input, null, null).Rows;
 				TableInfo info = GetTables(null, null, table.Contains("#") ? table.Substring(0, table.LastIndexOf('#')) : table)[0];
 				string range = table.Contains("#") ? table.Substring(table.LastIndexOf('#') + 1) : info.GetExtraInfo("other:Range");
-				string headerRow = wf("Header", true) ? (xa.hw(range) ? "1" : new Yjn(range).d().ToString()) : "0";
+				string headerRow = wf("Header", true) ? (xa.hw(range) ? "1" : new A1Range(range).d().ToString()) : "0";
 				List<ColumnInfo> list = new List<ColumnInfo>();
 				list.Add(new ColumnInfo(0, Catalog, Catalog, info.GetTableName(), "Id", 11, 0, 0, 0, false, false, false, false, true, true, false, null, null, new List<string> { "other:headerindex", headerRow }));
 				foreach(jcx row in rows) {
@@ -182,7 +182,7 @@ namespace rlo220g {
 		}
 
 		/// <summary>The rows of other tables for the statements that read them.</summary>
-		public nP pu() {
+		public OtherTableRows pu() {
 			return store;
 		}
 
@@ -191,7 +191,7 @@ namespace rlo220g {
 		}
 
 		/// <summary>
-		/// Checks that the connection lets an operation of a kind (insert, update, delete; kc.f for local files) run:
+		/// Checks that the connection lets an operation of a kind (insert, update, delete; OperationKinds.f for local files) run:
 		/// no property of this connection limits them.
 		/// </summary>
 		public void k(string kind, string operation) {
@@ -199,26 +199,26 @@ namespace rlo220g {
 	}
 
 	/// <summary>The kinds of operations GoogleSheetsConnection.k checks: f, one that reads or writes a local file.</summary>
-	internal static class kc {
+	internal static class OperationKinds {
 		public const string f = "file";
 	}
 
 	/// <summary>
 	/// The rows of other tables for a statement: U gives a table's rows (read when they are first asked for), j and F
 	/// the rows given with a statement for a table (none are given through this connection), Results the rows a
-	/// statement wrote from another table's rows (OE.l).
+	/// statement wrote from another table's rows (StatementHelper.l).
 	/// </summary>
-	internal sealed class nP {
+	internal sealed class OtherTableRows {
 		private readonly GoogleSheetsConnection connection;
 
-		public nP(GoogleSheetsConnection connection) {
+		public OtherTableRows(GoogleSheetsConnection connection) {
 			this.connection = connection;
 		}
 
-		public jrS<jcx> Results;
+		public RowList<jcx> Results;
 
-		public OD U(SqlTable table) {
-			return new OD(connection, table.GetName());
+		public SourceTableRows U(SqlTable table) {
+			return new SourceTableRows(connection, table.GetName());
 		}
 
 		public bool j(string table) {

@@ -59,11 +59,11 @@ namespace rlo220g {
 				return Exec(query);
 			}
 			string method = type == StatementType.INSERT ? "POST" : type == StatementType.UPDATE ? "MERGE" : type == StatementType.DELETE ? "DELETE" : null;
-			jrS<jcx> rows = new jrS<jcx>();
+			RowList<jcx> rows = new RowList<jcx>();
 			int affected = 0;
 			foreach(SqlParser each in type == StatementType.DELETE && query.GetStatement().GetCriteria() != null && !Scripts.Tables().Exists(name => xa.wp(name, query.GetStatement().GetTableName())) ? Deletes(query) : new List<SqlParser> { query }) {
 				jlb context = Run(connection, each, method, null, null);
-				jrS<jcx> done = connection.pu().Results ?? context.Rows;
+				RowList<jcx> done = connection.pu().Results ?? context.Rows;
 				connection.pu().Results = null;
 				foreach(jcx row in done) {
 					rows.Add(row);
@@ -74,14 +74,14 @@ namespace rlo220g {
 		}
 
 		/// <summary>The rows of a SELECT: each statement SpreadsheetQuerySplitter splits it into (or itself) read page by page (the row filter applies the rest).</summary>
-		internal static jrS<jcx> Select(GoogleSheetsConnection connection, SqlParser query) {
-			jrS<jcx> rows = new jrS<jcx>();
+		internal static RowList<jcx> Select(GoogleSheetsConnection connection, SqlParser query) {
+			RowList<jcx> rows = new RowList<jcx>();
 			SQLQuery[] parts = new SpreadsheetQuerySplitter().pL(connection, new SQLQuery(query, 0)) ?? new SQLQuery[] { new SQLQuery(query, 0) };
 			foreach(SQLQuery part in parts) {
-				Zg state = new Zg();
+				StateStore state = new StateStore();
 				jcx input = new jcx();
 				while(true) {
-					jrS<jcx> page = Run(connection, part.GetQuery(), "GET", input, state).Rows;
+					RowList<jcx> page = Run(connection, part.GetQuery(), "GET", input, state).Rows;
 					foreach(jcx row in page) {
 						rows.Add(row);
 					}
@@ -103,7 +103,7 @@ namespace rlo220g {
 		}
 
 		/// <summary>The rows as values of the table's columns, each read as its column's type (a value the row lacks, or an empty cell, is NULL).</summary>
-		private static List<object[]> Typed(ColumnInfo[] table, jrS<jcx> rows) {
+		private static List<object[]> Typed(ColumnInfo[] table, RowList<jcx> rows) {
 			List<object[]> typed = new List<object[]>();
 			foreach(jcx row in rows) {
 				typed.Add(Array.ConvertAll(table, column => RowFilter.Typed(xa.hw(row.yG(column.GetColumnName())) ? null : row.yG(column.GetColumnName()), column.GetDataType())));
@@ -137,7 +137,7 @@ namespace rlo220g {
 		}
 
 		/// <summary>Runs the operation the table's script names for the method.</summary>
-		private static jlb Run(GoogleSheetsConnection connection, SqlParser query, string method, jcx input, Zg state) {
+		private static jlb Run(GoogleSheetsConnection connection, SqlParser query, string method, jcx input, StateStore state) {
 			string table = query.GetStatement().GetTableName();
 			bool script = Scripts.Tables().Exists(name => xa.wp(name, table));
 			jcx settings = new jcx();
@@ -164,12 +164,12 @@ namespace rlo220g {
 			}
 			Scripts.Defaults(key, settings);
 			string operation = Scripts.Operation(key, "GET", settings);
-			jrS<jcx> rows = connection.Run(operation, settings, null, null).Rows;
+			RowList<jcx> rows = connection.Run(operation, settings, null, null).Rows;
 			return new RowsResultSet(Columns(rows), rows, rows.k());
 		}
 
 		/// <summary>The columns of result rows: every name they have, in order.</summary>
-		private static ColumnInfo[] Columns(jrS<jcx> rows) {
+		private static ColumnInfo[] Columns(RowList<jcx> rows) {
 			List<ColumnInfo> columns = new List<ColumnInfo>();
 			foreach(jcx row in rows) {
 				foreach(string name in row.yz()) {
@@ -228,11 +228,11 @@ namespace rlo220g {
 	/// <summary>Rows as a result set: each column's value is the row's value under the column's alias or name.</summary>
 	internal sealed class RowsResultSet : IResultSet {
 		private readonly ColumnInfo[] columns;
-		private readonly jrS<jcx> rows;
+		private readonly RowList<jcx> rows;
 		private readonly int rowsAffected;
 		private int position = -1;
 
-		public RowsResultSet(ColumnInfo[] columns, jrS<jcx> rows, int rowsAffected) {
+		public RowsResultSet(ColumnInfo[] columns, RowList<jcx> rows, int rowsAffected) {
 			this.columns = columns;
 			this.rows = rows;
 			this.rowsAffected = rowsAffected;

@@ -15,7 +15,7 @@ namespace rlo220g {
 		public const string Sheets = "https://sheets.googleapis.com/v4/spreadsheets/";
 
 		public static jcx[] Send(jlb context, string method, string url, string body, string rowPath) {
-			return context.qX(new jZl(), Settings(context, method, url, body, rowPath));
+			return context.qX(new JsonRequestOperation(), Settings(context, method, url, body, rowPath));
 		}
 
 		/// <summary>The settings of a request: the address (with the API key), method, body and row path, the token and the error paths.</summary>
@@ -46,11 +46,11 @@ namespace rlo220g {
 		}
 
 		/// <summary>Writes the settings that are given into a JSON body, each under its path (name, path, kind, ...).</summary>
-		public static void Body(YT body, jcx settings, params object[] fields) {
+		public static void Body(JsonBody body, jcx settings, params object[] fields) {
 			for(int i = 0; i + 2 < fields.Length; i += 3) {
 				string value = settings.yG((string)fields[i]);
 				if(!xa.hw(value)) {
-					body.F((string)fields[i + 1], value, (ju)fields[i + 2]);
+					body.F((string)fields[i + 1], value, (JsonValueKind)fields[i + 2]);
 				}
 			}
 		}
@@ -61,7 +61,7 @@ namespace rlo220g {
 	/// limit (or PageSize), TeamDriveId and TeamDriveSupport. Each file is a row of its fields, with ParentIds,
 	/// OwnerName, OwnerEmail, Viewed and TeamDriveId as the part's tables name them, and the NextPageToken of its page.
 	/// </summary>
-	internal class YxD : aI {
+	internal class DriveSearchOperation : IOperation {
 		public void fp(jlb context) {
 			string fields = xa.wO(context.ya("columnFilters"), "*");
 			string url = Google.Drive + "files?q=" + xa.hh(context.ya("query")) + "&fields=" + xa.hh(fields == "*" ? "*" : "nextPageToken,files(" + fields + ")")
@@ -77,7 +77,7 @@ namespace rlo220g {
 			jcx settings = Google.Settings(context, "GET", url, null, "/json/files");
 			settings.qK("elementpath#", "json/nextPageToken");
 			settings.qK("elementname#", "NextPageToken");
-			jZl reader = new jZl();
+			JsonRequestOperation reader = new JsonRequestOperation();
 			reader.C(new FileNames());
 			context.nJ(reader, settings);
 		}
@@ -87,7 +87,7 @@ namespace rlo220g {
 		}
 
 		/// <summary>Gives a file's values the names of the part's tables.</summary>
-		private sealed class FileNames : Ymg {
+		private sealed class FileNames : RowStep {
 			public override void VM(jcx row) {
 				row.qK("ParentIds", row.yG("parents"));
 				row.qK("Viewed", row.yG("viewedByMe"));
@@ -96,8 +96,8 @@ namespace rlo220g {
 				if(!xa.hw(owners) && owners.StartsWith("[")) {
 					JArray list = JArray.Parse(owners);
 					if(list.Count > 0) {
-						row.qK("OwnerName", jZl.Text(list[0]["displayName"]));
-						row.qK("OwnerEmail", jZl.Text(list[0]["emailAddress"]));
+						row.qK("OwnerName", JsonRequestOperation.Text(list[0]["displayName"]));
+						row.qK("OwnerEmail", JsonRequestOperation.Text(list[0]["emailAddress"]));
 					}
 				}
 			}
@@ -105,7 +105,7 @@ namespace rlo220g {
 	}
 
 	/// <summary>Lists the shared drives (drives.list): a row (id, name) each.</summary>
-	internal class YxZ : aI {
+	internal class ListDrivesOperation : IOperation {
 		public void fp(jlb context) {
 			foreach(jcx row in Google.Send(context, "GET", Google.Drive + "drives?pageSize=100", null, "/json/drives")) {
 				context.Push(row);
@@ -118,15 +118,15 @@ namespace rlo220g {
 	}
 
 	/// <summary>CreateSpreadsheet: a Drive file of the spreadsheet type (Title, Description, Starred, Parents); gives its Id.</summary>
-	internal class YxF : aI {
+	internal class CreateSpreadsheetOperation : IOperation {
 		public void fp(jlb context) {
-			YT body = new YT();
-			body.F("/json/mimeType", "application/vnd.google-apps.spreadsheet", ju.String);
-			Google.Body(body, context.yL(), "Title", "/json/name", ju.String, "Description", "/json/description", ju.String, "Starred", "/json/starred", ju.Boolean);
+			JsonBody body = new JsonBody();
+			body.F("/json/mimeType", "application/vnd.google-apps.spreadsheet", JsonValueKind.String);
+			Google.Body(body, context.yL(), "Title", "/json/name", JsonValueKind.String, "Description", "/json/description", JsonValueKind.String, "Starred", "/json/starred", JsonValueKind.Boolean);
 			if(!xa.hw(context.ya("Parents"))) {
 				string[] parents = xa.hS(context.ya("Parents"), ",");
 				for(int i = 0; i < parents.Length; i++) {
-					body.F("/json/parents[" + i + "]", parents[i].Trim(), ju.String);
+					body.F("/json/parents[" + i + "]", parents[i].Trim(), JsonValueKind.String);
 				}
 			}
 			jcx[] file = Google.Send(context, "POST", Google.Drive + "files?supportsAllDrives=true", body.ToString(), null);
@@ -139,7 +139,7 @@ namespace rlo220g {
 	}
 
 	/// <summary>DeleteSpreadsheet: deletes the Drive file of the Id.</summary>
-	internal class Yxk : aI {
+	internal class DeleteSpreadsheetOperation : IOperation {
 		public void fp(jlb context) {
 			Google.Send(context, "DELETE", Google.Drive + "files/" + xa.hh(context.ya("Id")) + "?supportsAllDrives=true", null, null);
 			Google.Write(context);
@@ -154,7 +154,7 @@ namespace rlo220g {
 	/// DownloadDocument: the file of the Id, exported in FileFormat (a MIME type) when one is given; written to
 	/// LocalFile (an existing file only with Overwrite) or given as FileData (BASE64 by default, or NONE).
 	/// </summary>
-	internal class Yxb : aI {
+	internal class DownloadDocumentOperation : IOperation {
 		public void fp(jlb context) {
 			string url = Google.Drive + "files/" + xa.hh(context.ya("Id")) + (xa.hw(context.ya("FileFormat")) ? "?alt=media" : "/export?mimeType=" + xa.hh(context.ya("FileFormat")));
 			byte[] data = Download.Get(context, url);
@@ -200,7 +200,7 @@ namespace rlo220g {
 	/// UploadDocument: a new Drive file (Name, Description, Starred, ParentIds, MIMEType) with the content of
 	/// LocalFile or FileData (BASE64 or NONE), sent as a multipart upload; gives its Id.
 	/// </summary>
-	internal class YIT : aI {
+	internal class UploadDocumentOperation : IOperation {
 		public void fp(jlb context) {
 			Google.Write(context, "Id", Upload.Send(context, "POST", Google.Drive.Replace("/drive/", "/upload/drive/") + "files?uploadType=multipart&supportsAllDrives=true", true));
 		}
@@ -211,7 +211,7 @@ namespace rlo220g {
 	}
 
 	/// <summary>UploadDocument with an Id: changes that file's metadata, and its content when LocalFile or FileData is given.</summary>
-	internal class YIY : aI {
+	internal class UpdateDocumentOperation : IOperation {
 		public void fp(jlb context) {
 			bool content = !xa.hw(context.ya("LocalFile")) || !xa.hw(context.ya("FileData"));
 			string file = "files/" + xa.hh(context.ya("Id")) + "?supportsAllDrives=true";
@@ -226,12 +226,12 @@ namespace rlo220g {
 	/// <summary>The metadata (and content) of an upload, as JSON or as a multipart/related body.</summary>
 	internal static class Upload {
 		public static string Send(jlb context, string method, string url, bool created) {
-			YT metadata = new YT();
-			Google.Body(metadata, context.yL(), "Name", "/json/name", ju.String, "Description", "/json/description", ju.String, "Starred", "/json/starred", ju.Boolean, "MIMEType", "/json/mimeType", ju.String);
+			JsonBody metadata = new JsonBody();
+			Google.Body(metadata, context.yL(), "Name", "/json/name", JsonValueKind.String, "Description", "/json/description", JsonValueKind.String, "Starred", "/json/starred", JsonValueKind.Boolean, "MIMEType", "/json/mimeType", JsonValueKind.String);
 			if(created && !xa.hw(context.ya("ParentIds"))) {
 				string[] parents = xa.hS(context.ya("ParentIds"), ",");
 				for(int i = 0; i < parents.Length; i++) {
-					metadata.F("/json/parents[" + i + "]", parents[i].Trim(), ju.String);
+					metadata.F("/json/parents[" + i + "]", parents[i].Trim(), JsonValueKind.String);
 				}
 			}
 			string localFile = context.ya("LocalFile");
@@ -245,7 +245,7 @@ namespace rlo220g {
 				+ "\r\nContent-Type: " + xa.wO(context.ya("MIMEType"), "application/octet-stream") + "\r\nContent-Transfer-Encoding: base64\r\n\r\n" + Convert.ToBase64String(data) + "\r\n--" + boundary + "--";
 			jcx settings = Google.Settings(context, method, url, body, null);
 			settings.qK("contenttype", "multipart/related; boundary=" + boundary);
-			return context.qX(new jZl(), settings)[0].yG("id");
+			return context.qX(new JsonRequestOperation(), settings)[0].yG("id");
 		}
 	}
 }

@@ -48,7 +48,7 @@ namespace rlo220g {
 	}
 
 	/// <summary>Errors with a message that takes arguments ({0}...); a message given no arguments stays as it is.</summary>
-	internal static class YjV {
+	internal static class ErrorBuilder {
 		public static Tn k(string code, string message, params object[] args) {
 			return new Tn(code, I(message, args));
 		}
@@ -59,28 +59,28 @@ namespace rlo220g {
 	}
 
 	/// <summary>An error about the statement (an unknown column).</summary>
-	internal static class kh {
+	internal static class StatementErrors {
 		public static Tn Y(string code, string message, params object[] args) {
-			return YjV.k(code, message, args);
+			return ErrorBuilder.k(code, message, args);
 		}
 	}
 
 	/// <summary>An error about the rows of a statement (a required column missing).</summary>
-	internal static class jZc {
+	internal static class RowErrors {
 		public static Tn C(string code, string message, string[] args) {
-			return YjV.k(code, message, (object[])args);
+			return ErrorBuilder.k(code, message, (object[])args);
 		}
 	}
 
 	/// <summary>An error of an operation, in its category.</summary>
-	internal static class YWm {
+	internal static class OperationErrors {
 		public static Tn Y(string category, string message, object[] args) {
-			return YjV.k(category, message, args);
+			return ErrorBuilder.k(category, message, args);
 		}
 	}
 
 	/// <summary>The error behind another: k unwraps the wrappers of a call made through reflection or a task.</summary>
-	internal static class jVD {
+	internal static class ErrorUnwrapper {
 		public static Exception k(Exception error) {
 			while((error is System.Reflection.TargetInvocationException || error is AggregateException) && error.InnerException != null) {
 				error = error.InnerException;
@@ -89,8 +89,8 @@ namespace rlo220g {
 		}
 	}
 
-	/// <summary>Translates a message for a language (YPT).</summary>
-	internal interface Pr {
+	/// <summary>Translates a message for a language (MessageTranslator).</summary>
+	internal interface IMessageTranslator {
 		string Op(string language, string message);
 	}
 }
@@ -102,15 +102,15 @@ namespace EvdeFen.Sql.Platform {
 	/// Messages in the language of the current culture: C translates and formats a message, W makes an error of it;
 	/// atr is the language the part has translations for (Japanese).
 	/// </summary>
-	internal static class WD {
+	internal static class LocalizedMessages {
 		public const string atr = "ja";
 
-		public static string C(Pr translator, string message, object[] args) {
+		public static string C(IMessageTranslator translator, string message, object[] args) {
 			string language = global::System.Globalization.CultureInfo.CurrentUICulture.TwoLetterISOLanguageName;
-			return YjV.I(translator.Op(language, message), args);
+			return ErrorBuilder.I(translator.Op(language, message), args);
 		}
 
-		public static Tn W(Pr translator, string category, string message, object[] args) {
+		public static Tn W(IMessageTranslator translator, string category, string message, object[] args) {
 			return new Tn(category, C(translator, message, args));
 		}
 	}

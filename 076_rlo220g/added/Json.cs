@@ -10,8 +10,8 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
 namespace rlo220g {
-	/// <summary>The kinds a value of a JSON request body is written as (YT.F).</summary>
-	internal enum ju {
+	/// <summary>The kinds a value of a JSON request body is written as (JsonBody.F).</summary>
+	internal enum JsonValueKind {
 		String = 1,
 		Number = 2,
 		Boolean = 3
@@ -19,8 +19,8 @@ namespace rlo220g {
 
 	/// <summary>The value kinds by the names the part writes: ajv a string, T a number.</summary>
 	internal static class jQ<TKind> {
-		public const ju ajv = ju.String;
-		public const ju T = ju.Number;
+		public const JsonValueKind ajv = JsonValueKind.String;
+		public const JsonValueKind T = JsonValueKind.Number;
 	}
 
 	/// <summary>
@@ -28,11 +28,11 @@ namespace rlo220g {
 	/// (the leading "json" is the document, "name[n]" an array item, "values[0][3]" an item of an item).
 	/// ToString() is the document.
 	/// </summary>
-	internal class YT {
+	internal class JsonBody {
 		private static readonly Regex Segment = new Regex(@"^([^\[]*)((?:\[\d+\])*)$");
 		private readonly JObject root = new JObject();
 
-		public void F(string path, string value, ju kind) {
+		public void F(string path, string value, JsonValueKind kind) {
 			List<string> segments = new List<string>(path.Split(new char[] { '/' }, StringSplitOptions.RemoveEmptyEntries));
 			if(segments.Count > 0 && segments[0] == "json") {
 				segments.RemoveAt(0);
@@ -70,15 +70,15 @@ namespace rlo220g {
 			}
 		}
 
-		private static JToken Value(string value, ju kind) {
+		private static JToken Value(string value, JsonValueKind kind) {
 			double number;
 			if(value == null) {
 				return JValue.CreateNull();
 			}
-			if(kind == ju.Boolean) {
+			if(kind == JsonValueKind.Boolean) {
 				return new JValue(xa.wF(value, false));
 			}
-			if(kind == ju.Number && double.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out number)) {
+			if(kind == JsonValueKind.Number && double.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out number)) {
 				return JToken.Parse(value.Trim());
 			}
 			return new JValue(value);
@@ -90,10 +90,10 @@ namespace rlo220g {
 	}
 
 	/// <summary>
-	/// A step of a reader's rows (jZl.C): Vb starts it for a request, VM sees (and may change) each row, cp tells
+	/// A step of a reader's rows (JsonRequestOperation.C): Vb starts it for a request, VM sees (and may change) each row, cp tells
 	/// whether the row just seen is held back, End may push rows of its own when the rows are done.
 	/// </summary>
-	internal class Ymg {
+	internal class RowStep {
 		public virtual void Vb(jlb context) {
 		}
 
@@ -109,7 +109,7 @@ namespace rlo220g {
 	}
 
 	/// <summary>A step that marks rows (F, set by VG): a marked row is an empty one, held back unless ShowEmptyRows is true.</summary>
-	internal class Ymn : Ymg {
+	internal class EmptyRowStep : RowStep {
 		protected internal bool F;
 		private bool showEmptyRows;
 
@@ -140,10 +140,10 @@ namespace rlo220g {
 	/// a row of its values (a nested object's as "name.inner"; an array of values as one value, the values joined
 	/// with commas; another array as its JSON text). Each row goes through the steps (C) before it is pushed.
 	/// </summary>
-	internal class jZl : aI {
-		private readonly List<Ymg> steps = new List<Ymg>();
+	internal class JsonRequestOperation : IOperation {
+		private readonly List<RowStep> steps = new List<RowStep>();
 
-		public void C(Ymg step) {
+		public void C(RowStep step) {
 			steps.Add(step);
 		}
 
@@ -153,7 +153,7 @@ namespace rlo220g {
 
 		public virtual void fp(jlb context) {
 			JToken document = Send(context);
-			foreach(Ymg step in steps) {
+			foreach(RowStep step in steps) {
 				step.Vb(context);
 			}
 			string rowPath = Path(context.ya("repeatElementXpath"));
@@ -169,7 +169,7 @@ namespace rlo220g {
 					row.qK(names[i], Text(value));
 				}
 				bool held = false;
-				foreach(Ymg step in steps) {
+				foreach(RowStep step in steps) {
 					step.VM(row);
 					held = held || step.cp();
 					if(held) {
@@ -180,7 +180,7 @@ namespace rlo220g {
 					context.Push(row);
 				}
 			}
-			foreach(Ymg step in steps) {
+			foreach(RowStep step in steps) {
 				step.End(context);
 			}
 		}
@@ -363,9 +363,9 @@ namespace rlo220g {
 
 	/// <summary>
 	/// The reader of the Sheets answers: a row of the sheet's values (an array) becomes __index (its place in the
-	/// answer), __count (its number of cells) and its cells (__cell0, __cell1, ...), which the steps name (Yja).
+	/// answer), __count (its number of cells) and its cells (__cell0, __cell1, ...), which the steps name (CellNamingSteps).
 	/// </summary>
-	internal class Yjc : jZl {
+	internal class SheetValuesReader : JsonRequestOperation {
 		protected override jcx Row(JToken element, int index) {
 			JArray cells = element as JArray;
 			if(cells == null) {

@@ -3,7 +3,7 @@ namespace rlo220g {
 	/// GetOAuthAuthorizationURL: the address of Google's consent page for the OAuthClientId, CallbackURL, Scope,
 	/// AccessType, Prompt and State given; gives it as URL.
 	/// </summary>
-	internal class YIS : aI {
+	internal class OAuthAuthorizationUrlOperation : IOperation {
 		public void fp(jlb context) {
 			string url = "https://accounts.google.com/o/oauth2/auth?response_type=code&client_id=" + xa.hh(context.ya("OAuthClientId"))
 				+ "&redirect_uri=" + xa.hh(context.ya("CallbackURL")) + "&scope=" + xa.hh(context.ya("Scope"));
@@ -25,7 +25,7 @@ namespace rlo220g {
 	/// REFRESH) for a token at Google's token address, with the OAuthClientId and OAuthClientSecret; gives
 	/// OAuthAccessToken, OAuthRefreshToken and ExpiresIn.
 	/// </summary>
-	internal class YII : aI {
+	internal class OAuthAccessTokenOperation : IOperation {
 		public void fp(jlb context) {
 			bool refresh = xa.wp(context.ya("grant_type"), "REFRESH");
 			string form = "client_id=" + xa.hh(context.ya("OAuthClientId")) + "&client_secret=" + xa.hh(context.ya("OAuthClientSecret"))
@@ -38,7 +38,7 @@ namespace rlo220g {
 			settings.qK("postdata", form);
 			settings.qK("errorpath#", "/json/error_description");
 			settings.qK("errorpath#", "/json/error");
-			jcx token = context.qX(new jZl(), settings)[0];
+			jcx token = context.qX(new JsonRequestOperation(), settings)[0];
 			Google.Write(context, "OAuthAccessToken", token.yG("access_token"), "OAuthRefreshToken", token.yG("refresh_token"), "ExpiresIn", token.yG("expires_in"));
 		}
 
@@ -53,15 +53,15 @@ namespace rlo220g {
 	/// context whose OAuthJWTIssuedAt/OAuthJWTExpiration replace the times (Kr), the certificate's store type, path,
 	/// password and subject (tY, tB, tF, tA), the code challenge method (jw, 1 for S256) and the code verifier (jo).
 	/// </summary>
-	internal class YPY {
+	internal class JwtSettings {
 		public string Algorithm = "RS256";
-		public jrn HeaderValues = new jrn();
+		public ObjectMap HeaderValues = new ObjectMap();
 		public int Lifetime = 3600;
 		public string Issuer;
 		public string Scope;
 		public string Audience;
 		public string Subject;
-		public jrn Claims = new jrn();
+		public ObjectMap Claims = new ObjectMap();
 		public jlb Context;
 		public int CertificateType;
 		public string CertificatePath;
@@ -71,13 +71,13 @@ namespace rlo220g {
 		public string Verifier;
 
 		public string tS() { return Algorithm; }
-		public jrn jZ() { return HeaderValues; }
+		public ObjectMap jZ() { return HeaderValues; }
 		public int to() { return Lifetime; }
 		public string jG() { return Issuer; }
 		public string tm() { return Scope; }
 		public string tj() { return Audience; }
 		public string jD() { return Subject; }
-		public jrn jA() { return Claims; }
+		public ObjectMap jA() { return Claims; }
 		public jlb Kr() { return Context; }
 		public int tY() { return CertificateType; }
 		public string tB() { return CertificatePath; }

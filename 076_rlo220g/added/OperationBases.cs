@@ -7,14 +7,14 @@ namespace rlo220g {
 	/// for the operation (cuj), the rows it gives back (q), and the request it builds: its address (cuh), method
 	/// (cui), the path of its repeated rows (S), and all three as one (y).
 	/// </summary>
-	internal class jDY {
+	internal class OperationBase {
 		public jcx N;
 		public jlb F;
 		public SqlParser m;
-		public au k;
+		public StatementColumns k;
 		public GoogleSheetsConnection g;
 		public StatementProcessor c;
-		public aI d;
+		public IOperation d;
 		public string t;
 		public RequestSettings y = new RequestSettings();
 		public PIQ<jcx> q = new PIQ<jcx>();
@@ -33,7 +33,7 @@ namespace rlo220g {
 			g = (GoogleSheetsConnection)context.yc("connection");
 			m = (SqlParser)context.yc("query");
 			t = m != null ? m.GetStatement().GetTableName() : context.ya("TableName");
-			k = new au();
+			k = new StatementColumns();
 			VD();
 			if(cuj != null) {
 				cuj.pb(context, g, N);
@@ -48,7 +48,7 @@ namespace rlo220g {
 		}
 
 		/// <summary>Runs the request through the row reader with the settings, the rows going to the handler.</summary>
-		public void Q(aI reader, jcx settings, bI handler, RequestSettings request) {
+		public void Q(IOperation reader, jcx settings, IRowHandler handler, RequestSettings request) {
 			request.Apply(settings);
 			F.pi(reader, settings, handler);
 		}
@@ -117,16 +117,16 @@ namespace rlo220g {
 	/// the settings. N, m and d are the operation's settings, statement and row reader under the names SheetSelectOperation uses
 	/// (SheetRequestBase has methods of those names).
 	/// </summary>
-	internal class jDQ : SheetRequestBase, aI, bI {
+	internal class SelectOperationBase : SheetRequestBase, IOperation, IRowHandler {
 		protected internal new jcx N;
 		protected internal new SqlParser m;
-		protected internal new aI d;
+		protected internal new IOperation d;
 
 		public virtual void fp(jlb context) {
 			Vi(context);
-			N = ((jDY)this).N;
-			m = ((jDY)this).m;
-			d = ((jDY)this).d;
+			N = ((OperationBase)this).N;
+			m = ((OperationBase)this).m;
+			d = ((OperationBase)this).d;
 			Vs();
 			VL();
 		}
@@ -138,14 +138,14 @@ namespace rlo220g {
 		}
 
 		public void C() {
-			((jDY)this).y.DY(cuh);
-			((jDY)this).y.k(S);
-			((jDY)this).y.C(cui);
-			((jDY)this).y.Apply(N);
+			((OperationBase)this).y.DY(cuh);
+			((OperationBase)this).y.k(S);
+			((OperationBase)this).y.C(cui);
+			((OperationBase)this).y.Apply(N);
 		}
 
 		public virtual void fs(jcx row) {
-			((jDY)this).F.yr();
+			((OperationBase)this).F.yr();
 		}
 
 		public string fz() {
@@ -154,21 +154,21 @@ namespace rlo220g {
 	}
 
 	/// <summary>The base of an operation that reads a sheet's rows for its definition (SheetColumnsOperation): Vs builds the request, which then runs.</summary>
-	internal class jDZ : SheetRequestBase, bI {
+	internal class ColumnsOperationBase : SheetRequestBase, IRowHandler {
 		public virtual void fp(jlb context) {
 			Vi(context);
 			Vs();
-			((jDY)this).y.DY(cuh);
-			((jDY)this).y.k(S);
-			((jDY)this).y.C(cui);
-			Q(((jDY)this).d, ((jDY)this).N, this, ((jDY)this).y);
+			((OperationBase)this).y.DY(cuh);
+			((OperationBase)this).y.k(S);
+			((OperationBase)this).y.C(cui);
+			Q(((OperationBase)this).d, ((OperationBase)this).N, this, ((OperationBase)this).y);
 		}
 
 		public virtual void Vs() {
 		}
 
 		public virtual void fs(jcx row) {
-			((jDY)this).F.yr();
+			((OperationBase)this).F.yr();
 		}
 
 		public string fz() {
@@ -180,7 +180,7 @@ namespace rlo220g {
 	/// The base of an INSERT (AppendRowsOperation): as DeleteOperationBase, with a POST, and the rows of another table when the INSERT has a SELECT
 	/// (Vy), else its VALUES (VV).
 	/// </summary>
-	internal abstract class jDk : DeleteOperationBase {
+	internal abstract class InsertOperationBase : DeleteOperationBase {
 		public override void VD(jlb props) {
 			Vi(props);
 			cui = "POST";
@@ -188,33 +188,33 @@ namespace rlo220g {
 		}
 
 		public override void Vt() {
-			SqlQueryStatement select = ((jDY)this).m.GetInsert().GetSelect();
+			SqlQueryStatement select = ((OperationBase)this).m.GetInsert().GetSelect();
 			if(select != null) {
 				cut = select.GetTableName();
-				W = ((jDY)this).g.pu();
+				W = ((OperationBase)this).g.pu();
 				Vy(xa.hw(cut) ? null : W.U(new SqlTable(cut)));
 			} else {
 				VV();
 			}
-			if(((jDY)this).d != null) {
-				((jDY)this).y.DY(cuh);
-				((jDY)this).y.k(S);
-				((jDY)this).y.C(cui);
-				Q(((jDY)this).d, ((jDY)this).N, this, ((jDY)this).y);
+			if(((OperationBase)this).d != null) {
+				((OperationBase)this).y.DY(cuh);
+				((OperationBase)this).y.k(S);
+				((OperationBase)this).y.C(cui);
+				Q(((OperationBase)this).d, ((OperationBase)this).N, this, ((OperationBase)this).y);
 			}
 			if(W != null) {
-				OE.l(k, W, C);
+				StatementHelper.l(k, W, C);
 			} else if(q.qK() > 0) {
-				jZD.x(((jDY)this).F, q.qK());
-				jZD.k(((jDY)this).F, q);
+				StatementOutcome.x(((OperationBase)this).F, q.qK());
+				StatementOutcome.k(((OperationBase)this).F, q);
 			} else if(cuu) {
-				jZD.x(((jDY)this).F, 1);
+				StatementOutcome.x(((OperationBase)this).F, 1);
 			}
 		}
 	}
 
 	/// <summary>The base of the table listing (ListSheetsOperation): VK and Vu list the tables; l builds a Drive query for names (as SheetRequestBase.l).</summary>
-	internal class jZm : jDY, bI {
+	internal class ListTablesOperationBase : OperationBase, IRowHandler {
 		public virtual void fp(jlb context) {
 			Vi(context);
 			VK();
@@ -237,7 +237,7 @@ namespace rlo220g {
 	}
 
 	/// <summary>The base of the connection test (TestConnectionOperation): Vr tests (by default a GET of the address Vb builds).</summary>
-	internal class jZj : jDY {
+	internal class TestConnectionOperationBase : OperationBase {
 		public virtual void fp(jlb context) {
 			Vi(context);
 			Vr();
@@ -247,7 +247,7 @@ namespace rlo220g {
 			Vb();
 			N.qK("url", cuh);
 			N.qK("requesttype", "GET");
-			F.qX(new Yjc(), N);
+			F.qX(new SheetValuesReader(), N);
 		}
 
 		public virtual void Vb() {
@@ -259,10 +259,10 @@ namespace rlo220g {
 	}
 
 	/// <summary>Marks the DELETE operations.</summary>
-	internal interface jDW {
+	internal interface IDeleteOperation {
 	}
 
 	/// <summary>Marks the INSERT operations.</summary>
-	internal interface jE {
+	internal interface IInsertOperation {
 	}
 }

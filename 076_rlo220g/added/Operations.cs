@@ -2,14 +2,14 @@ using System.Collections.Generic;
 
 namespace rlo220g {
 	/// <summary>An operation: fp runs it in a context; fz names what it gives (null for rows).</summary>
-	internal interface aI {
+	internal interface IOperation {
 		void fp(jlb context);
 
 		string fz();
 	}
 
 	/// <summary>Takes the rows of an operation that another one runs (jlb.pi).</summary>
-	internal interface bI {
+	internal interface IRowHandler {
 		void fs(jcx row);
 	}
 
@@ -23,14 +23,14 @@ namespace rlo220g {
 		private readonly jcx settings;
 		private readonly Dictionary<string, object> objects;
 		private readonly jlb caller;
-		private readonly bI handler;
-		private readonly jrS<jcx> rows = new jrS<jcx>();
+		private readonly IRowHandler handler;
+		private readonly RowList<jcx> rows = new RowList<jcx>();
 		private jcx row = new jcx();
 
 		public jlb(jcx settings) : this(settings, new Dictionary<string, object>(global::System.StringComparer.OrdinalIgnoreCase), null, null) {
 		}
 
-		private jlb(jcx settings, Dictionary<string, object> objects, jlb caller, bI handler) {
+		private jlb(jcx settings, Dictionary<string, object> objects, jlb caller, IRowHandler handler) {
 			this.settings = settings;
 			this.objects = objects;
 			this.caller = caller;
@@ -38,11 +38,11 @@ namespace rlo220g {
 		}
 
 		/// <summary>The rows pushed to this context.</summary>
-		public jrS<jcx> Rows {
+		public RowList<jcx> Rows {
 			get { return rows; }
 		}
 
-		/// <summary>The affected-row count an operation gives (jZD.x); -1 when none.</summary>
+		/// <summary>The affected-row count an operation gives (StatementOutcome.x); -1 when none.</summary>
 		public int AffectedRows = -1;
 
 		public jcx yL() {
@@ -101,22 +101,22 @@ namespace rlo220g {
 		}
 
 		/// <summary>Runs the operation in this context.</summary>
-		public void yy(aI operation) {
+		public void yy(IOperation operation) {
 			operation.fp(this);
 		}
 
 		/// <summary>Runs the operation (none for null) with the settings, its rows going to the handler.</summary>
-		public void pi(aI operation, jcx operationSettings, bI rowHandler) {
+		public void pi(IOperation operation, jcx operationSettings, IRowHandler rowHandler) {
 			py(operation, operationSettings, rowHandler);
 		}
 
 		/// <summary>Runs the operation with the settings and gives back its rows.</summary>
-		public jcx[] qX(aI operation, jcx operationSettings) {
+		public jcx[] qX(IOperation operation, jcx operationSettings) {
 			return py(operation, operationSettings, null);
 		}
 
 		/// <summary>Runs the operation with the settings and gives back its rows (or hands them to the handler).</summary>
-		public jcx[] py(aI operation, jcx operationSettings, bI rowHandler) {
+		public jcx[] py(IOperation operation, jcx operationSettings, IRowHandler rowHandler) {
 			jlb context = new jlb(operationSettings, objects, this, rowHandler);
 			if(operation != null) {
 				operation.fp(context);
@@ -125,14 +125,14 @@ namespace rlo220g {
 		}
 
 		/// <summary>Runs the operation with the settings, its rows pushed in this context.</summary>
-		public void nJ(aI operation, jcx operationSettings) {
+		public void nJ(IOperation operation, jcx operationSettings) {
 			foreach(jcx written in qX(operation, operationSettings)) {
 				Push(written);
 			}
 		}
 
 		/// <summary>Runs the operation with the settings and gives a reader over its rows.</summary>
-		public RowReader qw(aI operation, jcx operationSettings) {
+		public RowReader qw(IOperation operation, jcx operationSettings) {
 			return new RowReader(qX(operation, operationSettings));
 		}
 	}
@@ -173,12 +173,12 @@ namespace rlo220g {
 	}
 
 	/// <summary>What SheetSelectOperation keeps between its pages: the reader (q).</summary>
-	internal sealed class PIj {
+	internal sealed class SelectPageState {
 		public RowReader q;
 	}
 
 	/// <summary>The store an operation keeps its state in between the calls of one statement: pu puts, hs reads, hu removes.</summary>
-	internal sealed class Zg {
+	internal sealed class StateStore {
 		private readonly Dictionary<string, object> values = new Dictionary<string, object>();
 
 		public object hs(string name) {
@@ -196,21 +196,21 @@ namespace rlo220g {
 	}
 
 	/// <summary>Makes a context with no settings (v), for the batches that InsertOperation runs on other threads.</summary>
-	internal sealed class jhj {
+	internal sealed class ContextFactory {
 		public object v() {
-			return new jlb(PIx.R());
+			return new jlb(ItemFactory.R());
 		}
 	}
 
 	/// <summary>Makes an empty item (R).</summary>
-	internal static class PIx {
+	internal static class ItemFactory {
 		public static jcx R() {
 			return new jcx();
 		}
 	}
 
 	/// <summary>Writes a statement's outcome: x the affected-row count, k the rows.</summary>
-	internal static class jZD {
+	internal static class StatementOutcome {
 		public static void x(jlb context, int count) {
 			context.AffectedRows = count;
 		}

@@ -8,9 +8,9 @@ namespace rlo220g {
 	/// metadata through the connection, I finds a column or writes a column's path into the settings, l keeps the
 	/// rows a statement wrote.
 	/// </summary>
-	internal static class OE {
+	internal static class StatementHelper {
 		/// <summary>Reads a criteria "column op value": the column (with the name infoName gives) and the value.</summary>
-		public static bool G(SqlCriteria criteria, QT left, QT right, au columns, ComparisonType op, string infoName) {
+		public static bool G(SqlCriteria criteria, ConditionOperand left, ConditionOperand right, StatementColumns columns, ComparisonType op, string infoName) {
 			if(criteria.GetLeft() is SqlFormulaColumn) {
 				return left.q != null;
 			}
@@ -38,12 +38,12 @@ namespace rlo220g {
 			return false;
 		}
 
-		public static void x(SqlGeneralColumn column, QT target, au columns, string infoName) {
+		public static void x(SqlGeneralColumn column, ConditionOperand target, StatementColumns columns, string infoName) {
 			target.q = columns.Find(column.GetColumnName());
 			target.c = target.q == null ? column.GetColumnName() : xa.wO(target.q.GetExtraInfo(infoName), target.q.GetColumnName());
 		}
 
-		public static void S(SqlValueExpression expression, QT target) {
+		public static void S(SqlValueExpression expression, ConditionOperand target) {
 			target.c = expression.GetParameterValueAsString();
 		}
 
@@ -72,11 +72,11 @@ namespace rlo220g {
 			if(criteria == null || !(criteria.GetLeft() is SqlGeneralColumn) || !xa.wp(((SqlGeneralColumn)criteria.GetLeft()).GetColumnName(), column)) {
 				return;
 			}
-			QT left = new QT();
-			QT right = new QT();
+			ConditionOperand left = new ConditionOperand();
+			ConditionOperand right = new ConditionOperand();
 			left.q = new ColumnInfo(column, 16, 255);
-			au columns = new au(new ColumnInfo[] { left.q });
-			if((criteria.GetOperator() == ComparisonType.EQUAL || criteria.GetOperator() == ComparisonType.IN) && G(criteria, new QT(), right, columns, criteria.GetOperator(), null)) {
+			StatementColumns columns = new StatementColumns(new ColumnInfo[] { left.q });
+			if((criteria.GetOperator() == ComparisonType.EQUAL || criteria.GetOperator() == ComparisonType.IN) && G(criteria, new ConditionOperand(), right, columns, criteria.GetOperator(), null)) {
 				if(right.T != null) {
 					values.F(right.T);
 				} else if(right.c != null) {
@@ -95,12 +95,12 @@ namespace rlo220g {
 		}
 
 		/// <summary>The columns of a table (a copy for one statement).</summary>
-		public static au m(jlb context, string table) {
+		public static StatementColumns m(jlb context, string table) {
 			return Q((GoogleSheetsConnection)context.yc("connection"), table);
 		}
 
-		public static au Q(GoogleSheetsConnection connection, string table) {
-			return new au(connection.GetColumns(null, null, table));
+		public static StatementColumns Q(GoogleSheetsConnection connection, string table) {
+			return new StatementColumns(connection.GetColumns(null, null, table));
 		}
 
 		/// <summary>The metadata of a table; an unknown table is an error when it is required.</summary>
@@ -112,7 +112,7 @@ namespace rlo220g {
 			return tables.Length == 0 ? null : tables[0];
 		}
 
-		public static ColumnInfo I(string name, au columns) {
+		public static ColumnInfo I(string name, StatementColumns columns) {
 			return columns.d(name);
 		}
 
@@ -126,22 +126,22 @@ namespace rlo220g {
 		}
 
 		/// <summary>Writes the rows of the results, one at a time.</summary>
-		public static void I(jlb context, PZl<string, jcl> results, object sync) {
+		public static void I(jlb context, PZl<string, RowResult> results, object sync) {
 			lock(sync) {
-				foreach(jcl result in results.Values) {
+				foreach(RowResult result in results.Values) {
 					context.Push(result.Row);
 				}
 			}
 		}
 
 		/// <summary>Keeps the rows a statement wrote (from the rows of another table) as the statement's result.</summary>
-		public static void l(ColumnInfo[] columns, nP store, jrS<jcx> rows) {
+		public static void l(ColumnInfo[] columns, OtherTableRows store, RowList<jcx> rows) {
 			store.Results = rows;
 		}
 	}
 
 	/// <summary>The result of one row of a statement (UpdateOperationBase).</summary>
-	internal sealed class jcl {
+	internal sealed class RowResult {
 		public jcx Row;
 	}
 
@@ -150,7 +150,7 @@ namespace rlo220g {
 	/// column number), d adds a name to a Drive query, S and g tell whether a name (a list of names) must be left to
 	/// the rows once they are read instead: a single name never (d escapes it), a list of more than one always.
 	/// </summary>
-	internal static class YjD {
+	internal static class SheetRanges {
 		/// <summary>The range of count rows (columns, for COLUMNS) from start (0 based); a count below 1 leaves it open.</summary>
 		public static string Y(string orientation, int start, int count) {
 			string end = count > 0 ? (start + count).ToString() : "";
@@ -187,14 +187,14 @@ namespace rlo220g {
 	/// it has none), d and g its first and last row (g is 0 when open), m sets the last row, H writes it, P gives the
 	/// number of a column's letters (-1 for other text).
 	/// </summary>
-	internal sealed class Yjn {
+	internal sealed class A1Range {
 		private static readonly Regex Cell = new Regex("^([A-Za-z]*)([0-9]*)$");
 		private readonly int startColumn;
 		private readonly int startRow;
 		private readonly int endColumn;
 		private int endRow;
 
-		public Yjn(string range) {
+		public A1Range(string range) {
 			string[] ends = range.Split(':');
 			if(ends.Length > 2 || !Read(ends[0], out startColumn, out startRow) || ends.Length == 2 && !Read(ends[1], out endColumn, out endRow)) {
 				throw new Tn("500", "[" + range + "] is not a range in A1 notation.");
@@ -229,8 +229,8 @@ namespace rlo220g {
 		}
 
 		public string H() {
-			string start = (startColumn > 0 ? YjD.Y(startColumn - 1) : "") + (startRow > 0 ? startRow.ToString() : "");
-			string end = (endColumn > 0 ? YjD.Y(endColumn - 1) : "") + (endRow > 0 ? endRow.ToString() : "");
+			string start = (startColumn > 0 ? SheetRanges.Y(startColumn - 1) : "") + (startRow > 0 ? startRow.ToString() : "");
+			string end = (endColumn > 0 ? SheetRanges.Y(endColumn - 1) : "") + (endRow > 0 ? endRow.ToString() : "");
 			return end.Length == 0 ? start : start + ":" + end;
 		}
 

@@ -6,7 +6,7 @@ namespace rlo220g {
 	/// One side of a condition as the part reads it: a column (q its metadata, c the name the service knows it by)
 	/// or a value (c the value as text, T the values of an IN list; hq gives them, hf and fh read and set c).
 	/// </summary>
-	internal class QT {
+	internal class ConditionOperand {
 		public ColumnInfo q;
 		public string c;
 		public PIQ<string> T;
@@ -29,13 +29,13 @@ namespace rlo220g {
 	/// columns, S tells an empty list, T adds one, I tells whether a name (or alias) is there, d finds one by name
 	/// (an unknown name is an error).
 	/// </summary>
-	internal class au {
+	internal class StatementColumns {
 		private readonly List<ColumnInfo> columns = new List<ColumnInfo>();
 
-		public au() {
+		public StatementColumns() {
 		}
 
-		public au(ColumnInfo[] columns) {
+		public StatementColumns(ColumnInfo[] columns) {
 			this.columns.AddRange(columns);
 		}
 
@@ -62,7 +62,7 @@ namespace rlo220g {
 		public ColumnInfo d(string name) {
 			ColumnInfo column = Find(name);
 			if(column == null) {
-				throw kh.Y("400", "The column [{0}] does not exist", name);
+				throw StatementErrors.Y("400", "The column [{0}] does not exist", name);
 			}
 			return column;
 		}
@@ -73,28 +73,28 @@ namespace rlo220g {
 	}
 
 	/// <summary>A condition left for the rows once they are read (StatementProcessor.W), with the stage it belongs to.</summary>
-	internal class jDD {
+	internal class RowCondition {
 		public readonly SqlExpression Condition;
 		public readonly OperationRank Rank;
 
-		public jDD(SqlExpression condition, OperationRank rank) {
+		public RowCondition(SqlExpression condition, OperationRank rank) {
 			Condition = condition;
 			Rank = rank;
 		}
 	}
 
 	/// <summary>A criteria the Drive query could not take (DriveQueryBuilder.cV).</summary>
-	internal class YIV : jDD {
-		public YIV(SqlCriteria criteria, OperationRank rank) : base(criteria, rank) {
+	internal class RejectedCondition : RowCondition {
+		public RejectedCondition(SqlCriteria criteria, OperationRank rank) : base(criteria, rank) {
 		}
 	}
 
 	/// <summary>What a builder of a service query (DriveQueryBuilder) tells: whether it takes a condition, an order or a column.</summary>
-	internal interface YIO {
+	internal interface IQueryCapabilities {
 	}
 
 	/// <summary>Splits a statement into several before it runs (SpreadsheetQuerySplitter): pL gives the statements, or null for none.</summary>
-	internal interface Zx {
+	internal interface IStatementSplitter {
 		SQLQuery[] pL(GoogleSheetsConnection connection, SQLQuery query);
 	}
 
@@ -102,12 +102,12 @@ namespace rlo220g {
 	/// The rows of another table that a statement takes its values from (INSERT ... SELECT): read through the
 	/// connection when they are first asked for.
 	/// </summary>
-	internal class OD {
+	internal class SourceTableRows {
 		private readonly GoogleSheetsConnection connection;
 		private readonly string table;
 		private jcx[] rows;
 
-		public OD(GoogleSheetsConnection connection, string table) {
+		public SourceTableRows(GoogleSheetsConnection connection, string table) {
 			this.connection = connection;
 			this.table = table;
 		}
@@ -125,17 +125,17 @@ namespace rlo220g {
 	/// the SELECT names goes to the n-th column of the INSERT (with SELECT *, the INSERT's columns by name); for a
 	/// DELETE, the key column.
 	/// </summary>
-	internal class Oh {
+	internal class SourceRowMapper {
 		private readonly List<string> targets = new List<string>();
 		private readonly List<string> sources = new List<string>();
 
-		public Oh(OD records, SqlParser query, au columns, IDataConnection connection) {
+		public SourceRowMapper(SourceTableRows records, SqlParser query, StatementColumns columns, IDataConnection connection) {
 			string key = xa.wO(connection.GetConnectionProperty("primaryKeyIdentifier"), "id");
 			targets.Add(key.ToLower());
 			sources.Add(key);
 		}
 
-		public Oh(OD records, SqlParser query, GoogleSheetsConnection connection, au columns, bool insert) {
+		public SourceRowMapper(SourceTableRows records, SqlParser query, GoogleSheetsConnection connection, StatementColumns columns, bool insert) {
 			SqlQueryStatement select = query.GetInsert().GetSelect();
 			SqlCollection<SqlColumn> written = query.GetInsert().GetColumns();
 			bool all = select.GetColumns().Size() == 1 && select.GetColumns().Get(0) is SqlWildcardColumn;
@@ -145,8 +145,8 @@ namespace rlo220g {
 			}
 		}
 
-		public jrn Map(jcx record) {
-			jrn values = new jrn();
+		public ObjectMap Map(jcx record) {
+			ObjectMap values = new ObjectMap();
 			for(int i = 0; i < targets.Count; i++) {
 				values.U(targets[i], record.yG(sources[i]));
 			}
@@ -158,21 +158,21 @@ namespace rlo220g {
 	/// Helpers for the rows of statements: g and l give the values to write (from another table's rows, or from an
 	/// INSERT's VALUES), keyed by the lower-case column name; o copies a row; C and d sort numbers; W reads a date.
 	/// </summary>
-	internal static class jZr {
-		public static jrn[] g(OD records, Oh mapper) {
-			List<jrn> values = new List<jrn>();
+	internal static class RowHelpers {
+		public static ObjectMap[] g(SourceTableRows records, SourceRowMapper mapper) {
+			List<ObjectMap> values = new List<ObjectMap>();
 			foreach(jcx record in records.Rows()) {
 				values.Add(mapper.Map(record));
 			}
 			return values.ToArray();
 		}
 
-		public static jrn[] l(SqlParser query, string keyColumn, string defaultKey) {
+		public static ObjectMap[] l(SqlParser query, string keyColumn, string defaultKey) {
 			SqlInsertStatement insert = query.GetInsert();
 			SqlCollection<SqlColumn> columns = insert.GetColumns();
-			List<jrn> rows = new List<jrn>();
+			List<ObjectMap> rows = new List<ObjectMap>();
 			foreach(SqlExpression[] row in insert.GetValues()) {
-				jrn values = new jrn();
+				ObjectMap values = new ObjectMap();
 				for(int i = 0; i < row.Length && i < columns.Size(); i++) {
 					SqlValueExpression value = row[i] as SqlValueExpression;
 					values.U(columns.Get(i).GetColumnName().ToLower(), value != null ? value.GetParameterValueAsString() : row[i].Evaluate().GetValueAsString(null));

@@ -8,21 +8,21 @@ namespace rlo220g {
 	/// and their background colours, P names the cells (by the header row, or by the column letters), C gives the
 	/// colour of a column under the name the map gives it.
 	/// </summary>
-	internal static class Yja {
-		public static Ymg v(PZl<string, string> colours) {
+	internal static class CellNamingSteps {
+		public static RowStep v(PZl<string, string> colours) {
 			return new GridCells();
 		}
 
-		public static Ymg P(PZl<string, string> colours) {
+		public static RowStep P(PZl<string, string> colours) {
 			return new CellNames();
 		}
 
-		public static Ymg C(PZl<string, string> colours, string table) {
+		public static RowStep C(PZl<string, string> colours, string table) {
 			return new Colours(colours);
 		}
 
 		/// <summary>A row of grid data: each cell's formatted value (__cellN) and background colour (__colorN, #rrggbb).</summary>
-		private sealed class GridCells : Ymg {
+		private sealed class GridCells : RowStep {
 			public override void VM(jcx row) {
 				string json = row.yG("values");
 				if(row.yM("__count") > 0 || xa.hw(json) || !json.StartsWith("[")) {
@@ -32,7 +32,7 @@ namespace rlo220g {
 				row.yz("values");
 				row.qK("__count", cells.Count.ToString(CultureInfo.InvariantCulture));
 				for(int i = 0; i < cells.Count; i++) {
-					row.qK("__cell" + i, jZl.Text(cells[i]["formattedValue"]));
+					row.qK("__cell" + i, JsonRequestOperation.Text(cells[i]["formattedValue"]));
 					JToken colour = cells[i].SelectToken("effectiveFormat.backgroundColor");
 					if(colour != null) {
 						row.qK("__color" + i, "#" + Part(colour, "red") + Part(colour, "green") + Part(colour, "blue"));
@@ -51,7 +51,7 @@ namespace rlo220g {
 		/// held back (or, with transform:pushdummy, passed on with empty values); without one the cells take the
 		/// letters of their columns from the first column of the setting range.
 		/// </summary>
-		private sealed class CellNames : Ymg {
+		private sealed class CellNames : RowStep {
 			private readonly List<string> names = new List<string>();
 			private bool header;
 			private bool dummy;
@@ -61,7 +61,7 @@ namespace rlo220g {
 			public override void Vb(jlb context) {
 				header = xa.wF(context.ya("header"), true);
 				dummy = xa.wF(context.ya("transform:pushdummy"), false);
-				firstColumn = xa.hw(context.ya("range")) ? 1 : new Yjn(context.ya("range")).k();
+				firstColumn = xa.hw(context.ya("range")) ? 1 : new A1Range(context.ya("range")).k();
 				names.Clear();
 			}
 
@@ -73,7 +73,7 @@ namespace rlo220g {
 				}
 				if(header && names.Count == 0) {
 					for(int i = 0; i < count; i++) {
-						names.Add(xa.wO(row.yG("__cell" + i), YjD.Y(firstColumn - 1 + i)));
+						names.Add(xa.wO(row.yG("__cell" + i), SheetRanges.Y(firstColumn - 1 + i)));
 					}
 					held = !dummy;
 					if(dummy) {
@@ -84,7 +84,7 @@ namespace rlo220g {
 					return;
 				}
 				for(int i = 0; i < count; i++) {
-					string name = i < names.Count ? names[i] : YjD.Y(firstColumn - 1 + i);
+					string name = i < names.Count ? names[i] : SheetRanges.Y(firstColumn - 1 + i);
 					row.qK(name, row.yG("__cell" + i));
 					if(row.yM("__color" + i) > 0) {
 						row.qK("__color:" + name, row.yG("__color" + i));
@@ -98,7 +98,7 @@ namespace rlo220g {
 		}
 
 		/// <summary>Gives each mapped column's background colour under the mapped name.</summary>
-		private sealed class Colours : Ymg {
+		private sealed class Colours : RowStep {
 			private readonly PZl<string, string> colours;
 
 			public Colours(PZl<string, string> colours) {
@@ -114,16 +114,16 @@ namespace rlo220g {
 	}
 
 	/// <summary>Gives each row of a sheet its Id: its row number (its column's number, for COLUMNS) from the setting range.</summary>
-	internal sealed class Ymr : Ymg {
+	internal sealed class RowIdStep : RowStep {
 		private readonly string table;
 		private int first;
 
-		public Ymr(string table) {
+		public RowIdStep(string table) {
 			this.table = table;
 		}
 
 		public override void Vb(jlb context) {
-			Yjn range = xa.hw(context.ya("range")) ? new Yjn("A1") : new Yjn(context.ya("range"));
+			A1Range range = xa.hw(context.ya("range")) ? new A1Range("A1") : new A1Range(context.ya("range"));
 			first = xa.wp(context.ya("Orientation"), "COLUMNS") ? range.k() : range.d();
 		}
 
@@ -135,7 +135,7 @@ namespace rlo220g {
 	}
 
 	/// <summary>The last step: takes the reader's own entries (__...) out of each row.</summary>
-	internal sealed class Ymk : Ymg {
+	internal sealed class InternalEntriesStep : RowStep {
 		public override void VM(jcx row) {
 			row.tw().RemoveAll(item => item.Key.StartsWith("__"));
 		}
@@ -147,13 +147,13 @@ namespace rlo220g {
 	/// a column whose values are all whole numbers is 11 (Int32), all numbers 8 (Double), all true/false 3
 	/// (Boolean), all dates 6 (DateTime); else 16 (String).
 	/// </summary>
-	internal sealed class YjO : Ymg {
+	internal sealed class ColumnDefinitionStep : RowStep {
 		private readonly bool detectTypes;
 		private readonly List<string> names = new List<string>();
 		private readonly Dictionary<string, List<string>> values = new Dictionary<string, List<string>>(System.StringComparer.OrdinalIgnoreCase);
 		private bool detect;
 
-		public YjO(bool detectTypes) {
+		public ColumnDefinitionStep(bool detectTypes) {
 			this.detectTypes = detectTypes;
 		}
 

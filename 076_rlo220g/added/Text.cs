@@ -5,23 +5,23 @@ using System.Text;
 
 namespace rlo220g {
 	/// <summary>A text builder: tV appends (and gives the builder back), W is the length, A removes a span.</summary>
-	internal sealed class jVY {
+	internal sealed class TextBuilder {
 		private readonly StringBuilder text;
 
-		public jVY() {
+		public TextBuilder() {
 			text = new StringBuilder();
 		}
 
-		public jVY(string value) {
+		public TextBuilder(string value) {
 			text = new StringBuilder(value);
 		}
 
-		public jVY tV(string value) {
+		public TextBuilder tV(string value) {
 			text.Append(value);
 			return this;
 		}
 
-		public jVY tV(jVY value) {
+		public TextBuilder tV(TextBuilder value) {
 			text.Append(value.text);
 			return this;
 		}
@@ -40,7 +40,7 @@ namespace rlo220g {
 	}
 
 	/// <summary>Text helpers: T compares ignoring case, W and o take a part, l one character.</summary>
-	internal static class jrZ {
+	internal static class TextHelper {
 		public static bool T(string value, string other) {
 			return string.Equals(value, other, StringComparison.OrdinalIgnoreCase);
 		}
@@ -53,7 +53,7 @@ namespace rlo220g {
 			return value.Substring(start, end - start);
 		}
 
-		public static string l(jVY text, int index) {
+		public static string l(TextBuilder text, int index) {
 			return text.ToString().Substring(index, 1);
 		}
 	}
@@ -122,13 +122,13 @@ namespace rlo220g {
 		}
 
 		/// <summary>The keys of a map, in the order of their numbers (the batch ids InsertOperation gives).</summary>
-		public static string[] wk(jrn map) {
+		public static string[] wk(ObjectMap map) {
 			List<string> keys = new List<string>(map.Keys);
 			keys.Sort((a, b) => wS(a, 0).CompareTo(wS(b, 0)));
 			return keys.ToArray();
 		}
 
-		public static jrE rZ(jrn map) {
+		public static KeyWalker rZ(ObjectMap map) {
 			return map.o();
 		}
 
@@ -254,23 +254,23 @@ namespace rlo220g {
 	/// A date and time: A and g read one (A: as given, or taken as UTC), Os writes it in a pattern ('…' literal, Z the
 	/// offset; empty for yyyy-MM-ddTHH:mm:ss).
 	/// </summary>
-	internal sealed class Ta {
+	internal sealed class DateTimeText {
 		private readonly DateTimeOffset value;
 
-		private Ta(DateTimeOffset value) {
+		private DateTimeText(DateTimeOffset value) {
 			this.value = value;
 		}
 
-		public static Ta A(string text, bool local, bool utc) {
+		public static DateTimeText A(string text, bool local, bool utc) {
 			DateTimeOffset parsed;
 			DateTimeStyles styles = utc ? DateTimeStyles.AssumeUniversal : DateTimeStyles.AssumeLocal;
 			if(!DateTimeOffset.TryParse(text, CultureInfo.InvariantCulture, styles, out parsed)) {
 				throw new Tn("500", "[" + text + "] is not a date.");
 			}
-			return new Ta(utc ? parsed.ToUniversalTime() : parsed);
+			return new DateTimeText(utc ? parsed.ToUniversalTime() : parsed);
 		}
 
-		public static Ta g(string text) {
+		public static DateTimeText g(string text) {
 			return A(text, false, false);
 		}
 

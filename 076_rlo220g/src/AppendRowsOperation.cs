@@ -9,17 +9,17 @@ namespace rlo220g
 	/// Appends inserted rows to a sheet through one POST body and maps the returned range back to
 	/// per-row Ids; the COLUMNS orientation is rejected in Vt.
 	/// </summary>
-	class AppendRowsOperation : jDk, aI, bI, jE
+	class AppendRowsOperation : InsertOperationBase, IOperation, IRowHandler, IInsertOperation
 	{
-		private jrn[] values;
+		private ObjectMap[] values;
 
-		private YPu rangeHandler = new YPu();
+		private UpdatedRangeStep rangeHandler = new UpdatedRangeStep();
 
 		public AppendRowsOperation() : base()
 		{
 		}
 
-		public AppendRowsOperation(jrn[] values) : base()
+		public AppendRowsOperation(ObjectMap[] values) : base()
 		{
 			this.values = values;
 		}
@@ -28,9 +28,9 @@ namespace rlo220g
 		{
 			// Inserts are built only as rows appended below the data, so a column-oriented sheet
 			// is refused before any request is prepared.
-			if(xa.wp(((jDY)this).N.yG("Orientation"), "COLUMNS"))
+			if(xa.wp(((OperationBase)this).N.yG("Orientation"), "COLUMNS"))
 			{
-				throw YjV.k("500", "[{0}] statement does not support [{1}] dimension", "INSERT", "COLUMNS");
+				throw ErrorBuilder.k("500", "[{0}] statement does not support [{1}] dimension", "INSERT", "COLUMNS");
 			}
 			base.Vt();
 		}
@@ -38,39 +38,39 @@ namespace rlo220g
 		override public void VV()
 		{
 			// Get columns to insert.
-			this.k(jZr.l(((jDY)this).m, cup, ""));
+			this.k(RowHelpers.l(((OperationBase)this).m, cup, ""));
 		}
 
-		override public void Vy(OD X)
+		override public void Vy(SourceTableRows X)
 		{
 			// Perform an Insert.
 			this.k(values);
 		}
 
-		public void k(jrn[] values)
+		public void k(ObjectMap[] values)
 		{
 			// Create POST body
-			((jDY)this).d = new Yjc(); ((jZl)((jDY)this).d).C(rangeHandler); 
-			SheetRequestBase.N(null, (Yjc)((jDY)this).d, ((jDY)this).t);
-			YT body = new YT(); 
-			body.F("/json/range", "'" + this.Q() + "'!" + this.d().H(), jQ<ju>.ajv);
+			((OperationBase)this).d = new SheetValuesReader(); ((JsonRequestOperation)((OperationBase)this).d).C(rangeHandler); 
+			SheetRequestBase.N(null, (SheetValuesReader)((OperationBase)this).d, ((OperationBase)this).t);
+			JsonBody body = new JsonBody(); 
+			body.F("/json/range", "'" + this.Q() + "'!" + this.d().H(), jQ<JsonValueKind>.ajv);
 			int row;
 			row = 0;
 			cuq = this.Y();
 			cus = this.W();
-			b = ((jDY)this).N.yG("Orientation");
+			b = ((OperationBase)this).N.yG("Orientation");
 			bool autoAdjustRange;
-			autoAdjustRange = xa.wF(((jDY)this).N.yG("AutoAdjustRange"), false);
+			autoAdjustRange = xa.wF(((OperationBase)this).N.yG("AutoAdjustRange"), false);
 			bool forceDateFormat;
-			forceDateFormat = ((jDY)this).g.wf("ForceDateFormat", true);
+			forceDateFormat = ((OperationBase)this).g.wf("ForceDateFormat", true);
 			int maxRange;
 			maxRange = this.d().S() - this.d().k();
 			EvdeFen.Sql.ColumnInfo[] columns;
-			columns = ((jDY)this).k.N();
+			columns = ((OperationBase)this).k.N();
 			int valueIndex;
 			for(valueIndex = 0; valueIndex < values.Length; valueIndex++ )
 			{
-				jrn value;
+				ObjectMap value;
 				value = values[valueIndex];
 				string ID;
 				// A row that carries a value under the key column is rejected below, since an
@@ -78,7 +78,7 @@ namespace rlo220g
 				ID = (value.ContainsKey(cup) ? xa.wO((string)value.E(cup), "") : "");
 				if(!xa.hw(ID))
 				{
-					throw YjV.k("500", "Inserts with ID is not supported");
+					throw ErrorBuilder.k("500", "Inserts with ID is not supported");
 				}
 				int idRange;
 				// When the id range spans more than one column, those leading cells are written
@@ -89,7 +89,7 @@ namespace rlo220g
 					int idColumn;
 					for(idColumn = 0; idColumn < idRange; idColumn++ )
 					{
-						body.F("/json/values[" + (row) + "][" + (idColumn) + "]", "", jQ<ju>.ajv);
+						body.F("/json/values[" + (row) + "][" + (idColumn) + "]", "", jQ<JsonValueKind>.ajv);
 					}
 				}
 
@@ -133,12 +133,12 @@ namespace rlo220g
 							// DateFormat for 5 and DateTimeFormat for 6.
 							if(forceDateFormat && (dataType == 5 || dataType == 6))
 							{
-								value2 = jZr.W(((jDY)this).N, value2);
+								value2 = RowHelpers.W(((OperationBase)this).N, value2);
 								value2 = FormatDate(info, value2);
 							}
 							// A number column's value goes out as a JSON number and a boolean column's true/false as a JSON
 							// boolean, so RAW stores a number or boolean, not text; an empty or other value stays text.
-							body.F("/json/values[" + (row) + "][" + (rangeNum) + "]", value2, (dataType == 11 || dataType == 8) ? jQ<ju>.T : (dataType == 3 && xa.wF(value2, false) == xa.wF(value2, true)) ? ju.Boolean : jQ<ju>.ajv);
+							body.F("/json/values[" + (row) + "][" + (rangeNum) + "]", value2, (dataType == 11 || dataType == 8) ? jQ<JsonValueKind>.T : (dataType == 3 && xa.wF(value2, false) == xa.wF(value2, true)) ? JsonValueKind.Boolean : jQ<JsonValueKind>.ajv);
 						}
 					}
 					else 
@@ -150,22 +150,22 @@ namespace rlo220g
 			}
 			// The append URL carries the connection's query string plus the InsertDataOption
 			// property as given.
-			this.cuh = (this.B() + ":append?" + SheetRequestBase.Q(((jDY)this).N) + "&insertDataOption=" + ((jDY)this).N.yG("InsertDataOption"));
-			((jDY)this).N.qK("postdata", body.ToString());
+			this.cuh = (this.B() + ":append?" + SheetRequestBase.Q(((OperationBase)this).N) + "&insertDataOption=" + ((OperationBase)this).N.yG("InsertDataOption"));
+			((OperationBase)this).N.qK("postdata", body.ToString());
 			// R() selects whether the response yields the written values or just the updated
-			// range; the range path feeds __responserange, which YPu parses for the first Id.
+			// range; the range path feeds __responserange, which UpdatedRangeStep parses for the first Id.
 			if(this.R())
 			{
 				this.S = "/json/updates/updatedData/values";
-				((jDY)this).N.qK("elementpath#", "json/updates/updatedData/range");
+				((OperationBase)this).N.qK("elementpath#", "json/updates/updatedData/range");
 			}
 			else 
 			{
 				this.S = "/json/updates";
-				((jDY)this).N.qK("elementpath#", "json/updates/updatedRange");
+				((OperationBase)this).N.qK("elementpath#", "json/updates/updatedRange");
 			}
-			((jDY)this).N.qK("elementname#", "__responserange");
-			((jDY)this).N.qK("header", "false");
+			((OperationBase)this).N.qK("elementname#", "__responserange");
+			((OperationBase)this).N.qK("header", "false");
 		}
 
 		private string FormatDate(EvdeFen.Sql.ColumnInfo info, string value)
@@ -173,11 +173,11 @@ namespace rlo220g
 			string format;
 			format = (info.GetDataType() == 5 ? "DateFormat" : "DateTimeFormat");
 			string spreadSheetFormat;
-			spreadSheetFormat = ((jDY)this).g.GetConnectionProperty(format);
+			spreadSheetFormat = ((OperationBase)this).g.GetConnectionProperty(format);
 			// With no configured format the value is left as the earlier conversion produced it.
 			if(!xa.hw(spreadSheetFormat))
 			{
-				value = Ta.g(value).Os(spreadSheetFormat);
+				value = DateTimeText.g(value).Os(spreadSheetFormat);
 			}
 			return value;
 		}
@@ -212,7 +212,7 @@ namespace rlo220g
 			r.qK("ErrorMessage", r.yG("message"));
 			// Success is true only when the response carries no message.
 			r.qK("Success", (r.yM("message") == 0 ? "True" : "False"));
-			((jDY)this).F.yr();
+			((OperationBase)this).F.yr();
 		}
 		
 		public void z(jlb t)
@@ -220,7 +220,7 @@ namespace rlo220g
 		}
 	}
 
-	internal sealed class YPu : Ymg
+	internal sealed class UpdatedRangeStep : RowStep
 	{
 		public override void Vb(jlb t)
 		{
@@ -232,7 +232,7 @@ namespace rlo220g
 			string value = response.yG("__responserange");
 			if(!xa.hw(value) && value.Contains("!"))
 			{
-				Yjn range = new Yjn(value.Substring(value.LastIndexOf("!") + 1));
+				A1Range range = new A1Range(value.Substring(value.LastIndexOf("!") + 1));
 				// Takes the starting row of the returned range, or its starting column when the
 				// sheet is column-oriented.
 				this.T = (this.columnsOrientation ? range.k() : range.d());

@@ -17,8 +17,7 @@ namespace rlo220g
 		}
 		public EvdeFen.Sql.ColumnInfo S()
 		{
-			EvdeFen.Sql.ColumnInfo @out = columnRef;
-			return @out;
+			return columnRef;
 		}
 
 		public void T(EvdeFen.Sql.ColumnInfo value)
@@ -28,8 +27,7 @@ namespace rlo220g
 
 		public string H()
 		{
-			string @out = key;
-			return @out;
+			return key;
 		}
 
 		public void k(string key)
@@ -44,8 +42,7 @@ namespace rlo220g
 
 		public string m()
 		{
-			string @out = this.value;
-			return @out;
+			return this.value;
 		}
 
 		public void m(string value)
@@ -55,14 +52,12 @@ namespace rlo220g
 
 		public string k()
 		{
-			string @out = schemaname;
-			return @out;
+			return schemaname;
 		}
 
 		public EvdeFen.Sql.SqlTable o()
 		{
-			EvdeFen.Sql.SqlTable @out = sqlTable;
-			return @out;
+			return sqlTable;
 		}
 
 		public void S(EvdeFen.Sql.SqlTable sqlTable)

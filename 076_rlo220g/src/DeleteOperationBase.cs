@@ -6,10 +6,10 @@ namespace rlo220g
 	/// <summary>
 	/// this class is responsible for processing DELETE statements correctly and issuing HTTP requests
 	/// </summary>
-	internal abstract class DeleteOperationBase : SheetRequestBase, jDW, bI, aI
+	internal abstract class DeleteOperationBase : SheetRequestBase, IDeleteOperation, IRowHandler, IOperation
 	{
-		protected internal new nP W;
-		protected internal jrS<jcx> C = new jrS<jcx>();
+		protected internal new OtherTableRows W;
+		protected internal RowList<jcx> C = new RowList<jcx>();
 		protected internal new EvdeFen.Sql.ColumnInfo[] k = null;
 		protected internal string cut;
 		protected internal bool cuu = false;
@@ -34,13 +34,13 @@ namespace rlo220g
 		public virtual void Vt()
 		{
 
-			OD info;
+			SourceTableRows info;
 			// DELETE ... SELECT resolves the source table and hands it to Vy for subclasses to
 			// process.
-			if(((jDY)(this)).m.GetDelete().GetSelect() != null)
+			if(((OperationBase)(this)).m.GetDelete().GetSelect() != null)
 			{
-				cut = ((jDY)(this)).m.GetDelete().GetSelect().GetTableName();
-				W = ((jDY)(this)).g.pu();
+				cut = ((OperationBase)(this)).m.GetDelete().GetSelect().GetTableName();
+				W = ((OperationBase)(this)).g.pu();
 
 				try
 				{
@@ -50,7 +50,7 @@ namespace rlo220g
 				}
 				catch (Exception e)
 				{
-					throw new xm(jVD.k(e));
+					throw new xm(ErrorUnwrapper.k(e));
 				}
 
 
@@ -62,30 +62,30 @@ namespace rlo220g
 				VV();
 			}
 
-			if(((jDY)(this)).d != null)
+			if(((OperationBase)(this)).d != null)
 			{
-				((jDY)(this)).y.DY(cuh);
-				((jDY)(this)).y.k(S);
-				((jDY)(this)).y.C(cui);
+				((OperationBase)(this)).y.DY(cuh);
+				((OperationBase)(this)).y.k(S);
+				((OperationBase)(this)).y.C(cui);
 
-				this.Q(((jDY)(this)).d, ((jDY)(this)).N, this, ((jDY)(this)).y);
+				this.Q(((OperationBase)(this)).d, ((OperationBase)(this)).N, this, ((OperationBase)(this)).y);
 			}
 
 
 			// Affected-row count comes from the SELECT results, else from the queued rows, else 1
 			// when cuu is set.
 			if(this.W != null)
-				OE.l(this.k, W, C);
+				StatementHelper.l(this.k, W, C);
 			else if(q.qK()>0)
 			{
-				jZD.x(((jDY)(this)).F, q.qK()); 
-				jZD.k(((jDY)(this)).F, q); 
+				StatementOutcome.x(((OperationBase)(this)).F, q.qK()); 
+				StatementOutcome.k(((OperationBase)(this)).F, q); 
 			} 
 			else if (this.cuu)
-				jZD.x(((jDY)(this)).F, 1);
+				StatementOutcome.x(((OperationBase)(this)).F, 1);
 		}
 
-		public virtual void Vy(OD info)
+		public virtual void Vy(SourceTableRows info)
 		{
 			throw new Tn("Generic Delete", "You must override this method.");
 		}
@@ -112,7 +112,7 @@ namespace rlo220g
 
 		public virtual void VV(jcx row)
 		{
-			((jDY)(this)).F.yr();
+			((OperationBase)(this)).F.yr();
 		}
 
 		public string fz()

@@ -4,9 +4,9 @@ using EvdeFen.Sql;
 
 namespace rlo220g
 {
-	internal class DriveQueryBuilder : YIO
+	internal class DriveQueryBuilder : IQueryCapabilities
 	{
-		private au columns;
+		private StatementColumns columns;
 
 		private SqlStatement statement;
 
@@ -16,11 +16,11 @@ namespace rlo220g
 
 		private bool fullySupported = true;
 
-		private PIQ<YIV> clientFilters = new PIQ<YIV>();
+		private PIQ<RejectedCondition> clientFilters = new PIQ<RejectedCondition>();
 
 		private string teamDriveId;
 
-		public void F(au value)
+		public void F(StatementColumns value)
 		{
 			columns = value;
 		}
@@ -37,7 +37,7 @@ namespace rlo220g
 
 		public string U()
 		{
-			jVY filter = new jVY();
+			TextBuilder filter = new TextBuilder();
 			if (statement.GetCriteria() != null)
 			{
 				BuildFilter(statement.GetCriteria(), filter, false);
@@ -64,7 +64,7 @@ namespace rlo220g
 			return query;
 		}
 
-		private bool AddOrderBy(SqlOrderSpec orderSpec, jVY output)
+		private bool AddOrderBy(SqlOrderSpec orderSpec, TextBuilder output)
 		{
 			if (orderSpec.GetExpr() is SqlGeneralColumn)
 			{
@@ -91,7 +91,7 @@ namespace rlo220g
 			return false;
 		}
 
-		private void BuildFilter(SqlExpression expression, jVY output, bool negated)
+		private void BuildFilter(SqlExpression expression, TextBuilder output, bool negated)
 		{
 			bool unsupported = false;
 			if (expression is SqlCondition)
@@ -105,8 +105,8 @@ namespace rlo220g
 				SqlLogicalOperator logicOp = condition.GetLogicOp();
 				if (logicOp == SqlLogicalOperator.And || logicOp == SqlLogicalOperator.Or)
 				{
-					jVY left = new jVY();
-					jVY right = new jVY();
+					TextBuilder left = new TextBuilder();
+					TextBuilder right = new TextBuilder();
 					BuildFilter(condition.GetLeft(), left, negated);
 					BuildFilter(condition.GetRight(), right, negated);
 					bool leftEmpty = left.W() == 0;
@@ -138,16 +138,16 @@ namespace rlo220g
 			{
 				SqlCriteria criteria = (SqlCriteria)expression;
 				ComparisonType comparison = criteria.GetOperator();
-				QT column = new QT();
-				QT value = new QT();
+				ConditionOperand column = new ConditionOperand();
+				ConditionOperand value = new ConditionOperand();
 				bool isContains = criteria.GetLeft() != null && criteria.GetLeft() is SqlFormulaColumn && xa.wp(((SqlFormulaColumn)criteria.GetLeft()).GetColumnName(), "Contains");
 				if (isContains)
 				{
 					if (comparison == ComparisonType.IS)
 					{
 						SqlFormulaColumn formula = (SqlFormulaColumn)criteria.GetLeft();
-						OE.x((SqlGeneralColumn)formula.GetParameters().Get(0), column, columns, "other:internalname");
-						OE.S((SqlValueExpression)formula.GetParameters().Get(1), value);
+						StatementHelper.x((SqlGeneralColumn)formula.GetParameters().Get(0), column, columns, "other:internalname");
+						StatementHelper.S((SqlValueExpression)formula.GetParameters().Get(1), value);
 						comparison = ComparisonType.CONTAINS;
 					}
 					else if (comparison == ComparisonType.IS_NOT)
@@ -155,10 +155,10 @@ namespace rlo220g
 						negated = true;
 					}
 				}
-				if (negated || !OE.G(criteria, column, value, columns, comparison, "other:internalname"))
+				if (negated || !StatementHelper.G(criteria, column, value, columns, comparison, "other:internalname"))
 				{
 					fullySupported = false;
-					clientFilters.Add(new YIV(criteria, OperationRank.Where));
+					clientFilters.Add(new RejectedCondition(criteria, OperationRank.Where));
 					return;
 				}
 				if (column.q == null || (value.c == null && (value.hq() == null || value.hq().qK() <= 0)) || (!xa.wF(column.q.GetExtraInfo("other:queryable"), false) && !xa.wF(column.q.GetExtraInfo("other:filterable"), false)))
@@ -186,7 +186,7 @@ namespace rlo220g
 						}
 						else if (prefix.Equals("in"))
 						{
-							jVY inList = new jVY();
+							TextBuilder inList = new TextBuilder();
 							inList.tV("(");
 							for (int i = 0; i < value.hq().qK(); i++)
 							{
@@ -201,7 +201,7 @@ namespace rlo220g
 						{
 							if (column.q.GetDataType() == 6)
 							{
-								Ta date = Ta.A(value.hf(), false, true);
+								DateTimeText date = DateTimeText.A(value.hf(), false, true);
 								value.fh(date.Os(""));
 							}
 							if (column.q.GetDataType() == 3)
@@ -218,7 +218,7 @@ namespace rlo220g
 				}
 				if (unsupported)
 				{
-					clientFilters.Add(new YIV(criteria, OperationRank.Where));
+					clientFilters.Add(new RejectedCondition(criteria, OperationRank.Where));
 				}
 			}
 			if (unsupported)
@@ -295,7 +295,7 @@ namespace rlo220g
 			return null;
 		}
 
-		private void EscapeQuotes(QT value)
+		private void EscapeQuotes(ConditionOperand value)
 		{
 			value.c = xa.qK(xa.qK(value.c, "\\", "\\\\"), "'", "\\'");
 			PIQ<string> values = value.hq();
@@ -320,7 +320,7 @@ namespace rlo220g
 
 		private string BuildMimeTypeFilter(string googleMimeType, string[] mimeTypes)
 		{
-			jVY filter = new jVY("(mimeType='" + googleMimeType + "' or ");
+			TextBuilder filter = new TextBuilder("(mimeType='" + googleMimeType + "' or ");
 			for (int i = 0; i < mimeTypes.Length; i++)
 			{
 				filter.tV("mimeType='{").tV(xa.wi(i))
@@ -338,7 +338,7 @@ namespace rlo220g
 		{
 			try
 			{
-				BuildFilter(expression, new jVY(), false);
+				BuildFilter(expression, new TextBuilder(), false);
 			}
 			catch (Exception)
 			{
@@ -348,7 +348,7 @@ namespace rlo220g
 
 		public bool ca(SqlOrderSpec orderSpec)
 		{
-			return AddOrderBy(orderSpec, new jVY());
+			return AddOrderBy(orderSpec, new TextBuilder());
 		}
 
 		public bool ci(SqlColumn column)
@@ -356,7 +356,7 @@ namespace rlo220g
 			return true;
 		}
 
-		public PIQ<YIV> cV()
+		public PIQ<RejectedCondition> cV()
 		{
 			return clientFilters;
 		}

@@ -10,9 +10,9 @@ namespace rlo220g
 	/// Runs an INSERT; with a SELECT source it reads the source rows and inserts them in parallel
 	/// batches, otherwise it inserts the literal VALUES rows directly.
 	/// </summary>
-	class InsertOperation : aI, DV
+	class InsertOperation : IOperation, IWorkerListener
     {
-		private readonly jrn results = new jrn();
+		private readonly ObjectMap results = new ObjectMap();
 
         public string fz() { return null; }
 
@@ -28,16 +28,16 @@ namespace rlo220g
 			{
 				string tableName;
 				tableName = select.GetTableName();
-				nP nConn;
+				OtherTableRows nConn;
 				nConn = conn.pu();
-				OD schema;
+				SourceTableRows schema;
 				try
 				{
 					schema = (xa.hw(tableName) ? null : nConn.U(new EvdeFen.Sql.SqlTable(tableName)));
 				}
 				catch(System.Exception e)
 				{
-					throw new xm(jVD.k(e));
+					throw new xm(ErrorUnwrapper.k(e));
 				}
 
 				// Determine the Batch Size.
@@ -51,13 +51,13 @@ namespace rlo220g
 
 				int i;
 				i = 0;
-				au idSchema;
-				idSchema = OE.Q(conn, query.GetInsert().GetTableName());
+				StatementColumns idSchema;
+				idSchema = StatementHelper.Q(conn, query.GetInsert().GetTableName());
 				bool hasHeader;
 				hasHeader = conn.wf("Header", true);
 				this.AddMissingColumns(query, idSchema, hasHeader);
-				jrn[] qv;
-				qv = jZr.g(schema, new Oh(schema, query, conn, idSchema,true));
+				ObjectMap[] qv;
+				qv = RowHelpers.g(schema, new SourceRowMapper(schema, query, conn, idSchema,true));
 				int ranows;
 				ranows = qv.Length;
 				// Fewer rows than one batch shrink the batch to the row count, so 50 rows make a
@@ -69,8 +69,8 @@ namespace rlo220g
 				
 				int rangeNum;
 				rangeNum = 0;
-				jrn[] values;
-				values = new jrn[batchSize];
+				ObjectMap[] values;
+				values = new ObjectMap[batchSize];
 				int rangeCount;
 				// Number of batches; for example 450 rows at 200 give 3, the last holding 50.
 				rangeCount = (int)System.Math.Ceiling(ranows / (double)batchSize);
@@ -78,24 +78,24 @@ namespace rlo220g
 				hasRemainder = (ranows - (batchSize * rangeCount) == 0 ? false : true);
 
 				// Spin off a task for each range.
-				PlW worker;
-				worker = new PlW(this, xa.wS(conn.GetConnectionProperty("MaxThreads"), 5));
+				WorkerPool worker;
+				worker = new WorkerPool(this, xa.wS(conn.GetConnectionProperty("MaxThreads"), 5));
 				try
 				{
 					int x;
 					for(x = 0; x < qv.Length; x++)
 					{
-						jrn value;
+						ObjectMap value;
 						value = qv[x];
 						values[i] = value;
 						i++;
 						if(i == batchSize)
 						{
 							jlb newJConn;
-							newJConn = (jlb)new jhj().v();
+							newJConn = (jlb)new ContextFactory().v();
 							newJConn.qO("connection", conn);
 							newJConn.qO("query", query);
-							worker.C(new YPD(newJConn,values,"" + rangeNum));
+							worker.C(new InsertBatchTask(newJConn,values,"" + rangeNum));
 							rangeNum++;
 							i = 0;
 							if(hasRemainder && rangeNum == (rangeCount - 1))
@@ -105,7 +105,7 @@ namespace rlo220g
 								// at 200 leave 450 - 2*200 = 50.
 								batchSize = (ranows - (rangeNum * batchSize));
 							}
-							values = new jrn[batchSize];
+							values = new ObjectMap[batchSize];
 						}
 					}
 
@@ -134,9 +134,9 @@ namespace rlo220g
 				string primaryKeyColumn;
 				primaryKeyColumn = xa.wO(conn.GetConnectionProperty("primaryKeyIdentifier"), "id").ToLower();
 				jcx output;
-				output = PIx.R();
+				output = ItemFactory.R();
 				output.tX(jConn.yL());
-				jConn.yy(new AppendRowsOperation(jZr.l(query,primaryKeyColumn,"id")));
+				jConn.yy(new AppendRowsOperation(RowHelpers.l(query,primaryKeyColumn,"id")));
 			}
         }
 
@@ -146,19 +146,19 @@ namespace rlo220g
 			string[] list;
 			list = xa.wk(this.results);
 			int rowId;
-			rowId = (list.Length == 0 ? 0 : int.Parse(((jrS<jcx>)this.results.E(list[0])).S(0).yG("Id")));
-			jrS<jcx> data;
-			data = new jrS<jcx>();
+			rowId = (list.Length == 0 ? 0 : int.Parse(((RowList<jcx>)this.results.E(list[0])).S(0).yG("Id")));
+			RowList<jcx> data;
+			data = new RowList<jcx>();
 			foreach(string id in list)
 			{
 				try
 				{
-					jrS<jcx> vl;
-					vl = (jrS<jcx>)this.results.E(id);
+					RowList<jcx> vl;
+					vl = (RowList<jcx>)this.results.E(id);
 					foreach(jcx item in vl)
 					{
 						jcx dev;
-						dev = PIx.R();
+						dev = ItemFactory.R();
 						dev.tO(true);
 						xa.qs(item, dev, false);
 						dev.qK("Id", xa.wi(rowId++));
@@ -170,10 +170,10 @@ namespace rlo220g
 					throw new Tn("500", xa.rq(e));
 				}
 			}
-			OE.l(null, conn.pu(), data);
+			StatementHelper.l(null, conn.pu(), data);
 		}
 
-		private void AddMissingColumns(EvdeFen.Sql.SqlParser query, au tableSchema,bool hasHeader)
+		private void AddMissingColumns(EvdeFen.Sql.SqlParser query, StatementColumns tableSchema,bool hasHeader)
 		{
 			using(EvdeFen.Sql.SqlCollectionEnum<EvdeFen.Sql.SqlColumn> columns = query.GetStatement().GetColumns().GetEnumerator())
 			{
@@ -189,54 +189,54 @@ namespace rlo220g
 					{
 						if(!hasHeader)
 						{
-							throw kh.Y("400", "The column [{0}] does not exist", name);
+							throw StatementErrors.Y("400", "The column [{0}] does not exist", name);
 						}
-						jrn option;
-						option = new jrn();
+						ObjectMap option;
+						option = new ObjectMap();
 						// Ordinal is the zero-based column index from the name plus one.
-						option.U("ordinal", "" + (Yjn.P(name) + 1));
+						option.U("ordinal", "" + (A1Range.P(name) + 1));
 						tableSchema.T(new EvdeFen.Sql.ColumnInfo(new EvdeFen.Sql.ColumnInfo(name,16,255),option));
 					}
 				}
 			}
 		}
 
-		public void ha(Zr _update)
+		public void ha(IWorker _update)
 		{
 		}
 
-		public void hi(Zr _update)
+		public void hi(IWorker _update)
 		{
 		}
 
-		public void hD(Zr _update)
+		public void hD(IWorker _update)
 		{
 		}
 
-		public void pa(Zr _update, Dr dependent)
+		public void pa(IWorker _update, IWorkerTask dependent)
 		{
 		}
 
-		public void pi(Zr _update, Dr dependent)
+		public void pi(IWorker _update, IWorkerTask dependent)
 		{
-			this.results.U(dependent.hJ(), ((YPD)dependent).d());
+			this.results.U(dependent.hJ(), ((InsertBatchTask)dependent).d());
 		}
 
-		public void wq(Zr _update, Dr dependent, System.Exception ex)
+		public void wq(IWorker _update, IWorkerTask dependent, System.Exception ex)
 		{
 		}
 	}
 
-	internal sealed class YPD : Dr
+	internal sealed class InsertBatchTask : IWorkerTask
 	{
-		internal YPD(jlb jConn, jrn[] values, string id)
+		internal InsertBatchTask(jlb jConn, ObjectMap[] values, string id)
 		{
 			this.rows = values;
 			this.connection = jConn;
 			this.id = id;
 		}
 
-		public jrS<jcx> d()
+		public RowList<jcx> d()
 		{
 			return this.results;
 		}
@@ -251,12 +251,12 @@ namespace rlo220g
 			return this.id;
 		}
 
-		public void he(Zr _update)
+		public void he(IWorker _update)
 		{
 			try
 			{
 				jcx rl;
-				rl = PIx.R();
+				rl = ItemFactory.R();
 				// Execute the insert.
 				jcx[] rs;
 				rs = this.connection.qX(new AppendRowsOperation(this.rows), rl);
@@ -272,7 +272,7 @@ namespace rlo220g
 				for(int j = 0; j < this.g(); j++ )
 				{
 					jcx dev;
-					dev = PIx.R();
+					dev = ItemFactory.R();
 					dev.tO(true);
 					dev.qK("Success", "false");
 					dev.qK("ErrorStatusCode", (e is Tn ? ((Tn)e).k() : "500"));
@@ -285,12 +285,12 @@ namespace rlo220g
 			}
 		}
 
-		private jrn[] rows;
+		private ObjectMap[] rows;
 
 		private string id;
 
 		private jlb connection;
 
-		private jrS<jcx> results = new jrS<jcx>();
+		private RowList<jcx> results = new RowList<jcx>();
 	}
 }

@@ -6,7 +6,7 @@ namespace rlo220g {
     /// <summary>
     ///  Lists the sheets of the selected spreadsheets as tables, including the tables set in the DefineTables connection property.
     /// </summary>
-    internal class ListSheetsOperation : jZm, aI, bI {
+    internal class ListSheetsOperation : ListTablesOperationBase, IOperation, IRowHandler {
 
         public override void VK() {
         }
@@ -20,8 +20,8 @@ namespace rlo220g {
             string folderIdValue, folderNameValue, teamDriveValue;
             bool useSimpleNames;
             PZl<string, TableDefinition> definedTables;
-            jrl spreadsheets;
-            jrS<SheetInfo> sheets;
+            ObjectList spreadsheets;
+            RowList<SheetInfo> sheets;
             string spreadsheetId, url;
             if (!xa.hw(g.GetConnectionProperty("SpreadsheetId"))) {
                 spreadsheetIds = xa.rn(xa.hS(g.GetConnectionProperty("SpreadsheetId"), ","));
@@ -64,14 +64,14 @@ namespace rlo220g {
             // already be an id.
             if (!xa.hw(N.yG("APIKey"))) {
                 if (xa.hw(spreadsheetValue) && spreadsheetIds.qK() <= 0) {
-                    throw YjV.k("500", "You must specify at least one Spreadsheet Id while using the APIKey authentication.", new object[0]);
+                    throw ErrorBuilder.k("500", "You must specify at least one Spreadsheet Id while using the APIKey authentication.", new object[0]);
                 }
                 if (!allIds) {
-                    throw YjV.k("500", "You can only specify Ids in Spreadsheet connection property while using the APIKey authentication.", new object[0]);
+                    throw ErrorBuilder.k("500", "You can only specify Ids in Spreadsheet connection property while using the APIKey authentication.", new object[0]);
                 }
             }
             spreadsheets = GetSpreadsheets();
-            sheets = new jrS<SheetInfo>();
+            sheets = new RowList<SheetInfo>();
             if (spreadsheets != null) {
                 foreach (object spreadsheet in spreadsheets) {
                     if (spreadsheet is jcx) {
@@ -97,7 +97,7 @@ namespace rlo220g {
                     // before each spreadsheet, so the doubling delay starts over for every
                     // spreadsheet.
                     try {
-                        sheetRows = F.qX(new Yjc(), N);
+                        sheetRows = F.qX(new SheetValuesReader(), N);
                     } catch (Exception ex) {
                         // if the request is throttled we retry the request
                         if (ex is xT) {
@@ -139,7 +139,7 @@ namespace rlo220g {
             System.Threading.Thread.Sleep(retryWaitTime);
             remainingRetries--;
             try {
-                return reader.qX(new Yjc(), request);
+                return reader.qX(new SheetValuesReader(), request);
             } catch (Tn ex) {
                 if (ex is xT) {
                     if (remainingRetries > 0) {
@@ -160,7 +160,7 @@ namespace rlo220g {
         /// <summary>
         /// Retrieves list of Google Spreadsheets by given ids or names, folder and subfolders or team drive
         /// </summary>
-        private jrl GetSpreadsheets() {
+        private ObjectList GetSpreadsheets() {
             PIQ<string> ids;
             // Any Spreadsheet or SpreadsheetId value skips the folder search entirely, and names
             // are resolved to ids first.
@@ -198,7 +198,7 @@ namespace rlo220g {
                 // point below.
                 fileQuery += "mimeType='application/vnd.google-apps.spreadsheet' AND (";
                 string folderParentTemplate = "('{0}' in parents) OR ";
-                jVY parentBuilder = new jVY();
+                TextBuilder parentBuilder = new TextBuilder();
                 string queryStart = fileQuery;
                 // Each chunk of parent conditions is kept so that the escaped length plus 1750
                 // stays below 8192. When a chunk is full, it is searched and a new one is started.
@@ -213,7 +213,7 @@ namespace rlo220g {
                         if (index < folderIds.qK() - 1) {
                             N.qK("query", fileQuery);
                             SearchFiles();
-                            parentBuilder = new jVY();
+                            parentBuilder = new TextBuilder();
                         }
                     } else {
                         parentBuilder.tV(parentCondition);
@@ -253,12 +253,12 @@ namespace rlo220g {
         /// </summary>
         private void SearchFiles() {
             N.qK("columnFilters", "id,name,mimeType");
-            F.pi(new YxD(), N, this);
+            F.pi(new DriveSearchOperation(), N, this);
             // fs stores each page's token, and the token is cleared after each request so that it
             // does not leak into later requests.
             while (nextPageToken != null) {
                 N.qK("NextPageToken", nextPageToken);
-                F.pi(new YxD(), N, this);
+                F.pi(new DriveSearchOperation(), N, this);
                 N.qK("NextPageToken", "");
             }
         }
@@ -273,15 +273,15 @@ namespace rlo220g {
             string folderQuery = xa.wF(N.yG("ShowTrashedFiles"), false) ? "" : " (trashed=false) and ";
             folderQuery += "mimeType='application/vnd.google-apps.folder'";
             N.qK("query", folderQuery);
-            jcx[] folders = F.py(new YxD(), N, null);
+            jcx[] folders = F.py(new DriveSearchOperation(), N, null);
             ReadFolders(folders);
             while (nextPageToken != null) {
                 N.qK("NextPageToken", nextPageToken);
-                folders = F.py(new YxD(), N, null);
+                folders = F.py(new DriveSearchOperation(), N, null);
                 ReadFolders(folders);
             }
             N.qK("NextPageToken", "");
-            jra<string> folderEnumerator = folderIds.x();
+            ListWalker<string> folderEnumerator = folderIds.x();
             try {
                 while (folderEnumerator.MoveNext()) {
                     AddSubfolders(folderEnumerator.Current);
@@ -294,7 +294,7 @@ namespace rlo220g {
             }
             // Folders found in the walk are appended to folderIds, and ids already present are
             // skipped.
-            jrE keys = subfolders.o();
+            KeyWalker keys = subfolders.o();
             while (keys.tV()) {
                 string subfolderId = (string)subfolders.E((string)keys.tt());
                 if (!folderIds.Contains(subfolderId)) {
@@ -328,7 +328,7 @@ namespace rlo220g {
                 subfolderCount++;
                 subfolders.U(subfolderCount.ToString(), folderId);
             }
-            jrE keys = folderParents.o();
+            KeyWalker keys = folderParents.o();
             while (keys.tV()) {
                 string childId = (string)keys.tt();
                 string parentId = (string)folderParents.E(childId);
@@ -346,7 +346,7 @@ namespace rlo220g {
         private PIQ<string> GetFolderIds(PIQ<string> names) {
             N.qK("query", this.l(names, fileQuery, true));
             N.qK("skipChildren", "true");
-            jcx[] files = F.py(new YxD(), N, null);
+            jcx[] files = F.py(new DriveSearchOperation(), N, null);
             N.yz("query");
             PIQ<string> ids = new PIQ<string>();
             if (files.Length > 0) {
@@ -365,10 +365,10 @@ namespace rlo220g {
         private PIQ<string> GetDriveIds(PIQ<string> drives) {
             // Drives are matched by either their name or their id, and drives already in folderIds
             // are skipped.
-            jcx[] driveRows = F.qX(new YxZ(), N);
+            jcx[] driveRows = F.qX(new ListDrivesOperation(), N);
             PIQ<string> ids = new PIQ<string>();
             if (driveRows.Length > 0) {
-                jra<string> driveEnumerator = drives.x();
+                ListWalker<string> driveEnumerator = drives.x();
                 try {
                     while (driveEnumerator.MoveNext()) {
                         string drive = driveEnumerator.Current;
@@ -398,7 +398,7 @@ namespace rlo220g {
         private PIQ<string> GetSpreadsheetIdsByName(PIQ<string> names) {
             N.qK("query", this.l(names, fileQuery, false));
             N.qK("columnFilters", "id,name,driveId,mimeType");
-            jcx[] files = F.py(new YxD(), N, null);
+            jcx[] files = F.py(new DriveSearchOperation(), N, null);
             N.yz("query");
             PIQ<string> ids = new PIQ<string>();
             if (files.Length > 0) {
@@ -430,10 +430,10 @@ namespace rlo220g {
         /// <summary>
         /// Writes the defined tables and the default sheet tables.
         /// </summary>
-        protected internal void WriteTables(bool useSimpleNames, jrS<SheetInfo> sheets, PZl<string, TableDefinition> definedTables) {
+        protected internal void WriteTables(bool useSimpleNames, RowList<SheetInfo> sheets, PZl<string, TableDefinition> definedTables) {
             PZl<string, SheetInfo> definedSheets = new PZl<string, SheetInfo>();
             if (definedTables.F() > 0) {
-                jrE keys = definedTables.v();
+                KeyWalker keys = definedTables.v();
                 bool couldMatchKey;
                 while (keys.tV()) {
                     couldMatchKey = false;
@@ -517,10 +517,10 @@ namespace rlo220g {
                                         separator = "#";
                                     }
                                     range = viewArr[1].Substring(viewArr[1].LastIndexOf(separator) + 1);
-                                    // The Yjn constructor is used to validate the range, and if it
+                                    // The A1Range constructor is used to validate the range, and if it
                                     // fails the whole value is kept as the sheet name with no
                                     // range.
-                                    new Yjn(range);
+                                    new A1Range(range);
                                     definition = new TableDefinition(viewArr[1].Substring(0, viewArr[1].LastIndexOf(separator)), range);
                                 } catch (Exception) {
                                     definition = new TableDefinition(viewArr[1], "");
@@ -540,7 +540,7 @@ namespace rlo220g {
         /// <summary>
         ///  Simplifies the table name if asked and appends a number when the name is already used.
         /// </summary>
-        private string GetUniqueTableName(string tableName, jrn usedNames, bool changeName) {
+        private string GetUniqueTableName(string tableName, ObjectMap usedNames, bool changeName) {
             if (changeName) {
                 tableName = xa.hn(tableName);
             }
@@ -556,9 +556,9 @@ namespace rlo220g {
             return tableName;
         }
 
-        private jrl ToList(PIQ<string> ids) {
-            jrl list = new jrl();
-            jra<string> idEnumerator = ids.x();
+        private ObjectList ToList(PIQ<string> ids) {
+            ObjectList list = new ObjectList();
+            ListWalker<string> idEnumerator = ids.x();
             try {
                 while (idEnumerator.MoveNext()) {
                     list.Add(idEnumerator.Current);
@@ -592,10 +592,10 @@ namespace rlo220g {
         private string spreadsheetValue;
         private string fileQuery;
 
-        private jrn folderParents = new jrn();
-        private jrn subfolders = new jrn();
-        private jrl spreadsheetFiles = new jrl();
-        private jrn tableNames = new jrn();
+        private ObjectMap folderParents = new ObjectMap();
+        private ObjectMap subfolders = new ObjectMap();
+        private ObjectList spreadsheetFiles = new ObjectList();
+        private ObjectMap tableNames = new ObjectMap();
 
         private PIQ<string> folderIds = new PIQ<string>();
         private PIQ<string> folderNames = new PIQ<string>();

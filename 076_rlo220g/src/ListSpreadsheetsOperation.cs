@@ -4,9 +4,9 @@ using rlo220g;
 
 namespace rlo220g
 {
-	internal class ListSpreadsheetsOperation : SheetRequestBase, aI, bI
+	internal class ListSpreadsheetsOperation : SheetRequestBase, IOperation, IRowHandler
 	{
-		private jrS<jcx> files = new jrS<jcx>();
+		private RowList<jcx> files = new RowList<jcx>();
 
 		private PIQ<string> spreadsheetIds = new PIQ<string>();
 
@@ -14,23 +14,23 @@ namespace rlo220g
 		{
 			Vi(connection); 
 			bool useTrashData;
-			useTrashData = xa.wF(((jDY)this).N.yG("ShowTrashedFiles"), false);
+			useTrashData = xa.wF(((OperationBase)this).N.yG("ShowTrashedFiles"), false);
 			string baseQuery;
 			// Trashed spreadsheets are excluded unless ShowTrashedFiles is set; either way only
 			// spreadsheet MIME types are listed.
 			baseQuery = (useTrashData ? "mimeType='application/vnd.google-apps.spreadsheet'" : "trashed=false" + " and " + "mimeType='application/vnd.google-apps.spreadsheet'");
 
-			((jDY)this).N.qK("requesttype", "GET");
-			((jDY)this).N.qK("query", baseQuery);
+			((OperationBase)this).N.qK("requesttype", "GET");
+			((OperationBase)this).N.qK("query", baseQuery);
 
 			EvdeFen.Sql.ColumnInfo[] cols;
-			cols = ((jDY)this).k.N();
+			cols = ((OperationBase)this).k.N();
 			int i;
 			for(i = 0; i < cols.Length; i++)
 			{
 				EvdeFen.Sql.ColumnInfo col;
 				col = cols[i];
-				OE.I("other:xpath", ((jDY)this).N, col, "");
+				StatementHelper.I("other:xpath", ((OperationBase)this).N, col, "");
 			}
 
 			PZl<string, ColumnCriterion> filters;
@@ -58,7 +58,7 @@ namespace rlo220g
 					// Name filters replace the base query, so the trashed and MIME type conditions
 					// no longer apply to this listing.
 					query = this.l(spreadSheetName, "", false);
-					((jDY)this).N.qK("query", query);
+					((OperationBase)this).N.qK("query", query);
 					this.LoadSpreadsheetIds();
 				} 
 				else
@@ -84,11 +84,11 @@ namespace rlo220g
 			while(tR < this.files.k())
 			{
 				tR = this.files.k();
-				((jDY)this).N.qK("columnFilters", "id,name,driveId,mimeType");
-				((jDY)this).F.pi(new YxD(), ((jDY)this).N, this);
+				((OperationBase)this).N.qK("columnFilters", "id,name,driveId,mimeType");
+				((OperationBase)this).F.pi(new DriveSearchOperation(), ((OperationBase)this).N, this);
 				if(this.files.k() > 0 && !xa.hw(this.files.W().yG("NextPageToken")))
 				{
-					((jDY)this).N.qK("NextPageToken", this.files.W().yG("NextPageToken"));
+					((OperationBase)this).N.qK("NextPageToken", this.files.W().yG("NextPageToken"));
 				}
 				else 
 				{
@@ -113,12 +113,12 @@ namespace rlo220g
 			{
 				string url;
 				// The API key is added to the URL only when set.
-				url = (xa.hw(((jDY)this).N.yG("APIKey")) ? ("https://sheets.googleapis.com/v4/spreadsheets/" + id + "?includeGridData=false") : ("https://sheets.googleapis.com/v4/spreadsheets/" + id + "?includeGridData=false&key=" + ((jDY)this).N.yG("APIKey")));
-				((jDY)this).N.qK("repeatElementXpath", "/json/sheets/properties");
-				((jDY)this).N.qK("url", url);
+				url = (xa.hw(((OperationBase)this).N.yG("APIKey")) ? ("https://sheets.googleapis.com/v4/spreadsheets/" + id + "?includeGridData=false") : ("https://sheets.googleapis.com/v4/spreadsheets/" + id + "?includeGridData=false&key=" + ((OperationBase)this).N.yG("APIKey")));
+				((OperationBase)this).N.qK("repeatElementXpath", "/json/sheets/properties");
+				((OperationBase)this).N.qK("url", url);
 				try
 				{
-					((jDY)this).F.nJ(new Yjc(), ((jDY)this).N);
+					((OperationBase)this).F.nJ(new SheetValuesReader(), ((OperationBase)this).N);
 				}
 				catch(System.Exception ex)
 				{
@@ -126,7 +126,7 @@ namespace rlo220g
 					// other error becomes a 500.
 					if(ex is xT)
 					{
-						new ListSheetsOperation().C(((jDY)this).N,((jDY)this).F);
+						new ListSheetsOperation().C(((OperationBase)this).N,((OperationBase)this).F);
 					}
 					else 
 					{

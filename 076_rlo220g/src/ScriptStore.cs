@@ -133,7 +133,7 @@ builder.Append("<mirorel:script xmlns:mirorel=\"http://www.melmetro.com/ns/rsbsc
         public string[] d() {
             // The enumerator returns the stored names, which are the uppercase forms rather than
             // whatever case a caller used.
-            jrE enumerator = scripts.v();
+            KeyWalker enumerator = scripts.v();
             // The array is sized from the map's count before it is filled. The loop writes exactly
             // one slot per item, so the count and the enumerated items must agree. An empty map
             // gives a zero-length array.

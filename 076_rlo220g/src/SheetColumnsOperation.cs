@@ -5,7 +5,7 @@ namespace rlo220g
 	/// <summary>
 	/// Defines a table from a sheet's leading rows, which supply its column names and types.
 	/// </summary>
-	class SheetColumnsOperation : jDZ, aI
+	class SheetColumnsOperation : ColumnsOperationBase, IOperation
 	{
 		override public void Vs()
 		{
@@ -15,13 +15,13 @@ namespace rlo220g
 			spreadsheet = this.V.GetExtraInfo("other:SpreadsheetID");
 			if(xa.hw(spreadsheet))
 			{
-				throw YjV.k("500", "A worksheet could not be found that matches the definition of the define table [{0}]", t);
+				throw ErrorBuilder.k("500", "A worksheet could not be found that matches the definition of the define table [{0}]", t);
 			}
 
-			Yjn range;
+			A1Range range;
 			range = this.d();
 			int rowScanDepth;
-			rowScanDepth = xa.wS(((jDY)this).N.yG("RowScanDepth"), 100);
+			rowScanDepth = xa.wS(((OperationBase)this).N.yG("RowScanDepth"), 100);
 			// When cum is false the limit is lowered by one, so the header row and data rows
 			// together stay within RowScanDepth.
 			if(!this.cum)
@@ -35,22 +35,22 @@ namespace rlo220g
 				range.m(rowScanDepth + range.d());
 			}
 			this.S = "/json/values";
-			this.cuh = this.B() + "?" + SheetRequestBase.v(((jDY)this).N);
-			((jDY)this).N.qK("sheetname", sheetName);
-			((jDY)this).N.qK("range", range.H());
+			this.cuh = this.B() + "?" + SheetRequestBase.v(((OperationBase)this).N);
+			((OperationBase)this).N.qK("sheetname", sheetName);
+			((OperationBase)this).N.qK("range", range.H());
 			string pk;
-			pk = xa.wO(((jDY)this).N.yG("primaryKeyIdentifier"), "id");
-			((jDY)this).N.qK("PrimaryKey", pk);
-			((jDY)this).N.qK("transform:pushdummy", "true");
-			((jDY)this).N.qK("transform:respectcase", "true");
-			((jZl)((jDY)this).d).C(new YjO(true));
-			((jDY)this).F.ys().tO(true);
+			pk = xa.wO(((OperationBase)this).N.yG("primaryKeyIdentifier"), "id");
+			((OperationBase)this).N.qK("PrimaryKey", pk);
+			((OperationBase)this).N.qK("transform:pushdummy", "true");
+			((OperationBase)this).N.qK("transform:respectcase", "true");
+			((JsonRequestOperation)((OperationBase)this).d).C(new ColumnDefinitionStep(true));
+			((OperationBase)this).F.ys().tO(true);
 		}
 		
 		override public void fs(jcx rs)
 		{
-			jZr.o(rs, ((jDY)this).F.ys());
-			((jDY)this).F.yr();
+			RowHelpers.o(rs, ((OperationBase)this).F.ys());
+			((OperationBase)this).F.yr();
 		}
 	}
 }

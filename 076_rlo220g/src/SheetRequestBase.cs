@@ -7,12 +7,12 @@ namespace rlo220g
 	/// Request-side state for one sheet statement: sheet range, paging, header handling and the key
 	/// column used to locate rows.
 	/// </summary>
-	internal class SheetRequestBase : jDY
+	internal class SheetRequestBase : OperationBase
 	{
 		public bool cun = false;
 		public bool cum = false;
 		public int X = 1000;
-		public Yjn cuk = null;
+		public A1Range cuk = null;
 		public string cul;
 		public string y = "";
 		public string cup = "";
@@ -33,19 +33,19 @@ namespace rlo220g
 
 
 		// Returns the filter Builder for Google Sheets
-		protected internal static Yjc I(PZl<string, string> intToExtNames, string ID)
+		protected internal static SheetValuesReader I(PZl<string, string> intToExtNames, string ID)
 		{
 
 			// Column-name filters are added first, then the ID filter and the final filter, so ID
 			// handling sees names already mapped.
-			Yjc filterBuilder = new Yjc();
+			SheetValuesReader filterBuilder = new SheetValuesReader();
 			N(intToExtNames, filterBuilder, ID);
-			filterBuilder.C(new Ymr(ID)); // ID filter auto-added
-			filterBuilder.C(new Ymk());
+			filterBuilder.C(new RowIdStep(ID)); // ID filter auto-added
+			filterBuilder.C(new InternalEntriesStep());
 			return filterBuilder;
 		}
 
-		protected internal static void N(PZl<string, string> intToExtNames, Yjc filterBuilder, string ID)
+		protected internal static void N(PZl<string, string> intToExtNames, SheetValuesReader filterBuilder, string ID)
 		{
 			// A null map is replaced with an empty one so the filter factories always receive a
 			// usable map.
@@ -53,10 +53,10 @@ namespace rlo220g
 				intToExtNames = new PZl<string, string>();
 			}
 
-			filterBuilder.C(Yja.v(intToExtNames));
-			filterBuilder.C(new YPQ());
-			filterBuilder.C(Yja.P(intToExtNames));
-			filterBuilder.C(Yja.C(intToExtNames, ID));
+			filterBuilder.C(CellNamingSteps.v(intToExtNames));
+			filterBuilder.C(new SheetEmptyRowStep());
+			filterBuilder.C(CellNamingSteps.P(intToExtNames));
+			filterBuilder.C(CellNamingSteps.C(intToExtNames, ID));
 		}
 
 		public static string v(jcx c) {
@@ -92,13 +92,13 @@ namespace rlo220g
         }
 
 
-		public static void g(jrn props, jcx nh)
+		public static void g(ObjectMap props, jcx nh)
 		{
 
 			// Clears the target before copying, so properties absent from props do not survive.
 			nh.yz((string) null);
 
-			jrE m = xa.rZ(props);
+			KeyWalker m = xa.rZ(props);
 			for(; m.tV(); )
 			{
 
@@ -107,7 +107,7 @@ namespace rlo220g
 			}
 		}
 
-		protected internal static void v(jcx json, jrS<jcx> list)
+		protected internal static void v(jcx json, RowList<jcx> list)
 		{
 
 			json.qK("ErrorMessage", json.yG("message"));
@@ -125,7 +125,7 @@ namespace rlo220g
 			y = base.g.GetConnectionProperty("APIKey");
 			// The key column name is lower-cased so lookups against lower-cased filter keys match.
 			cup = xa.wO(base.g.GetConnectionProperty("primaryKeyIdentifier"), "id").ToLower();
-			((YPk) this.c).C(cup);
+			((SheetStatementProcessor) this.c).C(cup);
 			base.N.qK("usetransformsink", "true");
 
 			// Must run after base setup and before error configuration, because it reads base.N
@@ -158,9 +158,9 @@ namespace rlo220g
 			return shName == null ? null : shName.Replace("'", "''");
 		}
 
-		public Yjn d() {
+		public A1Range d() {
 
-			Yjn @out = cuk;
+			A1Range @out = cuk;
 			return @out;
 		}
 
@@ -199,7 +199,7 @@ namespace rlo220g
 
 			if(base.m != null && isStoredProcedure == false)
 			{
-				base.k = OE.m(base.F, (base.m).GetStatement().GetTableName());
+				base.k = StatementHelper.m(base.F, (base.m).GetStatement().GetTableName());
 
 				// set the column count
 				base.N.qK("transform:colcount", "" + base.k.H());
@@ -213,20 +213,20 @@ namespace rlo220g
 			{
 				PopulateSpreadsheetInfo(t);
 
-				V = OE.T(base.F, cul, true);
+				V = StatementHelper.T(base.F, cul, true);
 				FillRangeInfo(V);
 
 				if(xa.wF(base.F.ya("insertEmptyToDeleteAll"), false))
 				{
 					// Overrides any range set above, so the fixed A1:50 range wins when
 					// insertEmptyToDeleteAll is set.
-					cuk = new Yjn("A1:50");
+					cuk = new A1Range("A1:50");
 				}
 
 				if(!base.k.S())
 				{
 					// Header index of the key column, 0 when it has no such extra info.
-					cuo = xa.wS(OE.I(cup, base.k).GetExtraInfo("other:headerindex"), 0);
+					cuo = xa.wS(StatementHelper.I(cup, base.k).GetExtraInfo("other:headerindex"), 0);
 				}
 			}
 		}
@@ -241,15 +241,15 @@ namespace rlo220g
 			if(resource.Contains("#"))
 			{
 
-				string strRange = jrZ.W(cul, cul.LastIndexOf("#") + 1);
+				string strRange = TextHelper.W(cul, cul.LastIndexOf("#") + 1);
 
-				cuk = new Yjn(strRange);
-                cul = jrZ.o(cul, 0, cul.LastIndexOf("#"));
+				cuk = new A1Range(strRange);
+                cul = TextHelper.o(cul, 0, cul.LastIndexOf("#"));
 
 				if (base.m != null && base.m.GetStatementType() == EvdeFen.Sql.StatementType.DELETE)
 				{
 					// An explicit range cannot be combined with DELETE.
-					throw YjV.k("500", "[{0}] statement with range is not supported", new object[]{"DELETE"}); 
+					throw ErrorBuilder.k("500", "[{0}] statement with range is not supported", new object[]{"DELETE"}); 
 				}
 			}
 			else
@@ -299,7 +299,7 @@ namespace rlo220g
 				} catch (Exception) {}	
 
 				// set the range
-				cuk = new Yjn(YjD.Y(base.N.yG("Orientation"), start, limit));
+				cuk = new A1Range(SheetRanges.Y(base.N.yG("Orientation"), start, limit));
 			}
 
 		}
@@ -307,19 +307,18 @@ namespace rlo220g
 
 		public override void VD()
 		{
-			base.d = new Yjc();
-			this.c = new YPk();
+			base.d = new SheetValuesReader();
+			this.c = new SheetStatementProcessor();
 			cuj = new YPO();
 
 			// setup the filter builder
-			N(null, (Yjc) base.d, t);
+			N(null, (SheetValuesReader) base.d, t);
 		}
 
 		// create the API URI
 		public string B()
 		{
-			string uri = "https://sheets.googleapis.com/v4/spreadsheets/" + F() + "/values/" + m();
-			return uri;
+			return "https://sheets.googleapis.com/v4/spreadsheets/" + F() + "/values/" + m();
 		}
 
 		// The range should be in A1 notation with the sheet name (e.g. an explicit range), or omitted if a multi-range method is used.
@@ -343,12 +342,12 @@ namespace rlo220g
 			// otherwise the column letters are converted.
 			if (ordinal == -1)
 				if (xa.wp(base.N.yG("orientation"), "COLUMNS"))
-					ordinal = xa.wS(jrZ.W(reference, 1),-1);
+					ordinal = xa.wS(TextHelper.W(reference, 1),-1);
 				else
-					ordinal = Yjn.P(reference);
+					ordinal = A1Range.P(reference);
 
 			if (ordinal == -1)
-				throw YjV.k("500", YjV.I("Cannot find the ordinal for the specified column.", new object[0]), new object[0]);
+				throw ErrorBuilder.k("500", ErrorBuilder.I("Cannot find the ordinal for the specified column.", new object[0]), new object[0]);
 
 			return ordinal;
 		}
@@ -374,7 +373,7 @@ namespace rlo220g
 					bool columns = xa.wp(orientation, "COLUMNS");
 					int first = columns ? System.Math.Max(index, cuq) : System.Math.Max(ordinal + 1, cuq);
 					int second = columns ? System.Math.Max(ordinal + 1, cus) : System.Math.Max(index, cus);
-					YjE.T(base.F, base.N, F(), v(), "" + first, "" + second);
+					SheetResizer.T(base.F, base.N, F(), v(), "" + first, "" + second);
 				}
 			}
 		}
@@ -422,8 +421,7 @@ namespace rlo220g
 
 		public bool R()
 		{
-			bool @out = base.g.wf("IncludeValuesInResponse", true);
-			return @out;
+			return base.g.wf("IncludeValuesInResponse", true);
 		}
 
 		// process the FILTERS
@@ -458,7 +456,7 @@ namespace rlo220g
 				int minRow = int.MaxValue; 
 				int maxRow = -1;
 
-				jrE keys = nameRange.v();
+				KeyWalker keys = nameRange.v();
 				while(keys.tV())
 				{
 					string range = (string) keys.tt();
@@ -480,7 +478,7 @@ namespace rlo220g
 					string column = nameRange.S(cup).m();
 
 					// the Id filter was provided. construct the range from the column name and the min/max rows. the min/max rows are 0 based 
-					cuk = new Yjn(YjD.Y(minRow-1) + column + ":" + YjD.Y(maxRow-1) + column);
+					cuk = new A1Range(SheetRanges.Y(minRow-1) + column + ":" + SheetRanges.Y(maxRow-1) + column);
 				}
 
 			}
@@ -500,14 +498,14 @@ namespace rlo220g
 				{
 					if (xa.wF(base.N.yG("Header"), true) == true)
 					{
-						throw kh.Y("400", "The column [{0}] does not exist", new object[]{colName});
+						throw StatementErrors.Y("400", "The column [{0}] does not exist", new object[]{colName});
 					}
 
 					// add the column to the schema
-					jrn m = new jrn();
+					ObjectMap m = new ObjectMap();
 
 					// the ordinal of this column is its position in the spreadsheet, not its position in the new base.k
-					m.U("ordinal", "" + (Yjn.P(colName)+1));
+					m.U("ordinal", "" + (A1Range.P(colName)+1));
 
 					// added nodes
 					base.k.T(new EvdeFen.Sql.ColumnInfo(new EvdeFen.Sql.ColumnInfo(colName, 16, 255), m));
@@ -539,7 +537,7 @@ namespace rlo220g
 			// A user-defined table with a stored range uses that range before filters may narrow
 			// it.
 			if(xa.wF(schema.GetExtraInfo("other:IsUserDefine"), false) && !xa.hw(schema.GetExtraInfo("other:Range"))) {
-				this.cuk = new Yjn(schema.GetExtraInfo("other:Range"));
+				this.cuk = new A1Range(schema.GetExtraInfo("other:Range"));
 			}
 
 			try {

@@ -5,11 +5,11 @@ namespace rlo220g {
     /// <summary>
     ///  ResultSet implementation.
     /// </summary>
-    internal class SheetSelectOperation : jDQ {
-        protected internal aI U;
-        protected internal PIj i;
+    internal class SheetSelectOperation : SelectOperationBase {
+        protected internal IOperation U;
+        protected internal SelectPageState i;
         private int pageSize;
-        private Zg stateStore;
+        private StateStore stateStore;
 
         /// <summary>
         ///  Builds the request url for the sheet range.
@@ -61,18 +61,18 @@ namespace rlo220g {
         /// </summary>
         public override void VL() {
             pageSize = xa.wS(N.yG("PageSize"), 1000);
-            stateStore = (Zg)((jDY)this).F.yc("StateStore");
-            i = (PIj)stateStore.hs("ITERATOR");
+            stateStore = (StateStore)((OperationBase)this).F.yc("StateStore");
+            i = (SelectPageState)stateStore.hs("ITERATOR");
             // A new iterator is built when none is stored or when no next-rows marker is present;
             // otherwise the stored one is resumed for the next page.
-            if (i == null || xa.hw(((jDY)this).F.ya("rows@next"))) {
+            if (i == null || xa.hw(((OperationBase)this).F.ya("rows@next"))) {
                 C();
                 if (U == null) {
                     U = d;
                 }
-                i = new PIj();
-                ((jDY)this).F.qO("OpSettings", y);
-                i.q = ((jDY)this).F.qw(U, N);
+                i = new SelectPageState();
+                ((OperationBase)this).F.qO("OpSettings", y);
+                i.q = ((OperationBase)this).F.qw(U, N);
                 int timeout = xa.wS(N.yG("Timeout"), 300);
                 i.q.ti(timeout);
                 // The read-ahead is five pages, so 5000 rows with the default PageSize of 1000.
@@ -91,7 +91,7 @@ namespace rlo220g {
                 // At most pageSize rows are read per call, and the iterator stays stored so the
                 // next page can continue from it.
                 while (i.q.tp() && count < pageSize) {
-                    i.q.tn(((jDY)this).F);
+                    i.q.tn(((OperationBase)this).F);
                     count++;
                 }
             } catch (Tn) {

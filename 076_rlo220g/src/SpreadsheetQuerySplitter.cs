@@ -5,7 +5,7 @@ namespace rlo220g {
     /// <summary>
     ///  Splits a select on Sheets into one query per spreadsheet id.
     /// </summary>
-    internal class SpreadsheetQuerySplitter : Zx {
+    internal class SpreadsheetQuerySplitter : IStatementSplitter {
 
         /// <summary>
         ///  Intercepts select operation to split it into more queries.
@@ -30,7 +30,7 @@ namespace rlo220g {
                 SqlQueryStatement select = query.GetQuery().GetSelect();
                 if (select.GetCriteria() != null) {
                     PIQ<string> spreadIds = new PIQ<string>();
-                    OE.H(select.GetCriteria(), spreadIds, "SpreadSheetId");
+                    StatementHelper.H(select.GetCriteria(), spreadIds, "SpreadSheetId");
                     // Each SpreadSheetId collected from the criteria becomes its own query. Quotes
                     // are doubled so the id remains one string literal.
                     if (spreadIds.qK() > 0) {

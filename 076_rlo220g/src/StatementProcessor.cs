@@ -10,7 +10,7 @@ namespace rlo220g
 	/// </summary>
 	internal class StatementProcessor
 	{
-		protected internal au C;
+		protected internal StatementColumns C;
 
 		protected internal EvdeFen.Sql.SqlStatement u;
 		protected internal EvdeFen.Sql.StatementType b; //statement type
@@ -26,7 +26,7 @@ namespace rlo220g
 		protected internal bool cuv = false;
 		private bool _hasSheetIdConditionExactMatch = false;
 
-		protected internal PIQ<jDD> cuz = new PIQ<jDD>();
+		protected internal PIQ<RowCondition> cuz = new PIQ<RowCondition>();
 
 		/// <summary>
 		/// Constructor
@@ -97,13 +97,13 @@ namespace rlo220g
 				{
 					SqlColumn pair = iter.Current;
 				
-					QT v3 = new QT();
+					ConditionOperand v3 = new ConditionOperand();
 
 					// Skips a column without a value expression; later columns are still
 					// processed.
 					if (pair.GetValueExpr() == null) {continue;}
 
-					OE.S(((SqlValueExpression) pair.GetValueExpr()), v3);
+					StatementHelper.S(((SqlValueExpression) pair.GetValueExpr()), v3);
 				
 					// Null values are kept only when an exact sheet-id condition matched.
 					if (v3.c != null || _hasSheetIdConditionExactMatch)
@@ -135,7 +135,7 @@ namespace rlo220g
 			//special handling of date/datetime translations for the 'string' type in SQL
 			if(!(value == null) && (sqlType == 5 || sqlType == 6))
 				// special handling
-				value = Ta.A(value,false,true).Os("yyyy-MM-dd'T'HH:mm:ssZ");
+				value = DateTimeText.A(value,false,true).Os("yyyy-MM-dd'T'HH:mm:ssZ");
 
 			column.m(value);
 		}
@@ -271,8 +271,8 @@ namespace rlo220g
 
 					ComparisonType op = criteria.GetOperator();
 					
-					QT  left_resolvedName = new QT ();
-					QT right_value = new QT();
+					ConditionOperand  left_resolvedName = new ConditionOperand ();
+					ConditionOperand right_value = new ConditionOperand();
 
 					if (op ==  ComparisonType.CUSTOM)
 					{
@@ -280,7 +280,7 @@ namespace rlo220g
 					}
 					else 
 					{
-						if(OE.G(criteria, left_resolvedName, right_value, C, op, "other:internalname"))
+						if(StatementHelper.G(criteria, left_resolvedName, right_value, C, op, "other:internalname"))
 						{
 							return m(op, left_resolvedName, right_value, isInNot, condition);
 						}
@@ -288,7 +288,7 @@ namespace rlo220g
 						{
 							// Conditions not resolved to a column are queued for evaluation after
 							// fetching.
-							cuz.Add(new jDD(condition, EvdeFen.Sql.OperationRank.Where));
+							cuz.Add(new RowCondition(condition, EvdeFen.Sql.OperationRank.Where));
 
 							return false;
 						}
@@ -304,14 +304,14 @@ namespace rlo220g
 		{
 		}
 
-		public virtual bool Y(EvdeFen.Sql.SqlCriteria criteria, QT left_resolvedName, QT right_value, au table, EvdeFen.Sql.ComparisonType op, string infoName, string customOp)
+		public virtual bool Y(EvdeFen.Sql.SqlCriteria criteria, ConditionOperand left_resolvedName, ConditionOperand right_value, StatementColumns table, EvdeFen.Sql.ComparisonType op, string infoName, string customOp)
 		{
 			return false;
 		}
 
 		public virtual string uA(PIQ<ColumnCriterion> outFilters)
 		{	
-			jVY sb = new jVY();
+			TextBuilder sb = new TextBuilder();
 
 			// Produces "?a=1&b=2" from filters, or an empty string when there are none.
 			int length = outFilters.qK();
@@ -328,24 +328,24 @@ namespace rlo220g
 			return sb.ToString();
 		}
 
-		public virtual bool m(EvdeFen.Sql.ComparisonType op, QT left_resolvedName, QT right_value, bool negate, EvdeFen.Sql.SqlExpression condition)
+		public virtual bool m(EvdeFen.Sql.ComparisonType op, ConditionOperand left_resolvedName, ConditionOperand right_value, bool negate, EvdeFen.Sql.SqlExpression condition)
 		{
 			bool filterApplied = Oz(op,left_resolvedName,right_value,negate);
 			if(!filterApplied)
 			{
-				cuz.Add(new jDD(condition, EvdeFen.Sql.OperationRank.Where));
+				cuz.Add(new RowCondition(condition, EvdeFen.Sql.OperationRank.Where));
 			}
 
 			return filterApplied;
 
 		}
 
-		public virtual bool Oz(EvdeFen.Sql.ComparisonType op, QT left_resolvedName, QT right_value, bool negate)
+		public virtual bool Oz(EvdeFen.Sql.ComparisonType op, ConditionOperand left_resolvedName, ConditionOperand right_value, bool negate)
 		{
 			bool appliedFilter = true;
 			// A filter is pushed only when the column is marked filterable and supports the
 			// operator.
-			bool filterable =  xa.wF(left_resolvedName.q.GetExtraInfo("other:filterable"),false) && OE.@do(left_resolvedName.q.GetExtraInfo("other:supportedoperators"), op);
+			bool filterable =  xa.wF(left_resolvedName.q.GetExtraInfo("other:filterable"),false) && StatementHelper.@do(left_resolvedName.q.GetExtraInfo("other:supportedoperators"), op);
 			if(!filterable)
 			{
 				appliedFilter = false;
@@ -367,12 +367,12 @@ namespace rlo220g
 
 		public virtual bool E(EvdeFen.Sql.SqlCriteria criteria)
 		{
-			QT filterName = new QT();
-			QT filterValue = new QT();
+			ConditionOperand filterName = new ConditionOperand();
+			ConditionOperand filterValue = new ConditionOperand();
 			EvdeFen.Sql.SqlCollection<EvdeFen.Sql.SqlExpression> left_fulCallArgs =  (criteria.GetLeft() as SqlFormulaColumn).GetParameters();
 
-			OE.x((SqlGeneralColumn) left_fulCallArgs.Get(0), filterName, C, "other:filtername");
-			OE.S((SqlValueExpression) left_fulCallArgs.Get(1), filterValue);
+			StatementHelper.x((SqlGeneralColumn) left_fulCallArgs.Get(0), filterName, C, "other:filtername");
+			StatementHelper.S((SqlValueExpression) left_fulCallArgs.Get(1), filterValue);
 
 			// the left is a Function with args [name,value]
 			// the right is its value that it evaluates to, which is determined by a column
@@ -405,7 +405,7 @@ namespace rlo220g
 			u = statement;
 		}
 
-		public void ut(au metaData)
+		public void ut(StatementColumns metaData)
 		{
 			C = metaData;
 		}
@@ -441,10 +441,9 @@ namespace rlo220g
 			return @out;
 		}
 
-		public PIQ<jDD> W()
+		public PIQ<RowCondition> W()
 		{
-			PIQ<jDD> @out = cuz;
-			return @out;
+			return cuz;
 		}
 
 	}

@@ -5,7 +5,7 @@ namespace rlo220g {
     /// <summary>
     ///  Connection service that tests the connection and builds the request url for API key authentication.
     /// </summary>
-    internal class TestConnectionOperation : jZj, aI {
+    internal class TestConnectionOperation : TestConnectionOperationBase, IOperation {
 
         /// <summary>
         ///  Virtual method that implements behavior to verify the connection.
@@ -27,7 +27,7 @@ namespace rlo220g {
                     N.qK("authtoken", N.yG("token"));
                     // The search runs only when HTTPTestFile is empty.
                     if (xa.hw(g.GetConnectionProperty("HTTPTestFile"))) {
-                        F.qX(new YxD(), N);
+                        F.qX(new DriveSearchOperation(), N);
                     }
                 }
             } else {

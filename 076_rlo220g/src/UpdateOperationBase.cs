@@ -7,7 +7,7 @@ namespace rlo220g
 	/// This class handles UPDATE.
 	/// This class is responsible for processing statements correctly and issuing HTTP requests
 	/// </summary>
-	internal abstract class UpdateOperationBase : SheetRequestBase, aI
+	internal abstract class UpdateOperationBase : SheetRequestBase, IOperation
 	{
 		public virtual void fp(jlb props)
 		{
@@ -15,8 +15,8 @@ namespace rlo220g
 			Vi(props);
 			W();
 			
-			PZl<string, jcl> om = new PZl<string, jcl>();
-			OE.I(props, om, new Object());
+			PZl<string, RowResult> om = new PZl<string, RowResult>();
+			StatementHelper.I(props, om, new Object());
 		}
 
 		public override void VD() {}

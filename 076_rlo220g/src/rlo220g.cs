@@ -9,18 +9,18 @@ using EvdeFen.Sql.Platform;
 
 namespace rlo220g
 {
-    internal class YPT : Pr
+    internal class MessageTranslator : IMessageTranslator
     {
-        public static YPT Y;
+        public static MessageTranslator Y;
 
-        static YPT()
+        static MessageTranslator()
         {
-            Y = new YPT();
+            Y = new MessageTranslator();
         }
 
         private PZl<string, string> translations = null;
 
-        protected internal YPT()
+        protected internal MessageTranslator()
         {
             this.translations = new PZl<string, string>();
             this.translations.j("Timeout. Please try again.", "タイムアウトしました。再度試してください。");
@@ -54,9 +54,9 @@ namespace rlo220g
         {
             string result = message;
             string translated, output;
-            // A translation is looked up only for the language WD.atr. For any other language, or
+            // A translation is looked up only for the language LocalizedMessages.atr. For any other language, or
             // when no translation is found, the English message is returned as given.
-            bool skip = !language.Equals(WD.atr);
+            bool skip = !language.Equals(LocalizedMessages.atr);
             if (!skip)
             {
                 translated = this.translations.S(message);
@@ -73,25 +73,23 @@ namespace rlo220g
 
         public static string T(string message, params object[] args)
         {
-            string text = WD.C(YPT.Y, message, args);
-            return text;
+            return LocalizedMessages.C(MessageTranslator.Y, message, args);
         }
 
         public static Tn E(string category, string message, params object[] args)
         {
-            Tn exception = WD.W(YPT.Y, category, message, args);
-            return exception;
+            return LocalizedMessages.W(MessageTranslator.Y, category, message, args);
         }
     }
 
     internal class JwtBuilder
     {
-        private JwtBuilder(YPY settings)
+        private JwtBuilder(JwtSettings settings)
         {
             this.settings = settings;
         }
 
-        public static string x(YPY settings)
+        public static string x(JwtSettings settings)
         {
             JwtBuilder builder = new JwtBuilder(settings);
             string token = builder.CreateToken();
@@ -113,13 +111,13 @@ namespace rlo220g
 
         private string BuildHeader()
         {
-            jVY json = new jVY();
+            TextBuilder json = new TextBuilder();
             this.OpenObject(json);
             this.AddClaim(json, "typ", (object)"JWT");
             this.AddClaim(json, "alg", (object)this.settings.tS());
-            jrn extraHeaders = this.settings.jZ();
+            ObjectMap extraHeaders = this.settings.jZ();
             // Extra header entries are added after typ and alg.
-            jrE keys = extraHeaders.o();
+            KeyWalker keys = extraHeaders.o();
             while (keys.tV())
             {
                 string key = keys.tt().ToString();
@@ -134,21 +132,21 @@ namespace rlo220g
 
         private string BuildPayload()
         {
-            jVY json = new jVY();
+            TextBuilder json = new TextBuilder();
             this.OpenObject(json);
             int lifetime = this.settings.to();
             System.DateTime epoch = new System.DateTime(1970, 1, 1, 0, 0, 0, 0, System.DateTimeKind.Utc);
             System.DateTime now = System.DateTime.Now.ToUniversalTime();
             long seconds = (long)now.Subtract(epoch).TotalSeconds;
             long issuedAt, expiration;
-            jrn extraClaims;
-            jrE keys;
+            ObjectMap extraClaims;
+            KeyWalker keys;
             string key, result;
             // An empty issuer stops the build before any claim is added.
             bool condition = !xa.hw(this.settings.jG());
             if (!condition)
             {
-                throw YPT.E("OAuthException", "The OAuth JWT Issuer, OAuth JWT Scope, OAuth JWT Audience properties must be specified.");
+                throw MessageTranslator.E("OAuthException", "The OAuth JWT Issuer, OAuth JWT Scope, OAuth JWT Audience properties must be specified.");
             }
 
             condition = xa.hw(this.settings.tm());
@@ -195,12 +193,12 @@ namespace rlo220g
             return result;
         }
 
-        private void OpenObject(jVY json)
+        private void OpenObject(TextBuilder json)
         {
             json.tV("{");
         }
 
-        private void AddClaim(jVY json, string name, object value)
+        private void AddClaim(TextBuilder json, string name, object value)
         {
             // Null values and empty strings are left out entirely. This is what lets optional
             // claims such as scope and aud drop away.
@@ -239,18 +237,18 @@ namespace rlo220g
             json.tV(",");
         }
 
-        private string CloseObject(jVY json)
+        private string CloseObject(TextBuilder json)
         {
             string result;
             // Removes the final comma, then adds "}" only if one is not already present. This
             // makes closing an already closed object do nothing.
-            bool condition = !jrZ.l(json, json.W() - 1).Equals(",");
+            bool condition = !TextHelper.l(json, json.W() - 1).Equals(",");
             if (!condition)
             {
                 json.A(json.W() - 1, json.W());
             }
 
-            condition = jrZ.l(json, json.W() - 1).Equals("}");
+            condition = TextHelper.l(json, json.W() - 1).Equals("}");
             if (!condition)
             {
                 json.tV("}");
@@ -273,7 +271,7 @@ namespace rlo220g
             bool condition = !xa.hw(certPath) && !xa.hw(certSubject) && certType > 0;
             if (!condition)
             {
-                throw YPT.E("OAuthException", "The OAuth JWT Store Path, OAuth JWT Store Password, OAuth JWT Scope properties must be specified.");
+                throw MessageTranslator.E("OAuthException", "The OAuth JWT Store Path, OAuth JWT Store Password, OAuth JWT Scope properties must be specified.");
             }
 
             // Header and payload are encoded first and signed as "header.payload", because the
@@ -289,14 +287,14 @@ namespace rlo220g
             }
             else
             {
-                throw YPT.E("OAuthException", "Unknown JWT signature algorithm.");
+                throw MessageTranslator.E("OAuthException", "Unknown JWT signature algorithm.");
             }
 
             token = header + "." + payload + "." + signature;
             return token;
         }
 
-        private YPY settings;
+        private JwtSettings settings;
     }
 
     internal class YPx
@@ -321,20 +319,17 @@ namespace rlo220g
 
         public string E()
         {
-            string result = this.name;
-            return result;
+            return this.name;
         }
 
         public string I()
         {
-            string result = this.value;
-            return result;
+            return this.value;
         }
 
         public bool R()
         {
-            bool result = this.enabled;
-            return result;
+            return this.enabled;
         }
 
         public void N(string value)
@@ -351,7 +346,7 @@ namespace rlo220g
         /// </summary>
         public static string x()
         {
-            jVY builder = new jVY();
+            TextBuilder builder = new TextBuilder();
             for (int count = 0; count < 5; count++)
             {
                 try
@@ -368,7 +363,7 @@ namespace rlo220g
             return result;
         }
 
-        public static string v(YPY settings)
+        public static string v(JwtSettings settings)
         {
             string method;
             // A jw() value of 1 selects S256. Any other value falls back to plain, and x(settings)
@@ -386,7 +381,7 @@ namespace rlo220g
             return method;
         }
 
-        public static string x(YPY settings)
+        public static string x(JwtSettings settings)
         {
             string verifier = settings.jo();
             string challenge;
@@ -853,7 +848,7 @@ namespace rlo220g
         }
     }
 
-    internal class DeleteRowsOperation : DeleteOperationBase, aI
+    internal class DeleteRowsOperation : DeleteOperationBase, IOperation
     {
         public override void VV()
         {
@@ -865,18 +860,18 @@ namespace rlo220g
             this.q.Add(row);
         }
 
-        public override void Vy(OD records)
+        public override void Vy(SourceTableRows records)
         {
-            this.C(jZr.g(records, new Oh(records, ((jDY)this).m, ((jDY)this).k, (EvdeFen.Sql.IDataConnection)((jDY)this).g)));
+            this.C(RowHelpers.g(records, new SourceRowMapper(records, ((OperationBase)this).m, ((OperationBase)this).k, (EvdeFen.Sql.IDataConnection)((OperationBase)this).g)));
         }
 
-        public void C(jrn[] rows)
+        public void C(ObjectMap[] rows)
         {
             PIQ<int> ids = new PIQ<int>();
             PZl<int, bool> seen = new PZl<int, bool>();
             for (int index = 0; index < rows.Length; index++)
             {
-                jrn row = rows[index];
+                ObjectMap row = rows[index];
                 string idValue = row.ContainsKey(this.cup) ? (string)row.E(this.cup) : null;
                 int id;
                 jcx result;
@@ -889,9 +884,9 @@ namespace rlo220g
                     string message = "Columns {0} are required for a {1} operation on table {2}.";
                     string[] args = new string[3];
                     args[0] = "id";
-                    args[1] = ((object)((jDY)this).m.GetStatementType()) + "";
+                    args[1] = ((object)((OperationBase)this).m.GetStatementType()) + "";
                     args[2] = this.t;
-                    throw jZc.C(code, message, args);
+                    throw RowErrors.C(code, message, args);
                 }
 
                 id = xa.wp(idValue);
@@ -913,19 +908,19 @@ namespace rlo220g
 
             // Sorts the collected ids before the request is built. The range builder below sorts
             // them again.
-            jZr.d<int>(ids, true);
+            RowHelpers.d<int>(ids, true);
             this.BuildDeleteRequest(ids);
         }
 
         private void BuildDeleteRequest(PIQ<int> ids)
         {
             string sheetId = this.V.GetExtraInfo("other:SheetId");
-            string dimension = ((jDY)this).N.yG("Orientation");
-            YT request = new YT();
+            string dimension = ((OperationBase)this).N.yG("Orientation");
+            JsonBody request = new JsonBody();
             this.cuh = "https://sheets.googleapis.com/v4/spreadsheets/" + this.F() + ":batchUpdate";
             // Rows are deleted from the highest id down within one batch, so an earlier delete
             // never shifts the rows a later request points at.
-            PIQ<int> sorted = jZr.C<int>(ids);
+            PIQ<int> sorted = RowHelpers.C<int>(ids);
             int start = 0;
             int requestIndex = 0;
             while (start < sorted.qK())
@@ -938,13 +933,13 @@ namespace rlo220g
                     end++;
                 }
 
-                request.F("/json/requests[" + requestIndex + "]/deleteDimension/range/sheetId", sheetId, jQ<ju>.T);
-                request.F("/json/requests[" + requestIndex + "]/deleteDimension/range/dimension", dimension, jQ<ju>.ajv);
-                request.F("/json/requests[" + requestIndex + "]/deleteDimension/range/startIndex", (sorted.nV(end) - 1) + "", jQ<ju>.T);
+                request.F("/json/requests[" + requestIndex + "]/deleteDimension/range/sheetId", sheetId, jQ<JsonValueKind>.T);
+                request.F("/json/requests[" + requestIndex + "]/deleteDimension/range/dimension", dimension, jQ<JsonValueKind>.ajv);
+                request.F("/json/requests[" + requestIndex + "]/deleteDimension/range/startIndex", (sorted.nV(end) - 1) + "", jQ<JsonValueKind>.T);
                 // Each run is sent as a half-open range: start is one below the lowest id and end
                 // is the highest id. Example: ids 7,6,5 give startIndex 4 and endIndex 7, so this
                 // takes ids as one-based row numbers.
-                request.F("/json/requests[" + requestIndex + "]/deleteDimension/range/endIndex", sorted.nV(start) + "", jQ<ju>.T);
+                request.F("/json/requests[" + requestIndex + "]/deleteDimension/range/endIndex", sorted.nV(start) + "", jQ<JsonValueKind>.T);
                 // The next run starts just past the last id already covered, so every id lands in
                 // exactly one range.
                 start = end;
@@ -952,7 +947,7 @@ namespace rlo220g
                 requestIndex++;
             }
 
-            ((jDY)this).N.qK("postdata", request.ToString());
+            ((OperationBase)this).N.qK("postdata", request.ToString());
             this.cui = "POST";
         }
 
@@ -973,14 +968,14 @@ namespace rlo220g
             }
             else
             {
-                throw YjV.k("500", "[{0}] column is required in the WHERE clause in order to perform this operation", this.cup);
+                throw ErrorBuilder.k("500", "[{0}] column is required in the WHERE clause in order to perform this operation", this.cup);
             }
 
             return id;
         }
     }
 
-    internal class YPF : aI
+    internal class DeleteOperation : IOperation
     {
         public void fp(jlb context)
         {
@@ -1004,7 +999,7 @@ namespace rlo220g
                     xa.qs(context.yL(), properties, false);
                     properties.qK("insertEmptyToDeleteAll", "true");
                     string table = originalQuery.GetStatement().GetTableName();
-                    au tableInfo = OE.m(context, table);
+                    StatementColumns tableInfo = StatementHelper.m(context, table);
                     string column = "A";
                     // Column "A" is used when the table has at most one column. Otherwise the
                     // first column that is neither a key nor read-only is used, so the insert does
@@ -1026,7 +1021,7 @@ namespace rlo220g
                     EvdeFen.Sql.SqlParser insertQuery;
                     // Table and column names go inside square brackets, so any "]" is doubled
                     // first to keep the name whole.
-                    insertQuery = EvdeFen.Sql.SqlParser.Parse("INSERT INTO [" + YPF.QuoteIdentifier(table) + "] ([" + YPF.QuoteIdentifier(column) + "]) VALUES('')");
+                    insertQuery = EvdeFen.Sql.SqlParser.Parse("INSERT INTO [" + DeleteOperation.QuoteIdentifier(table) + "] ([" + DeleteOperation.QuoteIdentifier(column) + "]) VALUES('')");
                     context.qO("QUERY", insertQuery);
                     context.nJ(new AppendRowsOperation(), properties);
                     // The original query must be put back before the delete handler runs again, or
@@ -1048,129 +1043,128 @@ namespace rlo220g
 
         public string fz()
         {
-            string result = null;
-            return result;
+            return null;
         }
     }
 
-    internal class YPa : SheetRequestBase, aI, bI
+    internal class ExecuteOperationBase : SheetRequestBase, IOperation, IRowHandler
     {
         public string czp;
         private string nextPageToken;
         public void fp(jlb context)
         {
             this.Vi(context);
-            aI handler = null;
-            this.czp = xa.wO(((jDY)this).N.yG("Operation"), "");
+            IOperation handler = null;
+            this.czp = xa.wO(((OperationBase)this).N.yG("Operation"), "");
             GoogleSheetsConnection connection = (GoogleSheetsConnection)context.yc("connection");
             connection.k(context.ya("constraintType"), this.czp);
             string query, name, userQuery;
             DriveQueryBuilder folderQuery;
-            bool condition = !jrZ.T(this.czp, "googleSheetAddSheet");
+            bool condition = !TextHelper.T(this.czp, "googleSheetAddSheet");
             if (!condition)
             {
-                handler = new Yjl();
+                handler = new AddSheetOperation();
             }
             else
             {
-                condition = !jrZ.T(this.czp, "googleSheetDeleteSheet");
+                condition = !TextHelper.T(this.czp, "googleSheetDeleteSheet");
                 if (!condition)
                 {
-                    handler = new Yjg();
+                    handler = new DeleteSheetOperation();
                 }
                 else
                 {
-                    condition = !jrZ.T(this.czp, "googleSheetUpdateSheet");
+                    condition = !TextHelper.T(this.czp, "googleSheetUpdateSheet");
                     if (!condition)
                     {
-                        handler = new YjZ();
+                        handler = new UpdateSheetOperation();
                     }
                     else
                     {
-                        condition = !jrZ.T(this.czp, "googleSheetFormatRange");
+                        condition = !TextHelper.T(this.czp, "googleSheetFormatRange");
                         if (!condition)
                         {
-                            handler = new Yjr();
+                            handler = new FormatRangeOperation();
                         }
                         else
                         {
-                            condition = !jrZ.T(this.czp, "googleSheetCopySheet");
+                            condition = !TextHelper.T(this.czp, "googleSheetCopySheet");
                             if (!condition)
                             {
-                                handler = new YjS();
+                                handler = new CopySheetOperation();
                             }
                             else
                             {
-                                condition = !jrZ.T(this.czp, "googleauthGetOAuthAccessToken");
+                                condition = !TextHelper.T(this.czp, "googleauthGetOAuthAccessToken");
                                 if (!condition)
                                 {
-                                    handler = new YII();
+                                    handler = new OAuthAccessTokenOperation();
                                 }
                                 else
                                 {
-                                    condition = !jrZ.T(this.czp, "googleauthGetOAuthAuthorizationURL");
+                                    condition = !TextHelper.T(this.czp, "googleauthGetOAuthAuthorizationURL");
                                     if (!condition)
                                     {
-                                        handler = new YIS();
+                                        handler = new OAuthAuthorizationUrlOperation();
                                     }
                                     else
                                     {
-                                        condition = !jrZ.T(this.czp, "googledriveCreateSpreadsheet");
+                                        condition = !TextHelper.T(this.czp, "googledriveCreateSpreadsheet");
                                         if (!condition)
                                         {
-                                            handler = new YxF();
+                                            handler = new CreateSpreadsheetOperation();
                                         }
                                         else
                                         {
-                                            condition = !jrZ.T(this.czp, "googledriveDeleteSpreadsheet");
+                                            condition = !TextHelper.T(this.czp, "googledriveDeleteSpreadsheet");
                                             if (!condition)
                                             {
-                                                ((jDY)this).N.qK("Id", ((jDY)this).N.yG("spreadsheetid"));
-                                                handler = new Yxk();
+                                                ((OperationBase)this).N.qK("Id", ((OperationBase)this).N.yG("spreadsheetid"));
+                                                handler = new DeleteSpreadsheetOperation();
                                             }
                                             else
                                             {
-                                                condition = !jrZ.T(this.czp, "googledriveDownloadFile");
+                                                condition = !TextHelper.T(this.czp, "googledriveDownloadFile");
                                                 if (!condition)
                                                 {
                                                     // File access is checked only when a LocalFile is
                                                     // given.
-                                                    condition = xa.hw(((jDY)this).N.yG("LocalFile"));
+                                                    condition = xa.hw(((OperationBase)this).N.yG("LocalFile"));
                                                     if (!condition)
                                                     {
-                                                        YPa.CheckFileAccess(connection, this.czp);
+                                                        ExecuteOperationBase.CheckFileAccess(connection, this.czp);
                                                     }
 
-                                                    handler = new Yxb();
+                                                    handler = new DownloadDocumentOperation();
                                                 }
                                                 else
                                                 {
-                                                    condition = !jrZ.T(this.czp, "googledriveUploadFile");
+                                                    condition = !TextHelper.T(this.czp, "googledriveUploadFile");
                                                     if (!condition)
                                                     {
-                                                        condition = xa.hw(((jDY)this).N.yG("LocalFile"));
+                                                        condition = xa.hw(((OperationBase)this).N.yG("LocalFile"));
                                                         if (!condition)
                                                         {
-                                                            YPa.CheckFileAccess(connection, this.czp);
+                                                            ExecuteOperationBase.CheckFileAccess(connection, this.czp);
                                                         }
 
-                                                        handler = new YIT();
+                                                        handler = new UploadDocumentOperation();
                                                     }
                                                     else
                                                     {
-                                                        condition = !jrZ.T(this.czp, "googledriveUpdateResource");
+                                                        condition = !TextHelper.T(this.czp, "googledriveUpdateResource");
                                                         if (!condition)
                                                         {
-                                                            handler = new YIY();
+                                                            handler = new UpdateDocumentOperation();
                                                         }
                                                         else
                                                         {
-                                                            condition = !jrZ.T(this.czp, "googledriveListSpreadsheets");
+                                                            condition = !TextHelper.T(this.czp, "googledriveListSpreadsheets");
                                                             if (!condition)
                                                             {
                                                                 // Trashed spreadsheets are left out unless
                                                                 // ShowTrashedFiles is true.
-                                                                query = xa.wF(((jDY)this).N.yG("ShowTrashedFiles"), false) ? "mimeType='application/vnd.google-apps.spreadsheet'" : "trashed=false and mimeType='application/vnd.google-apps.spreadsheet'";
+                                                                query = xa.wF(((OperationBase)this).N.yG("ShowTrashedFiles"), false) ? "mimeType='application/vnd.google-apps.spreadsheet'" : "trashed=false and mimeType='application/vnd.google-apps.spreadsheet'";
                                                                 condition = this.c.g().S("name") == null;
                                                                 if (!condition)
                                                                 {
@@ -1178,36 +1172,36 @@ namespace rlo220g
                                                                     condition = xa.hw(name);
                                                                     if (!condition)
                                                                     {
-                                                                        query = YjD.d(query, name);
+                                                                        query = SheetRanges.d(query, name);
                                                                     }
                                                                 }
 
-                                                                ((jDY)this).N.qK("query", query);
-                                                                ((jDY)this).N.qK("columnFilters", this.H());
-                                                                handler = new YxD();
+                                                                ((OperationBase)this).N.qK("query", query);
+                                                                ((OperationBase)this).N.qK("columnFilters", this.H());
+                                                                handler = new DriveSearchOperation();
                                                             }
                                                             else
                                                             {
-                                                                condition = !jrZ.T(this.czp, "googledriveListFolders");
+                                                                condition = !TextHelper.T(this.czp, "googledriveListFolders");
                                                                 if (!condition)
                                                                 {
-                                                                    userQuery = OE.dk(((jDY)this).m.GetSelect().GetCriteria(), "Query");
+                                                                    userQuery = StatementHelper.dk(((OperationBase)this).m.GetSelect().GetCriteria(), "Query");
                                                                     folderQuery = new DriveQueryBuilder();
-                                                                    folderQuery.F(((jDY)this).k);
-                                                                    folderQuery.m(((jDY)this).m.GetStatement());
+                                                                    folderQuery.F(((OperationBase)this).k);
+                                                                    folderQuery.m(((OperationBase)this).m.GetStatement());
                                                                     folderQuery.o("application/vnd.google-apps.folder");
-                                                                    ((jDY)this).N.qK("columnFilters", this.H());
-                                                                    query = xa.wF(((jDY)this).N.yG("ShowTrashedFiles"), false) ? folderQuery.U() : "(trashed=false) and " + folderQuery.U();
+                                                                    ((OperationBase)this).N.qK("columnFilters", this.H());
+                                                                    query = xa.wF(((OperationBase)this).N.yG("ShowTrashedFiles"), false) ? folderQuery.U() : "(trashed=false) and " + folderQuery.U();
                                                                     // The drive is read only for an equality that every row must meet (TeamDriveId = 'd1'
                                                                     // under ANDs); <>, a range or an OR leaves it to the rows.
-                                                                    condition = !folderQuery.j() || OE.dk(((jDY)this).m.GetSelect().GetCriteria(), "TeamDriveId") != folderQuery.m();
+                                                                    condition = !folderQuery.j() || StatementHelper.dk(((OperationBase)this).m.GetSelect().GetCriteria(), "TeamDriveId") != folderQuery.m();
                                                                     if (!condition)
                                                                     {
-                                                                        ((jDY)this).N.qK("TeamDriveId", folderQuery.m());
+                                                                        ((OperationBase)this).N.qK("TeamDriveId", folderQuery.m());
                                                                     }
 
-                                                                    ((jDY)this).N.qK("query", xa.hw(userQuery) ? query : userQuery);
-                                                                    handler = new YxD();
+                                                                    ((OperationBase)this).N.qK("query", xa.hw(userQuery) ? query : userQuery);
+                                                                    handler = new DriveSearchOperation();
                                                                 }
                                                                 else
                                                                 {
@@ -1220,7 +1214,7 @@ namespace rlo220g
                                                                         string message = "The operation [{0}] has not been mapped.";
                                                                         object[] args = new object[1];
                                                                         args[0] = this.czp;
-                                                                        throw YWm.Y(category, message, args);
+                                                                        throw OperationErrors.Y(category, message, args);
                                                                     }
                                                                 }
                                                             }
@@ -1237,28 +1231,28 @@ namespace rlo220g
                 }
             }
 
-            this.cq(((jDY)this).N);
-            ((jDY)this).F.pi(handler, ((jDY)this).N, this);
+            this.cq(((OperationBase)this).N);
+            ((OperationBase)this).F.pi(handler, ((OperationBase)this).N, this);
             // Keeps calling the handler while fs reports a NextPageToken. fs sets the token on
             // every row, so a final page without a token ends the loop.
             while (this.nextPageToken != null)
             {
-                ((jDY)this).N.qK("NextPageToken", this.nextPageToken);
-                ((jDY)this).F.pi(handler, ((jDY)this).N, this);
+                ((OperationBase)this).N.qK("NextPageToken", this.nextPageToken);
+                ((OperationBase)this).F.pi(handler, ((OperationBase)this).N, this);
             }
         }
 
         public string H()
         {
-            jVY fields = new jVY();
-            EvdeFen.Sql.SqlCollection<EvdeFen.Sql.SqlColumn> columns = ((jDY)this).m.GetStatement().GetColumns();
+            TextBuilder fields = new TextBuilder();
+            EvdeFen.Sql.SqlCollection<EvdeFen.Sql.SqlColumn> columns = ((OperationBase)this).m.GetStatement().GetColumns();
             EvdeFen.Sql.ColumnInfo info;
             string result;
             // A lone wildcard asks for every field with "*". Otherwise the list holds column field
             // names, using fieldname, then internalname, then the column name, and leaves out
             // columns marked excludefilter.
             // A WHERE or ORDER BY is applied to the rows, so they then hold every field too.
-            EvdeFen.Sql.SqlQueryStatement select = ((jDY)this).m.GetSelect();
+            EvdeFen.Sql.SqlQueryStatement select = ((OperationBase)this).m.GetSelect();
             bool condition = (columns.Size() != 1 || !((object)columns.Get(0) is EvdeFen.Sql.SqlWildcardColumn)) && select.GetCriteria() == null && (select.GetOrderBy() == null || select.GetOrderBy().Count == 0);
             if (!condition)
             {
@@ -1268,7 +1262,7 @@ namespace rlo220g
             {
                 for (int index = 0; index < columns.Size(); index++)
                 {
-                    info = columns.Get(index) is EvdeFen.Sql.SqlFormulaColumn ? null : ((jDY)this).k.d(columns.Get(index).GetColumnName());
+                    info = columns.Get(index) is EvdeFen.Sql.SqlFormulaColumn ? null : ((OperationBase)this).k.d(columns.Get(index).GetColumnName());
                     if (info == null)
                     {
                         return "*";
@@ -1295,14 +1289,14 @@ namespace rlo220g
 
         private static void CheckFileAccess(GoogleSheetsConnection connection, string operation)
         {
-            connection.k(kc.f, operation);
+            connection.k(OperationKinds.f, operation);
         }
 
         public void fs(jcx row)
         {
             this.cn(row);
             this.nextPageToken = row.yG("NextPageToken");
-            ((jDY)this).F.yr();
+            ((OperationBase)this).F.yr();
         }
 
         protected internal virtual void cn(jcx row)
@@ -1315,19 +1309,18 @@ namespace rlo220g
 
         public string fz()
         {
-            string result = "";
-            return result;
+            return "";
         }
     }
 
-    internal class YPk : StatementProcessor
+    internal class SheetStatementProcessor : StatementProcessor
     {
         private string keyColumn;
-        public override bool Oz(EvdeFen.Sql.ComparisonType comparison, QT column, QT value, bool flag)
+        public override bool Oz(EvdeFen.Sql.ComparisonType comparison, ConditionOperand column, ConditionOperand value, bool flag)
         {
             bool handled;
-            // Equality on Spreadsheets.name is pushed down only when the value passes YjD.S or
-            // YjD.g. Otherwise it returns false and the filter stays in the query.
+            // Equality on Spreadsheets.name is pushed down only when the value passes SheetRanges.S or
+            // SheetRanges.g. Otherwise it returns false and the filter stays in the query.
             bool condition = !xa.wp(column.q.GetColumnName(), "name") || !xa.wp(column.q.GetTableName(), "Spreadsheets");
             // Only an equality (or, on the name, an IN) that is not under a NOT is taken; any other
             // comparison (LIKE, a range) is left to the rows.
@@ -1340,7 +1333,7 @@ namespace rlo220g
                 condition = xa.hw(value.c);
                 if (!condition)
                 {
-                    condition = !YjD.S(value.c);
+                    condition = !SheetRanges.S(value.c);
                     if (!condition)
                     {
                         handled = false;
@@ -1353,7 +1346,7 @@ namespace rlo220g
                 }
                 else
                 {
-                    condition = !YjD.g(value.T);
+                    condition = !SheetRanges.g(value.T);
                     if (!condition)
                     {
                         handled = false;
@@ -1386,8 +1379,7 @@ namespace rlo220g
 
         public override string Vc()
         {
-            string result = "";
-            return result;
+            return "";
         }
 
         public void C(string keyColumn)
@@ -1396,7 +1388,7 @@ namespace rlo220g
         }
     }
 
-    internal class YPQ : Ymn
+    internal class SheetEmptyRowStep : EmptyRowStep
     {
         public override void VG(jcx row)
         {

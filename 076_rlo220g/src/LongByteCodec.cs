@@ -17,8 +17,7 @@ namespace rlo220g
         }
         public override long ReadLong(byte[] buffer, int offset, int count)
         {
-            long result = TlY.pH(buffer, offset, count);
-            return (result);
+            return TlY.pH(buffer, offset, count);
         }
     }
     /// <summary>
@@ -33,8 +32,7 @@ namespace rlo220g
         }
         public override long ReadLong(byte[] buffer, int offset, int count)
         {
-            long result = TlY.pv(buffer, offset, count);
-            return (result);
+            return TlY.pv(buffer, offset, count);
         }
     }
 }

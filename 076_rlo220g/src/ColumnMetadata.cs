@@ -8,7 +8,7 @@ namespace rlo220g
 	/// <summary>
 	/// This is a helper class to assist in finanlizing and manipulating Metadata at runtime prior to server-side process wrap-up
 	/// </summary>
-	internal class jDS : System.Collections.IComparer 
+	internal class ColumnMetadata : System.Collections.IComparer 
 	{
 		public bool q = false;
 
@@ -51,12 +51,12 @@ namespace rlo220g
 		public int M = -1;
 
 		// attributes
-		private jrn attributeTable = new jrn();
+		private ObjectMap attributeTable = new ObjectMap();
 
 
 
 
-		public jDS(string name, string type, string referencedByTable, string referencedByColumn)
+		public ColumnMetadata(string name, string type, string referencedByTable, string referencedByColumn)
 		{
 			this.cvd = name;
 			this.cvc = referencedByColumn;
@@ -66,51 +66,43 @@ namespace rlo220g
 
 		public string T()
 		{
-			string @out = B;
-			return @out;
+			return B;
 		}
 
 		public bool k()
 		{
-			bool @out = q;
-			return @out;
+			return q;
 		}
 
 		public bool j()
 		{
-			bool @out = G;
-			return @out;
+			return G;
 		}
 
 
 		public bool m()
 		{
-			bool @out = i;
-			return @out;
+			return i;
 		}
 
 		public string S()
 		{
-			string @out = D;
-			return @out;
+			return D;
 		}
 
 		public bool R()
 		{
-			bool @out = x;
-			return @out;
+			return x;
 		}
 
 		public string U()
 		{
-			string @out = cvd;
-			return @out;
+			return cvd;
 		}
 
 		public string v()
 		{
-			string @out = cvb;
-			return @out;
+			return cvb;
 		}
 
 		public void j(string value)
@@ -120,8 +112,7 @@ namespace rlo220g
 
 		public string H()
 		{
-			string @out = cvc;
-			return @out;
+			return cvc;
 		}
 
 		public void v(string value)
@@ -131,8 +122,7 @@ namespace rlo220g
 
 		public string I()
 		{
-			string @out = w;
-			return @out;
+			return w;
 		}
 
 		public void Y(string value)
@@ -142,68 +132,57 @@ namespace rlo220g
 
 		public string P()
 		{
-			string @out = V;
-			return @out;
+			return V;
 		}
 
 		public string N()
 		{
-			string @out = a;
-			return @out;
+			return a;
 		}
 
 		public bool l()
 		{
-			bool @out = cve;
-			return @out;
+			return cve;
 		}
 
 		public string C()
 		{
-			string @out = cvf;
-			return @out;
+			return cvf;
 		}
 
 		public string F()
 		{
-			string @out = cvg;
-			return @out;
+			return cvg;
 		}
 
 		public string d()
 		{
-			string @out = cvh;
-			return @out;
+			return cvh;
 		}
 
 		public int OT()
 		{
-			int @out = M;
-			return @out;
+			return M;
 		}
 
 		public bool Ok()
 		{
-			bool @out = cva;
-			return @out;
+			return cva;
 		}
 
 		public string Oj()
 		{
-			string @out = cvi;
-			return @out;
+			return cvi;
 		}
 
 		public string Om()
 		{
-			string @out = cvj;
-			return @out;
+			return cvj;
 		}
 
-		public jrn OS()
+		public ObjectMap OS()
 		{
-			jrn @out = attributeTable;
-			return @out;
+			return attributeTable;
 		}
 
 		public void j(string key, string val)
@@ -211,7 +190,7 @@ namespace rlo220g
 			// Recreates the attribute table if it was cleared, so attributes can always be added.
 			if (attributeTable == null)
 			{
-				attributeTable = new jrn();
+				attributeTable = new ObjectMap();
 			}
 			attributeTable.U(key, val);
 		}
@@ -220,10 +199,10 @@ namespace rlo220g
 		{
 			int outresult;
 
-			if (v1 != null && v2 != null && v1 is jDS && v2 is jDS)
+			if (v1 != null && v2 != null && v1 is ColumnMetadata && v2 is ColumnMetadata)
 			{
-				jDS tempV1 = (jDS) v1;
-				jDS tempV2 = (jDS) v2;
+				ColumnMetadata tempV1 = (ColumnMetadata) v1;
+				ColumnMetadata tempV2 = (ColumnMetadata) v2;
 
 				if(tempV1.q && !tempV2.q)
 				{

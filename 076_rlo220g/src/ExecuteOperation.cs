@@ -1,5 +1,5 @@
 namespace rlo220g {
-    internal class Yjj : YPa {
+    internal class ExecuteOperation : ExecuteOperationBase {
         protected internal override void cq(jcx row) {
             jZT.W(row);
         }
