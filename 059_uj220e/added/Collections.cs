@@ -30,8 +30,8 @@ namespace uj220e {
 			return Count;
 		}
 
-		public Lee q() {
-			return new Lee(order.FindAll(ContainsKey));
+		public KeyWalker q() {
+			return new KeyWalker(order.FindAll(ContainsKey));
 		}
 	}
 
@@ -47,20 +47,20 @@ namespace uj220e {
 			return this[index];
 		}
 
-		public LeD<T> g() {
-			return new LeD<T>(GetEnumerator());
+		public ListWalker<T> g() {
+			return new ListWalker<T>(GetEnumerator());
 		}
 	}
 
-	/// <summary>The rows a delete reports (av.s); an engine list.</summary>
-	internal class LeO<T> : ItemList<T> {
+	/// <summary>The rows a delete reports (HandlerHelpers.s); an engine list.</summary>
+	internal class ReportedRows<T> : ItemList<T> {
 	}
 
 	/// <summary>Walks an RMp: MoveNext, then get_Current; the callers dispose it.</summary>
-	internal sealed class LeD<T> : IDisposable {
+	internal sealed class ListWalker<T> : IDisposable {
 		private readonly IEnumerator<T> items;
 
-		public LeD(IEnumerator<T> items) {
+		public ListWalker(IEnumerator<T> items) {
 			this.items = items;
 		}
 
@@ -78,10 +78,10 @@ namespace uj220e {
 	}
 
 	/// <summary>Walks a set of keys: Gk moves on, GT is the current one.</summary>
-	internal sealed class Lee {
+	internal sealed class KeyWalker {
 		private readonly IEnumerator items;
 
-		public Lee(IEnumerable items) {
+		public KeyWalker(IEnumerable items) {
 			this.items = items.GetEnumerator();
 		}
 
@@ -95,8 +95,8 @@ namespace uj220e {
 	}
 
 	/// <summary>A map of objects by name (names ignore case): J reads, X puts, o walks the names.</summary>
-	internal sealed class LeG : KeyValueMap<string, object> {
-		public LeG() : base(StringComparer.OrdinalIgnoreCase) {
+	internal sealed class NamedObjectMap : KeyValueMap<string, object> {
+		public NamedObjectMap() : base(StringComparer.OrdinalIgnoreCase) {
 		}
 
 		public object J(string key) {
@@ -107,23 +107,23 @@ namespace uj220e {
 			Put(key, value);
 		}
 
-		public Lee o() {
-			return new Lee(new List<string>(Keys));
+		public KeyWalker o() {
+			return new KeyWalker(new List<string>(Keys));
 		}
 	}
 
 	/// <summary>A text builder: Gj appends and returns the builder.</summary>
-	internal sealed class Ljh {
+	internal sealed class TextBuilder {
 		private readonly System.Text.StringBuilder text = new System.Text.StringBuilder();
 
-		public Ljh() {
+		public TextBuilder() {
 		}
 
-		public Ljh(string value) {
+		public TextBuilder(string value) {
 			text.Append(value);
 		}
 
-		public Ljh Gj(string value) {
+		public TextBuilder Gj(string value) {
 			text.Append(value);
 			return this;
 		}
@@ -136,7 +136,7 @@ namespace uj220e {
 	/// <summary>
 	/// A set of named values (names ignore case): ji reads (null when missing), Cj sets, jr is the map itself.
 	/// </summary>
-	internal class LsM {
+	internal class NamedValues {
 		private readonly RZW<string, string> values = new RZW<string, string>();
 
 		public string ji(string name) {

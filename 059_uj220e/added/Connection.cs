@@ -8,11 +8,11 @@ namespace uj220e {
 	/// The provider's connection: its properties (from a connection string, names ignoring case) and the runner of the
 	/// operations OperationRegistry registers. Tables and columns come from the schema operations (LISTTABLES, LISTCOLUMNS).
 	/// </summary>
-	internal class jW : IDataConnection {
+	internal class ProviderConnection : IDataConnection {
 		private const string OperationPrefix = "MELMETRO.ASANAADOOPS.";
 		private readonly KeyValueMap<string, string> properties = new KeyValueMap<string, string>(StringComparer.OrdinalIgnoreCase);
 
-		public jW(string connectionString) {
+		public ProviderConnection(string connectionString) {
 			DbConnectionStringBuilder builder = new DbConnectionStringBuilder();
 			builder.ConnectionString = connectionString ?? "";
 			foreach(string name in builder.Keys) {
@@ -21,19 +21,19 @@ namespace uj220e {
 		}
 
 		/// <summary>Runs a registered operation on the connection's properties and the input values; its rows are in the item.</summary>
-		internal LWT Run(string operation, SqlParser query, LsM values) {
+		internal PipelineItem Run(string operation, SqlParser query, NamedValues values) {
 			Type type = OperationRegistry.h.xh(OperationPrefix + operation);
 			if(type == null) {
 				throw new ProviderException("500", "The operation " + operation + " is not supported.");
 			}
-			LsM input = new LsM();
+			NamedValues input = new NamedValues();
 			foreach(KeyValuePair<string, string> property in properties) {
 				input.Cj(property.Key, property.Value);
 			}
 			if(values != null) {
-				uQ.QJ(values, input, true);
+				TextHelpers.QJ(values, input, true);
 			}
-			LWT item = new LWT(input);
+			PipelineItem item = new PipelineItem(input);
 			item.Vi("connection", this);
 			item.Vi("query", query);
 			((IPipelineOperation)Activator.CreateInstance(type)).Da(item);
@@ -49,8 +49,8 @@ namespace uj220e {
 			return tables.Length == 0 ? null : tables[0];
 		}
 
-		internal ab YO() {
-			return new ab(this);
+		internal SourceTableResolver YO() {
+			return new SourceTableResolver(this);
 		}
 
 		public string GetCatalogName() {
@@ -84,9 +84,9 @@ namespace uj220e {
 		/// <summary>The tables LISTTABLES lists (all of them for a null name).</summary>
 		public TableInfo[] GetTables(string catalog, string schema, string table) {
 			List<TableInfo> tables = new List<TableInfo>();
-			foreach(LsM row in Run("LISTTABLES", null, null).Rows) {
+			foreach(NamedValues row in Run("LISTTABLES", null, null).Rows) {
 				string name = row.ji("TableName");
-				if(table == null || uQ.uA(name, table)) {
+				if(table == null || TextHelpers.uA(name, table)) {
 					tables.Add(new TableInfo(GetCatalogName(), GetSchemaName(), name, "TABLE", null, row.ji("Description"), false, null));
 				}
 			}
@@ -99,16 +99,16 @@ namespace uj220e {
 
 		/// <summary>The columns LISTCOLUMNS lists for a table; an unknown table is an error.</summary>
 		public ColumnInfo[] GetColumns(string catalog, string schema, string table) {
-			LsM input = new LsM();
+			NamedValues input = new NamedValues();
 			input.Cj("TableName", Table(table, true).GetTableName());
 			List<ColumnInfo> columns = new List<ColumnInfo>();
-			foreach(LsM row in Run("LISTCOLUMNS", null, input).Rows) {
-				List<string> extraInfo = new List<string>(uQ.fW(row.ji("ExtraInfo") ?? "", "\n"));
+			foreach(NamedValues row in Run("LISTCOLUMNS", null, input).Rows) {
+				List<string> extraInfo = new List<string>(TextHelpers.fW(row.ji("ExtraInfo") ?? "", "\n"));
 				if(extraInfo.Count % 2 != 0) {
 					extraInfo.RemoveAt(extraInfo.Count - 1);
 				}
 				columns.Add(new ColumnInfo(columns.Count + 1, GetCatalogName(), GetSchemaName(), row.ji("TableName"), row.ji("ColumnName"),
-					int.Parse(row.ji("DataType")), 2000, 0, 0, false, false, false, true, uQ.ux(row.ji("IsReadOnly"), false), uQ.ux(row.ji("IsKey"), false), false,
+					int.Parse(row.ji("DataType")), 2000, 0, 0, false, false, false, true, TextHelpers.ux(row.ji("IsReadOnly"), false), TextHelpers.ux(row.ji("IsKey"), false), false,
 					row.ji("Description"), row.ji("References"), extraInfo));
 			}
 			return columns.ToArray();
@@ -140,24 +140,24 @@ namespace uj220e {
 	}
 
 	/// <summary>Resolves the source table of a DELETE ... SELECT through the connection (H); Rows are the rows it gave.</summary>
-	internal sealed class ab {
-		private readonly jW connection;
-		public readonly RMp<LsM> Rows = new RMp<LsM>();
+	internal sealed class SourceTableResolver {
+		private readonly ProviderConnection connection;
+		public readonly RMp<NamedValues> Rows = new RMp<NamedValues>();
 
-		public ab(jW connection) {
+		public SourceTableResolver(ProviderConnection connection) {
 			this.connection = connection;
 		}
 
-		public aT H(SqlTable table) {
-			return new aT(connection.Table(table.GetName(), true));
+		public ResolvedTable H(SqlTable table) {
+			return new ResolvedTable(connection.Table(table.GetName(), true));
 		}
 	}
 
 	/// <summary>A resolved source table.</summary>
-	internal sealed class aT {
+	internal sealed class ResolvedTable {
 		public readonly TableInfo Table;
 
-		public aT(TableInfo table) {
+		public ResolvedTable(TableInfo table) {
 			Table = table;
 		}
 	}

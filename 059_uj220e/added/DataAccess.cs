@@ -7,11 +7,11 @@ namespace uj220e {
 	/// The bottom layer of the data-access chain (OperationRegistry.N): runs a statement through the operation OperationRegistry registers for its
 	/// kind and answers the schema calls and the connection test through the connection's operations.
 	/// </summary>
-	internal class KRD : ProxyIDataAccess {
-		private readonly jW connection;
+	internal class OperationLayer : ProxyIDataAccess {
+		private readonly ProviderConnection connection;
 
-		public KRD(IDataConnection connection, IDataAccess next) : base(connection, next) {
-			this.connection = (jW)connection;
+		public OperationLayer(IDataConnection connection, IDataAccess next) : base(connection, next) {
+			this.connection = (ProviderConnection)connection;
 		}
 
 		public override TableInfo[] GetTables(string catalog, string schema, string table, string[] types) {
@@ -21,7 +21,7 @@ namespace uj220e {
 		public override ColumnInfo[] GetColumns(string catalog, string schema, string table, string column) {
 			List<ColumnInfo> columns = new List<ColumnInfo>();
 			foreach(ColumnInfo info in connection.GetColumns(catalog, schema, table)) {
-				if(column == null || uQ.uA(info.GetColumnName(), column)) {
+				if(column == null || TextHelpers.uA(info.GetColumnName(), column)) {
 					columns.Add(info);
 				}
 			}
@@ -29,14 +29,14 @@ namespace uj220e {
 		}
 
 		public override IDataStatement CreateStatement(SQLQuery query) {
-			return new KRS(connection, query);
+			return new ChainStatement(connection, query);
 		}
 
 		public override IResultSet ExecuteQuery(IDataStatement statement, QueryParameterCollection commandParameters, int behavior) {
 			SqlParser query = statement.GetQuery().GetQuery();
 			Bind(query.GetStatement(), commandParameters ?? statement.GetQueryParameters());
 			StatementType type = query.GetStatementType();
-			pD table = av.YY(connection, query.GetStatement().GetTableName());
+			TableColumns table = HandlerHelpers.YY(connection, query.GetStatement().GetTableName());
 			SqlConditionNode rest = RowFilter.Without(query.GetStatement().GetCriteria(), criteria => Taken(criteria, table));
 			bool parent = false, write = type == StatementType.UPDATE || type == StatementType.DELETE;
 			EvdeFen.Sql.QueryFormatter.Walk(rest, column => parent |= Parent(table.R(column.GetColumnName() ?? "")));
@@ -47,31 +47,31 @@ namespace uj220e {
 			List<KeyValuePair<string, string>> mirrors = new List<KeyValuePair<string, string>>();
 			RowFilter.Without(query.GetStatement().GetCriteria(), criteria => {
 				ColumnInfo mirror = Taken(criteria, table) ? table.R(((SqlColumn)criteria.GetLeft()).GetColumnName()) : null;
-				if(mirror != null && uQ.ux(mirror.GetExtraInfo("other:mirror"), false)) {
-					iK value = new iK();
-					av.YG((SqlValueExpression)criteria.GetRight(), value);
+				if(mirror != null && TextHelpers.ux(mirror.GetExtraInfo("other:mirror"), false)) {
+					InputValue value = new InputValue();
+					HandlerHelpers.YG((SqlValueExpression)criteria.GetRight(), value);
 					mirrors.Add(new KeyValuePair<string, string>(mirror.GetColumnName(), (string)value.Q));
 				}
 				return false;
 			});
-			if(mirrors.Exists(mirror => !uQ.uA(mirror.Key, mirrors[0].Key))) {
-				throw new ProviderException("400", "Asana takes one parent id a query; " + mirrors[0].Key + " and " + mirrors.Find(mirror => !uQ.uA(mirror.Key, mirrors[0].Key)).Key + " can not both be sent.");
+			if(mirrors.Exists(mirror => !TextHelpers.uA(mirror.Key, mirrors[0].Key))) {
+				throw new ProviderException("400", "Asana takes one parent id a query; " + mirrors[0].Key + " and " + mirrors.Find(mirror => !TextHelpers.uA(mirror.Key, mirrors[0].Key)).Key + " can not both be sent.");
 			}
 			// The rest of an UPDATE's or DELETE's WHERE (and the table's own view) is checked on the rows read first.
 			if(write) {
 				SqlParser read = SqlParser.Parse("SELECT * FROM " + query.GetStatement().GetTableName());
 				read.GetStatement().SetCriteria(query.GetStatement().GetCriteria());
 				if(!ExecuteQuery(CreateStatement(new SQLQuery(read, 0)), null, behavior).Next()) {
-					return new RowsResultSet(type == StatementType.DELETE ? new ColumnInfo[0] : table.Columns, new RMp<LsM>(), 0);
+					return new RowsResultSet(type == StatementType.DELETE ? new ColumnInfo[0] : table.Columns, new RMp<NamedValues>(), 0);
 				}
 			}
 			// A read with a parent id goes by the parent's path (a key's own path would not hold the parent); the key is
 			// checked on the rows.
 			SqlConditionNode where = query.GetStatement().GetCriteria();
 			if(type == StatementType.SELECT && mirrors.Count > 0) {
-				query.GetStatement().SetCriteria(RowFilter.Without(where, criteria => Taken(criteria, table) && table.R(((SqlColumn)criteria.GetLeft()).GetColumnName()).GetIsKey() && !uQ.ux(table.R(((SqlColumn)criteria.GetLeft()).GetColumnName()).GetExtraInfo("other:mirror"), false)));
+				query.GetStatement().SetCriteria(RowFilter.Without(where, criteria => Taken(criteria, table) && table.R(((SqlColumn)criteria.GetLeft()).GetColumnName()).GetIsKey() && !TextHelpers.ux(table.R(((SqlColumn)criteria.GetLeft()).GetColumnName()).GetExtraInfo("other:mirror"), false)));
 			}
-			LWT item;
+			PipelineItem item;
 			try {
 				item = connection.Run(type.ToString(), query, null);
 			} finally {
@@ -83,7 +83,7 @@ namespace uj220e {
 			// The rows hold the table's columns (a mirror is each row's value); the engine's row filter applies the whole
 			// statement to them.
 			foreach(KeyValuePair<string, string> mirror in mirrors) {
-				foreach(LsM row in item.Rows) {
+				foreach(NamedValues row in item.Rows) {
 					row.Cj(mirror.Key, mirror.Value);
 				}
 			}
@@ -92,15 +92,15 @@ namespace uj220e {
 
 		/// <summary>Whether the column is a parent id a path or parameter takes (filterable, a mirror or a reference).</summary>
 		private static bool Parent(ColumnInfo column) {
-			return column != null && uQ.ux(column.GetExtraInfo("other:filterable"), false) && (uQ.ux(column.GetExtraInfo("other:mirror"), false) || !uQ.Qk(column.GetReference()));
+			return column != null && TextHelpers.ux(column.GetExtraInfo("other:filterable"), false) && (TextHelpers.ux(column.GetExtraInfo("other:mirror"), false) || !TextHelpers.Qk(column.GetReference()));
 		}
 
 		/// <summary>Whether the request builder takes the condition: column = value on a filterable column (AsanaQueryFormatter).</summary>
-		private static bool Taken(SqlCriteria criteria, pD table) {
+		private static bool Taken(SqlCriteria criteria, TableColumns table) {
 			SqlColumn column = criteria.GetLeft() as SqlColumn;
 			return criteria.GetOperator() == ComparisonType.EQUAL && column != null && column.GetExpr() == column && !(column is SqlFormulaColumn)
 				&& criteria.GetRight() is SqlValueExpression && column.GetColumnName() != null && table.R(column.GetColumnName()) != null
-				&& uQ.ux(table.R(column.GetColumnName()).GetExtraInfo("other:filterable"), false);
+				&& TextHelpers.ux(table.R(column.GetColumnName()).GetExtraInfo("other:filterable"), false);
 		}
 
 		public override void TestConnection() {
@@ -126,14 +126,14 @@ namespace uj220e {
 		}
 	}
 
-	/// <summary>The layer of the chain over KRD (DataAccessChain.R); it passes every call on.</summary>
-	internal class KRA : ProxyIDataAccess {
-		public KRA(IDataConnection connection, IDataAccess next) : base(connection, next) {
+	/// <summary>The layer of the chain over OperationLayer (DataAccessChain.R); it passes every call on.</summary>
+	internal class PassThroughLayer : ProxyIDataAccess {
+		public PassThroughLayer(IDataConnection connection, IDataAccess next) : base(connection, next) {
 		}
 	}
 
 	/// <summary>A statement of the chain: the query, its parameters and timeout.</summary>
-	internal sealed class KRS : IDataStatement {
+	internal sealed class ChainStatement : IDataStatement {
 		private readonly IDataConnection connection;
 		private readonly string id = Guid.NewGuid().ToString();
 		private readonly KeyValueMap<string, string> variables = new KeyValueMap<string, string>();
@@ -142,7 +142,7 @@ namespace uj220e {
 		private int timeout;
 		private bool passThrough;
 
-		public KRS(IDataConnection connection, SQLQuery query) {
+		public ChainStatement(IDataConnection connection, SQLQuery query) {
 			this.connection = connection;
 			this.query = query;
 		}
@@ -166,11 +166,11 @@ namespace uj220e {
 	/// <summary>The rows of a statement as a result set: each column's value is the row's value of that name, typed as the column.</summary>
 	internal sealed class RowsResultSet : IResultSet {
 		private readonly ColumnInfo[] columns;
-		private readonly RMp<LsM> rows;
+		private readonly RMp<NamedValues> rows;
 		private readonly int rowsAffected;
 		private int position = -1;
 
-		public RowsResultSet(ColumnInfo[] columns, RMp<LsM> rows, int rowsAffected) {
+		public RowsResultSet(ColumnInfo[] columns, RMp<NamedValues> rows, int rowsAffected) {
 			this.columns = columns;
 			this.rows = rows;
 			this.rowsAffected = rowsAffected;

@@ -6,7 +6,7 @@ using Newtonsoft.Json.Linq;
 
 namespace uj220e {
 	/// <summary>A request body being written (d appends, o is the bytes).</summary>
-	internal sealed class LjC {
+	internal sealed class RequestBody {
 		private readonly MemoryStream bytes = new MemoryStream();
 
 		public void d(byte[] buffer, int offset, int count) {
@@ -19,18 +19,18 @@ namespace uj220e {
 	}
 
 	/// <summary>A content stream an operation reads.</summary>
-	internal sealed class LWX {
+	internal sealed class ContentStream {
 		public readonly Stream Content;
 
-		public LWX(Stream content) {
+		public ContentStream(Stream content) {
 			Content = content;
 		}
 	}
 
 	/// <summary>Opens a file an operation names (s).</summary>
-	internal static class yW {
-		public static object s(LWT item, string path, int mode) {
-			return new LWX(File.OpenRead(path));
+	internal static class FileOpener {
+		public static object s(PipelineItem item, string path, int mode) {
+			return new ContentStream(File.OpenRead(path));
 		}
 	}
 
@@ -56,14 +56,14 @@ namespace uj220e {
 	}
 
 	/// <summary>A request's headers and address: Z the authorization, jy the URL, ue the content type, g the accepted type.</summary>
-	internal sealed class LX {
-		public readonly LsM Settings;
+	internal sealed class RequestHeaders {
+		public readonly NamedValues Settings;
 		public string Authorization;
 		public string Url;
 		public string ContentType;
 		public string Accept;
 
-		public LX(LsM settings) {
+		public RequestHeaders(NamedValues settings) {
 			Settings = settings;
 		}
 
@@ -85,12 +85,12 @@ namespace uj220e {
 	}
 
 	/// <summary>An exchange: the request, its body (E) and, once sent, the answer's status (g).</summary>
-	internal sealed class RO {
-		public readonly LX Request;
+	internal sealed class HttpExchange {
+		public readonly RequestHeaders Request;
 		public byte[] Body;
 		public int Status;
 
-		public RO(LX request) {
+		public HttpExchange(RequestHeaders request) {
 			Request = request;
 		}
 
@@ -104,8 +104,8 @@ namespace uj220e {
 	}
 
 	/// <summary>Sends an exchange with a method and returns the answer's text (an error status is kept, not thrown).</summary>
-	internal sealed class Ry {
-		public string J(RO exchange, string method) {
+	internal sealed class ExchangeSender {
+		public string J(HttpExchange exchange, string method) {
 			HttpWebRequest request = (HttpWebRequest)WebRequest.Create(exchange.Request.Url);
 			request.Method = method;
 			if(exchange.Request.Authorization != null) {
@@ -144,15 +144,15 @@ namespace uj220e {
 	/// the item's output row by its paths ("a/b", "a_b", "a/0/b" and "a_0_b" name the same value; an object or array
 	/// is its JSON text), and the writer (l) writes the row.
 	/// </summary>
-	internal sealed class Ly {
-		private readonly LWT item;
-		private LO writer;
+	internal sealed class JsonRowBuilder {
+		private readonly PipelineItem item;
+		private IRowWriter writer;
 
-		public Ly(LWT item) {
+		public JsonRowBuilder(PipelineItem item) {
 			this.item = item;
 		}
 
-		public void l(LO writer) {
+		public void l(IRowWriter writer) {
 			this.writer = writer;
 		}
 
@@ -178,7 +178,7 @@ namespace uj220e {
 			return node is JArray ? System.Linq.Enumerable.ToArray(node.Children()) : new[] { node };
 		}
 
-		internal static void Flatten(JToken node, string prefix, LsM row) {
+		internal static void Flatten(JToken node, string prefix, NamedValues row) {
 			if(prefix.Length > 0) {
 				string value = node.Type == JTokenType.Null ? null : node is JValue ? Convert.ToString(((JValue)node).Value, System.Globalization.CultureInfo.InvariantCulture) : node.ToString(Newtonsoft.Json.Formatting.None);
 				if(node.Type == JTokenType.Boolean) {

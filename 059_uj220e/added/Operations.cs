@@ -11,15 +11,15 @@ namespace uj220e {
 	/// "OpSettings", method from "requestType" or the operation, body from "body", the OAuth token as a bearer) and hands
 	/// the answer to its steps (ErrorAnswerReader: errors, AnswerRowReader: rows), and of a GET each next page the answer names.
 	/// </summary>
-	internal sealed class KLL : LZO {
+	internal sealed class ServiceRequest : SteppedRequestBase {
 		internal const string BaseUrl = "https://app.asana.com/api/1.0/";
 
-		public override void Da(LWT item) {
+		public override void Da(PipelineItem item) {
 			RequestSettings operation = (RequestSettings)item.jG("OpSettings");
-			LsM settings = item.jj();
+			NamedValues settings = item.jj();
 			string method = (settings.ji("requestType") ?? operation.Operation ?? "GET").ToUpperInvariant();
-			LX request = new LX(settings);
-			if(!uQ.Qk(settings.ji("OAuthAccessToken"))) {
+			RequestHeaders request = new RequestHeaders(settings);
+			if(!TextHelpers.Qk(settings.ji("OAuthAccessToken"))) {
 				request.Z("Bearer " + settings.ji("OAuthAccessToken"));
 			}
 			request.ue("application/json");
@@ -27,11 +27,11 @@ namespace uj220e {
 			// A GET answer's next_page (its uri) is read in turn until the service gives none.
 			for(string url = operation.Url ?? settings.ji("url"); url != null; ) {
 				request.jy(url);
-				RO exchange = new RO(request);
+				HttpExchange exchange = new HttpExchange(request);
 				if(settings.ji("body") != null) {
-					exchange.E(uQ.Cr(settings.ji("body")));
+					exchange.E(TextHelpers.Cr(settings.ji("body")));
 				}
-				string answer = new Ry().J(exchange, method);
+				string answer = new ExchangeSender().J(exchange, method);
 				foreach(AnswerReaderBase step in steps) {
 					step.Run(item, settings, exchange.g(), answer);
 				}
@@ -43,22 +43,22 @@ namespace uj220e {
 
 	/// <summary>An error answer (status 400 and above) is thrown with the message at the first error path that has one.</summary>
 	internal sealed class ErrorAnswerReader : AnswerReaderBase {
-		public override void Run(LWT item, LsM settings, int status, string body) {
+		public override void Run(PipelineItem item, NamedValues settings, int status, string body) {
 			if(status < 400) {
 				return;
 			}
 			string message = null;
 			try {
 				JToken answer = JToken.Parse(body);
-				foreach(string path in uQ.fW(settings.ji("ErrorMessagePaths") ?? "", ",")) {
+				foreach(string path in TextHelpers.fW(settings.ji("ErrorMessagePaths") ?? "", ",")) {
 					JToken node = answer;
 					foreach(string name in path.Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries)) {
-						if(uQ.uA(name, "json") || node == null) {
+						if(TextHelpers.uA(name, "json") || node == null) {
 							continue;
 						}
 						node = name.StartsWith("[") ? (node is JArray && ((JArray)node).Count >= int.Parse(name.Trim('[', ']')) ? node[int.Parse(name.Trim('[', ']')) - 1] : null) : (node is JObject ? node[name] : null);
 					}
-					if(node is JValue && !uQ.Qk(Convert.ToString(((JValue)node).Value))) {
+					if(node is JValue && !TextHelpers.Qk(Convert.ToString(((JValue)node).Value))) {
 						message = Convert.ToString(((JValue)node).Value);
 						break;
 					}
@@ -69,15 +69,15 @@ namespace uj220e {
 		}
 	}
 
-	/// <summary>The rows of an answer: each element at the settings' "repeatElementXPath", read by its paths (Ly).</summary>
+	/// <summary>The rows of an answer: each element at the settings' "repeatElementXPath", read by its paths (JsonRowBuilder).</summary>
 	internal sealed class AnswerRowReader : AnswerReaderBase {
-		public override void Run(LWT item, LsM settings, int status, string body) {
+		public override void Run(PipelineItem item, NamedValues settings, int status, string body) {
 			string path = settings.ji("repeatElementXPath");
-			if(uQ.Qk(path) || uQ.Qk(body)) {
+			if(TextHelpers.Qk(path) || TextHelpers.Qk(body)) {
 				return;
 			}
-			foreach(JToken element in Ly.Elements(body, path)) {
-				Ly.Flatten(element, "", item.jG());
+			foreach(JToken element in JsonRowBuilder.Elements(body, path)) {
+				JsonRowBuilder.Flatten(element, "", item.jG());
 				item.jU();
 			}
 		}
@@ -94,7 +94,7 @@ namespace uj220e {
 	/// The Asana request builder: the statement's filters go to an AsanaQueryFormatter (only what it takes is handled)
 	/// and OB gives its resource path, with the connection's default workspace (H) and project (M).
 	/// </summary>
-	internal sealed class KRp : Lbv {
+	internal sealed class AsanaRequestBuilder : RequestBuilderBase {
 		private readonly AsanaQueryFormatter formatter = new AsanaQueryFormatter();
 
 		public void H(string workspaceId) {
@@ -105,7 +105,7 @@ namespace uj220e {
 			formatter.setProjectId(projectId);
 		}
 
-		public override bool ar(ComparisonType comparison, iK leftValue, iK rightValue, bool negated) {
+		public override bool ar(ComparisonType comparison, InputValue leftValue, InputValue rightValue, bool negated) {
 			return formatter.AreOperationsSupported(comparison, new ConditionValue(leftValue.d, (string)leftValue.Q), new ConditionValue(null, (string)rightValue.Q), negated);
 		}
 
@@ -117,9 +117,9 @@ namespace uj220e {
 				formatter.placeholders[placeholder.Column.GetColumnName()] = formatter.placeholders.Get(placeholder.Column.GetColumnName()) ?? placeholder;
 			}
 			foreach(SqlColumn column in w == StatementType.INSERT ? c.GetColumns() : new SqlCollection<SqlColumn>()) {
-				iK value = new iK();
+				InputValue value = new InputValue();
 				if(column.GetValueExpr() is SqlValueExpression && l.R(column.GetColumnName()) != null) {
-					av.YG((SqlValueExpression)column.GetValueExpr(), value);
+					HandlerHelpers.YG((SqlValueExpression)column.GetValueExpr(), value);
 				}
 				if(value.Q != null) {
 					formatter.placeholders.Add(column.GetColumnName(), new Placeholder(column.GetColumnName(), (string)value.Q, ComparisonType.EQUAL, l.R(column.GetColumnName())));
@@ -130,14 +130,14 @@ namespace uj220e {
 	}
 
 	/// <summary>The value of a column in an answer row: by its internal name, else its aggregate path.</summary>
-	internal static class KRv {
-		public static void Write(LWT item, pD table, LsM result) {
+	internal static class AnswerRowWriter {
+		public static void Write(PipelineItem item, TableColumns table, NamedValues result) {
 			foreach(ColumnInfo column in table.Columns) {
 				string name = column.GetExtraInfo("other:internalname");
-				if(uQ.Qk(name) && !uQ.Qk(column.GetExtraInfo("other:aggregate"))) {
+				if(TextHelpers.Qk(name) && !TextHelpers.Qk(column.GetExtraInfo("other:aggregate"))) {
 					name = column.GetExtraInfo("other:aggregate").TrimStart('/');
 				}
-				item.VL(column.GetColumnName(), uQ.Qk(name) ? null : result.ji(name));
+				item.VL(column.GetColumnName(), TextHelpers.Qk(name) ? null : result.ji(name));
 			}
 			item.jU();
 		}
@@ -145,10 +145,10 @@ namespace uj220e {
 
 	/// <summary>SELECT: a GET of the statement's resource path; each element of /json/data is a row.</summary>
 	internal sealed class SelectHandler : QueryHandler, IPipelineOperation, IRowReceiver {
-		public void Da(LWT config) {
+		public void Da(PipelineItem config) {
 			Ox(config);
 			cmv.K();
-			x = KLL.BaseUrl + cmv.d();
+			x = ServiceRequest.BaseUrl + cmv.d();
 			L.jy(x);
 			L.R("GET");
 			I.Cj("repeatElementXPath", "/json/data");
@@ -159,8 +159,8 @@ namespace uj220e {
 			return "";
 		}
 
-		public void DL(LsM result) {
-			KRv.Write(N, r, result);
+		public void DL(NamedValues result) {
+			AnswerRowWriter.Write(N, r, result);
 		}
 	}
 
@@ -171,32 +171,32 @@ namespace uj220e {
 		protected abstract string Method { get; }
 
 		public override void OC() {
-			a = new KLL();
+			a = new ServiceRequest();
 			cmw = new AsanaOAuthSettings();
-			cmv = new KRp();
+			cmv = new AsanaRequestBuilder();
 		}
 
 		public override void b() {
 			cmv.K();
-			x = KLL.BaseUrl + cmv.d();
+			x = ServiceRequest.BaseUrl + cmv.d();
 			I.Cj("body", A(Operation));
 			I.Cj("requestType", Method);
 			I.Cj("repeatElementXPath", "/json/data");
 			L.jy(x);
 			L.R(Method);
-			foreach(LsM row in R(a, I, L)) {
-				KRv.Write(N, r, row);
+			foreach(NamedValues row in R(a, I, L)) {
+				AnswerRowWriter.Write(N, r, row);
 			}
 		}
 	}
 
-	internal sealed class KLK : UpsertHandler {
+	internal sealed class InsertHandler : UpsertHandler {
 		protected override string Operation { get { return "insert"; } }
 
 		protected override string Method { get { return "POST"; } }
 	}
 
-	internal sealed class KLv : UpsertHandler {
+	internal sealed class UpdateHandler : UpsertHandler {
 		protected override string Operation { get { return "update"; } }
 
 		protected override string Method { get { return "PUT"; } }
@@ -206,16 +206,16 @@ namespace uj220e {
 	internal sealed class DeleteHandler : DeleteHandlerBase {
 		public override void Ok() {
 			cmv.K();
-			((PushHandlerBase)this).x = KLL.BaseUrl + cmv.d();
+			((PushHandlerBase)this).x = ServiceRequest.BaseUrl + cmv.d();
 			W = true;
 			JsonPathBuilder body = new JsonPathBuilder();
 			// The remove action takes the member from the WHERE's equalities, under the column's insert name.
 			RowFilter.Without(((PushHandlerBase)this).x.Contains("/remove") ? cmv.c.GetCriteria() : null, criteria => {
 				ColumnInfo column = criteria.GetOperator() == ComparisonType.EQUAL && criteria.GetLeft() is SqlColumn && criteria.GetRight() is SqlValueExpression ? cmv.l.R(((SqlColumn)criteria.GetLeft()).GetColumnName()) : null;
-				iK value = new iK();
-				if(column != null && !uQ.ux(column.GetExtraInfo("other:urlparam"), false) && !uQ.Qk(column.GetExtraInfo("other:insert"))) {
-					av.YG((SqlValueExpression)criteria.GetRight(), value);
-					body.t("/json/data/" + column.GetExtraInfo("other:insert"), (string)value.Q, Lp<Li>.afu);
+				InputValue value = new InputValue();
+				if(column != null && !TextHelpers.ux(column.GetExtraInfo("other:urlparam"), false) && !TextHelpers.Qk(column.GetExtraInfo("other:insert"))) {
+					HandlerHelpers.YG((SqlValueExpression)criteria.GetRight(), value);
+					body.t("/json/data/" + column.GetExtraInfo("other:insert"), (string)value.Q, JsonValueKindCodes<JsonValueKinds>.afu);
 					I.Cj("body", body.ToString());
 					I.Cj("requestType", "POST");
 				}
@@ -274,7 +274,7 @@ namespace uj220e {
 
 	/// <summary>LISTTABLES: a row (TableName, Description) per table definition.</summary>
 	internal sealed class ListTablesHandler : IPipelineOperation {
-		public void Da(LWT item) {
+		public void Da(PipelineItem item) {
 			RMp<string> internalTables = new QueryHandler().R;
 			foreach(string name in ScriptCatalog.GetDefault().GetNames()) {
 				if(!name.EndsWith(".RSD")) {
@@ -282,7 +282,7 @@ namespace uj220e {
 				}
 				KeyValueMap<string, string> info = TableDefinitions.Info(ScriptCatalog.GetDefault().GetScript(name));
 				string title = info.Get("title");
-				if(uQ.ux(info.Get("other:isinternal"), false)) {
+				if(TextHelpers.ux(info.Get("other:isinternal"), false)) {
 					title = title.EndsWith("Internal") ? title.Substring(0, title.Length - "Internal".Length) : null;
 					if(title == null || !internalTables.Contains(title.ToLowerInvariant())) {
 						continue;
@@ -301,7 +301,7 @@ namespace uj220e {
 
 	/// <summary>LISTCOLUMNS: a row per attr of the table's definition (other: attributes as its extra info).</summary>
 	internal sealed class ListColumnsHandler : IPipelineOperation {
-		public void Da(LWT item) {
+		public void Da(PipelineItem item) {
 			string table = item.jC("TableName");
 			string script = TableDefinitions.Script(table);
 			if(script == null) {
@@ -334,15 +334,15 @@ namespace uj220e {
 
 	/// <summary>TESTCONNECTION: a GET of the signed-in user (users/me); an error answer is thrown.</summary>
 	internal sealed class TestConnectionHandler : IPipelineOperation {
-		public void Da(LWT item) {
-			KLL request = new KLL();
-			request.b(typeof(ErrorAnswerReader), (AnswerReaderBase.nd)1);
+		public void Da(PipelineItem item) {
+			ServiceRequest request = new ServiceRequest();
+			request.b(typeof(ErrorAnswerReader), AnswerReaderBase.AnswerPhase.Response);
 			RequestSettings operation = new RequestSettings();
-			operation.jy(KLL.BaseUrl + "users/me");
+			operation.jy(ServiceRequest.BaseUrl + "users/me");
 			operation.R("GET");
 			item.Vi("OpSettings", operation);
-			LsM settings = item.jL();
-			uQ.QJ(item.jj(), settings, false);
+			NamedValues settings = item.jL();
+			TextHelpers.QJ(item.jj(), settings, false);
 			item.VQ(request, settings);
 		}
 
@@ -353,8 +353,8 @@ namespace uj220e {
 
 	/// <summary>EXECUTEOPERATION: the stored procedure the item names (operationName); UploadAttachment runs AttachmentUploadOperation, others are refused.</summary>
 	internal sealed class ExecuteOperationHandler : IPipelineOperation {
-		public void Da(LWT item) {
-			if(!uQ.uA(item.jC("operationName"), "UploadAttachment")) {
+		public void Da(PipelineItem item) {
+			if(!TextHelpers.uA(item.jC("operationName"), "UploadAttachment")) {
 				throw new ProviderException("500", "The stored procedure " + item.jC("operationName") + " is not supported.");
 			}
 			new AttachmentUploadOperation().Da(item);
@@ -366,6 +366,6 @@ namespace uj220e {
 	}
 
 	/// <summary>The query slicer the provider's options name (DbOptions.QuerySlicer); no layer of the part's chain slices queries.</summary>
-	internal sealed class KRT {
+	internal sealed class ProviderQuerySlicer {
 	}
 }

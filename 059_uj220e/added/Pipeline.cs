@@ -5,27 +5,27 @@ using EvdeFen.Sql;
 namespace uj220e {
 	/// <summary>An operation or request the pipeline runs on an item (Da); De is its name.</summary>
 	internal interface IPipelineOperation {
-		void Da(LWT item);
+		void Da(PipelineItem item);
 
 		string De();
 	}
 
 	/// <summary>Takes each row a request answers (DL).</summary>
 	internal interface IRowReceiver {
-		void DL(LsM result);
+		void DL(NamedValues result);
 	}
 
-	/// <summary>Writes a row the row builder (Ly) filled into the item's output (r).</summary>
-	internal interface LO {
-		void r(LWT item);
+	/// <summary>Writes a row the row builder (JsonRowBuilder) filled into the item's output (r).</summary>
+	internal interface IRowWriter {
+		void r(PipelineItem item);
 	}
 
 	/// <summary>The delete handlers' kind (DeleteHandlerBase).</summary>
-	internal interface Lbu {
+	internal interface IDeleteHandler {
 	}
 
 	/// <summary>The base of the OAuth settings (OAuthConnectionBase).</summary>
-	internal abstract class LbR {
+	internal abstract class OAuthSettingsBase {
 	}
 
 	/// <summary>The base of the push handlers (PushHandlerBase).</summary>
@@ -43,17 +43,17 @@ namespace uj220e {
 	/// An item of the pipeline: its input values (jj, jC), named objects (jG, Vi), the output row being written (jG(),
 	/// VL) and the rows pushed (jU); requests run on a child item whose input is the given settings.
 	/// </summary>
-	internal class LWT {
-		private readonly LsM input;
+	internal class PipelineItem {
+		private readonly NamedValues input;
 		private readonly KeyValueMap<string, object> objects;
-		private LsM output = new LsM();
-		public readonly RMp<LsM> Rows = new RMp<LsM>();
+		private NamedValues output = new NamedValues();
+		public readonly RMp<NamedValues> Rows = new RMp<NamedValues>();
 		public int AffectedRows = -1;
 
-		public LWT(LsM input) : this(input, new KeyValueMap<string, object>(StringComparer.OrdinalIgnoreCase)) {
+		public PipelineItem(NamedValues input) : this(input, new KeyValueMap<string, object>(StringComparer.OrdinalIgnoreCase)) {
 		}
 
-		private LWT(LsM input, KeyValueMap<string, object> objects) {
+		private PipelineItem(NamedValues input, KeyValueMap<string, object> objects) {
 			this.input = input;
 			this.objects = objects;
 		}
@@ -62,16 +62,16 @@ namespace uj220e {
 			return objects.Get(name);
 		}
 
-		public LsM jG() {
+		public NamedValues jG() {
 			return output;
 		}
 
-		public LsM jj() {
+		public NamedValues jj() {
 			return input;
 		}
 
-		public LsM jL() {
-			return new LsM();
+		public NamedValues jL() {
+			return new NamedValues();
 		}
 
 		public string jC(string name) {
@@ -88,27 +88,27 @@ namespace uj220e {
 
 		public void jU() {
 			Rows.Add(output);
-			output = new LsM();
+			output = new NamedValues();
 		}
 
 		/// <summary>Runs the request; its rows become this item's rows.</summary>
-		public void VQ(IPipelineOperation request, LsM settings) {
-			foreach(LsM row in Vn(request, settings)) {
+		public void VQ(IPipelineOperation request, NamedValues settings) {
+			foreach(NamedValues row in Vn(request, settings)) {
 				Rows.Add(row);
 			}
 		}
 
 		/// <summary>Runs the request; each row it answers goes to the handler.</summary>
-		public void YC(IPipelineOperation request, LsM settings, IRowReceiver handler) {
-			foreach(LsM row in Vn(request, settings)) {
+		public void YC(IPipelineOperation request, NamedValues settings, IRowReceiver handler) {
+			foreach(NamedValues row in Vn(request, settings)) {
 				handler.DL(row);
 			}
 		}
 
-		public LsM[] Vn(IPipelineOperation request, LsM settings) {
-			LWT child = new LWT(settings, objects);
+		public NamedValues[] Vn(IPipelineOperation request, NamedValues settings) {
+			PipelineItem child = new PipelineItem(settings, objects);
 			request.Da(child);
-			return child.Rows.ToArray(typeof(LsM));
+			return child.Rows.ToArray(typeof(NamedValues));
 		}
 	}
 
@@ -133,23 +133,23 @@ namespace uj220e {
 
 	/// <summary>A step that reads a request's answer (registered on the request with b).</summary>
 	internal abstract class AnswerReaderBase {
-		internal enum nd {
+		internal enum AnswerPhase {
 			Request,
 			Response
 		}
 
-		public abstract void Run(LWT item, LsM settings, int status, string body);
+		public abstract void Run(PipelineItem item, NamedValues settings, int status, string body);
 	}
 
 	/// <summary>A request with the steps that read its answer, in the order they were registered.</summary>
-	internal abstract class LZO : IPipelineOperation {
+	internal abstract class SteppedRequestBase : IPipelineOperation {
 		protected readonly List<AnswerReaderBase> steps = new List<AnswerReaderBase>();
 
-		public void b(Type step, AnswerReaderBase.nd stage) {
+		public void b(Type step, AnswerReaderBase.AnswerPhase stage) {
 			steps.Add((AnswerReaderBase)Activator.CreateInstance(step));
 		}
 
-		public abstract void Da(LWT item);
+		public abstract void Da(PipelineItem item);
 
 		public string De() {
 			return "";
@@ -157,22 +157,22 @@ namespace uj220e {
 	}
 
 	/// <summary>An input value as the pipeline reads it: its value (Q) and its column (d).</summary>
-	internal sealed class iK {
+	internal sealed class InputValue {
 		public object Q;
 		public ColumnInfo d;
 	}
 
 	/// <summary>A column value or a filter: its name (E), value (y), column (d) and comparison.</summary>
-	internal sealed class Lbs {
+	internal sealed class ColumnValue {
 		private string name;
 		private string value;
 		private ColumnInfo column;
 		public readonly ComparisonType Comparison;
 
-		public Lbs() {
+		public ColumnValue() {
 		}
 
-		public Lbs(string name, string value, ComparisonType comparison, ColumnInfo column) {
+		public ColumnValue(string name, string value, ComparisonType comparison, ColumnInfo column) {
 			this.name = name;
 			this.value = value;
 			Comparison = comparison;
@@ -211,23 +211,23 @@ namespace uj220e {
 	}
 
 	/// <summary>A part of a statement the handler could not take, with where it stands.</summary>
-	internal sealed class LbZ {
+	internal sealed class UnhandledPart {
 		public readonly SqlConditionNode Expression;
 		public readonly OperationRank Rank;
 
-		public LbZ(SqlConditionNode expression, OperationRank rank) {
+		public UnhandledPart(SqlConditionNode expression, OperationRank rank) {
 			Expression = expression;
 			Rank = rank;
 		}
 	}
 
 	/// <summary>A URL parameter: name (g), value, column name.</summary>
-	internal sealed class uj {
+	internal sealed class UrlParameter {
 		public readonly string g;
 		public readonly string Value;
 		public readonly string Column;
 
-		public uj(string name, string value, string column, string prefix) {
+		public UrlParameter(string name, string value, string column, string prefix) {
 			g = name;
 			Value = value;
 			Column = column;
@@ -235,11 +235,11 @@ namespace uj220e {
 	}
 
 	/// <summary>The columns of a table (R reads one by name).</summary>
-	internal sealed class pD : DataTableInfo {
-		public pD() : base(new ColumnInfo[0]) {
+	internal sealed class TableColumns : DataTableInfo {
+		public TableColumns() : base(new ColumnInfo[0]) {
 		}
 
-		public pD(ColumnInfo[] columns) : base(columns) {
+		public TableColumns(ColumnInfo[] columns) : base(columns) {
 		}
 
 		public ColumnInfo R(string name) {
@@ -248,19 +248,19 @@ namespace uj220e {
 	}
 
 	/// <summary>A value kept for an upsert's output.</summary>
-	internal sealed class Lsv {
+	internal sealed class UpsertOutputValue {
 		public readonly string Value;
 
-		public Lsv(string value) {
+		public UpsertOutputValue(string value) {
 			Value = value;
 		}
 	}
 
 	/// <summary>The JSON kinds of a value the JSON builder (JsonPathBuilder) writes: aft raw, afu text, afs an array.</summary>
-	internal sealed class Li {
+	internal sealed class JsonValueKinds {
 	}
 
-	internal static class Lp<T> {
+	internal static class JsonValueKindCodes<T> {
 		public static readonly int aft = 1;
 		public static readonly int afu = 0;
 		public static readonly int afs = 2;
@@ -283,7 +283,7 @@ namespace uj220e {
 				node = (Newtonsoft.Json.Linq.JObject)node[names[i]];
 			}
 			node[names[names.Count - 1]] = value == null ? Newtonsoft.Json.Linq.JValue.CreateNull()
-				: type == Lp<Li>.afu ? new Newtonsoft.Json.Linq.JValue(value) : Newtonsoft.Json.Linq.JToken.Parse(value);
+				: type == JsonValueKindCodes<JsonValueKinds>.afu ? new Newtonsoft.Json.Linq.JValue(value) : Newtonsoft.Json.Linq.JToken.Parse(value);
 		}
 
 		public override string ToString() {
@@ -292,7 +292,7 @@ namespace uj220e {
 	}
 
 	/// <summary>An XML row: each value an element of its name.</summary>
-	internal sealed class KO {
+	internal sealed class XmlRow {
 		private readonly System.Xml.Linq.XElement root = new System.Xml.Linq.XElement("row");
 
 		public void s(string name, string value) {
@@ -305,16 +305,16 @@ namespace uj220e {
 	}
 
 	/// <summary>A date value read from text (l) and written in a format (aL; a trailing Z is UTC).</summary>
-	internal sealed class hQ {
+	internal sealed class DateValue {
 		private readonly DateTime value;
 
-		private hQ(DateTime value) {
+		private DateValue(DateTime value) {
 			this.value = value;
 		}
 
-		public static hQ l(string text, bool dateOnly, bool utc) {
+		public static DateValue l(string text, bool dateOnly, bool utc) {
 			DateTime parsed = DateTime.Parse(text, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.AdjustToUniversal | System.Globalization.DateTimeStyles.AssumeUniversal);
-			return new hQ(parsed);
+			return new DateValue(parsed);
 		}
 
 		public string aL(string format) {

@@ -6,73 +6,73 @@ using System.Xml;
 
 namespace uj220e {
 	/// <summary>A node of a script (the include directive IncludeDirective): its name (jT) and how it prints (Bh).</summary>
-	internal abstract class LMp {
+	internal abstract class ScriptNode {
 		public abstract string jT();
 
-		public abstract void Bh(LCb consumer);
+		public abstract void Bh(PrintedText consumer);
 	}
 
 	/// <summary>
 	/// An element of a script document: its name, attributes (ccd), document (ccl, with its directory cca), line (f),
 	/// the document state (M) and the documents it links to (t) or is linked from (J).
 	/// </summary>
-	internal sealed class LvO {
+	internal sealed class ScriptElement {
 		public readonly string Name;
-		public readonly LvP ccd;
-		public readonly LvQ ccl;
+		public readonly ElementAttributes ccd;
+		public readonly DocumentPlace ccl;
 		public readonly int f;
-		public readonly List<LvO> Children = new List<LvO>();
-		public readonly List<LvO> Linked = new List<LvO>();
-		public LvO Parent;
-		private readonly LvR state = new LvR();
+		public readonly List<ScriptElement> Children = new List<ScriptElement>();
+		public readonly List<ScriptElement> Linked = new List<ScriptElement>();
+		public ScriptElement Parent;
+		private readonly ElementState state = new ElementState();
 
-		public LvO(XmlElement element, LvQ document) {
+		public ScriptElement(XmlElement element, DocumentPlace document) {
 			Name = element.Name;
 			ccl = document;
-			ccd = new LvP(element.Attributes);
+			ccd = new ElementAttributes(element.Attributes);
 			IXmlLineInfo line = element as IXmlLineInfo;
 			f = line == null ? 0 : line.LineNumber;
 			foreach(XmlNode child in element.ChildNodes) {
 				if(child is XmlElement) {
-					Children.Add(new LvO((XmlElement)child, document));
+					Children.Add(new ScriptElement((XmlElement)child, document));
 				}
 			}
 		}
 
-		public LvR M() {
+		public ElementState M() {
 			return state;
 		}
 
-		public void t(LvO document) {
+		public void t(ScriptElement document) {
 			Linked.Add(document);
 		}
 
-		public void J(LvO parent) {
+		public void J(ScriptElement parent) {
 			Parent = parent;
 		}
 	}
 
-	/// <summary>The attributes of an element (I walks them as LvM).</summary>
-	internal sealed class LvP {
-		private readonly List<LvM> attributes = new List<LvM>();
+	/// <summary>The attributes of an element (I walks them as ElementAttribute).</summary>
+	internal sealed class ElementAttributes {
+		private readonly List<ElementAttribute> attributes = new List<ElementAttribute>();
 
-		public LvP(XmlAttributeCollection attributes) {
+		public ElementAttributes(XmlAttributeCollection attributes) {
 			foreach(XmlAttribute attribute in attributes) {
-				this.attributes.Add(new LvM(attribute.Name, attribute.Value));
+				this.attributes.Add(new ElementAttribute(attribute.Name, attribute.Value));
 			}
 		}
 
-		public Lee I() {
-			return new Lee(attributes);
+		public KeyWalker I() {
+			return new KeyWalker(attributes);
 		}
 	}
 
 	/// <summary>An attribute: name (u) and value (M).</summary>
-	internal sealed class LvM {
+	internal sealed class ElementAttribute {
 		private readonly string name;
 		private readonly string value;
 
-		public LvM(string name, string value) {
+		public ElementAttribute(string name, string value) {
 			this.name = name;
 			this.value = value;
 		}
@@ -87,28 +87,28 @@ namespace uj220e {
 	}
 
 	/// <summary>A script document's place: its directory (cca).</summary>
-	internal sealed class LvQ {
+	internal sealed class DocumentPlace {
 		public readonly string cca;
 
-		public LvQ(string directory) {
+		public DocumentPlace(string directory) {
 			cca = directory;
 		}
 	}
 
 	/// <summary>An element's state: the document it included (cck).</summary>
-	internal sealed class LvR {
+	internal sealed class ElementState {
 		public string cck;
 	}
 
 	/// <summary>The names a directive is written with (b gives an element's name; Contains tells one).</summary>
-	internal sealed class Lsj {
+	internal sealed class DirectiveNames {
 		private readonly string[] names;
 
-		public Lsj(params string[] names) {
+		public DirectiveNames(params string[] names) {
 			this.names = names;
 		}
 
-		public string b(LvO element) {
+		public string b(ScriptElement element) {
 			return element.Name;
 		}
 
@@ -118,14 +118,14 @@ namespace uj220e {
 	}
 
 	/// <summary>A file attribute's text (ToString) and its value in a context (v).</summary>
-	internal sealed class LOR {
+	internal sealed class FileAttribute {
 		private readonly string text;
 
-		public LOR(string text, LvO element) {
+		public FileAttribute(string text, ScriptElement element) {
 			this.text = text;
 		}
 
-		public string v(LsL context) {
+		public string v(ScriptRun context) {
 			return text;
 		}
 
@@ -135,36 +135,36 @@ namespace uj220e {
 	}
 
 	/// <summary>The run of a script: the current line (Jv), the directive running (u, v), its failure (t) and the engine (n).</summary>
-	internal sealed class LsL {
-		public readonly LsK n = new LsK();
+	internal sealed class ScriptRun {
+		public readonly ScriptEngineState n = new ScriptEngineState();
 		public int Line;
-		public readonly List<LMp> Running = new List<LMp>();
+		public readonly List<ScriptNode> Running = new List<ScriptNode>();
 		public ProviderException Failure;
 
 		public void Jv(int line) {
 			Line = line;
 		}
 
-		public void u(LMp node) {
+		public void u(ScriptNode node) {
 			Running.Add(node);
 		}
 
-		public void t(LMp node, ProviderException failure) {
+		public void t(ScriptNode node, ProviderException failure) {
 			Failure = failure;
 		}
 
-		public void v(LMp node) {
+		public void v(ScriptNode node) {
 			Running.Remove(node);
 		}
 	}
 
 	/// <summary>The script engine's state: the documents being run (bvy).</summary>
-	internal sealed class LsK {
-		public readonly LsJ bvy = new LsJ();
+	internal sealed class ScriptEngineState {
+		public readonly DocumentStack bvy = new DocumentStack();
 	}
 
 	/// <summary>A stack of documents: o is the count, N pushes, R pops.</summary>
-	internal sealed class LsJ {
+	internal sealed class DocumentStack {
 		private readonly Stack<string> items = new Stack<string>();
 
 		public int o() {
@@ -184,14 +184,14 @@ namespace uj220e {
 	internal abstract class ScriptDocument {
 		public abstract string ji();
 
-		public abstract void jS(LsL context);
+		public abstract void jS(ScriptRun context);
 	}
 
 	/// <summary>A script document read from a file (M loads it into c); running it runs its include directives.</summary>
 	internal sealed class ScriptFileDocument : ScriptDocument {
 		private readonly string source;
 		private readonly string uri;
-		public LvO c;
+		public ScriptElement c;
 
 		public ScriptFileDocument(string source, string uri) {
 			this.source = source;
@@ -200,38 +200,38 @@ namespace uj220e {
 
 		public void M() {
 			XmlDocument document = new XmlDocument();
-			using(XmlTextReader reader = new XmlTextReader(new StringReader(LuK.W(null, source))) { Namespaces = false }) {
+			using(XmlTextReader reader = new XmlTextReader(new StringReader(ScriptFiles.W(null, source))) { Namespaces = false }) {
 				document.Load(reader);
 			}
-			c = new LvO(document.DocumentElement, new LvQ(Path.GetDirectoryName(Path.GetFullPath(source))));
+			c = new ScriptElement(document.DocumentElement, new DocumentPlace(Path.GetDirectoryName(Path.GetFullPath(source))));
 		}
 
 		public override string ji() {
 			return uri;
 		}
 
-		public override void jS(LsL context) {
+		public override void jS(ScriptRun context) {
 			Run(c, context);
 		}
 
-		private static void Run(LvO element, LsL context) {
+		private static void Run(ScriptElement element, ScriptRun context) {
 			if(IncludeDirective.e.Contains(element.Name)) {
 				new IncludeDirective(element).Br(context);
 				return;
 			}
-			foreach(LvO child in element.Children) {
+			foreach(ScriptElement child in element.Children) {
 				Run(child, context);
 			}
 		}
 	}
 
 	/// <summary>Where script files are found: I resolves a path in a directory, W reads a file, Vu resolves '~' (the application's directory), t is a file's URI; u and y look up documents already loaded (none are kept).</summary>
-	internal static class LuK {
-		public static string I(LsL context, string directory, string file) {
+	internal static class ScriptFiles {
+		public static string I(ScriptRun context, string directory, string file) {
 			return Path.GetFullPath(Path.Combine(directory ?? "", file));
 		}
 
-		public static string W(LsL context, string path) {
+		public static string W(ScriptRun context, string path) {
 			try {
 				return File.ReadAllText(path);
 			} catch(IOException error) {
@@ -241,7 +241,7 @@ namespace uj220e {
 			}
 		}
 
-		public static string Vu(LsL context, string resource) {
+		public static string Vu(ScriptRun context, string resource) {
 			return Path.GetFullPath(resource.Replace("~", AppDomain.CurrentDomain.BaseDirectory));
 		}
 
@@ -249,17 +249,17 @@ namespace uj220e {
 			return new Uri(Path.GetFullPath(resource)).AbsoluteUri;
 		}
 
-		public static ScriptDocument u(LsL context, string source, string uri) {
+		public static ScriptDocument u(ScriptRun context, string source, string uri) {
 			return null;
 		}
 
-		public static ScriptDocument y(LsL context, string resource, string directory, string original) {
+		public static ScriptDocument y(ScriptRun context, string resource, string directory, string original) {
 			return null;
 		}
 	}
 
 	/// <summary>The script engine's features (M tells whether one is on; none is).</summary>
-	internal static class Luv {
+	internal static class ScriptFeatures {
 		public static bool M(int feature) {
 			return false;
 		}
@@ -268,16 +268,16 @@ namespace uj220e {
 	/// <summary>An error of a script directive: the directive's name, the message and its element.</summary>
 	internal sealed class DirectiveException : ProviderException {
 		public readonly string Directive;
-		public readonly LvO Element;
+		public readonly ScriptElement Element;
 
-		public DirectiveException(string directive, string message, LvO element) : base("500", message) {
+		public DirectiveException(string directive, string message, ScriptElement element) : base("500", message) {
 			Directive = directive;
 			Element = element;
 		}
 	}
 
 	/// <summary>Takes the text of a printed node (y).</summary>
-	internal class LCb {
+	internal class PrintedText {
 		protected readonly StringBuilder text = new StringBuilder();
 
 		public void y(string value) {
@@ -290,23 +290,23 @@ namespace uj220e {
 	}
 
 	/// <summary>Prints nodes as code: l a line mark for an element, y a new line, J text, u a call's arguments, v a context argument, s the end of a statement.</summary>
-	internal sealed class LCZ : LCb {
-		public LCZ l(LvO element) {
+	internal sealed class CodePrinter : PrintedText {
+		public CodePrinter l(ScriptElement element) {
 			text.Append("// line ").Append(element.f);
 			return this;
 		}
 
-		public LCZ y() {
+		public CodePrinter y() {
 			text.Append(Environment.NewLine);
 			return this;
 		}
 
-		public LCZ J(string value) {
+		public CodePrinter J(string value) {
 			text.Append(value);
 			return this;
 		}
 
-		public LCZ u(params object[] arguments) {
+		public CodePrinter u(params object[] arguments) {
 			List<string> values = new List<string>();
 			foreach(object argument in arguments) {
 				values.Add(argument == null ? "null" : "\"" + argument.ToString().Replace("\"", "\\\"") + "\"");
@@ -315,7 +315,7 @@ namespace uj220e {
 			return this;
 		}
 
-		public LCZ v() {
+		public CodePrinter v() {
 			text.Append("context");
 			return this;
 		}
@@ -326,7 +326,7 @@ namespace uj220e {
 	}
 
 	/// <summary>Reads and writes a file at positions (mY writes, DD reads from where the last call ended).</summary>
-	internal abstract class KjG {
+	internal abstract class PositionedFile {
 		public abstract void mY(long position, byte[] buffer, int offset, int count);
 
 		public abstract long DD(byte[] buffer, int offset, int count);
@@ -335,7 +335,7 @@ namespace uj220e {
 
 namespace zq1b8f {
 	/// <summary>A store of bytes in memory: q writes at a position, dr reads on from the end of the last write or read.</summary>
-	internal static class hLh {
+	internal static class MemoryByteStore {
 		private static readonly MemoryStream store = new MemoryStream();
 
 		public static void q(long position, byte[] buffer, int offset, int count) {

@@ -6,7 +6,7 @@ namespace uj220e
 	/// <summary>
 	/// Generic OAuth connections.
 	/// </summary>
-	internal abstract partial class OAuthConnectionBase : LbR
+	internal abstract partial class OAuthConnectionBase : OAuthSettingsBase
 	{
 		protected internal string H = null;
 		protected internal string cmn = null;
@@ -23,7 +23,7 @@ namespace uj220e
 		/// Whether to use the EvdeFen Callback URI for the OAuth flow.
 		/// </summary>
 		protected internal bool cmq = false;
-		protected internal string C = uj220e.LZC.S;
+		protected internal string C = uj220e.OAuthRequestSettings.S;
 
 		/// <summary>
 		/// The connection with which OAuth is initialized.
@@ -32,9 +32,9 @@ namespace uj220e
 		/// <summary>
 		/// The Cache with which OAuth authorization tokens will be stored and queried.
 		/// </summary>
-		protected internal LsM B;
+		protected internal NamedValues B;
 
-		public virtual void YQ(LWT pluginConfig, EvdeFen.Sql.IDataConnection connection, LsM cache)
+		public virtual void YQ(PipelineItem pluginConfig, EvdeFen.Sql.IDataConnection connection, NamedValues cache)
 		{
 			J(pluginConfig, connection, cache);
 			R();
@@ -47,25 +47,25 @@ namespace uj220e
 			OV();
 		}
 
-		public virtual void J(LWT pluginConfig, EvdeFen.Sql.IDataConnection connection, LsM cache)
+		public virtual void J(PipelineItem pluginConfig, EvdeFen.Sql.IDataConnection connection, NamedValues cache)
 		{
 			this.d = connection;
 			this.B = cache;
-			av.b(cache, connection);
+			HandlerHelpers.b(cache, connection);
 		}
 
 		public virtual void R()
 		{
-			B.Cj("useEvdeFenCallback", uQ.QF(this.cmq));
+			B.Cj("useEvdeFenCallback", TextHelpers.QF(this.cmq));
 			if ((cmo == OAuthSignInKind.OAuth))
 			{
-				uj220e.LZC.u(this.d, this.B, this.L, this.cmp, this.C);
+				uj220e.OAuthRequestSettings.u(this.d, this.B, this.L, this.cmp, this.C);
 				B.Cj("access_token_url", j);
 				B.Cj("authorize_url", this.H); 
 			}
 			else if (cmo == OAuthSignInKind.OAuthClient)
 			{
-				uj220e.LZC.c(this.d, this.B, this.L, this.cmp, this.C);
+				uj220e.OAuthRequestSettings.c(this.d, this.B, this.L, this.cmp, this.C);
 				B.Cj("authorize_url", this.H);
 				B.Cj("request_token_url", this.cmn);
 				B.Cj("access_token_url", j); 
@@ -85,8 +85,8 @@ namespace uj220e
 			// malformed SSOProperties value leaves the cache without those entries.
 			try 
 			{
-				LeG ssoProperties = av.g(d.GetConnectionProperty("SSOProperties"));
-				Lee keys = ssoProperties.o();
+				NamedObjectMap ssoProperties = HandlerHelpers.g(d.GetConnectionProperty("SSOProperties"));
+				KeyWalker keys = ssoProperties.o();
 				while(keys.Gk())
 				{
 					String name = (String) keys.GT();
@@ -130,23 +130,23 @@ namespace uj220e
 		{
 			bool found = true;
 			string value;
-			if (!uQ.Qk(this.d.GetConnectionProperty(propertyName)))
+			if (!TextHelpers.Qk(this.d.GetConnectionProperty(propertyName)))
 			{
 				// The cached value wins only when preferCached is set and the cache holds a
 				// non-empty value. A cached value is never used when the connection property
 				// itself is empty.
-				value = ((preferCached && (!uQ.Qk(B.ji(propertyName)))) ? (B.ji(propertyName)) : (this.d.GetConnectionProperty(propertyName)));
+				value = ((preferCached && (!TextHelpers.Qk(B.ji(propertyName)))) ? (B.ji(propertyName)) : (this.d.GetConnectionProperty(propertyName)));
 				// Trimming runs before validation, so allowedValues is checked against the trimmed
 				// value.
 				value = I(value, trimTrailingSlash);
 				OAuthConnectionBase.l(propertyName, value, allowedValues);
 				B.Cj(M(propertyName), value);
 			}
-			else if (required && uQ.Qk(defaultValue))
+			else if (required && TextHelpers.Qk(defaultValue))
 			{
-				throw LZn.b("500", "{0} connection property is required.", new object[] { propertyName });
+				throw HandlerErrors.b("500", "{0} connection property is required.", new object[] { propertyName });
 			}
-			else if (!uQ.Qk(defaultValue))
+			else if (!TextHelpers.Qk(defaultValue))
 			{
 				B.Cj(M(propertyName), defaultValue);
 			}
@@ -170,7 +170,7 @@ namespace uj220e
 			{
 				// Only one trailing slash is removed. For example "a/b/" becomes "a/b", but "a//"
 				// becomes "a/".
-				result = LjX.W(value, 0, (value.Length - 1));
+				result = Substrings.W(value, 0, (value.Length - 1));
 			}
 			else
 			{
@@ -190,17 +190,17 @@ namespace uj220e
 			if ((allowedValues != null))
 			{
 				bool valid = false;
-				string[] options = uQ.fW(allowedValues, ",");
+				string[] options = TextHelpers.fW(allowedValues, ",");
 				// The value is valid if it matches any option in the comma-separated list. Every
 				// option is still checked, because the loop never exits early.
 				for (int index = 0; (index < options.Length); index++)
 				{
 					string option = options[index];
-					valid = (valid || uQ.uA(option, value));
+					valid = (valid || TextHelpers.uA(option, value));
 				}
 				if ((!valid))
 				{
-					throw LZn.b("500", "The specified value: [{0}] is not valid for property: [{1}].", new object[] { value, propertyName });
+					throw HandlerErrors.b("500", "The specified value: [{0}] is not valid for property: [{1}].", new object[] { value, propertyName });
 				}
 			}
 		}
@@ -221,38 +221,38 @@ namespace uj220e
 		protected internal static string[] K = null;
 		protected internal static string j = null;
 
-		public LWT N;
-		public jW T;
+		public PipelineItem N;
+		public ProviderConnection T;
 		public EvdeFen.Sql.SqlParser w;
-		public LsM I;
+		public NamedValues I;
 		public RequestSettings L;
 		public string cmr;
 		public EvdeFen.Sql.TableInfo m;
 		public string x = null;
 		public string cmt;
 		public string cmu;
-		public Lbv cmv;
+		public RequestBuilderBase cmv;
 		public OAuthConnectionBase cmw = null;
-		public LZO a;
-		public pD r = new pD();
+		public SteppedRequestBase a;
+		public TableColumns r = new TableColumns();
 		public string cms = "";
 		/// <summary>
 		/// The Logger object with which to log events.
 		/// </summary>
 		public EvdeFen.Sql.ILogger cmx = null;
-		protected internal RMp<LsM> b = new RMp<LsM>();
+		protected internal RMp<NamedValues> b = new RMp<NamedValues>();
 
 		/// <summary>
 		/// Initializes the Object instance using the specified config.
 		/// </summary>
-		public virtual void Ox(LWT config)
+		public virtual void Ox(PipelineItem config)
 		{
 			N = config;
-			T = ((jW) config.jG("connection"));
+			T = ((ProviderConnection) config.jG("connection"));
 			w = ((EvdeFen.Sql.SqlParser) config.jG("query"));
 			I = config.jL();
 
-			uQ.QJ(config.jj(), I, false);
+			TextHelpers.QJ(config.jj(), I, false);
 			// The parsed statement's table name takes priority. The "tablename" setting is used
 			// only when there is no parser or no statement.
 			cmr = ((w == null || w.GetStatement() == null) ? I.ji("tablename") : w.GetStatement().GetTableName());
@@ -272,7 +272,7 @@ namespace uj220e
 			}
 			// Stored procedures skip statement preparation. Other statements fail early unless
 			// they are SELECT, INSERT, UPDATE or DELETE.
-			if (((w != null) && !w.IsStoredProcedure() && !av.M(N)))
+			if (((w != null) && !w.IsStoredProcedure() && !HandlerHelpers.M(N)))
 			{
 				if (W(w.GetStatementType()))
 				{
@@ -280,20 +280,20 @@ namespace uj220e
 				}
 				else
 				{
-					throw LZn.b("Generic Core", "The SQL statement '{0}' is not supported.", new object[] { av.v(w.GetStatementType()) });
+					throw HandlerErrors.b("Generic Core", "The SQL statement '{0}' is not supported.", new object[] { HandlerHelpers.v(w.GetStatementType()) });
 				}
 			}
 
 			I.Cj("_op", N.jG().ji("_op"));
 
-			uQ.Q(I, h, V, c, p, O, Y, K, j);
+			TextHelpers.Q(I, h, V, c, p, O, Y, K, j);
 
 			cmx = T.GetLogger();
 		}
 
 		public virtual void Ox()
 		{
-			r = av.YY(T, cmr);
+			r = HandlerHelpers.YY(T, cmr);
 
 			if (cmv != null)
 			{
@@ -306,33 +306,33 @@ namespace uj220e
 
 		/// <summary>
 		/// Builds an XML or JSON string from the cells of the given row,
-		/// using Lbs::u() as the names and Lbs::y() as the values.
+		/// using ColumnValue::u() as the names and ColumnValue::y() as the values.
 		/// </summary>
 		public virtual string Cr(object row, string format)
 		{
-			RZW<string, Lbs> rows = ((RZW<string, Lbs>)row);
-			KO xml = new KO();
+			RZW<string, ColumnValue> rows = ((RZW<string, ColumnValue>)row);
+			XmlRow xml = new XmlRow();
 			JsonPathBuilder json = new JsonPathBuilder();
-			bool isXml = uQ.uA("xml", format);
+			bool isXml = TextHelpers.uA("xml", format);
 			
-			Lee keys = rows.q();
+			KeyWalker keys = rows.q();
 			while(keys.Gk())
 			{
 				String key = (String)keys.GT();
-				Lbs cell = ((Lbs)rows.xh(key));
+				ColumnValue cell = ((ColumnValue)rows.xh(key));
 				if (isXml)
 				{
 					xml.s(cell.u(), cell.y());
 				}
 				else
 				{
-					if (!uQ.Qk(cell.d().GetExtraInfo("other:aggregate")))
+					if (!TextHelpers.Qk(cell.d().GetExtraInfo("other:aggregate")))
 					{
-						json.t(cell.u(), cell.y(), Lp<Li>.aft);
+						json.t(cell.u(), cell.y(), JsonValueKindCodes<JsonValueKinds>.aft);
 					}
 					else
 					{
-						json.t(cell.u(), cell.y(), av.Yx(cell.d().GetDataType(), Lp<Li>.afu));
+						json.t(cell.u(), cell.y(), HandlerHelpers.Yx(cell.d().GetDataType(), JsonValueKindCodes<JsonValueKinds>.afu));
 					}
 				}
 			}
@@ -357,13 +357,13 @@ namespace uj220e
 		/*
 	 * Inject metadata into the result
 	 */
-		protected internal static void W(LsM result, string elementName, string elementPath)
+		protected internal static void W(NamedValues result, string elementName, string elementPath)
 		{
 			result.Cj("elementname#", elementName);
 			result.Cj("elementpath#", elementPath);
 		}
 
-		public void u(IPipelineOperation request, LsM settings, IRowReceiver handler, RequestSettings opSettings)
+		public void u(IPipelineOperation request, NamedValues settings, IRowReceiver handler, RequestSettings opSettings)
 		{
 			N.Vi("OpSettings", opSettings);
 			if ((handler == null))
@@ -376,10 +376,10 @@ namespace uj220e
 			}
 		}
 
-		public LsM[] R(IPipelineOperation request, LsM settings, RequestSettings opSettings)
+		public NamedValues[] R(IPipelineOperation request, NamedValues settings, RequestSettings opSettings)
 		{
 			N.Vi("OpSettings", opSettings);
-			LsM[] ret = N.Vn(request, settings);
+			NamedValues[] ret = N.Vn(request, settings);
 			return ret;
 		}
 
@@ -387,8 +387,8 @@ namespace uj220e
 		{
 			if (!(this.a == null))
 			{
-				this.a.b(typeof(ErrorAnswerReader), (AnswerReaderBase.nd) 1);
-				this.a.b(typeof(AnswerRowReader), (AnswerReaderBase.nd) 1);
+				this.a.b(typeof(ErrorAnswerReader), AnswerReaderBase.AnswerPhase.Response);
+				this.a.b(typeof(AnswerRowReader), AnswerReaderBase.AnswerPhase.Response);
 			}
 		}
 
@@ -408,18 +408,18 @@ namespace uj220e
 
 		public static string[] J = {"projectstatuses", "projectmembership", "tasks", "sections", "customfields", "taskstatuses", "events"};
 
-		public RMp<string> R = uQ.CC(new string[] {"tasks", "subtasks", "portfolioitems"});
+		public RMp<string> R = TextHelpers.CC(new string[] {"tasks", "subtasks", "portfolioitems"});
 
-		public override void Ox(LWT config)
+		public override void Ox(PipelineItem config)
 		{
 			// This overwrites a static field shared by all instances. It must happen before
-			// base.Ox, because base.Ox passes these error paths to uQ.Q.
+			// base.Ox, because base.Ox passes these error paths to TextHelpers.Q.
 			PushHandlerBase.h = new string[] {"/JSON/errors/[1]/message", "/JSON/errors/[1]/help", "/JSON/error_description"};
 			base.Ox(config);
 
 			if (w != null) {
-				((KRp) cmv).H(base.T.GetConnectionProperty("workspaceid"));
-				((KRp) cmv).M(base.T.GetConnectionProperty("projectid"));
+				((AsanaRequestBuilder) cmv).H(base.T.GetConnectionProperty("workspaceid"));
+				((AsanaRequestBuilder) cmv).M(base.T.GetConnectionProperty("projectid"));
 			}
 		}
 
@@ -430,9 +430,9 @@ namespace uj220e
 		{
 			// OC is called from base.Ox before y() and before cmw.YQ. Both of those depend on a
 			// and cmw being set here.
-			this.a = new KLL();
+			this.a = new ServiceRequest();
 			cmw = new AsanaOAuthSettings();
-			cmv = new KRp();
+			cmv = new AsanaRequestBuilder();
 		}
 
 		public string e(string url, string repeatElementXPath, string valueColumn, bool save, string settingName)
@@ -440,7 +440,7 @@ namespace uj220e
 			I.Cj("url", url);
 			I.Cj("repeatElementXPath", repeatElementXPath);
 			I.Cj("requestType", "GET");
-			LsM[] results = N.Vn(new KLL(), I);
+			NamedValues[] results = N.Vn(new ServiceRequest(), I);
 			string value;
 			if (save)
 			{
@@ -454,7 +454,7 @@ namespace uj220e
 
 		public override void Ox()
 		{
-			m = av.J(N, cmr, true);
+			m = HandlerHelpers.J(N, cmr, true);
 			base.Ox();
 		}
 
@@ -464,48 +464,48 @@ namespace uj220e
 		/// </summary>
 		public string A(string operation)
 		{
-			RZW<string, Lbs> cells = cmv.N();
+			RZW<string, ColumnValue> cells = cmv.N();
 			JsonPathBuilder json = new JsonPathBuilder();
-			Lee keys = cells.q();
+			KeyWalker keys = cells.q();
 			while(keys.Gk())
 			{
-				Ljh path = new Ljh("/json/data").Gj("/");
-				Lbs cell = cmv.N().xh((string)keys.GT());
-				int type = av.Yx(cell.d().GetDataType(), Lp<Li>.afu);
+				TextBuilder path = new TextBuilder("/json/data").Gj("/");
+				ColumnValue cell = cmv.N().xh((string)keys.GT());
+				int type = HandlerHelpers.Yx(cell.d().GetDataType(), JsonValueKindCodes<JsonValueKinds>.afu);
 				String value = cell.y();
 				// Columns marked as URL parameters are left out of the body, because they travel
 				// in the request path or query instead.
-				if (!uQ.ux(cell.d().GetExtraInfo("other:urlparam"), false))
+				if (!TextHelpers.ux(cell.d().GetExtraInfo("other:urlparam"), false))
 				{
 					string fieldName;
 					// A column needs an "other:insert" or "other:update" mapping for this
 					// operation (SubTasks' definition gives insert names only, which its update, the
 					// task's PUT, sends too). Any operation other than "insert" is reported as
 					// "updated" in the message.
-					if (uQ.Qk(fieldName = cell.d().GetExtraInfo("other:" + operation)) && (!uQ.uA(cmr, "subtasks") || uQ.Qk(fieldName = cell.d().GetExtraInfo("other:insert"))))
+					if (TextHelpers.Qk(fieldName = cell.d().GetExtraInfo("other:" + operation)) && (!TextHelpers.uA(cmr, "subtasks") || TextHelpers.Qk(fieldName = cell.d().GetExtraInfo("other:insert"))))
 					{
-						throw KRi.A("400", "The column [{0}] could not be {1}.", new object[] {cell.E(), uQ.uA(operation, "insert") ? "inserted" : "updated"});
+						throw AsanaHandlerErrors.A("400", "The column [{0}] could not be {1}.", new object[] {cell.E(), TextHelpers.uA(operation, "insert") ? "inserted" : "updated"});
 					}
 					string gid;
 					// An empty gid means a standard field written under /json/data/<field>. A
 					// non-empty gid means a custom field written under
 					// /json/data/custom_fields/<gid>.
-					if (uQ.Qk(gid = cell.d().GetExtraInfo("gid")))
+					if (TextHelpers.Qk(gid = cell.d().GetExtraInfo("gid")))
 					{
 						path.Gj(fieldName);
-						if (!uQ.Qk(cell.d().GetExtraInfo("other:aggregate")) && value != null)
+						if (!TextHelpers.Qk(cell.d().GetExtraInfo("other:aggregate")) && value != null)
 						{
 							// Aggregate columns are sent as a one-element JSON array. For example,
 							// the value 12 becomes ["12"], and its type is changed to match (NULL stays null).
 							value = "[\"" + value + "\"]";
-							type = Lp<Li>.afs;
+							type = JsonValueKindCodes<JsonValueKinds>.afs;
 						}
 					}
 					else
 					{
 						path.Gj("custom_fields/").Gj((String) gid);
 						// For enum custom fields, look up the id of the option matching the value
-						if (uQ.uA(cell.d().GetExtraInfo("type"), "enum"))
+						if (TextHelpers.uA(cell.d().GetExtraInfo("type"), "enum"))
 						{
 							// For enum custom fields, the option id is looked up under the key
 							// "<gid>_<value>". The plain column value is replaced by that id, even
@@ -524,15 +524,15 @@ namespace uj220e
 	/// <summary>
 	/// Base for all Asana.Delete classes
 	/// </summary>
-	internal abstract class DeleteHandlerBase : QueryHandler, Lbu, IRowReceiver, IPipelineOperation
+	internal abstract class DeleteHandlerBase : QueryHandler, IDeleteHandler, IRowReceiver, IPipelineOperation
 	{
-		protected internal ab p = null;
-		protected internal LeO<LsM> K = new LeO<LsM>();
+		protected internal SourceTableResolver p = null;
+		protected internal ReportedRows<NamedValues> K = new ReportedRows<NamedValues>();
 		protected internal string x = null;
 		protected internal EvdeFen.Sql.ColumnInfo[] A = null;
 		protected internal bool W = false;
 
-		public virtual void Da(LWT config)
+		public virtual void Da(PipelineItem config)
 		{
 			// Configuration must finish before the delete runs, because OT() reads the parser and
 			// settings that Ox sets up.
@@ -540,7 +540,7 @@ namespace uj220e
 			this.OT();
 		}
 
-		public virtual void OT(LWT config)
+		public virtual void OT(PipelineItem config)
 		{
 			Ox(config);
 			cmt = "delete";
@@ -552,17 +552,17 @@ namespace uj220e
 			if ((w.GetDelete().GetSelect() != null))
 			{
 				// For DELETE ... SELECT forms, the source table is resolved through the
-				// connection. Any resolve error is rethrown as Cb.
+				// connection. Any resolve error is rethrown as WrappedException.
 				x = w.GetDelete().GetSelect().GetTableName();
 				p = ((PushHandlerBase)(this)).T.YO();
-				aT table;
+				ResolvedTable table;
 				try
 				{
-					table = (uQ.Qk(x) ? null : this.p.H(new EvdeFen.Sql.SqlTable(x)));
+					table = (TextHelpers.Qk(x) ? null : this.p.H(new EvdeFen.Sql.SqlTable(x)));
 				}
 				catch (Exception ex)
 				{
-					throw new Cb(LjZ.J(ex));
+					throw new WrappedException(ErrorText.J(ex));
 				}
 				Ok(table);
 			}
@@ -581,22 +581,22 @@ namespace uj220e
 
 			if (!(this.p == null))
 			{
-				av.s(A, this.p, this.K);
+				HandlerHelpers.s(A, this.p, this.K);
 			}
 			else
 			{
-				// When p is set, rows are reported through av.s. Otherwise the count is taken from
+				// When p is set, rows are reported through HandlerHelpers.s. Otherwise the count is taken from
 				// b, and is 1 only when b is empty and W was set.
 				if (b.CL() > 0)
 				{
-					LZZ.b(N, b.CL());
-					LZZ.u(N, b);
+					RowCounts.b(N, b.CL());
+					RowCounts.u(N, b);
 				}
 				else
 				{
 					if (W)
 					{
-						LZZ.b(N, 1);
+						RowCounts.b(N, 1);
 					}
 				}
 			}
@@ -604,12 +604,12 @@ namespace uj220e
 
 		public abstract void Ok();
 
-		public virtual void Ok(aT table)
+		public virtual void Ok(ResolvedTable table)
 		{
 			throw new ProviderException("Generic Delete", "You must override this method.");
 		}
 
-		public virtual void OB(LsM result)
+		public virtual void OB(NamedValues result)
 		{
 			throw new ProviderException("Generic Delete", "You must override this method.");
 		}
@@ -617,7 +617,7 @@ namespace uj220e
 		/// <summary>
 		/// The result is routed to OB when a source table exists, and to Oj otherwise.
 		/// </summary>
-		public virtual void DL(LsM result)
+		public virtual void DL(NamedValues result)
 		{
 			if (!(this.p == null))
 			{
@@ -629,7 +629,7 @@ namespace uj220e
 			}
 		}
 
-		public virtual void Oj(LsM result)
+		public virtual void Oj(NamedValues result)
 		{
 			this.N.jU();
 		}
@@ -645,11 +645,11 @@ namespace uj220e
 	/// </summary>
 	internal abstract class UpsertHandlerBase : QueryHandler, IPipelineOperation
 	{
-		public virtual void Da(LWT config)
+		public virtual void Da(PipelineItem config)
 		{
 			Ox(config);
 			b();
-			av.p(config, new RZW<string, Lsv>(), new object());
+			HandlerHelpers.p(config, new RZW<string, UpsertOutputValue>(), new object());
 		}
 
 		public override void OC()
@@ -669,10 +669,10 @@ namespace uj220e
 	/// <summary>
 	/// Shared Structure for Json and XML Operations.
 	/// </summary>
-	internal class Lbv 
+	internal class RequestBuilderBase 
 	{
-		protected internal pD l = null; 
-		protected internal RZW<string, Lbs> e = new RZW<string, Lbs>(); //JSON fields & values
+		protected internal TableColumns l = null; 
+		protected internal RZW<string, ColumnValue> e = new RZW<string, ColumnValue>(); //JSON fields & values
 
 		protected internal SqlStatement c = null;
 		protected internal StatementType w;
@@ -691,9 +691,9 @@ namespace uj220e
 		/// A collection of all the Expressions that could not be handled by this
 		/// implementation.
 		/// </summary>
-		protected internal RMp<LbZ> F = new RMp<LbZ>();
+		protected internal RMp<UnhandledPart> F = new RMp<UnhandledPart>();
 
-		public Lbv()
+		public RequestBuilderBase()
 		{
 		}
 
@@ -732,7 +732,7 @@ namespace uj220e
 		{
 			if (!(c.GetCriteria() == null))
 			{
-				RMp<Lbs> handled = new RMp<Lbs>();
+				RMp<ColumnValue> handled = new RMp<ColumnValue>();
 				u(c.GetCriteria(), handled, false);
 			}
 			// Deletes use only the WHERE criteria. Updates also collect the SET values, and
@@ -744,7 +744,7 @@ namespace uj220e
 		{
 			if (!(c.GetCriteria() == null))
 			{
-				RMp<Lbs> handled = new RMp<Lbs>();
+				RMp<ColumnValue> handled = new RMp<ColumnValue>();
 				u(c.GetCriteria(), handled, false);
 			}
 			
@@ -763,26 +763,26 @@ namespace uj220e
 			this.d(e); //column name is key, row value is value.
 		}
 
-		public virtual void d(RZW<string, Lbs> cells)
+		public virtual void d(RZW<string, ColumnValue> cells)
 		{
 			foreach (var column in c.GetColumns())
 			{
-				iK value = new iK();
+				InputValue value = new InputValue();
 				if ((column.GetValueExpr() == null))
 				{
 					// A column without a value expression is skipped; columns after it are still
 					// read.
 					continue;
 				}
-				av.YG((EvdeFen.Sql.SqlValueExpression)column.GetValueExpr(), value);
+				HandlerHelpers.YG((EvdeFen.Sql.SqlValueExpression)column.GetValueExpr(), value);
 				// Null values are skipped unless includeNullValues is set (it is, so a column set to
 				// NULL is sent as null rather than left out of the body).
 				if ((!(value.Q == null)) || includeNullValues)
 				{
-					Lbs cell = new Lbs();
+					ColumnValue cell = new ColumnValue();
 					EvdeFen.Sql.ColumnInfo columnInfo = this.l.R(column.GetColumnName());
 					if (columnInfo == null)
-						throw KRi.A("400", "The column [{0}] does not exist.", new object[] {column.GetColumnName()});
+						throw AsanaHandlerErrors.A("400", "The column [{0}] does not exist.", new object[] {column.GetColumnName()});
 					cell.v(columnInfo.GetColumnName());
 					cell.g(columnInfo);
 					cell.I((String) value.Q);
@@ -796,7 +796,7 @@ namespace uj220e
 		/// <summary>
 		/// Formats date values as yyyy-MM-dd and datetime values as yyyy-MM-dd'T'HH:mm:ssZ.
 		/// </summary>
-		public virtual void K(Lbs cell)
+		public virtual void K(ColumnValue cell)
 		{
 			string val = cell.y();
 			int type = cell.d().GetDataType();
@@ -804,7 +804,7 @@ namespace uj220e
 			// back unchanged.
 			if ((!(val == null)) && ((type == 5) || (type == 6)))
 			{
-				val = hQ.l(val, type == 5, true).aL(type == 5 ? "yyyy-MM-dd" : "yyyy-MM-dd'T'HH:mm:ssZ");
+				val = DateValue.l(val, type == 5, true).aL(type == 5 ? "yyyy-MM-dd" : "yyyy-MM-dd'T'HH:mm:ssZ");
 			}
 			cell.I((String) val);
 		}
@@ -815,7 +815,7 @@ namespace uj220e
 
 			if (!(statement.GetCriteria() == null))
 			{
-				RMp<Lbs> handled = new RMp<Lbs>();
+				RMp<ColumnValue> handled = new RMp<ColumnValue>();
 				u(statement.GetCriteria(), handled, false);
 			}
 			if (!(((SqlQueryStatement) statement).GetLimitExpr() == null))
@@ -856,13 +856,13 @@ namespace uj220e
 			return handled;
 		}
 
-		public virtual bool u(SqlConditionNode expression, RMp<Lbs> handled, bool negated)
+		public virtual bool u(SqlConditionNode expression, RMp<ColumnValue> handled, bool negated)
 		{
 			if ((expression is SqlCondition))
 			{
 				SqlCondition condition = (SqlCondition)expression;
 				SqlLogicalOperator logicOp = condition.GetLogicOp();
-				RMp<Lbs> leftHandled = new RMp<Lbs>();
+				RMp<ColumnValue> leftHandled = new RMp<ColumnValue>();
 				bool left = false;
 				bool right = false;
 				// Under AND, the left side records into its own set while the right side uses the
@@ -895,13 +895,13 @@ namespace uj220e
 					}
 				} else {
 					ComparisonType type = criteria.GetOperator();
-					iK leftValue = new iK();
-					iK rightValue = new iK();
+					InputValue leftValue = new InputValue();
+					InputValue rightValue = new InputValue();
 					if (type == EvdeFen.Sql.ComparisonType.CUSTOM)
 					{
 						return u(criteria, leftValue, rightValue, l, type, "other:internalname", criteria.GetCustomOp());
 					}
-					else if (av.y(criteria, leftValue, rightValue, l, type, "other:internalname"))
+					else if (HandlerHelpers.y(criteria, leftValue, rightValue, l, type, "other:internalname"))
 					{
 						return s(type, leftValue, rightValue, negated, expression);
 					}
@@ -909,7 +909,7 @@ namespace uj220e
 					{
 						// Criteria that cannot be resolved are recorded as unhandled WHERE
 						// expressions rather than failing the query.
-						F.Add(new LbZ(expression, OperationRank.Where));
+						F.Add(new UnhandledPart(expression, OperationRank.Where));
 						return false;
 					}
 				}
@@ -923,33 +923,33 @@ namespace uj220e
 		/// <summary>
 		/// Extract a left and right value from the provided criteria object.
 		/// </summary>
-		public virtual bool u(EvdeFen.Sql.SqlCriteria criteria, iK leftValue, iK rightValue, pD tableInfo, ComparisonType comparison, string nameKey, string customOperator)
+		public virtual bool u(EvdeFen.Sql.SqlCriteria criteria, InputValue leftValue, InputValue rightValue, TableColumns tableInfo, ComparisonType comparison, string nameKey, string customOperator)
 		{
 			bool handled = false;
 			return handled;
 		}
 
-		public virtual bool ar(ComparisonType comparison, iK leftValue, iK rightValue, bool negated)
+		public virtual bool ar(ComparisonType comparison, InputValue leftValue, InputValue rightValue, bool negated)
 		{
 			bool added = true;
 			// A filter is added only when the comparison is not negated, the column is marked
 			// filterable and lists this operator as supported. Otherwise the caller records it as unhandled.
-			if (!negated && uQ.ux(leftValue.d.GetExtraInfo("other:filterable"), false) && av.YU(leftValue.d.GetExtraInfo("other:supportedoperators"), comparison))
+			if (!negated && TextHelpers.ux(leftValue.d.GetExtraInfo("other:filterable"), false) && HandlerHelpers.YU(leftValue.d.GetExtraInfo("other:supportedoperators"), comparison))
 			{
 				// Filters share the e map with column values, keyed by the lowercased column name.
-				e.c(((string) leftValue.d.GetColumnName().ToLower()), new Lbs((String)leftValue.Q, (String)rightValue.Q, comparison, leftValue.d));
+				e.c(((string) leftValue.d.GetColumnName().ToLower()), new ColumnValue((String)leftValue.Q, (String)rightValue.Q, comparison, leftValue.d));
 			} else {
 				added = false;
 			}
 			return added;
 		}
 
-		public virtual bool s(ComparisonType comparison, iK leftValue, iK rightValue, bool negated, EvdeFen.Sql.SqlConditionNode expression)
+		public virtual bool s(ComparisonType comparison, InputValue leftValue, InputValue rightValue, bool negated, EvdeFen.Sql.SqlConditionNode expression)
 		{
 			bool added = ar(comparison, leftValue, rightValue, negated);
 			if ((!added))
 			{
-				F.Add(new LbZ(expression, OperationRank.Where));
+				F.Add(new UnhandledPart(expression, OperationRank.Where));
 			}
 			return added;
 		}
@@ -961,14 +961,14 @@ namespace uj220e
 
 		public virtual bool E(SqlCriteria criteria)
 		{
-			iK leftValue = new iK();
-			iK rightValue = new iK();
+			InputValue leftValue = new InputValue();
+			InputValue rightValue = new InputValue();
 			SqlCollection<SqlExpression> parameters = ((SqlFormulaColumn) criteria.GetLeft()).GetParameters();
-			av.H((SqlGeneralColumn)parameters.Get(0), leftValue, l, "other:filtername");
-			av.YG((SqlValueExpression)parameters.Get(1), rightValue);
+			HandlerHelpers.H((SqlGeneralColumn)parameters.Get(0), leftValue, l, "other:filtername");
+			HandlerHelpers.YG((SqlValueExpression)parameters.Get(1), rightValue);
 			// The right side of the comparison is read as a boolean and defaults to true. A false
 			// comparison, such as CONTAINS(...) = false, is passed on as negated.
-			bool matches = (uQ.ux((String) ((SqlValueExpression) criteria.GetRight()).GetParameterValue(), true));
+			bool matches = (TextHelpers.ux((String) ((SqlValueExpression) criteria.GetRight()).GetParameterValue(), true));
 			return s(ComparisonType.CONTAINS, leftValue, rightValue, !matches, criteria);
 		}
 
@@ -994,7 +994,7 @@ namespace uj220e
 			this.c = statement;
 		}
 
-		public void Pd(pD tableInfo)
+		public void Pd(TableColumns tableInfo)
 		{
 			this.l = tableInfo;
 		}
@@ -1029,80 +1029,80 @@ namespace uj220e
 			return this.cmz;
 		}
 
-		public RZW<string, Lbs> N()
+		public RZW<string, ColumnValue> N()
 		{
-			RZW<string, Lbs> cells = this.e;
+			RZW<string, ColumnValue> cells = this.e;
 			return cells;
 		}
 
-		public RMp<LbZ> E()
+		public RMp<UnhandledPart> E()
 		{
-			RMp<LbZ> unhandled = this.F;
+			RMp<UnhandledPart> unhandled = this.F;
 			return unhandled;
 		}
 
-		public static string t(RZW<string, Lbs> cells, string[] paths, bool escape, bool appendParameters)
+		public static string t(RZW<string, ColumnValue> cells, string[] paths, bool escape, bool appendParameters)
 		{
 			return u(cells, paths, escape, false, appendParameters);
 		}
 
-		public static string u(RZW<string, Lbs> cells, string[] paths, bool escape, bool useInternalNames, bool appendParameters)
+		public static string u(RZW<string, ColumnValue> cells, string[] paths, bool escape, bool useInternalNames, bool appendParameters)
 		{
 			return u(cells, paths, escape, useInternalNames, appendParameters, false);
 		}
 
-		public static string u(RZW<string, Lbs> cells, string[] paths, bool escape, bool useInternalNames, bool appendParameters, bool removeUnmatched)
+		public static string u(RZW<string, ColumnValue> cells, string[] paths, bool escape, bool useInternalNames, bool appendParameters, bool removeUnmatched)
 		{
 			return d(cells, paths, escape, useInternalNames, appendParameters, removeUnmatched, false);
 		}
 
-		public static string d(RZW<string, Lbs> cells, string[] paths, bool escape, bool useInternalNames, bool appendParameters, bool removeUnmatched, bool sorted)
+		public static string d(RZW<string, ColumnValue> cells, string[] paths, bool escape, bool useInternalNames, bool appendParameters, bool removeUnmatched, bool sorted)
 		{
-			RMp<uj> parameters = new RMp<uj>();
-			// When sorted, cells are added in the order produced by uQ.CP over their names, not in
+			RMp<UrlParameter> parameters = new RMp<UrlParameter>();
+			// When sorted, cells are added in the order produced by TextHelpers.CP over their names, not in
 			// map order.
 			if (sorted) {
 				String[] names = new String[cells.A()];
-				Lee keys = cells.q();
+				KeyWalker keys = cells.q();
 				int index = 0;
 				while(keys.Gk()) {
 					String name = (String) keys.GT();
 					names[index] = name;
 					index++;
 				}
-				names = ((String[])(uQ.CP(names)));
+				names = ((String[])(TextHelpers.CP(names)));
 				for (int f=0;f<names.Length; f++) {
 					d(parameters, useInternalNames, cells.xh(names[f]));
 				}
 			} else {
-				Lee keys = cells.q();
+				KeyWalker keys = cells.q();
 				while(keys.Gk())  {
-					Lbs cell = cells.xh((string) keys.GT());
+					ColumnValue cell = cells.xh((string) keys.GT());
 					d(parameters, useInternalNames, cell);
 				}
 			}
-			string result = av.l(parameters, paths, useInternalNames, escape);
+			string result = HandlerHelpers.l(parameters, paths, useInternalNames, escape);
 			if (appendParameters) {
 				// After the parameters are appended, the list is emptied. With removeUnmatched
 				// also set, no parameter matches, so every cell is removed.
-				result = result + av.YO(parameters, true);
-				parameters = new RMp<uj>();
+				result = result + HandlerHelpers.YO(parameters, true);
+				parameters = new RMp<UrlParameter>();
 			}
 			// Any cell whose key matches no remaining parameter name is removed from the caller's
 			// map. Removals are collected first and applied after the scan, not during it.
 			if (removeUnmatched)  {
 				RMp<string> unmatched = new RMp<string>();
-				Lee keys = cells.q();
+				KeyWalker keys = cells.q();
 				while(keys.Gk())  {
 					bool missing = true;
 					string key = ((string) keys.GT());
-					LeD<uj> items = parameters.g();
+					ListWalker<UrlParameter> items = parameters.g();
 					try
 					{
 						while(items.MoveNext())
 						{
-							uj item = items.get_Current();
-							if(uQ.uA(key, item.g)) {
+							UrlParameter item = items.get_Current();
+							if(TextHelpers.uA(key, item.g)) {
 								missing = false;
 								break;
 							}
@@ -1119,7 +1119,7 @@ namespace uj220e
 						unmatched.Add(key);
 					}
 				}
-				LeD<string> removals = unmatched.g();
+				ListWalker<string> removals = unmatched.g();
 				try
 				{
 					while(removals.MoveNext())  {
@@ -1138,13 +1138,13 @@ namespace uj220e
 			return result;
 		}
 
-		private static void d(RMp<uj> parameters, bool useInternalNames, Lbs cell)
+		private static void d(RMp<UrlParameter> parameters, bool useInternalNames, ColumnValue cell)
 		{
 			if (cell.d() == null)
 			{
 				// A cell without ColumnInfo uses its own name both as the parameter name and as
 				// the column name.
-				parameters.Add(new uj(cell.E(), cell.y(), cell.E(), ""));
+				parameters.Add(new UrlParameter(cell.E(), cell.y(), cell.E(), ""));
 			}
 			else
 			{
@@ -1153,26 +1153,26 @@ namespace uj220e
 				{
 					// The internal name replaces the column name only when it is non-empty.
 					string internalName = cell.d().GetExtraInfo("other:internalname");
-					if (!uQ.Qk(internalName))
+					if (!TextHelpers.Qk(internalName))
 					{
 						name = internalName;
 					}
 				}
-				parameters.Add(new uj(name, cell.y(), cell.d().GetColumnName(), ""));
+				parameters.Add(new UrlParameter(name, cell.y(), cell.d().GetColumnName(), ""));
 			}
 		}
 
-		public virtual string Pq(RMp<Lbs> cells)
+		public virtual string Pq(RMp<ColumnValue> cells)
 		{
-			Ljh ret = new Ljh();
+			TextBuilder ret = new TextBuilder();
 			int count = cells.CL();
 			// An empty set yields "", with no "?". For two cells a=1 and b=2, the result is
-			// "?a=1&b=2". Only values pass through uQ.QZ, while names are used as given.
+			// "?a=1&b=2". Only values pass through TextHelpers.QZ, while names are used as given.
 			if (count > 0) {
 				ret.Gj("?");
 			}
 			for (int x=0;x<count;x++) {
-				String item = cells.Vj(x).E() + "=" + uQ.QZ(cells.Vj(x).y());
+				String item = cells.Vj(x).E() + "=" + TextHelpers.QZ(cells.Vj(x).y());
 				ret.Gj( (x == (count-1)) ? item : item + "&");
 			}
 			return ret.ToString();

@@ -3,28 +3,28 @@ namespace uj220e {
     //
     //include directive class represents an include directive found within the source code
     //
-    internal sealed class IncludeDirective : LMp
+    internal sealed class IncludeDirective : ScriptNode
     {
-        private LvO element;
-        private LOR file;
+        private ScriptElement element;
+        private FileAttribute file;
         private string name = null;
-        private LeG cache = new LeG();
+        private NamedObjectMap cache = new NamedObjectMap();
         private string language = null;
         private string workingDirectory = null;
 
         //
         //Creates a new include directive
         //
-        public IncludeDirective(LvO styles) : base()
+        public IncludeDirective(ScriptElement styles) : base()
         {  
             element = styles;
             name = e.b(styles);
             workingDirectory = element.ccl.cca;
-            Lee enumeration = styles.ccd.I();
+            KeyWalker enumeration = styles.ccd.I();
             bool resolveLocal = false;
             while (enumeration.Gk())
             {
-                LvM attr = (LvM)enumeration.GT();
+                ElementAttribute attr = (ElementAttribute)enumeration.GT();
                 string attrName = attr.u();
                 string attrValue = attr.M();
                 // Only the file and document prefixes are compared in lower case; resolvelocal and
@@ -32,7 +32,7 @@ namespace uj220e {
                 if (attrName.ToLower().StartsWith("file") || attrName.ToLower().StartsWith("document"))
                 {
                     //A relative path to the location of the document to include.
-                    file = new LOR(attrValue, element);
+                    file = new FileAttribute(attrValue, element);
                 }
                 else if (attrName.StartsWith("resolvelocal"))
                 {
@@ -71,7 +71,7 @@ namespace uj220e {
         //
         //Executes the include directive within the script engine
         //
-        public void Br(LsL context)
+        public void Br(ScriptRun context)
         {
             // With a language set, the included file is only parsed for error checking and never
             // executed.
@@ -102,7 +102,7 @@ namespace uj220e {
         //Executes an include directive within the script engine.
         //
                 
-        public static void y(IncludeDirective node, LsL context)
+        public static void y(IncludeDirective node, ScriptRun context)
         {
             if (node.language != null)
             {
@@ -144,7 +144,7 @@ namespace uj220e {
         //
         public string u()
         {
-            string result = LuK.I(null, workingDirectory, file.ToString());
+            string result = ScriptFiles.I(null, workingDirectory, file.ToString());
             // Entries here are keyed by the resolved path, while LoadDocument keys its entries by
             // the unresolved resource, so the two lookups do not share entries.
             if (cache.ContainsKey(result))
@@ -153,9 +153,9 @@ namespace uj220e {
             }
             string str = null;
             try {
-                str = LuK.W(null, result);
+                str = ScriptFiles.W(null, result);
             } catch (ProviderException ioe) {
-                throw new DirectiveException(jT(), "Unable to read the file specified in include." + Lvh.N(ioe), element);
+                throw new DirectiveException(jT(), "Unable to read the file specified in include." + ErrorMessageText.N(ioe), element);
             }
             cache.X(result, str);
             return str;
@@ -166,7 +166,7 @@ namespace uj220e {
         //	
         //Return null if unable to load the script document, otherwise the loaded document.
         //
-        private ScriptDocument LoadDocument(LsL context, string resource, bool scriptOnly)
+        private ScriptDocument LoadDocument(ScriptRun context, string resource, bool scriptOnly)
         {
             try {
                 string s = resource;
@@ -193,7 +193,7 @@ namespace uj220e {
                     // known.
                     if (resource.IndexOf('~') != -1)
                     {
-                        resource = LuK.Vu(context, resource);
+                        resource = ScriptFiles.Vu(context, resource);
                         s = resource;
                     }
                     else
@@ -201,32 +201,32 @@ namespace uj220e {
                         if (cachedDir != null)
                         {
                             //convert from a relative path into a URI
-                            resource = LuK.I(context, cachedDir, resource);
+                            resource = ScriptFiles.I(context, cachedDir, resource);
                         }
                         //else cannot perform relative lookups
                     }
                     string source = resource;
                    
-                    string uri = LuK.t(resource);
+                    string uri = ScriptFiles.t(resource);
                     // In script-only mode, the working directory replaces the computed uri.
                     if (scriptOnly)
                     {
                         uri = cachedDir;
                     }
                     ScriptDocument built1 = null;
-                    // Lookup order: u (skipped when Luv.M(1) holds), then y, then u again, and
+                    // Lookup order: u (skipped when ScriptFeatures.M(1) holds), then y, then u again, and
                     // finally a newly built ScriptFileDocument.
-                    if (!Luv.M(1))
+                    if (!ScriptFeatures.M(1))
                     {
-                        built1 = LuK.u(context, source, uri);
+                        built1 = ScriptFiles.u(context, source, uri);
                     }
                     if (built1 == null)
                     {
-                        built1 = LuK.y(context, resource, workingDirectory, s);
+                        built1 = ScriptFiles.y(context, resource, workingDirectory, s);
                     }
                     if (built1 == null)
                     {
-                        built1 = LuK.u(context, source, uri);
+                        built1 = ScriptFiles.u(context, source, uri);
                     }
                     if (built1 == null)
                     {
@@ -239,7 +239,7 @@ namespace uj220e {
                         // A freshly built document and this element are linked in both directions.
                         if (element != null)
                         {
-                            LvO cachedDocument = ((ScriptFileDocument) built1).c;
+                            ScriptElement cachedDocument = ((ScriptFileDocument) built1).c;
                             element.t(cachedDocument);
                             cachedDocument.J(element);
                         }
@@ -258,7 +258,7 @@ namespace uj220e {
             {
                 // Any failure, including a null file, is wrapped with the resource text as it was
                 // at that point.
-                throw new DirectiveException(jT(), "Could not include file " + resource + ". " + Lvh.N(exc), element);
+                throw new DirectiveException(jT(), "Could not include file " + resource + ". " + ErrorMessageText.N(exc), element);
 
             }
         }
@@ -274,11 +274,11 @@ namespace uj220e {
         //
         // Prints out the node. Used for debugging.
         //
-	    public override void Bh(LCb consumer)
+	    public override void Bh(PrintedText consumer)
 	    {
-		    // LCZ consumers get the node written as code, and all others get only its name.
-		    if (consumer is LCZ) {
-			    WriteCode((LCZ)consumer);
+		    // CodePrinter consumers get the node written as code, and all others get only its name.
+		    if (consumer is CodePrinter) {
+			    WriteCode((CodePrinter)consumer);
 		    }
 		    else {
 			    consumer.y(jT());
@@ -288,7 +288,7 @@ namespace uj220e {
 	    //
 	    //This method prints out the node as code.
 	    //
-	    private void WriteCode(LCZ consumer)
+	    private void WriteCode(CodePrinter consumer)
 	    {
 		    if (element != null) {
 			    consumer.l(element).y();
@@ -301,6 +301,6 @@ namespace uj220e {
         //
         //Keywords of the include directive.
         //
-        internal static Lsj e = new Lsj("include", "mirorel:include", "api:include", "arc:include");
+        internal static DirectiveNames e = new DirectiveNames("include", "mirorel:include", "api:include", "arc:include");
     }
 }

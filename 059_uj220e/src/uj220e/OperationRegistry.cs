@@ -26,7 +26,7 @@ namespace uj220e
 				"yyyy-MM-dd"
 			});
 			d.Config(EvdeFen.Sql.DbOptions.NormalizationOptions, EvdeFen.Sql.NormalizationOption.AddToDefaultNormalizations(""));
-			d.Config(EvdeFen.Sql.DbOptions.QuerySlicer, typeof(KRT));
+			d.Config(EvdeFen.Sql.DbOptions.QuerySlicer, typeof(ProviderQuerySlicer));
 			d.Config(EvdeFen.Sql.DbOptions.UseOAuth, "*");
 			d.Config(EvdeFen.Sql.DbOptions.ExpandAsteriskColumn, true);
 			d.Config(EvdeFen.Sql.DbOptions.HasEmbeddedOAuthToken, true);
@@ -35,8 +35,8 @@ namespace uj220e
 			// runs it.
 			h.c("MELMETRO.ASANAADOOPS.EXECUTEOPERATION", typeof(ExecuteOperationHandler));
 			h.c("MELMETRO.ASANAADOOPS.SELECT", typeof(SelectHandler));
-			h.c("MELMETRO.ASANAADOOPS.INSERT", typeof(KLK));
-			h.c("MELMETRO.ASANAADOOPS.UPDATE", typeof(KLv));
+			h.c("MELMETRO.ASANAADOOPS.INSERT", typeof(InsertHandler));
+			h.c("MELMETRO.ASANAADOOPS.UPDATE", typeof(UpdateHandler));
 			h.c("MELMETRO.ASANAADOOPS.DELETE", typeof(DeleteHandler));
 			h.c("MELMETRO.ASANAADOOPS.LISTCOLUMNS", typeof(ListColumnsHandler));
 			h.c("MELMETRO.ASANAADOOPS.LISTTABLES", typeof(ListTablesHandler));
@@ -45,7 +45,7 @@ namespace uj220e
 
 		public static EvdeFen.Sql.IDataAccess N(EvdeFen.Sql.IDataConnection connection, EvdeFen.Sql.DataAccessOptions options)
 		{
-			return DataAccessChain.R(connection, options, new KRD(connection, null));
+			return DataAccessChain.R(connection, options, new OperationLayer(connection, null));
 		}
 	}
 }

@@ -1093,7 +1093,7 @@ namespace uj220e
         {
             // Enumerates the keys of this instance's map, which is the shared service map or the
             // empty default.
-            Lee keys = scripts.q();
+            KeyWalker keys = scripts.q();
             // The array is sized in advance from the map, so it has one slot per stored name.
             string[] arr = new string[scripts.A()];
             int i = 0;

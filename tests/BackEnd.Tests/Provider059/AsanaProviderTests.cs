@@ -26,7 +26,7 @@ namespace BackEnd.Tests.Provider059
 
         private static List<string> Select(string connectionString, string sql)
         {
-            IDataAccess chain = OperationRegistry.N(new jW(connectionString), DataAccessOptions.None);
+            IDataAccess chain = OperationRegistry.N(new ProviderConnection(connectionString), DataAccessOptions.None);
             IDataStatement statement = chain.CreateStatement(new SQLQuery(SqlParser.Parse(sql), 0));
             IResultSet result = chain.ExecuteQuery(statement, null, 0);
             List<string> rows = new List<string>();
@@ -63,7 +63,7 @@ namespace BackEnd.Tests.Provider059
                 Assert.Equal(new[] { "p1|board" }, Select("OAuthAccessToken=t0k", "SELECT Id, DefaultView FROM Projects WHERE DefaultView = 'board'"));
                 Assert.EndsWith("&opt_fields=gid,default_view", server.Requests[1].PathAndQuery);
 
-                jW connection = new jW("");
+                ProviderConnection connection = new ProviderConnection("");
                 Assert.Contains(connection.GetTables(null, null, null), table => table.GetTableName() == "Tasks");
                 Assert.Contains(connection.GetColumns(null, null, "Tasks"), column => column.GetColumnName() == "Id" && column.GetIsKey());
             }
@@ -74,7 +74,7 @@ namespace BackEnd.Tests.Provider059
         {
             using (LocalHttpServer server = Server(200, "{\"data\":{\"gid\":\"t9\",\"name\":\"Write\",\"completed\":true}}"))
             {
-                IDataAccess chain = OperationRegistry.N(new jW("OAuthAccessToken=t"), DataAccessOptions.None);
+                IDataAccess chain = OperationRegistry.N(new ProviderConnection("OAuthAccessToken=t"), DataAccessOptions.None);
                 IResultSet inserted = chain.ExecuteQuery(chain.CreateStatement(new SQLQuery(SqlParser.Parse("INSERT INTO Tasks (Name, Completed, WorkspaceId) VALUES ('Write', true, 'w1')"), 0)), null, 0);
                 IResultSet updated = chain.ExecuteQuery(chain.CreateStatement(new SQLQuery(SqlParser.Parse("UPDATE Tasks SET Completed = true WHERE Id = 't9'"), 0)), null, 0);
 
@@ -97,7 +97,7 @@ namespace BackEnd.Tests.Provider059
         {
             using (LocalHttpServer server = Server(200, "{\"data\":{\"gid\":\"t9\",\"name\":\"Write\"}}"))
             {
-                IDataAccess chain = OperationRegistry.N(new jW("OAuthAccessToken=t"), DataAccessOptions.None);
+                IDataAccess chain = OperationRegistry.N(new ProviderConnection("OAuthAccessToken=t"), DataAccessOptions.None);
                 chain.ExecuteQuery(chain.CreateStatement(new SQLQuery(SqlParser.Parse("INSERT INTO Tasks (Name, DueOn, startOn, DueAt) VALUES ('Write', '2026-01-02', '2026-01-01', '2026-01-02T10:30:00Z')"), 0)), null, 0);
                 chain.ExecuteQuery(chain.CreateStatement(new SQLQuery(SqlParser.Parse("UPDATE Tasks SET DueOn = '2026-03-04' WHERE Id = 't9'"), 0)), null, 0);
                 chain.ExecuteQuery(chain.CreateStatement(new SQLQuery(SqlParser.Parse("UPDATE Tasks SET DueOn = NULL, Tags = NULL WHERE Id = 't9'"), 0)), null, 0);
@@ -124,7 +124,7 @@ namespace BackEnd.Tests.Provider059
             }))
             {
                 serverUrl = server.BaseUrl;
-                IDataAccess chain = OperationRegistry.N(new jW("OAuthAccessToken=t;ProjectId=p1;WorkspaceId=w1"), DataAccessOptions.None);
+                IDataAccess chain = OperationRegistry.N(new ProviderConnection("OAuthAccessToken=t;ProjectId=p1;WorkspaceId=w1"), DataAccessOptions.None);
                 Func<string, List<object[]>> select = sql =>
                 {
                     IResultSet result = chain.ExecuteQuery(chain.CreateStatement(new SQLQuery(SqlParser.Parse(sql), 0)), null, 0);
@@ -162,7 +162,7 @@ namespace BackEnd.Tests.Provider059
             }))
             {
                 serverUrl = server.BaseUrl;
-                IDataAccess chain = OperationRegistry.N(new jW("OAuthAccessToken=t"), DataAccessOptions.None);
+                IDataAccess chain = OperationRegistry.N(new ProviderConnection("OAuthAccessToken=t"), DataAccessOptions.None);
                 Func<string, IResultSet> run = sql => chain.ExecuteQuery(chain.CreateStatement(new SQLQuery(SqlParser.Parse(sql), 0)), null, 0);
 
                 Assert.Equal(new[] { "9103|78" }, Select("OAuthAccessToken=t", "SELECT Id, ProjectId FROM Tasks WHERE Id = '9103'"));
@@ -185,7 +185,7 @@ namespace BackEnd.Tests.Provider059
             }))
             {
                 serverUrl = server.BaseUrl;
-                IDataAccess chain = OperationRegistry.N(new jW("OAuthAccessToken=t"), DataAccessOptions.None);
+                IDataAccess chain = OperationRegistry.N(new ProviderConnection("OAuthAccessToken=t"), DataAccessOptions.None);
                 Func<string, IResultSet> run = sql => chain.ExecuteQuery(chain.CreateStatement(new SQLQuery(SqlParser.Parse(sql), 0)), null, 0);
 
                 Assert.Equal(1, run("UPDATE SubTasks SET Name = 'x', Completed = true WHERE ParentTaskId = 'p1' AND Id = 's2'").GetRowsAffected());
@@ -200,7 +200,7 @@ namespace BackEnd.Tests.Provider059
         {
             using (LocalHttpServer server = Server(200, "{\"data\":[{\"gid\":\"m1\",\"user\":{\"gid\":\"u1\"},\"project\":{\"gid\":\"p1\"}}]}"))
             {
-                IDataAccess chain = OperationRegistry.N(new jW("OAuthAccessToken=t"), DataAccessOptions.None);
+                IDataAccess chain = OperationRegistry.N(new ProviderConnection("OAuthAccessToken=t"), DataAccessOptions.None);
                 chain.ExecuteQuery(chain.CreateStatement(new SQLQuery(SqlParser.Parse("INSERT INTO ProjectMembership (UserId, ProjectId) VALUES ('u2', 'p2')"), 0)), null, 0);
                 chain.ExecuteQuery(chain.CreateStatement(new SQLQuery(SqlParser.Parse("DELETE FROM ProjectMembership WHERE ProjectId = 'p1' AND UserId = 'u1'"), 0)), null, 0);
                 Assert.Contains("gives none", Assert.ThrowsAny<Exception>(() => chain.ExecuteQuery(chain.CreateStatement(new SQLQuery(SqlParser.Parse("DELETE FROM ProjectMembership WHERE ProjectId = 'p1'"), 0)), null, 0)).Message);
@@ -244,7 +244,7 @@ namespace BackEnd.Tests.Provider059
                 ScriptFileDocument document = new ScriptFileDocument(path, path);
                 document.M();
 
-                DirectiveException error = Assert.Throws<DirectiveException>(() => document.jS(new LsL()));
+                DirectiveException error = Assert.Throws<DirectiveException>(() => document.jS(new ScriptRun()));
 
                 Assert.Equal("Unable to include file because scripts circular references.", error.Message);
             }
