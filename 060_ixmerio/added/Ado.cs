@@ -14,7 +14,7 @@ namespace ixmerio {
 	/// The base of the provider's public connection: committing (E) and rolling back (T) the data connection's
 	/// transaction.
 	/// </summary>
-	public abstract class CJ : DbConnection {
+	public abstract class ConnectionBase : DbConnection {
 		internal abstract ProviderEngine.DataConnectionBase Entity { get; }
 
 		internal void E() {
@@ -29,20 +29,20 @@ namespace ixmerio {
 	/// <summary>
 	/// The base of the provider's factory.
 	/// </summary>
-	public abstract class CX : DbProviderFactory {
+	public abstract class ProviderFactoryBase : DbProviderFactory {
 	}
 
 	/// <summary>
 	/// The base of the provider's parameter collection.
 	/// </summary>
-	public abstract class Cf : DbParameterCollection {
+	public abstract class ParameterCollectionBase : DbParameterCollection {
 	}
 
 	/// <summary>
 	/// The base of the provider's data adapter: its update batch size (h, w), the error it makes and the connection
 	/// its commands use.
 	/// </summary>
-	public abstract class CE : DbDataAdapter {
+	public abstract class DataAdapterBase : DbDataAdapter {
 		private int batchSize = 1;
 
 		internal int h() {
@@ -55,14 +55,14 @@ namespace ixmerio {
 
 		protected abstract DbException CreateDbException(string message, Exception innerException);
 
-		protected abstract CJ GetConnection();
+		protected abstract ConnectionBase GetConnection();
 	}
 
 	/// <summary>
 	/// The base of the provider's parameter: its name (r), value (O), source column (bbr), nullability (V),
 	/// version (bbt), direction (bbp), type (e; bbu when given), size (bbq) and source-column null mapping.
 	/// </summary>
-	public abstract class CI : DbParameter {
+	public abstract class ParameterBase : DbParameter {
 		internal string r;
 		internal object O;
 		internal string bbr;
@@ -122,10 +122,10 @@ namespace ixmerio {
 	/// <summary>
 	/// A decimal of the result as GetBigDecimal gives it: its scale (F), precision (I) and sign (L).
 	/// </summary>
-	internal sealed class Kw {
+	internal sealed class BigDecimalParts {
 		private readonly decimal value;
 
-		public Kw(decimal value) {
+		public BigDecimalParts(decimal value) {
 			this.value = value;
 		}
 
@@ -149,7 +149,7 @@ namespace ixmerio {
 	/// <summary>
 	/// The base of the About property's editor: the value stays as it is.
 	/// </summary>
-	public abstract class wfC : UITypeEditor {
+	public abstract class AboutEditorBase : UITypeEditor {
 		protected object E(int product, ITypeDescriptorContext context, IServiceProvider provider, object value) {
 			return value;
 		}
@@ -159,7 +159,7 @@ namespace ixmerio {
 	/// The base of the provider's data reader: reads a command's result set forward (its columns from the result's
 	/// metadata, values typed by the columns' types), raises Closed (bbm) when closed.
 	/// </summary>
-	public abstract class Ct : DbDataReader {
+	public abstract class DataReaderBase : DbDataReader {
 		private readonly IResultSet result;
 		private readonly string table;
 		private readonly int behavior;
@@ -171,7 +171,7 @@ namespace ixmerio {
 		private int resultSetType;
 		internal EventHandler bbm;
 
-		internal Ct(IResultSet result, string table, int behavior) {
+		internal DataReaderBase(IResultSet result, string table, int behavior) {
 			this.result = result;
 			this.table = table;
 			this.behavior = behavior;
@@ -208,7 +208,7 @@ namespace ixmerio {
 		internal ushort I(int ordinal) { return Convert.ToUInt16(GetValue(ordinal), CultureInfo.InvariantCulture); }
 		internal uint L(int ordinal) { return Convert.ToUInt32(GetValue(ordinal), CultureInfo.InvariantCulture); }
 		internal ulong h(int ordinal) { return Convert.ToUInt64(GetValue(ordinal), CultureInfo.InvariantCulture); }
-		internal Kw c(int ordinal) { return new Kw(GetDecimal(ordinal)); }
+		internal BigDecimalParts c(int ordinal) { return new BigDecimalParts(GetDecimal(ordinal)); }
 
 		public override bool Read() {
 			if (closed || result == null || (behavior & (int)CommandBehavior.SchemaOnly) != 0 || (read && (behavior & (int)CommandBehavior.SingleRow) != 0)) {

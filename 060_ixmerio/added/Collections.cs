@@ -16,8 +16,8 @@ namespace ixmerio {
 			return key == null ? default(V) : Get(key);
 		}
 
-		public rmO J() {
-			return new rmO(new List<K>(Keys));
+		public SnapshotWalker J() {
+			return new SnapshotWalker(new List<K>(Keys));
 		}
 
 		public int R() {
@@ -42,7 +42,7 @@ namespace ixmerio {
 	/// <summary>
 	/// A list of items (P count, s get).
 	/// </summary>
-	internal class rCX : ItemList<object> {
+	internal class ObjectList : ItemList<object> {
 		public int P() {
 			return Size();
 		}
@@ -55,13 +55,13 @@ namespace ixmerio {
 	/// <summary>
 	/// A typed list the part fills with Add.
 	/// </summary>
-	internal class rCV<T> : ItemList<T> {
+	internal class TypedList<T> : ItemList<T> {
 	}
 
 	/// <summary>
 	/// A list of strings (D count, F get, V clear).
 	/// </summary>
-	internal class YCa : ItemList<string> {
+	internal class StringList : ItemList<string> {
 		public int D() {
 			return Size();
 		}
@@ -78,8 +78,8 @@ namespace ixmerio {
 	/// <summary>
 	/// A map of values by key, keys compared without case (n get, uN put, n() the keys).
 	/// </summary>
-	internal class rmw : KeyValueMap<object, object> {
-		public rmw() : base(new KeyComparer()) {
+	internal class IgnoreCaseMap : KeyValueMap<object, object> {
+		public IgnoreCaseMap() : base(new KeyComparer()) {
 		}
 
 		public object n(object key) {
@@ -90,8 +90,8 @@ namespace ixmerio {
 			Put(key, value);
 		}
 
-		public rmO n() {
-			return new rmO(new List<object>(Keys));
+		public SnapshotWalker n() {
+			return new SnapshotWalker(new List<object>(Keys));
 		}
 
 		private sealed class KeyComparer : IEqualityComparer<object> {
@@ -108,11 +108,11 @@ namespace ixmerio {
 	/// <summary>
 	/// Walks a snapshot of values: Sl moves to the next, SX gives it.
 	/// </summary>
-	internal sealed class rmO {
+	internal sealed class SnapshotWalker {
 		private readonly IList items;
 		private int index = -1;
 
-		public rmO(IList items) {
+		public SnapshotWalker(IList items) {
 			this.items = items;
 		}
 
@@ -149,10 +149,10 @@ namespace ixmerio {
 	/// <summary>
 	/// A text builder whose SY appends and returns the builder.
 	/// </summary>
-	internal sealed class rmP {
+	internal sealed class TextBuilder {
 		private readonly StringBuilder text = new StringBuilder();
 
-		public rmP SY(string value) {
+		public TextBuilder SY(string value) {
 			text.Append(value);
 			return this;
 		}
@@ -165,7 +165,7 @@ namespace ixmerio {
 	/// <summary>
 	/// A text buffer: y sets it, E and s append, M reads it, K is its length, c empties it, x compares it.
 	/// </summary>
-	internal sealed class YCu {
+	internal sealed class TextBuffer {
 		private readonly StringBuilder text = new StringBuilder();
 
 		public void y(string value) {

@@ -14,7 +14,7 @@ namespace ixmerio {
 	/// data-access chain statements run through (the parameter layer, the key-split layer with QuerySplitter, the script
 	/// layer at the bottom).
 	/// </summary>
-	internal abstract class mI : CData.Core.DatabaseConnection, IDataConnection {
+	internal abstract class ProviderDataConnection : CData.Core.DatabaseConnection, IDataConnection {
 		internal const string Catalog = "CData";
 		internal const string Schema = "AuthorizeNet";
 		protected KeyValueMap<string, object> properties = new KeyValueMap<string, object>();
@@ -28,13 +28,13 @@ namespace ixmerio {
 		/// <summary>The values of the last row the last statement gave.</summary>
 		internal Hashtable LastResult = new Hashtable();
 
-		protected mI(CData.Core.IDatabaseDriver driver) : base(driver) {
+		protected ProviderDataConnection(CData.Core.IDatabaseDriver driver) : base(driver) {
 		}
 
 		/// <summary>The folder of the definition scripts (Location, environment variables expanded).</summary>
 		public string IW() {
 			string location = GetConnectionProperty("location");
-			return LE.rW(location) ? null : Environment.ExpandEnvironmentVariables(location);
+			return ValueHelpers.rW(location) ? null : Environment.ExpandEnvironmentVariables(location);
 		}
 
 		/// <summary>The connection properties of a profile (null: the provider's own catalog, ConnectorPropertyCatalog).</summary>
@@ -70,7 +70,7 @@ namespace ixmerio {
 		}
 
 		public override CData.Core.EntitySettings Settings {
-			get { return new CData.Core.EntitySettings(LE.ak(GetConnectionProperty("convertdatetimetogmt"), false)); }
+			get { return new CData.Core.EntitySettings(ValueHelpers.ak(GetConnectionProperty("convertdatetimetogmt"), false)); }
 		}
 
 		/// <summary>A definition script by file name ("TransactionList.rsd"), or null when there is none.</summary>
@@ -101,7 +101,7 @@ namespace ixmerio {
 			names.AddRange(embedded.GetScriptNames());
 			List<string> distinct = new List<string>();
 			foreach (string name in names) {
-				if (!distinct.Exists(n => LE.ai(n, name))) {
+				if (!distinct.Exists(n => ValueHelpers.ai(n, name))) {
 					distinct.Add(name);
 				}
 			}
@@ -198,7 +198,7 @@ namespace ixmerio {
 	/// Splits a query into queries that the source can answer one by one (null: it stays as it is).
 	/// </summary>
 	internal interface IQuerySplitter {
-		SQLQuery[] ka(mI context, SQLQuery query);
+		SQLQuery[] ka(ProviderDataConnection context, SQLQuery query);
 	}
 
 	/// <summary>
@@ -253,7 +253,7 @@ namespace ixmerio {
 						position++;
 					} else {
 						foreach (QueryParameter given in commandParameters) {
-							if (given != null && LE.ai(given.GetName().TrimStart('@', ':', '?'), name)) {
+							if (given != null && ValueHelpers.ai(given.GetName().TrimStart('@', ':', '?'), name)) {
 								value = given;
 								break;
 							}
@@ -274,10 +274,10 @@ namespace ixmerio {
 	/// key value), runs each through the next layer, and gives their rows as one result of the original query.
 	/// </summary>
 	internal sealed class SplitLayer : ProxyIDataAccess {
-		private readonly mI connection;
+		private readonly ProviderDataConnection connection;
 		private readonly IQuerySplitter splitter;
 
-		public SplitLayer(mI connection, IQuerySplitter splitter, IDataAccess next) : base(connection, next) {
+		public SplitLayer(ProviderDataConnection connection, IQuerySplitter splitter, IDataAccess next) : base(connection, next) {
 			this.connection = connection;
 			this.splitter = splitter;
 		}
@@ -287,7 +287,7 @@ namespace ixmerio {
 			if (parts == null) {
 				return next.ExecuteQuery(statement, commandParameters, behavior);
 			}
-			List<rhf> items = new List<rhf>();
+			List<ScriptItem> items = new List<ScriptItem>();
 			ColumnInfo[] columns = null;
 			foreach (SQLQuery part in parts) {
 				RowResultSet result = (RowResultSet)next.ExecuteQuery(next.CreateStatement(part), commandParameters, behavior);
@@ -305,9 +305,9 @@ namespace ixmerio {
 	/// parameters are the scripts' infos.
 	/// </summary>
 	internal sealed class ScriptLayer : ProxyIDataAccess {
-		private readonly mI connection;
+		private readonly ProviderDataConnection connection;
 
-		public ScriptLayer(mI connection) : base(connection, null) {
+		public ScriptLayer(ProviderDataConnection connection) : base(connection, null) {
 			this.connection = connection;
 		}
 
@@ -330,8 +330,8 @@ namespace ixmerio {
 					continue;
 				}
 				ScriptDefinition definition = connection.Definition(name);
-				if (!definition.Hidden && (table == null || LE.ai(table, definition.Title))) {
-					tables.Add(new TableInfo(mI.Catalog, mI.Schema, definition.Title, "TABLE", null, definition.Description, false, null));
+				if (!definition.Hidden && (table == null || ValueHelpers.ai(table, definition.Title))) {
+					tables.Add(new TableInfo(ProviderDataConnection.Catalog, ProviderDataConnection.Schema, definition.Title, "TABLE", null, definition.Description, false, null));
 				}
 			}
 			return tables.ToArray();
@@ -342,7 +342,7 @@ namespace ixmerio {
 			List<ColumnInfo> columns = new List<ColumnInfo>();
 			if (definition != null) {
 				foreach (ColumnInfo info in Columns(definition)) {
-					if (column == null || LE.ai(column, info.GetColumnName())) {
+					if (column == null || ValueHelpers.ai(column, info.GetColumnName())) {
 						columns.Add(info);
 					}
 				}
@@ -353,15 +353,15 @@ namespace ixmerio {
 		/// <summary>A table script's columns: its attr items (name, xs:type, key, desc, sizes; the rest as extra info).</summary>
 		internal static ColumnInfo[] Columns(ScriptDefinition definition) {
 			List<ColumnInfo> columns = new List<ColumnInfo>();
-			foreach (rhf attr in definition.Attrs) {
+			foreach (ScriptItem attr in definition.Attrs) {
 				List<string> extra = new List<string>();
 				foreach (string name in attr.Names()) {
 					extra.Add(name);
 					extra.Add(attr.lt(name));
 				}
-				bool key = LE.ak(attr.lt("key"), false);
-				columns.Add(new ColumnInfo(columns.Count + 1, mI.Catalog, mI.Schema, definition.Title, attr.lt("name"), (int)RowResultSet.TypeOf(attr.lt("xs:type")),
-					LE.aN(attr.lt("columnsize"), 0), LE.aN(attr.lt("precision") ?? attr.lt("numericprecision"), 0), LE.aN(attr.lt("scale"), 0),
+				bool key = ValueHelpers.ak(attr.lt("key"), false);
+				columns.Add(new ColumnInfo(columns.Count + 1, ProviderDataConnection.Catalog, ProviderDataConnection.Schema, definition.Title, attr.lt("name"), (int)RowResultSet.TypeOf(attr.lt("xs:type")),
+					ValueHelpers.aN(attr.lt("columnsize"), 0), ValueHelpers.aN(attr.lt("precision") ?? attr.lt("numericprecision"), 0), ValueHelpers.aN(attr.lt("scale"), 0),
 					false, false, false, !key, true, key, false, attr.lt("desc"), null, extra));
 			}
 			return columns.ToArray();
@@ -374,8 +374,8 @@ namespace ixmerio {
 					continue;
 				}
 				ScriptDefinition definition = connection.Definition(name);
-				if (!definition.Hidden && (procedure == null || LE.ai(procedure, definition.Title))) {
-					procedures.Add(new SpInfo(mI.Catalog, mI.Schema, definition.Title, "PROCEDURE", definition.Description, null));
+				if (!definition.Hidden && (procedure == null || ValueHelpers.ai(procedure, definition.Title))) {
+					procedures.Add(new SpInfo(ProviderDataConnection.Catalog, ProviderDataConnection.Schema, definition.Title, "PROCEDURE", definition.Description, null));
 				}
 			}
 			return procedures.ToArray();
@@ -385,9 +385,9 @@ namespace ixmerio {
 			ScriptDefinition definition = procedure == null ? null : connection.Definition(procedure + ".mirorel");
 			List<SpParameterInfo> parameters = new List<SpParameterInfo>();
 			if (definition != null) {
-				foreach (rhf input in definition.Inputs) {
-					parameters.Add(new SpParameterInfo(parameters.Count + 1, definition.Title, mI.Catalog, mI.Schema, definition.Title, input.lt("name"), 1,
-						(int)RowResultSet.TypeOf(input.lt("xs:type")), 0, 0, 0, !LE.ak(input.lt("required"), false), LE.ak(input.lt("required"), false), LE.ax(input.lt("xs:type"), "string"), input.lt("desc"), null));
+				foreach (ScriptItem input in definition.Inputs) {
+					parameters.Add(new SpParameterInfo(parameters.Count + 1, definition.Title, ProviderDataConnection.Catalog, ProviderDataConnection.Schema, definition.Title, input.lt("name"), 1,
+						(int)RowResultSet.TypeOf(input.lt("xs:type")), 0, 0, 0, !ValueHelpers.ak(input.lt("required"), false), ValueHelpers.ak(input.lt("required"), false), ValueHelpers.ax(input.lt("xs:type"), "string"), input.lt("desc"), null));
 				}
 			}
 			return parameters.ToArray();
@@ -397,7 +397,7 @@ namespace ixmerio {
 			List<PrimaryKeyInfo> keys = new List<PrimaryKeyInfo>();
 			foreach (ColumnInfo column in GetColumns(catalog, schema, table, null)) {
 				if (column.GetIsKey()) {
-					keys.Add(new PrimaryKeyInfo(keys.Count + 1, "PK_" + column.GetTableName(), mI.Catalog, mI.Schema, column.GetTableName(), column.GetColumnName(), null));
+					keys.Add(new PrimaryKeyInfo(keys.Count + 1, "PK_" + column.GetTableName(), ProviderDataConnection.Catalog, ProviderDataConnection.Schema, column.GetTableName(), column.GetColumnName(), null));
 				}
 			}
 			return keys.ToArray();
@@ -420,11 +420,11 @@ namespace ixmerio {
 		}
 
 		public override CatalogInfo[] GetCatalogs() {
-			return CatalogInfo.Build(new[] { mI.Catalog });
+			return CatalogInfo.Build(new[] { ProviderDataConnection.Catalog });
 		}
 
 		public override SchemaInfo[] GetSchemas(string catalog) {
-			return new[] { new SchemaInfo(mI.Catalog, mI.Schema, null) };
+			return new[] { new SchemaInfo(ProviderDataConnection.Catalog, ProviderDataConnection.Schema, null) };
 		}
 
 		public override IDataStatement CreateStatement(SQLQuery query) {
@@ -445,20 +445,20 @@ namespace ixmerio {
 			string method = Method(parser.GetStatementType());
 			bool hasMethod = false;
 			foreach (System.Xml.XmlElement block in ScriptDefinition.Children(table.Root, "script")) {
-				hasMethod |= LE.ai(block.GetAttribute("method"), method);
+				hasMethod |= ValueHelpers.ai(block.GetAttribute("method"), method);
 			}
 			if (!hasMethod) {
 				throw new ws("500", "The table {0} does not support {1} statements.", table.Title, parser.GetStatementType());
 			}
 			ScriptRun run = new ScriptRun(connection.Definition, connection, parser);
-			List<rhf> items = new List<rhf>();
-			rhf input = new rhf();
+			List<ScriptItem> items = new List<ScriptItem>();
+			ScriptItem input = new ScriptItem();
 			string last = null;
 			while (true) {
-				List<rhf> page = run.Run(table, method, input.Copy());
+				List<ScriptItem> page = run.Run(table, method, input.Copy());
 				items.AddRange(page);
 				string next = page.Count == 0 ? null : page[page.Count - 1].lt("rows@next");
-				if (LE.rW(next) || next == last) {
+				if (ValueHelpers.rW(next) || next == last) {
 					break;
 				}
 				last = next;
@@ -469,7 +469,7 @@ namespace ixmerio {
 		}
 
 		/// <summary>Keeps the values of the last row as the connection's last result.</summary>
-		private void Remember(List<rhf> items) {
+		private void Remember(List<ScriptItem> items) {
 			Hashtable last = new Hashtable(StringComparer.OrdinalIgnoreCase);
 			if (items.Count > 0) {
 				foreach (string name in items[items.Count - 1].Names()) {
@@ -500,7 +500,7 @@ namespace ixmerio {
 			if (procedure == null) {
 				throw new ws("500", "The procedure {0} does not exist.", name);
 			}
-			rhf input = new rhf();
+			ScriptItem input = new ScriptItem();
 			foreach (SqlColumn argument in exec.GetColumns()) {
 				SqlValue value = argument.EvaluateValue();
 				string text = value == null ? null : value.GetValueAsString(null);
@@ -508,18 +508,18 @@ namespace ixmerio {
 					input.ul(argument.GetColumnName().TrimStart('@'), text);
 				}
 			}
-			List<rhf> items = new ScriptRun(connection.Definition, connection, parser).Run(procedure, null, input);
+			List<ScriptItem> items = new ScriptRun(connection.Definition, connection, parser).Run(procedure, null, input);
 			Remember(items);
 			List<ColumnInfo> columns = new List<ColumnInfo>();
-			foreach (rhf output in procedure.Outputs) {
-				columns.Add(new ColumnInfo(columns.Count + 1, mI.Catalog, mI.Schema, procedure.Title, output.lt("name"), (int)RowResultSet.TypeOf(output.lt("xs:type")), 0, 0, 0, false, false, false, true, true, false, false, output.lt("desc"), null, (IList<string>)null));
+			foreach (ScriptItem output in procedure.Outputs) {
+				columns.Add(new ColumnInfo(columns.Count + 1, ProviderDataConnection.Catalog, ProviderDataConnection.Schema, procedure.Title, output.lt("name"), (int)RowResultSet.TypeOf(output.lt("xs:type")), 0, 0, 0, false, false, false, true, true, false, false, output.lt("desc"), null, (IList<string>)null));
 			}
 			return new RowResultSet(columns.ToArray(), columns.ToArray(), items, -1);
 		}
 
 		public override void TestConnection() {
 			ScriptDefinition test = connection.Definition("sys_connect.rsd");
-			new ScriptRun(connection.Definition, connection, null).Run(test, null, new rhf());
+			new ScriptRun(connection.Definition, connection, null).Run(test, null, new ScriptItem());
 		}
 
 		public override void Connect() {
@@ -567,14 +567,14 @@ namespace ixmerio {
 		private readonly List<object[]> rows = new List<object[]>();
 		private int index = -1;
 		internal readonly ColumnInfo[] TableColumns;
-		internal readonly List<rhf> Items;
+		internal readonly List<ScriptItem> Items;
 		internal bool Closed;
 
-		public RowResultSet(ColumnInfo[] columns, ColumnInfo[] tableColumns, List<rhf> items, int limit) {
+		public RowResultSet(ColumnInfo[] columns, ColumnInfo[] tableColumns, List<ScriptItem> items, int limit) {
 			this.columns = columns;
 			TableColumns = tableColumns;
 			Items = items;
-			foreach (rhf item in items) {
+			foreach (ScriptItem item in items) {
 				if (limit >= 0 && rows.Count >= limit) {
 					break;
 				}
@@ -588,7 +588,7 @@ namespace ixmerio {
 		}
 
 		/// <summary>A result over another result's rows (up to limit; -1: all).</summary>
-		private RowResultSet(IResultSet source, ColumnInfo[] tableColumns, List<rhf> items, int limit) {
+		private RowResultSet(IResultSet source, ColumnInfo[] tableColumns, List<ScriptItem> items, int limit) {
 			columns = source.GetMetadata();
 			TableColumns = tableColumns;
 			Items = items;
@@ -606,7 +606,7 @@ namespace ixmerio {
 		/// the select list, COUNT) applied by the engine's row filter (terms on the table's inputs, which the service
 		/// takes and the rows do not hold, left out), up to the trial's limit.
 		/// </summary>
-		internal static RowResultSet Select(SqlStatement statement, ColumnInfo[] table, List<rhf> items, mI connection) {
+		internal static RowResultSet Select(SqlStatement statement, ColumnInfo[] table, List<ScriptItem> items, ProviderDataConnection connection) {
 			IResultSet result = new RowResultSet(table, table, items, -1);
 			SqlQueryStatement query = statement as SqlQueryStatement;
 			if (query != null) {
@@ -622,10 +622,10 @@ namespace ixmerio {
 		}
 
 		/// <summary>A condition without its AND-joined comparisons on the inputs (null: nothing is left).</summary>
-		private static SqlConditionNode WithoutInputs(SqlConditionNode node, List<rhf> inputs) {
+		private static SqlConditionNode WithoutInputs(SqlConditionNode node, List<ScriptItem> inputs) {
 			return RowFilter.Without(node, criteria => {
 				SqlColumn column = criteria.GetLeft() as SqlColumn ?? criteria.GetRight() as SqlColumn;
-				return column != null && inputs.Exists(input => LE.ai(input.lt("name"), column.GetColumnName()));
+				return column != null && inputs.Exists(input => ValueHelpers.ai(input.lt("name"), column.GetColumnName()));
 			});
 		}
 

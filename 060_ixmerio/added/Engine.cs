@@ -13,7 +13,7 @@ namespace ProviderEngine {
 	/// The base of the provider's public connection: its connection string (connectionStringValue), its properties,
 	/// the data connection that runs statements, its events; it opens behind the connection's licence check.
 	/// </summary>
-	public abstract class CoreConnection : ixmerio.CJ {
+	public abstract class CoreConnection : ixmerio.ConnectionBase {
 		public delegate void LogEventHandler(object sender, string message);
 
 		internal string connectionStringValue = "";
@@ -71,7 +71,7 @@ namespace ProviderEngine {
 				authorizeNet.CheckLicense();
 			}
 			connection.Open();
-			if (ixmerio.LE.ak(connection.GetConnectionProperty("useconnectionpooling"), false)) {
+			if (ixmerio.ValueHelpers.ak(connection.GetConnectionProperty("useconnectionpooling"), false)) {
 				ConnectionPoolManager.GetInstance().Add(connectionStringValue, ConnString);
 			}
 		}
@@ -176,7 +176,7 @@ namespace ProviderEngine {
 	/// The data connection as the public connection uses it: its properties from the connection string, opening
 	/// and closing its data-access chain, transactions, its log listener and schema definition.
 	/// </summary>
-	internal abstract class DataConnectionBase : ixmerio.mI {
+	internal abstract class DataConnectionBase : ixmerio.ProviderDataConnection {
 		private bool open;
 
 		protected DataConnectionBase(CData.Core.IDatabaseDriver descriptor) : base(descriptor) {
@@ -219,7 +219,7 @@ namespace ProviderEngine {
 		}
 
 		internal int GetIntProperty(string name, int defaultValue) {
-			return ixmerio.LE.aN(GetConnectionProperty(name), defaultValue);
+			return ixmerio.ValueHelpers.aN(GetConnectionProperty(name), defaultValue);
 		}
 
 		/// <summary>The Timeout property, in seconds.</summary>
@@ -419,7 +419,7 @@ namespace ProviderEngine {
 	/// </summary>
 	internal static class Localization {
 		public static void SetLanguage(string language) {
-			ixmerio.uq.language = language;
+			ixmerio.MessageLanguage.language = language;
 		}
 	}
 

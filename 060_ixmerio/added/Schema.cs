@@ -10,13 +10,13 @@ namespace ixmerio {
 	/// The columns of a table as the operations read them: q the count, h a column's name, Wj one of its extra
 	/// infos (such as "other:xPath").
 	/// </summary>
-	internal sealed class ta {
+	internal sealed class ColumnTable {
 		internal readonly ColumnInfo[] Columns;
 
-		public ta() : this(new ColumnInfo[0]) {
+		public ColumnTable() : this(new ColumnInfo[0]) {
 		}
 
-		public ta(ColumnInfo[] columns) {
+		public ColumnTable(ColumnInfo[] columns) {
 			Columns = columns ?? new ColumnInfo[0];
 		}
 
@@ -35,7 +35,7 @@ namespace ixmerio {
 		/// <summary>The table's spelling of a column's name (null when the table has no such column).</summary>
 		internal string Find(string name) {
 			foreach (ColumnInfo column in Columns) {
-				if (LE.ai(column.GetColumnName(), name)) {
+				if (ValueHelpers.ai(column.GetColumnName(), name)) {
 					return column.GetColumnName();
 				}
 			}
@@ -46,10 +46,10 @@ namespace ixmerio {
 	/// <summary>
 	/// One side of a comparison: what it is (Oi: a column, a value or nothing).
 	/// </summary>
-	internal class fs {
-		internal StatementHelpers.RL Kind = StatementHelpers.RL.None;
+	internal class ComparisonSide {
+		internal StatementHelpers.SideKind Kind = StatementHelpers.SideKind.None;
 
-		public StatementHelpers.RL Oi() {
+		public StatementHelpers.SideKind Oi() {
 			return Kind;
 		}
 	}
@@ -57,7 +57,7 @@ namespace ixmerio {
 	/// <summary>
 	/// One side of a comparison with its text (Op: the column's name or the value).
 	/// </summary>
-	internal class fK : fs {
+	internal class NamedComparisonSide : ComparisonSide {
 		internal string Text;
 
 		public string Op() {
@@ -70,16 +70,16 @@ namespace ixmerio {
 	/// </summary>
 	internal static class StatementHelpers {
 		/// <summary>What a side of a comparison is: A a column, B a value.</summary>
-		public enum RL {
+		public enum SideKind {
 			None,
 			A,
 			B,
 		}
 
 		/// <summary>Copies the connection's request settings into an operation's settings: its Timeout.</summary>
-		public static void q(rhf settings, IDataConnection connection) {
+		public static void q(ScriptItem settings, IDataConnection connection) {
 			string timeout = connection.GetConnectionProperty("timeout");
-			if (!LE.rW(timeout) && LE.rW(settings.lt("timeout"))) {
+			if (!ValueHelpers.rW(timeout) && ValueHelpers.rW(settings.lt("timeout"))) {
 				settings.ul("timeout", timeout);
 			}
 		}
@@ -115,7 +115,7 @@ namespace ixmerio {
 				column = comparison.GetRight() as SqlGeneralColumn;
 				value = comparison.GetLeft() as SqlValueExpression;
 			}
-			if (column != null && value != null && LE.ai(column.GetColumnName(), key)) {
+			if (column != null && value != null && ValueHelpers.ai(column.GetColumnName(), key)) {
 				object given = value.IsParameter() ? value.GetParameterValue() : value.GetValue().GetOriginalValue();
 				if (given is string) {
 					values.Add("'" + ((string)given).Replace("'", "''") + "'");
@@ -126,23 +126,23 @@ namespace ixmerio {
 		}
 
 		/// <summary>A column side: its name as the table spells it.</summary>
-		public static fs y(SqlGeneralColumn column, fK side, ta columns, string alias) {
-			side.Kind = RL.A;
+		public static ComparisonSide y(SqlGeneralColumn column, NamedComparisonSide side, ColumnTable columns, string alias) {
+			side.Kind = SideKind.A;
 			side.Text = (columns == null ? null : columns.Find(column.GetColumnName())) ?? column.GetColumnName();
 			return side;
 		}
 
 		/// <summary>A value side: the value (a parameter's given value) as text.</summary>
-		public static fs Xd(SqlValueExpression value, fK side) {
+		public static ComparisonSide Xd(SqlValueExpression value, NamedComparisonSide side) {
 			object given = value.IsParameter() ? value.GetParameterValue() : value.GetValue().GetOriginalValue();
-			side.Kind = RL.B;
+			side.Kind = SideKind.B;
 			side.Text = given is DateTime ? ((DateTime)given).ToString("yyyy-MM-dd'T'HH:mm:ss", CultureInfo.InvariantCulture) : Convert.ToString(given, CultureInfo.InvariantCulture);
 			return side;
 		}
 
 		/// <summary>The columns of a table of the context's connection.</summary>
-		public static ta A(rDD context, string table) {
-			return new ta(s((IDataConnection)context.lu("connection"), null, null, table));
+		public static ColumnTable A(OperationContext context, string table) {
+			return new ColumnTable(s((IDataConnection)context.lu("connection"), null, null, table));
 		}
 
 		public static ColumnInfo[] s(IDataConnection connection, string catalog, string schema, string table) {
@@ -150,7 +150,7 @@ namespace ixmerio {
 		}
 
 		/// <summary>A table of the context's connection (also among its views with includeViews); one it lacks is refused.</summary>
-		public static TableInfo h(rDD context, string table, bool includeViews) {
+		public static TableInfo h(OperationContext context, string table, bool includeViews) {
 			IDataConnection connection = (IDataConnection)context.lu("connection");
 			List<TableInfo> found = new List<TableInfo>(connection.GetTables(null, null, table));
 			if (includeViews) {
@@ -163,7 +163,7 @@ namespace ixmerio {
 		}
 
 		/// <summary>An id for a read: the query's text and the item's values.</summary>
-		public static string Xk(rDD context, rhf item) {
+		public static string Xk(OperationContext context, ScriptItem item) {
 			StringBuilder text = new StringBuilder();
 			SqlParser query = context.lu("query") as SqlParser;
 			text.Append(query == null ? "" : query.GetOriginal());

@@ -10,7 +10,7 @@ namespace ixmerio {
 	/// values ("name#2" is its second). lt reads, ul sets, kX sets one position, uS appends, lj counts, le lists the
 	/// names that match a pattern (* any text); lC/ld is the item's mark.
 	/// </summary>
-	internal class rhf {
+	internal class ScriptItem {
 		private readonly List<string> names = new List<string>();
 		private readonly Dictionary<string, List<string>> values = new Dictionary<string, List<string>>(StringComparer.OrdinalIgnoreCase);
 		private bool mark;
@@ -101,7 +101,7 @@ namespace ixmerio {
 		}
 
 		/// <summary>Copies the values to target; keepExisting leaves the names target holds already.</summary>
-		internal void CopyTo(rhf target, bool keepExisting) {
+		internal void CopyTo(ScriptItem target, bool keepExisting) {
 			foreach (string name in Names()) {
 				if (keepExisting && target.lj(name) > 0) {
 					continue;
@@ -119,8 +119,8 @@ namespace ixmerio {
 			}
 		}
 
-		internal rhf Copy() {
-			rhf copy = new rhf();
+		internal ScriptItem Copy() {
+			ScriptItem copy = new ScriptItem();
 			CopyTo(copy, false);
 			return copy;
 		}
@@ -142,14 +142,14 @@ namespace ixmerio {
 	internal interface IScriptOperation {
 		string Hr();
 
-		void Hk(rDD context);
+		void Hk(OperationContext context);
 	}
 
 	/// <summary>
 	/// Takes the rows a request's answer gives, one by one.
 	/// </summary>
 	internal interface IRowReceiver {
-		void Hf(rhf row);
+		void Hf(ScriptItem row);
 	}
 
 	/// <summary>
@@ -157,19 +157,19 @@ namespace ixmerio {
 	/// "query", "statestore"), the output item it fills (lj, Yj, lW) and gives on (lN), new items (lf), other
 	/// operations it runs (Yd) and the definitions of scripts (kb).
 	/// </summary>
-	internal sealed class rDD {
+	internal sealed class OperationContext {
 		private readonly ScriptRun run;
-		private readonly rhf input;
-		private readonly Action<rhf> output;
-		private rhf current = new rhf();
+		private readonly ScriptItem input;
+		private readonly Action<ScriptItem> output;
+		private ScriptItem current = new ScriptItem();
 
-		internal rDD(ScriptRun run, rhf input, Action<rhf> output) {
+		internal OperationContext(ScriptRun run, ScriptItem input, Action<ScriptItem> output) {
 			this.run = run;
 			this.input = input;
 			this.output = output;
 		}
 
-		public rhf lt() {
+		public ScriptItem lt() {
 			return input;
 		}
 
@@ -185,11 +185,11 @@ namespace ixmerio {
 			return run.Object(name);
 		}
 
-		public rhf lf() {
-			return new rhf();
+		public ScriptItem lf() {
+			return new ScriptItem();
 		}
 
-		public rhf lj() {
+		public ScriptItem lj() {
 			return current;
 		}
 
@@ -203,24 +203,24 @@ namespace ixmerio {
 
 		/// <summary>Gives the output item on (to the script that called the operation) and starts a new one.</summary>
 		public void lN() {
-			rhf item = current;
-			current = new rhf();
+			ScriptItem item = current;
+			current = new ScriptItem();
 			output(item);
 		}
 
 		/// <summary>Runs another operation on an input; its rows go where this context's go.</summary>
-		public void Yd(IScriptOperation operation, rhf operationInput) {
-			operation.Hk(new rDD(run, operationInput, output));
+		public void Yd(IScriptOperation operation, ScriptItem operationInput) {
+			operation.Hk(new OperationContext(run, operationInput, output));
 		}
 
 		/// <summary>The info items of a script (its columns, inputs and outputs, "info:type" telling which).</summary>
-		public rhf[] kb(string scriptName, rhf scriptInput, object unused) {
+		public ScriptItem[] kb(string scriptName, ScriptItem scriptInput, object unused) {
 			return run.Definition(scriptName).InfoItems();
 		}
 
 		/// <summary>Gives the rows of a result to a row handler.</summary>
-		public void kY(PushedRows result, rhf settings, IRowReceiver handler) {
-			foreach (rhf row in result.Rows) {
+		public void kY(PushedRows result, ScriptItem settings, IRowReceiver handler) {
+			foreach (ScriptItem row in result.Rows) {
 				current = row.Copy();
 				handler.Hf(current);
 			}
@@ -271,7 +271,7 @@ namespace ixmerio {
 	/// Rows kept from an earlier read: Si tells whether all were read, SH ends the reading.
 	/// </summary>
 	internal sealed class CachedRows {
-		internal readonly List<rhf> Rows = new List<rhf>();
+		internal readonly List<ScriptItem> Rows = new List<ScriptItem>();
 		internal bool Complete;
 
 		public bool Si() {
@@ -288,7 +288,7 @@ namespace ixmerio {
 	/// A result's rows (pushed as they are).
 	/// </summary>
 	internal sealed class PushedRows {
-		internal readonly List<rhf> Rows = new List<rhf>();
+		internal readonly List<ScriptItem> Rows = new List<ScriptItem>();
 	}
 
 	/// <summary>
@@ -318,9 +318,9 @@ namespace ixmerio {
 		public readonly string Title;
 		public readonly string Description;
 		public readonly bool Hidden;
-		public readonly List<rhf> Attrs = new List<rhf>();
-		public readonly List<rhf> Inputs = new List<rhf>();
-		public readonly List<rhf> Outputs = new List<rhf>();
+		public readonly List<ScriptItem> Attrs = new List<ScriptItem>();
+		public readonly List<ScriptItem> Inputs = new List<ScriptItem>();
+		public readonly List<ScriptItem> Outputs = new List<ScriptItem>();
 		internal readonly XmlElement Root;
 
 		private ScriptDefinition(string name, XmlElement root) {
@@ -328,13 +328,13 @@ namespace ixmerio {
 			foreach (XmlElement info in Children(root, "info")) {
 				Title = info.GetAttribute("title");
 				Description = info.GetAttribute("description");
-				Hidden = LE.ak(info.GetAttribute("other:ishidden"), false) || LE.ak(info.GetAttribute("other:isinternal"), false);
+				Hidden = ValueHelpers.ak(info.GetAttribute("other:ishidden"), false) || ValueHelpers.ak(info.GetAttribute("other:isinternal"), false);
 				foreach (XmlNode node in info.ChildNodes) {
 					XmlElement element = node as XmlElement;
 					if (element == null) {
 						continue;
 					}
-					rhf item = new rhf();
+					ScriptItem item = new ScriptItem();
 					foreach (XmlAttribute attribute in element.Attributes) {
 						item.ul(attribute.Name, attribute.Value);
 					}
@@ -379,8 +379,8 @@ namespace ixmerio {
 			return colon < 0 ? element.Name : element.Name.Substring(colon + 1);
 		}
 
-		public rhf[] InfoItems() {
-			List<rhf> items = new List<rhf>();
+		public ScriptItem[] InfoItems() {
+			List<ScriptItem> items = new List<ScriptItem>();
 			items.AddRange(Attrs);
 			items.AddRange(Inputs);
 			items.AddRange(Outputs);
@@ -417,13 +417,13 @@ namespace ixmerio {
 		/// Runs a script on an input: its statements, and the block of method (GET for a query) when one is given;
 		/// gives the rows its push statements push.
 		/// </summary>
-		public List<rhf> Run(ScriptDefinition script, string method, rhf input) {
-			List<rhf> rows = new List<rhf>();
-			Execute(script.Root, method, input, new Dictionary<string, rhf>(StringComparer.OrdinalIgnoreCase), rows);
+		public List<ScriptItem> Run(ScriptDefinition script, string method, ScriptItem input) {
+			List<ScriptItem> rows = new List<ScriptItem>();
+			Execute(script.Root, method, input, new Dictionary<string, ScriptItem>(StringComparer.OrdinalIgnoreCase), rows);
 			return rows;
 		}
 
-		private void Execute(XmlElement block, string method, rhf item, Dictionary<string, rhf> bound, List<rhf> rows) {
+		private void Execute(XmlElement block, string method, ScriptItem item, Dictionary<string, ScriptItem> bound, List<ScriptItem> rows) {
 			foreach (XmlNode node in block.ChildNodes) {
 				XmlElement element = node as XmlElement;
 				if (element == null) {
@@ -434,7 +434,7 @@ namespace ixmerio {
 						item.ul(element.GetAttribute("attr"), element.GetAttribute("value"));
 						break;
 					case "script":
-						if (LE.ai(element.GetAttribute("method"), method)) {
+						if (ValueHelpers.ai(element.GetAttribute("method"), method)) {
 							Execute(element, method, item, bound, rows);
 						}
 						break;
@@ -445,7 +445,7 @@ namespace ixmerio {
 						if (element.HasAttribute("op")) {
 							Call(element, element.GetAttribute("op"), method, item, bound, rows);
 						} else {
-							rhf pushed;
+							ScriptItem pushed;
 							rows.Add(element.HasAttribute("item") && bound.TryGetValue(element.GetAttribute("item"), out pushed) ? pushed.Copy() : item.Copy());
 						}
 						break;
@@ -457,7 +457,7 @@ namespace ixmerio {
 		/// Runs an operation on a copy of the item; each row it gives runs the call's body with the row bound to the
 		/// call's output name (a push op pushes the rows itself).
 		/// </summary>
-		private void Call(XmlElement element, string name, string method, rhf item, Dictionary<string, rhf> bound, List<rhf> rows) {
+		private void Call(XmlElement element, string name, string method, ScriptItem item, Dictionary<string, ScriptItem> bound, List<ScriptItem> rows) {
 			IScriptOperation operation;
 			if (!operations.TryGetValue(name, out operation)) {
 				operation = ScriptOperations.Create(name);
@@ -465,12 +465,12 @@ namespace ixmerio {
 			}
 			string output = element.HasAttribute("output") ? element.GetAttribute("output") : element.GetAttribute("out");
 			bool push = ScriptDefinition.LocalName(element) == "push";
-			operation.Hk(new rDD(this, item.Copy(), row => {
+			operation.Hk(new OperationContext(this, item.Copy(), row => {
 				if (push) {
 					rows.Add(row);
 					return;
 				}
-				Dictionary<string, rhf> inner = new Dictionary<string, rhf>(bound, StringComparer.OrdinalIgnoreCase);
+				Dictionary<string, ScriptItem> inner = new Dictionary<string, ScriptItem>(bound, StringComparer.OrdinalIgnoreCase);
 				if (!string.IsNullOrEmpty(output)) {
 					inner[output] = row;
 				}

@@ -19,20 +19,20 @@ namespace ixmerio {
 	/// <summary>
 	/// The component that owns a web service client.
 	/// </summary>
-	internal class YGJ {
+	internal class ServiceClientOwner {
 	}
 
 	/// <summary>
 	/// A property read (c) or set on a client: its name (F(name) matches it, letter case ignored), its index (q)
 	/// and the value set (F() as a number, y() as true or false).
 	/// </summary>
-	internal sealed class YCO {
+	internal sealed class ClientProperty {
 		private readonly string name;
 		private readonly int index;
 		private readonly string value;
 		private readonly bool read;
 
-		public YCO(string name, int index, string value, bool read) {
+		public ClientProperty(string name, int index, string value, bool read) {
 			this.name = name;
 			this.index = index;
 			this.value = value;
@@ -40,7 +40,7 @@ namespace ixmerio {
 		}
 
 		public bool F(string other) {
-			return LE.ai(name, other);
+			return ValueHelpers.ai(name, other);
 		}
 
 		public bool c() {
@@ -52,11 +52,11 @@ namespace ixmerio {
 		}
 
 		public int F() {
-			return LE.aN(value, 0);
+			return ValueHelpers.aN(value, 0);
 		}
 
 		public bool y() {
-			return LE.ak(value, false);
+			return ValueHelpers.ak(value, false);
 		}
 
 		internal string Value {
@@ -69,22 +69,22 @@ namespace ixmerio {
 	/// n an element), sent (E) to the client's URL as a SOAP 1.1 call; the answer's values at the paths given with
 	/// I are read (w) as the client's properties. A SOAP fault is refused with its text.
 	/// </summary>
-	internal class YCG : YCB {
+	internal class SoapClientBase : YCB {
 		private const string Namespace = "http://schemas.microsoft.com/sharepoint/soap/";
-		protected internal YCu p = new YCu();
+		protected internal TextBuffer p = new TextBuffer();
 		private readonly Dictionary<string, string> paths = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
 		private readonly Dictionary<string, string> values = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
 		private string url;
 		private string method;
 		private string answer;
 
-		public YCG(object settings) {
+		public SoapClientBase(object settings) {
 			url = settings as string;
 		}
 
 		/// <summary>Empties the request, the answer and the read values.</summary>
 		public virtual void jj() {
-			p = p ?? new YCu();
+			p = p ?? new TextBuffer();
 			p.c();
 			paths.Clear();
 			values.Clear();
@@ -92,7 +92,7 @@ namespace ixmerio {
 		}
 
 		/// <summary>Reads or sets a property: URL, or a value read from the answer.</summary>
-		protected internal virtual string eO(YCO property) {
+		protected internal virtual string eO(ClientProperty property) {
 			if (property.F("URL")) {
 				if (property.c()) {
 					return url ?? "";
@@ -110,7 +110,7 @@ namespace ixmerio {
 			values.Clear();
 		}
 
-		protected void R(string name, YCu responsePath) {
+		protected void R(string name, TextBuffer responsePath) {
 			method = name;
 			responsePath.y("/Envelope/Body/" + name + "Response/" + name + "Result");
 		}
@@ -134,16 +134,16 @@ namespace ixmerio {
 		/// <summary>Sends the request and reads the values at the paths given with I.</summary>
 		protected void w(string body, string recordPath) {
 			E(body);
-			XmlDocument document = Yst.Load(answer);
+			XmlDocument document = XmlPathReader.Load(answer);
 			foreach (KeyValuePair<string, string> path in paths) {
-				List<XmlElement> found = Yst.Select(document, path.Value);
+				List<XmlElement> found = XmlPathReader.Select(document, path.Value);
 				values[path.Key] = found.Count == 0 ? "" : found[0].InnerXml;
 			}
 		}
 
 		/// <summary>Sends the request's body as a call of the method to the client's URL; keeps the answer.</summary>
 		protected void E(string body) {
-			if (LE.rW(url)) {
+			if (ValueHelpers.rW(url)) {
 				throw new WebServiceException(900, "URL not specified.");
 			}
 			string envelope = "<?xml version=\"1.0\" encoding=\"utf-8\"?><soap:Envelope xmlns:soap=\"http://schemas.xmlsoap.org/soap/envelope/\"><soap:Body><" + method + " xmlns=\"" + Namespace + "\">" + body + "</" + method + "></soap:Body></soap:Envelope>";
@@ -165,7 +165,7 @@ namespace ixmerio {
 					throw new WebServiceException(500, e.Message);
 				}
 				using (StreamReader reader = new StreamReader(e.Response.GetResponseStream(), Encoding.UTF8)) {
-					Yst fault = new Yst();
+					XmlPathReader fault = new XmlPathReader();
 					fault.GV(reader.ReadToEnd());
 					fault.eY("/Envelope/Body/Fault/faultstring");
 					throw new WebServiceException(500, fault.jf() ?? e.Message);

@@ -6,7 +6,7 @@ namespace ixmerio {
 	/// <summary>
 	/// Value and text helpers the part's operations call.
 	/// </summary>
-	internal static class LE {
+	internal static class ValueHelpers {
 		/// <summary>Whether a text is null or empty.</summary>
 		public static bool rW(string value) {
 			return string.IsNullOrEmpty(value);
@@ -63,7 +63,7 @@ namespace ixmerio {
 		}
 
 		/// <summary>Copies the attributes of one item to another (keepExisting: not over the names the target holds).</summary>
-		public static void JT(rhf source, rhf target, bool keepExisting) {
+		public static void JT(ScriptItem source, ScriptItem target, bool keepExisting) {
 			source.CopyTo(target, keepExisting);
 		}
 
@@ -104,7 +104,7 @@ namespace ixmerio {
 	/// The language messages are given in (SetLanguage sets it) and the formatting of messages through a table.
 	/// p is the language of the part's message table (its texts are placeholders); no caller selects it.
 	/// </summary>
-	internal static class uq {
+	internal static class MessageLanguage {
 		public static readonly string p = "xx";
 		internal static string language = "en";
 
@@ -119,7 +119,7 @@ namespace ixmerio {
 	/// </summary>
 	internal static class fD {
 		public static string q(string format, object[] args) {
-			return uq.C(null, format, args);
+			return MessageLanguage.C(null, format, args);
 		}
 	}
 
@@ -198,21 +198,21 @@ namespace ixmerio {
 	/// time in UTC, D/q/A add seconds/days/minutes, UN/UB/Ut are its hour/minute/second, D() its year, tt compares,
 	/// y gives the difference in a unit (1 hours, 2 minutes, 3 seconds) and @if formats.
 	/// </summary>
-	internal sealed class wP {
+	internal sealed class OperationDateTime {
 		private DateTime time;
 
-		public wP() : this(DateTime.UtcNow) {
+		public OperationDateTime() : this(DateTime.UtcNow) {
 		}
 
-		private wP(DateTime time) {
+		private OperationDateTime(DateTime time) {
 			this.time = time;
 		}
 
-		public static wP q() {
-			return new wP(DateTime.UtcNow);
+		public static OperationDateTime q() {
+			return new OperationDateTime(DateTime.UtcNow);
 		}
 
-		public static wP G(string value) {
+		public static OperationDateTime G(string value) {
 			return P(value, false, true);
 		}
 
@@ -220,17 +220,17 @@ namespace ixmerio {
 		/// Reads a date-time text (ISO 8601 or the culture-free forms): a time without a zone is taken as local time
 		/// (local) or UTC (utc); a text that is none is refused.
 		/// </summary>
-		public static wP P(string value, bool local, bool utc) {
+		public static OperationDateTime P(string value, bool local, bool utc) {
 			DateTime result;
 			DateTimeStyles styles = local ? DateTimeStyles.AssumeLocal : utc ? DateTimeStyles.AssumeUniversal | DateTimeStyles.AdjustToUniversal : DateTimeStyles.None;
 			if (value == null || !DateTime.TryParse(value.Trim().Trim('\''), CultureInfo.InvariantCulture, styles, out result)) {
 				throw new ws("DateTime", "The value '{0}' is not a valid date-time.", value);
 			}
-			return new wP(result);
+			return new OperationDateTime(result);
 		}
 
-		public wP d() {
-			return new wP(time.Kind == DateTimeKind.Utc ? time : time.ToUniversalTime());
+		public OperationDateTime d() {
+			return new OperationDateTime(time.Kind == DateTimeKind.Utc ? time : time.ToUniversalTime());
 		}
 
 		public void D(int seconds) {
@@ -261,11 +261,11 @@ namespace ixmerio {
 			return time.Second;
 		}
 
-		public int tt(wP other) {
+		public int tt(OperationDateTime other) {
 			return time.Ticks.CompareTo(other.time.Ticks);
 		}
 
-		public long y(wP other, int unit) {
+		public long y(OperationDateTime other, int unit) {
 			TimeSpan difference = new TimeSpan(time.Ticks - other.time.Ticks);
 			switch (unit) {
 				case 1:

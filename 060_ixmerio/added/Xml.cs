@@ -13,15 +13,15 @@ namespace ixmerio {
 	/// A request's settings: its address (fD), content type (Mf), whether redirects are followed (MG), the
 	/// operation's settings (its "timeout" in seconds) and the cookies the answers set.
 	/// </summary>
-	internal sealed class rn {
-		internal readonly rhf Settings;
+	internal sealed class RequestSettings {
+		internal readonly ScriptItem Settings;
 		internal readonly CookieContainer Cookies = new CookieContainer();
 		internal string Url;
 		internal string ContentType;
 		internal bool FollowRedirects = true;
 
-		public rn(rhf settings) {
-			Settings = settings ?? new rhf();
+		public RequestSettings(ScriptItem settings) {
+			Settings = settings ?? new ScriptItem();
 		}
 
 		public void fD(string url) {
@@ -41,13 +41,13 @@ namespace ixmerio {
 	/// A post over a request: its body as given (G) or as form fields (A); n sends it, M gives the cookies the answer
 	/// set, B lets the answer go.
 	/// </summary>
-	internal sealed class nG {
-		internal readonly rn Request;
+	internal sealed class PostRequest {
+		internal readonly RequestSettings Request;
 		private readonly StringBuilder form = new StringBuilder();
 		private string body;
-		private rmw cookies = new rmw();
+		private IgnoreCaseMap cookies = new IgnoreCaseMap();
 
-		public nG(rn request) {
+		public PostRequest(RequestSettings request) {
 			Request = request;
 		}
 
@@ -64,14 +64,14 @@ namespace ixmerio {
 		}
 
 		public void n() {
-			new nV().c(this, "POST");
+			new PostSender().c(this, "POST");
 		}
 
 		public void B() {
 			body = null;
 		}
 
-		public rmw M() {
+		public IgnoreCaseMap M() {
 			return cookies;
 		}
 
@@ -86,12 +86,12 @@ namespace ixmerio {
 	/// Sends a post with a method and gives the answer's text; an answer with an HTTP error status is refused with
 	/// its status and text.
 	/// </summary>
-	internal sealed class nV {
-		public string c(nG post, string method) {
-			rn request = post.Request;
+	internal sealed class PostSender {
+		public string c(PostRequest post, string method) {
+			RequestSettings request = post.Request;
 			WebRequest web = WebRequest.Create(request.Url);
 			web.Method = method;
-			int timeout = LE.aN(request.Settings.lt("timeout"), 0);
+			int timeout = ValueHelpers.aN(request.Settings.lt("timeout"), 0);
 			if (timeout > 0) {
 				web.Timeout = timeout * 1000;
 			}
@@ -138,7 +138,7 @@ namespace ixmerio {
 	/// Reads an XML text by paths of element names ("/Envelope/Body/Fault"; namespaces and prefixes are not part
 	/// of the names): GV loads, eu tells whether a path is there, eY moves to it, jf is the text there, V its XML.
 	/// </summary>
-	internal sealed class Yst {
+	internal sealed class XmlPathReader {
 		private XmlDocument document;
 		private XmlElement current;
 
@@ -196,11 +196,11 @@ namespace ixmerio {
 	/// such a row (lC).
 	/// </summary>
 	internal sealed class PageMark {
-		public bool M(rhf row) {
-			return !LE.rW(row.lt("rows@next"));
+		public bool M(ScriptItem row) {
+			return !ValueHelpers.rW(row.lt("rows@next"));
 		}
 
-		public void c(rhf row) {
+		public void c(ScriptItem row) {
 			row.ld(true);
 		}
 	}
@@ -213,13 +213,13 @@ namespace ixmerio {
 	/// "errormsgxpath" (the first of its paths, "a|b", that the answer holds); without one, that text is the rows' ""
 	/// value. Each row goes to the handler as the context's output item.
 	/// </summary>
-	internal class YsO {
+	internal class XmlRequestReader {
 		public static string M = "DOCUMENT";
 		public static string a = "RELATIONAL";
 		public static string dqo = "FLATTENEDDOCUMENTS";
 
-		protected rDD v;
-		protected rhf dqq;
+		protected OperationContext v;
+		protected ScriptItem dqq;
 		protected SqlParser dqs;
 		protected IDataConnection dqr;
 		protected bool dqu;
@@ -229,22 +229,22 @@ namespace ixmerio {
 		protected object S;
 
 		/// <summary>Takes the context: its input with the connection's settings, its query and connection.</summary>
-		protected void q(rDD context) {
+		protected void q(OperationContext context) {
 			v = context;
 			dqq = context.lt().Copy();
 			dqs = context.lu("query") as SqlParser;
 			dqr = context.lu("connection") as IDataConnection;
 			l = dqs;
 			S = dqr;
-			YsY.q(context, dqq);
-			if (LE.ak(dqq.lt("enablepaging"), false)) {
+			ConnectionInputs.q(context, dqq);
+			if (ValueHelpers.ak(dqq.lt("enablepaging"), false)) {
 				dqv = new PageMark();
 			}
 		}
 
 		/// <summary>Gives kept rows again.</summary>
-		public static void q(rDD context, rhf settings, CachedRows rows) {
-			foreach (rhf row in rows.Rows) {
+		public static void q(OperationContext context, ScriptItem settings, CachedRows rows) {
+			foreach (ScriptItem row in rows.Rows) {
 				context.lW("*");
 				row.CopyTo(context.lj(), false);
 				context.lN();
@@ -252,19 +252,19 @@ namespace ixmerio {
 		}
 
 		/// <summary>Reads the table's element path from its info ("xpath") as the repeated element.</summary>
-		public static void n(rhf settings, TableInfo table) {
+		public static void n(ScriptItem settings, TableInfo table) {
 			string xpath = table.GetExtraInfo("xpath");
-			if (!LE.rW(xpath)) {
+			if (!ValueHelpers.rW(xpath)) {
 				settings.ul("repeatelement", xpath);
 			}
 		}
 
 		/// <summary>The repeated element of a table path (with a child table's path below it); gives the parent path.</summary>
-		public static string R(rhf settings, string xpath, string parent, string child, string dataModel) {
-			if (LE.rW(xpath)) {
+		public static string R(ScriptItem settings, string xpath, string parent, string child, string dataModel) {
+			if (ValueHelpers.rW(xpath)) {
 				return xpath;
 			}
-			settings.ul("repeatelement", LE.rW(child) ? xpath : xpath.TrimEnd('/') + "/" + child.Replace('.', '/'));
+			settings.ul("repeatelement", ValueHelpers.rW(child) ? xpath : xpath.TrimEnd('/') + "/" + child.Replace('.', '/'));
 			return xpath;
 		}
 
@@ -273,69 +273,69 @@ namespace ixmerio {
 			v.kY(pending, dqq, (IRowReceiver)this);
 		}
 
-		public void G(rDD context, ta columns, rhf settings, IRowReceiver handler) {
-			Read(context, columns, settings, handler, new nV().c(Post(settings), LE.ax(settings.lt("method"), "POST")));
+		public void G(OperationContext context, ColumnTable columns, ScriptItem settings, IRowReceiver handler) {
+			Read(context, columns, settings, handler, new PostSender().c(Post(settings), ValueHelpers.ax(settings.lt("method"), "POST")));
 		}
 
-		protected void o(rDD context, ta columns, rhf settings, IRowReceiver handler, bool pushRowsNext) {
+		protected void o(OperationContext context, ColumnTable columns, ScriptItem settings, IRowReceiver handler, bool pushRowsNext) {
 			G(context, columns, settings, handler);
 		}
 
 		/// <summary>Reads with the script's output items as the columns (their "columnname" or "info:name").</summary>
-		protected void o(rDD context, rhf[] outputs, rhf settings, IRowReceiver handler, bool pushRowsNext) {
+		protected void o(OperationContext context, ScriptItem[] outputs, ScriptItem settings, IRowReceiver handler, bool pushRowsNext) {
 			List<ColumnInfo> columns = new List<ColumnInfo>();
-			foreach (rhf output in outputs) {
+			foreach (ScriptItem output in outputs) {
 				string xpath = output.lt("other:xPath");
 				columns.Add(new ColumnInfo(0, null, null, null, null, output.lt("columnname") ?? output.lt("info:name"), null, (int)System.Data.DbType.String, 0, 0, 0, 0, false, false, false, true, false, false, false, null, null, xpath == null ? null : new List<string> { "other:xPath", xpath }));
 			}
-			G(context, new ta(columns.ToArray()), settings, handler);
+			G(context, new ColumnTable(columns.ToArray()), settings, handler);
 		}
 
 		/// <summary>Reads with the dotted columns ("a.b") as columns at their element paths ("a/b").</summary>
-		protected void J(rDD context, rCV<string> dotted, ta columns, rhf settings, IRowReceiver handler, bool pushRowsNext) {
+		protected void J(OperationContext context, TypedList<string> dotted, ColumnTable columns, ScriptItem settings, IRowReceiver handler, bool pushRowsNext) {
 			List<ColumnInfo> all = new List<ColumnInfo>(columns.Columns);
 			foreach (string name in dotted) {
 				all.Add(new ColumnInfo(0, null, null, null, null, name, null, (int)System.Data.DbType.String, 0, 0, 0, 0, false, false, false, true, false, false, false, null, null, new List<string> { "other:xPath", name.Replace('.', '/') }));
 			}
-			G(context, new ta(all.ToArray()), settings, handler);
+			G(context, new ColumnTable(all.ToArray()), settings, handler);
 		}
 
-		private static nG Post(rhf settings) {
-			rn request = new rn(settings);
+		private static PostRequest Post(ScriptItem settings) {
+			RequestSettings request = new RequestSettings(settings);
 			request.fD(settings.lt("uri"));
 			request.Mf(settings.lt("contenttype"));
-			nG post = new nG(request);
+			PostRequest post = new PostRequest(request);
 			post.G(settings.lt("data") ?? "");
 			return post;
 		}
 
-		internal static void Read(rDD context, ta columns, rhf settings, IRowReceiver handler, string answer) {
-			XmlDocument document = Yst.Load(answer);
+		internal static void Read(OperationContext context, ColumnTable columns, ScriptItem settings, IRowReceiver handler, string answer) {
+			XmlDocument document = XmlPathReader.Load(answer);
 			string error = null;
-			foreach (string errorPath in LE.ax(settings.lt("errormsgxpath"), "").Split('|')) {
-				if (error == null && !LE.rW(errorPath) && Yst.Select(document, errorPath).Count > 0) {
-					error = Yst.Select(document, errorPath)[0].InnerText;
+			foreach (string errorPath in ValueHelpers.ax(settings.lt("errormsgxpath"), "").Split('|')) {
+				if (error == null && !ValueHelpers.rW(errorPath) && XmlPathReader.Select(document, errorPath).Count > 0) {
+					error = XmlPathReader.Select(document, errorPath)[0].InnerText;
 				}
 			}
 			string codePath = settings.lt("resultcodexpath");
-			if (!LE.rW(codePath) && Yst.Select(document, codePath).Count > 0) {
-				string code = Yst.Select(document, codePath)[0].InnerText;
-				if (!LE.ai(code, LE.ax(settings.lt("resultsuccesscode"), code))) {
+			if (!ValueHelpers.rW(codePath) && XmlPathReader.Select(document, codePath).Count > 0) {
+				string code = XmlPathReader.Select(document, codePath)[0].InnerText;
+				if (!ValueHelpers.ai(code, ValueHelpers.ax(settings.lt("resultsuccesscode"), code))) {
 					throw new ws(code, error ?? code);
 				}
 				error = null;
 			}
-			bool pushWithoutSub = LE.ak(settings.lt("pushrowifmissingsubrepeat"), true);
+			bool pushWithoutSub = ValueHelpers.ak(settings.lt("pushrowifmissingsubrepeat"), true);
 			List<string> subPaths = settings.Values("subrepeatelement");
 			foreach (string path in settings.Values("repeatelement")) {
-				if (LE.rW(path)) {
+				if (ValueHelpers.rW(path)) {
 					continue;
 				}
-				foreach (XmlElement node in Yst.Select(document, path)) {
+				foreach (XmlElement node in XmlPathReader.Select(document, path)) {
 					List<XmlElement> subs = new List<XmlElement>();
 					foreach (string subPath in subPaths) {
-						if (!LE.rW(subPath) && subPath.StartsWith(path.TrimEnd('/') + "/", StringComparison.OrdinalIgnoreCase)) {
-							subs.AddRange(Yst.Select(node, subPath.Substring(path.TrimEnd('/').Length + 1)));
+						if (!ValueHelpers.rW(subPath) && subPath.StartsWith(path.TrimEnd('/') + "/", StringComparison.OrdinalIgnoreCase)) {
+							subs.AddRange(XmlPathReader.Select(node, subPath.Substring(path.TrimEnd('/').Length + 1)));
 						}
 					}
 					if (subs.Count == 0) {
@@ -351,8 +351,8 @@ namespace ixmerio {
 			}
 		}
 
-		private static rhf Row(XmlElement node, string path, List<XmlElement> subs, XmlElement keep, string error) {
-			rhf row = new rhf();
+		private static ScriptItem Row(XmlElement node, string path, List<XmlElement> subs, XmlElement keep, string error) {
+			ScriptItem row = new ScriptItem();
 			if (!HasElements(node)) {
 				row.ul(Key(path), node.InnerText);
 			}
@@ -363,9 +363,9 @@ namespace ixmerio {
 			return row;
 		}
 
-		private static void Give(rDD context, ta columns, IRowReceiver handler, rhf row) {
+		private static void Give(OperationContext context, ColumnTable columns, IRowReceiver handler, ScriptItem row) {
 			for (int i = 0; i < columns.q(); i++) {
-				string value = row.lt(Key(LE.ax(columns.Wj(i, "other:xPath"), columns.h(i))));
+				string value = row.lt(Key(ValueHelpers.ax(columns.Wj(i, "other:xPath"), columns.h(i))));
 				if (value != null) {
 					row.ul(columns.h(i), value);
 				}
@@ -389,7 +389,7 @@ namespace ixmerio {
 			return false;
 		}
 
-		private static void Flatten(XmlElement node, string prefix, rhf row, List<XmlElement> skip, XmlElement keep) {
+		private static void Flatten(XmlElement node, string prefix, ScriptItem row, List<XmlElement> skip, XmlElement keep) {
 			Dictionary<string, int> seen = new Dictionary<string, int>();
 			foreach (XmlNode child in node.ChildNodes) {
 				XmlElement element = child as XmlElement;
@@ -414,14 +414,14 @@ namespace ixmerio {
 	/// The address and error settings of the generic XML read: a table's own address, and whether errors go into
 	/// the result as rows.
 	/// </summary>
-	internal static class YDL {
+	internal static class XmlReadSettings {
 		/// <summary>Whether a table's own address is looked up: when no address is given.</summary>
 		public static bool J(string uri) {
-			return LE.rW(uri);
+			return ValueHelpers.rW(uri);
 		}
 
 		/// <summary>A table's own address (its info "uri"), or null.</summary>
-		public static string F(rDD context, string table) {
+		public static string F(OperationContext context, string table) {
 			try {
 				return StatementHelpers.h(context, table, true).GetExtraInfo("uri");
 			} catch (ws) {
@@ -430,13 +430,13 @@ namespace ixmerio {
 		}
 
 		/// <summary>The connection's settings for the read's requests: its Timeout.</summary>
-		public static void F(rDD context, rhf settings, IDataConnection connection) {
+		public static void F(OperationContext context, ScriptItem settings, IDataConnection connection) {
 			StatementHelpers.q(settings, connection);
 		}
 
 		/// <summary>Whether errors go into the result as rows: the "pusherrorsinresultset" setting.</summary>
-		public static bool n(rDD context, rhf settings, object query, object connection) {
-			return LE.ak(settings.lt("pusherrorsinresultset"), false);
+		public static bool n(OperationContext context, ScriptItem settings, object query, object connection) {
+			return ValueHelpers.ak(settings.lt("pusherrorsinresultset"), false);
 		}
 	}
 }

@@ -108,62 +108,62 @@ namespace ixmerio
 		/// Each key is tested in turn and the first match wins; an unrecognised key returns null.
 		/// </summary>
 		public static string GetInfo(string key) {
-			if (LE.ai("Product", key)) {
+			if (ValueHelpers.ai("Product", key)) {
 				return ProductName;
 			}
-			if (LE.ai("Edition", key)) {
+			if (ValueHelpers.ai("Edition", key)) {
 				return Edition;
 			}
-			if (LE.ai("Version", key)) {
+			if (ValueHelpers.ai("Version", key)) {
 				// This literal duplicates Version and must be kept equal to it.
 				return "22.0.8257.0";
 			}
-			if (LE.ai("Datasource", key)) {
+			if (ValueHelpers.ai("Datasource", key)) {
 				return DataSourceName;
 			}
-			if (LE.ai("NodeId", key)) {
+			if (ValueHelpers.ai("NodeId", key)) {
 				return rqm.T();
 			}
-			if (LE.ai("HelpURL", key)) {
+			if (ValueHelpers.ai("HelpURL", key)) {
 				return "https://docs.vendor.example/help/CWH/ado/default.htm";
 			}
-			if (LE.ai("SKU", key)) {
+			if (ValueHelpers.ai("SKU", key)) {
 				return "CWH";
 			}
-			if (LE.ai("Lang", key)) {
+			if (ValueHelpers.ai("Lang", key)) {
 				return "en";
 			}
-			if (LE.ai("License", key)) {
+			if (ValueHelpers.ai("License", key)) {
 				return wIr.I();
 			}
-			if (LE.ai("Location", key)) {
+			if (ValueHelpers.ai("Location", key)) {
 				return System.Reflection.Assembly.GetExecutingAssembly().Location;
 			}
-			if (LE.ai("Environment", key)) {
+			if (ValueHelpers.ai("Environment", key)) {
 				return System.Environment.Version.ToString();
 			}
-			if (LE.ai("DataSyncVersion", key)) {
+			if (ValueHelpers.ai("DataSyncVersion", key)) {
 				return "Starter";
 			}
-			if (LE.ai("DataSyncCategory", key)) {
+			if (ValueHelpers.ai("DataSyncCategory", key)) {
 				return "Source";
 			}
-			if (LE.ai("AppCfg", key)) {
+			if (ValueHelpers.ai("AppCfg", key)) {
 				return "";
 			}
-			if (LE.ai("DefaultLocation", key)) {
+			if (ValueHelpers.ai("DefaultLocation", key)) {
 				return GetDefaultLocation();
 			}
-			if (LE.ai("RealDB", key)) {
+			if (ValueHelpers.ai("RealDB", key)) {
 				return "false";
 			}
-			if (LE.ai("MarketingCategory", key)) {
+			if (ValueHelpers.ai("MarketingCategory", key)) {
 				return "ecommerce";
 			}
-			if (LE.ai("WhiteLabel", key)) {
+			if (ValueHelpers.ai("WhiteLabel", key)) {
 				return "false";
 			}
-			if (LE.ai("SNO", key)) {
+			if (ValueHelpers.ai("SNO", key)) {
 				// Any exception while reading this value is swallowed and reported as null.
 				try {
 					return wIr.q((bool[])null, (bool[])null, (int[])null);

@@ -189,7 +189,7 @@ namespace ixmerio
         /// </summary>
         public string[] GetScriptNames()
         {
-            rmO enumerator = this.scripts.J();
+            SnapshotWalker enumerator = this.scripts.J();
             // The array is sized from the count up front. The loop fills one slot per enumerated
             // key.
             string[] names = new string[this.scripts.R()];

@@ -4,10 +4,10 @@ namespace ixmerio {
     /// Picks the live or sandbox endpoint and requires LoginId and TransactionKey. The endpoint is
     /// live unless usesandbox reads true.
     /// </summary>
-    public static void q(ixmerio.rDD context, ixmerio.rhf settings) {
+    public static void q(ixmerio.OperationContext context, ixmerio.ScriptItem settings) {
       EvdeFen.Sql.IDataConnection connection = (EvdeFen.Sql.IDataConnection)(context.lu("connection"));
       ixmerio.StatementHelpers.q(settings, connection);
-      bool isLive = !ixmerio.LE.ak(connection.GetConnectionProperty("usesandbox"), false);
+      bool isLive = !ixmerio.ValueHelpers.ak(connection.GetConnectionProperty("usesandbox"), false);
       if (isLive) {
         settings.ul("uri", "https://api.authorize.net/xml/v1/request.api");
       }
@@ -16,7 +16,7 @@ namespace ixmerio {
       }
 
       // A missing or empty value throws code 500 naming the property; nothing is stored for it.
-      bool missing = ixmerio.LE.rW(connection.GetConnectionProperty("loginid"));
+      bool missing = ixmerio.ValueHelpers.rW(connection.GetConnectionProperty("loginid"));
       object[] args;
       if (!missing) {
         settings.ul("loginid", connection.GetConnectionProperty("loginid"));
@@ -29,7 +29,7 @@ namespace ixmerio {
         throw ixmerio.OperationErrors.c(code, message, args);
       }
 
-      missing = ixmerio.LE.rW(connection.GetConnectionProperty("transactionkey"));
+      missing = ixmerio.ValueHelpers.rW(connection.GetConnectionProperty("transactionkey"));
       if (!missing) {
         settings.ul("transactionkey", connection.GetConnectionProperty("transactionkey"));
       }

@@ -1,21 +1,21 @@
 using System;
 
 namespace ixmerio {
-    internal class Ysn : YsO, IScriptOperation, IRowReceiver {
-        private ta columnTable;
+    internal class XmlGetOperation : XmlRequestReader, IScriptOperation, IRowReceiver {
+        private ColumnTable columnTable;
         private bool affectedRowsReported = false;
-        internal rhf[] d = null;
+        internal ScriptItem[] d = null;
 
         public string Hr() {
             return "";
         }
 
-        public void Hk(rDD context) {
+        public void Hk(OperationContext context) {
             base.q(context);
             // The flag read here is true when BackwardsCompatibilityMode is on, so the double
             // negation sends compatible mode to F and every other mode to c. The default when the
             // property is absent is false, which selects c.
-            bool notCompatible = !LE.ak(dqq.lt("BackwardsCompatibilityMode"), false);
+            bool notCompatible = !ValueHelpers.ak(dqq.lt("BackwardsCompatibilityMode"), false);
             if(!notCompatible) {
                 F(context);
             } else {
@@ -23,14 +23,14 @@ namespace ixmerio {
             }
         }
 
-        public void F(rDD context) {
+        public void F(OperationContext context) {
             string iteratorId = "XML-" + StatementHelpers.Xk(context, dqq);
             dqq.ul("iteratorid", iteratorId);
             // Paging is on by default only for statements that are neither SELECT, SELECT INTO nor
             // a stored procedure. An explicit "enablepaging" input overrides this default either
             // way.
             bool defaultPaging = dqs != null && dqs.GetStatementType() != EvdeFen.Sql.StatementType.SELECT && dqs.GetStatementType() != EvdeFen.Sql.StatementType.SELECTINTO && !dqs.IsStoredProcedure();
-            dqu = LE.ak(dqq.lt("enablepaging"), defaultPaging);
+            dqu = ValueHelpers.ak(dqq.lt("enablepaging"), defaultPaging);
             HandleStateStore stateStore = (HandleStateStore)context.lu("statestore");
             // The iterator id is built from the context and the inputs, so repeated calls with the
             // same inputs find the same cached state.
@@ -43,16 +43,16 @@ namespace ixmerio {
             // Cached state is reused only when paging is off. With paging on, the query always
             // runs again from the start.
             if(base.d != null && !dqu) {
-                // When Si() is true the cached result is replayed through YsO.q. Otherwise SH() is
+                // When Si() is true the cached result is replayed through XmlRequestReader.q. Otherwise SH() is
                 // called on it and nothing is pushed here.
                 if(base.d.Si()) {
-                    YsO.q(v, dqq, base.d);
+                    XmlRequestReader.q(v, dqq, base.d);
                 } else {
                     base.d.SH();
                 }
             } else {
                 dqq.ul("usevectoritems", "TRUE");
-                dqq.ul("getallrepeatelementtags", LE.ax(dqq.lt("getallrepeatelementtags"), "FALSE"));
+                dqq.ul("getallrepeatelementtags", ValueHelpers.ax(dqq.lt("getallrepeatelementtags"), "FALSE"));
                 if(dqu) {
                     dqq.ul("pushrowsnext", "FALSE");
                 } else {
@@ -61,9 +61,9 @@ namespace ixmerio {
                 // A semicolon-separated "xpath" becomes one indexed "repeatelement" entry per
                 // path, and only when no repeat element was given. For example, "/a/b;/a/c" yields
                 // index 0 "/a/b" and index 1 "/a/c".
-                if(dqq.lj("repeatelement") == 0 && !LE.rW(dqq.lt("xpath"))) {
+                if(dqq.lj("repeatelement") == 0 && !ValueHelpers.rW(dqq.lt("xpath"))) {
                     int index = 0;
-                    foreach(string repeatElement in LE.EN(dqq.lt("xpath"), true, ";")) {
+                    foreach(string repeatElement in ValueHelpers.EN(dqq.lt("xpath"), true, ";")) {
                         dqq.kX("repeatelement", repeatElement, index);
                         index += 1;
                     }
@@ -83,25 +83,25 @@ namespace ixmerio {
                     // The suffix is appended before the emptiness test below, so that test sees
                     // the suffixed name.
                     scriptName += ".mirorel";
-                    if(!LE.rW(scriptName)) {
-                        rhf[] infoItems;
-                        rCX outputs;
+                    if(!ValueHelpers.rW(scriptName)) {
+                        ScriptItem[] infoItems;
+                        ObjectList outputs;
                         int outputIndex;
                         dqq.ul("@info", "");
                         infoItems = v.kb(scriptName, dqq, null);
-                        outputs = new rCX();
+                        outputs = new ObjectList();
                         // Only script info items whose "info:type" is exactly "output" become
                         // columns. Items without a type are skipped.
-                        foreach(rhf infoItem in infoItems) {
+                        foreach(ScriptItem infoItem in infoItems) {
                             if(infoItem.lt("info:type") != null && infoItem.lt("info:type").Equals("output")) {
                                 outputs.Add(infoItem);
                             }
                         }
                         // d must be filled before AddAggregateColumns runs, because that method
                         // falls back to d when columnTable is null.
-                        d = new rhf[outputs.P()];
+                        d = new ScriptItem[outputs.P()];
                         for(outputIndex = 0; outputIndex < outputs.P(); outputIndex++) {
-                            d[outputIndex] = (rhf)outputs.s(outputIndex);
+                            d[outputIndex] = (ScriptItem)outputs.s(outputIndex);
                         }
                         AddAggregateColumns(dqq);
                     } else {
@@ -118,17 +118,17 @@ namespace ixmerio {
                     statement = dqs.GetStatement();
                     table = statement.GetTable();
                     tableName = table.GetName();
-                    // A table-specific URI is looked up only when YDL.J accepts the current "uri".
+                    // A table-specific URI is looked up only when XmlReadSettings.J accepts the current "uri".
                     // An empty lookup result leaves the input unchanged.
-                    if(YDL.J(dqq.lt("uri"))) {
-                        uri = YDL.F(v, tableName);
-                        if(!LE.rW(uri)) {
+                    if(XmlReadSettings.J(dqq.lt("uri"))) {
+                        uri = XmlReadSettings.F(v, tableName);
+                        if(!ValueHelpers.rW(uri)) {
                             dqq.ul("uri", uri);
                         }
                     }
 
                     columns = StatementHelpers.s((EvdeFen.Sql.IDataConnection)dqr, table.GetCatalog(), table.GetSchema(), table.GetName());
-                    columnTable = new ta(columns);
+                    columnTable = new ColumnTable(columns);
                     // Aggregate columns are registered only after columnTable is built. Otherwise
                     // the method would read d instead.
                     AddAggregateColumns(dqq);
@@ -153,7 +153,7 @@ namespace ixmerio {
         /// "aggregate" into the split-aggregate inputs. Columns come from columnTable when set,
         /// else from d, so one of them must be non-null.
         /// </summary>
-        private void AddAggregateColumns(rhf item) {
+        private void AddAggregateColumns(ScriptItem item) {
             int columnCount = 0;
             int columnIndex;
             string valueFormat;
@@ -168,16 +168,16 @@ namespace ixmerio {
             for(columnIndex = 0; columnIndex < columnCount; columnIndex++) {
                 valueFormat = "";
                 if(columnTable != null) {
-                    valueFormat = LE.ax(columnTable.Wj(columnIndex, "other:valueformat"), "");
+                    valueFormat = ValueHelpers.ax(columnTable.Wj(columnIndex, "other:valueformat"), "");
                 } else {
-                    valueFormat = LE.ax(d[columnIndex].lt("other:valueformat"), "");
+                    valueFormat = ValueHelpers.ax(d[columnIndex].lt("other:valueformat"), "");
                 }
 
                 // The format comparison ignores case. Columns with no format use the empty string
                 // and are skipped.
                 if(valueFormat.ToLower().Equals("aggregate")) {
                     // Both the XPath and the name are lower-cased before being stored.
-                    xPath = columnTable != null ? LE.ax(columnTable.Wj(columnIndex, "other:xPath"), "").ToLower() : LE.ax(d[columnIndex].lt("other:xPath"), "").ToLower();
+                    xPath = columnTable != null ? ValueHelpers.ax(columnTable.Wj(columnIndex, "other:xPath"), "").ToLower() : ValueHelpers.ax(d[columnIndex].lt("other:xPath"), "").ToLower();
                     columnName = "";
                     if(columnTable != null) {
                         columnName = columnTable.h(columnIndex);
@@ -202,11 +202,11 @@ namespace ixmerio {
         /// This path mirrors F but also resolves the data model and flattening XPaths from the
         /// table name, and resumes a pending cached result.
         /// </summary>
-        public void c(rDD context) {
+        public void c(OperationContext context) {
             string iteratorId = "XML-" + StatementHelpers.Xk(context, dqq);
             dqq.ul("iteratorid", iteratorId);
             bool defaultPaging = dqs != null && dqs.GetStatementType() != EvdeFen.Sql.StatementType.SELECT && dqs.GetStatementType() != EvdeFen.Sql.StatementType.SELECTINTO && !dqs.IsStoredProcedure();
-            dqu = LE.ak(dqq.lt("enablepaging"), defaultPaging);
+            dqu = ValueHelpers.ak(dqq.lt("enablepaging"), defaultPaging);
             HandleStateStore stateStore = (HandleStateStore)context.lu("statestore");
             XmlIteratorState state = (XmlIteratorState)stateStore.Ol(iteratorId);
             if(state != null) {
@@ -216,7 +216,7 @@ namespace ixmerio {
             }
             if(base.d != null && !dqu) {
                 if(base.d.Si()) {
-                    YsO.q(v, dqq, base.d);
+                    XmlRequestReader.q(v, dqq, base.d);
                 } else {
                     base.d.SH();
                     // A pending result saved with the cached state is handed back to the base so
@@ -232,8 +232,8 @@ namespace ixmerio {
                 } else {
                     dqq.ul("pushrowsnext", "TRUE");
                     // Errors are pushed into the result set only in non-paging mode, and only when
-                    // YDL.n says so.
-                    bool pushErrors = YDL.n(v, dqq, l, S);
+                    // XmlReadSettings.n says so.
+                    bool pushErrors = XmlReadSettings.n(v, dqq, l, S);
                     if(pushErrors) {
                         dqq.ul("pusherrorsinresultset", "TRUE");
                     }
@@ -246,9 +246,9 @@ namespace ixmerio {
                 if(dqs.IsStoredProcedure()) {
                     // Here the repeat elements are split only for stored procedures. Tables get
                     // their XPaths from the flattening logic below.
-                    if(dqq.lj("repeatelement") == 0 && !LE.rW(dqq.lt("xpath"))) {
+                    if(dqq.lj("repeatelement") == 0 && !ValueHelpers.rW(dqq.lt("xpath"))) {
                         int index = 0;
-                        foreach(string repeatElement in LE.EN(dqq.lt("xpath"), true, ";")) {
+                        foreach(string repeatElement in ValueHelpers.EN(dqq.lt("xpath"), true, ";")) {
                             dqq.kX("repeatelement", repeatElement, index);
                             index += 1;
                         }
@@ -262,21 +262,21 @@ namespace ixmerio {
                     }
 
                     scriptName += ".mirorel";
-                    if(!LE.rW(scriptName)) {
-                        rhf[] infoItems;
-                        rCX outputs;
+                    if(!ValueHelpers.rW(scriptName)) {
+                        ScriptItem[] infoItems;
+                        ObjectList outputs;
                         int outputIndex;
                         dqq.ul("@info", "");
                         infoItems = v.kb(scriptName, dqq, null);
-                        outputs = new rCX();
-                        foreach(rhf infoItem in infoItems) {
+                        outputs = new ObjectList();
+                        foreach(ScriptItem infoItem in infoItems) {
                             if(infoItem.lt("info:type") != null && infoItem.lt("info:type").Equals("output")) {
                                 outputs.Add(infoItem);
                             }
                         }
-                        d = new rhf[outputs.P()];
+                        d = new ScriptItem[outputs.P()];
                         for(outputIndex = 0; outputIndex < outputs.P(); outputIndex++) {
-                            d[outputIndex] = (rhf)outputs.s(outputIndex);
+                            d[outputIndex] = (ScriptItem)outputs.s(outputIndex);
                         }
                         AddAggregateColumns(dqq);
                     } else {
@@ -287,14 +287,14 @@ namespace ixmerio {
                     string dataModel;
                     bool isRelational = false;
                     // A "datamodel" input takes precedence over the connection's DataModel. Either
-                    // falls back to YsO.M, and only a match with YsO.a selects the relational
+                    // falls back to XmlRequestReader.M, and only a match with XmlRequestReader.a selects the relational
                     // branch.
-                    if(!LE.rW(dqq.lt("datamodel"))) {
-                        dataModel = LE.ax(dqq.lt("datamodel"), YsO.M);
-                        isRelational = dataModel.ToUpper().Equals(YsO.a);
+                    if(!ValueHelpers.rW(dqq.lt("datamodel"))) {
+                        dataModel = ValueHelpers.ax(dqq.lt("datamodel"), XmlRequestReader.M);
+                        isRelational = dataModel.ToUpper().Equals(XmlRequestReader.a);
                     } else {
-                        dataModel = LE.ax(dqr.GetConnectionProperty("DataModel"), YsO.M);
-                        isRelational = dataModel.ToUpper().Equals(YsO.a);
+                        dataModel = ValueHelpers.ax(dqr.GetConnectionProperty("DataModel"), XmlRequestReader.M);
+                        isRelational = dataModel.ToUpper().Equals(XmlRequestReader.a);
                     }
 
                     EvdeFen.Sql.SqlStatement statement = dqs.GetStatement();
@@ -303,7 +303,7 @@ namespace ixmerio {
                     // The XMLTABLE format wins over the data model and uses the table info
                     // directly. Errors other than ws are wrapped in WrappedException; ws passes through
                     // unchanged.
-                    if(LE.ax(dqq.lt("xmlformat"), "XML").ToUpper().Equals("XMLTABLE")) {
+                    if(ValueHelpers.ax(dqq.lt("xmlformat"), "XML").ToUpper().Equals("XMLTABLE")) {
                         EvdeFen.Sql.TableInfo tableInfo;
                         try {
                             tableInfo = StatementHelpers.h(context, table.GetName(), true);
@@ -313,7 +313,7 @@ namespace ixmerio {
                             throw new WrappedException(ex);
                         }
 
-                        YsO.n(dqq, tableInfo);
+                        XmlRequestReader.n(dqq, tableInfo);
                     } else if(isRelational) {
                         string parentName = "";
                         string leafName = "";
@@ -339,12 +339,12 @@ namespace ixmerio {
                         try {
                             // A lookup failure is ignored here, so an unknown table falls through
                             // to the XPath fallbacks below.
-                            EvdeFen.Sql.TableInfo tableInfo = StatementHelpers.h(context, !LE.rW(leafName) ? leafName : table.GetName(), true);
+                            EvdeFen.Sql.TableInfo tableInfo = StatementHelpers.h(context, !ValueHelpers.rW(leafName) ? leafName : table.GetName(), true);
                             tableXPath = tableInfo.GetExtraInfo("xpath");
                             parentTablePath = tableInfo.GetExtraInfo("parenttablepath");
                             // When the table's own XPath already ends with the leaf, the name is
                             // treated as a single table and the parent split is dropped.
-                            if(tableXPath != null && !LE.rW(leafName) && tableXPath.EndsWith(leafName)) {
+                            if(tableXPath != null && !ValueHelpers.rW(leafName) && tableXPath.EndsWith(leafName)) {
                                 parentName = "";
                                 childPath = "";
                             }
@@ -354,35 +354,35 @@ namespace ixmerio {
                         // A parent table is resolved only when the name was split and the table
                         // had no XPath of its own. The resolution order is the parent's XPath,
                         // then the "xpath" input, then an error.
-                        if(!LE.rW(parentName) && LE.rW(tableXPath)) {
+                        if(!ValueHelpers.rW(parentName) && ValueHelpers.rW(tableXPath)) {
                             try {
                                 EvdeFen.Sql.TableInfo tableInfo = StatementHelpers.h(context, parentName, false);
                                 tableXPath = tableInfo.GetExtraInfo("xpath");
                             } catch(Exception) {
                             }
 
-                            if(LE.rW(tableXPath)) {
+                            if(ValueHelpers.rW(tableXPath)) {
                                 tableXPath = dqq.lt("xpath");
                             }
 
-                            if(LE.rW(tableXPath)) {
+                            if(ValueHelpers.rW(tableXPath)) {
                                 throw new ws("XMLGet", "Vertically flattening tables defined in RSD files is not permitted.  A XPath must be specified to vertically flatten this table.");
                             }
 
-                            string parentPath = YsO.R(dqq, tableXPath, parentName, childPath, dataModel);
+                            string parentPath = XmlRequestReader.R(dqq, tableXPath, parentName, childPath, dataModel);
                             // The middle segment is appended to the computed parent path. For
                             // example, "a.b.c" gives the parent path plus ".b".
-                            dqq.ul("parenttablepath", LE.rW(middleName) ? parentPath : parentPath + "." + middleName);
+                            dqq.ul("parenttablepath", ValueHelpers.rW(middleName) ? parentPath : parentPath + "." + middleName);
                         } else {
-                            if(LE.rW(tableXPath)) {
+                            if(ValueHelpers.rW(tableXPath)) {
                                 tableXPath = dqq.lt("xpath");
                             }
 
-                            if(!LE.rW(parentTablePath)) {
+                            if(!ValueHelpers.rW(parentTablePath)) {
                                 dqq.ul("parenttablepath", parentTablePath);
                             }
 
-                            YsO.R(dqq, tableXPath, parentName, childPath, dataModel);
+                            XmlRequestReader.R(dqq, tableXPath, parentName, childPath, dataModel);
                         }
                     } else {
                         string leafName = "";
@@ -399,34 +399,34 @@ namespace ixmerio {
                         bool foundTable = false;
                         string tableXPath = null;
                         try {
-                            EvdeFen.Sql.TableInfo tableInfo = StatementHelpers.h(context, !LE.rW(leafName) ? leafName : table.GetName(), false);
+                            EvdeFen.Sql.TableInfo tableInfo = StatementHelpers.h(context, !ValueHelpers.rW(leafName) ? leafName : table.GetName(), false);
                             tableXPath = tableInfo.GetExtraInfo("xpath");
                             foundTable = true;
                         } catch(Exception) {
                         }
 
-                        if(LE.rW(tableXPath)) {
+                        if(ValueHelpers.rW(tableXPath)) {
                             tableXPath = dqq.lt("xpath");
                         }
 
                         // The checks below apply only to dotted names. For an undotted name, R is
                         // called even when the XPath is empty.
-                        if(!LE.rW(leafName)) {
-                            if(!foundTable && LE.rW(tableXPath)) {
+                        if(!ValueHelpers.rW(leafName)) {
+                            if(!foundTable && ValueHelpers.rW(tableXPath)) {
                                 throw new ws("XMLGet", "Invalid vertical table specified for the provided XPaths.  The vertical table must start with the last element in the XPath.");
                             }
 
-                            if(LE.rW(tableXPath)) {
+                            if(ValueHelpers.rW(tableXPath)) {
                                 throw new ws("XMLGet", "Vertically flattening tables defined in RSD files is not permitted.  A XPath must be specified to vertically flatten this table.");
                             }
                         }
 
-                        YsO.R(dqq, tableXPath, leafName, childPath, dataModel);
+                        XmlRequestReader.R(dqq, tableXPath, leafName, childPath, dataModel);
                     }
 
                     // Only SELECT lists are scanned. Columns whose names contain a dot after the
                     // first character are passed on for nested-column handling.
-                    rCV<string> dottedColumns = new rCV<string>();
+                    TypedList<string> dottedColumns = new TypedList<string>();
                     if(dqs.GetStatementType() == EvdeFen.Sql.StatementType.SELECT) {
                         EvdeFen.Sql.SqlSelectStatement select = (EvdeFen.Sql.SqlSelectStatement)dqs.GetSelect();
                         EvdeFen.Sql.SqlCollection<EvdeFen.Sql.SqlColumn> selectColumns = select.GetColumns();
@@ -438,7 +438,7 @@ namespace ixmerio {
                     }
 
                     EvdeFen.Sql.ColumnInfo[] columns = StatementHelpers.s((EvdeFen.Sql.IDataConnection)dqr, table.GetCatalog(), table.GetSchema(), table.GetName());
-                    columnTable = new ta(columns);
+                    columnTable = new ColumnTable(columns);
                     bool isWrite = dqs.GetStatementType() == EvdeFen.Sql.StatementType.INSERT || dqs.GetStatementType() == EvdeFen.Sql.StatementType.UPDATE || dqs.GetStatementType() == EvdeFen.Sql.StatementType.UPSERT || dqs.GetStatementType() == EvdeFen.Sql.StatementType.DELETE;
                     affectedRowsReported = !isWrite;
                     this.J(v, dottedColumns, columnTable, dqq, this, !dqu);
@@ -455,9 +455,9 @@ namespace ixmerio {
         /// Each pushed row passes through here. With paging on, rows are filtered through dqv. The
         /// first row of a write also supplies the affected-rows count.
         /// </summary>
-        public void Hf(rhf item) {
+        public void Hf(ScriptItem item) {
             string affectedRows;
-            rhf row;
+            ScriptItem row;
             if(dqu) {
                 if(dqv != null) {
                     if(dqv.M(item)) {
@@ -470,7 +470,7 @@ namespace ixmerio {
             // already carried "@affectedrows".
             if(!affectedRowsReported) {
                 affectedRows = item.lt("@affectedrows");
-                if(LE.rW(affectedRows)) {
+                if(ValueHelpers.rW(affectedRows)) {
                     // The count is added to a fresh row copied from the item, and that row is
                     // copied back afterwards. This keeps the item's own attributes and its lC()
                     // state.
@@ -479,10 +479,10 @@ namespace ixmerio {
                         row.ld(true);
                     }
 
-                    LE.JT(item, row, false);
+                    ValueHelpers.JT(item, row, false);
                     v.Yj("@affectedrows", "1");
                     v.lN();
-                    LE.JT(row, v.lj(), false);
+                    ValueHelpers.JT(row, v.lj(), false);
                 }
 
                 affectedRowsReported = true;
@@ -508,80 +508,80 @@ namespace ixmerio {
         public PushedRows Q = null;
     }
 
-    internal class YsY {
+    internal class ConnectionInputs {
         /// <summary>
         /// Connection properties are copied into the query inputs only where the input is blank and
         /// the property is set. A value already given on the item always wins.
         /// </summary>
-        public static void q(rDD context, rhf item) {
+        public static void q(OperationContext context, ScriptItem item) {
             EvdeFen.Sql.IDataConnection connection = (EvdeFen.Sql.IDataConnection)context.lu("connection");
             StatementHelpers.q(item, connection);
-            if(!LE.rW(connection.GetConnectionProperty("_userconnection"))) {
+            if(!ValueHelpers.rW(connection.GetConnectionProperty("_userconnection"))) {
                 item.ul("connectionid", connection.GetConnectionProperty("_userconnection"));
             }
 
-            if(!LE.rW(item.lt("filelocation")) || LE.rW(connection.GetConnectionProperty("Location"))) {
+            if(!ValueHelpers.rW(item.lt("filelocation")) || ValueHelpers.rW(connection.GetConnectionProperty("Location"))) {
             } else {
-                item.ul("filelocation", ((mI)connection).IW());
+                item.ul("filelocation", ((ProviderDataConnection)connection).IW());
             }
 
-            if(!LE.rW(item.lt("backwardscompatibilitymode")) || LE.rW(connection.GetConnectionProperty("BackwardsCompatibilityMode"))) {
+            if(!ValueHelpers.rW(item.lt("backwardscompatibilitymode")) || ValueHelpers.rW(connection.GetConnectionProperty("BackwardsCompatibilityMode"))) {
             } else {
                 item.ul("backwardscompatibilitymode", connection.GetConnectionProperty("BackwardsCompatibilityMode"));
             }
 
             // "uriseparator" is always overwritten from the connection, defaulting to ",". This
             // differs from the fill-only-if-blank pattern used for the other keys.
-            item.ul("uriseparator", LE.ax(connection.GetConnectionProperty("URISeparator"), ","));
-            if(!LE.rW(item.lt("uri")) || LE.rW(connection.GetConnectionProperty("URI"))) {
+            item.ul("uriseparator", ValueHelpers.ax(connection.GetConnectionProperty("URISeparator"), ","));
+            if(!ValueHelpers.rW(item.lt("uri")) || ValueHelpers.rW(connection.GetConnectionProperty("URI"))) {
             } else {
                 item.ul("uri", connection.GetConnectionProperty("URI"));
             }
 
-            YDL.F(context, item, connection);
-            if(!LE.rW(item.lt("xpath")) || LE.rW(connection.GetConnectionProperty("XPath"))) {
+            XmlReadSettings.F(context, item, connection);
+            if(!ValueHelpers.rW(item.lt("xpath")) || ValueHelpers.rW(connection.GetConnectionProperty("XPath"))) {
             } else {
                 item.ul("xpath", connection.GetConnectionProperty("XPath"));
             }
 
-            if(!LE.rW(item.lt("flattenarrays")) || LE.rW(connection.GetConnectionProperty("FlattenArrays"))) {
+            if(!ValueHelpers.rW(item.lt("flattenarrays")) || ValueHelpers.rW(connection.GetConnectionProperty("FlattenArrays"))) {
             } else {
                 item.ul("flattenarrays", connection.GetConnectionProperty("FlattenArrays"));
             }
 
-            if(!LE.rW(item.lt("flattenobjects")) || LE.rW(connection.GetConnectionProperty("FlattenObjects"))) {
+            if(!ValueHelpers.rW(item.lt("flattenobjects")) || ValueHelpers.rW(connection.GetConnectionProperty("FlattenObjects"))) {
             } else {
                 item.ul("flattenobjects", connection.GetConnectionProperty("FlattenObjects"));
             }
 
-            if(!LE.rW(item.lt("qualifycolumns")) || LE.rW(connection.GetConnectionProperty("QualifyColumns"))) {
+            if(!ValueHelpers.rW(item.lt("qualifycolumns")) || ValueHelpers.rW(connection.GetConnectionProperty("QualifyColumns"))) {
             } else {
                 item.ul("qualifycolumns", connection.GetConnectionProperty("QualifyColumns"));
             }
 
-            if(!LE.rW(item.lt("dropprefixcount")) || LE.rW(connection.GetConnectionProperty("DropPrefixCount"))) {
+            if(!ValueHelpers.rW(item.lt("dropprefixcount")) || ValueHelpers.rW(connection.GetConnectionProperty("DropPrefixCount"))) {
             } else {
                 item.ul("dropprefixcount", connection.GetConnectionProperty("DropPrefixCount"));
             }
 
-            if(!LE.rW(item.lt("datamodel")) || LE.rW(connection.GetConnectionProperty("DataModel"))) {
+            if(!ValueHelpers.rW(item.lt("datamodel")) || ValueHelpers.rW(connection.GetConnectionProperty("DataModel"))) {
             } else {
                 string dataModel = connection.GetConnectionProperty("DataModel").ToUpper();
                 // DataModel is upper-cased and must match one of the three known models, otherwise
                 // the query fails before it runs.
-                if(!dataModel.ToUpper().Equals(YsO.M) && !dataModel.ToUpper().Equals(YsO.dqo) && !dataModel.ToUpper().Equals(YsO.a)) {
+                if(!dataModel.ToUpper().Equals(XmlRequestReader.M) && !dataModel.ToUpper().Equals(XmlRequestReader.dqo) && !dataModel.ToUpper().Equals(XmlRequestReader.a)) {
                     throw new ws("JSONStreamTablesParser", "Invalid DataModel Specified: " + dataModel);
                 }
 
                 item.ul("datamodel", dataModel);
             }
 
-            if(!LE.rW(item.lt("pushattributes")) || LE.rW(connection.GetConnectionProperty("PushAttributes"))) {
+            if(!ValueHelpers.rW(item.lt("pushattributes")) || ValueHelpers.rW(connection.GetConnectionProperty("PushAttributes"))) {
             } else {
                 item.ul("pushattributes", connection.GetConnectionProperty("PushAttributes"));
             }
 
-            if(!LE.rW(item.lt("xmlformat")) || LE.rW(connection.GetConnectionProperty("XMLFormat"))) {
+            if(!ValueHelpers.rW(item.lt("xmlformat")) || ValueHelpers.rW(connection.GetConnectionProperty("XMLFormat"))) {
             } else {
                 string xmlFormat = connection.GetConnectionProperty("XMLFormat").ToUpper();
                 // XMLFormat accepts only "XML" or "XMLTABLE" in any case, and is stored
@@ -593,121 +593,121 @@ namespace ixmerio {
                 item.ul("xmlformat", xmlFormat);
             }
 
-            if(!LE.rW(item.lt("rowscandepth")) || LE.rW(connection.GetConnectionProperty("RowScanDepth"))) {
+            if(!ValueHelpers.rW(item.lt("rowscandepth")) || ValueHelpers.rW(connection.GetConnectionProperty("RowScanDepth"))) {
             } else {
                 item.ul("rowscandepth", connection.GetConnectionProperty("RowScanDepth"));
             }
 
-            if(!LE.rW(item.lt("pagesize")) || LE.rW(connection.GetConnectionProperty("PageSize"))) {
+            if(!ValueHelpers.rW(item.lt("pagesize")) || ValueHelpers.rW(connection.GetConnectionProperty("PageSize"))) {
             } else {
                 item.ul("pagesize", connection.GetConnectionProperty("PageSize"));
             }
 
-            if(!LE.rW(item.lt("typedetectionscheme")) || LE.rW(connection.GetConnectionProperty("typedetectionscheme"))) {
+            if(!ValueHelpers.rW(item.lt("typedetectionscheme")) || ValueHelpers.rW(connection.GetConnectionProperty("typedetectionscheme"))) {
             } else {
                 item.ul("typedetectionscheme", connection.GetConnectionProperty("typedetectionscheme"));
             }
 
-            if(!LE.rW(item.lt("metadatadiscoveryuri")) || LE.rW(connection.GetConnectionProperty("MetadataDiscoveryURI"))) {
+            if(!ValueHelpers.rW(item.lt("metadatadiscoveryuri")) || ValueHelpers.rW(connection.GetConnectionProperty("MetadataDiscoveryURI"))) {
             } else {
                 item.ul("metadatadiscoveryuri", connection.GetConnectionProperty("MetadataDiscoveryURI"));
             }
 
-            if(!LE.rW(item.lt("tableidentificationoptions")) || LE.rW(connection.GetConnectionProperty("TableIdentificationOptions"))) {
+            if(!ValueHelpers.rW(item.lt("tableidentificationoptions")) || ValueHelpers.rW(connection.GetConnectionProperty("TableIdentificationOptions"))) {
             } else {
                 // TableIdentificationOptions, PushKeyColumn and PrefixColumns are stored
                 // upper-cased. Other properties are copied as given.
                 item.ul("tableidentificationoptions", connection.GetConnectionProperty("TableIdentificationOptions").ToUpper());
             }
 
-            if(!LE.rW(item.lt("pushkeycolumn")) || LE.rW(connection.GetConnectionProperty("PushKeyColumn"))) {
+            if(!ValueHelpers.rW(item.lt("pushkeycolumn")) || ValueHelpers.rW(connection.GetConnectionProperty("PushKeyColumn"))) {
             } else {
                 item.ul("pushkeycolumn", connection.GetConnectionProperty("PushKeyColumn").ToUpper());
             }
 
-            if(!LE.rW(item.lt("keycolumnname")) || LE.rW(connection.GetConnectionProperty("KeyColumnName"))) {
+            if(!ValueHelpers.rW(item.lt("keycolumnname")) || ValueHelpers.rW(connection.GetConnectionProperty("KeyColumnName"))) {
             } else {
                 item.ul("keycolumnname", connection.GetConnectionProperty("KeyColumnName"));
             }
 
-            if(!LE.rW(item.lt("columnprefixdelimiter")) || LE.rW(connection.GetConnectionProperty("ColumnPrefixDelimiter"))) {
+            if(!ValueHelpers.rW(item.lt("columnprefixdelimiter")) || ValueHelpers.rW(connection.GetConnectionProperty("ColumnPrefixDelimiter"))) {
             } else {
                 item.ul("columnprefixdelimiter", connection.GetConnectionProperty("ColumnPrefixDelimiter"));
             }
 
-            if(!LE.rW(item.lt("prefixcolumns")) || LE.rW(connection.GetConnectionProperty("PrefixColumns"))) {
+            if(!ValueHelpers.rW(item.lt("prefixcolumns")) || ValueHelpers.rW(connection.GetConnectionProperty("PrefixColumns"))) {
             } else {
                 item.ul("prefixcolumns", connection.GetConnectionProperty("PrefixColumns").ToUpper());
             }
 
-            if(!LE.rW(item.lt("pathdelimiter")) || LE.rW(connection.GetConnectionProperty("PathDelimiter"))) {
+            if(!ValueHelpers.rW(item.lt("pathdelimiter")) || ValueHelpers.rW(connection.GetConnectionProperty("PathDelimiter"))) {
             } else {
                 item.ul("pathdelimiter", connection.GetConnectionProperty("PathDelimiter"));
             }
 
-            if(!LE.rW(item.lt("identifyaggregates")) || LE.rW(connection.GetConnectionProperty("IdentifyAggregates"))) {
+            if(!ValueHelpers.rW(item.lt("identifyaggregates")) || ValueHelpers.rW(connection.GetConnectionProperty("IdentifyAggregates"))) {
             } else {
                 item.ul("identifyaggregates", connection.GetConnectionProperty("IdentifyAggregates"));
             }
 
             // The connection property TableName fills the input "roottablename". The names differ
             // on purpose of this mapping.
-            if(!LE.rW(item.lt("roottablename")) || LE.rW(connection.GetConnectionProperty("TableName"))) {
+            if(!ValueHelpers.rW(item.lt("roottablename")) || ValueHelpers.rW(connection.GetConnectionProperty("TableName"))) {
             } else {
                 item.ul("roottablename", connection.GetConnectionProperty("TableName"));
             }
 
-            if(!LE.rW(item.lt("enablepaging")) || LE.rW(connection.GetConnectionProperty("enablepaging"))) {
+            if(!ValueHelpers.rW(item.lt("enablepaging")) || ValueHelpers.rW(connection.GetConnectionProperty("enablepaging"))) {
             } else {
                 item.ul("enablepaging", connection.GetConnectionProperty("enablepaging"));
             }
 
-            if(!LE.rW(item.lt("sorttablecolumns")) || LE.rW(connection.GetConnectionProperty("sorttablecolumns"))) {
+            if(!ValueHelpers.rW(item.lt("sorttablecolumns")) || ValueHelpers.rW(connection.GetConnectionProperty("sorttablecolumns"))) {
             } else {
                 item.ul("sorttablecolumns", connection.GetConnectionProperty("sorttablecolumns"));
             }
 
-            if(!LE.rW(item.lt("sorttablecolumnsordinal")) || LE.rW(connection.GetConnectionProperty("sorttablecolumnsordinal"))) {
+            if(!ValueHelpers.rW(item.lt("sorttablecolumnsordinal")) || ValueHelpers.rW(connection.GetConnectionProperty("sorttablecolumnsordinal"))) {
             } else {
                 item.ul("sorttablecolumnsordinal", connection.GetConnectionProperty("sorttablecolumnsordinal"));
             }
 
-            if(!LE.rW(item.lt("includeresourcecolumns")) || LE.rW(connection.GetConnectionProperty("includeresourcecolumns"))) {
+            if(!ValueHelpers.rW(item.lt("includeresourcecolumns")) || ValueHelpers.rW(connection.GetConnectionProperty("includeresourcecolumns"))) {
             } else {
                 item.ul("includeresourcecolumns", connection.GetConnectionProperty("includeresourcecolumns"));
             }
 
-            if(!LE.rW(item.lt("generateschemaoptions")) || LE.rW(connection.GetConnectionProperty("generateschemaoptions"))) {
+            if(!ValueHelpers.rW(item.lt("generateschemaoptions")) || ValueHelpers.rW(connection.GetConnectionProperty("generateschemaoptions"))) {
             } else {
                 item.ul("generateschemaoptions", connection.GetConnectionProperty("generateschemaoptions"));
             }
 
-            if(!LE.rW(item.lt("ignorecontenttype")) || LE.rW(connection.GetConnectionProperty("IgnoreContentType"))) {
+            if(!ValueHelpers.rW(item.lt("ignorecontenttype")) || ValueHelpers.rW(connection.GetConnectionProperty("IgnoreContentType"))) {
             } else {
                 item.ul("ignorecontenttype", connection.GetConnectionProperty("IgnoreContentType"));
             }
 
-            if(!LE.rW(item.lt("flattenrowlimit")) || LE.rW(connection.GetConnectionProperty("flattenrowlimit"))) {
+            if(!ValueHelpers.rW(item.lt("flattenrowlimit")) || ValueHelpers.rW(connection.GetConnectionProperty("flattenrowlimit"))) {
             } else {
                 item.ul("flattenrowlimit", connection.GetConnectionProperty("flattenrowlimit"));
             }
 
-            if(!LE.rW(item.lt("accept")) || LE.rW(connection.GetConnectionProperty("Accept"))) {
+            if(!ValueHelpers.rW(item.lt("accept")) || ValueHelpers.rW(connection.GetConnectionProperty("Accept"))) {
             } else {
                 item.ul("accept", connection.GetConnectionProperty("Accept"));
             }
 
-            if(!LE.rW(item.lt("acceptcontenttype")) || LE.rW(connection.GetConnectionProperty("AcceptContentType"))) {
+            if(!ValueHelpers.rW(item.lt("acceptcontenttype")) || ValueHelpers.rW(connection.GetConnectionProperty("AcceptContentType"))) {
             } else {
                 item.ul("acceptcontenttype", connection.GetConnectionProperty("AcceptContentType"));
             }
 
-            if(!LE.rW(item.lt("encodepostdata")) || LE.rW(connection.GetConnectionProperty("encodepostdata"))) {
+            if(!ValueHelpers.rW(item.lt("encodepostdata")) || ValueHelpers.rW(connection.GetConnectionProperty("encodepostdata"))) {
             } else {
                 item.ul("encodepostdata", connection.GetConnectionProperty("encodepostdata"));
             }
 
-            if(!LE.rW(item.lt("followredirects")) || LE.rW(connection.GetConnectionProperty("FollowRedirects"))) {
+            if(!ValueHelpers.rW(item.lt("followredirects")) || ValueHelpers.rW(connection.GetConnectionProperty("FollowRedirects"))) {
             } else {
                 item.ul("followredirects", connection.GetConnectionProperty("FollowRedirects"));
             }
@@ -719,10 +719,10 @@ namespace ixmerio {
             return "";
         }
 
-        public void Hk(rDD context) {
+        public void Hk(OperationContext context) {
             // An empty or missing handle is rejected before HandleStateCloser.F is reached.
             string handle = context.li("handle");
-            if(LE.rW(handle)) {
+            if(ValueHelpers.rW(handle)) {
                 throw new ws("Close", "Handle required by Close operation");
             }
 

@@ -6,40 +6,40 @@ namespace ixmerio {
   /// Manages list views through the AddView, DeleteView, GetView, GetViewCollection and UpdateView
   /// operations, chosen by the action code that each public entry method sets.
   /// </summary>
-  internal class ListViewOperations : ixmerio.YCG {
+  internal class ListViewOperations : ixmerio.SoapClientBase {
     public ListViewOperations() : this(null, null) {
     }
     public ListViewOperations(object source) : this(source, null) {
     }
     private bool isDefaultView = false;
-    private ixmerio.YCu listName = new ixmerio.YCu();
-    private ixmerio.YCu viewName = new ixmerio.YCu();
-    private ixmerio.YCu viewId = new ixmerio.YCu();
-    private ixmerio.YCu viewUrl = new ixmerio.YCu();
-    private ixmerio.YCu viewType = new ixmerio.YCu();
-    private ixmerio.YCu viewFields = new ixmerio.YCu();
-    private ixmerio.YCu query = new ixmerio.YCu();
-    private ixmerio.YCu responsePath = new ixmerio.YCu();
-    private ixmerio.YCu calendarViewData = new ixmerio.YCu();
-    private ixmerio.YCu calendarViewStyles = new ixmerio.YCu();
-    private ixmerio.YCu rawEntry = new ixmerio.YCu();
-    private ixmerio.YCa viewIds = new ixmerio.YCa();
-    private ixmerio.YCa viewNames = new ixmerio.YCa();
-    private ixmerio.YCa viewTypes = new ixmerio.YCa();
-    private ixmerio.YCa viewUrls = new ixmerio.YCa();
-    private ixmerio.YCa viewDefaults = new ixmerio.YCa();
-    private ixmerio.YGJ owner = null;
+    private ixmerio.TextBuffer listName = new ixmerio.TextBuffer();
+    private ixmerio.TextBuffer viewName = new ixmerio.TextBuffer();
+    private ixmerio.TextBuffer viewId = new ixmerio.TextBuffer();
+    private ixmerio.TextBuffer viewUrl = new ixmerio.TextBuffer();
+    private ixmerio.TextBuffer viewType = new ixmerio.TextBuffer();
+    private ixmerio.TextBuffer viewFields = new ixmerio.TextBuffer();
+    private ixmerio.TextBuffer query = new ixmerio.TextBuffer();
+    private ixmerio.TextBuffer responsePath = new ixmerio.TextBuffer();
+    private ixmerio.TextBuffer calendarViewData = new ixmerio.TextBuffer();
+    private ixmerio.TextBuffer calendarViewStyles = new ixmerio.TextBuffer();
+    private ixmerio.TextBuffer rawEntry = new ixmerio.TextBuffer();
+    private ixmerio.StringList viewIds = new ixmerio.StringList();
+    private ixmerio.StringList viewNames = new ixmerio.StringList();
+    private ixmerio.StringList viewTypes = new ixmerio.StringList();
+    private ixmerio.StringList viewUrls = new ixmerio.StringList();
+    private ixmerio.StringList viewDefaults = new ixmerio.StringList();
+    private ixmerio.ServiceClientOwner owner = null;
     private int action = 0;
     private int rowLimit = 0;
     private bool storeViews = false;
     /// <summary>
-    /// The source is kept as owner only when it is a YGJ; any other object is ignored. jj runs last
+    /// The source is kept as owner only when it is a ServiceClientOwner; any other object is ignored. jj runs last
     /// so every field starts from its reset state.
     /// </summary>
     public ListViewOperations(object source, object settings) : base(settings) {
-      bool isOwner = source is ixmerio.YGJ;
+      bool isOwner = source is ixmerio.ServiceClientOwner;
       if (isOwner) {
-        this.owner = (ixmerio.YGJ)(source);
+        this.owner = (ixmerio.ServiceClientOwner)(source);
       }
       this.jj();
     }
@@ -131,7 +131,7 @@ namespace ixmerio {
     /// The comma-separated field list becomes one FieldRef per name. For example "Title,Amount"
     /// gives two FieldRef elements inside ViewFields.
     /// </summary>
-    private void BuildViewFields(ixmerio.YCu builder) {
+    private void BuildViewFields(ixmerio.TextBuffer builder) {
       ixmerio.TextSplitter fields = new ixmerio.TextSplitter(this.viewFields.M(), ",");
       builder.y("<ViewFields>");
       while (fields.c()) {
@@ -142,7 +142,7 @@ namespace ixmerio {
       builder.E("</ViewFields>");
     }
 
-    private void BuildRowLimit(ixmerio.YCu builder) {
+    private void BuildRowLimit(ixmerio.TextBuffer builder) {
       // The builder is reset with y rather than appended to, so the ViewFields text left in the
       // shared buffer is replaced before the row limit is written.
       builder.y("<RowLimit Paged='TRUE'>");
@@ -154,7 +154,7 @@ namespace ixmerio {
     /// Empty values add no attribute at all, so an unset Url or Type is left out rather than sent
     /// as an empty string.
     /// </summary>
-    private void AppendAttribute(string name, string value, ixmerio.YCu builder) {
+    private void AppendAttribute(string name, string value, ixmerio.TextBuffer builder) {
       bool hasValue = (((YCB)(this)).K(value) > 0);
       if (hasValue) {
         builder.E(" ");
@@ -166,7 +166,7 @@ namespace ixmerio {
     }
 
     private void BuildViewProperties() {
-      ixmerio.YCu attributes = new ixmerio.YCu();
+      ixmerio.TextBuffer attributes = new ixmerio.TextBuffer();
       this.AppendAttribute("Name", this.viewId.M(), attributes);
       // DefaultView always has a value, so it is always written, even when false.
       this.AppendAttribute("DefaultView", (this.isDefaultView ? "TRUE" : "FALSE"), attributes);
@@ -181,7 +181,7 @@ namespace ixmerio {
     /// sends nothing.
     /// </summary>
     private void Execute() {
-      ixmerio.YCu buffer = new ixmerio.YCu();
+      ixmerio.TextBuffer buffer = new ixmerio.TextBuffer();
       // q runs before the list check, so CheckList can still throw after it has run.
       this.q();
       this.CheckList();
@@ -260,47 +260,47 @@ namespace ixmerio {
       base.jj();
       bool isMissing = this.listName == null;
       if (isMissing) {
-        this.listName = new ixmerio.YCu();
+        this.listName = new ixmerio.TextBuffer();
       }
       isMissing = this.viewName == null;
       if (isMissing) {
-        this.viewName = new ixmerio.YCu();
+        this.viewName = new ixmerio.TextBuffer();
       }
       isMissing = this.viewId == null;
       if (isMissing) {
-        this.viewId = new ixmerio.YCu();
+        this.viewId = new ixmerio.TextBuffer();
       }
       isMissing = this.viewUrl == null;
       if (isMissing) {
-        this.viewUrl = new ixmerio.YCu();
+        this.viewUrl = new ixmerio.TextBuffer();
       }
       isMissing = this.viewType == null;
       if (isMissing) {
-        this.viewType = new ixmerio.YCu();
+        this.viewType = new ixmerio.TextBuffer();
       }
       isMissing = this.rawEntry == null;
       if (isMissing) {
-        this.rawEntry = new ixmerio.YCu();
+        this.rawEntry = new ixmerio.TextBuffer();
       }
       isMissing = this.viewFields == null;
       if (isMissing) {
-        this.viewFields = new ixmerio.YCu();
+        this.viewFields = new ixmerio.TextBuffer();
       }
       isMissing = this.query == null;
       if (isMissing) {
-        this.query = new ixmerio.YCu();
+        this.query = new ixmerio.TextBuffer();
       }
       isMissing = this.responsePath == null;
       if (isMissing) {
-        this.responsePath = new ixmerio.YCu();
+        this.responsePath = new ixmerio.TextBuffer();
       }
       isMissing = this.calendarViewData == null;
       if (isMissing) {
-        this.calendarViewData = new ixmerio.YCu();
+        this.calendarViewData = new ixmerio.TextBuffer();
       }
       isMissing = this.calendarViewStyles == null;
       if (isMissing) {
-        this.calendarViewStyles = new ixmerio.YCu();
+        this.calendarViewStyles = new ixmerio.TextBuffer();
       }
       this.listName.c();
       this.viewName.c();
@@ -351,7 +351,7 @@ namespace ixmerio {
     /// Handles this class's own properties; any other name goes to the base class. RowLimit and
     /// StoreViews can be read and set, the rest can only be read.
     /// </summary>
-    protected internal override string eO(ixmerio.YCO property) {
+    protected internal override string eO(ixmerio.ClientProperty property) {
       int index;
       string result;
       bool matches = property.F("RowLimit");

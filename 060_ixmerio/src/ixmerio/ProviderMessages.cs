@@ -18,7 +18,7 @@ namespace ixmerio {
 
 		private static ProviderMessages instance;
 		/// <summary>
-		/// A single shared instance is built once and passed to uq.C by y for formatting.
+		/// A single shared instance is built once and passed to MessageLanguage.C by y for formatting.
 		/// </summary>
 		static ProviderMessages() {
 			instance = new ProviderMessages();
@@ -137,9 +137,9 @@ namespace ixmerio {
 
 		public string v(string language, string message) {
 			string l = message;
-			// Translation applies only when the requested language matches uq.p; otherwise, or
+			// Translation applies only when the requested language matches MessageLanguage.p; otherwise, or
 			// when no entry exists, the message is returned unchanged.
-			if (language.Equals(uq.p)) {
+			if (language.Equals(MessageLanguage.p)) {
 				{
 					string o = messages.M(message);
 					if (o != null) {
@@ -152,7 +152,7 @@ namespace ixmerio {
 		}
 
 		public static string y(string format, params object[] args) {
-			return uq.C(instance, format, args);
+			return MessageLanguage.C(instance, format, args);
 		}
 
 		public static DbException F(int errorCode, string s, params object[] fmtArgs) {

@@ -18,7 +18,7 @@ namespace ixmerio {
       ixmerio.QuerySplitter.tableKeys.HC("CustomerProfileTransactionList", new string[]{"CustomerProfileId"});
     }
 
-    public EvdeFen.Sql.SQLQuery[] ka(ixmerio.mI context, EvdeFen.Sql.SQLQuery query) {
+    public EvdeFen.Sql.SQLQuery[] ka(ixmerio.ProviderDataConnection context, EvdeFen.Sql.SQLQuery query) {
       return this.Split(query);
     }
 

@@ -8,16 +8,16 @@ namespace ixmerio {
   /// </summary>
   internal class SettlementFilterReader {
     public EvdeFen.Sql.SqlQueryStatement dpv;
-    public rmw q() {
+    public IgnoreCaseMap q() {
       return this.filters;
     }
-    public void T(ixmerio.ta value) {
+    public void T(ixmerio.ColumnTable value) {
       this.dpu = value;
     }
-    public SettlementFilterReader.LL R() {
+    public SettlementFilterReader.TimeBound R() {
       return this.settlementFrom;
     }
-    public SettlementFilterReader.LL c() {
+    public SettlementFilterReader.TimeBound c() {
       return this.settlementTo;
     }
     /// <summary>
@@ -54,27 +54,27 @@ namespace ixmerio {
           EvdeFen.Sql.ComparisonType op = criteria.GetOperator();
           bool supported = this.IsSupportedOperator(op);
           if (supported) {
-            ixmerio.fK left = new ixmerio.fK();
-            ixmerio.fK right = new ixmerio.fK();
+            ixmerio.NamedComparisonSide left = new ixmerio.NamedComparisonSide();
+            ixmerio.NamedComparisonSide right = new ixmerio.NamedComparisonSide();
             try {
               matches = criteria.GetLeft() is EvdeFen.Sql.SqlGeneralColumn;
               if (matches) {
-                left = (ixmerio.fK)(ixmerio.StatementHelpers.y((EvdeFen.Sql.SqlGeneralColumn)(criteria.GetLeft()), left, this.dpu, (string)(null)));
+                left = (ixmerio.NamedComparisonSide)(ixmerio.StatementHelpers.y((EvdeFen.Sql.SqlGeneralColumn)(criteria.GetLeft()), left, this.dpu, (string)(null)));
               }
               else {
                 matches = criteria.GetLeft() is EvdeFen.Sql.SqlValueExpression;
                 if (matches) {
-                  left = (ixmerio.fK)(ixmerio.StatementHelpers.Xd((EvdeFen.Sql.SqlValueExpression)(criteria.GetLeft()), left));
+                  left = (ixmerio.NamedComparisonSide)(ixmerio.StatementHelpers.Xd((EvdeFen.Sql.SqlValueExpression)(criteria.GetLeft()), left));
                 }
               }
               matches = criteria.GetRight() is EvdeFen.Sql.SqlGeneralColumn;
               if (matches) {
-                right = (ixmerio.fK)(ixmerio.StatementHelpers.y((EvdeFen.Sql.SqlGeneralColumn)(criteria.GetRight()), right, this.dpu, (string)(null)));
+                right = (ixmerio.NamedComparisonSide)(ixmerio.StatementHelpers.y((EvdeFen.Sql.SqlGeneralColumn)(criteria.GetRight()), right, this.dpu, (string)(null)));
               }
               else {
                 matches = criteria.GetRight() is EvdeFen.Sql.SqlValueExpression;
                 if (matches) {
-                  right = (ixmerio.fK)(ixmerio.StatementHelpers.Xd((EvdeFen.Sql.SqlValueExpression)(criteria.GetRight()), right));
+                  right = (ixmerio.NamedComparisonSide)(ixmerio.StatementHelpers.Xd((EvdeFen.Sql.SqlValueExpression)(criteria.GetRight()), right));
                 }
               }
             }
@@ -82,13 +82,13 @@ namespace ixmerio {
               // ws errors are thrown again; no other handling happens here.
               throw ex;
             }
-            ixmerio.fK column = new ixmerio.fK();
-            ixmerio.fK value = new ixmerio.fK();
+            ixmerio.NamedComparisonSide column = new ixmerio.NamedComparisonSide();
+            ixmerio.NamedComparisonSide value = new ixmerio.NamedComparisonSide();
             // Exactly one side must be a column. Column-to-column and value-to-value terms are
             // ignored.
-            matches = left.Oi() == ixmerio.StatementHelpers.RL.A;
+            matches = left.Oi() == ixmerio.StatementHelpers.SideKind.A;
             if (matches) {
-              matches = right.Oi() == ixmerio.StatementHelpers.RL.A;
+              matches = right.Oi() == ixmerio.StatementHelpers.SideKind.A;
               if (matches) {
                 return;
               }
@@ -96,7 +96,7 @@ namespace ixmerio {
               value = right;
             }
             else {
-              matches = right.Oi() == ixmerio.StatementHelpers.RL.A;
+              matches = right.Oi() == ixmerio.StatementHelpers.SideKind.A;
               if (!matches) {
                 return;
               }
@@ -104,7 +104,7 @@ namespace ixmerio {
               value = left;
             }
             // Terms with an empty value are ignored.
-            matches = !ixmerio.LE.rW(value.Op());
+            matches = !ixmerio.ValueHelpers.rW(value.Op());
             if (matches) {
               matches = !column.Op().ToLower().Equals("settlementtime");
               if (matches) {
@@ -129,13 +129,13 @@ namespace ixmerio {
                 string opText = this.OperatorText(this.NormalizeOperator(left, op));
                 matches = opText.Equals(">=") || opText.Equals(">");
                 if (matches) {
-                  this.settlementFrom = new SettlementFilterReader.LL(time, opText);
+                  this.settlementFrom = new SettlementFilterReader.TimeBound(time, opText);
                 }
                 else {
                   // An equality on settlementtime sets neither bound.
                   matches = opText.Equals("<=") || opText.Equals("<");
                   if (matches) {
-                    this.settlementTo = new SettlementFilterReader.LL(time, opText);
+                    this.settlementTo = new SettlementFilterReader.TimeBound(time, opText);
                   }
                 }
               }
@@ -148,9 +148,9 @@ namespace ixmerio {
     /// <summary>
     /// Mirrors a comparison for when the value is on the left; EQUAL is returned unchanged.
     /// </summary>
-    private EvdeFen.Sql.ComparisonType NormalizeOperator(ixmerio.fs operand, EvdeFen.Sql.ComparisonType op) {
+    private EvdeFen.Sql.ComparisonType NormalizeOperator(ixmerio.ComparisonSide operand, EvdeFen.Sql.ComparisonType op) {
       EvdeFen.Sql.ComparisonType result;
-      bool isColumn = operand.Oi() == ixmerio.StatementHelpers.RL.A;
+      bool isColumn = operand.Oi() == ixmerio.StatementHelpers.SideKind.A;
       if (isColumn) {
         result = op;
       }
@@ -243,18 +243,18 @@ namespace ixmerio {
     public string D() {
       return this.includeStatistics;
     }
-    public ixmerio.ta dpu = new ixmerio.ta();
-    private SettlementFilterReader.LL settlementFrom = new SettlementFilterReader.LL();
-    private SettlementFilterReader.LL settlementTo = new SettlementFilterReader.LL();
-    private ixmerio.rmw filters = new ixmerio.rmw();
+    public ixmerio.ColumnTable dpu = new ixmerio.ColumnTable();
+    private SettlementFilterReader.TimeBound settlementFrom = new SettlementFilterReader.TimeBound();
+    private SettlementFilterReader.TimeBound settlementTo = new SettlementFilterReader.TimeBound();
+    private ixmerio.IgnoreCaseMap filters = new ixmerio.IgnoreCaseMap();
     private string includeStatistics = "false";
     /// <summary>
     /// A bound as its value text and operator text; both are empty when no bound was given.
     /// </summary>
-    public sealed class LL {
-      public LL() {
+    public sealed class TimeBound {
+      public TimeBound() {
       }
-      public LL(string value, string op) {
+      public TimeBound(string value, string op) {
         this.X = value;
         this.E = op;
       }

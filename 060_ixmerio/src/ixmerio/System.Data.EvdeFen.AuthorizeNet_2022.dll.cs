@@ -319,7 +319,7 @@ namespace System.Data.CData.AuthorizeNet {
             // The name list is built once and cached in a static field; concurrent first calls may
             // each build it, which gives the same result.
             if (PROPERTIES == null) {
-                global::ixmerio.CatalogProperty[] a = mI.L(null);
+                global::ixmerio.CatalogProperty[] a = ProviderDataConnection.L(null);
                 string[] b = new string[a.Length];
                 for (int c = 0; c < b.Length; c++) {
                     b[c] = a[c].b;
@@ -421,7 +421,7 @@ namespace System.Data.CData.AuthorizeNet {
             // With a null connection the transaction still moves to the finished state without
             // contacting anything.
             if (connection != null) {
-                ((ixmerio.CJ)connection).E();
+                ((ixmerio.ConnectionBase)connection).E();
             }
             // open is cleared only after E() returns, so if E throws, the transaction stays
             // pending and may be rolled back.
@@ -472,7 +472,7 @@ namespace System.Data.CData.AuthorizeNet {
     }
     [ToolboxItem("System.Data.CData.AuthorizeNet.AuthorizeNetDataAdapterToolboxItem, System.Data.CData.AuthorizeNet.Designer, Version=22.0.0.40, Culture=neutral, PublicKeyToken=f57f3fbecba6b076")]
     [Designer("System.Data.CData.AuthorizeNet.AuthorizeNetDataAdapterDesigner, System.Data.CData.AuthorizeNet.Designer, Version=22.0.0.40, Culture=neutral, PublicKeyToken=f57f3fbecba6b076")]
-    public class AuthorizeNetDataAdapter : ixmerio.CE, IDbDataAdapter, IDataAdapter {
+    public class AuthorizeNetDataAdapter : ixmerio.DataAdapterBase, IDbDataAdapter, IDataAdapter {
         private AuthorizeNetCommand selectCommand;
         private AuthorizeNetCommand insertCommand;
         private AuthorizeNetCommand updateCommand;
@@ -605,7 +605,7 @@ namespace System.Data.CData.AuthorizeNet {
         protected override DbException CreateDbException(string message, System.Exception innerException) {
             return ixmerio.ProviderMessages.q(500, message, innerException);
         }
-        protected override ixmerio.CJ GetConnection() {
+        protected override ixmerio.ConnectionBase GetConnection() {
             // The connection is taken from the first command that has one, in the order select,
             // insert, update, delete; with none it returns null.
             if (selectCommand != null && selectCommand.Connection != null) {
@@ -633,7 +633,7 @@ namespace System.Data.CData.AuthorizeNet {
     /// Typed data reader; name-based overloads resolve the ordinal once and then use the ordinal
     /// getter, so an unknown name fails in GetOrdinal.
     /// </summary>
-    public class AuthorizeNetDataReader : ixmerio.Ct {
+    public class AuthorizeNetDataReader : ixmerio.DataReaderBase {
         internal AuthorizeNetDataReader(global::EvdeFen.Sql.IResultSet results, string schemaTableName, int behavior) : base(results, schemaTableName, behavior) {
         }
         /// <summary>
@@ -872,8 +872,8 @@ namespace System.Data.CData.AuthorizeNet {
     /// exposed through ToString, scale, precision and sign.
     /// </summary>
     public class CDataBigDecimal {
-        private ixmerio.Kw _bigDecimal;
-        internal CDataBigDecimal(ixmerio.Kw bigDecimal) {
+        private ixmerio.BigDecimalParts _bigDecimal;
+        internal CDataBigDecimal(ixmerio.BigDecimalParts bigDecimal) {
             _bigDecimal = bigDecimal;
         }
         public int GetScale() {

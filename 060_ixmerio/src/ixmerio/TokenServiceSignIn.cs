@@ -4,11 +4,11 @@ namespace ixmerio {
     /// Signs in through a token service and returns two values: the cookie string and the token
     /// expiry.
     /// </summary>
-    public static string[] E(string user, string password, string siteUrl, ixmerio.rhf settings, string stsUrl, string appliesTo) {
-      ixmerio.rn request = new ixmerio.rn(settings);
+    public static string[] E(string user, string password, string siteUrl, ixmerio.ScriptItem settings, string stsUrl, string appliesTo) {
+      ixmerio.RequestSettings request = new ixmerio.RequestSettings(settings);
       // Only the host of the site URL is kept and https is forced, so any path or http scheme
       // given is dropped.
-      string host = ixmerio.LE.nW(siteUrl);
+      string host = ixmerio.ValueHelpers.nW(siteUrl);
       siteUrl = "https://" + host;
       request.fD(siteUrl);
       string response = ixmerio.TokenServiceSignIn.RequestSecurityToken(request, stsUrl, appliesTo, user, password);
@@ -17,16 +17,16 @@ namespace ixmerio {
       return new string[]{signIn[0], signIn[1]};
     }
 
-    private static string RequestSecurityToken(ixmerio.rn request, string stsUrl, string appliesTo, string user, string password) {
+    private static string RequestSecurityToken(ixmerio.RequestSettings request, string stsUrl, string appliesTo, string user, string password) {
       request.Mf("application/soap+xml");
-      ixmerio.wP clock = new ixmerio.wP();
+      ixmerio.OperationDateTime clock = new ixmerio.OperationDateTime();
       // The timestamp is valid for a window that starts now; after A(5) the expiry is taken from
       // the same clock.
       string format = "yyyy-MM-dd'T'HH:mm:sszzz";
       string created = clock.@if(format);
       clock.A(5);
       string expires = clock.@if(format);
-      ixmerio.rmP envelope = new ixmerio.rmP();
+      ixmerio.TextBuilder envelope = new ixmerio.TextBuilder();
       envelope.SY("<?xml version=\"1.0\" encoding=\"UTF-8\"?>");
       envelope.SY("\r\n<s:Envelope xmlns:s=\"http://www.w3.org/2003/05/soap-envelope\" xmlns:a=\"http://www.w3.org/2005/08/addressing\" xmlns:u=\"http://docs.oasis-open.org/wss/2004/01/oasis-200401-wss-wssecurity-utility-1.0.xsd\">");
       envelope.SY("\r\n  <s:Header>");
@@ -60,13 +60,13 @@ namespace ixmerio {
       envelope.SY("\r\n    </t:RequestSecurityToken>");
       envelope.SY("\r\n  </s:Body>");
       envelope.SY("\r\n</s:Envelope>");
-      ixmerio.nG post = new ixmerio.nG(request);
+      ixmerio.PostRequest post = new ixmerio.PostRequest(request);
       post.G(envelope.ToString());
       // The endpoint is set to the token service only after the body has been built for the same
       // request object.
       request.fD(stsUrl);
       request.MG(true);
-      ixmerio.nV sender = new ixmerio.nV();
+      ixmerio.PostSender sender = new ixmerio.PostSender();
       string response = sender.c(post, "POST");
       return response;
     }
@@ -75,8 +75,8 @@ namespace ixmerio {
     /// Both the token assertion and its expiry must be present; otherwise the service fault text is
     /// used as the error when there is one, else a generic message, with code 500 in both cases.
     /// </summary>
-    private static string[] SignIn(ixmerio.rn request, string siteUrl, string response) {
-      ixmerio.Yst reader = new ixmerio.Yst();
+    private static string[] SignIn(ixmerio.RequestSettings request, string siteUrl, string response) {
+      ixmerio.XmlPathReader reader = new ixmerio.XmlPathReader();
       reader.GV(response);
       bool found = reader.eu("/Envelope/Body/RequestSecurityTokenResponse/RequestedSecurityToken/Assertion");
       bool missing = !found;
@@ -105,7 +105,7 @@ namespace ixmerio {
       reader.eY("/Envelope/Body/RequestSecurityTokenResponse");
       request.Mf("application/x-www-form-urlencoded");
       request.fD(siteUrl + "/_trust/");
-      ixmerio.nG form = new ixmerio.nG(request);
+      ixmerio.PostRequest form = new ixmerio.PostRequest(request);
       form.A("wresult", reader.V());
       form.A("wctx", siteUrl);
       form.A("wa", "wsignin1.0");
@@ -121,9 +121,9 @@ namespace ixmerio {
       finally {
         form.B();
       }
-      ixmerio.rmP cookies = new ixmerio.rmP();
-      ixmerio.rmw headers = form.M();
-      ixmerio.rmO names = headers.n();
+      ixmerio.TextBuilder cookies = new ixmerio.TextBuilder();
+      ixmerio.IgnoreCaseMap headers = form.M();
+      ixmerio.SnapshotWalker names = headers.n();
       int count = 0;
       // The cookie string is built as name=value pairs joined by ";". For example two entries give
       // "a=1;b=2".
@@ -132,8 +132,8 @@ namespace ixmerio {
         if (needsSeparator) {
           cookies.SY(";");
         }
-        string name = ixmerio.LE.nU(names.SX());
-        string value = ixmerio.LE.nU(headers.n((object)name));
+        string name = ixmerio.ValueHelpers.nU(names.SX());
+        string value = ixmerio.ValueHelpers.nU(headers.n((object)name));
         cookies = cookies.SY(name).SY("=").SY(value);
         count++;
       }

@@ -2,7 +2,7 @@ namespace ixmerio
 {
    internal class ReportingOperation : IScriptOperation, IRowReceiver
    {
-      private rDD context;
+      private OperationContext context;
 
       private SettlementFilterReader query;
 
@@ -10,7 +10,7 @@ namespace ixmerio
 
       private string operation;
 
-      private rhf settings;
+      private ScriptItem settings;
 
       public string Hr() 
       {
@@ -18,17 +18,17 @@ namespace ixmerio
          return name;
       }
 
-      public void Hk(rDD input) 
+      public void Hk(OperationContext input) 
       {
          context=input;
          settings=context.lf();
-         LE.JT(input.lt(),settings,false);
+         ValueHelpers.JT(input.lt(),settings,false);
          EndpointSettings.q(context,settings);
          ParseQuery(input);
          limit=-1; // WHERE, ORDER BY, OFFSET and LIMIT go to the row filter: every row is read
          tableName=query.dpv.GetTableName().ToLower();
-         includeStatistics=LE.ak(query.D(),false);
-         if(LE.rW(input.li("test")))
+         includeStatistics=ValueHelpers.ak(query.D(),false);
+         if(ValueHelpers.rW(input.li("test")))
          {
             settings.ul("query:table",tableName);
          }
@@ -40,7 +40,7 @@ namespace ixmerio
          settings.ul("getallelements","TRUE");
          settings.ul("useArrays","TRUE");
          extraValues=new nZX<string,string>();
-         operation=LE.ax(context.li("operation"),"").ToLower();
+         operation=ValueHelpers.ax(context.li("operation"),"").ToLower();
          if(operation.Length==0)
          {
             throw new ws("AuthorizeDotNetOps","An Operation must be specified within the rsd file.");
@@ -52,9 +52,9 @@ namespace ixmerio
          settings.ul("method","POST");
          settings.ul("contenttype","text/xml");
          settings.ul("pushrowifmissingsubrepeat","false");
-         if(!LE.rW(context.li("SubRepeatElementItem")))
+         if(!ValueHelpers.rW(context.li("SubRepeatElementItem")))
          {
-            string[] elements=LE.Ec(context.li("SubRepeatElementItem"),";");
+            string[] elements=ValueHelpers.Ec(context.li("SubRepeatElementItem"),";");
             for(int index=0;index<elements.Length;index++)
             {
                settings.ul("subrepeatelement#"+(index+1),elements[index]);
@@ -65,16 +65,16 @@ namespace ixmerio
             if(!operation.Equals("getsettledbatchlist"))
             {
                settings.ul("data",BuildRequest(operation,settings,null));
-               new YsO().G(context,query.dpu,settings,this);
+               new XmlRequestReader().G(context,query.dpu,settings,this);
             }
             else
             {
                nBB<ReportingOperation.DateRange> ranges=GetDateRanges();
-               if(!LE.rW(context.li("rows@next")))
+               if(!ValueHelpers.rW(context.li("rows@next")))
                {
-                  string[] next=LE.Ec(context.li("rows@next"),"|");
-                  rangeIndex=LE.aN(next[0],0);
-                  int rows=LE.aN(next[1],0);
+                  string[] next=ValueHelpers.Ec(context.li("rows@next"),"|");
+                  rangeIndex=ValueHelpers.aN(next[0],0);
+                  int rows=ValueHelpers.aN(next[1],0);
                   if(rows>=limit&&limit>0)
                   {
                      return;
@@ -86,7 +86,7 @@ namespace ixmerio
                   {
                      settings.ul("data",BuildRequest(operation,settings,ranges.Yg(rangeIndex)));
                      rangeIndex++;
-                     new YsO().G(context,query.dpu,settings,this);
+                     new XmlRequestReader().G(context,query.dpu,settings,this);
                   }
                   while(rangeIndex<ranges.uf()&&!pageComplete);
                   previousBatchIds=currentBatchIds;
@@ -101,20 +101,20 @@ namespace ixmerio
          }
          catch(ws ex)
          {
-            if(!LE.ai("The record cannot be found.",LE.jP(ex)))
+            if(!ValueHelpers.ai("The record cannot be found.",ValueHelpers.jP(ex)))
             {
-               throw new ws(ex.w(),LE.jP(ex));
+               throw new ws(ex.w(),ValueHelpers.jP(ex));
             }
          }
       }
 
-      protected internal void ParseQuery(rDD input) 
+      protected internal void ParseQuery(OperationContext input) 
       {
          EvdeFen.Sql.SqlParser parser=(EvdeFen.Sql.SqlParser)input.lu("query");
          if(parser==null)
          {
             string table=input.li("test");
-            if(LE.rW(table))
+            if(ValueHelpers.rW(table))
             {
                throw OperationErrors.c("500","The SQL statement must not be empty.",new object[0]);
             }
@@ -129,17 +129,17 @@ namespace ixmerio
          query.V(parser.GetSelect());
       }
 
-      public void Hf(rhf row) 
+      public void Hf(ScriptItem row) 
       {
-         if(LE.ai(row.lt("resultCode"),"Error"))
+         if(ValueHelpers.ai(row.lt("resultCode"),"Error"))
          {
             throw new ws("AuthorizeDotNetOps",row.lt("message_code")+" "+row.lt("message_text"));
          }
          rowCount++;
-         rmO keys=extraValues.J();
+         SnapshotWalker keys=extraValues.J();
          while(keys.Sl())
          {
-            string key=LE.nU(keys.SX());
+            string key=ValueHelpers.nU(keys.SX());
             row.ul("pxml:"+key,extraValues.M(key));
          }
          if((limit>0&&rowCount<=limit)||limit==-1)
@@ -155,14 +155,14 @@ namespace ixmerio
                   for(int index=0;index<row.le("statistics_statistic*_accounttype").Length;index++)
                   {
                      string suffix=index==0?"":index+"_";
-                     totalRefund+=LE.@as(row.lt(LE.Ev(refundKey,"{0}",suffix)),0d);
-                     totalCharge+=LE.@as(row.lt(LE.Ev(chargeKey,"{0}",suffix)),0d);
+                     totalRefund+=ValueHelpers.@as(row.lt(ValueHelpers.Ev(refundKey,"{0}",suffix)),0d);
+                     totalCharge+=ValueHelpers.@as(row.lt(ValueHelpers.Ev(chargeKey,"{0}",suffix)),0d);
                   }
                   context.Yj("TotalRefund",totalRefund.ToString());
                   context.Yj("TotalCharge",totalCharge.ToString());
                }
                string batchId=row.lt("BatchId");
-               if(LE.rW(previousBatchIds.M(batchId)))
+               if(ValueHelpers.rW(previousBatchIds.M(batchId)))
                {
                   context.Yj("rows@next",rangeIndex+"|"+rowCount);
                   pageComplete=true;
@@ -172,11 +172,11 @@ namespace ixmerio
             }
             else
             {
-               if(tableName.Equals("transactiondetailitems")&&LE.rW(row.lt("ItemId")))
+               if(tableName.Equals("transactiondetailitems")&&ValueHelpers.rW(row.lt("ItemId")))
                {
                   context.Yj("ItemId",row.lt("returneditemid"));
                }
-               if(!LE.rW((string)query.q().n("batchid")))
+               if(!ValueHelpers.rW((string)query.q().n("batchid")))
                {
                   context.Yj("batchid",(string)query.q().n("batchid"));
                }
@@ -189,7 +189,7 @@ namespace ixmerio
          }
       }
 
-      private string BuildRequest(string name,rhf values,ReportingOperation.DateRange range)
+      private string BuildRequest(string name,ScriptItem values,ReportingOperation.DateRange range)
       {
          string request="";
          if(name.ToLower().Equals("getbatchstatistics"))
@@ -227,9 +227,9 @@ namespace ixmerio
          return request;
       }
 
-      private string BuildAuthentication(rhf values)
+      private string BuildAuthentication(ScriptItem values)
       {
-         rmP builder=new rmP();
+         TextBuilder builder=new TextBuilder();
          builder.SY("<merchantAuthentication>");
          builder.SY("<name>"+EscapeXml(values.lt("loginid"))+"</name>");
          builder.SY("<transactionKey>"+EscapeXml(values.lt("transactionkey"))+"</transactionKey>");
@@ -243,13 +243,13 @@ namespace ixmerio
          return value==null?null:System.Security.SecurityElement.Escape(value);
       }
 
-      private string BuildBatchStatisticsRequest(rhf values)
+      private string BuildBatchStatisticsRequest(ScriptItem values)
       {
-         if(LE.ax((string)query.q().n("batchid"),"").Length==0)
+         if(ValueHelpers.ax((string)query.q().n("batchid"),"").Length==0)
          {
             throw new ws("AuthorizeDotNetOps","BatchId must be specified to retrieve the statistics for a batch.");
          }
-         rmP builder=new rmP();
+         TextBuilder builder=new TextBuilder();
          builder.SY("<getBatchStatisticsRequest xmlns=\"AnetApi/xml/v1/schema/AnetApiSchema.xsd\">");
          builder.SY(BuildAuthentication(values));
          builder.SY("<batchId>"+EscapeXml((string)query.q().n("batchid"))+"</batchId>");
@@ -258,13 +258,13 @@ namespace ixmerio
          return result;
       }
 
-      private string BuildCustomerProfileRequest(rhf values)
+      private string BuildCustomerProfileRequest(ScriptItem values)
       {
-         if(LE.ax((string)query.q().n("customerprofileid"),"").Length==0)
+         if(ValueHelpers.ax((string)query.q().n("customerprofileid"),"").Length==0)
          {
             throw new ws("AuthorizeDotNetOps","CustomerProfileId must be specified to retrieve CustomerProfile.");
          }
-         rmP builder=new rmP();
+         TextBuilder builder=new TextBuilder();
          builder.SY("<getCustomerProfileRequest xmlns=\"AnetApi/xml/v1/schema/AnetApiSchema.xsd\">");
          builder.SY(BuildAuthentication(values));
          builder.SY("<customerProfileId>"+EscapeXml((string)query.q().n("customerprofileid"))+"</customerProfileId>");
@@ -273,9 +273,9 @@ namespace ixmerio
          return result;
       }
 
-      private string BuildCustomerProfileIdsRequest(rhf values)
+      private string BuildCustomerProfileIdsRequest(ScriptItem values)
       {
-         rmP builder=new rmP();
+         TextBuilder builder=new TextBuilder();
          builder.SY("<getCustomerProfileIdsRequest xmlns=\"AnetApi/xml/v1/schema/AnetApiSchema.xsd\">");
          builder.SY(BuildAuthentication(values));
          builder.SY("</getCustomerProfileIdsRequest>");
@@ -283,13 +283,13 @@ namespace ixmerio
          return result;
       }
 
-      private string BuildTransactionDetailsRequest(rhf values)
+      private string BuildTransactionDetailsRequest(ScriptItem values)
       {
-         if(LE.ax((string)query.q().n("transid"),"").Length==0)
+         if(ValueHelpers.ax((string)query.q().n("transid"),"").Length==0)
          {
             throw new ws("AuthorizeDotNetOps","TransId must be specified to retrieve the details for a transaction.");
          }
-         rmP builder=new rmP();
+         TextBuilder builder=new TextBuilder();
          builder.SY("<getTransactionDetailsRequest xmlns=\"AnetApi/xml/v1/schema/AnetApiSchema.xsd\">");
          builder.SY(BuildAuthentication(values));
          builder.SY("<transId>"+EscapeXml((string)query.q().n("transid"))+"</transId>");
@@ -298,14 +298,14 @@ namespace ixmerio
          return result;
       }
 
-      private string BuildTransactionListRequest(rhf values)
+      private string BuildTransactionListRequest(ScriptItem values)
       {
-         if(LE.ax((string)query.q().n("batchid"),"").Length==0)
+         if(ValueHelpers.ax((string)query.q().n("batchid"),"").Length==0)
          {
             throw new ws("AuthorizeDotNetOps","BatchId must be specified to retrieve transaction list for a batch.");
          }
          extraValues.HC("BatchId",(string)query.q().n("batchid"));
-         rmP builder=new rmP();
+         TextBuilder builder=new TextBuilder();
          builder.SY("<getTransactionListRequest xmlns=\"AnetApi/xml/v1/schema/AnetApiSchema.xsd\">");
          builder.SY(BuildAuthentication(values));
          builder.SY("<batchId>"+EscapeXml((string)query.q().n("batchid"))+"</batchId>");
@@ -315,14 +315,14 @@ namespace ixmerio
          return result;
       }
 
-      private string BuildCustomerTransactionListRequest(rhf values)
+      private string BuildCustomerTransactionListRequest(ScriptItem values)
       {
-         if(LE.ax((string)query.q().n("customerprofileid"),"").Length==0)
+         if(ValueHelpers.ax((string)query.q().n("customerprofileid"),"").Length==0)
          {
             throw new ws("AuthorizeDotNetOps","CustomerProfileId must be specified to retrieve transaction list for a customer profile.");
          }
          extraValues.HC("CustomerProfileId",(string)query.q().n("customerprofileid"));
-         rmP builder=new rmP();
+         TextBuilder builder=new TextBuilder();
          builder.SY("<getTransactionListForCustomerRequest xmlns=\"AnetApi/xml/v1/schema/AnetApiSchema.xsd\">");
          builder.SY(BuildAuthentication(values));
          builder.SY("<customerProfileId>"+EscapeXml((string)query.q().n("customerprofileid"))+"</customerProfileId>");
@@ -332,9 +332,9 @@ namespace ixmerio
          return result;
       }
 
-      private string BuildUnsettledTransactionListRequest(rhf values)
+      private string BuildUnsettledTransactionListRequest(ScriptItem values)
       {
-         rmP builder=new rmP();
+         TextBuilder builder=new TextBuilder();
          builder.SY("<getUnsettledTransactionListRequest xmlns=\"AnetApi/xml/v1/schema/AnetApiSchema.xsd\">");
          builder.SY(BuildAuthentication(values));
          builder.SY(Paging());
@@ -346,12 +346,12 @@ namespace ixmerio
       /// <summary>The page of a transaction list to read (1000 rows a page, by id; "rows@next" gives the next page).</summary>
       private string Paging()
       {
-         return "<sorting><orderBy>id</orderBy><orderDescending>false</orderDescending></sorting><paging><limit>1000</limit><offset>"+LE.aN(context.li("rows@next"),1)+"</offset></paging>";
+         return "<sorting><orderBy>id</orderBy><orderDescending>false</orderDescending></sorting><paging><limit>1000</limit><offset>"+ValueHelpers.aN(context.li("rows@next"),1)+"</offset></paging>";
       }
 
-      private string BuildSettledBatchListRequest(rhf values,ReportingOperation.DateRange range)
+      private string BuildSettledBatchListRequest(ScriptItem values,ReportingOperation.DateRange range)
       {
-         rmP builder=new rmP();
+         TextBuilder builder=new TextBuilder();
          builder.SY("<getSettledBatchListRequest xmlns=\"AnetApi/xml/v1/schema/AnetApiSchema.xsd\">");
          builder.SY(BuildAuthentication(values));
          if(includeStatistics)
@@ -367,16 +367,16 @@ namespace ixmerio
 
       private nBB<ReportingOperation.DateRange> GetDateRanges()
       {
-         wP start=null;
-         wP end=null;
+         OperationDateTime start=null;
+         OperationDateTime end=null;
          string startOperator="";
          string endOperator="";
-         if(!LE.rW(query.R().X))
+         if(!ValueHelpers.rW(query.R().X))
          {
             start=ParseDate(query.R().X);
             startOperator=query.R().E;
          }
-         if(!LE.rW(query.c().X))
+         if(!ValueHelpers.rW(query.c().X))
          {
             end=ParseDate(query.c().X);
             endOperator=query.c().E;
@@ -384,10 +384,10 @@ namespace ixmerio
          return BuildDateRanges(start,end,startOperator,endOperator);
       }
 
-      private nBB<ReportingOperation.DateRange> BuildDateRanges(wP start,wP end,string startOperator,string endOperator)
+      private nBB<ReportingOperation.DateRange> BuildDateRanges(OperationDateTime start,OperationDateTime end,string startOperator,string endOperator)
       {
-         wP now=wP.q();
-         wP earliest=wP.G((wP.q().D()-2)+"-01-01T00:00:00Z").d();
+         OperationDateTime now=OperationDateTime.q();
+         OperationDateTime earliest=OperationDateTime.G((OperationDateTime.q().D()-2)+"-01-01T00:00:00Z").d();
          nBB<ReportingOperation.DateRange> ranges=new nBB<ReportingOperation.DateRange>();
          if(start==null&&end==null)
          {
@@ -424,7 +424,7 @@ namespace ixmerio
          }
          else
          {
-            if(LE.rW(settings.lt("")))
+            if(ValueHelpers.rW(settings.lt("")))
             {
                if(end.tt(start)<0)
                {
@@ -449,7 +449,7 @@ namespace ixmerio
          return ranges;
       }
 
-      private void SplitDateRange(nBB<ReportingOperation.DateRange> ranges,wP start,wP end)
+      private void SplitDateRange(nBB<ReportingOperation.DateRange> ranges,OperationDateTime start,OperationDateTime end)
       {
          ReportingOperation.DateRange range;
          do
@@ -472,12 +472,12 @@ namespace ixmerio
          while(start.tt(end)<0);
       }
 
-      private static wP ParseDate(string value)
+      private static OperationDateTime ParseDate(string value)
       {
-         wP date=null;
+         OperationDateTime date=null;
          try
          {
-            date=wP.P(value,false,true);
+            date=OperationDateTime.P(value,false,true);
          }
          catch(ws)
          {
@@ -486,7 +486,7 @@ namespace ixmerio
          return date;
       }
 
-      private wP AdjustDate(wP date,string comparison)
+      private OperationDateTime AdjustDate(OperationDateTime date,string comparison)
       {
          long offset=date.y(date.d(),1);
          if(date.UN()+date.UB()+date.Ut()==0)
@@ -578,7 +578,7 @@ namespace ixmerio
          {
          }
 
-         public DateRange(wP start,wP end)
+         public DateRange(OperationDateTime start,OperationDateTime end)
          {
             this.Start=start.@if("yyyy-MM-dd'T'HH:mm:ss'Z'");
             End=end.@if("yyyy-MM-dd'T'HH:mm:ss'Z'");
@@ -588,7 +588,7 @@ namespace ixmerio
 
    internal class PaymentTransactionOperation : IScriptOperation, IRowReceiver
    {
-      private rDD context;
+      private OperationContext context;
 
       public string Hr() 
       {
@@ -596,19 +596,19 @@ namespace ixmerio
          return name;
       }
 
-      public void Hk(rDD input) 
+      public void Hk(OperationContext input) 
       {
          context=input;
-         rhf settings=context.lf();
-         LE.JT(input.lt(),settings,false);
+         ScriptItem settings=context.lf();
+         ValueHelpers.JT(input.lt(),settings,false);
          EndpointSettings.q(context,settings);
          string request=null;
          string operation=settings.lt("operation");
-         if(LE.ai(operation,"chargecreditcard"))
+         if(ValueHelpers.ai(operation,"chargecreditcard"))
          {
             request=BuildChargeRequest(settings);
          }
-         else if(LE.ai(operation,"capturetransaction"))
+         else if(ValueHelpers.ai(operation,"capturetransaction"))
          {
             request=BuildCaptureRequest(settings);
          }
@@ -623,25 +623,25 @@ namespace ixmerio
          settings.ul("RepeatElement",context.li("ResponseXpath"));
          settings.ul("method","POST");
          settings.ul("contenttype","text/xml");
-         new YsO().G(context,new ta(),settings,this);
+         new XmlRequestReader().G(context,new ColumnTable(),settings,this);
       }
 
-      public void Hf(rhf row) 
+      public void Hf(ScriptItem row) 
       {
-         if(!LE.rW(row.lt("")))
+         if(!ValueHelpers.rW(row.lt("")))
          {
             throw new ws("AuthorizeDotNetOps",row.lt(""));
          }
-         rhf values=context.lf();
-         LE.JT(row,values,false);
+         ScriptItem values=context.lf();
+         ValueHelpers.JT(row,values,false);
          context.lW("*");
          string descriptionKey="messages_message_description";
          string codeKey="messages_message_code";
          int index=0;
-         while(!LE.rW(values.lt(descriptionKey)))
+         while(!ValueHelpers.rW(values.lt(descriptionKey)))
          {
             index++;
-            if(!LE.rW(values.lt(descriptionKey)))
+            if(!ValueHelpers.rW(values.lt(descriptionKey)))
             {
                context.Yj("ResponseCode",values.lt("ResponseCode"));
                context.Yj("AvsResultCode",values.lt("AvsResultCode"));
@@ -656,9 +656,9 @@ namespace ixmerio
          context.lN();
       }
 
-      private string BuildAuthentication(rhf values)
+      private string BuildAuthentication(ScriptItem values)
       {
-         rmP builder=new rmP();
+         TextBuilder builder=new TextBuilder();
          builder.SY("<merchantAuthentication>");
          builder.SY("<name>"+EscapeXml(values.lt("loginid"))+"</name>");
          builder.SY("<transactionKey>"+EscapeXml(values.lt("transactionkey"))+"</transactionKey>");
@@ -672,17 +672,17 @@ namespace ixmerio
          return value==null?null:System.Security.SecurityElement.Escape(value);
       }
 
-      private string BuildCaptureRequest(rhf values)
+      private string BuildCaptureRequest(ScriptItem values)
       {
-         if(LE.rW(context.lt().lt("TransId")))
+         if(ValueHelpers.rW(context.lt().lt("TransId")))
          {
             throw new ws("AuthorizeDotNetOps","TransId must be specified to capture a transaction.");
          }
-         if(LE.rW(context.lt().lt("Amount")))
+         if(ValueHelpers.rW(context.lt().lt("Amount")))
          {
             throw new ws("AuthorizeDotNetOps","Amount must be specified to capture a transaction.");
          }
-         rmP builder=new rmP();
+         TextBuilder builder=new TextBuilder();
          builder.SY("<createTransactionRequest xmlns=\"AnetApi/xml/v1/schema/AnetApiSchema.xsd\">");
          builder.SY(BuildAuthentication(values));
          builder.SY("<transactionRequest>");
@@ -710,7 +710,7 @@ namespace ixmerio
          return result;
       }
 
-      private string BuildChargeRequest(rhf values)
+      private string BuildChargeRequest(ScriptItem values)
       {
          string transId=context.li("TransId");
          string amount=context.li("Amount");
@@ -718,31 +718,31 @@ namespace ixmerio
          string expirationMonth=context.li("ExpirationMonth");
          string expirationYear=context.li("ExpirationYear");
          string cardCode=context.li("CardCode");
-         if(LE.rW(transId))
+         if(ValueHelpers.rW(transId))
          {
             throw new ws("AuthorizeDotNetOps","TransId must be specified to capture a transaction.");
          }
-         if(LE.rW(amount))
+         if(ValueHelpers.rW(amount))
          {
             throw new ws("AuthorizeDotNetOps","Amount must be specified to capture a transaction.");
          }
-         if(LE.rW(cardNumber))
+         if(ValueHelpers.rW(cardNumber))
          {
             throw new ws("AuthorizeDotNetOps","CardNumber must be specified to capture a transaction.");
          }
-         if(LE.rW(expirationMonth))
+         if(ValueHelpers.rW(expirationMonth))
          {
             throw new ws("AuthorizeDotNetOps","ExpirationMonth must be specified to capture a transaction.");
          }
-         if(LE.rW(expirationYear))
+         if(ValueHelpers.rW(expirationYear))
          {
             throw new ws("AuthorizeDotNetOps","ExpirationYear must be specified to capture a transaction.");
          }
-         if(LE.rW(cardCode))
+         if(ValueHelpers.rW(cardCode))
          {
             throw new ws("AuthorizeDotNetOps","CardCode must be specified to capture a transaction.");
          }
-         rmP builder=new rmP();
+         TextBuilder builder=new TextBuilder();
          builder.SY("<createTransactionRequest xmlns=\"AnetApi/xml/v1/schema/AnetApiSchema.xsd\">");
          builder.SY(BuildAuthentication(values));
          builder.SY("<refId>"+EscapeXml(transId)+"</refId>");
@@ -872,9 +872,9 @@ namespace ixmerio
 
    internal class UnsettledTransactionListOperation : IScriptOperation
    {
-      public void Hk(rDD input) 
+      public void Hk(OperationContext input) 
       {
-         rhf settings=input.lf();
+         ScriptItem settings=input.lf();
          settings.ul("test","unsettledtransactionlist");
          settings.ul("Operation","getUnsettledTransactionList");
          settings.ul("ResponseXpath","/getUnsettledTransactionListResponse");

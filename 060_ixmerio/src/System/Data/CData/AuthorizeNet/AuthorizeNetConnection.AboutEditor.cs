@@ -32,7 +32,7 @@ namespace System.Data.CData.AuthorizeNet
 
 #endif
 	[System.Runtime.InteropServices.ComVisible(false)]
-	public class AboutAuthorizeNetConnectionTypeEditor : ixmerio.wfC
+	public class AboutAuthorizeNetConnectionTypeEditor : ixmerio.AboutEditorBase
 	{
 
 		/// <exclude/>

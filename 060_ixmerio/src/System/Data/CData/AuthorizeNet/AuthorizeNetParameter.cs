@@ -11,7 +11,7 @@ namespace System.Data.CData.AuthorizeNet
 	/// <example>
 	/// <include file='AdoDotNetDocs.xml' path='ADO.NET_TYPE_DOCS/Parameters/DbParameter/ConAuthorizeNetParameter/*'/>
 	/// </example>	
-	public class AuthorizeNetParameter : ixmerio.CI, ICloneable
+	public class AuthorizeNetParameter : ixmerio.ParameterBase, ICloneable
 	{
 		/// <include file='AdoDotNetDocs.xml' path='ADO.NET_TYPE_DOCS/Parameters/Constructor[@Name="PR"]/*'/>
 		public AuthorizeNetParameter()
@@ -145,7 +145,7 @@ namespace System.Data.CData.AuthorizeNet
 		/// <include file='AdoDotNetDocs.xml' path='ADO.NET_TYPE_DOCS/InheritDoc/*'/>
 		public static bool IsParam (string name)
 		{
-			bool isParam = ixmerio.CI.s(name);
+			bool isParam = ixmerio.ParameterBase.s(name);
 			return isParam;
 		}
 

@@ -16,7 +16,7 @@ namespace System.Data.CData.AuthorizeNet
 	/// <include file='AdoDotNetDocs.xml' path='ADO.NET_TYPE_DOCS/Parameters/Parameters/Add/Names/*'/>
 	/// <include file='AdoDotNetDocs.xml' path='ADO.NET_TYPE_DOCS/Parameters/Parameters/Add/Names[@CONEN]/*'/>
 	/// </example>
-	public class AuthorizeNetParameterCollection : ixmerio.Cf
+	public class AuthorizeNetParameterCollection : ixmerio.ParameterCollectionBase
 	{
 		/// <summary>
 		/// The keyed collection that holds the parameters

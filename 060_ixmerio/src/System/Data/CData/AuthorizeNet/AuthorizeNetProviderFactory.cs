@@ -12,7 +12,7 @@ namespace System.Data.CData.AuthorizeNet
 	/// </example>
 	// Microsoft recommend this pattern: Singleton ProviderFactory class with Instance public field
 	// http://msdn.microsoft.com/en-us/library/system.data.common.dbproviderfactories(v=vs.110).aspx
-	public class AuthorizeNetProviderFactory : ixmerio.CX, IServiceProvider
+	public class AuthorizeNetProviderFactory : ixmerio.ProviderFactoryBase, IServiceProvider
 	{
 		private static Type dbProviderServicesType;
 
@@ -102,7 +102,7 @@ namespace System.Data.CData.AuthorizeNet
 			info.Add("MarketingCategory", ixmerio.ProductInfo.GetInfo("MarketingCategory"));
 			info.Add("RealDB", ixmerio.ProductInfo.GetInfo("RealDB"));
 			// Sync platforms also report cache and data-sync details.
-			if (ixmerio.LE.ai("sync", platform))
+			if (ixmerio.ValueHelpers.ai("sync", platform))
 			{
 				info.Add(global::EvdeFen.Sql.DbOptions.PreferredCacheOptions.ToString(), ixmerio.YmJ.O.GetConfigAsString(global::EvdeFen.Sql.DbOptions.PreferredCacheOptions));
 				info.Add("DataSyncVersion", ixmerio.ProductInfo.GetInfo("DataSyncVersion"));
@@ -110,7 +110,7 @@ namespace System.Data.CData.AuthorizeNet
 			}
 
 			// The License entry is left out for cloudhub, enterprisehub and sync platforms.
-			if (!ixmerio.LE.ai("cloudhub", platform) && !ixmerio.LE.ai("enterprisehub", platform) && !ixmerio.LE.ai("sync", platform))
+			if (!ixmerio.ValueHelpers.ai("cloudhub", platform) && !ixmerio.ValueHelpers.ai("enterprisehub", platform) && !ixmerio.ValueHelpers.ai("sync", platform))
 			{
 				info.Add("License", ixmerio.ProductInfo.GetInfo("License"));
 			}
