@@ -9,24 +9,24 @@ namespace ew220P
 	/// A map with object keys (the engine's KeyValueMap): N puts, l gets (null when missing), Q counts, r iterates the
 	/// keys in the order they were put. A row's column map is made case-insensitive (CaseInsensitive).
 	/// </summary>
-	internal class Nmw : KeyValueMap<object, object>
+	internal class ObjectMap : KeyValueMap<object, object>
 	{
 		private readonly List<object> order = new List<object>();
 
-		public Nmw() {
+		public ObjectMap() {
 		}
 
-		public Nmw(IEqualityComparer<object> comparer) : base(comparer) {
+		public ObjectMap(IEqualityComparer<object> comparer) : base(comparer) {
 		}
 
-		public Nmw(Nmw source) : base(source.Comparer) {
+		public ObjectMap(ObjectMap source) : base(source.Comparer) {
 			foreach (object key in source.order) {
 				N(key, source.l(key));
 			}
 		}
 
-		public static Nmw CaseInsensitive() {
-			return new Nmw(new NameComparer());
+		public static ObjectMap CaseInsensitive() {
+			return new ObjectMap(new NameComparer());
 		}
 
 		public void N(object key, object value) {
@@ -44,8 +44,8 @@ namespace ew220P
 			return Count;
 		}
 
-		public Nmp r() {
-			return new Nmp(new List<object>(order));
+		public KeySnapshotIterator r() {
+			return new KeySnapshotIterator(new List<object>(order));
 		}
 
 		/// <summary>Removes the key and gives the value it had (null when there was none).</summary>
@@ -70,12 +70,12 @@ namespace ew220P
 	}
 
 	/// <summary>An iterator over a snapshot of keys: yo tells whether one is left, yG takes it.</summary>
-	internal sealed class Nmp
+	internal sealed class KeySnapshotIterator
 	{
 		private readonly IList items;
 		private int position;
 
-		public Nmp(IList items) {
+		public KeySnapshotIterator(IList items) {
 			this.items = items;
 		}
 
@@ -89,12 +89,12 @@ namespace ew220P
 	}
 
 	/// <summary>The values of a row (the engine's ItemList); I reads one by index.</summary>
-	internal class NmA : ItemList<object>
+	internal class RowValues : ItemList<object>
 	{
-		public NmA() {
+		public RowValues() {
 		}
 
-		public NmA(IEnumerable<object> values) : base(values) {
+		public RowValues(IEnumerable<object> values) : base(values) {
 		}
 
 		public object I(int index) {
@@ -103,7 +103,7 @@ namespace ew220P
 	}
 
 	/// <summary>A list (the engine's ItemList) with a sort by comparer, r removes an item and tells whether it was there, l inserts at an index.</summary>
-	internal class NmU<T> : ItemList<T>
+	internal class SortableList<T> : ItemList<T>
 	{
 		public void Sort(IComparer comparer) {
 			T[] items = ToArray(typeof(T));
@@ -133,17 +133,17 @@ namespace ew220P
 			return Get(index);
 		}
 
-		public Nmm<T> k() {
-			return new Nmm<T>(GetEnumerator());
+		public ListEnumerator<T> k() {
+			return new ListEnumerator<T>(GetEnumerator());
 		}
 	}
 
 	/// <summary>An enumerator over a list's items.</summary>
-	internal sealed class Nmm<T> : IEnumerator<T>
+	internal sealed class ListEnumerator<T> : IEnumerator<T>
 	{
 		private readonly IEnumerator<T> inner;
 
-		public Nmm(IEnumerator<T> inner) {
+		public ListEnumerator(IEnumerator<T> inner) {
 			this.inner = inner;
 		}
 
@@ -187,8 +187,8 @@ namespace ew220P
 			return Get(key);
 		}
 
-		public Nmp l() {
-			return new Nmp(new List<object>(order));
+		public KeySnapshotIterator l() {
+			return new KeySnapshotIterator(new List<object>(order));
 		}
 
 		public int H() {
@@ -197,39 +197,39 @@ namespace ew220P
 	}
 
 	/// <summary>Helpers over a row's column map.</summary>
-	internal static class NOi
+	internal static class ColumnMapHelpers
 	{
 		/// <summary>The column names of a column map (name to index), in column order.</summary>
-		public static Nmp lT(Nmw columns) {
+		public static KeySnapshotIterator lT(ObjectMap columns) {
 			List<object> names = new List<object>();
-			Nmp keys = columns.r();
+			KeySnapshotIterator keys = columns.r();
 			while (keys.yo()) {
 				names.Add(keys.yG());
 			}
 			names.Sort((a, b) => Convert.ToInt32(columns.l(a)).CompareTo(Convert.ToInt32(columns.l(b))));
-			return new Nmp(names);
+			return new KeySnapshotIterator(names);
 		}
 	}
 
 	/// <summary>A string builder whose yy appends and returns the builder.</summary>
-	internal sealed class Nmi
+	internal sealed class TextBuilder
 	{
 		private readonly StringBuilder text;
 
-		public Nmi() {
+		public TextBuilder() {
 			text = new StringBuilder();
 		}
 
-		public Nmi(string start) {
+		public TextBuilder(string start) {
 			text = new StringBuilder(start);
 		}
 
-		public Nmi yy(string value) {
+		public TextBuilder yy(string value) {
 			text.Append(value);
 			return this;
 		}
 
-		public Nmi yy(char value) {
+		public TextBuilder yy(char value) {
 			text.Append(value);
 			return this;
 		}
@@ -240,7 +240,7 @@ namespace ew220P
 	}
 
 	/// <summary>Substrings: Y from an index to the end, C from start up to end (exclusive).</summary>
-	internal static class NmB
+	internal static class SubstringHelpers
 	{
 		public static string Y(string value, int start) {
 			return value.Substring(start);

@@ -25,20 +25,20 @@ namespace ew220P
 	/// </summary>
 	internal class OperationContext
 	{
-		private readonly jv connection;
+		private readonly ProviderDataConnection connection;
 		private readonly SqlParser query;
 		private readonly NamedValues input;
-		private readonly fph state;
+		private readonly PageState state;
 		private readonly List<NamedValues> output = new List<NamedValues>();
 		private NamedValues current = new NamedValues();
 		private IRowHandler sink;
 		internal int RowsAffected = -1;
 
-		public OperationContext(jv connection, SqlParser query, NamedValues input, fph state) {
+		public OperationContext(ProviderDataConnection connection, SqlParser query, NamedValues input, PageState state) {
 			this.connection = connection;
 			this.query = query;
 			this.input = input;
-			this.state = state ?? new fph();
+			this.state = state ?? new PageState();
 		}
 
 		/// <summary>The rows the operation wrote.</summary>
@@ -158,7 +158,7 @@ namespace ew220P
 	}
 
 	/// <summary>Counts the rows an operation changed.</summary>
-	internal static class NZG
+	internal static class RowsAffectedCounter
 	{
 		public static void d(OperationContext context, int count) {
 			context.RowsAffected = Math.Max(context.RowsAffected, 0) + count;
@@ -166,7 +166,7 @@ namespace ew220P
 	}
 
 	/// <summary>The state kept between the pages of one query (the page iterator): uA reads, xo keeps, uW drops.</summary>
-	internal sealed class fph
+	internal sealed class PageState
 	{
 		private readonly Dictionary<string, object> values = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
 
@@ -185,7 +185,7 @@ namespace ew220P
 	}
 
 	/// <summary>The reader of a query read page by page (all documents of a database).</summary>
-	internal sealed class fvd
+	internal sealed class PagedQueryReader
 	{
 		public ResponseReader D;
 	}

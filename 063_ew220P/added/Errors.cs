@@ -3,9 +3,9 @@ using rxo240o;
 namespace ew220P
 {
 	/// <summary>The provider's error (the engine's coded exception, hU): a code and a message.</summary>
-	internal class Uw : hU
+	internal class ProviderError : hU
 	{
-		public Uw(string code, string message) : base(code, message) {
+		public ProviderError(string code, string message) : base(code, message) {
 		}
 	}
 
@@ -16,14 +16,14 @@ namespace ew220P
 	}
 
 	/// <summary>Makes the provider's errors from a message catalogue.</summary>
-	internal static class OG
+	internal static class ErrorFactory
 	{
 		/// <summary>The type of a message that the catalogue may put in other words.</summary>
 		public static readonly string anv = "message";
 
-		public static Uw X(IMessageTextCatalog catalogue, string code, string message, object[] args) {
+		public static ProviderError X(IMessageTextCatalog catalogue, string code, string message, object[] args) {
 			string text = catalogue.m(anv, message);
-			return new Uw(code, args == null || args.Length == 0 ? text : string.Format(text, args));
+			return new ProviderError(code, args == null || args.Length == 0 ? text : string.Format(text, args));
 		}
 	}
 }

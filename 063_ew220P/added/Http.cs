@@ -10,7 +10,7 @@ using Newtonsoft.Json.Linq;
 namespace ew220P
 {
 	/// <summary>A handler whose response is read by the reader LD makes.</summary>
-	internal interface fr
+	internal interface IResponseReaderSource
 	{
 		ResponseReader LD();
 	}
@@ -21,7 +21,7 @@ namespace ew220P
 	}
 
 	/// <summary>Marks a handler whose rows may be read page by page (OperationContext.hj).</summary>
-	internal interface OU
+	internal interface IPagedHandler
 	{
 	}
 
@@ -31,7 +31,7 @@ namespace ew220P
 	/// that its reader (LD) reads from the response to the context. With tokenxpath set, the last row carries the
 	/// response's token as rows@next. A failed request is an error with the text at errorxpath.
 	/// </summary>
-	internal abstract class RequestBuilderBase : IOperation, fr, d, OU
+	internal abstract class RequestBuilderBase : IOperation, IResponseReaderSource, d, IPagedHandler
 	{
 		public NamedValues N;
 
@@ -125,13 +125,13 @@ namespace ew220P
 		}
 
 		/// <summary>The error of a failed request: the text at the error paths (errorxpath) of its JSON body, else the body.</summary>
-		private Uw Failure(int status, string body) {
+		private ProviderError Failure(int status, string body) {
 			string message = null;
 			try {
-				JToken document = NG.Parse(body);
+				JToken document = JsonPathRules.Parse(body);
 				foreach (string path in (N.RT("errorxpath") ?? "").Split(',')) {
-					foreach (JToken found in NG.Select(document, path)) {
-						message = message ?? NS.Text(found);
+					foreach (JToken found in JsonPathRules.Select(document, path)) {
+						message = message ?? JsonParserSettings.Text(found);
 					}
 				}
 			} catch (JsonException) {
@@ -141,7 +141,7 @@ namespace ew220P
 	}
 
 	/// <summary>The handler of a free-form operation (EXECUTEOPERATION): it reads the response as RequestBuilder does.</summary>
-	internal class Afw : RequestBuilder
+	internal class ExecuteRequestBuilder : RequestBuilder
 	{
 	}
 
@@ -165,7 +165,7 @@ namespace ew220P
 		}
 
 		internal void Load(string body) {
-			rows = Read(vm.ec(body) ? JValue.CreateNull() : NG.Parse(body)).GetEnumerator();
+			rows = Read(vm.ec(body) ? JValue.CreateNull() : JsonPathRules.Parse(body)).GetEnumerator();
 		}
 
 		protected abstract IEnumerable<NamedValues> Read(JToken document);
@@ -199,7 +199,7 @@ namespace ew220P
 	/// <summary>Reads a JSON response into rows as its parser (e) says.</summary>
 	internal sealed class JsonResponseReader : ResponseReader
 	{
-		public NS e;
+		public JsonParserSettings e;
 
 		public JsonResponseReader(NamedValues settings, bool unused) : base(settings) {
 		}
@@ -224,7 +224,7 @@ namespace ew220P
 		protected override IEnumerable<NamedValues> Read(JToken document) {
 			string path = vm.RT(N.RT("aggregatepath"), N.RT("repeatelementxpath"));
 			string name = vm.RT(N.RT("aggregatename"), "json");
-			foreach (JToken found in NG.Select(document, path)) {
+			foreach (JToken found in JsonPathRules.Select(document, path)) {
 				foreach (JToken element in found is JArray ? (IEnumerable<JToken>)found : new JToken[] { found }) {
 					if (element.Type == JTokenType.Null && !i.KeepNulls) {
 						continue;
@@ -252,7 +252,7 @@ namespace ew220P
 	}
 
 	/// <summary>The JSON path rules shared by the readers: "/json" is the document, each further name a member (through arrays).</summary>
-	internal class NG
+	internal class JsonPathRules
 	{
 		protected char separator = '.';
 
@@ -294,7 +294,7 @@ namespace ew220P
 	/// column names lower case. Otherwise an object or array is kept as its JSON text (an array as a list of its items'
 	/// texts when PushEachEntry is set).
 	/// </summary>
-	internal sealed class NS : NG
+	internal sealed class JsonParserSettings : JsonPathRules
 	{
 		private readonly bool pushEachEntry;
 		private bool lowerNames;
@@ -303,7 +303,7 @@ namespace ew220P
 		private string tokenPath;
 		private string repeatPath;
 
-		public NS(NamedValues settings) {
+		public JsonParserSettings(NamedValues settings) {
 			pushEachEntry = vm.Ry(settings.RT("PushEachEntry"), false);
 		}
 
@@ -367,7 +367,7 @@ namespace ew220P
 					Put(row, name + separator + index.ToString(CultureInfo.InvariantCulture), items[index]);
 				}
 			} else if (value is JArray && pushEachEntry) {
-				NmA items = new NmA();
+				RowValues items = new RowValues();
 				foreach (JToken item in (JArray)value) {
 					items.Add(Text(item));
 				}

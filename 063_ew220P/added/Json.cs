@@ -6,13 +6,13 @@ using Newtonsoft.Json.Linq;
 
 namespace ew220P
 {
-	/// <summary>The kinds of JSON value a path is written as (Ne&lt;Nq&gt;).</summary>
-	internal sealed class Nq
+	/// <summary>The kinds of JSON value a path is written as (JsonValueKindCodes&lt;JsonValueKinds&gt;).</summary>
+	internal sealed class JsonValueKinds
 	{
 	}
 
 	/// <summary>The codes of the JSON value kinds: a text, b number, c JSON (an object or array as it is), d boolean.</summary>
-	internal static class Ne<T>
+	internal static class JsonValueKindCodes<T>
 	{
 		public static readonly int a = 0;
 		public static readonly int b = 1;
@@ -33,7 +33,7 @@ namespace ew220P
 			Put(path, JValue.CreateNull());
 		}
 
-		/// <summary>Adds the path with the value, written as the kind (Ne&lt;Nq&gt;).</summary>
+		/// <summary>Adds the path with the value, written as the kind (JsonValueKindCodes&lt;JsonValueKinds&gt;).</summary>
 		public void t(string path, string value, int kind) {
 			Put(path, Value(value, kind));
 		}
@@ -46,10 +46,10 @@ namespace ew220P
 			if (value == null) {
 				return JValue.CreateNull();
 			}
-			if (kind == Ne<Nq>.c) {
+			if (kind == JsonValueKindCodes<JsonValueKinds>.c) {
 				return JToken.Parse(value);
 			}
-			if (kind == Ne<Nq>.b) {
+			if (kind == JsonValueKindCodes<JsonValueKinds>.b) {
 				long n;
 				double d;
 				if (long.TryParse(value, NumberStyles.Integer, CultureInfo.InvariantCulture, out n)) {
@@ -59,7 +59,7 @@ namespace ew220P
 					return new JValue(d);
 				}
 			}
-			if (kind == Ne<Nq>.d && (vm.RP(value, "true") || vm.RP(value, "false"))) {
+			if (kind == JsonValueKindCodes<JsonValueKinds>.d && (vm.RP(value, "true") || vm.RP(value, "false"))) {
 				return new JValue(vm.RP(value, "true"));
 			}
 			return new JValue(value);

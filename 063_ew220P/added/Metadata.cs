@@ -7,17 +7,17 @@ using EvdeFen.Sql;
 namespace ew220P
 {
 	/// <summary>The operations' look-ups of tables, columns and criteria values.</summary>
-	internal static class ep
+	internal static class MetadataLookups
 	{
 		/// <summary>How column types are found: by scanning the rows' values, or not at all (every column text).</summary>
-		internal enum Hu
+		internal enum ColumnTypeDetection
 		{
 			RowScan,
 			None
 		}
 
 		/// <summary>What a criteria side resolved to.</summary>
-		internal enum Hx
+		internal enum SideKind
 		{
 			Unresolved,
 			String,
@@ -25,8 +25,8 @@ namespace ew220P
 			ColumnName
 		}
 
-		public static Hu Tq(string scheme) {
-			return vm.RP(scheme, "None") ? Hu.None : Hu.RowScan;
+		public static ColumnTypeDetection Tq(string scheme) {
+			return vm.RP(scheme, "None") ? ColumnTypeDetection.None : ColumnTypeDetection.RowScan;
 		}
 
 		/// <summary>The table (database or view) of that name; when required and there is none, an error.</summary>
@@ -46,12 +46,12 @@ namespace ew220P
 			return tables[0];
 		}
 
-		public static hq g(OperationContext context, string table) {
+		public static TableColumns g(OperationContext context, string table) {
 			return l((IDataConnection)context.RL("connection"), table);
 		}
 
-		public static hq l(IDataConnection connection, string table) {
-			return new hq(connection.GetColumns(null, null, table));
+		public static TableColumns l(IDataConnection connection, string table) {
+			return new TableColumns(connection.GetColumns(null, null, table));
 		}
 
 		/// <summary>Whether tables are asked for (the listing's TableType is empty or TABLE).</summary>
@@ -66,7 +66,7 @@ namespace ew220P
 			return vm.ec(type) || type.IndexOf("VIEW", StringComparison.OrdinalIgnoreCase) >= 0;
 		}
 
-		/// <summary>A value of the data type, as the type scan (Oe) reads it back as that type.</summary>
+		/// <summary>A value of the data type, as the type scan (ScannedColumn) reads it back as that type.</summary>
 		public static string To(int dataType) {
 			switch ((DbType)dataType) {
 				case DbType.Int16:
@@ -87,7 +87,7 @@ namespace ew220P
 			}
 		}
 
-		/// <summary>The JSON type (Ne) a value of the data type is written as; fallback for the others.</summary>
+		/// <summary>The JSON type (JsonValueKindCodes) a value of the data type is written as; fallback for the others.</summary>
 		public static int hd(int dataType, int fallback) {
 			switch ((DbType)dataType) {
 				case DbType.Int16:
@@ -96,9 +96,9 @@ namespace ew220P
 				case DbType.Double:
 				case DbType.Decimal:
 				case DbType.Single:
-					return Ne<Nq>.b;
+					return JsonValueKindCodes<JsonValueKinds>.b;
 				case DbType.Boolean:
-					return Ne<Nq>.d;
+					return JsonValueKindCodes<JsonValueKinds>.d;
 				default:
 					return fallback;
 			}
@@ -120,29 +120,29 @@ namespace ew220P
 			}
 			GZ resolved = new GZ();
 			t(value, resolved);
-			return resolved.uB() == Hx.Unresolved ? null : resolved.l;
+			return resolved.uB() == SideKind.Unresolved ? null : resolved.l;
 		}
 
 		/// <summary>Resolves a literal (or a parameter with its value) into value.</summary>
-		public static void t(SqlValueExpression expression, Gi value) {
+		public static void t(SqlValueExpression expression, CriteriaSide value) {
 			string text = expression == null || (expression.IsParameter() && !expression.IsEvaluatable()) ? null : expression.Evaluate().GetValueAsString(null);
-			value.FF(text == null ? Hx.Unresolved : Hx.String);
+			value.FF(text == null ? SideKind.Unresolved : SideKind.String);
 			value.Fx(text);
 		}
 
 		/// <summary>Resolves an IN list into value's items.</summary>
-		public static void hP(SqlExpressionList list, Gi value) {
+		public static void hP(SqlExpressionList list, CriteriaSide value) {
 			fpe<string> items = new fpe<string>();
 			foreach (SqlExpression item in list.GetExprList()) {
 				GZ resolved = new GZ();
 				t(item as SqlValueExpression, resolved);
-				if (resolved.uB() == Hx.Unresolved) {
-					value.FF(Hx.Unresolved);
+				if (resolved.uB() == SideKind.Unresolved) {
+					value.FF(SideKind.Unresolved);
 					return;
 				}
 				items.Add(resolved.l);
 			}
-			value.FF(Hx.Array);
+			value.FF(SideKind.Array);
 			value.C = items;
 		}
 
@@ -157,17 +157,17 @@ namespace ew220P
 			}
 		}
 
-		public static ColumnInfo M(string column, hq meta) {
+		public static ColumnInfo M(string column, TableColumns meta) {
 			return meta.Y(column);
 		}
 	}
 
 	/// <summary>A table's columns: P() counts, J and P(index) read one, Y finds one by name (an error when there is none).</summary>
-	internal sealed class hq
+	internal sealed class TableColumns
 	{
 		private readonly ColumnInfo[] columns;
 
-		public hq(ColumnInfo[] columns) {
+		public TableColumns(ColumnInfo[] columns) {
 			this.columns = columns;
 		}
 
@@ -202,14 +202,14 @@ namespace ew220P
 	}
 
 	/// <summary>One side of a criteria: l its column name or value, y its column, X what it resolved to, C an IN list's items.</summary>
-	internal class Gi
+	internal class CriteriaSide
 	{
 		public string l;
 		public ColumnInfo y;
-		public ep.Hx X = ep.Hx.Unresolved;
+		public MetadataLookups.SideKind X = MetadataLookups.SideKind.Unresolved;
 		public fpe<string> C;
 
-		public void FF(ep.Hx kind) {
+		public void FF(MetadataLookups.SideKind kind) {
 			X = kind;
 		}
 
@@ -221,7 +221,7 @@ namespace ew220P
 			y = column;
 		}
 
-		public ep.Hx uB() {
+		public MetadataLookups.SideKind uB() {
 			return X;
 		}
 
@@ -230,14 +230,14 @@ namespace ew220P
 		}
 	}
 
-	internal class GZ : Gi
+	internal class GZ : CriteriaSide
 	{
 	}
 
 	/// <summary>The columns found in rows: P scans a value of a column, S sets a column's type, k gives them by name.</summary>
-	internal sealed class Om
+	internal sealed class ScannedColumns
 	{
-		private readonly fZA<string, Oe> columns = new fZA<string, Oe>();
+		private readonly fZA<string, ScannedColumn> columns = new fZA<string, ScannedColumn>();
 
 		public void P(string name, string value) {
 			Column(name).C(value);
@@ -247,14 +247,14 @@ namespace ew220P
 			Column(name).Type = type;
 		}
 
-		public fZA<string, Oe> k() {
+		public fZA<string, ScannedColumn> k() {
 			return columns;
 		}
 
-		private Oe Column(string name) {
-			Oe column = columns.k(name);
+		private ScannedColumn Column(string name) {
+			ScannedColumn column = columns.k(name);
 			if (column == null) {
-				column = new Oe(name);
+				column = new ScannedColumn(name);
 				columns.E(name, column);
 			}
 			return column;
@@ -262,12 +262,12 @@ namespace ew220P
 	}
 
 	/// <summary>A column whose type is found from its values (C): int, long, double, bool, datetime, else string.</summary>
-	internal sealed class Oe
+	internal sealed class ScannedColumn
 	{
 		private readonly string name;
 		internal string Type;
 
-		public Oe(string name) {
+		public ScannedColumn(string name) {
 			this.name = name;
 		}
 
@@ -317,8 +317,8 @@ namespace ew220P
 		}
 	}
 
-	/// <summary>The data type (DbType) of a type name, the registered ones (dG) included.</summary>
-	internal static class fNN
+	/// <summary>The data type (DbType) of a type name, the registered ones (ProviderDataTypes) included.</summary>
+	internal static class DataTypes
 	{
 		public static int I(string typeName) {
 			switch ((typeName ?? "").ToLowerInvariant()) {
@@ -328,39 +328,39 @@ namespace ew220P
 				case "bool": return (int)DbType.Boolean;
 				case "datetime": return (int)DbType.DateTime;
 			}
-			jj registered = dG.Find(typeName);
+			DataTypeInfo registered = ProviderDataTypes.Find(typeName);
 			return registered != null ? registered.DataType : (int)DbType.String;
 		}
 	}
 
 	/// <summary>The provider's own data types (DOCUMENT), by name.</summary>
-	internal static class dG
+	internal static class ProviderDataTypes
 	{
-		private static readonly Dictionary<string, jj> types = new Dictionary<string, jj>(StringComparer.OrdinalIgnoreCase);
+		private static readonly Dictionary<string, DataTypeInfo> types = new Dictionary<string, DataTypeInfo>(StringComparer.OrdinalIgnoreCase);
 
-		public static void S(jj type) {
+		public static void S(DataTypeInfo type) {
 			lock (types) {
 				types[type.Name] = type;
 			}
 		}
 
-		internal static jj Find(string name) {
+		internal static DataTypeInfo Find(string name) {
 			lock (types) {
-				jj type;
+				DataTypeInfo type;
 				return name != null && types.TryGetValue(name, out type) ? type : null;
 			}
 		}
 	}
 
 	/// <summary>A data type of the provider: its name, the DbType it is read as, and its precision and scale.</summary>
-	internal sealed class jj
+	internal sealed class DataTypeInfo
 	{
 		internal readonly string Name;
 		internal readonly int DataType;
 		internal readonly int Precision;
 		internal readonly int Scale;
 
-		public jj(string name, int dataType, int precision, int scale) {
+		public DataTypeInfo(string name, int dataType, int precision, int scale) {
 			Name = name;
 			DataType = dataType;
 			Precision = precision;
@@ -369,17 +369,17 @@ namespace ew220P
 	}
 
 	/// <summary>A date and time value: r reads one from text, BK writes it in a format.</summary>
-	internal sealed class Um
+	internal sealed class DateTimeValue
 	{
 		private DateTime value;
 
 		/// <summary>Reads text as a date and time (as universal time when universal is set).</summary>
-		public static Um r(string text, bool local, bool universal) {
+		public static DateTimeValue r(string text, bool local, bool universal) {
 			DateTime parsed;
 			if (!DateTime.TryParse(text, CultureInfo.InvariantCulture, universal ? DateTimeStyles.AdjustToUniversal | DateTimeStyles.AssumeUniversal : DateTimeStyles.None, out parsed)) {
 				throw AfS.b("500", "The value '{0}' is not a date.", text);
 			}
-			return new Um { value = parsed };
+			return new DateTimeValue { value = parsed };
 		}
 
 		public string BK(string format) {

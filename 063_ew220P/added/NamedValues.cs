@@ -9,8 +9,8 @@ namespace ew220P
 	/// </summary>
 	internal class NamedValues
 	{
-		private Nmw columns = Nmw.CaseInsensitive();
-		private NmA values = new NmA();
+		private ObjectMap columns = ObjectMap.CaseInsensitive();
+		private RowValues values = new RowValues();
 
 		public object Rs() {
 			return columns;
@@ -55,7 +55,7 @@ namespace ew220P
 		/// <summary>The names of the columns, in order.</summary>
 		public List<string> Names() {
 			List<string> names = new List<string>();
-			Nmp keys = NOi.lT(columns);
+			KeySnapshotIterator keys = ColumnMapHelpers.lT(columns);
 			while (keys.yo()) {
 				names.Add((string)keys.yG());
 			}
@@ -78,16 +78,16 @@ namespace ew220P
 		/// <summary>Empties the row.</summary>
 		public void yi(bool clear) {
 			if (clear) {
-				columns = Nmw.CaseInsensitive();
-				values = new NmA();
+				columns = ObjectMap.CaseInsensitive();
+				values = new RowValues();
 			}
 		}
 
 		/// <summary>Takes a copy of a column map (name to index).</summary>
 		public void yB(object columnMap) {
-			Nmw source = (Nmw)columnMap;
-			columns = Nmw.CaseInsensitive();
-			Nmp keys = source.r();
+			ObjectMap source = (ObjectMap)columnMap;
+			columns = ObjectMap.CaseInsensitive();
+			KeySnapshotIterator keys = source.r();
 			while (keys.yo()) {
 				object key = keys.yG();
 				columns.N(key, source.l(key));
@@ -96,7 +96,7 @@ namespace ew220P
 
 		/// <summary>Takes a copy of a row's values.</summary>
 		public void yc(object rowValues) {
-			values = new NmA((NmA)rowValues);
+			values = new RowValues((RowValues)rowValues);
 		}
 
 		public NamedValues Copy() {

@@ -13,10 +13,10 @@ namespace ew220P
 	internal class OperationDataAccess : ProxyIDataAccess
 	{
 		private const string Commands = "MELMETRO.CLOUDANTADOOPS.";
-		private readonly jv connection;
+		private readonly ProviderDataConnection connection;
 
 		public OperationDataAccess(IDataConnection connection) : base(connection, null) {
-			this.connection = (jv)connection;
+			this.connection = (ProviderDataConnection)connection;
 		}
 
 		/// <summary>The chain for a connection: next when given, else this layer.</summary>
@@ -25,8 +25,8 @@ namespace ew220P
 		}
 
 		/// <summary>The state kept between the pages of the context's query.</summary>
-		public static fph X(OperationContext context) {
-			return (fph)context.RL("StateStore");
+		public static PageState X(OperationContext context) {
+			return (PageState)context.RL("StateStore");
 		}
 
 		public override IDataAccess GetNext() {
@@ -114,7 +114,7 @@ namespace ew220P
 			List<ColumnInfo> columns = new List<ColumnInfo>(connection.GetColumns(null, null, query.GetStatement().GetTableName()));
 			foreach (NamedValues schema in found) {
 				if (!vm.RP(schema.Rj("ColumnName"), "rows@next") && !columns.Exists(c => vm.RP(c.GetColumnName(), schema.Rj("ColumnName")))) {
-					columns.Add(new ColumnInfo(schema.Rj("ColumnName"), fNN.I(schema.Rj("DataTypeName")), 2000));
+					columns.Add(new ColumnInfo(schema.Rj("ColumnName"), DataTypes.I(schema.Rj("DataTypeName")), 2000));
 				}
 			}
 			return RowFilter.Apply(new Rows(columns.ToArray(), rows, -1), select);

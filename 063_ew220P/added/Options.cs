@@ -16,14 +16,14 @@ namespace ew220P
 	/// </summary>
 	internal abstract class ConnectionSettingsValidatorBase
 	{
-		internal enum WG
+		internal enum SignInKind
 		{
 			None,
 			Basic,
 			ApiKey
 		}
 
-		protected internal WG cgw = WG.None;
+		protected internal SignInKind cgw = SignInKind.None;
 		private NamedValues properties;
 
 		public abstract void xW(OperationContext metaData, IDataConnection connection, NamedValues properties);

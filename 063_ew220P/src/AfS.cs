@@ -10,12 +10,12 @@ namespace ew220P
 		}
 		
 		/// <summary>
-		/// A localized replacement is used only for OG.anv messages, and only when it is non-empty.
+		/// A localized replacement is used only for ErrorFactory.anv messages, and only when it is non-empty.
 		/// Otherwise the message is returned unchanged.
 		/// </summary>
 		public string m(string type, string message) {
 			string result = message;
-			if (type.Equals(OG.anv)) {
+			if (type.Equals(ErrorFactory.anv)) {
 				string localized = messages.k(message);
 				if (!vm.ec(localized)) {
 					result = localized;
@@ -24,8 +24,8 @@ namespace ew220P
 			return result;
 		}
 
-		public static Uw b(string code, string message, params object[] args) {
-			Uw ex = OG.X(t, code, message, args);
+		public static ProviderError b(string code, string message, params object[] args) {
+			ProviderError ex = ErrorFactory.X(t, code, message, args);
 			return ex;
 		}
 	}}

@@ -19,13 +19,13 @@ namespace ew220P
 		/// Builds the insert body. Values that look like JSON objects or arrays are first parsed,
 		/// and are typed as JSON only if the parse succeeds.
 		/// </summary>
-		public static string t(Nmw columns) {
+		public static string t(ObjectMap columns) {
 
 			JsonPathBuilder json = new JsonPathBuilder();
 
 			G jsonBody = new G();
 
-			Nmp it = columns.r();
+			KeySnapshotIterator it = columns.r();
 			while (it.yo()) {
 
 				FieldValue val = (FieldValue) columns.l((string) it.yG());
@@ -36,29 +36,28 @@ namespace ew220P
 					try {
 						jsonBody.G();
 						jsonBody.V(val.C);
-						dt = Ne<Nq>.c;
+						dt = JsonValueKindCodes<JsonValueKinds>.c;
 					} catch (Exception) {
-						dt = Ne<Nq>.a;
+						dt = JsonValueKindCodes<JsonValueKinds>.a;
 					}
 				} else if (val.l == null) {
-					Oe fg = new Oe("");
+					ScannedColumn fg = new ScannedColumn("");
 					fg.C(val.C);
-					dt = ep.hd(fNN.I(fg.O()), Ne<Nq>.a);
+					dt = MetadataLookups.hd(DataTypes.I(fg.O()), JsonValueKindCodes<JsonValueKinds>.a);
 				} else {
-					dt = ep.hd(val.l.GetDataType(), Ne<Nq>.a);
+					dt = MetadataLookups.hd(val.l.GetDataType(), JsonValueKindCodes<JsonValueKinds>.a);
 				}
 				json.t("/json/" + val.J, val.C, dt);
 			}
-			string w = json.ToString();
-			return w;	
+			return json.ToString();	
 		}
 		
-		public static void r(NamedValues row, Om resultSet, ep.Hu scheme) {
+		public static void r(NamedValues row, ScannedColumns resultSet, MetadataLookups.ColumnTypeDetection scheme) {
 
-		    Nmp it = NOi.lT((Nmw) row.Rs());
+		    KeySnapshotIterator it = ColumnMapHelpers.lT((ObjectMap) row.Rs());
 			while (it.yo()) {
 				String columnName = (String)it.yG();
-				if (scheme == ep.Hu.RowScan) {
+				if (scheme == MetadataLookups.ColumnTypeDetection.RowScan) {
 					resultSet.P(columnName, row.Rj(columnName));
 				} else {
 					resultSet.S(columnName, "string");
@@ -66,16 +65,16 @@ namespace ew220P
 			}
 		}
 		
-		public static void E(OperationContext mData, Om result,
+		public static void E(OperationContext mData, ScannedColumns result,
 			String tableName, bool is_schema) {
 
-		    fZA<string, Oe> columns = result.k();
-			jv conn = (jv) mData.RL("connection");
+		    fZA<string, ScannedColumn> columns = result.k();
+			ProviderDataConnection conn = (ProviderDataConnection) mData.RL("connection");
 
-			NmU<string> it = l(columns.l());
+			SortableList<string> it = l(columns.l());
 
 			foreach (string keyIn in it) {
-				Oe column = columns.k(keyIn);
+				ScannedColumn column = columns.k(keyIn);
 
 				String key = column.S();
 
@@ -99,9 +98,9 @@ namespace ew220P
 		/// Sorted without regard to case, then _id and _rev are forced to positions 0 and 1. If _id
 		/// is absent, _rev still goes to index 1.
 		/// </summary>
-		public static NmU<string> l(Nmp keys) {
+		public static SortableList<string> l(KeySnapshotIterator keys) {
 
-		    NmU<string> sorted = new NmU<string>();
+		    SortableList<string> sorted = new SortableList<string>();
 		    while (keys.yo()) {
                 sorted.Add((string)keys.yG());
             }
@@ -122,7 +121,7 @@ namespace ew220P
 			// An id such as "p1:doc" gets PartitionKey "p1", the text before the first colon.
 			if (!vm.ec(id) && id.IndexOf(":") > -1)
 			{
-				String partitionKey = NmB.C(id, 0, id.IndexOf(":"));
+				String partitionKey = SubstringHelpers.C(id, 0, id.IndexOf(":"));
 				row.pR("PartitionKey", partitionKey);
 			}
 		}
@@ -133,7 +132,7 @@ namespace ew220P
 		/// </summary>
 		public static string f(string baseUrl, string[] segments, string query) {
 
-			Nmi sb = new Nmi(baseUrl);
+			TextBuilder sb = new TextBuilder(baseUrl);
 			foreach (string path in segments) {
 				sb.yy("/").yy(vm.ew(path));
 			}
@@ -147,15 +146,14 @@ namespace ew220P
 		
 		public static string r(string baseUrl, string[] segments) {
 
-			String url = f(baseUrl, segments, null);
-			return url;
+			return f(baseUrl, segments, null);
 		}
 		
 		/// <summary>
 		/// Returns the internal name when the metadata has one. On a lookup failure or an empty
 		/// name it falls back to the given name.
 		/// </summary>
-		public static string S(string name, hq meta) {
+		public static string S(string name, TableColumns meta) {
 
 			try {
 				ColumnInfo ci = meta.Y(name);

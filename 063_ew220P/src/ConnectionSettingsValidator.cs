@@ -37,10 +37,10 @@ namespace ew220P
 			}
 
 			if (g(O)) {
-				this.cgw = ConnectionSettingsValidatorBase.WG.ApiKey;
+				this.cgw = ConnectionSettingsValidatorBase.SignInKind.ApiKey;
 				this.J();
 			} else if (ct && ap) {
-				this.cgw = ConnectionSettingsValidatorBase.WG.Basic;
+				this.cgw = ConnectionSettingsValidatorBase.SignInKind.Basic;
 				properties.pR("authscheme", "basic");
 			} else {
 				// Only one of User and Password given gives the more specific error.

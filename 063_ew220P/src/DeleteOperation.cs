@@ -9,7 +9,7 @@ namespace ew220P
 
 			// DELETE needs an _id equality in WHERE that every row must meet. The document is read
 			// first: its _rev is taken, and the whole WHERE checked on it.
-			FieldValue uh = new FieldValue("_id", null, ep.hC(H.GetStatement().GetCriteria(), "_id"));
+			FieldValue uh = new FieldValue("_id", null, MetadataLookups.hC(H.GetStatement().GetCriteria(), "_id"));
 
 			if (uh.C == null) {
 				throw AfS.b("500", "Column '{0}' is required as an equality that every row meets", "_id");				

@@ -13,7 +13,7 @@ namespace ew220P
 		/// </summary>
 		public void FK(NamedValues row) {
 			string docId = row.Rj("id");
-			NZG.d(d, 1);
+			RowsAffectedCounter.d(d, 1);
 			d.hK("_id", docId);
 			d.RW();
 		}

@@ -9,6 +9,6 @@ namespace ew220P
 		public void FB(OperationContext metaData) {
 			// Only sets up the connection, with no statement to parse.
 			E(metaData);
-			metaData.hW(new Afw(), T);
+			metaData.hW(new ExecuteRequestBuilder(), T);
 		}
 	}}

@@ -16,7 +16,7 @@ namespace ew220P
 
 			ckx = metaData;
 			T = metaData.RA();
-			F = (jv) metaData.RL("connection");
+			F = (ProviderDataConnection) metaData.RL("connection");
 
 			vm.MH(metaData.Ry(), T, false);
 
@@ -26,7 +26,7 @@ namespace ew220P
 
 			L = T.Rj("SeparatorCharacter")[0];
 
-			P = ep.Tq(F.GetConnectionProperty("TypeDetectionScheme"));
+			P = MetadataLookups.Tq(F.GetConnectionProperty("TypeDetectionScheme"));
 
 			vm.s(T, new string[]{"/json/reason"}, new string[0], null, null, null, null, null, "json");
 
@@ -50,9 +50,9 @@ namespace ew220P
 			// CREATE and DROP name a database that may not exist yet, so table metadata is
 			// resolved only for other statements.
 			if (!(type == StatementType.CREATE || type == StatementType.DROP)) {
-				A = ep.U(metaData, H.GetStatement().GetTableName(), true);
+				A = MetadataLookups.U(metaData, H.GetStatement().GetTableName(), true);
 				e = vm.RT(A.GetExtraInfo(CloudantHelpers.ckt), A.GetTableName());
-				v = ep.g(metaData, H.GetStatement().GetTableName().ToLower());
+				v = MetadataLookups.g(metaData, H.GetStatement().GetTableName().ToLower());
 				o = vm.Ry(A.GetExtraInfo("other:partitioned"), false);
 			}
 
@@ -63,13 +63,13 @@ namespace ew220P
 		}
 
 		protected internal string ckw = "";
-		protected internal jv F = null;
+		protected internal ProviderDataConnection F = null;
 		protected internal OperationContext ckx = null;
 		protected internal NamedValues T = null;
 		protected internal StatementParser D = new StatementParser();
 		protected internal SqlParser H = null;
-		protected internal hq v = null;
+		protected internal TableColumns v = null;
 		protected internal char L = '.';
-		protected internal ep.Hu P = ep.Hu.RowScan;
+		protected internal MetadataLookups.ColumnTypeDetection P = MetadataLookups.ColumnTypeDetection.RowScan;
 		protected internal bool o = false;
 	}}

@@ -22,7 +22,7 @@ namespace ew220P
 
       // Only when the connection's FlexibleSchema setting is true are the options registered in
       // Initialize used.
-      if (((jv)GetConnection()).Bq("FlexibleSchema", false))
+      if (((ProviderDataConnection)GetConnection()).Bq("FlexibleSchema", false))
       {
         optionName = "flexibleschema";
       }

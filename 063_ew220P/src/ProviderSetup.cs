@@ -30,7 +30,7 @@ namespace ew220P
     static ProviderSetup()
     {
       // Registers a DOCUMENT entry with the numbers 16, 1 and 1.
-      dG.S(new jj("DOCUMENT", 16, 1, 1));
+      ProviderDataTypes.S(new DataTypeInfo("DOCUMENT", 16, 1, 1));
 
       // Specifies the default normalization options used by the provider.
       U.Config(DbOptions.NormalizationOptions, NormalizationOption.DEFAULT_NORMALIZATIONS);

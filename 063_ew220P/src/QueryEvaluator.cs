@@ -12,14 +12,14 @@ namespace ew220P
 		protected internal override bool uB(SqlConditionNode expression) {
 			bool supported = false;
 			try {
-				TableInfo table = ep.Y(bdd, Q.GetQuery().GetStatement().GetTableName(), true);
+				TableInfo table = MetadataLookups.Y(bdd, Q.GetQuery().GetStatement().GetTableName(), true);
 				
 				if (vm.ec(table.GetExtraInfo(CloudantHelpers.R)))
 				{
 					StatementParser parser = new StatementParser();
-					parser.w(ep.l(bdd, Q.GetQuery().GetStatement().GetTableName()));
+					parser.w(MetadataLookups.l(bdd, Q.GetQuery().GetStatement().GetTableName()));
 					parser.Q(bdd.GetConnectionProperty("SeparatorCharacter")[0]);
-					supported = parser.g(expression, new Nmw(), null, false);
+					supported = parser.g(expression, new ObjectMap(), null, false);
 				}
 				
 			} catch (Exception) {
@@ -34,7 +34,7 @@ namespace ew220P
 		/// </summary>
 		protected internal override bool uc(SqlOrderSpec orderSpec) {
 			try {
-				TableInfo table = ep.Y(bdd, Q.GetQuery().GetStatement().GetTableName(), true);
+				TableInfo table = MetadataLookups.Y(bdd, Q.GetQuery().GetStatement().GetTableName(), true);
 				if (!vm.ec(table.GetExtraInfo(CloudantHelpers.R))) {
 					return false;
 				}

@@ -1,6 +1,6 @@
 namespace ew220P
 {
-	internal class RequestBuilder : RequestBuilderBase, IOperation, fr, d, OU
+	internal class RequestBuilder : RequestBuilderBase, IOperation, IResponseReaderSource, d, IPagedHandler
 	{
 		private bool plainResponse = false;
 		
@@ -24,12 +24,12 @@ namespace ew220P
 			}
 
 			JsonResponseReader jsonReader = new JsonResponseReader(this.N, false);
-			jsonReader.e = new NS(this.N);
+			jsonReader.e = new JsonParserSettings(this.N);
 
-			NS parser = new NS(this.N);
+			JsonParserSettings parser = new JsonParserSettings(this.N);
 
 			string separator = this.N.RT("SeparatorCharacter");
-			((NG) parser).f(vm.ec(separator) ? '.' : separator[0]);
+			((JsonPathRules) parser).f(vm.ec(separator) ? '.' : separator[0]);
 			parser.J(false);
 			string repeatXpath = this.N.RT("repeatElementXpath");
 			parser.Q(vm.Ry(this.N.RT("FlattenObjects"), false));

@@ -8,12 +8,12 @@ namespace ew220P
   /// </summary>
   internal class SelectOperation : OperationBase, IOperation, IRowHandler
   {
-    private fvd pageIterator;
+    private PagedQueryReader pageIterator;
     private string nextPageToken;
     private bool collectRows = false;
-    private Om collectedColumns = null;
+    private ScannedColumns collectedColumns = null;
     private fpe<NamedValues> bufferedRows = new fpe<NamedValues>();
-    private Nmw rowColumns = null;
+    private ObjectMap rowColumns = null;
 
     public void FB(OperationContext context)
     {
@@ -34,7 +34,7 @@ namespace ew220P
         T.pR("FlattenObjects", "true");
       }
 
-      pageIterator = (fvd)OperationDataAccess.X(context).uA("iterator");
+      pageIterator = (PagedQueryReader)OperationDataAccess.X(context).uA("iterator");
 
       // When an iterator exists but no page token was given, the method returns without reading
       // any rows.
@@ -61,11 +61,11 @@ namespace ew220P
         tableUrl = CloudantHelpers.r(ckw, new string[] { e });
       }
 
-      Nmw selectorValues = base.D.l();
-      Nmw queryOptions = base.D.f();
-      Nmw fieldValues = base.D.a();
+      ObjectMap selectorValues = base.D.l();
+      ObjectMap queryOptions = base.D.f();
+      ObjectMap fieldValues = base.D.a();
       // The id is taken only from an _id equality that every row must meet.
-      FieldValue idValue = new FieldValue("_id", (ColumnInfo)null, ep.hC(H.GetStatement().GetCriteria(), "_id"));
+      FieldValue idValue = new FieldValue("_id", (ColumnInfo)null, MetadataLookups.hC(H.GetStatement().GetCriteria(), "_id"));
 
       // An empty _id is treated as no id, so it cannot produce a lookup of an empty document path.
       if (idValue != null && vm.ec(idValue.C))
@@ -100,7 +100,7 @@ namespace ew220P
       {
         T.pR("tokenxpath", "/json/bookmark");
         // Every field is asked for: the rows must hold the columns that the WHERE and ORDER BY read after.
-        BuildFindQuery(tableUrl, selectorValues, queryOptions, new Nmw());
+        BuildFindQuery(tableUrl, selectorValues, queryOptions, new ObjectMap());
         context.xp(new RequestBuilder(), T, this);
       }
       else if (idValue != null && isTable)
@@ -112,7 +112,7 @@ namespace ew220P
         {
           context.xp(new RequestBuilder(), T, this);
         }
-        catch (Uw ex) when (ex.j() == "404")
+        catch (ProviderError ex) when (ex.j() == "404")
         {
           // No document of that id: no rows.
         }
@@ -123,7 +123,7 @@ namespace ew220P
         T.pR("requesttype", "get");
         T.pR("url", allDocsUrl);
 
-        pageIterator = new fvd();
+        pageIterator = new PagedQueryReader();
         pageIterator.D = context.hj(new RequestBuilder(), T);
         // The reader reads every row of the response; ReadPage hands them on a page at a time.
         pageIterator.D.yp(int.MaxValue);
@@ -135,15 +135,15 @@ namespace ew220P
 
       if (collectRows)
       {
-        collectedColumns = new Om();
+        collectedColumns = new ScannedColumns();
 
         for (int index = 0; index < v.P(); index++)
         {
           ColumnInfo column = v.J(index);
-          collectedColumns.P(column.GetColumnName(), ep.To(column.GetDataType()));
+          collectedColumns.P(column.GetColumnName(), MetadataLookups.To(column.GetDataType()));
         }
 
-        using (Nmm<NamedValues> rows = bufferedRows.k())
+        using (ListEnumerator<NamedValues> rows = bufferedRows.k())
         {
           while (rows.MoveNext())
           {
@@ -191,7 +191,7 @@ namespace ew220P
       }
     }
 
-    private void BuildFindQuery(string url, Nmw query, Nmw options, Nmw fields)
+    private void BuildFindQuery(string url, ObjectMap query, ObjectMap options, ObjectMap fields)
     {
       // An empty query gets an _id $gte "" condition so that the find request still carries a
       // selector.
@@ -203,7 +203,7 @@ namespace ew220P
 
       if (options.Q() > 0)
       {
-        Nmp optionNames = options.r();
+        KeySnapshotIterator optionNames = options.r();
 
         while (optionNames.yo())
         {
@@ -216,7 +216,7 @@ namespace ew220P
       if (fields.Q() > 0 && !base.D.Y())
       {
         int index = 0;
-        Nmp fieldNames = fields.r();
+        KeySnapshotIterator fieldNames = fields.r();
 
         while (fieldNames.yo())
         {
@@ -272,7 +272,7 @@ namespace ew220P
 
           if (count == 0)
           {
-            rowColumns = (Nmw)row.Rs();
+            rowColumns = (ObjectMap)row.Rs();
           }
 
           count++;
@@ -298,11 +298,11 @@ namespace ew220P
           }
         }
       }
-      catch (Uw ex)
+      catch (ProviderError ex)
       {
         // On a read failure the stored iterator is removed, so the next call starts over instead
         // of reusing a broken one.
-        var stateStore = (fph)ckx.RL("StateStore");
+        var stateStore = (PageState)ckx.RL("StateStore");
         stateStore.uW("iterator");
         throw ex;
       }
@@ -312,7 +312,7 @@ namespace ew220P
     {
       if (rowColumns == null)
       {
-        rowColumns = (Nmw)row.Rs();
+        rowColumns = (ObjectMap)row.Rs();
       }
 
       if (o)

@@ -9,11 +9,11 @@ namespace ew220P
 	/// grow.
 	/// </summary>
 	internal class StatementParser	{
-		private Um dateValue = new Um();
-		private hq metaData = null;
-		private Nmw columns = new Nmw();
-		private Nmw selectedColumns = new Nmw();
-		private Nmw sortMap = new Nmw();
+		private DateTimeValue dateValue = new DateTimeValue();
+		private TableColumns metaData = null;
+		private ObjectMap columns = new ObjectMap();
+		private ObjectMap selectedColumns = new ObjectMap();
+		private ObjectMap sortMap = new ObjectMap();
 		private char separator = StatementParser.DefaultSeparator;
 		private bool isSchema = false;
 		private SqlCollection<SqlColumnDefinition> columnDefinitions = new SqlCollection<SqlColumnDefinition>();
@@ -25,7 +25,7 @@ namespace ew220P
 		private static char DefaultSeparator = '.';
 		private static char PathSeparator = '/';
 		
-		public void w(hq metaData) {
+		public void w(TableColumns metaData) {
 			this.metaData = metaData;
 		}
 
@@ -33,24 +33,23 @@ namespace ew220P
 			this.separator = separator;
 		}
 
-		public Nmw f() {
-			Nmw map = this.sortMap;
+		public ObjectMap f() {
+			ObjectMap map = this.sortMap;
 			return map;
 		}
 
-		public Nmw a() {
-			Nmw map = this.selectedColumns;
+		public ObjectMap a() {
+			ObjectMap map = this.selectedColumns;
 			return map;
 		}
 
-		public Nmw l() {
-			Nmw map = this.columns;
+		public ObjectMap l() {
+			ObjectMap map = this.columns;
 			return map;
 		}
 
 		public bool Y() {
-			bool schema = isSchema;
-			return schema;
+			return isSchema;
 		}
 
 		public SqlCollection<SqlColumnDefinition> O() {
@@ -59,13 +58,11 @@ namespace ew220P
 		}
 
 		public bool I() {
-			bool formula = hasFormula;
-			return formula;
+			return hasFormula;
 		}
 		
 		public String M() {
-			String key = this.partitionKey;
-			return key;
+			return this.partitionKey;
 		}
 
 		/// <summary>
@@ -80,7 +77,7 @@ namespace ew220P
 			} else if (type == StatementType.UPDATE) {
 				this.columns = this.ParseColumns(statement.GetColumns());
 			} else if (type == StatementType.DELETE) {
-				g(statement.GetCriteria(), new Nmw(), null, false);
+				g(statement.GetCriteria(), new ObjectMap(), null, false);
 			} else if (type == StatementType.CREATE) {
 				this.columnDefinitions = this.ParseCreateTableStatement(statement);
 			}
@@ -109,11 +106,11 @@ namespace ew220P
 		/// Keys are the lowercased internal name, so a later column that differs only in case
 		/// replaces an earlier one.
 		/// </summary>
-		private Nmw ParseColumns(SqlCollection<SqlColumn> sqlColumns) {
-			Nmw parsed = new Nmw();
+		private ObjectMap ParseColumns(SqlCollection<SqlColumn> sqlColumns) {
+			ObjectMap parsed = new ObjectMap();
 			foreach (SqlColumn sqlColumn in sqlColumns) {
 				GZ value = new GZ();
-				ep.t((SqlValueExpression)sqlColumn.GetValueExpr(), value);
+				MetadataLookups.t((SqlValueExpression)sqlColumn.GetValueExpr(), value);
 
 				FieldValue column = new FieldValue();
 				column.J = sqlColumn.GetColumnName();
@@ -125,12 +122,12 @@ namespace ew220P
 					if (vm.ec(column.J)) {
 						column.J = sqlColumn.GetColumnName();
 					}
-				} catch (Uw) {
+				} catch (ProviderError) {
 				}
 
 				// DateTime values are reparsed and reformatted with CloudantHelpers.C before the write.
 				if (column.l != null && column.l.GetDataType() == (int)global::System.Data.DbType.DateTime) {
-					this.dateValue = Um.r(value.l, false, true);
+					this.dateValue = DateTimeValue.r(value.l, false, true);
 					value.l = this.dateValue.BK(CloudantHelpers.C);
 					column.C = value.l;
 				}
@@ -138,7 +135,7 @@ namespace ew220P
 				parsed.N(column.J.ToLower(), column);
 			}
 
-			Nmw map = parsed;
+			ObjectMap map = parsed;
 			return map;
 		}
 
@@ -146,7 +143,7 @@ namespace ew220P
 		/// A wildcard anywhere stops named columns that follow it from being collected. levels
 		/// keeps the deepest path, so "a.b.c" with separator '.' gives 3.
 		/// </summary>
-		private Nmw ParseSelectStatement(SqlSelectStatement statement) {
+		private ObjectMap ParseSelectStatement(SqlSelectStatement statement) {
 
 			foreach (SqlColumn sqlColumn in statement.GetColumns()) {
 
@@ -164,18 +161,18 @@ namespace ew220P
 				}
 			}
 
-			Nmw criteria = new Nmw();
+			ObjectMap criteria = new ObjectMap();
 			if (statement.GetCriteria() != null) {
 				g(statement.GetCriteria(), criteria, null, false);
 			}
 
 			// This is taken after the WHERE walk, so it includes columns that were added by
 			// criteria.
-			this.selectedColumns = new Nmw(this.columns);
+			this.selectedColumns = new ObjectMap(this.columns);
 
 			this.ParseOrderBy(statement);
 
-			Nmw result = criteria;
+			ObjectMap result = criteria;
 			return result;
 		}
 		
@@ -194,13 +191,13 @@ namespace ew220P
 		/// returns false when any part cannot be turned into a selector, and the caller then treats
 		/// the whole expression as unsupported.
 		/// </summary>
-		public bool g(SqlConditionNode expression, Nmw result, String prefix, bool negated) {
+		public bool g(SqlConditionNode expression, ObjectMap result, String prefix, bool negated) {
 
 			if (expression is SqlCondition && !negated) {
 				SqlCondition condition = (SqlCondition)expression;
 				SqlLogicalOperator condOp = condition.GetLogicOp();
 
-				Nmi path = new Nmi();
+				TextBuilder path = new TextBuilder();
 				if (!vm.ec(prefix)) {
 					path.yy(prefix).yy(StatementParser.PathSeparator);
 				}
@@ -208,7 +205,7 @@ namespace ew220P
 				// node.
 				path.yy(condOp == SqlLogicalOperator.And ? "$and" : "$or");
 
-				Nmw branch = new Nmw();
+				ObjectMap branch = new ObjectMap();
 				bool left = g(condition.GetLeft(), branch, path.ToString() +
 						"[0]", negated);
 
@@ -232,7 +229,7 @@ namespace ew220P
 						this.partitionKey = ((FieldValue) branch.Remove("PartitionKey")).C;
 					}
 					if (right && !branch.ContainsKey("PartitionKey")) {
-						Nmp keys = branch.r();
+						KeySnapshotIterator keys = branch.r();
 						while (keys.yo()) {
 							Object key = keys.yG();
 							result.N(key, branch.l(key));
@@ -261,15 +258,15 @@ namespace ew220P
 				GZ value = new GZ();
 				ParseCriteria(sqlCriteria, column, value, metaData, type);
 				if (!(sqlCriteria.GetLeft() is SqlGeneralColumn) && sqlCriteria.GetRight() is SqlGeneralColumn && sqlCriteria.GetLeft() is SqlValueExpression) {
-					type = ep.TJ(type);
+					type = MetadataLookups.TJ(type);
 				}
 
 				column.Fx(CloudantHelpers.S(column.ui(), metaData));
 
 				// Only what Cloudant compares as SQL does is sent: no dates, no LIKE with ESCAPE, and ranges on
 				// numbers only; the rest is left to the rows.
-				if (value.uB() == ep.Hx.Unresolved || column.y == null || column.y.GetDataType() == (int)global::System.Data.DbType.DateTime
-						|| (comparison == "$regex" && sqlCriteria.GetEscape() != null) || ((comparison.StartsWith("$g") || comparison.StartsWith("$l")) && ep.hd(column.y.GetDataType(), 0) != Ne<Nq>.b)) {
+				if (value.uB() == MetadataLookups.SideKind.Unresolved || column.y == null || column.y.GetDataType() == (int)global::System.Data.DbType.DateTime
+						|| (comparison == "$regex" && sqlCriteria.GetEscape() != null) || ((comparison.StartsWith("$g") || comparison.StartsWith("$l")) && MetadataLookups.hd(column.y.GetDataType(), 0) != JsonValueKindCodes<JsonValueKinds>.b)) {
 					return false;
 				}
 				if (comparison == "$regex") {
@@ -277,7 +274,7 @@ namespace ew220P
 					value.l = "(?is)^" + global::System.Text.RegularExpressions.Regex.Escape(value.l).Replace("%", ".*").Replace("_", ".") + "$";
 				}
 
-				if (column.y != null && column.y.GetDataType() == (int)global::System.Data.DbType.Binary && value.uB() == ep.Hx.String) {
+				if (column.y != null && column.y.GetDataType() == (int)global::System.Data.DbType.Binary && value.uB() == MetadataLookups.SideKind.String) {
 					// a string value cannot be matched against a binary column, so the column is treated as text
 					column.y = new ColumnInfo(column.y.GetColumnName(), 16, 2000);
 				}
@@ -290,7 +287,7 @@ namespace ew220P
 				// The partition key is kept apart from the selector. IN lists are rejected for it,
 				// because only one key can be used.
 				if (vm.Ro(column.l, "PartitionKey")) {
-					if (value.X == ep.Hx.Array || comparison != "$eq")  {
+					if (value.X == MetadataLookups.SideKind.Array || comparison != "$eq")  {
 						return false;
 					}
 					if (prefix == null) {
@@ -301,8 +298,8 @@ namespace ew220P
 				} else {
 					// Each IN element gets its own indexed key, so "x IN (1,2)" gives ".../$in[0]"
 					// = 1 and ".../$in[1]" = 2. The columns map gets "1,2".
-					if (value.X == ep.Hx.Array) {
-						Nmi sb = new Nmi();
+					if (value.X == MetadataLookups.SideKind.Array) {
+						TextBuilder sb = new TextBuilder();
 						fpe<string> values = value.C;
 						for (int i = 0; i < values.pA(); i++) {
 							String val = values.hy(i);
@@ -322,8 +319,8 @@ namespace ew220P
 			}
 		}
 		
-		private bool ParseCriteria(SqlCriteria criteria, Gi column, Gi value,
-				hq meta, ComparisonType type) {
+		private bool ParseCriteria(SqlCriteria criteria, CriteriaSide column, CriteriaSide value,
+				TableColumns meta, ComparisonType type) {
 			// if left is column, right is value
 			// if left is value, right is column
 
@@ -332,33 +329,33 @@ namespace ew220P
 				J((SqlGeneralColumn)criteria.GetLeft(), column, meta);
 
 				if (criteria.GetRight() is SqlValueExpression) {
-					ep.t((SqlValueExpression) criteria.GetRight(), value);
+					MetadataLookups.t((SqlValueExpression) criteria.GetRight(), value);
 				} else if (criteria.GetRight() is SqlExpressionList) {
-					ep.hP((SqlExpressionList) criteria.GetRight(), value);
+					MetadataLookups.hP((SqlExpressionList) criteria.GetRight(), value);
 				}
 
 			} else if (criteria.GetRight() is SqlGeneralColumn && criteria.GetLeft() is SqlValueExpression) {
 
 				J((SqlGeneralColumn)criteria.GetRight(), column, meta);
-				ep.t((SqlValueExpression) criteria.GetLeft(), value);
-				ep.TJ(type);
+				MetadataLookups.t((SqlValueExpression) criteria.GetLeft(), value);
+				MetadataLookups.TJ(type);
 			}
 
-			return column.uB() != ep.Hx.Unresolved && value.uB() != ep.Hx.Unresolved;
+			return column.uB() != MetadataLookups.SideKind.Unresolved && value.uB() != MetadataLookups.SideKind.Unresolved;
 		}
 		
-		public static Gi J(SqlGeneralColumn sqlColumn, Gi column, hq meta)
+		public static CriteriaSide J(SqlGeneralColumn sqlColumn, CriteriaSide column, TableColumns meta)
 			{
-			column.FF(ep.Hx.ColumnName);
+			column.FF(MetadataLookups.SideKind.ColumnName);
 			column.Fx(sqlColumn.GetColumnName());
 
 			try {
-				ColumnInfo info = ep.M(sqlColumn.GetColumnName(), meta);
+				ColumnInfo info = MetadataLookups.M(sqlColumn.GetColumnName(), meta);
 				column.Fu(info);
 			} catch (Exception) {
 			}
 
-			Gi result = column;
+			CriteriaSide result = column;
 			return result;
 		}
 

@@ -6,14 +6,14 @@ namespace ew220P
   /// </summary>
   internal class SysTableColumnsOperation : OperationBase, IOperation, IRowHandler
   {
-    private Om columns = null;
+    private ScannedColumns columns = null;
 
     public void FB(OperationContext context)
     {
       E(context);
-      columns = new Om();
+      columns = new ScannedColumns();
       e = context.RT("tablename").ToLower();
-      A = ep.U(context, e, true);
+      A = MetadataLookups.U(context, e, true);
 
       int rowScanDepth = vm.RE(T.Rj("RowScanDepth"), CloudantHelpers.Q);
       bool isTable = vm.ec(A.GetExtraInfo(CloudantHelpers.R));

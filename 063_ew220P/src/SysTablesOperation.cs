@@ -18,8 +18,8 @@ namespace ew220P
     public void FB(OperationContext context)
     {
       E(context);
-      listTables = ep.Ts(context);
-      listViews = ep.Tb(context);
+      listTables = MetadataLookups.Ts(context);
+      listViews = MetadataLookups.Tb(context);
       viewsEnabled = vm.Ry(T.Rj(ConnectionSettingsValidator.K), false);
       L = T.Rj("SeparatorCharacter")[0];
 
@@ -83,9 +83,9 @@ namespace ew220P
     /// </summary>
     internal sealed class DatabaseCollector : IRowHandler
     {
-      private NmU<string> databases = new NmU<string>();
+      private SortableList<string> databases = new SortableList<string>();
 
-      public NmU<string> GetDatabases()
+      public SortableList<string> GetDatabases()
       {
         return databases;
       }
@@ -94,11 +94,11 @@ namespace ew220P
       {
         // The response is either one array of names or one name per row, and both forms are
         // handled.
-        object value = ((NmA)row.Rz()).I(0);
+        object value = ((RowValues)row.Rz()).I(0);
 
-        if (value is NmA)
+        if (value is RowValues)
         {
-          foreach (object name in (NmA)value)
+          foreach (object name in (RowValues)value)
           {
             databases.Add((string)name);
           }
@@ -137,9 +137,9 @@ namespace ew220P
     /// </summary>
     internal sealed class DesignDocCollector : IRowHandler
     {
-      private NmU<string> designDocs = new NmU<string>();
+      private SortableList<string> designDocs = new SortableList<string>();
 
-      public NmU<string> GetDesignDocs()
+      public SortableList<string> GetDesignDocs()
       {
         return designDocs;
       }
@@ -177,8 +177,8 @@ namespace ew220P
 
       public void FK(NamedValues row)
       {
-        var mapViews = new NmU<string>();
-        var reduceViews = new NmU<string>();
+        var mapViews = new SortableList<string>();
+        var reduceViews = new SortableList<string>();
         string[] paths = row.Rq("views*");
 
         for (int index = 0; index < paths.Length; index++)
@@ -187,8 +187,8 @@ namespace ew220P
           // Flattened paths begin with "views" and a separator, six characters, and the view name
           // runs up to the next separator.
           int start = 6;
-          int end = start + NmB.Y(path, 6).IndexOf(separator);
-          string viewName = NmB.C(path, start, end);
+          int end = start + SubstringHelpers.Y(path, 6).IndexOf(separator);
+          string viewName = SubstringHelpers.C(path, start, end);
 
           if (path.EndsWith("reduce"))
           {

@@ -12,7 +12,7 @@ namespace ew220P
     {
       t(context, StatementType.UPDATE);
 
-      var id = ep.hC(H.GetStatement().GetCriteria(), "_id");
+      var id = MetadataLookups.hC(H.GetStatement().GetCriteria(), "_id");
 
       // Without an _id in the criteria there is no document URL to PUT to, so the update fails
       // before any request.
@@ -37,7 +37,7 @@ namespace ew220P
       context.xp(new RequestBuilder(), T, new DocumentIdReporter(context));
     }
 
-    private Nmw MergeExistingValues(OperationContext context)
+    private ObjectMap MergeExistingValues(OperationContext context)
     {
       var settings = context.RA();
 
@@ -58,10 +58,10 @@ namespace ew220P
         return null;
       }
 
-      var columnIndexes = (Nmw)results[0].Rs();
-      var rowValues = (NmA)results[0].Rz();
+      var columnIndexes = (ObjectMap)results[0].Rs();
+      var rowValues = (RowValues)results[0].Rz();
 
-      var names = NOi.lT(columnIndexes);
+      var names = ColumnMapHelpers.lT(columnIndexes);
 
       while (names.yo())
       {
@@ -85,13 +85,13 @@ namespace ew220P
 
           if (value != null)
           {
-            if (value is NmA)
+            if (value is RowValues)
             {
               var index = 0;
 
               // Array elements are stored as name[0], name[1] and so on, so a stored tags array of
               // two items gives tags[0] and tags[1].
-              foreach (var item in (NmA)value)
+              foreach (var item in (RowValues)value)
               {
                 var field = new FieldValue(name + "[" + index + "]", column, (string)item);
 

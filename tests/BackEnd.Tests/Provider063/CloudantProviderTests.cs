@@ -13,7 +13,7 @@ namespace BackEnd.Tests.Provider063 {
 	/// <summary>
 	/// The Cloudant provider (063) against a listener on localhost that answers as Cloudant would, from data the tests
 	/// give it. The job runs behind the licence check (which sits in the provider's public classes, in no part): through
-	/// the internal data-access chain (ProviderSetup.f) on the internal data connection (jv), the operations of the command map
+	/// the internal data-access chain (ProviderSetup.f) on the internal data connection (ProviderDataConnection), the operations of the command map
 	/// (ProviderSetup.Q), the request builder (RequestBuilder) and its JSON reader.
 	/// </summary>
 	public class CloudantProviderTests : IDisposable {
@@ -155,7 +155,7 @@ namespace BackEnd.Tests.Provider063 {
 		}
 
 		private IDataAccess Access() {
-			return ProviderSetup.f(new jv("URL=" + server.Url + ";User=ann;Password=secret"), DataAccessOptions.None);
+			return ProviderSetup.f(new ProviderDataConnection("URL=" + server.Url + ";User=ann;Password=secret"), DataAccessOptions.None);
 		}
 
 		private IResultSet Query(string sql) {

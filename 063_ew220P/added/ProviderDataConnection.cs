@@ -10,14 +10,14 @@ namespace ew220P
 	/// The data connection: its settings (the connection string's properties) and its catalogue, which it reads by
 	/// running the provider's listing operations (SYSTABLES, SYSTABLECOLUMNS) from the command map (ProviderSetup.Q).
 	/// </summary>
-	internal class jv : IDataConnection
+	internal class ProviderDataConnection : IDataConnection
 	{
 		private const string Commands = "MELMETRO.CLOUDANTADOOPS.";
 		private readonly Dictionary<string, string> properties = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
 		private readonly ItemList<string> names = new ItemList<string>();
 		private ProviderOptionsExtensionBase extension;
 
-		public jv(string connectionString) {
+		public ProviderDataConnection(string connectionString) {
 			DbConnectionStringBuilder builder = new DbConnectionStringBuilder();
 			builder.ConnectionString = connectionString ?? "";
 			foreach (string key in builder.Keys) {
@@ -99,7 +99,7 @@ namespace ew220P
 			List<ColumnInfo> columns = new List<ColumnInfo>();
 			int affected;
 			foreach (NamedValues row in Run(Commands + "SYSTABLECOLUMNS", null, input, out affected)) {
-				int dataType = fNN.I(row.Rj("DataTypeName"));
+				int dataType = DataTypes.I(row.Rj("DataTypeName"));
 				columns.Add(new ColumnInfo(columns.Count, row.Rj("BaseCatalogName"), row.Rj("BaseSchemaName"), row.Rj("TableName"), row.Rj("ColumnName"),
 					dataType, dataType == (int)DbType.String ? 2000 : 0, 0, 0, false, false, false, true, false, vm.Ry(row.Rj("IsKey"), false), false,
 					null, null, ExtraInfo(row)));
@@ -146,7 +146,7 @@ namespace ew220P
 			if (type == null) {
 				throw AfS.b("500", "The command '{0}' is not supported.", command);
 			}
-			fph state = new fph();
+			PageState state = new PageState();
 			List<NamedValues> rows = new List<NamedValues>();
 			string next = null;
 			affected = -1;
