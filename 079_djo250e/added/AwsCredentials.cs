@@ -1,40 +1,40 @@
 using System;
 
 namespace djo250e {
-	// The AWS credential providers that yMV picks; each would ask an AWS service (STS, the instance metadata service,
+	// The AWS credential providers that AwsSignIn picks; each would ask an AWS service (STS, the instance metadata service,
 	// a SAML or OIDC identity provider), which is outside this machine: refused.
-	internal sealed class yPT : yPA {
-		public override void sW(ID connection, QnF properties) {
+	internal sealed class Ec2RoleCredentialProvider : AwsCredentialProvider {
+		public override void sW(ID connection, NamedValues properties) {
 			throw Refused.For("EC2 role");
 		}
 	}
 
-	internal sealed class yPO : yPA {
-		public override void sW(ID connection, QnF properties) {
+	internal sealed class WebIdentityCredentialProvider : AwsCredentialProvider {
+		public override void sW(ID connection, NamedValues properties) {
 			throw Refused.For("web identity");
 		}
 	}
 
-	internal sealed class yPr : yPA {
-		public override void sW(ID connection, QnF properties) {
+	internal sealed class AssumeRoleCredentialProvider : AwsCredentialProvider {
+		public override void sW(ID connection, NamedValues properties) {
 			throw Refused.For("assumed role");
 		}
 	}
 
-	internal sealed class yPF : yPA {
-		public override void sW(ID connection, QnF properties) {
+	internal sealed class yPF : AwsCredentialProvider {
+		public override void sW(ID connection, NamedValues properties) {
 			throw Refused.For("session token");
 		}
 	}
 
-	internal sealed class yPw : yPA {
-		public override void sW(ID connection, QnF properties) {
+	internal sealed class yPw : AwsCredentialProvider {
+		public override void sW(ID connection, NamedValues properties) {
 			throw Refused.For("SAML");
 		}
 	}
 
-	internal sealed class yPV : yPA {
-		public override void sW(ID connection, QnF properties) {
+	internal sealed class yPV : AwsCredentialProvider {
+		public override void sW(ID connection, NamedValues properties) {
 			throw Refused.For("profile");
 		}
 	}

@@ -4,23 +4,23 @@ using EvdeFen.Sql;
 
 namespace djo250e {
 	/// <summary>
-	/// The context an operation runs in (its Vx types' sC): the operation's inputs, the objects the caller gives
+	/// The context an operation runs in (its IOperation types' sC): the operation's inputs, the objects the caller gives
 	/// (the connection), and the rows it pushes: Cs sets an attribute of the current row, Qb pushes it.
 	/// </summary>
-	internal class QOP {
-		private readonly QnF inputs;
+	internal class OperationContext {
+		private readonly NamedValues inputs;
 		private readonly Dictionary<string, object> objects;
-		private readonly Action<QnF> push;
-		private QnF row = new QnF();
+		private readonly Action<NamedValues> push;
+		private NamedValues row = new NamedValues();
 
-		public QOP(QnF inputs, Dictionary<string, object> objects, Action<QnF> push) {
+		public OperationContext(NamedValues inputs, Dictionary<string, object> objects, Action<NamedValues> push) {
 			this.inputs = inputs;
 			this.objects = objects;
 			this.push = push;
 		}
 
 		/// <summary>The operation's inputs.</summary>
-		internal QnF Inputs {
+		internal NamedValues Inputs {
 			get { return inputs; }
 		}
 
@@ -45,12 +45,12 @@ namespace djo250e {
 		/// handler takes (and pushes when it keeps it; one it does not keep is dropped); without a handler its rows
 		/// are this context's rows.
 		/// </summary>
-		public void DX(Vx pusher, QnF inputs, jjA handler) {
+		public void DX(IOperation pusher, NamedValues inputs, IRowHandler handler) {
 			if (handler == null) {
-				pusher.sC(new QOP(inputs, objects, push));
+				pusher.sC(new OperationContext(inputs, objects, push));
 				return;
 			}
-			pusher.sC(new QOP(inputs, objects, made => {
+			pusher.sC(new OperationContext(inputs, objects, made => {
 				pQ(made);
 				handler.oW(made);
 				pf("*");
@@ -60,16 +60,16 @@ namespace djo250e {
 		/// <summary>Pushes the row being built and starts the next one.</summary>
 		public void Qb() {
 			push(row);
-			row = new QnF();
+			row = new NamedValues();
 		}
 
 		/// <summary>A new empty set of values (a request's inputs, a row's copy).</summary>
-		public QnF Qr() {
-			return new QnF();
+		public NamedValues Qr() {
+			return new NamedValues();
 		}
 
 		/// <summary>The operation's inputs.</summary>
-		public QnF QQ() {
+		public NamedValues QQ() {
 			return inputs;
 		}
 
@@ -84,7 +84,7 @@ namespace djo250e {
 		}
 
 		/// <summary>The output: this context, whose row pQ, pf and sY fill.</summary>
-		public QOP QU() {
+		public OperationContext QU() {
 			return this;
 		}
 
@@ -95,19 +95,19 @@ namespace djo250e {
 		/// <summary>Removes an attribute of the row being built ("*": all of them).</summary>
 		public void pf(string name) {
 			if (name == "*") {
-				row = new QnF();
+				row = new NamedValues();
 			} else {
 				row.pf(name);
 			}
 		}
 
 		/// <summary>Sets the values of a row on the row being built.</summary>
-		public void pQ(QnF values) {
-			wI.HB(values, row, false);
+		public void pQ(NamedValues values) {
+			TextUtil.HB(values, row, false);
 		}
 
 		/// <summary>The row being built (the output QU gives, read as a row).</summary>
-		public static implicit operator QnF(QOP context) {
+		public static implicit operator NamedValues(OperationContext context) {
 			return context.row;
 		}
 
@@ -139,15 +139,15 @@ namespace djo250e {
 		public dynamic pE(object p0) { throw new NotSupportedException("QOP.pE is not here."); }
 
 		/// <summary>Runs an operation on inputs in this context's objects and gives the rows it pushes.</summary>
-		public QnF[] IA(Vx operation, QnF inputs, jjA handler) {
-			List<QnF> rows = new List<QnF>();
-			operation.sC(new QOP(inputs, objects, rows.Add));
+		public NamedValues[] IA(IOperation operation, NamedValues inputs, IRowHandler handler) {
+			List<NamedValues> rows = new List<NamedValues>();
+			operation.sC(new OperationContext(inputs, objects, rows.Add));
 			return rows.ToArray();
 		}
 	}
 
 	/// <summary>Named values (each name may hold several, by index), as the operations' inputs and rows hold them.</summary>
-	internal partial class QnF {
+	internal partial class NamedValues {
 		private readonly Dictionary<string, List<string>> values = new Dictionary<string, List<string>>(StringComparer.OrdinalIgnoreCase);
 		private readonly List<string> names = new List<string>();
 
@@ -223,14 +223,14 @@ namespace djo250e {
 			}
 		}
 
-		private QMM pending;
+		private ValueList pending;
 
 		/// <summary>Whether the values are set as lists: each is set as it comes here.</summary>
 		public void pU(bool vectorItems) {
 		}
 
 		/// <summary>Takes values that pK then names.</summary>
-		public void pr(QMM values) {
+		public void pr(ValueList values) {
 			pending = values;
 		}
 
@@ -248,13 +248,13 @@ namespace djo250e {
 	}
 
 	/// <summary>The base of the provider's operations: the context they run in, its inputs and its connection.</summary>
-	internal class Gyr {
-		protected internal QOP n;
-		protected internal QnF dve;
+	internal class OperationBase {
+		protected internal OperationContext n;
+		protected internal NamedValues dve;
 		protected internal ID dvf;
 
 		/// <summary>Takes the context: its inputs, the connection and the query (its parsed SQL, or none) it gives.</summary>
-		public void x(QOP context) {
+		public void x(OperationContext context) {
 			n = context;
 			dve = context.Inputs;
 			dvf = (ID)context.pD("connection");
@@ -263,7 +263,7 @@ namespace djo250e {
 
 		public dynamic a { get; set; }
 		/// <summary>The name of the table of a whole document.</summary>
-		public static string x(QnF inputs, string uri) {
+		public static string x(NamedValues inputs, string uri) {
 			return "JSONData";
 		}
 
@@ -274,12 +274,12 @@ namespace djo250e {
 		/// Resolves the inputs' URI into the resources it names (d; also the inputs' "uri" values, by index) and
 		/// tells whether errors are pushed in the result set ("pusherrorsinresultset").
 		/// </summary>
-		public bool i(QOP context, QnF inputs) {
+		public bool i(OperationContext context, NamedValues inputs) {
 			d = new jjh<string>(yMI.k(inputs.po("uri"), context, inputs, true) ?? new string[0]);
 			for (int index = 0; index < d.Count; index++) {
 				inputs.ID("uri", d[index], index);
 			}
-			return wI.aW(inputs.po("pusherrorsinresultset"), false);
+			return TextUtil.aW(inputs.po("pusherrorsinresultset"), false);
 		}
 
 		/// <summary>The resources the inputs' URI names (set by i).</summary>
@@ -292,12 +292,12 @@ namespace djo250e {
 		/// Sets the inputs' repeat elements to a table's JSONPath (";" between paths), each with the path of a
 		/// child table below it (childPath, "." between names) when a parent is named, and gives the first.
 		/// </summary>
-		public static string B(QnF inputs, string jsonPath, string rootPath, string parentName, string childPath, string dataModel) {
+		public static string B(NamedValues inputs, string jsonPath, string rootPath, string parentName, string childPath, string dataModel) {
 			string first = null;
 			int index = 0;
-			foreach (string part in wI.Ea(jsonPath, true, ";")) {
-				string path = GO.x(part);
-				if (!wI.jY(parentName) && !wI.jY(childPath)) {
+			foreach (string part in TextUtil.Ea(jsonPath, true, ";")) {
+				string path = DocumentReaderBase.x(part);
+				if (!TextUtil.jY(parentName) && !TextUtil.jY(childPath)) {
 					path += "/" + childPath.Replace('.', '/');
 				}
 				inputs.ID("repeatelement", path, index++);
@@ -306,7 +306,7 @@ namespace djo250e {
 			return first;
 		}
 		/// <summary>Runs a query's read of the document (GGV, on the resources i found) with the handler taking its rows.</summary>
-		public void k(QOP context, QMz<string> nestedColumns, GyE columns, QnF inputs, jjA handler) {
+		public void k(OperationContext context, QMz<string> nestedColumns, GyE columns, NamedValues inputs, IRowHandler handler) {
 			GGV operation = new GGV();
 			operation.u(d);
 			context.DX(operation, inputs, handler);
@@ -316,14 +316,14 @@ namespace djo250e {
 		public dynamic M(params object[] args) { throw new NotSupportedException("Gyr.M is not here."); }
 		public dynamic R(object p0, object p1, object p2, object p3) { throw new NotSupportedException("Gyr.R is not here."); }
 		/// <summary>Runs a query's read of the document in the earlier way (GGw) with the handler taking its rows.</summary>
-		public void t(QOP context, GyE columns, QnF inputs, jjA handler) {
+		public void t(OperationContext context, GyE columns, NamedValues inputs, IRowHandler handler) {
 			context.DX(new GGw(), inputs, handler);
 		}
 	}
 
 	internal partial class rQ {
 		/// <summary>Whether the operation runs in this context: it does.</summary>
-		public static bool jr(QOP context) {
+		public static bool jr(OperationContext context) {
 			return true;
 		}
 		public static dynamic ju(object p0) { throw new NotSupportedException("rQ.ju is not here."); }
@@ -333,7 +333,7 @@ namespace djo250e {
 		}
 
 		/// <summary>The logger of the context's connection.</summary>
-		public static ILogger jE(QOP context) {
+		public static ILogger jE(OperationContext context) {
 			return ((IDataConnection)context.pD("connection")).GetLogger();
 		}
 
@@ -341,10 +341,10 @@ namespace djo250e {
 		/// The table the connection lists (SYSTABLES, on the context's inputs) by a name, its "other:" attributes as
 		/// its extra information; an error when it lists none by that name.
 		/// </summary>
-		public static TableInfo L(QOP context, string name, bool refresh) {
-			QnF inputs = new QnF();
-			wI.HB(context.QQ(), inputs, false);
-			foreach (QnF row in context.IA(new SystemTablesOperation(), inputs, null)) {
+		public static TableInfo L(OperationContext context, string name, bool refresh) {
+			NamedValues inputs = new NamedValues();
+			TextUtil.HB(context.QQ(), inputs, false);
+			foreach (NamedValues row in context.IA(new SystemTablesOperation(), inputs, null)) {
 				if (string.Equals(row.po("tablename"), name, StringComparison.OrdinalIgnoreCase)) {
 					List<string> extra = new List<string>();
 					foreach (string attribute in row.Names) {
@@ -360,7 +360,7 @@ namespace djo250e {
 
 	internal partial class yMI {
 		/// <summary>The resources a URI names: the URI itself (null when none is given).</summary>
-		public static string[] k(string uri, QOP context, QnF inputs, bool resolve) {
+		public static string[] k(string uri, OperationContext context, NamedValues inputs, bool resolve) {
 			return string.IsNullOrEmpty(uri) ? null : new[] { uri };
 		}
 	}

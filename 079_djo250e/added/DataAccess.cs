@@ -7,11 +7,11 @@ namespace djo250e {
 	/// The bottom layer of the provider's data access (JsonProviderSetup.i): it runs the operations that JsonProviderSetup registers
 	/// (MELMETRO.JSONPROVIDEROPS.*) on the connection.
 	/// </summary>
-	internal class jDj : ProxyIDataAccess {
+	internal class OperationDataAccess : ProxyIDataAccess {
 		private const string Prefix = "MELMETRO.JSONPROVIDEROPS.";
 		private readonly IDataConnection connection;
 
-		public jDj(IDataConnection connection, IDataAccess next) : base(connection, next) {
+		public OperationDataAccess(IDataConnection connection, IDataAccess next) : base(connection, next) {
 			this.connection = connection;
 		}
 
@@ -25,17 +25,17 @@ namespace djo250e {
 		}
 
 		/// <summary>Runs a registered operation on the inputs (with the connection and the query, if any) and returns the rows it pushes.</summary>
-		internal List<QnF> Run(string operation, QnF inputs, SqlParser query = null) {
-			List<QnF> rows = new List<QnF>();
-			Dictionary<string, object> objects = new Dictionary<string, object> { { "connection", connection }, { "statestore", new jjI() }, { "query", query } };
-			Vx op = (Vx)Activator.CreateInstance(OperationType(operation));
-			op.sC(new QOP(inputs, objects, rows.Add));
+		internal List<NamedValues> Run(string operation, NamedValues inputs, SqlParser query = null) {
+			List<NamedValues> rows = new List<NamedValues>();
+			Dictionary<string, object> objects = new Dictionary<string, object> { { "connection", connection }, { "statestore", new OperationStateStore() }, { "query", query } };
+			IOperation op = (IOperation)Activator.CreateInstance(OperationType(operation));
+			op.sC(new OperationContext(inputs, objects, rows.Add));
 			return rows;
 		}
 
 		/// <summary>The inputs of an operation: the connection's properties (URI, BackwardsCompatibilityMode, ...).</summary>
-		private QnF Inputs() {
-			QnF inputs = new QnF();
+		private NamedValues Inputs() {
+			NamedValues inputs = new NamedValues();
 			foreach (string name in connection.ListConnectionPropertyNames()) {
 				inputs.sY(name, connection.GetConnectionProperty(name));
 			}
@@ -45,7 +45,7 @@ namespace djo250e {
 		/// <summary>The tables that SYSTABLES lists (its rows: tablename, TableType, other:uri, ...).</summary>
 		public override TableInfo[] GetTables(string catalog, string schema, string table, string[] types) {
 			List<TableInfo> tables = new List<TableInfo>();
-			foreach (QnF row in Run("SYSTABLES", Inputs())) {
+			foreach (NamedValues row in Run("SYSTABLES", Inputs())) {
 				string name = row.po("tablename");
 				if (table != null && !string.Equals(table, name, StringComparison.OrdinalIgnoreCase)) {
 					continue;
@@ -69,16 +69,16 @@ namespace djo250e {
 		/// table as inputs; its rows come back with the columns they hold, typed as the table's columns are listed.
 		/// </summary>
 		public override IResultSet ExecuteQuery(IDataStatement statement, QueryParameterCollection parameters, int behavior) {
-			QnF inputs = Inputs();
+			NamedValues inputs = Inputs();
 			SqlParser query = statement.GetQuery().GetQuery();
 			SqlStatement sql = query.GetStatement();
 			if (sql.GetTable() != null) {
 				inputs.sY("tablename", sql.GetTable().GetName());
 			}
-			List<QnF> rows = Run("GET", inputs, query);
+			List<NamedValues> rows = Run("GET", inputs, query);
 			ColumnInfo[] listed = sql is SqlQueryStatement && sql.GetTable() != null ? GetColumns(null, null, sql.GetTable().GetName(), null) : new ColumnInfo[0];
 			List<string> names = new List<string>();
-			foreach (QnF row in rows) {
+			foreach (NamedValues row in rows) {
 				foreach (string name in row.Names) {
 					if (name.IndexOf('@') < 0 && !names.Contains(name)) {
 						names.Add(name);
@@ -98,10 +98,10 @@ namespace djo250e {
 		/// IsKey, IsReadOnly, Description, other:xPath, ...); their type names as the System.Data.DbType numbers.
 		/// </summary>
 		public override ColumnInfo[] GetColumns(string catalog, string schema, string table, string column) {
-			QnF inputs = Inputs();
+			NamedValues inputs = Inputs();
 			inputs.sY("tablename", table);
 			List<ColumnInfo> columns = new List<ColumnInfo>();
-			foreach (QnF row in Run("SYSTABLECOLUMNS", inputs)) {
+			foreach (NamedValues row in Run("SYSTABLECOLUMNS", inputs)) {
 				string name = row.po("ColumnName");
 				if (column != null && !string.Equals(column, name, StringComparison.OrdinalIgnoreCase)) {
 					continue;
@@ -111,7 +111,7 @@ namespace djo250e {
 					extra.Add(attribute);
 					extra.Add(row.po(attribute));
 				}
-				columns.Add(new ColumnInfo(columns.Count, row.po("BaseCatalogName"), row.po("BaseSchemaName"), table, name, (int)TypeOf(row.po("DataTypeName")), wI.aS(row.po("ColumnSize"), 0), wI.aS(row.po("NumericPrecision"), 0), 0, false, false, false, true, wI.aW(row.po("IsReadOnly"), true), wI.aW(row.po("IsKey"), false), false, row.po("Description"), null, extra));
+				columns.Add(new ColumnInfo(columns.Count, row.po("BaseCatalogName"), row.po("BaseSchemaName"), table, name, (int)TypeOf(row.po("DataTypeName")), TextUtil.aS(row.po("ColumnSize"), 0), TextUtil.aS(row.po("NumericPrecision"), 0), 0, false, false, false, true, TextUtil.aW(row.po("IsReadOnly"), true), TextUtil.aW(row.po("IsKey"), false), false, row.po("Description"), null, extra));
 			}
 			return columns.ToArray();
 		}
@@ -185,10 +185,10 @@ namespace djo250e {
 	/// <summary>The rows an operation pushed, read by column name, each value as its column's type (text that does not read as it stays text).</summary>
 	internal sealed class RowResultSet : IResultSet {
 		private readonly ColumnInfo[] columns;
-		private readonly List<QnF> rows;
+		private readonly List<NamedValues> rows;
 		private int at = -1;
 
-		public RowResultSet(ColumnInfo[] columns, List<QnF> rows) {
+		public RowResultSet(ColumnInfo[] columns, List<NamedValues> rows) {
 			this.columns = columns;
 			this.rows = rows;
 		}
@@ -227,7 +227,7 @@ namespace djo250e {
 		}
 	}
 
-	/// <summary>The layers of the data access above jDj (JsonProviderSetup.i): each passes every call on.</summary>
+	/// <summary>The layers of the data access above OperationDataAccess (JsonProviderSetup.i): each passes every call on.</summary>
 	internal class jSE : ProxyIDataAccess {
 		public jSE(IDataConnection connection, IDataAccess next) : base(connection, next) {
 		}
@@ -238,8 +238,8 @@ namespace djo250e {
 	/// layers below it whole (the document reader takes none of the statement); the engine's RowFilter applies its
 	/// WHERE, ORDER BY, OFFSET/LIMIT and select list (columns, operations, COUNT) to them.
 	/// </summary>
-	internal class FL : ProxyIDataAccess {
-		public FL(IDataConnection connection, IDataAccess next) : base(connection, next) {
+	internal class RowFilterDataAccess : ProxyIDataAccess {
+		public RowFilterDataAccess(IDataConnection connection, IDataAccess next) : base(connection, next) {
 		}
 
 		public override IResultSet ExecuteQuery(IDataStatement statement, QueryParameterCollection parameters, int behavior) {
@@ -249,8 +249,8 @@ namespace djo250e {
 		}
 	}
 
-	internal class QPx : ProxyIDataAccess {
-		public QPx(IDataConnection connection, IDataAccess next, QPC options) : base(connection, next) {
+	internal class EnhancedQueryDataAccess : ProxyIDataAccess {
+		public EnhancedQueryDataAccess(IDataConnection connection, IDataAccess next, QPC options) : base(connection, next) {
 		}
 	}
 
@@ -266,7 +266,7 @@ namespace djo250e {
 }
 
 namespace EvdeFen.Sql {
-	/// <summary>The connection's properties, as the part's AWS sign-in code reads and writes them (yMV).</summary>
+	/// <summary>The connection's properties, as the part's AWS sign-in code reads and writes them (AwsSignIn).</summary>
 	internal interface IConnectionProperties {
 		string GetConnectionProperty(string name);
 
@@ -294,7 +294,7 @@ namespace EvdeFen.Sql {
 		}
 
 		public bool GetConnectionPropertyAsBoolean(string name, bool defaultValue) {
-			return djo250e.wI.aW(GetConnectionProperty(name), defaultValue);
+			return djo250e.TextUtil.aW(GetConnectionProperty(name), defaultValue);
 		}
 
 		public djo250e.ID Connection() {

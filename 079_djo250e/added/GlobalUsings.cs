@@ -5,7 +5,6 @@ global using ILogger = EvdeFen.Sql.ILogger;
 global using ErrorRecord = EvdeFen.Sql.ErrorRecord;
 global using ErrorSource = EvdeFen.Sql.ErrorSource;
 
-global using TextUtil = djo250e.wI;
 global using StringUtil = djo250e.OrdinalText;
 global using StringUtils = djo250e.OrdinalText;
 global using StringHelper = djo250e.OrdinalText;

@@ -4,16 +4,16 @@ using System.Text;
 using System.Text.Json;
 
 namespace djo250e {
-	/// <summary>The text sink a request writes a response's characters to (GB, GGL): lE takes characters, b ends.</summary>
-	internal interface GC {
+	/// <summary>The text sink a request writes a response's characters to (JsonRowReader, GGL): lE takes characters, b ends.</summary>
+	internal interface ITextSink {
 		void lE(char[] buffer, int offset, int count);
 
 		void b();
 	}
 
-	/// <summary>What takes the pages of rows a GB pushes (GGw, GGS).</summary>
-	internal interface GL {
-		void YT(jjh<QnF> rows);
+	/// <summary>What takes the pages of rows a JsonRowReader pushes (GGw, GGS).</summary>
+	internal interface IRowPageSink {
+		void YT(jjh<NamedValues> rows);
 	}
 
 	/// <summary>
@@ -23,7 +23,7 @@ namespace djo250e {
 	/// path delimiter (Mj), arrays and objects that no path reaches as their JSON text. j gives the values found at
 	/// the element map's paths.
 	/// </summary>
-	internal class GB : GC {
+	internal class JsonRowReader : ITextSink {
 		/// <summary>The primitive collection mode when none is given: arrays of values as their JSON text.</summary>
 		public static string Q = "aggregate";
 
@@ -32,19 +32,19 @@ namespace djo250e {
 
 		private readonly StringBuilder text = new StringBuilder();
 		private readonly QxM<string, QMz<string>> results = new QxM<string, QMz<string>>();
-		private GL handler;
-		private GG statusChecker;
+		private IRowPageSink handler;
+		private ResponseStatusChecker statusChecker;
 		private int pageSize = 1000;
 		private string pushPrefix = "";
 		private char pathDelimiter = '_';
 		private QzL elementMap = new QzL();
 		private jjh<string> repeatElements = new jjh<string>();
 
-		public GB(QOP operation) {
+		public JsonRowReader(OperationContext operation) {
 		}
 
 		/// <summary>Sets the handler of the rows.</summary>
-		public void Mf(GL value) {
+		public void Mf(IRowPageSink value) {
 			handler = value;
 		}
 
@@ -63,15 +63,15 @@ namespace djo250e {
 			pathDelimiter = value;
 		}
 
-		/// <summary>Sets how arrays of values are pushed (GB.Q: as their JSON text).</summary>
+		/// <summary>Sets how arrays of values are pushed (JsonRowReader.Q: as their JSON text).</summary>
 		public void x(string value) {
 			if (!string.Equals(value, Q, StringComparison.OrdinalIgnoreCase)) {
 				throw new NotSupportedException("The primitive collection mode " + value + " is not here; arrays of values come as their JSON text.");
 			}
 		}
 
-		/// <summary>Sets the checker of the response's status (GG), which reads the document too.</summary>
-		public void B(GG value) {
+		/// <summary>Sets the checker of the response's status (ResponseStatusChecker), which reads the document too.</summary>
+		public void B(ResponseStatusChecker value) {
 			statusChecker = value;
 		}
 
@@ -147,7 +147,7 @@ namespace djo250e {
 				if (statusChecker != null) {
 					statusChecker.L(root);
 				}
-				QzQ names = wI.ro(elementMap);
+				QzQ names = TextUtil.ro(elementMap);
 				while (names.Uh()) {
 					string path = (string)names.UG();
 					string name = (string)elementMap.x(path);
@@ -159,7 +159,7 @@ namespace djo250e {
 						results.w(name, values);
 					}
 				}
-				jjh<QnF> page = new jjh<QnF>();
+				jjh<NamedValues> page = new jjh<NamedValues>();
 				if (repeatElements.Count == 0) {
 					Rows(root, "", page);
 				}
@@ -179,7 +179,7 @@ namespace djo250e {
 			return results;
 		}
 
-		private void Rows(JsonElement element, string name, jjh<QnF> page) {
+		private void Rows(JsonElement element, string name, jjh<NamedValues> page) {
 			if (element.ValueKind == JsonValueKind.Array) {
 				foreach (JsonElement item in element.EnumerateArray()) {
 					Row(item, name, page);
@@ -189,8 +189,8 @@ namespace djo250e {
 			}
 		}
 
-		private void Row(JsonElement element, string name, jjh<QnF> page) {
-			QnF row = new QnF();
+		private void Row(JsonElement element, string name, jjh<NamedValues> page) {
+			NamedValues row = new NamedValues();
 			if (element.ValueKind == JsonValueKind.Object) {
 				Leaves(element, "", row);
 			} else {
@@ -198,12 +198,12 @@ namespace djo250e {
 			}
 			page.Add(row);
 			if (page.Count >= pageSize && handler != null) {
-				handler.YT(new jjh<QnF>(page));
+				handler.YT(new jjh<NamedValues>(page));
 				page.Clear();
 			}
 		}
 
-		private void Leaves(JsonElement element, string path, QnF row) {
+		private void Leaves(JsonElement element, string path, NamedValues row) {
 			foreach (JsonProperty property in element.EnumerateObject()) {
 				string name = path.Length == 0 ? property.Name : path + pathDelimiter + property.Name;
 				if (property.Value.ValueKind == JsonValueKind.Object) {
@@ -285,13 +285,13 @@ namespace djo250e {
 	/// The checker of a response's status (GGG): the document's value at "errorcodepath" must be "successcodepath"'s
 	/// (when both are given), else the value at "errormessagepath" (or the code) is the error w gives.
 	/// </summary>
-	internal class GG {
+	internal class ResponseStatusChecker {
 		private readonly string codePath;
 		private readonly string successCode;
 		private readonly string messagePath;
 		private LO error;
 
-		public GG(QnF inputs) {
+		public ResponseStatusChecker(NamedValues inputs) {
 			codePath = inputs.po("errorcodepath");
 			successCode = inputs.po("successcodepath");
 			messagePath = inputs.po("errormessagepath");
@@ -299,15 +299,15 @@ namespace djo250e {
 
 		/// <summary>Reads the document's status.</summary>
 		internal void L(JsonElement root) {
-			if (wI.jY(codePath) || wI.jY(successCode)) {
+			if (TextUtil.jY(codePath) || TextUtil.jY(successCode)) {
 				return;
 			}
-			List<JsonElement> codes = GB.Find(root, codePath);
-			if (codes.Count == 0 || string.Equals(GB.Text(codes[0]), successCode, StringComparison.OrdinalIgnoreCase)) {
+			List<JsonElement> codes = JsonRowReader.Find(root, codePath);
+			if (codes.Count == 0 || string.Equals(JsonRowReader.Text(codes[0]), successCode, StringComparison.OrdinalIgnoreCase)) {
 				return;
 			}
-			List<JsonElement> messages = wI.jY(messagePath) ? codes : GB.Find(root, messagePath);
-			error = new LO(new ErrorRecord(ErrorSource.DATA_SOURCE, 327685, messages.Count == 0 ? GB.Text(codes[0]) : GB.Text(messages[0])));
+			List<JsonElement> messages = TextUtil.jY(messagePath) ? codes : JsonRowReader.Find(root, messagePath);
+			error = new LO(new ErrorRecord(ErrorSource.DATA_SOURCE, 327685, messages.Count == 0 ? JsonRowReader.Text(codes[0]) : JsonRowReader.Text(messages[0])));
 		}
 
 		/// <summary>The error the document's status gave, or null.</summary>

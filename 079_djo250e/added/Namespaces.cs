@@ -1,4 +1,4 @@
-// Types that the part's using directives name and no part holds (the aliases of GGM, GGz, GKA, GKy).
+// Types that the part's using directives name and no part holds (the aliases of ColumnMetadataOperation, TableDiscoveryOperation, Crc32, LzInWindow).
 namespace EvdeFen.Sql.Executors.EVAL {
 	internal sealed class Expression {
 	}

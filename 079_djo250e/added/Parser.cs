@@ -5,17 +5,17 @@ using System.Text.Json;
 using EvdeFen.Sql;
 
 namespace djo250e {
-	/// <summary>What takes the rows a document parser finds (GGV, GGz, GGM, yOK): YI gets the context whose row is filled.</summary>
-	internal interface GT {
-		void YI(QOP context);
+	/// <summary>What takes the rows a document parser finds (GGV, TableDiscoveryOperation, ColumnMetadataOperation, AdlsGen2PathLister): YI gets the context whose row is filled.</summary>
+	internal interface IRowSink {
+		void YI(OperationContext context);
 	}
 
 	/// <summary>
-	/// The base of the document readers (GF, KQ): the kinds of token a parser reports (V: a value), the name that
+	/// The base of the document readers (JsonDocumentParser, KQ): the kinds of token a parser reports (V: a value), the name that
 	/// stands for an unnamed array item in a path (h), the XPath form of a JSONPath (x), the response's content
 	/// type (g) and the error a callback met (a).
 	/// </summary>
-	internal class GO {
+	internal class DocumentReaderBase {
 		/// <summary>The kind of a token that is a value (string, number, boolean or null).</summary>
 		public const int V = 1;
 
@@ -77,7 +77,7 @@ namespace djo250e {
 	}
 
 	/// <summary>
-	/// The stack of the tokens a parser is in (GF's ala): r gives how many, Ps the token at an index ("" outside),
+	/// The stack of the tokens a parser is in (JsonDocumentParser's ala): r gives how many, Ps the token at an index ("" outside),
 	/// f the kind of the token being read (1 object, 2 array, 3 string, 4 number or boolean, 5 null).
 	/// </summary>
 	internal class ala {
@@ -112,14 +112,14 @@ namespace djo250e {
 	}
 
 	/// <summary>
-	/// The row a parser is in (GF's akp): d opens it at a path (t gives the path, i tells whether one is open), RR
+	/// The row a parser is in (JsonDocumentParser's akp): d opens it at a path (t gives the path, i tells whether one is open), RR
 	/// closes it; N, u and P keep values found outside it for it (R gives their names with their index, w the
 	/// values).
 	/// </summary>
 	internal class akp {
 		private string path;
 		private readonly QzL names = new QzL();
-		private readonly QMM values = new QMM();
+		private readonly ValueList values = new ValueList();
 
 		public void d(string value) {
 			path = value;
@@ -156,13 +156,13 @@ namespace djo250e {
 			return names;
 		}
 
-		public QMM w() {
+		public ValueList w() {
 			return values;
 		}
 	}
 
 	/// <summary>A list of values: Add, Clear, y (how many), S (the value at an index).</summary>
-	internal class QMM {
+	internal class ValueList {
 		private readonly List<object> items = new List<object>();
 
 		public void Add(object value) {
@@ -183,11 +183,11 @@ namespace djo250e {
 	}
 
 	/// <summary>A text sink that hands a response on to a parser (used when several documents are read).</summary>
-	internal class KL : GC {
-		private readonly GC target;
+	internal class KL : ITextSink {
+		private readonly ITextSink target;
 
 		public KL(object target) {
-			this.target = target as GC;
+			this.target = target as ITextSink;
 		}
 
 		public void lE(char[] buffer, int offset, int count) {
@@ -213,29 +213,29 @@ namespace djo250e {
 	/// array, j its text. Its subclasses (KA, RowEmitRule, Kj) find rows and tables from them; an error one of them keeps
 	/// (a) ends the walk. X ends the reading. akz is the context rows are built in, alb the one that takes them.
 	/// </summary>
-	internal class GF : GO, GC {
+	internal class JsonDocumentParser : DocumentReaderBase, ITextSink {
 		/// <summary>How values of arrays are pushed: delimited (akb) or each as an entry (V).</summary>
 		public new const int V = 1;
 		public const int akb = 0;
 
-		protected internal QzV aks = new QzV();
+		protected internal TextBuilder aks = new TextBuilder();
 		protected internal ala ala = new ala();
 		protected internal akp akp = new akp();
 		protected internal readonly StringBuilder text = new StringBuilder();
-		private GG errorPath;
+		private ResponseStatusChecker errorPath;
 
-		public GF(QOP options) {
+		public JsonDocumentParser(OperationContext options) {
 			akz = options;
 		}
 
-		public GF(params object[] args) {
+		public JsonDocumentParser(params object[] args) {
 		}
 
 		/// <summary>The context rows are built in.</summary>
-		public QOP akz { get; }
+		public OperationContext akz { get; }
 
 		/// <summary>What takes the rows.</summary>
-		public GT alb { get; private set; }
+		public IRowSink alb { get; private set; }
 
 		/// <summary>The paths rows were found at.</summary>
 		public jjh<string> x { get; set; } = new jjh<string>();
@@ -267,15 +267,15 @@ namespace djo250e {
 		protected internal int flattenRowLimit;
 		protected internal readonly QxM<string, string> columnPaths = new QxM<string, string>();
 
-		public void H(GT value) { alb = value; }
+		public void H(IRowSink value) { alb = value; }
 		public void F(bool value) { allTags = value; }
 		public void c(char value) { pathDelimiter = value; }
 		public void O(int value) { flattenRowLimit = value; }
 		public void Yf(bool value) { k = value; }
 
-		// The reader's other settings, as GGV, GGz and GGM give them: every value comes as its text (P, y, be, bR),
-		// the document's status is GG's (Yh, e) and the content type is not asked for (N); the column namings and
-		// the formats that the row reader (GB) does not have are refused (g, v, bA).
+		// The reader's other settings, as GGV, TableDiscoveryOperation and ColumnMetadataOperation give them: every value comes as its text (P, y, be, bR),
+		// the document's status is ResponseStatusChecker's (Yh, e) and the content type is not asked for (N); the column namings and
+		// the formats that the row reader (JsonRowReader) does not have are refused (g, v, bA).
 		public void P(int pushMode) { }
 		public void N(string acceptContentType) { }
 		public void y(string valueDelimiter) { }
@@ -300,7 +300,7 @@ namespace djo250e {
 		}
 
 		/// <summary>Sets the checker of the document's status.</summary>
-		public void bH(GG value) {
+		public void bH(ResponseStatusChecker value) {
 			errorPath = value;
 		}
 
@@ -375,8 +375,8 @@ namespace djo250e {
 			JsonValueKind kind = element.ValueKind;
 			d = kind == JsonValueKind.Object;
 			L = kind == JsonValueKind.Array;
-			u = d || L ? 0 : GO.V;
-			j = d || L ? null : GB.Text(element);
+			u = d || L ? 0 : DocumentReaderBase.V;
+			j = d || L ? null : JsonRowReader.Text(element);
 			ala.Kind = KindOf(kind);
 			Tr(name);
 			if (a != null) {
@@ -428,7 +428,7 @@ namespace djo250e {
 
 		public dynamic H(object p0, object p1) { throw new NotSupportedException("GF.H is not here."); }
 
-		/// <summary>Takes a setting GGM gives (false).</summary>
+		/// <summary>Takes a setting ColumnMetadataOperation gives (false).</summary>
 		public void q(bool value) { }
 
 		/// <summary>The path of each column the rows were read with (by the column's name).</summary>
@@ -439,14 +439,14 @@ namespace djo250e {
 
 	/// <summary>
 	/// The row reader of the GET operation's parser (GGF): the items of its repeat elements (YG; when none is given,
-	/// those the reading found, x) are its rows, read when the reading ends (X) by GB from the document's text,
+	/// those the reading found, x) are its rows, read when the reading ends (X) by JsonRowReader from the document's text,
 	/// each handed to alb in akz (or pushed by akz). While reading, the row an item of a repeat element opens is
 	/// akp's (so an array inside it is no row of its own).
 	/// </summary>
-	internal class KA : GF, Gz {
+	internal class KA : JsonDocumentParser, Gz {
 		private int rowDepth;
 
-		public KA(QOP options) : base(options) {
+		public KA(OperationContext options) : base(options) {
 		}
 
 		/// <summary>The names of repeat elements by their paths.</summary>
@@ -510,7 +510,7 @@ namespace djo250e {
 				return x.Contains(path);
 			}
 			foreach (string element in repeatElements) {
-				if (GO.x(element) == path) {
+				if (DocumentReaderBase.x(element) == path) {
 					return true;
 				}
 			}
@@ -532,7 +532,7 @@ namespace djo250e {
 			}
 			jjh<string> paths = new jjh<string>();
 			foreach (string path in repeatElements.Count > 0 ? repeatElements : x) {
-				paths.Add(GO.x(path));
+				paths.Add(DocumentReaderBase.x(path));
 			}
 			if (paths.Count == 0) {
 				paths.Add("/json");
@@ -541,7 +541,7 @@ namespace djo250e {
 			stopped = false;
 			try {
 				foreach (string path in paths) {
-					GB reader = new GB(akz);
+					JsonRowReader reader = new JsonRowReader(akz);
 					reader.Mj(pathDelimiter);
 					reader.L(new QzL(), new jjh<string> { path }, allTags);
 					reader.Mf(new Rows(this, path));
@@ -557,8 +557,8 @@ namespace djo250e {
 		private bool stopped;
 		private readonly List<string> columns = new List<string>();
 
-		/// <summary>Hands each row GB reads to alb in akz (or pushes it).</summary>
-		private sealed class Rows : GL {
+		/// <summary>Hands each row JsonRowReader reads to alb in akz (or pushes it).</summary>
+		private sealed class Rows : IRowPageSink {
 			private readonly KA parser;
 			private readonly string path;
 
@@ -567,8 +567,8 @@ namespace djo250e {
 				this.path = path;
 			}
 
-			public void YT(jjh<QnF> rows) {
-				foreach (QnF row in rows) {
+			public void YT(jjh<NamedValues> rows) {
+				foreach (NamedValues row in rows) {
 					if (parser.stopped) {
 						return;
 					}

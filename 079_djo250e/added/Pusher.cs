@@ -1,13 +1,13 @@
 using System;
 namespace djo250e {
 	internal partial class GGD {
-		/// <summary>The parser of the documents (GGM and GGz name it so).</summary>
-		protected internal GF dvr {
+		/// <summary>The parser of the documents (ColumnMetadataOperation and TableDiscoveryOperation name it so).</summary>
+		protected internal JsonDocumentParser dvr {
 			get { return parser; }
 			set { parser = value; }
 		}
 
-		/// <summary>The JSON transformer (GGM names it so).</summary>
+		/// <summary>The JSON transformer (ColumnMetadataOperation names it so).</summary>
 		protected internal KQ dvs {
 			get { return JSONTransformer; }
 			set { JSONTransformer = value; }
@@ -16,7 +16,7 @@ namespace djo250e {
 		public static string ss = "";
 
 		/// <summary>Reads the document at a URI (through the parser or transformer set).</summary>
-		public void g(QOP context, string uri) {
+		public void g(OperationContext context, string uri) {
 			pushArgs(context, uri);
 		}
 
@@ -24,7 +24,7 @@ namespace djo250e {
 		public LO k {
 			get { return pushError; }
 		}
-		/// <summary>The value GGM keeps for a parent path (only whether a path is a parent is read).</summary>
+		/// <summary>The value ColumnMetadataOperation keeps for a parent path (only whether a path is a parent is read).</summary>
 		public static string sv = "";
 	}
 }

@@ -50,13 +50,13 @@ namespace djo250e {
 	internal partial class QzL {
 		private readonly Dictionary<string, object> values = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
 		private readonly List<string> keys = new List<string>();
-		private readonly QnF row;
+		private readonly NamedValues row;
 
 		public QzL() {
 		}
 
 		/// <summary>The names of a row (Clear clears the row).</summary>
-		internal QzL(QnF row) {
+		internal QzL(NamedValues row) {
 			this.row = row;
 		}
 
@@ -143,7 +143,7 @@ namespace djo250e {
 	}
 
 	/// <summary>What an operation keeps between its calls (the iterators' state), by key.</summary>
-	internal partial class jjI {
+	internal partial class OperationStateStore {
 		private readonly Dictionary<string, object> values = new Dictionary<string, object>();
 
 		/// <summary>A kept value, or null.</summary>
@@ -153,9 +153,9 @@ namespace djo250e {
 		}
 	}
 
-	internal static partial class wI {
+	internal static partial class TextUtil {
 		/// <summary>Copies the values of one set into another (replacing the ones it has).</summary>
-		public static void HB(this QnF from, QnF to, bool onlyMissing) {
+		public static void HB(this NamedValues from, NamedValues to, bool onlyMissing) {
 			foreach (string name in from.Names) {
 				for (int i = 0; i < from.pG(name); i++) {
 					if (!onlyMissing || to.pG(name) == 0) {
@@ -166,7 +166,7 @@ namespace djo250e {
 		}
 
 		/// <summary>Copies the values of a set onto the row a context builds.</summary>
-		public static void HB(QnF from, QOP to, bool onlyMissing) {
+		public static void HB(NamedValues from, OperationContext to, bool onlyMissing) {
 			to.pQ(from);
 		}
 
@@ -229,10 +229,10 @@ namespace djo250e {
 	}
 
 	/// <summary>A text builder: mE appends.</summary>
-	internal partial class QzV {
+	internal partial class TextBuilder {
 		private readonly StringBuilder text = new StringBuilder();
 
-		public QzV mE(string value) {
+		public TextBuilder mE(string value) {
 			text.Append(value);
 			return this;
 		}
@@ -344,17 +344,17 @@ namespace djo250e {
 		}
 
 		/// <summary>The JSON file of a table in the folder the context's URI names, or null.</summary>
-		public static string P(QOP context, string table) {
+		public static string P(OperationContext context, string table) {
 			return M(context, context.QQ(), "JSON", table);
 		}
 
 		/// <summary>The file of a table (with one of the extensions) in the folder the URI names, or null.</summary>
-		public static string M(QOP context, QnF inputs, string extensions, string table) {
+		public static string M(OperationContext context, NamedValues inputs, string extensions, string table) {
 			string folder = inputs.po("uri");
-			if (wI.jY(table) || !Directory.Exists(folder)) {
+			if (TextUtil.jY(table) || !Directory.Exists(folder)) {
 				return null;
 			}
-			foreach (string extension in wI.Ea(extensions, true, ",")) {
+			foreach (string extension in TextUtil.Ea(extensions, true, ",")) {
 				string file = Path.Combine(folder, table + "." + extension.ToLowerInvariant());
 				if (File.Exists(file)) {
 					return file;
@@ -367,18 +367,18 @@ namespace djo250e {
 		/// Gives a request the connection's settings: the request's inputs already hold the connection's
 		/// properties (they are the operation's inputs), so nothing is added.
 		/// </summary>
-		public static void J(QOP context, QnF request, ID connection) {
+		public static void J(OperationContext context, NamedValues request, ID connection) {
 		}
 	}
 
 	internal partial class rQ {
 		/// <summary>The key of an operation's iterator: its table's name.</summary>
-		public static string Md(QOP context, QnF inputs) {
+		public static string Md(OperationContext context, NamedValues inputs) {
 			return inputs.po("tablename") ?? "";
 		}
 	}
 
-	internal partial class QnF {
+	internal partial class NamedValues {
 		/// <summary>The names, each with its ordinal.</summary>
 		public QzL QZ() {
 			QzL ordinals = new QzL(this);

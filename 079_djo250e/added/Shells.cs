@@ -375,7 +375,7 @@ namespace djo250e {
 	internal class VF {
 		public static dynamic d(object p0, object p1) { throw new NotSupportedException("VF.d is not here."); }
 	}
-	internal static partial class wI {
+	internal static partial class TextUtil {
 		public static dynamic HB(object p0, object p1, object p2) { throw new NotSupportedException("wI.HB is not here."); }
 		public static dynamic hC(object p0) { throw new NotSupportedException("wI.hC is not here."); }
 		/// <summary>The parts as a list.</summary>
@@ -487,8 +487,8 @@ namespace djo250e {
 	}
 	internal class yzC {
 	}
-	internal class QOu : QOP {
-		public QOu(params object[] args) : base(new QnF(), new System.Collections.Generic.Dictionary<string, object>(), row => { }) { }
+	internal class QOu : OperationContext {
+		public QOu(params object[] args) : base(new NamedValues(), new System.Collections.Generic.Dictionary<string, object>(), row => { }) { }
 	}
 	internal class GjG {
 		public static dynamic w(object p0, object p1) { throw new NotSupportedException("GjG.w is not here."); }
@@ -499,9 +499,9 @@ namespace djo250e {
 		public static dynamic B(object p0) { throw new NotSupportedException("GjG.B is not here."); }
 		public static dynamic u(object p0, object p1) { throw new NotSupportedException("GjG.u is not here."); }
 	}
-	/// <summary>The request operation that yBG runs through its context (DX): it is in no part, so it is refused.</summary>
-	internal class GAA : Vx {
-		public void sC(QOP context) {
+	/// <summary>The request operation that ListItemOperationBase runs through its context (DX): it is in no part, so it is refused.</summary>
+	internal class GAA : IOperation {
+		public void sC(OperationContext context) {
 			throw new NotSupportedException("The cloud request operation is not available in this provider.");
 		}
 	}
@@ -509,7 +509,7 @@ namespace djo250e {
 		public dynamic S(object p0) { throw new NotSupportedException("QFx.S is not here."); }
 		public dynamic q(object p0) { throw new NotSupportedException("QFx.q is not here."); }
 	}
-	internal class Qnn : QnF {
+	internal class Qnn : NamedValues {
 		public dynamic x(params object[] args) { throw new NotSupportedException("Qnn.x is not here."); }
 	}
 	internal partial class QzS {
@@ -1444,9 +1444,9 @@ namespace djo250e {
 	}
 	internal class FileSelector {
 	}
-	/// <summary>What takes each row an operation run by another (QOP.DX) makes; it pushes the row when it keeps it.</summary>
-	internal interface jjA {
-		void oW(QnF row);
+	/// <summary>What takes each row an operation run by another (OperationContext.DX) makes; it pushes the row when it keeps it.</summary>
+	internal interface IRowHandler {
+		void oW(NamedValues row);
 	}
 	internal class nK {
 		public dynamic TY(params object[] args) { throw new NotSupportedException("nK.TY is not here."); }
@@ -1485,8 +1485,8 @@ namespace djo250e {
 		public dynamic k(object p0) { throw new NotSupportedException("yBu.k is not here."); }
 	}
 	/// <summary>An operation the provider registers (JsonProviderSetup): it runs in a context (sC).</summary>
-	internal interface Vx {
-		void sC(QOP context);
+	internal interface IOperation {
+		void sC(OperationContext context);
 	}
 	internal class yED {
 		public dynamic TE(object p0, object p1, object p2) { throw new NotSupportedException("yED.TE is not here."); }
@@ -1774,7 +1774,7 @@ namespace djo250e {
 
 		dynamic I();
 	}
-	internal class KQ : GO {
+	internal class KQ : DocumentReaderBase {
 		public dynamic e(object p0) { throw new NotSupportedException("KQ.e is not here."); }
 		public dynamic J(params object[] args) { throw new NotSupportedException("KQ.J is not here."); }
 		public static dynamic j { get { throw new NotSupportedException("KQ.j is not here."); } }
@@ -1795,15 +1795,15 @@ namespace djo250e {
 	}
 	internal partial class jjh<T> : List<T> {
 	}
-	internal interface yVh {
-		void VW(ynD entry);
+	internal interface IFileStore {
+		void VW(StorageEntry entry);
 		void IK();
 		void ro();
-		bool Vj(ynD entry);
-		void on(ynD entry, QVS content);
-		yFF VV(ynD entry);
-		void oT(ynD source, ynD target);
-		void oY(ynD source, ynD target);
+		bool Vj(StorageEntry entry);
+		void on(StorageEntry entry, QVS content);
+		yFF VV(StorageEntry entry);
+		void oT(StorageEntry source, StorageEntry target);
+		void oY(StorageEntry source, StorageEntry target);
 
 	}
 	internal partial class QzL {
@@ -1862,14 +1862,14 @@ namespace djo250e {
 		}
 		protected internal virtual void YC() { }
 		protected internal virtual void Yo() { }
-		public virtual void sC(QOP input) { }
+		public virtual void sC(OperationContext input) { }
 		public dynamic P { get; set; }
 		public dynamic jSI { get { throw new NotSupportedException("ynn.jSI is not here."); } }
 		public dynamic Ys(params object[] args) { throw new NotSupportedException("ynn.Ys is not here."); }
 	}
-	internal partial class QzV {
+	internal partial class TextBuilder {
 		/// <summary>Appends a value's text.</summary>
-		public QzV mE(object value) {
+		public TextBuilder mE(object value) {
 			text.Append(value);
 			return this;
 		}
@@ -1883,7 +1883,7 @@ namespace djo250e {
 		public void O(int length) {
 			text.Length = length;
 		}
-		public QzV(params object[] args) { }
+		public TextBuilder(params object[] args) { }
 		public dynamic mE(object p0, object p1, object p2) { throw new NotSupportedException("QzV.mE is not here."); }
 		public dynamic mE(object p0, object p1) { throw new NotSupportedException("QzV.mE is not here."); }
 	}
@@ -1894,11 +1894,11 @@ namespace djo250e {
 		public dynamic v(params object[] args) { throw new NotSupportedException("xO.v is not here."); }
 	}
 	/// <summary>
-	/// The base of the column scanner (TableNamingTracker): KA's row reader, with the settings GGM gives it (whether names are
+	/// The base of the column scanner (TableNamingTracker): KA's row reader, with the settings ColumnMetadataOperation gives it (whether names are
 	/// escaped: akn) and what it keeps of a table (N, r, F).
 	/// </summary>
 	internal class Kj : KA {
-		public Kj(QOP options) : base(options) { }
+		public Kj(OperationContext options) : base(options) { }
 		public override void Tf(string value) { }
 		public override void TQ(string value) { base.TQ(value); }
 		protected internal override void YQ(string value) { }
@@ -1912,7 +1912,7 @@ namespace djo250e {
 		/// <summary>A table starts: its rows are read when the reading ends (X), so nothing is kept here.</summary>
 		public void m() { }
 
-		/// <summary>Takes whether the parser's own settings apply (GGM gives false) and the FlattenArrays and FlattenObjects settings: rows are read by GB, which keeps arrays as their JSON text and flattens objects.</summary>
+		/// <summary>Takes whether the parser's own settings apply (ColumnMetadataOperation gives false) and the FlattenArrays and FlattenObjects settings: rows are read by JsonRowReader, which keeps arrays as their JSON text and flattens objects.</summary>
 		public void a(bool value) { }
 		public void M(int flattenArrays) { }
 		public new void L(bool flattenObjects) { }
@@ -1926,8 +1926,8 @@ namespace djo250e {
 		public dynamic M(params object[] args) { throw new NotSupportedException("KBT.M is not here."); }
 		public dynamic a(params object[] args) { throw new NotSupportedException("KBT.a is not here."); }
 	}
-	internal partial class yEC {
-		public yEC(params object[] args) { }
+	internal partial class StorageSource {
+		public StorageSource(params object[] args) { }
 		public dynamic yMT { get { throw new NotSupportedException("yEC.yMT is not here."); } }
 		public dynamic S(params object[] args) { throw new NotSupportedException("yEC.S is not here."); }
 		public dynamic yBy { get { throw new NotSupportedException("yEC.yBy is not here."); } }
@@ -2017,7 +2017,7 @@ namespace djo250e {
 		public dynamic k(object p0, object p1, object p2, object p3) { throw new NotSupportedException("Gyu.k is not here."); }
 		public dynamic H(object p0, object p1, object p2) { throw new NotSupportedException("Gyu.H is not here."); }
 	}
-	internal partial class jjI {
+	internal partial class OperationStateStore {
 		public dynamic IY(object p0, object p1) { throw new NotSupportedException("jjI.IY is not here."); }
 		public dynamic oU(object p0) { throw new NotSupportedException("jjI.oU is not here."); }
 	}
@@ -2157,7 +2157,7 @@ namespace djo250e {
 		public dynamic M(object p0) { throw new NotSupportedException("jLB.M is not here."); }
 	}
 	internal interface yEB {
-		yED om(IDataConnection connection, QnF properties);
+		yED om(IDataConnection connection, NamedValues properties);
 
 	}
 	internal partial class yw {
@@ -2205,7 +2205,7 @@ namespace djo250e {
 		public dynamic N(object p0) { throw new NotSupportedException("QL.N is not here."); }
 		public dynamic t(params object[] args) { throw new NotSupportedException("QL.t is not here."); }
 	}
-	internal class yFF : jjh<ynD> {
+	internal class yFF : jjh<StorageEntry> {
 		public dynamic Yn(params object[] args) { throw new NotSupportedException("yFF.Yn is not here."); }
 		public dynamic oV(object p0) { throw new NotSupportedException("yFF.oV is not here."); }
 	}
@@ -2288,7 +2288,7 @@ namespace djo250e {
 		public dynamic r(object p0, object p1, object p2) { throw new NotSupportedException("jh.r is not here."); }
 	}
 	/// <summary>
-	/// The cloud blob client under yVV (the library's Azure storage component, which no part holds and no registry
+	/// The cloud blob client under AzureBlobClient (the library's Azure storage component, which no part holds and no registry
 	/// serves): its settings are taken, and the calls that would reach the service (listing, reading, writing,
 	/// copying and deleting blobs) are refused.
 	/// </summary>
@@ -2427,9 +2427,9 @@ namespace djo250e {
 }
 
 namespace djo250e {
-	internal partial class ynD {
+	internal partial class StorageEntry {
 		/// <summary>How an entry's content is read: not at all, as text or as bytes.</summary>
-		internal enum Ij {
+		internal enum ContentKind {
 			none,
 			text,
 			binary

@@ -6,14 +6,14 @@ using EvdeFen.Sql;
 
 namespace djo250e {
 	/// <summary>
-	/// A storage source (yMC lists them): its name (x) and the prefix of the URIs it serves (S); op gives the
+	/// A storage source (StorageSourceRegistry lists them): its name (x) and the prefix of the URIs it serves (S); op gives the
 	/// reader of a request's entries.
 	/// </summary>
-	internal partial class yEC {
+	internal partial class StorageSource {
 		private readonly string name;
 		private readonly string prefix;
 
-		public yEC(string name, string prefix, bool a, bool b, bool c, bool d) {
+		public StorageSource(string name, string prefix, bool a, bool b, bool c, bool d) {
 			this.name = name;
 			this.prefix = prefix;
 		}
@@ -37,16 +37,16 @@ namespace djo250e {
 			throw new NotSupportedException("The storage source " + name + " does not read settings from a connection string here.");
 		}
 
-		public virtual void Tl(IDataConnection connection, QOP options, QnF properties) {
+		public virtual void Tl(IDataConnection connection, OperationContext options, NamedValues properties) {
 		}
 
-		protected internal virtual yVh op(ynO context, ynr settings) {
+		protected internal virtual IFileStore op(ynO context, ResponseHandler settings) {
 			throw new NotSupportedException("The storage source " + name + " (" + prefix + ") is not here.");
 		}
 	}
 
 	/// <summary>A storage source whose reading is not here (its op refuses).</summary>
-	internal sealed class OutOfReachSource : yEC {
+	internal sealed class OutOfReachSource : StorageSource {
 		public OutOfReachSource(string name, string prefix) : base(name, prefix, false, false, false, false) {
 		}
 	}
@@ -55,51 +55,51 @@ namespace djo250e {
 	/// Local files and web addresses: the request's reader reads the file, or sends a GET (through WebRequest)
 	/// and reads the answer.
 	/// </summary>
-	internal sealed class ReadableSource : yEC {
+	internal sealed class ReadableSource : StorageSource {
 		public ReadableSource(string name, string prefix) : base(name, prefix, false, false, false, false) {
 		}
 
-		protected internal override yVh op(ynO context, ynr settings) {
+		protected internal override IFileStore op(ynO context, ResponseHandler settings) {
 			return new ContentReader(context, settings);
 		}
 	}
 
-	internal partial class yMG { public static readonly yEC n = new ReadableSource("file", "file://"); }
-	internal partial class yMQ { public static readonly yEC m = new ReadableSource("http", "http://"); }
-	internal partial class yMj { public static readonly yEC o = new ReadableSource("https", "https://"); }
-	internal partial class yEF { public static readonly yEC P = new OutOfReachSource("yEF", null); }
-	internal partial class yEM { public static readonly yEC r = new OutOfReachSource("yEM", null); }
-	internal partial class yEE { public static readonly yEC N = new OutOfReachSource("yEE", null); }
-	internal partial class yMw { public static readonly yEC M = new OutOfReachSource("yMw", null); }
-	internal partial class yEV { public static readonly yEC B = new OutOfReachSource("yEV", null); }
-	internal partial class yEn { public static readonly yEC A = new OutOfReachSource("yEn", null); }
-	internal partial class yMA { public static readonly yEC j = new OutOfReachSource("yMA", null); }
-	internal partial class yMK { public static readonly yEC x = new OutOfReachSource("yMK", null); }
-	internal partial class yMP { public static readonly yEC H = new OutOfReachSource("yMP", null); }
-	internal partial class yMT { public static readonly yEC H = new OutOfReachSource("yMT", null); }
-	internal partial class yEO { public static readonly yEC P = new OutOfReachSource("yEO", null); }
-	internal partial class yMx { public static readonly yEC e = new OutOfReachSource("yMx", null); }
-	internal partial class yEz { public static readonly yEC v = new OutOfReachSource("yEz", null); }
-	internal partial class yMy { public static readonly yEC F = new OutOfReachSource("yMy", null); }
-	internal partial class yEI { public static readonly yEC P = new OutOfReachSource("yEI", null); }
-	internal partial class yEr { public static readonly yEC t = new OutOfReachSource("yEr", null); }
-	internal partial class yML { public static readonly yEC i = new OutOfReachSource("yML", null); }
-	internal partial class yES { public static readonly yEC w = new OutOfReachSource("yES", null); }
-	internal partial class yEh { public static readonly yEC w = new OutOfReachSource("yEh", null); }
+	internal partial class yMG { public static readonly StorageSource n = new ReadableSource("file", "file://"); }
+	internal partial class yMQ { public static readonly StorageSource m = new ReadableSource("http", "http://"); }
+	internal partial class yMj { public static readonly StorageSource o = new ReadableSource("https", "https://"); }
+	internal partial class yEF { public static readonly StorageSource P = new OutOfReachSource("yEF", null); }
+	internal partial class yEM { public static readonly StorageSource r = new OutOfReachSource("yEM", null); }
+	internal partial class yEE { public static readonly StorageSource N = new OutOfReachSource("yEE", null); }
+	internal partial class yMw { public static readonly StorageSource M = new OutOfReachSource("yMw", null); }
+	internal partial class yEV { public static readonly StorageSource B = new OutOfReachSource("yEV", null); }
+	internal partial class yEn { public static readonly StorageSource A = new OutOfReachSource("yEn", null); }
+	internal partial class yMA { public static readonly StorageSource j = new OutOfReachSource("yMA", null); }
+	internal partial class yMK { public static readonly StorageSource x = new OutOfReachSource("yMK", null); }
+	internal partial class yMP { public static readonly StorageSource H = new OutOfReachSource("yMP", null); }
+	internal partial class yMT { public static readonly StorageSource H = new OutOfReachSource("yMT", null); }
+	internal partial class yEO { public static readonly StorageSource P = new OutOfReachSource("yEO", null); }
+	internal partial class yMx { public static readonly StorageSource e = new OutOfReachSource("yMx", null); }
+	internal partial class yEz { public static readonly StorageSource v = new OutOfReachSource("yEz", null); }
+	internal partial class yMy { public static readonly StorageSource F = new OutOfReachSource("yMy", null); }
+	internal partial class yEI { public static readonly StorageSource P = new OutOfReachSource("yEI", null); }
+	internal partial class yEr { public static readonly StorageSource t = new OutOfReachSource("yEr", null); }
+	internal partial class yML { public static readonly StorageSource i = new OutOfReachSource("yML", null); }
+	internal partial class yES { public static readonly StorageSource w = new OutOfReachSource("yES", null); }
+	internal partial class yEh { public static readonly StorageSource w = new OutOfReachSource("yEh", null); }
 
 	/// <summary>Finds the storage source of a URI.</summary>
 	internal partial class ynE {
 		/// <summary>
-		/// The source whose prefix the URI starts with; a local path (or file: URI) is yMC.o when the file is
-		/// there, else yMC.k (nothing found).
+		/// The source whose prefix the URI starts with; a local path (or file: URI) is StorageSourceRegistry.o when the file is
+		/// there, else StorageSourceRegistry.k (nothing found).
 		/// </summary>
-		public static yEC t(string uri, IDataConnection connection) {
-			foreach (yEC source in yMC.e()) {
-				if (!string.IsNullOrEmpty(source.S()) && source != yMC.o && uri.StartsWith(source.S(), StringComparison.OrdinalIgnoreCase)) {
+		public static StorageSource t(string uri, IDataConnection connection) {
+			foreach (StorageSource source in StorageSourceRegistry.e()) {
+				if (!string.IsNullOrEmpty(source.S()) && source != StorageSourceRegistry.o && uri.StartsWith(source.S(), StringComparison.OrdinalIgnoreCase)) {
 					return source;
 				}
 			}
-			return File.Exists(wI.N(uri)) ? yMC.o : yMC.k;
+			return File.Exists(TextUtil.N(uri)) ? StorageSourceRegistry.o : StorageSourceRegistry.k;
 		}
 	}
 
@@ -108,11 +108,11 @@ namespace djo250e {
 	/// of the response's text (B), and the reader that runs it (v for local files, M for web addresses).
 	/// </summary>
 	internal partial class ynO {
-		private readonly QOP operation;
-		private readonly QnF inputs;
-		private GC sink;
+		private readonly OperationContext operation;
+		private readonly NamedValues inputs;
+		private ITextSink sink;
 
-		public ynO(QOP operation, QnF inputs) {
+		public ynO(OperationContext operation, NamedValues inputs) {
 			this.operation = operation;
 			this.inputs = inputs;
 		}
@@ -128,36 +128,36 @@ namespace djo250e {
 		}
 
 		/// <summary>The storage source of the request's address.</summary>
-		public yEC O() {
+		public StorageSource O() {
 			return ynE.t(e(), (IDataConnection)operation.pD("connection"));
 		}
 
 		/// <summary>Sets the sink of the response's text.</summary>
-		public void B(GC value) {
+		public void B(ITextSink value) {
 			sink = value;
 		}
 
 		/// <summary>The sink of the response's text.</summary>
-		internal GC Sink() {
+		internal ITextSink Sink() {
 			return sink;
 		}
 
 		/// <summary>The reader of a local request.</summary>
-		public yVh v() {
+		public IFileStore v() {
 			return O().op(this, null);
 		}
 
 		/// <summary>The reader of a web request, with the handler that takes the response's headers.</summary>
-		public yVh M(ynr handler) {
+		public IFileStore M(ResponseHandler handler) {
 			return O().op(this, handler);
 		}
 
-		// What the response handler (ynr) reads of its request: no output stream, no writers, no logger,
+		// What the response handler (ResponseHandler) reads of its request: no output stream, no writers, no logger,
 		// no abort check, the response's own encoding.
 		public yVx vt() { return null; }
 		public string S() { return "UTF-8"; }
 		public bool x() { return false; }
-		public GC vv() { return null; }
+		public ITextSink vv() { return null; }
 		public xD vh() { return null; }
 		public ILogger vp() { return null; }
 		public xyh vr() { return null; }
@@ -167,19 +167,19 @@ namespace djo250e {
 	/// Reads a request's entry (VW): a local file's text, or a web address's answer to a GET (its headers to the
 	/// response handler), into the request's sink, which it then ends.
 	/// </summary>
-	internal sealed class ContentReader : yVh {
+	internal sealed class ContentReader : IFileStore {
 		private readonly ynO request;
-		private readonly ynr handler;
+		private readonly ResponseHandler handler;
 
-		public ContentReader(ynO request, ynr handler) {
+		public ContentReader(ynO request, ResponseHandler handler) {
 			this.request = request;
 			this.handler = handler;
 		}
 
-		public void VW(ynD entry) {
+		public void VW(StorageEntry entry) {
 			string text;
 			if (handler == null) {
-				text = File.ReadAllText(wI.N(entry.N()));
+				text = File.ReadAllText(TextUtil.N(entry.N()));
 			} else {
 				WebRequest web = WebRequest.Create(entry.N());
 				web.Method = "GET";
@@ -192,7 +192,7 @@ namespace djo250e {
 					}
 				}
 			}
-			GC sink = request.Sink();
+			ITextSink sink = request.Sink();
 			if (sink != null) {
 				sink.lE(text.ToCharArray(), 0, text.Length);
 				sink.b();
@@ -205,23 +205,23 @@ namespace djo250e {
 		public void ro() {
 		}
 
-		public bool Vj(ynD entry) {
+		public bool Vj(StorageEntry entry) {
 			throw new NotSupportedException("Only reading an entry is here.");
 		}
 
-		public void on(ynD entry, QVS content) {
+		public void on(StorageEntry entry, QVS content) {
 			throw new NotSupportedException("Only reading an entry is here.");
 		}
 
-		public yFF VV(ynD entry) {
+		public yFF VV(StorageEntry entry) {
 			throw new NotSupportedException("Only reading an entry is here.");
 		}
 
-		public void oT(ynD source, ynD target) {
+		public void oT(StorageEntry source, StorageEntry target) {
 			throw new NotSupportedException("Only reading an entry is here.");
 		}
 
-		public void oY(ynD source, ynD target) {
+		public void oY(StorageEntry source, StorageEntry target) {
 			throw new NotSupportedException("Only reading an entry is here.");
 		}
 	}

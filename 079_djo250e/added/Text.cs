@@ -11,7 +11,7 @@ namespace djo250e {
 	}
 
 	/// <summary>The part's text helpers (TextUtil in some files).</summary>
-	internal static partial class wI {
+	internal static partial class TextUtil {
 		/// <summary>True when the text is null or empty.</summary>
 		public static bool jY(this string value) {
 			return string.IsNullOrEmpty(value);

@@ -5,7 +5,7 @@ namespace djo250e {
 	/// The file-transfer client under ynS (the library's SFTP/FTP component, which no part holds and no registry
 	/// serves): its settings are taken, and every call that would reach a server is refused.
 	/// </summary>
-	internal class ynh {
+	internal class FileTransferClient {
 		private static Exception Refused() {
 			return new NotSupportedException("The file-transfer client is not available: remote servers can't be reached from here.");
 		}
@@ -43,7 +43,7 @@ namespace djo250e {
 		public virtual string jW(string p_CONFIG) {
 			throw new NotSupportedException("ynh.jW is not here.");
 		}
-		public ynh(params object[] args) { }
+		public FileTransferClient(params object[] args) { }
 		public dynamic jB(object p0) { throw new NotSupportedException("ynh.jB is not here."); }
 		public dynamic oc(object p0) { throw new NotSupportedException("ynh.oc is not here."); }
 		public dynamic S(object p0) { throw new NotSupportedException("ynh.S is not here."); }

@@ -2,10 +2,10 @@ using System;
 using EvdeFen.Sql;
 
 namespace djo250e{
-internal class yMr : Vx, jjA {
-private QOP operation;
+internal class CloudOAuthOperation : IOperation, IRowHandler {
+private OperationContext operation;
 
-public void oW(QnF inputs)
+public void oW(NamedValues inputs)
 {
 	
 	yCQ.J(inputs);
@@ -19,21 +19,21 @@ public string Ir()
 	return result;
 }
 
-public void sC(QOP op)
+public void sC(OperationContext op)
 {
 	
 	this.operation = op;
 	EvdeFen.Sql.IDataConnection connection = (EvdeFen.Sql.IDataConnection)this.operation.pD("connection");
-	string url = wI.aT(connection.GetConnectionProperty("DataSource"), wI.aT(connection.GetConnectionProperty("URI"), op.bj("URI")));
-	string connectionType = wI.aT(op.bj("ConnectionType"), connection.GetConnectionProperty("ConnectionType"));
-	yEC provider = ynE.u(connectionType);
+	string url = TextUtil.aT(connection.GetConnectionProperty("DataSource"), TextUtil.aT(connection.GetConnectionProperty("URI"), op.bj("URI")));
+	string connectionType = TextUtil.aT(op.bj("ConnectionType"), connection.GetConnectionProperty("ConnectionType"));
+	StorageSource provider = ynE.u(connectionType);
 	ynE.P(connection, op.QQ(), url);
-	if (provider == yMC.k)
+	if (provider == StorageSourceRegistry.k)
 	{
 		provider = ynE.t(url, connection);
 	}
-	QnF settings = op.Qr();
-	wI.HB(op.QQ(), settings, false);
+	NamedValues settings = op.Qr();
+	TextUtil.HB(op.QQ(), settings, false);
 	string operationName = op.bj("operation");
 	yED handler;
 	if (provider is yEB)
@@ -42,16 +42,16 @@ public void sC(QOP op)
 	}
 	else
 	{
-		handler = new yMr.Ys();
+		handler = new CloudOAuthOperation.Ys();
 	}
 	handler.TE(connection, op, settings);
-	if (wI.au(operationName, "GetOAuthAuthorizationURL"))
+	if (TextUtil.au(operationName, "GetOAuthAuthorizationURL"))
 	{
 		handler.Db(connection, op, settings, this);
 	}
 	else
 	{
-		if (wI.au(operationName, "RefreshOAuthAccessToken"))
+		if (TextUtil.au(operationName, "RefreshOAuthAccessToken"))
 		{
 			handler.Dm(connection, op, settings, this);
 		}
@@ -64,52 +64,52 @@ public void sC(QOP op)
 
 /// <summary>Preparations before operation implementation.</summary>
 /// <param name="inputs">Represents all the input properties.</param>
-public static void F(QnF inputs)
+public static void F(NamedValues inputs)
 {
 	
 	yCQ.L(inputs);
-	if (wI.jY(inputs.po("authmode")))
+	if (TextUtil.jY(inputs.po("authmode")))
 	{
 		inputs.sY("authmode", "WEB");
 	}
-	if (wI.jY(inputs.po("scope")))
+	if (TextUtil.jY(inputs.po("scope")))
 	{
 		inputs.sY("scope", "https://www.googleapis.com/auth/drive https://www.googleapis.com/auth/devstorage.full_control");
 	}
-	if (wI.jY(inputs.po("access_type")))
+	if (TextUtil.jY(inputs.po("access_type")))
 	{
 		inputs.sY("access_type", "OFFLINE");
 	}
 }
 
-public yMr()
+public CloudOAuthOperation()
 {
 	
 }
 public sealed class Ys : yED {
-public void TE(EvdeFen.Sql.IDataConnection connection, QOP op, QnF inputs)
+public void TE(EvdeFen.Sql.IDataConnection connection, OperationContext op, NamedValues inputs)
 {
 	
 	rQ.M(inputs, connection);
 }
 
-public void Db(EvdeFen.Sql.IDataConnection connection, QOP op, QnF inputs, jjA callback)
+public void Db(EvdeFen.Sql.IDataConnection connection, OperationContext op, NamedValues inputs, IRowHandler callback)
 {
 	
 	op.CG(new GetUserAuthorizationUrlOperation(), inputs);
 }
 
-public void Dp(EvdeFen.Sql.IDataConnection connection, QOP op, QnF inputs, jjA callback)
+public void Dp(EvdeFen.Sql.IDataConnection connection, OperationContext op, NamedValues inputs, IRowHandler callback)
 {
 	
-	if (!wI.jY(inputs.po("grant_type")) && inputs.po("grant_type").Equals("REFRESH"))
+	if (!TextUtil.jY(inputs.po("grant_type")) && inputs.po("grant_type").Equals("REFRESH"))
 	{
 		inputs.sY("GrantType", "REFRESH");
 	}
 	op.CG(new GetAccessTokenOperation(), inputs);
 }
 
-public void Dm(EvdeFen.Sql.IDataConnection connection, QOP op, QnF inputs, jjA callback)
+public void Dm(EvdeFen.Sql.IDataConnection connection, OperationContext op, NamedValues inputs, IRowHandler callback)
 {
 	
 	this.Dp(connection, op, inputs, callback);

@@ -19,21 +19,21 @@ namespace djo250e
         /// <summary>
         /// Errors in the delete are returned through Success and Details instead of being thrown.
         /// </summary>
-        public override void lAl(QOP p_ps)
+        public override void lAl(OperationContext p_ps)
         {
             GyQ _polymorphic = new GyQ(p_ps, mConnection, this);
 
             ynO _fileManager = GyQ.M(p_ps, mConnection);
-            // For connection type yMC.o, mConnection.t is called with the procedure name before
+            // For connection type StorageSourceRegistry.o, mConnection.t is called with the procedure name before
             // the path is read.
-            if (ReferenceEquals(_fileManager.O(), yMC.o))
+            if (ReferenceEquals(_fileManager.O(), StorageSourceRegistry.o))
             {
                 mConnection.t(VS.t, this.rV().GetProcedureName());
             }
             String newPath = _polymorphic.H(mPathParam);
             String fileString = getPath(_fileManager, newPath);
-            ynD fileProv = new ynD(_fileManager.O(), fileString, true);
-            yVh writer = _fileManager.v();
+            StorageEntry fileProv = new StorageEntry(_fileManager.O(), fileString, true);
+            IFileStore writer = _fileManager.v();
             bool success;
             try
             {

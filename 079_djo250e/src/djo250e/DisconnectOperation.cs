@@ -7,9 +7,9 @@ namespace djo250e {
     /// <summary>
     /// Checks that a connection can be made.
     /// </summary>
-    internal class DisconnectOperation : Gyr, Vx
+    internal class DisconnectOperation : OperationBase, IOperation
     {      
-      public void sC(QOP QConn) {
+      public void sC(OperationContext QConn) {
         
         // Any failure during the connection test is swallowed.
         try {

@@ -17,19 +17,19 @@ namespace djo250e {
 
     public DownloadFileProcedure(ID connectionInfo, SchemaInfo schema) : base(connectionInfo, schema, "DownloadFile", "Download a file.") {
       pathParam = b("Path", "IN", false, true, "string", "The full path of the file to download. Relative to the path provided in the URI connection property.");
-      localPathParam = F("LocalPath", "IN", true, false, "string", "The absolute path where the file will be saved.", wI.he(new string[] { "IsPath", "true" }));
-      outputStreamParam = F("OutputStream", "IN", true, false, "binary", "An instance of an output stream where file data is written to. Used only if LocalPath is not set.", wI.he(new string[] { "StreamOutput", "true" }));
+      localPathParam = F("LocalPath", "IN", true, false, "string", "The absolute path where the file will be saved.", TextUtil.he(new string[] { "IsPath", "true" }));
+      outputStreamParam = F("OutputStream", "IN", true, false, "binary", "An instance of an output stream where file data is written to. Used only if LocalPath is not set.", TextUtil.he(new string[] { "StreamOutput", "true" }));
       fileDataParam = b("FileData", "RESULT_COLUMN", true, true, "string", "The file data encoded as BASE64. Returns a value only if LocalPath and OutputStream inputs are empty.");
       successParam = F();
       errorParam = M();
     }
 
-    public override void lAl(QOP query) {
+    public override void lAl(OperationContext query) {
       FileProcedureHelper helper = new FileProcedureHelper(query, k, this);
       ynO connection = FileProcedureHelper.CreateConnection(query, k);
       string relativePath = yMI.e(helper.GetString(pathParam));
       string remotePath = yMI.a(connection.e(), relativePath);
-      ynD remoteFile = new ynD(connection.O(), remotePath, true);
+      StorageEntry remoteFile = new StorageEntry(connection.O(), remotePath, true);
       yVx target;
       QzO buffer;
       // The target order matters: a LocalPath wins over an OutputStream, and the buffer is used
@@ -52,7 +52,7 @@ namespace djo250e {
       // The target must be attached to the connection before the session opens, since the download
       // call receives only the remote file.
       connection.a(target);
-      yVh session = connection.v();
+      IFileStore session = connection.v();
       try {
         try {
           // On failure the error is recorded through the helper and the method returns early, so
@@ -86,7 +86,7 @@ namespace djo250e {
       // Reads the buffer only after the finally block has run IK on its wrapper, so the encoded
       // text reflects everything written.
       if (buffer != null) {
-        string fileData = wI.hp(buffer.L());
+        string fileData = TextUtil.hp(buffer.L());
         helper.SetOutput(fileDataParam, fileData);
       }
 
@@ -95,7 +95,7 @@ namespace djo250e {
 
     private yVx OpenLocalFile(FileProcedureHelper helper) {
       string localPath = helper.GetString(localPathParam);
-      if (wI.jY(localPath)) {
+      if (TextUtil.jY(localPath)) {
         return null;
       } else {
         k.t(VS.t, this.rV().GetProcedureName());

@@ -7,11 +7,11 @@ namespace djo250e {
   /// serves one query.
   /// </summary>
   internal class FileProcedureHelper {
-    private readonly QOP query;
+    private readonly OperationContext query;
     private readonly ID connectionInfo;
     private readonly GQM procedure;
 
-    public FileProcedureHelper(QOP query, ID connectionInfo, GQM procedure) {
+    public FileProcedureHelper(OperationContext query, ID connectionInfo, GQM procedure) {
       this.query = query;
       this.connectionInfo = connectionInfo;
       this.procedure = procedure;
@@ -38,8 +38,8 @@ namespace djo250e {
       string name = parameter.GetParameterName();
       // Stream parameters are looked up under a "stream:" prefix, so the ExtraInfo flags set at
       // declaration decide which key is read.
-      bool streamInput = wI.aO(parameter.GetExtraInfo("StreamInput"), false);
-      bool streamOutput = wI.aO(parameter.GetExtraInfo("StreamOutput"), false);
+      bool streamInput = TextUtil.aO(parameter.GetExtraInfo("StreamInput"), false);
+      bool streamOutput = TextUtil.aO(parameter.GetExtraInfo("StreamOutput"), false);
       object value;
       if (!streamInput && !streamOutput) {
         value = query.pD(name);
@@ -65,7 +65,7 @@ namespace djo250e {
     /// Qb is called after writing Success, so Success must be the last output set.
     /// </summary>
     public void SetSuccess(SpParameterInfo parameter, bool success) {
-      query.Cs(parameter.GetParameterName(), wI.jr(success));
+      query.Cs(parameter.GetParameterName(), TextUtil.jr(success));
       query.Qb();
     }
 
@@ -83,15 +83,15 @@ namespace djo250e {
         }
       }
 
-      string message = wI.rY(ex);
+      string message = TextUtil.rY(ex);
       connectionInfo.GetLogger().Log(3, xz.Qx, ex);
       query.Cs(errorParam.GetParameterName(), message);
       this.SetSuccess(successParam, false);
     }
 
-    public static ynO CreateConnection(QOP query, ID connectionInfo) {
-      QnF request = query.Qr();
-      wI.HB(query.QQ(), request, false);
+    public static ynO CreateConnection(OperationContext query, ID connectionInfo) {
+      NamedValues request = query.Qr();
+      TextUtil.HB(query.QQ(), request, false);
       yMI.J(query, request, connectionInfo);
       ynO connection = new ynO(query, request);
       return connection;
@@ -103,14 +103,14 @@ namespace djo250e {
     /// (matches are case-insensitive).
     /// </summary>
     public static string ResolvePath(string basePath, string path, string prefix) {
-      if (wI.jY(prefix)) {
-        if (wI.Ep(path, "/", true) || wI.Ep(path, "\\", true)) {
+      if (TextUtil.jY(prefix)) {
+        if (TextUtil.Ep(path, "/", true) || TextUtil.Ep(path, "\\", true)) {
           return basePath + path;
         } else {
           return path;
         }
-      } else if (wI.Ep(path, prefix, true)) {
-        return wI.Ez(path, prefix, "");
+      } else if (TextUtil.Ep(path, prefix, true)) {
+        return TextUtil.Ez(path, prefix, "");
       } else {
         return yMI.a(basePath, path);
       }

@@ -5,7 +5,7 @@ namespace djo250e
 {
     internal partial class GGD
     {
-        protected internal yVh pusher = null;
+        protected internal IFileStore pusher = null;
         protected internal LO pushError = null;
 
         private bool pushDone = false;
@@ -14,12 +14,12 @@ namespace djo250e
 
         internal GGI handler;
 
-        protected internal GF parser;
+        protected internal JsonDocumentParser parser;
         protected internal KQ JSONTransformer;
 
-        private GG errorPath;
+        private ResponseStatusChecker errorPath;
 
-	    protected internal void pushArgs(QOP config, string _uri)
+	    protected internal void pushArgs(OperationContext config, string _uri)
 	    {
             var connection = (IDataConnection)config.pD("connection");
 
@@ -41,13 +41,13 @@ namespace djo250e
                 try
                 {
                     var uriType = ynE.t(_uri, connection);
-                    bool isRemote = uriType == yMC.Y || uriType == yMC.P;
+                    bool isRemote = uriType == StorageSourceRegistry.Y || uriType == StorageSourceRegistry.P;
 
-                    doProcess = uriType != yMC.k;
+                    doProcess = uriType != StorageSourceRegistry.k;
                     if (!doProcess)
                         throw yw.N(new ErrorRecord(ErrorSource.DATA_SOURCE, 327683, "Could not resolve URI " + _uri + ", check that a file exists there"));
 
-                    if (uriType == yMC.o)
+                    if (uriType == StorageSourceRegistry.o)
                     {
                         _uri = fileLocation.v(_uri.N());
                     }
@@ -64,7 +64,7 @@ namespace djo250e
                         args.sn("errorcodepath", args.po("resultcodexpath"));
                         args.sn("successcodepath", args.po("resultsuccesscode"));
                         args.sn("errormessagepath", args.po(""));
-                        errorPath = new GG(args);
+                        errorPath = new ResponseStatusChecker(args);
                         parser.bH(errorPath);
 
                         if (parseToPush)
@@ -100,7 +100,7 @@ namespace djo250e
                     {
                         pusher = accessor.v();
                     }
-                    var ds = new ynD(accessor.O(), accessor.e());
+                    var ds = new StorageEntry(accessor.O(), accessor.e());
                     pusher.VW(ds);
 
                     if (parseToPush)
@@ -260,7 +260,7 @@ namespace djo250e
         public static jjh<string> M(string _path, bool _reuslPathMode, char _delemiter)
         {
             jjh<string> retval = new jjh<string>();
-            QzV _Str = new QzV();
+            TextBuilder _Str = new TextBuilder();
             bool _bExEF = false;
 
             if (_reuslPathMode)
@@ -270,7 +270,7 @@ namespace djo250e
                     retval.Add("");
                     return retval;
                 }
-                if (wI.Ep(_path, "/json", false))
+                if (TextUtil.Ep(_path, "/json", false))
                 {
                     _path = QzS.i(_path, 5);
                 }
@@ -312,7 +312,7 @@ namespace djo250e
 
         public static string J(string _targetstring)
         {
-            QzV sb = new QzV();
+            TextBuilder sb = new TextBuilder();
     
             for(int i = 0; i < _targetstring.Length; i++)
             {

@@ -10,32 +10,32 @@ namespace djo250e
         internal bool keyseen = true;
         internal QxM<string, string> elementvalued = new QxM<string, string>();
 
-        public GGF(QOP config) : base(config){}        
+        public GGF(OperationContext config) : base(config){}        
         
         public override void YG(jjh<string> _h)
 		{
 			base.YG(_h);
 			if (_h.Yn() == 0)
 			{
-				((GF)this).x.Clear();
+				((JsonDocumentParser)this).x.Clear();
                 lastPushedElement = true;
 			}
 		}
 
         public override void Tr(string s)
         {
-            if (((GO)this).a != null)
+            if (((DocumentReaderBase)this).a != null)
                 return;
 
             try
             {
                 if (lastPushedElement)
                 {
-                    if (((GF)this).u == GO.V && s.Equals("json"))
+                    if (((JsonDocumentParser)this).u == DocumentReaderBase.V && s.Equals("json"))
                     {
                         akp.d("/json");
-                        if (!((GF)this).x.Contains("/json"))
-                            ((GF)this).x.Add("/json");
+                        if (!((JsonDocumentParser)this).x.Contains("/json"))
+                            ((JsonDocumentParser)this).x.Add("/json");
                         keyseen = false;
                     }
                     else if (keyseen && s.Equals("json"))
@@ -55,8 +55,8 @@ namespace djo250e
                             if (!(ama == 0 && akp.i()))
                             {
                                 string targetXpath = aks.ToString();
-                                if (!((GF)this).x.Contains(targetXpath))
-                                    ((GF)this).x.Add(targetXpath);
+                                if (!((JsonDocumentParser)this).x.Contains(targetXpath))
+                                    ((JsonDocumentParser)this).x.Add(targetXpath);
                             }
                             keyseen = false;
                         }
@@ -67,23 +67,23 @@ namespace djo250e
             }
             catch (System.Exception e)
             {
-                ((GO)this).a = e;
+                ((DocumentReaderBase)this).a = e;
             }
         }
 
         protected internal override void YQ(String _s)
         {
-            if (lastPushedElement && keyseen && (((GF)this).j != null))
+            if (lastPushedElement && keyseen && (((JsonDocumentParser)this).j != null))
             {
                 String path = aks.ToString();
-                if (((GF)this).Y && ake.ContainsKey(path))
+                if (((JsonDocumentParser)this).Y && ake.ContainsKey(path))
                 {
-                    elementvalued.w(path, ((GF)this).j);
+                    elementvalued.w(path, ((JsonDocumentParser)this).j);
                 }
                 else if (akf)
                 {
                     if (akp.i())
-                        elementvalued.w(path, ((GF)this).j);
+                        elementvalued.w(path, ((JsonDocumentParser)this).j);
                 }
             }
 
@@ -97,7 +97,7 @@ namespace djo250e
             {
                 String parentPath = (String)valueenum.UG();
 
-                if (((GF)this).Y && ake.ContainsKey(parentPath))
+                if (((JsonDocumentParser)this).Y && ake.ContainsKey(parentPath))
                     akp.N(parentPath, (String)ake.x(parentPath), elementvalued.N(parentPath));
                 else
                         akp.u(parentPath, elementvalued.N(parentPath));
@@ -110,15 +110,15 @@ namespace djo250e
             if (akp.R().ContainsKey(_ParentName))
             {
                 
-                QMM _parentStack = akp.w();
+                ValueList _parentStack = akp.w();
                 if (_parentStack.y() > 0)
                 {
                     int index = (int)akp.R().x(_ParentName);
                     if (index < _parentStack.y())
                     {
-                        if (_parentStack.S(index) is QMM)
+                        if (_parentStack.S(index) is ValueList)
                         {
-                            return (String)((QMM)_parentStack.S(index)).S(0);
+                            return (String)((ValueList)_parentStack.S(index)).S(0);
                         }
                         else
                         {

@@ -6,48 +6,48 @@ namespace djo250e
     internal class GGG
     {
         internal GGK V;
-        protected internal GB dvl = null;
-        protected internal yVh x = null;
+        protected internal JsonRowReader dvl = null;
+        protected internal IFileStore x = null;
         protected internal LO j = null;
         private bool cancelled = false;
-        private GG statusChecker = null;
+        private ResponseStatusChecker statusChecker = null;
 
-        protected internal void R(QOP input)
+        protected internal void R(OperationContext input)
         {
             IDataConnection dataConnection = (IDataConnection)input.pD("connection");
             string fileLocation = input.bj("filelocation");
             string uri = input.bj("uri");
             string text = input.bj("text");
-            bool ignoreContentType = wI.aW(input.bj("ignorecontenttype"), false);
-            bool parseDisabled = !wI.aW(input.bj("parsedata"), true);
-            bool flag = !wI.jY(uri) || !wI.jY(text);
+            bool ignoreContentType = TextUtil.aW(input.bj("ignorecontenttype"), false);
+            bool parseDisabled = !TextUtil.aW(input.bj("parsedata"), true);
+            bool flag = !TextUtil.jY(uri) || !TextUtil.jY(text);
             if (!flag)
             {
                 throw yw.N(new ErrorRecord(ErrorSource.DATA_SOURCE, "The uri or text attribute must be specified."));
             }
 
-            flag = wI.jY(uri);
+            flag = TextUtil.jY(uri);
             if (!flag)
             {
                 bool failed = false;
 
                 try
                 {
-                    yEC uriType = ynE.t(uri, dataConnection);
-                    flag = uriType == yMC.k;
+                    StorageSource uriType = ynE.t(uri, dataConnection);
+                    flag = uriType == StorageSourceRegistry.k;
                     if (flag)
                     {
                         throw yw.N(new ErrorRecord(ErrorSource.DATA_SOURCE, 327683, "Could not resolve URI " + uri + ", check that a file exists there"));
                     }
 
-                    flag = uriType == yMC.o;
+                    flag = uriType == StorageSourceRegistry.o;
                     if (flag)
                     {
-                        uri = wI.v(fileLocation, wI.N(uri));
+                        uri = TextUtil.v(fileLocation, TextUtil.N(uri));
                     }
 
-                    QnF requestInput = input.Qr();
-                    wI.HB(input.QQ(), requestInput, false);
+                    NamedValues requestInput = input.Qr();
+                    TextUtil.HB(input.QQ(), requestInput, false);
                     requestInput.sY("URI", uri);
                     yMI.J(input, requestInput, (ID)dataConnection);
 
@@ -58,7 +58,7 @@ namespace djo250e
                         requestInput.sn("errorcodepath", requestInput.po("resultcodexpath"));
                         requestInput.sn("successcodepath", requestInput.po("resultsuccesscode"));
                         requestInput.sn("errormessagepath", requestInput.po(""));
-                        statusChecker = new GG(requestInput);
+                        statusChecker = new ResponseStatusChecker(requestInput);
                         dvl.B(statusChecker);
                         request.B(dvl);
                     }
@@ -67,7 +67,7 @@ namespace djo250e
                         request.B(new GGL(this));
                     }
 
-                    flag = uriType == yMC.Y || uriType == yMC.P;
+                    flag = uriType == StorageSourceRegistry.Y || uriType == StorageSourceRegistry.P;
                     if (flag)
                     {
                         V = new GGK(request, dvl);
@@ -79,7 +79,7 @@ namespace djo250e
                         x = request.v();
                     }
 
-                    ynD responseInfo = new ynD(request.O(), request.e());
+                    StorageEntry responseInfo = new StorageEntry(request.O(), request.e());
                     x.VW(responseInfo);
                     ThrowStatusError();
                 }

@@ -3,15 +3,15 @@ using EvdeFen.Sql;
 
 namespace djo250e
 {
-    internal sealed class GGI : ynr
+    internal sealed class GGI : ResponseHandler
     {
-        private readonly GO JSONTransformer;
+        private readonly DocumentReaderBase JSONTransformer;
         private bool ignoreContentType;
 
         private readonly QxM<string, string> cookies = new QxM<string, string>();
         private readonly QxM<string, string> headers = new QxM<string, string>();
 
-        public GGI(ynO accessor, GO JSONTransformer) : base(accessor)
+        public GGI(ynO accessor, DocumentReaderBase JSONTransformer) : base(accessor)
         {
             this.JSONTransformer = JSONTransformer;
         }

@@ -2,13 +2,13 @@ using System;
 
 namespace djo250e
 {
-    internal sealed class GGK : ynr
+    internal sealed class GGK : ResponseHandler
     {
-        private readonly GB parser;
+        private readonly JsonRowReader parser;
         private bool ignoreContentType;
         private readonly QxM<string, string> headers = new QxM<string, string>();
 
-        public GGK(ynO request, GB contentParser)
+        public GGK(ynO request, JsonRowReader contentParser)
             : base(request)
         {
             parser = contentParser;
@@ -23,7 +23,7 @@ namespace djo250e
         {
             base.lT(name, value);
 
-            bool flag = wI.au(name, "Set-Cookie");
+            bool flag = TextUtil.au(name, "Set-Cookie");
             if (!flag)
             {
                 flag = !headers.ContainsKey(name.ToLower());

@@ -4,7 +4,7 @@ using System;
 using EvdeFen.Xml;
 
 namespace djo250e {
-  internal sealed class GGL : GC {
+  internal sealed class GGL : ITextSink {
     private GGG owner;
     private bool stopped = false;
 

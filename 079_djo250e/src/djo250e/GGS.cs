@@ -5,7 +5,7 @@ using System;
 using EvdeFen.Sql;
 
 namespace djo250e {
-  internal class GGS : GGG, Vx, GL {
+  internal class GGS : GGG, IOperation, IRowPageSink {
     internal string pathDelimiter = "|";
     internal bool rowScan = true;
 
@@ -21,25 +21,25 @@ namespace djo250e {
       return "";
     }
 
-    public void sC(QOP operation) {
+    public void sC(OperationContext operation) {
 
 
       IDataConnection connection = (IDataConnection)operation.pD("connection");
       TB settings = TB.v();
-      settings.S = wI.aW(connection.GetConnectionProperty("EnablePlatformDateTimeParsing"), true);
+      settings.S = TextUtil.aW(connection.GetConnectionProperty("EnablePlatformDateTimeParsing"), true);
       this.typeDetector = new TC(settings);
 
-      string scheme = wI.aT(operation.bj("TypeDetectionScheme"), "rowscan");
-      this.rowScan = wI.au(scheme, "rowscan");
-      this.rowScanDepth = wI.aS(operation.bj("RowScanDepth"), 100);
-      int pageSize = wI.aS(operation.bj("PageSize"), 1000);
+      string scheme = TextUtil.aT(operation.bj("TypeDetectionScheme"), "rowscan");
+      this.rowScan = TextUtil.au(scheme, "rowscan");
+      this.rowScanDepth = TextUtil.aS(operation.bj("RowScanDepth"), 100);
+      int pageSize = TextUtil.aS(operation.bj("PageSize"), 1000);
 
       if (this.rowScanDepth < pageSize) {
         pageSize = this.rowScanDepth;
       }
-      this.pathDelimiter = wI.aT(operation.bj("pathdelimiter"), "|").Substring(0, 1);
+      this.pathDelimiter = TextUtil.aT(operation.bj("pathdelimiter"), "|").Substring(0, 1);
 
-      this.dvl = new GB(operation);
+      this.dvl = new JsonRowReader(operation);
       this.dvl.Mf(this);
       this.dvl.ME(pageSize);
       this.dvl.O(true);
@@ -50,27 +50,27 @@ namespace djo250e {
       this.dvl.y(true);
 
       QzL elementMap = new QzL();
-      if (!wI.jY(operation.bj("resultcodexpath"))) {
+      if (!TextUtil.jY(operation.bj("resultcodexpath"))) {
         elementMap.e(operation.bj("resultcodexpath"), "resultcodexpath");
       }
-      if (!wI.jY(operation.bj("resultsuccesscode"))) {
+      if (!TextUtil.jY(operation.bj("resultsuccesscode"))) {
         elementMap.e(operation.bj("resultsuccesscode"), "resultsuccesscode");
       }
-      if (!wI.jY(operation.bj(""))) {
+      if (!TextUtil.jY(operation.bj(""))) {
         elementMap.e(operation.bj(""), "errormsgxpath");
       }
       jjh<string> repeatElements = new jjh<string>();
       for (int i = 0; i < operation.QQ().pG("repeatelement"); i++) {
         repeatElements.Add(operation.CC("repeatelement", i));
       }
-      this.dvl.P(wI.aW(operation.bj("indexparentnodes"), true));
+      this.dvl.P(TextUtil.aW(operation.bj("indexparentnodes"), true));
 
       jjh<string> subRepeatElements = new jjh<string>();
       for (int i = 0; i < operation.QQ().pG("subrepeatelement"); i++) {
         subRepeatElements.Add(operation.CC("subrepeatelement", i));
       }
       this.dvl.MN(subRepeatElements);
-      this.dvl.L(elementMap, repeatElements, wI.aW(operation.bj("getallrepeatelementtags"), true));
+      this.dvl.L(elementMap, repeatElements, TextUtil.aW(operation.bj("getallrepeatelementtags"), true));
       this.R(operation);
 
       if (this.j != null) {
@@ -89,16 +89,16 @@ namespace djo250e {
       }
     }
 
-    public void YI(QOP operation) {
+    public void YI(OperationContext operation) {
     }
-    public void YT(jjh<QnF> rows) {
+    public void YT(jjh<NamedValues> rows) {
       if (this.scanFinished) {
         return;
       }
-      QzT<QnF> enumerator = rows.k();
+      QzT<NamedValues> enumerator = rows.k();
       try {
         while (enumerator.MoveNext()) {
-          QnF row = enumerator.get_Current();
+          NamedValues row = enumerator.get_Current();
           this.rowCount++;
           if (this.rowScanDepth > 0 && this.rowCount > this.rowScanDepth) {
             this.scanFinished = true;
@@ -107,7 +107,7 @@ namespace djo250e {
           }
           if (this.columnNames == null) {
             this.columnNames = new string[((QzL)(object)row.QZ()).k()];
-            QzQ names = wI.ro((QzL)(object)row.QZ());
+            QzQ names = TextUtil.ro((QzL)(object)row.QZ());
             while (names.Uh()) {
               string name = (string)names.UG();
               this.columnNames[(int)((QzL)(object)row.QZ()).x(name)] = name;
@@ -144,10 +144,10 @@ namespace djo250e {
         }
       }
     }
-    private void WriteSchema(QOP operation) {
-      if (wI.aW(operation.bj("sorttablecolumns"), true)) {
-        bool ordinal = wI.aW(operation.bj("sorttablecolumnsordinal"), false);
-        this.columnNames = wI.bl(this.columnNames, ordinal);
+    private void WriteSchema(OperationContext operation) {
+      if (TextUtil.aW(operation.bj("sorttablecolumns"), true)) {
+        bool ordinal = TextUtil.aW(operation.bj("sorttablecolumnsordinal"), false);
+        this.columnNames = TextUtil.bl(this.columnNames, ordinal);
       }
       for (int i = 0; i < this.columnNames.Length; i++) {
         operation.QU().pf("*");
@@ -186,18 +186,18 @@ namespace djo250e {
       if (text.StartsWith(this.pathDelimiter)) {
         text = QzS.i(text, this.pathDelimiter.Length);
       }
-      text = wI.Ez(text, this.pathDelimiter, "_");
-      return wI.jd(text);
+      text = TextUtil.Ez(text, this.pathDelimiter, "_");
+      return TextUtil.jd(text);
     }
 
     private string ToJsonPath(string text) {
       if (text.IndexOf('.') >= 0) {
-        QzV builder = new QzV();
-        string[] parts = wI.JT(text, this.pathDelimiter);
+        TextBuilder builder = new TextBuilder();
+        string[] parts = TextUtil.JT(text, this.pathDelimiter);
         for (int i = 0; i < parts.Length; i++) {
           if (parts[i].IndexOf('.') >= 0) {
             builder.mE("['").mE(parts[i]).mE("']");
-          } else if (wI.rg(parts[i])) {
+          } else if (TextUtil.rg(parts[i])) {
             builder.mE("[").mE(parts[i]).mE("]");
           } else {
             builder.mE(parts[i]);
@@ -208,7 +208,7 @@ namespace djo250e {
         }
         return builder.ToString();
       }
-      return wI.Ez(text, this.pathDelimiter, "/");
+      return TextUtil.Ez(text, this.pathDelimiter, "/");
     }
   }
 }

@@ -3,9 +3,9 @@ using System;
 
 namespace djo250e
 {
-    internal class GGV : GGD, Vx, GT, Gw
+    internal class GGV : GGD, IOperation, IRowSink, Gw
 	{
-        internal QOP config;
+        internal OperationContext config;
 
         internal bool errorsBeforeResult = false;
 		internal jjh<string> multipushURIs = new jjh<string>();
@@ -34,7 +34,7 @@ namespace djo250e
 			return retval;
 		}
 
-        public void sC(QOP config)
+        public void sC(OperationContext config)
         {
             this.config = config;
             this.pushLogger = ((IDataConnection)this.config.pD("connection")).GetLogger();
@@ -86,9 +86,9 @@ namespace djo250e
 
                 String parentTablePath = config.bj("parenttablepath");
 
-                int pushMode = GF.akb;
+                int pushMode = JsonDocumentParser.akb;
                 if (config.bj("collectionmode").aT("DELIMITED").ToUpper().Equals("PUSHEACHENTRY"))
-                    pushMode = GF.V;
+                    pushMode = JsonDocumentParser.V;
 
                 QzL elementMappings = new QzL();
                 if (config.bV("elementmappath") != config.bV("elementmapname"))
@@ -177,7 +177,7 @@ namespace djo250e
                 else
                 {
                     parser = new GGF(config);
-                    parser.H((GT)this);
+                    parser.H((IRowSink)this);
 
                     parser.F(config.bj("getallrepeatelementtags").aW(false));
 
@@ -295,25 +295,25 @@ namespace djo250e
             }
         }
 
-		public void YI(QOP TQ)
+		public void YI(OperationContext TQ)
 		{
             Push(TQ);
 		}
 
-		public void YY(QOP TQ)
+		public void YY(OperationContext TQ)
 		{
 		}
 
-		public void Yn(QOP TQ)
+		public void Yn(OperationContext TQ)
 		{
             Push(TQ);
         }
 
-        private void Push(QOP TQ)
+        private void Push(OperationContext TQ)
         {
             currentPush++;
 
-            QnF rowCopy = TQ.QU();
+            NamedValues rowCopy = TQ.QU();
 
             if (currentPush == 1)
             {
@@ -354,7 +354,7 @@ namespace djo250e
             }
 
             if (getallrepeatelementtags)
-                rowCopy.sY(GGM.H.ToLower(), multipushURI);
+                rowCopy.sY(ColumnMetadataOperation.H.ToLower(), multipushURI);
 
             if (_referencedelementvalue != null)
             {

@@ -2,7 +2,7 @@ using System;
 namespace djo250e
 {
 
-	internal sealed class GGr : GC
+	internal sealed class GGr : ITextSink
 	{
 		private GGD parent;
 		private bool flag;

@@ -7,8 +7,8 @@ using System;
 using EvdeFen.Sql;
 
 namespace djo250e {
-  internal class GGw : GGG, Vx, GL {
-    internal QOP operation;
+  internal class GGw : GGG, IOperation, IRowPageSink {
+    internal OperationContext operation;
 
     internal bool pushRowsNext = false;
     internal bool pushResponseHeaders = false;
@@ -19,25 +19,25 @@ namespace djo250e {
       return "";
     }
 
-    public void sC(QOP operation) {
+    public void sC(OperationContext operation) {
       this.operation = operation;
 
-      if (!wI.aW(operation.bj("parsedata"), true)) {
+      if (!TextUtil.aW(operation.bj("parsedata"), true)) {
         this.R(operation);
         return;
       }
       this.pushResponseHeaders = operation.bV("pushresponseheader") > 0;
-      this.pushRowsNext = wI.aW(operation.bj("pushrowsnext"), false);
+      this.pushRowsNext = TextUtil.aW(operation.bj("pushrowsnext"), false);
 
-      this.dvl = new GB(operation);
+      this.dvl = new JsonRowReader(operation);
       this.dvl.Mf(this);
-      this.dvl.ME(wI.aS(operation.bj("pagesize"), 1000));
-      this.dvl.O(wI.aW(operation.bj("usevectoritems"), false));
-      this.dvl.R(wI.aT(operation.bj("pushprefix"), ""));
-      this.dvl.Md(wI.aW(operation.bj("pushrepeatelementorder"), false));
-      this.dvl.Mj(wI.aT(operation.bj("pathdelimiter"), "_")[0]);
-      this.dvl.P(wI.aW(operation.bj("pushrepeatelementname"), false), wI.aT(operation.bj("pushrepeatelementattrname"), "json:repeatElementName"));
-      this.dvl.MP(wI.aW(operation.bj("pushrowifmissingsubrepeat"), true));
+      this.dvl.ME(TextUtil.aS(operation.bj("pagesize"), 1000));
+      this.dvl.O(TextUtil.aW(operation.bj("usevectoritems"), false));
+      this.dvl.R(TextUtil.aT(operation.bj("pushprefix"), ""));
+      this.dvl.Md(TextUtil.aW(operation.bj("pushrepeatelementorder"), false));
+      this.dvl.Mj(TextUtil.aT(operation.bj("pathdelimiter"), "_")[0]);
+      this.dvl.P(TextUtil.aW(operation.bj("pushrepeatelementname"), false), TextUtil.aT(operation.bj("pushrepeatelementattrname"), "json:repeatElementName"));
+      this.dvl.MP(TextUtil.aW(operation.bj("pushrowifmissingsubrepeat"), true));
 
       QzL elementMap = new QzL();
       if (operation.bV("elementmappath") != operation.bV("elementmapname")) {
@@ -54,7 +54,7 @@ namespace djo250e {
         elementArrayMap.e(operation.CC("elementarraymappath", i), operation.CC("elementarraymapname", i));
       }
       this.dvl.MM(elementArrayMap);
-      this.dvl.MU(wI.aS(operation.bj("flattenrepeatelementdepth"), -1));
+      this.dvl.MU(TextUtil.aS(operation.bj("flattenrepeatelementdepth"), -1));
       QzL aggregateMap = new QzL();
       if (operation.bV("aggregatepath") != operation.bV("aggregatename")) {
         throw yw.N(new ErrorRecord(ErrorSource.DATA_SOURCE, "You must specify an aggregatepath for each aggregatename, and vice versa."));
@@ -63,7 +63,7 @@ namespace djo250e {
         aggregateMap.e(operation.CC("aggregatepath", i), operation.CC("aggregatename", i));
       }
       this.dvl.MO(aggregateMap);
-      this.dvl.Mh(wI.aT(operation.bj("aggregateformat"), GB.agg));
+      this.dvl.Mh(TextUtil.aT(operation.bj("aggregateformat"), JsonRowReader.agg));
       QzL delimitedMap = new QzL();
       if (operation.bV("delimitedpath") != operation.bV("delimitedname")) {
         throw yw.N(new ErrorRecord(ErrorSource.DATA_SOURCE, "You must specify an delimitedpath for each delimitedname, and vice versa."));
@@ -72,16 +72,16 @@ namespace djo250e {
         delimitedMap.e(operation.CC("delimitedpath", i), operation.CC("delimitedname", i));
       }
       this.dvl.Ma(delimitedMap);
-      this.dvl.MB(wI.aT(operation.bj("fielddelimiter"), ","));
-      this.dvl.S(wI.aS(operation.bj("maxarraydepth"), -1));
-      this.dvl.My(wI.aW(operation.bj("includezeroindexes"), false));
-      if (!wI.jY(operation.bj("resultcodexpath"))) {
+      this.dvl.MB(TextUtil.aT(operation.bj("fielddelimiter"), ","));
+      this.dvl.S(TextUtil.aS(operation.bj("maxarraydepth"), -1));
+      this.dvl.My(TextUtil.aW(operation.bj("includezeroindexes"), false));
+      if (!TextUtil.jY(operation.bj("resultcodexpath"))) {
         elementMap.e(operation.bj("resultcodexpath"), "resultcodexpath");
       }
-      if (!wI.jY(operation.bj("resultsuccesscode"))) {
+      if (!TextUtil.jY(operation.bj("resultsuccesscode"))) {
         elementMap.e(operation.bj("resultsuccesscode"), "resultsuccesscode");
       }
-      if (!wI.jY(operation.bj(""))) {
+      if (!TextUtil.jY(operation.bj(""))) {
         elementMap.e(operation.bj(""), "errormsgxpath");
       }
       jjh<string> repeatElements = new jjh<string>();
@@ -93,16 +93,16 @@ namespace djo250e {
         subRepeatElements.Add(operation.CC("subrepeatelement", i));
       }
       this.dvl.MN(subRepeatElements);
-      this.dvl.P(wI.aW(operation.bj("indexparentnodes"), true));
-      this.dvl.Mt(wI.aW(operation.bj("trimstartingparentindexes"), false));
-      this.dvl.MR(wI.aW(operation.bj("pushemptyarrayobjects"), false));
-      this.dvl.MC(wI.aW(operation.bj("pushmissingarrayelements"), false));
-      if (!wI.jY(operation.bj("primitivecollectionmode"))) {
+      this.dvl.P(TextUtil.aW(operation.bj("indexparentnodes"), true));
+      this.dvl.Mt(TextUtil.aW(operation.bj("trimstartingparentindexes"), false));
+      this.dvl.MR(TextUtil.aW(operation.bj("pushemptyarrayobjects"), false));
+      this.dvl.MC(TextUtil.aW(operation.bj("pushmissingarrayelements"), false));
+      if (!TextUtil.jY(operation.bj("primitivecollectionmode"))) {
         this.dvl.x(operation.bj("primitivecollectionmode"));
       } else {
-        this.dvl.x(GB.Q);
+        this.dvl.x(JsonRowReader.Q);
       }
-      this.dvl.L(elementMap, repeatElements, wI.aW(operation.bj("getallrepeatelementtags"), true));
+      this.dvl.L(elementMap, repeatElements, TextUtil.aW(operation.bj("getallrepeatelementtags"), true));
       this.R(operation);
       if (this.j != null) {
         throw this.j;
@@ -117,19 +117,19 @@ namespace djo250e {
       }
     }
 
-    public void YI(QOP operation) {
+    public void YI(OperationContext operation) {
     }
-    public void YT(jjh<QnF> rows) {
-      QzT<QnF> enumerator = rows.k();
+    public void YT(jjh<NamedValues> rows) {
+      QzT<NamedValues> enumerator = rows.k();
       try {
         while (enumerator.MoveNext()) {
-          QnF row = enumerator.get_Current();
+          NamedValues row = enumerator.get_Current();
           this.rowNumber++;
           if (this.pushRowsNext) {
-            row.sn("rows@next", wI.jv(this.rowNumber));
+            row.sn("rows@next", TextUtil.jv(this.rowNumber));
           }
-          QOP output = this.operation.QU();
-          output.pU(wI.aW(this.operation.bj("usevectoritems"), false));
+          OperationContext output = this.operation.QU();
+          output.pU(TextUtil.aW(this.operation.bj("usevectoritems"), false));
           output.pf("*");
           output.pQ(row);
           if (this.V != null && this.pushResponseHeaders) {

@@ -31,7 +31,7 @@ namespace djo250e {
           this.formatter = new yxP();
           break;
         default:
-          throw new LO("HttpadoUtils", "Unsupported formatter for data type number " + wI.jv(this.dataType));
+          throw new LO("HttpadoUtils", "Unsupported formatter for data type number " + TextUtil.jv(this.dataType));
       }
     }
 
@@ -56,7 +56,7 @@ namespace djo250e {
         string entry = entries[index];
         string[] parts = entry.Split(':');
         string[] entryOperators;
-        if (parts.Length != 1 && (parts.Length != 2 || !wI.jY(parts[1]))) {
+        if (parts.Length != 1 && (parts.Length != 2 || !TextUtil.jY(parts[1]))) {
           entryOperators = parts[1].Split(',');
         } else {
           entryOperators = new string[] { "=" };
@@ -93,10 +93,10 @@ namespace djo250e {
   }
 
   internal sealed class SelectedColumnsHelper {
-    internal static void SetSelectedColumns(QnF request, jLK table, SqlStatement statement) {
+    internal static void SetSelectedColumns(NamedValues request, jLK table, SqlStatement statement) {
       // "selectedcolumns" holds the name of the API query parameter; its value becomes the comma
       // list of the columns' API names, with repeats removed.
-      if (!wI.jY(request.po("selectedcolumns"))) {
+      if (!TextUtil.jY(request.po("selectedcolumns"))) {
         SqlCollection<SqlColumn> columns = statement.GetColumns();
         string selected = "";
         string paramName = request.po("selectedcolumns");
@@ -107,16 +107,16 @@ namespace djo250e {
             string columnName = column.GetColumnName();
             ColumnInfo info = table.g(columnName);
             string apiName;
-            if (!wI.jY(info.GetExtraInfo("other:apiname"))) {
+            if (!TextUtil.jY(info.GetExtraInfo("other:apiname"))) {
               apiName = info.GetExtraInfo("other:apiname");
             } else {
               apiName = columnName;
             }
 
-            // Repeats are found with wI.Es on the comma-delimited joined text, matching whole names.
-            if (wI.jY(selected)) {
+            // Repeats are found with TextUtil.Es on the comma-delimited joined text, matching whole names.
+            if (TextUtil.jY(selected)) {
               selected = selected + apiName;
-            } else if (!wI.Es("," + selected + ",", "," + apiName + ",", false)) {
+            } else if (!TextUtil.Es("," + selected + ",", "," + apiName + ",", false)) {
               selected = selected + "," + apiName;
             }
           }
@@ -182,14 +182,14 @@ namespace djo250e {
 
     private void Parse(ColumnInfo column) {
       string columnName = column.GetColumnName();
-      if (!wI.jY(column.GetExtraInfo("other:filter"))) {
+      if (!TextUtil.jY(column.GetExtraInfo("other:filter"))) {
         string filter = column.GetExtraInfo("other:filter");
         if (!this.filters.ContainsKey(columnName)) {
           this.filters.w(columnName, new FilterOperatorMap(filter));
         }
       }
 
-      if (!wI.jY(column.GetExtraInfo("other:format"))) {
+      if (!TextUtil.jY(column.GetExtraInfo("other:format"))) {
         string format = column.GetExtraInfo("other:format");
         if (!this.formatters.ContainsKey(columnName)) {
           this.formatters.w(columnName, new ColumnValueFormatter(format, column.GetDataType()));

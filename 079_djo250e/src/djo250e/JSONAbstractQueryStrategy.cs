@@ -14,21 +14,21 @@ namespace djo250e
     protected internal jjh<string> uris;
     protected internal String uriSeparator = ",";
     protected internal Char uriWildcard = '*';
-    protected internal QOP queryReader = null;
-    protected internal QnF readerProperties = null;
-    protected internal QMM rowValues = new QMM();
+    protected internal OperationContext queryReader = null;
+    protected internal NamedValues readerProperties = null;
+    protected internal ValueList rowValues = new ValueList();
 
     protected internal Gyu filterTranslator;
 
-    protected internal void Initialize(QOP reader) {
+    protected internal void Initialize(OperationContext reader) {
       this.queryReader = reader;
       connection = (ID)reader.pD(@"connection");
       this.query = (SqlParser)reader.pD(@"query");
       this.parameters = (QueryParameterCollection)reader.pD(@"parameters");
       readerProperties = reader.Qr();
-      wI.HB(reader.QQ(), this.readerProperties, false);
+      TextUtil.HB(reader.QQ(), this.readerProperties, false);
       GyI.N(reader, readerProperties);
-      this.uriSeparator = wI.aT(readerProperties.po(@"uriseparator"), uriSeparator);
+      this.uriSeparator = TextUtil.aT(readerProperties.po(@"uriseparator"), uriSeparator);
     }
 
     protected internal static void ValidateRepeatElements(jjh<string> list, string jsonFormat) {
@@ -80,33 +80,33 @@ namespace djo250e
       }
     }
 
-    protected internal static string GetDiscoveryUri(QnF properties) {
+    protected internal static string GetDiscoveryUri(NamedValues properties) {
       string discoveryUriStr = properties.po(@"metadatadiscoveryuri");
       // With no metadata discovery URI set, the first "uri" value is used instead. The result can
       // still be empty when no URI is configured.
-      if (wI.jY(discoveryUriStr) && properties.pG(@"uri") > 0)
+      if (TextUtil.jY(discoveryUriStr) && properties.pG(@"uri") > 0)
       {
         discoveryUriStr = properties.sT(@"uri", 0);
       }
       return discoveryUriStr;
     }
 
-    protected internal static string GetTableName(QnF properties, string discoveryUriStr) {
-      if (wI.jY(discoveryUriStr))
+    protected internal static string GetTableName(NamedValues properties, string discoveryUriStr) {
+      if (TextUtil.jY(discoveryUriStr))
       {
         discoveryUriStr = GetDiscoveryUri(properties);
       }
       string tableName = properties.po(@"roottablename");
       // An explicit roottablename wins. Empty or web URIs can't name a table, so they fall back to
       // the default "JSONData".
-      if (wI.jY(discoveryUriStr) || discoveryUriStr.ToLower().StartsWith(@"http://") || discoveryUriStr.ToLower().StartsWith(@"https://") || !wI.jY(tableName))
+      if (TextUtil.jY(discoveryUriStr) || discoveryUriStr.ToLower().StartsWith(@"http://") || discoveryUriStr.ToLower().StartsWith(@"https://") || !TextUtil.jY(tableName))
       {
-        return wI.aT(tableName, @"JSONData");
+        return TextUtil.aT(tableName, @"JSONData");
       }
       // The table name comes from the last path segment without its final extension. For example,
       // "C:\data\orders.2024.json" gives "orders.2024", and backslashes are normalised so Windows
       // paths split too.
-      string[] f = wI.JN(discoveryUriStr.Replace("\\", "/"), '/');
+      string[] f = TextUtil.JN(discoveryUriStr.Replace("\\", "/"), '/');
       if (f.Length > 0)
       {
         string jsonFile = f[f.Length - 1];
@@ -119,19 +119,19 @@ namespace djo250e
         {
           tableName = jsonFile;
         }
-        return wI.aT(tableName, @"JSONData");
+        return TextUtil.aT(tableName, @"JSONData");
       }
-      return wI.aT(tableName, @"JSONData");
+      return TextUtil.aT(tableName, @"JSONData");
     }
 
     /// <summary>
     /// Rewrites the "repeatelement" property list in place and returns the repeat path that ends
     /// with elementPath, or "" when none matches.
     /// </summary>
-    protected internal static string ResolveRepeatElements(QnF properties, string selfPath, string rootPath, string elementPath, string otherXPath, string jsonFormat) {
+    protected internal static string ResolveRepeatElements(NamedValues properties, string selfPath, string rootPath, string elementPath, string otherXPath, string jsonFormat) {
       String repeatableFullPath = @"";
       bool relational = jsonFormat.ToUpper().Equals(@"RELATIONAL");
-      bool hasOtherXPath = !wI.jY(otherXPath);
+      bool hasOtherXPath = !TextUtil.jY(otherXPath);
       bool isRoot = false;
       if (hasOtherXPath)
       {
@@ -145,9 +145,9 @@ namespace djo250e
         {
           // An entry holding ';' past its first character is treated as a list of paths. That list
           // is split from entry i.
-          if (wI.aT(properties.sT(@"repeatelement", i), @"").IndexOf(@";") > 0)
+          if (TextUtil.aT(properties.sT(@"repeatelement", i), @"").IndexOf(@";") > 0)
           {
-            string[] repeats = wI.Ea(properties.sT(@"repeatelement", i), true, (@";"));
+            string[] repeats = TextUtil.Ea(properties.sT(@"repeatelement", i), true, (@";"));
             for (int j = 0; j < repeats.Length; j++)
             {
               string s = repeats[j];
@@ -196,9 +196,9 @@ namespace djo250e
         }
         repeatList.Clear();
       } else {
-        if (!wI.jY(selfPath)) {
+        if (!TextUtil.jY(selfPath)) {
           // Determine the repeatable "full path" value using the self path.
-          string[] repeats = wI.Ea(selfPath, true, (@";"));
+          string[] repeats = TextUtil.Ea(selfPath, true, (@";"));
           ValidateRepeatElements(repeats, jsonFormat);
           string fullRepeatElementPath = @"";
           if (hasOtherXPath) {
@@ -231,7 +231,7 @@ namespace djo250e
           }
           // When otherXPath is set and no path survives, the vertical table doesn't sit on the
           // last JSONPath element, so the query fails here rather than returning empty rows.
-          if (repeatCnt == 0 && !wI.jY(otherXPath)) {
+          if (repeatCnt == 0 && !TextUtil.jY(otherXPath)) {
             throw yw.N(new ErrorRecord(@"Invalid vertical table specified for the provided JSONPaths.  The vertical table must start with the last element in the JSONPath."));
           }
         }
@@ -239,16 +239,16 @@ namespace djo250e
       return repeatableFullPath;
     }
 
-    public void ExecuteXPath(QOP reader, GyE filter, QnF properties, jjA pushdownFilter) {
+    public void ExecuteXPath(OperationContext reader, GyE filter, NamedValues properties, IRowHandler pushdownFilter) {
       // Copies the non-empty "RepeatElement" values into "repeatelement" at the same index. Empty
       // entries leave any existing value untouched.
       for (int i = 0; i < properties.pG(@"RepeatElement"); i++) {
-        string repeatElementPath = wI.aT(properties.sT(@"RepeatElement", i ), "");
-        if (! wI.jY(repeatElementPath)) {
+        string repeatElementPath = TextUtil.aT(properties.sT(@"RepeatElement", i ), "");
+        if (! TextUtil.jY(repeatElementPath)) {
           properties.ID(@"repeatelement", repeatElementPath, i);
         }
       }
-      string repeatElement = wI.aT(properties.sT(@"RepeatElement", 0), "");
+      string repeatElement = TextUtil.aT(properties.sT(@"RepeatElement", 0), "");
       // Tracks whether a '/' is needed between the first repeat element and a relative column
       // path.
       bool slashAppended1 = false;
@@ -257,8 +257,8 @@ namespace djo250e
       }
       for (int i = 0; i < properties.pG(@"SubRepeatElement"); i++)
       {
-        string subrepeatelement = wI.aT(properties.sT(@"SubRepeatElement", i), "");
-        if (!wI.jY(subrepeatelement)) {
+        string subrepeatelement = TextUtil.aT(properties.sT(@"SubRepeatElement", i), "");
+        if (!TextUtil.jY(subrepeatelement)) {
           if (subrepeatelement.EndsWith(@"/")) {
              subrepeatelement = subrepeatelement.Substring(0, subrepeatelement.Length - 1);
           }
@@ -268,26 +268,26 @@ namespace djo250e
       int nci = filter.u();
       for (int ii = 0; ii < nci; ii++)
       {
-        string elementPath = wI.aT(filter.H(ii, @"other:xPath"), "");
+        string elementPath = TextUtil.aT(filter.H(ii, @"other:xPath"), "");
         // Index handling applies when "indexxpathnodes" is unset or true. A path such as "a[1]" or
         // "a[i]" turns on "indexparentnodes".
-        if (wI.jY(properties.po(@"indexxpathnodes")) || wI.aW(properties.po(@"indexxpathnodes"), true))
+        if (TextUtil.jY(properties.po(@"indexxpathnodes")) || TextUtil.aW(properties.po(@"indexxpathnodes"), true))
         {
           int start = elementPath.IndexOf('[');
           int end = elementPath.IndexOf(']');
           if (start > 0 && start < end)
           {
             string indexValue = QzS.v(elementPath, start + 1, end);
-            if (wI.fm(indexValue) || indexValue.ToLower().Equals(@"i"))
+            if (TextUtil.fm(indexValue) || indexValue.ToLower().Equals(@"i"))
             {
               properties.sY(@"indexparentnodes", @"TRUE");
             }
           }
           else {
-            // A path that starts with '[' followed by the character at index 1 (checked by wI.rg)
+            // A path that starts with '[' followed by the character at index 1 (checked by TextUtil.rg)
             // is joined to the repeat element with no '/'. The flag stays cleared for all later
             // columns.
-            if (start == 0 && elementPath.Length > 2 && wI.rg(QzS.v(elementPath, 1, 2))) {
+            if (start == 0 && elementPath.Length > 2 && TextUtil.rg(QzS.v(elementPath, 1, 2))) {
               slashAppended1 = false;
             }
           }
@@ -304,7 +304,7 @@ namespace djo250e
           {
             string s1 = QzS.v(elementPath, par1 + 1, par2);
             string substituteString = properties.po(s1);
-            if (! wI.jY(substituteString)) {
+            if (! TextUtil.jY(substituteString)) {
               if (par2 != elementPath.Length - 1)
               {
                 elementPath = substituteString + elementPath.Substring(par2 + 1);
@@ -334,7 +334,7 @@ namespace djo250e
           // A column with no xPath maps to "<repeatElement>/<column name>".
           elementPath = repeatElement + (slashAppended1 ? @"/" : @"") + name;
         }
-        string valueFormat = wI.aT(filter.H(ii, @"other:valueformat"), @"").ToLower();
+        string valueFormat = TextUtil.aT(filter.H(ii, @"other:valueformat"), @"").ToLower();
         if (valueFormat.Equals(@"delimited"))
         {
           properties.sY(@"delimitedpath#", elementPath);
@@ -371,14 +371,14 @@ namespace djo250e
       }
       else
       {
-        int batchSize = wI.aS(properties.po("pagesize"), 1000);
+        int batchSize = TextUtil.aS(properties.po("pagesize"), 1000);
         iterator = reader.CU(new GGw(), properties);
         iterator.pj(1);
         iterator.pX(connection.Em(@"timeout", 60));
         // Buffer capacity is five pages. For example, with the default 1000-row page it holds 5000
         // rows.
         iterator.pV(batchSize * 5);
-        jjI iteratorState = (jjI)reader.pD(@"statestore");
+        OperationStateStore iteratorState = (OperationStateStore)reader.pD(@"statestore");
         // The iterator is stored under the iteratorid so that later calls can continue fetching,
         // and so FetchRows can remove it on failure.
         iteratorState.IY(properties.po(@"iteratorid"), new jSM(iterator));
@@ -386,26 +386,26 @@ namespace djo250e
       }
     }
 
-    public void ExecuteJSON(QOP reader, GyE filter, QnF properties, jjA pushdownFilter) {
+    public void ExecuteJSON(OperationContext reader, GyE filter, NamedValues properties, IRowHandler pushdownFilter) {
       // The pushdownFilter argument is not passed on, so this overload always runs with a null
       // pushdown filter.
       ExecuteJSON(reader, null, filter, properties, null);
     }
 
-    public void ExecuteJSON(QOP reader, QMz<string> previousJSONData, GyE filter, QnF properties, jjA pushdownFilter)
+    public void ExecuteJSON(OperationContext reader, QMz<string> previousJSONData, GyE filter, NamedValues properties, IRowHandler pushdownFilter)
     {
       // The relational branch is chosen by jsonformat "JSONROWS". Column names are used directly
       // as row-column paths, and the other path rewriting is skipped.
-      bool relational = wI.aT(properties.po(@"jsonformat"), @"JSON").ToUpper().Equals(@"JSONROWS");
+      bool relational = TextUtil.aT(properties.po(@"jsonformat"), @"JSON").ToUpper().Equals(@"JSONROWS");
       for (int rei = 0; rei < properties.pG(@"RepeatElement"); rei++)
       {
-        string repeatElementPath = wI.aT(properties.sT(@"RepeatElement", rei), "");
-        if (!wI.jY(repeatElementPath))
+        string repeatElementPath = TextUtil.aT(properties.sT(@"RepeatElement", rei), "");
+        if (!TextUtil.jY(repeatElementPath))
         {
           properties.ID(@"repeatelement", repeatElementPath, rei);
         }
       }
-      string repeatElement = wI.aT(properties.sT(@"RepeatElement", 0), "");
+      string repeatElement = TextUtil.aT(properties.sT(@"RepeatElement", 0), "");
       bool slashAppended1 = false;
       if (!repeatElement.EndsWith("/"))
       {
@@ -415,8 +415,8 @@ namespace djo250e
       QxM<string, string> sortedElementMap = new QxM<string, string>();
       for (int ii = 0; ii < nci; ii++)
       {
-        string elementPath = wI.aT(filter.H(ii, @"other:xPath"), "");
-        bool pushThisElementName = wI.aW(filter.H(ii, @"other:pushElementName"), false);
+        string elementPath = TextUtil.aT(filter.H(ii, @"other:xPath"), "");
+        bool pushThisElementName = TextUtil.aW(filter.H(ii, @"other:pushElementName"), false);
         string name = filter.y(ii);
         // Column type code 7 marks the currency-code column, which is recorded separately as well
         // as mapped.
@@ -426,7 +426,7 @@ namespace djo250e
         }
         if (relational) {
           // We will not use any xpath here in case of relational.
-          if (wI.jY(elementPath)) {
+          if (TextUtil.jY(elementPath)) {
             elementPath = name;
           }
         }
@@ -439,7 +439,7 @@ namespace djo250e
             {
               string s1 = QzS.v(elementPath, par1 + 1, par2);
               string substituteString = properties.po(s1);
-              if (!wI.jY(substituteString))
+              if (!TextUtil.jY(substituteString))
               {
                 if (par2 != elementPath.Length - 1)
                 {
@@ -487,10 +487,10 @@ namespace djo250e
             if (key.StartsWith(name + @".") && !sortedElementMap.ContainsKey(key))
             {
               string ep = elementPath;
-              string []arr = wI.Ea(key, true, (@"."));
+              string []arr = TextUtil.Ea(key, true, (@"."));
               for (int ai = 1; ai < arr.Length; ai++)
               {
-                if (wI.fm(arr[ai]))
+                if (TextUtil.fm(arr[ai]))
                 {
                   ep += "[" + arr[ai] + "]";
                 }
@@ -546,12 +546,12 @@ namespace djo250e
       }
       else
       {
-        int batchSize = wI.aS(properties.po("pagesize"), 1000);
+        int batchSize = TextUtil.aS(properties.po("pagesize"), 1000);
         iterator = reader.CU(connection, properties);
         iterator.pj(1);
         iterator.pV(batchSize * 5);
         iterator.pX(this.connection.Em(@"timeout", 60));
-        jjI iteratorState = (jjI)reader.pD(@"statestore");
+        OperationStateStore iteratorState = (OperationStateStore)reader.pD(@"statestore");
         Gyn getIgn = new Gyn(connection);
         iteratorState.IY(properties.po(@"iteratorid"), new jSM(iterator));
         // The "getop" entry is stored beside the iterator and is removed with it when a fetch
@@ -561,7 +561,7 @@ namespace djo250e
       }
     }
 
-    public int FetchRows(QnF properties, int rowCount) {
+    public int FetchRows(NamedValues properties, int rowCount) {
       return FetchRows(properties, rowCount, null);
     }
 
@@ -570,7 +570,7 @@ namespace djo250e
     /// waits with -1 and later checks use 0. The outer loop sleeps 1 ms between passes until the
     /// limit is reached or UY() reports completion.
     /// </summary>
-    public int FetchRows(QnF properties, int rowCount, jjI iteratorState) {
+    public int FetchRows(NamedValues properties, int rowCount, OperationStateStore iteratorState) {
       int records = 0;
       bool first_time = true;
       try {
@@ -596,7 +596,7 @@ namespace djo250e
         string itid = properties.po(@"iteratorid");
         // On failure the stored iterator and getop entries are removed before rethrowing, so a
         // retry doesn't reuse an iterator owned by another thread.
-        if (iteratorState != null && !wI.jY(itid)) {
+        if (iteratorState != null && !TextUtil.jY(itid)) {
           iteratorState.oU(itid);
           iteratorState.oU(@"getop");
         }
@@ -626,7 +626,7 @@ namespace djo250e
         errorsTable.M(errorInfoTable, new ColumnInfo[]{new ColumnInfo(@"URI", 16, 2000), new ColumnInfo(@"Description", 16, 2000)});
         // Error URIs (c) and descriptions (B) are paired by index, one row each.
         for (int i = 0; i < errors.c().Yn(); i++) {	
-          QMM row = new QMM();
+          ValueList row = new ValueList();
           row.Add(errors.c().oV(i));
           row.Add(errors.B().oV(i));
           errorsTable.P(errorInfoTable, row);
@@ -636,7 +636,7 @@ namespace djo250e
       }
     }
 
-    public bool ResolveUris(QOP r, QnF p) {
+    public bool ResolveUris(OperationContext r, NamedValues p) {
       this.uris = yMI.d(r, p, uriSeparator, uriWildcard);
       bool returnImmediately = yMI.i(p, this.uris, uriSeparator, uriWildcard);
       // The first resolved URI replaces "uri" index 0, so GetDiscoveryUri and GetTableName then

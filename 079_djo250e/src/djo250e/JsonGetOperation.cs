@@ -5,7 +5,7 @@ using System.Data.Common;
 using System.Xml.XPath;
 
 namespace djo250e {
-	internal class JsonGetOperation : Gyr, Vx, jjA {
+	internal class JsonGetOperation : OperationBase, IOperation, IRowHandler {
 		private bool affectedRowsHandled;
 
 		/// <summary>
@@ -17,10 +17,10 @@ namespace djo250e {
 			return id;
 		}
 
-		public void sC(QOP context) {
+		public void sC(OperationContext context) {
 			x(context);
 	
-			if (wI.aW(dve.po("BackwardsCompatibilityMode"), false)) {
+			if (TextUtil.aW(dve.po("BackwardsCompatibilityMode"), false)) {
 				L(context);
 				return;
 			}
@@ -28,7 +28,7 @@ namespace djo250e {
 			g(context);
 		}
 	
-		public void L(QOP context) {
+		public void L(OperationContext context) {
 			String iteratorId = "JSON-" + rQ.Md(context, dve);
 			dve.sY("iteratorid", iteratorId);
 
@@ -38,23 +38,23 @@ namespace djo250e {
 					&& (base.g.GetStatementType() !=  EvdeFen.Sql.StatementType.SELECT
 							&& base.g.GetStatementType() != EvdeFen.Sql.StatementType.SELECTINTO)
 					&& !base.g.IsStoredProcedure();
-			dvh = wI.aW(dve.po("enablepaging"), isModification);
+			dvh = TextUtil.aW(dve.po("enablepaging"), isModification);
 
-			jjI stateStore = (jjI) context.pD("statestore");
+			OperationStateStore stateStore = (OperationStateStore) context.pD("statestore");
 			jSM state = (jSM) stateStore.oQ(iteratorId);
 
 			// Saved iterator state is reused only when paging is off. With paging on, the query is
 			// always rebuilt from scratch.
 			if (state == null || state.x == null || dvh) {
 				dve.sY("usevectoritems", "TRUE");
-				dve.sY("getallrepeatelementtags", wI.aT(dve.po("getallrepeatelementtags"), "FALSE"));
+				dve.sY("getallrepeatelementtags", TextUtil.aT(dve.po("getallrepeatelementtags"), "FALSE"));
 				if (dvh) {
 					dve.sY("pushrowsnext", "FALSE");
 				} else {
 					dve.sY("pushrowsnext", "TRUE");
 				}
 
-				if (wI.aW(dve.po("indexxpathnodes"), true)) {
+				if (TextUtil.aW(dve.po("indexxpathnodes"), true)) {
 					dve.sY("indexparentnodes", "TRUE");
 				} else {
 					dve.sY("indexparentnodes", "FALSE");
@@ -68,8 +68,8 @@ namespace djo250e {
 					for (int index = 0; index < repeatElementCount; index++) {
 						// A semicolon at position 0 does not count as a list separator, because
 						// the test is > 0 rather than >= 0.
-						if (wI.aT(dve.sT("repeatelement", index), "").IndexOf(Convert.ToChar(";")) > 0) {
-							String[] parts = wI.Ea(dve.sT("repeatelement", index), true, ";");
+						if (TextUtil.aT(dve.sT("repeatelement", index), "").IndexOf(Convert.ToChar(";")) > 0) {
+							String[] parts = TextUtil.Ea(dve.sT("repeatelement", index), true, ";");
 							foreach (String part in parts) {
 								repeatElements.Add(part);
 							}
@@ -90,9 +90,9 @@ namespace djo250e {
 					}
 
 					repeatElements.Clear();
-				} else if (!wI.jY(dve.po("jsonpath"))) {
+				} else if (!TextUtil.jY(dve.po("jsonpath"))) {
 					int position = 0;
-					String[] paths = wI.Ea(dve.po("jsonpath"), true, ";");
+					String[] paths = TextUtil.Ea(dve.po("jsonpath"), true, ";");
 					foreach (String path in paths) {
 						dve.ID("repeatelement", path, position);
 						position++;
@@ -100,9 +100,9 @@ namespace djo250e {
 				}
 
 				if (base.g == null) {
-					n.DX(new GGw(), dve, (jjA) this);
+					n.DX(new GGw(), dve, (IRowHandler) this);
 				} else if (base.g.IsStoredProcedure()) {
-					this.t(n, GetStoredProcedureColumns(), dve, (jjA) this);
+					this.t(n, GetStoredProcedureColumns(), dve, (IRowHandler) this);
 				} else {
 					EvdeFen.Sql.SqlStatement statement = base.g.GetStatement();
 					EvdeFen.Sql.SqlTable table = statement.GetTable();
@@ -110,7 +110,7 @@ namespace djo250e {
 					string tableName = table.GetName();
 					if (yMI.O(dve.po("uri"))) {
 						String uri = yMI.P(n, tableName);
-						if (!wI.jY(uri)) {
+						if (!TextUtil.jY(uri)) {
 							dve.sY("uri", uri);
 						}
 					}
@@ -121,7 +121,7 @@ namespace djo250e {
 	
 					EvdeFen.Sql.ColumnInfo[] columns = rQ.M(dvf, table.GetCatalog(), table.GetSchema(), table.GetName());
 	
-					this.t(n, new GyE(columns), dve, (jjA) this);
+					this.t(n, new GyE(columns), dve, (IRowHandler) this);
 
 					// No row reached oW to clear the flag, so a single "@affectedrows" = 1 row is
 					// emitted.
@@ -135,12 +135,12 @@ namespace djo250e {
 				// requested, with a page size of 1000 unless "pagesize" is set.
 				v = state.x;
 				if (v.Ul()) {
-					w(dve, wI.aS(dve.po("pagesize"), 1000));
+					w(dve, TextUtil.aS(dve.po("pagesize"), 1000));
 				}
 			}
 		}
 
-		public void g(QOP context) {
+		public void g(OperationContext context) {
 			string iteratorId = "JSON-" + rQ.Md(context, dve);
 			dve.sY("iteratorid", iteratorId);
 
@@ -148,9 +148,9 @@ namespace djo250e {
 					&& (base.g.GetStatementType() !=  EvdeFen.Sql.StatementType.SELECT
 							&& base.g.GetStatementType() != EvdeFen.Sql.StatementType.SELECTINTO)
 					&& !base.g.IsStoredProcedure();
-			dvh = wI.aW(dve.po("enablepaging"), isModification);
+			dvh = TextUtil.aW(dve.po("enablepaging"), isModification);
 
-			jjI stateStore = (jjI) context.pD("statestore");
+			OperationStateStore stateStore = (OperationStateStore) context.pD("statestore");
 			jSM state = (jSM) stateStore.oQ(iteratorId);
 	
 			if (state == null || state.x == null || dvh) {
@@ -168,20 +168,20 @@ namespace djo250e {
 					GGV operation = new GGV();
 	
 					operation.u(this.d);
-					n.DX(operation, dve, (jjA) this);
+					n.DX(operation, dve, (IRowHandler) this);
 				} else if (base.g.IsStoredProcedure()) {
 					// For a stored procedure, "jsonpath" is turned into "repeatelement" entries
 					// only when none were given explicitly.
-					if (dve.pG("repeatelement") == 0 && !wI.jY(dve.po("jsonpath"))) {
+					if (dve.pG("repeatelement") == 0 && !TextUtil.jY(dve.po("jsonpath"))) {
 						int position = 0;
-						String[] paths = wI.Ea(dve.po("jsonpath"), true, ";");
+						String[] paths = TextUtil.Ea(dve.po("jsonpath"), true, ";");
 						foreach (String path in paths) {
 							dve.ID("repeatelement", path, position);
 							position++;
 						}
 					}
 	
-					this.R(n, GetStoredProcedureColumns(), dve, (jjA) this);
+					this.R(n, GetStoredProcedureColumns(), dve, (IRowHandler) this);
 				} else {
 					EvdeFen.Sql.SqlStatement statement = base.g.GetStatement();
 					EvdeFen.Sql.SqlTable table = statement.GetTable();
@@ -194,7 +194,7 @@ namespace djo250e {
 	    				// Without table info the JSONROWS path settings below cannot be read, so
 	    				// for that format a failed lookup is fatal. Other formats carry on with
 	    				// null.
-	    				if (wI.aT(dve.po("jsonformat"), "JSON").ToUpper().Equals("JSONROWS")) {
+	    				if (TextUtil.aT(dve.po("jsonformat"), "JSON").ToUpper().Equals("JSONROWS")) {
 							throw yw.P(ex);
 						}
 						tableInfo = null;
@@ -202,24 +202,24 @@ namespace djo250e {
 	
 					string dataModel;
 					bool isRelational = false;
-					if (wI.jY(dve.po("datamodel"))) {
-						dataModel = wI.aT(dvf.GetConnectionProperty("DataModel"), "DOCUMENT");
+					if (TextUtil.jY(dve.po("datamodel"))) {
+						dataModel = TextUtil.aT(dvf.GetConnectionProperty("DataModel"), "DOCUMENT");
 						isRelational = dataModel.ToUpper().Equals("RELATIONAL");
 					} else {
-						dataModel = wI.aT(dve.po("datamodel"), "DOCUMENT");
+						dataModel = TextUtil.aT(dve.po("datamodel"), "DOCUMENT");
 						isRelational = dataModel.ToUpper().Equals("RELATIONAL");
 					}
 	
-					string rootPath = Gyr.x(dve, null);
+					string rootPath = OperationBase.x(dve, null);
 	
-					if (wI.aT(dve.po("jsonformat"), "JSON").ToUpper().Equals("JSONROWS")) {
+					if (TextUtil.aT(dve.po("jsonformat"), "JSON").ToUpper().Equals("JSONROWS")) {
 						dve.sY("columnspath", tableInfo.GetExtraInfo("columnspath"));
 						dve.sY("columnnamepath", tableInfo.GetExtraInfo("columnnamepath"));
 						dve.sY("rowspath", tableInfo.GetExtraInfo("rowspath"));
 						dve.sY("rowvaluepath", tableInfo.GetExtraInfo("rowvaluepath"));
 	
-						if (wI.jY(dve.po("columnspath"))) {
-							String[] pathParts = wI.Ea(dve.po("jsonpath"), true, ";");
+						if (TextUtil.jY(dve.po("columnspath"))) {
+							String[] pathParts = TextUtil.Ea(dve.po("jsonpath"), true, ";");
 							if (pathParts != null) {
 								foreach (string part in pathParts) {
 									// The numbers passed are the prefix lengths: "column:" is 7,
@@ -265,7 +265,7 @@ namespace djo250e {
 						string tableParentName = null;
 						string tableParentPath = null;
 						try {
-							if (!wI.jY(childName)) {
+							if (!TextUtil.jY(childName)) {
 								tableInfo = rQ.L(context, childName, false);
 							}
 							tableJsonPath = tableInfo.GetExtraInfo("jsonpath");
@@ -273,7 +273,7 @@ namespace djo250e {
 							tableParentPath = tableInfo.GetExtraInfo("parenttablepath");
 							// A child table whose own JSONPath already ends with its name stands
 							// on its own, so the parent split is dropped.
-							if (tableJsonPath != null && !wI.jY(childName) && tableJsonPath.EndsWith(childName)) {
+							if (tableJsonPath != null && !TextUtil.jY(childName) && tableJsonPath.EndsWith(childName)) {
 								parentName = "";
 								childPath = "";
 							}
@@ -283,37 +283,37 @@ namespace djo250e {
 						// The parent table's JSONPath is used only when the child has none. The
 						// middle segment is then appended to the parent path, so "a.b.c" points
 						// below "b".
-						if (!wI.jY(parentName) && wI.jY(tableJsonPath)) {
+						if (!TextUtil.jY(parentName) && TextUtil.jY(tableJsonPath)) {
 							try {
 								tableInfo = rQ.L(context, parentName, false);
 								tableJsonPath = tableInfo.GetExtraInfo("jsonpath");
 							} catch (Exception) {
 							}
 	
-							if (wI.jY(tableJsonPath)) {
+							if (TextUtil.jY(tableJsonPath)) {
 								tableJsonPath = dve.po("jsonpath");
 							}
 	
-							if (wI.jY(tableJsonPath)) {
+							if (TextUtil.jY(tableJsonPath)) {
 								throw yw.N(new EvdeFen.Sql.ErrorRecord("Vertically flattening tables defined in RSD files is not permitted.  A JSONPath must be specified to vertically flatten this table."));
 							}
 	
-							string parentPath = Gyr.B(dve, tableJsonPath, rootPath, parentName, childPath, dataModel);
-							dve.sY("parenttablepath", wI.jY(middlePath) ? parentPath : parentPath + "." + middlePath);
+							string parentPath = OperationBase.B(dve, tableJsonPath, rootPath, parentName, childPath, dataModel);
+							dve.sY("parenttablepath", TextUtil.jY(middlePath) ? parentPath : parentPath + "." + middlePath);
 						} else {
-							if (wI.jY(tableJsonPath)) {
+							if (TextUtil.jY(tableJsonPath)) {
 								tableJsonPath = dve.po("jsonpath");
 							}
 	
-							if (!wI.jY(tableParentName)) {
+							if (!TextUtil.jY(tableParentName)) {
 								dve.sY("parenttablename", tableParentName);
 							}
 	
-							if (!wI.jY(tableParentPath)) {
+							if (!TextUtil.jY(tableParentPath)) {
 								dve.sY("parenttablepath", tableParentPath);
 							}
 	
-							Gyr.B(dve, tableJsonPath, rootPath, parentName, childPath, dataModel);
+							OperationBase.B(dve, tableJsonPath, rootPath, parentName, childPath, dataModel);
 						}
 					} else {
 						string parentName = "";
@@ -330,7 +330,7 @@ namespace djo250e {
 						bool found = false;
 						string tableJsonPath = null;
 						try {
-							if (!wI.jY(parentName)) {
+							if (!TextUtil.jY(parentName)) {
 								tableInfo = rQ.L(context, parentName, false);
 							}
 	
@@ -339,23 +339,23 @@ namespace djo250e {
 						} catch (Exception) {
 						}
 	
-						if (wI.jY(tableJsonPath)) {
+						if (TextUtil.jY(tableJsonPath)) {
 							tableJsonPath = dve.po("jsonpath");
 						}
 	
-						if (!wI.jY(parentName)) {
+						if (!TextUtil.jY(parentName)) {
 							// A dotted name needs a JSONPath, either from the parent table's info
 							// or from the "jsonpath" setting. Otherwise it cannot be flattened.
-							if (!found && wI.jY(tableJsonPath)) {
+							if (!found && TextUtil.jY(tableJsonPath)) {
 								throw yw.N(new EvdeFen.Sql.ErrorRecord("Invalid vertical table specified for the provided JSONPaths.  The vertical table must start with the last element in the JSONPath."));
 							}
 	
-							if (wI.jY(tableJsonPath)) {
+							if (TextUtil.jY(tableJsonPath)) {
 								throw yw.N(new EvdeFen.Sql.ErrorRecord("Vertically flattening tables defined in RSD files is not permitted.  A JSONPath must be specified to vertically flatten this table."));
 							}
 						}
 	
-						Gyr.B(dve, tableJsonPath, rootPath, parentName, childPath, dataModel);
+						OperationBase.B(dve, tableJsonPath, rootPath, parentName, childPath, dataModel);
 					}
 	
 					QMz < String > nestedColumns = new QMz < String > ();
@@ -386,7 +386,7 @@ namespace djo250e {
 			} else {
 				v = state.x;
 				if (v.Ul()) {
-					w(dve, wI.aS(dve.po("pagesize"), 1000));
+					w(dve, TextUtil.aS(dve.po("pagesize"), 1000));
 				} else {
 					// This continues a stored iterator that has no further pages, by resuming the
 					// saved operation under the "getop" key.
@@ -431,7 +431,7 @@ namespace djo250e {
 			return result;
 		}
 
-		public void oW(QnF row) {
+		public void oW(NamedValues row) {
 			if (dvh && dvi != null && dvi.w(row)) {
 				dvi.H(row);
 			}
@@ -440,19 +440,19 @@ namespace djo250e {
 			// 113 or 341 leaves the flag false just for those.
 			if (!this.affectedRowsHandled) {
 				String affectedRows = row.po("@affectedrows");
-				if (!wI.jY(affectedRows)) {
+				if (!TextUtil.jY(affectedRows)) {
 					// The row is copied before the "@affectedrows" row is pushed, because pushing
 					// overwrites the current output row. The copy is then written back so the Qb
 					// call below pushes the original data.
-					QnF copy = n.Qr();
+					NamedValues copy = n.Qr();
 					if (row.QX()) {
 						copy.pU(true);
 					}
-					wI.HB(row, copy, false);
+					TextUtil.HB(row, copy, false);
 					n.Cs("@affectedrows", "1");
 					n.Qb();
 					
-					wI.HB(copy, n.QU(), false);
+					TextUtil.HB(copy, n.QU(), false);
 				}
 				
 				// This is set even when the row had no "@affectedrows" value, so later rows are
@@ -543,7 +543,7 @@ namespace djo250e {
 	}
 }
 namespace djo250e {
-	internal class SystemTableColumnsOperation : Gyr, Vx, jjA {
+	internal class SystemTableColumnsOperation : OperationBase, IOperation, IRowHandler {
 		internal string A;
 
 		internal string j;
@@ -553,13 +553,13 @@ namespace djo250e {
  
 			return id;
 		}
-		public void sC(QOP context) {
+		public void sC(OperationContext context) {
 			x(context);
 	
 			A = dvf.GetCatalogName();
 			j = dvf.GetSchemaName();
 	
-			if (wI.aW(dve.po("BackwardsCompatibilityMode"), false)) {
+			if (TextUtil.aW(dve.po("BackwardsCompatibilityMode"), false)) {
 				H(context);
 				return;
 			}
@@ -567,14 +567,14 @@ namespace djo250e {
 			L(context);
 		}
 
-		public void H(QOP context) {
+		public void H(OperationContext context) {
 			// Legacy mode collects every repeat element tag. Each ";"-separated "jsonpath" entry
 			// becomes an indexed "repeatelement".
 			dve.sY("getallrepeatelementtags", "TRUE");
 	
-			if (!wI.jY(dve.po("jsonpath"))) {
+			if (!TextUtil.jY(dve.po("jsonpath"))) {
 				int repeatElementCount = 0;
-				String[] repeatElements = wI.Ea(dve.po("jsonpath"), true, ";");
+				String[] repeatElements = TextUtil.Ea(dve.po("jsonpath"), true, ";");
 				foreach (String repeatElement in repeatElements) {
 					dve.ID("repeatelement", repeatElement, repeatElementCount);
 					repeatElementCount++;
@@ -583,21 +583,21 @@ namespace djo250e {
 	
 			if (yMI.O(dve.po("URI"))) {
 				String uri = yMI.M(n, dve, "JSON,TXT", n.bj("tablename"));
-				if (!wI.jY(uri)) {
+				if (!TextUtil.jY(uri)) {
 					dve.sY("URI", uri);
 				}
 			}
 	
-			n.DX(new GGS(), dve, (jjA) this);
+			n.DX(new GGS(), dve, (IRowHandler) this);
 		}
 		
-		public void L(QOP context) {
-			String tableName = wI.aT(dve.po("tablename"), "");
+		public void L(OperationContext context) {
+			String tableName = TextUtil.aT(dve.po("tablename"), "");
 	
 			// The JSONROWS format requires a JSONPath. Settings from the table info take priority,
 			// and the "jsonpath" parts are parsed only when they gave no columns path.
-			if (wI.aT(dve.po("JSONFormat"), "JSON").ToUpper().Equals("JSONROWS")) {
-				if (wI.jY(dve.po("JSONPath"))) {
+			if (TextUtil.aT(dve.po("JSONFormat"), "JSON").ToUpper().Equals("JSONROWS")) {
+				if (TextUtil.jY(dve.po("JSONPath"))) {
 					throw yw.N(new EvdeFen.Sql.ErrorRecord(EvdeFen.Sql.ErrorSource.METADATA, 327683, "A JSONPath value must be specified when using the " + dve.po("JSONFormat").ToUpper() + " JSONFormat."));
 				}
 	
@@ -611,8 +611,8 @@ namespace djo250e {
 				} catch (Exception) {
 				}
 	
-				if (wI.jY(dve.po("columnspath"))) {
-					String[] pathParts = wI.JT(dve.po("jsonpath"), ";");
+				if (TextUtil.jY(dve.po("columnspath"))) {
+					String[] pathParts = TextUtil.JT(dve.po("jsonpath"), ";");
 					foreach (string part in pathParts) {
 						if (part.StartsWith("column:")) {
 							dve.sY("columnspath", QzS.i(part, 7));
@@ -632,13 +632,13 @@ namespace djo250e {
 				// the metadata operation always runs in JSONROWS mode.
 				dve.sY("jsonformat", "JSONROWS");
 	
-				n.DX(new GGM(), dve, (jjA) this);
+				n.DX(new ColumnMetadataOperation(), dve, (IRowHandler) this);
 				return;
 			}
 	
 			String uri = dve.po("metadatadiscoveryuri");
 	
-			bool isRelational = wI.aT(dvf.GetConnectionProperty("DataModel"), "DOCUMENT").ToUpper().Equals("RELATIONAL");
+			bool isRelational = TextUtil.aT(dvf.GetConnectionProperty("DataModel"), "DOCUMENT").ToUpper().Equals("RELATIONAL");
 	
 			String jsonPath = null;
 	
@@ -670,9 +670,9 @@ namespace djo250e {
 				try {
 					// The child name is looked up first. A name without dots is looked up as it
 					// is.
-					EvdeFen.Sql.TableInfo info = rQ.L(context, !wI.jY(childName) ? childName : tableName, false);
+					EvdeFen.Sql.TableInfo info = rQ.L(context, !TextUtil.jY(childName) ? childName : tableName, false);
 					uri = info.GetExtraInfo("metadatadiscoveryuri");
-					wI.aW(info.GetExtraInfo("pusherrorsinresultset"), false);
+					TextUtil.aW(info.GetExtraInfo("pusherrorsinresultset"), false);
 					jsonPath = info.GetExtraInfo("jsonpath");
 					excludePaths = info.GetExtraInfo("excludepaths");
 					parentTableName = info.GetExtraInfo("parenttablename");
@@ -680,8 +680,8 @@ namespace djo250e {
 	
 					dve.sY("repeatelement", jsonPath);
 	
-					if (!wI.jY(excludePaths)) {
-						String[] excluded = wI.JT(excludePaths, ";");
+					if (!TextUtil.jY(excludePaths)) {
+						String[] excluded = TextUtil.JT(excludePaths, ";");
 						for (int index = 0; index < excluded.Length; index++) {
 							dve.ID("excludecolumnpaths", excluded[index], index);
 						}
@@ -695,35 +695,35 @@ namespace djo250e {
 				}
 	
 				// The parent table is used only when the child lookup produced no JSONPath.
-				if (wI.jY(jsonPath) && !wI.jY(parentName)) {
+				if (TextUtil.jY(jsonPath) && !TextUtil.jY(parentName)) {
 					try {
 						EvdeFen.Sql.TableInfo info = rQ.L(context, parentName, false);
 						uri = info.GetExtraInfo("metadatadiscoveryuri");
-						wI.aW(info.GetExtraInfo("pusherrorsinresultset"), false);
+						TextUtil.aW(info.GetExtraInfo("pusherrorsinresultset"), false);
 						jsonPath = info.GetExtraInfo("jsonpath");
 					} catch (Exception) {
 					}
 	
-					if (wI.jY(jsonPath)) {
+					if (TextUtil.jY(jsonPath)) {
 						jsonPath = dve.po("jsonpath");
 					}
 	
-					if (wI.jY(jsonPath)) {
+					if (TextUtil.jY(jsonPath)) {
 						throw yw.N(new EvdeFen.Sql.ErrorRecord(EvdeFen.Sql.ErrorSource.METADATA, "Vertically flattening tables defined in RSD files is not permitted.  A JSONPath must be specified to vertically flatten this table."));
 					}
 	
 					// When no discovery URI is known, one is resolved into the first "uri" entry
 					// so that the root path can be derived from it.
-					if (wI.jY(uri)) {
+					if (TextUtil.jY(uri)) {
 						i(n, dve);
 	
 						uri = dve.sT("uri", 0);
 					}
 	
-					String rootPath = Gyr.x(dve, uri);
-					String parentPath = Gyr.B(dve, jsonPath, rootPath, parentName, childPath, wI.aT(dvf.GetConnectionProperty("DataModel"), "DOCUMENT"));
+					String rootPath = OperationBase.x(dve, uri);
+					String parentPath = OperationBase.B(dve, jsonPath, rootPath, parentName, childPath, TextUtil.aT(dvf.GetConnectionProperty("DataModel"), "DOCUMENT"));
 	
-					dve.sY("parenttablepath", wI.jY(middlePath) ? parentPath : parentPath + "." + middlePath);
+					dve.sY("parenttablepath", TextUtil.jY(middlePath) ? parentPath : parentPath + "." + middlePath);
 				} else if (!foundTable) {
 					return;
 				}
@@ -738,26 +738,26 @@ namespace djo250e {
 				}
 	
 				try {
-					EvdeFen.Sql.TableInfo info = rQ.L(context, !wI.jY(parentName) ? parentName : tableName, false);
+					EvdeFen.Sql.TableInfo info = rQ.L(context, !TextUtil.jY(parentName) ? parentName : tableName, false);
 					uri = info.GetExtraInfo("metadatadiscoveryuri");
-					wI.aW(info.GetExtraInfo("pusherrorsinresultset"), false);
+					TextUtil.aW(info.GetExtraInfo("pusherrorsinresultset"), false);
 					jsonPath = info.GetExtraInfo("jsonpath");
 				} catch (Exception) {
 				}
 	
-				if (wI.jY(jsonPath)) {
+				if (TextUtil.jY(jsonPath)) {
 					jsonPath = dve.po("jsonpath");
 				}
 	
-				if (wI.jY(uri)) {
+				if (TextUtil.jY(uri)) {
 					i(n, dve);
 	
 					uri = dve.sT("uri", 0);
 				}
 	
-				String rootPath = Gyr.x(dve, uri);
+				String rootPath = OperationBase.x(dve, uri);
 	
-				Gyr.B(dve, jsonPath, rootPath, parentName, childPath, wI.aT(dvf.GetConnectionProperty("DataModel"), "DOCUMENT"));
+				OperationBase.B(dve, jsonPath, rootPath, parentName, childPath, TextUtil.aT(dvf.GetConnectionProperty("DataModel"), "DOCUMENT"));
 			}
 	
 			// At least one repeat element must have been set by the steps above, or the table
@@ -766,7 +766,7 @@ namespace djo250e {
 				throw yw.N(new EvdeFen.Sql.ErrorRecord(EvdeFen.Sql.ErrorSource.METADATA, "Unable to identify table.  Ensure that the table name and JSONPath are set correctly."));
 			}
 	
-			if (wI.jY(uri)) {
+			if (TextUtil.jY(uri)) {
 				i(n, dve);
 	
 				uri = dve.sT("uri", 0);
@@ -775,14 +775,14 @@ namespace djo250e {
 			dve.sY("uri", uri);
 			dve.sY("getallrepeatelementtags", "TRUE");
 	
-			n.DX(new GGM(), dve, (jjA) this);
+			n.DX(new ColumnMetadataOperation(), dve, (IRowHandler) this);
 		}
 
 		/// <summary>
 		/// Every metadata row is stamped with the connection's catalog and schema names, which were
 		/// captured in sC.
 		/// </summary>
-		public void oW(QnF row) {
+		public void oW(NamedValues row) {
 			n.Cs("BaseCatalogName", A);
 			n.Cs("BaseSchemaName", j);
 			n.Qb();

@@ -14,19 +14,19 @@ namespace djo250e
             IDataAccess dataAccess;
             if (options == DataAccessOptions.EnhancedQuery)
             {
-                jDj sourceAccess = new jDj(connection, null);
+                OperationDataAccess sourceAccess = new OperationDataAccess(connection, null);
                 jSE schemaAccess = new jSE(connection, sourceAccess);
-                FL filteredAccess = new FL(connection, schemaAccess);
+                RowFilterDataAccess filteredAccess = new RowFilterDataAccess(connection, schemaAccess);
                 QPC queryConfig = QPC.j.hC();
                 queryConfig.d(true);
-                QPx queryAccess = new QPx(connection, filteredAccess, queryConfig);
+                EnhancedQueryDataAccess queryAccess = new EnhancedQueryDataAccess(connection, filteredAccess, queryConfig);
                 dataAccess = new Fn(connection, queryAccess);
             }
             else
             {
-                jDj sourceAccess = new jDj(connection, null);
+                OperationDataAccess sourceAccess = new OperationDataAccess(connection, null);
                 jSE schemaAccess = new jSE(connection, sourceAccess);
-                FL filteredAccess = new FL(connection, schemaAccess);
+                RowFilterDataAccess filteredAccess = new RowFilterDataAccess(connection, schemaAccess);
                 dataAccess = new Fn(connection, filteredAccess);
             }
 
@@ -60,7 +60,7 @@ namespace djo250e
             S.w("MELMETRO.UTILADOOPS.PUSHPAGETOKEN", typeof(PushPageTokenOperation));
             S.w("MELMETRO.UTILADOOPS.SLEEP", typeof(SleepOperation));
             S.w("MELMETRO.UTILADOOPS.REFRESHOAUTH", typeof(RefreshOAuthOperation));
-            S.w("MELMETRO.UTILADOOPS.CLOUDOAUTH", typeof(yMr));
+            S.w("MELMETRO.UTILADOOPS.CLOUDOAUTH", typeof(CloudOAuthOperation));
             S.w("MELMETRO.UTILADOOPS.FILEBASEDOPERATIONCALLER", typeof(OperationDispatcher));
             S.w("MELMETRO.UTILADOOPS.LISTFILES", typeof(ListFilesOperation));
         }

@@ -248,11 +248,11 @@ namespace djo250e
                     this.buildActions();
                     // Update sends query and viewFields only when they are set, so an unset
                     // element does not overwrite the existing view.
-                    if (!wI.jY(this.QueryElem.u()))
+                    if (!TextUtil.jY(this.QueryElem.u()))
                     {
                         this.z("query", this.QueryElem.u());
                     }
-                    if (!wI.jY(ViewFieldsElem.u()))
+                    if (!TextUtil.jY(ViewFieldsElem.u()))
                     {
                         this.AddFields(views);
                         this.z("viewFields", views.u());

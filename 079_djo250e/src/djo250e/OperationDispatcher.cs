@@ -7,7 +7,7 @@ namespace djo250e
     /// Sends procedure calls and metadata listings by the operationName in the result set; unknown
     /// or null names do nothing.
     /// </summary>
-    internal class OperationDispatcher : Vx
+    internal class OperationDispatcher : IOperation
     {
         public OperationDispatcher() : base()
         {
@@ -18,10 +18,10 @@ namespace djo250e
             return null;
         }
 
-        public void sC(QOP results)
+        public void sC(OperationContext results)
         {
             ID conn = (ID)results.pD("connection");
-            yEC type = ynE.u(conn.GetConnectionProperty("ConnectionType"));
+            StorageSource type = ynE.u(conn.GetConnectionProperty("ConnectionType"));
             String operationName = results.bj("operationName");
 
 
@@ -42,7 +42,7 @@ namespace djo250e
             }
         }
 
-        protected internal void CallProcedure(QOP results, ID conn)
+        protected internal void CallProcedure(OperationContext results, ID conn)
         {
             SqlParser parser = (SqlParser)results.pD("query");
             SqlTable table = rQ.jB(parser);
@@ -51,7 +51,7 @@ namespace djo250e
             proc.lAl(results);
         }
 
-        protected internal void ListProcedures(QOP results, ID conn, yEC type)
+        protected internal void ListProcedures(OperationContext results, ID conn, StorageSource type)
         {
             try
             {
@@ -74,7 +74,7 @@ namespace djo250e
             }
         }
 
-        protected internal void ListProcedureParams(QOP results, ID conn, yEC type)
+        protected internal void ListProcedureParams(OperationContext results, ID conn, StorageSource type)
         {
             try
             {

@@ -12,7 +12,7 @@ namespace djo250e
 
         public readonly SpInfo mInfo;
 
-        public abstract void lAl(QOP ps);
+        public abstract void lAl(OperationContext ps);
 
         /// <summary>
         /// Instantiates a procedure inside the system.

@@ -9,12 +9,12 @@ namespace djo250e
     internal class ProcedureCatalog
     {
 
-        public static jjh<GQM> GetProcedures(ID conn, SchemaInfo info, yEC type)
+        public static jjh<GQM> GetProcedures(ID conn, SchemaInfo info, StorageSource type)
         {
             jjh<GQM> procs = new jjh<GQM>();
             procs.Add(new DeleteFileProcedure(conn, info));
-            // Connection types yMC.o and yMC.k only get DeleteFile.
-            if (!ReferenceEquals(type, yMC.o) && !ReferenceEquals(type, yMC.k))
+            // Connection types StorageSourceRegistry.o and StorageSourceRegistry.k only get DeleteFile.
+            if (!ReferenceEquals(type, StorageSourceRegistry.o) && !ReferenceEquals(type, StorageSourceRegistry.k))
             {
                 procs.Add(new Gyj(conn, info));
                 procs.Add(new Gyy(conn, info));
@@ -31,7 +31,7 @@ namespace djo250e
                 {
                     GQM proc = items.Current;
                     // An empty procname keeps every procedure.
-                    if (!wI.jY(procname) && !wI.au(proc.rV().GetProcedureName(), procname))
+                    if (!TextUtil.jY(procname) && !TextUtil.au(proc.rV().GetProcedureName(), procname))
                         continue;
 
                     procsFiltered.Add(proc);
@@ -43,7 +43,7 @@ namespace djo250e
         public static GQM GetProcedure(ID conn, SpInfo info)
         {
             SchemaInfo schemInfo = rQ.P(conn, info.GetCatalogName(), info.GetSchemaName());
-            yEC type = ynE.u(conn.GetConnectionProperty("ConnectionType"));
+            StorageSource type = ynE.u(conn.GetConnectionProperty("ConnectionType"));
             jjh<GQM> procs = Filter(GetProcedures(conn, schemInfo, type), info.GetProcedureName());
 
             // Zero or several matches are both errors.
@@ -55,7 +55,7 @@ namespace djo250e
             return procs.oV(0);
         }
 
-        public static void AddProcedureMetadata(QOP results, SpInfo currentProc)
+        public static void AddProcedureMetadata(OperationContext results, SpInfo currentProc)
         {
             results.Cs("BaseCatalogName", currentProc.GetCatalogName());
             results.Cs("BaseSchemaName", currentProc.GetSchemaName());
@@ -64,7 +64,7 @@ namespace djo250e
             results.Qb();
         }
 
-        public static void AddProcedureParamsMetadata(QOP results, SpParameterInfo[] currentProcParams)
+        public static void AddProcedureParamsMetadata(OperationContext results, SpParameterInfo[] currentProcParams)
         {
             // Writes one result row per parameter; each parameter's extra info columns come before
             // the standard ones.
@@ -79,11 +79,11 @@ namespace djo250e
                 results.Cs("ProcedureName", param.GetProcedureName());
                 results.Cs("ParameterName", param.GetParameterName());
                 results.Cs("Direction", zC.u(param.GetParamType()));
-                results.Cs("IsNullable", wI.jr(param.GetIsNullable()));
-                results.Cs("IsRequired", wI.jr(param.GetIsRequired()));
+                results.Cs("IsNullable", TextUtil.jr(param.GetIsNullable()));
+                results.Cs("IsRequired", TextUtil.jr(param.GetIsRequired()));
                 results.Cs("DataTypeName", param.GetDataTypeName());
                 results.Cs("Description", param.GetDescription());
-                results.Cs("Ordinal", wI.jv(param.GetOrdinal()));
+                results.Cs("Ordinal", TextUtil.jv(param.GetOrdinal()));
                 results.Qb();
             }
         }

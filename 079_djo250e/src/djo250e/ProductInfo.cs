@@ -92,51 +92,51 @@ namespace djo250e
             new ct().jH("UseFIPSCompliantAPI=true");
         }
         /// <summary>
-        /// Maps an info key, compared through wI.au, to a value. Unknown keys return null rather
+        /// Maps an info key, compared through TextUtil.au, to a value. Unknown keys return null rather
         /// than throwing.
         /// </summary>
         public static string GetInfo(string p0) {
             System.String str;
 
-            if (wI.au("Product", p0)) {
+            if (TextUtil.au("Product", p0)) {
                 str = ProductName;
-            } else if (wI.au("Edition", p0)) {
+            } else if (TextUtil.au("Edition", p0)) {
                 str = Edition;
-            } else if (wI.au("Version", p0)) {
+            } else if (TextUtil.au("Version", p0)) {
                 // This literal duplicates Version; both must be changed together.
                 str = "25.0.9467.0";
-            } else if (wI.au("Datasource", p0)) {
+            } else if (TextUtil.au("Datasource", p0)) {
                 str = DataSourceName;
-            } else if (wI.au("NodeId", p0)) {
+            } else if (TextUtil.au("NodeId", p0)) {
                 str = ywu.F();
-            } else if (wI.au("HelpURL", p0)) {
+            } else if (TextUtil.au("HelpURL", p0)) {
                 str = "https://docs.example/help/DJM/ado/default.htm";
-            } else if (wI.au("SKU", p0)) {
+            } else if (TextUtil.au("SKU", p0)) {
                 str = "DJM";
-            } else if (wI.au("Lang", p0)) {
+            } else if (TextUtil.au("Lang", p0)) {
                 str = "en";
-            } else if (wI.au("License", p0)) {
+            } else if (TextUtil.au("License", p0)) {
                 // The licence text is returned directly, bypassing the shared return at the end.
                 return xyK.k();
-            } else if (wI.au("Location", p0)) {
+            } else if (TextUtil.au("Location", p0)) {
                 str = System.Reflection.Assembly.GetExecutingAssembly().Location;
-            } else if (wI.au("Environment", p0)) {
+            } else if (TextUtil.au("Environment", p0)) {
                 str = System.Environment.Version.ToString();
-            } else if (wI.au("DataSyncVersion", p0)) {
+            } else if (TextUtil.au("DataSyncVersion", p0)) {
                 str = "Starter";
-            } else if (wI.au("DataSyncCategory", p0)) {
+            } else if (TextUtil.au("DataSyncCategory", p0)) {
                 str = "Source";
-            } else if (wI.au("AppCfg", p0)) {
+            } else if (TextUtil.au("AppCfg", p0)) {
                 str = "";
-            } else if (wI.au("DefaultLocation", p0)) {
+            } else if (TextUtil.au("DefaultLocation", p0)) {
                 str = GetDefaultLocation();
-            } else if (wI.au("RealDB", p0)) {
+            } else if (TextUtil.au("RealDB", p0)) {
                 str = "false";
-            } else if (wI.au("MarketingCategory", p0)) {
+            } else if (TextUtil.au("MarketingCategory", p0)) {
                 str = "file";
-            } else if (wI.au("WhiteLabel", p0)) {
+            } else if (TextUtil.au("WhiteLabel", p0)) {
                 str = "false";
-            } else if (wI.au("SNO", p0)) {
+            } else if (TextUtil.au("SNO", p0)) {
                 // Any exception from the serial-number lookup yields null, so callers must treat
                 // null as "unavailable".
                 try {

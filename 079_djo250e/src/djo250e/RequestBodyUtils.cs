@@ -4,7 +4,7 @@ using EvdeFen.Sql;
 
 namespace djo250e {
   internal class RequestBodyUtils {
-    public static void ApplyFilters(SqlParser statement, jLK table, QnF request) {
+    public static void ApplyFilters(SqlParser statement, jLK table, NamedValues request) {
       ApplyFilters(statement, table, request, null);
     }
 
@@ -12,11 +12,11 @@ namespace djo250e {
     /// Builds filters only for SELECT. With SuppressFilter unset or false, v and L also run on the
     /// builder first; otherwise only the column filters (u, or k with a handler) and F run.
     /// </summary>
-    public static void ApplyFilters(SqlParser statement, jLK table, QnF request, jjh<string> filterHandler) {
+    public static void ApplyFilters(SqlParser statement, jLK table, NamedValues request, jjh<string> filterHandler) {
       if (statement != null && table != null && request != null) {
         if (statement.GetStatementType() == StatementType.SELECT) {
           string suppressFilter = request.po("SuppressFilter");
-          if (!wI.aW(suppressFilter, false)) {
+          if (!TextUtil.aW(suppressFilter, false)) {
             SqlSelectStatement select = (SqlSelectStatement)statement.GetSelect();
             GyP builder = new GyP(select, table, StatementType.SELECT, request);
             builder.v(request);
@@ -91,7 +91,7 @@ namespace djo250e {
         string index = match.ToString();
 
         try {
-          path = wI.Ez(path, index, string.Format(format, wI.aS(QzS.v(index, 2, index.Length - 1), 0) - 1));
+          path = TextUtil.Ez(path, index, string.Format(format, TextUtil.aS(QzS.v(index, 2, index.Length - 1), 0) - 1));
         } catch (LO) {
         }
       }
@@ -225,7 +225,7 @@ namespace djo250e {
     /// Sets one path in the JSON "data" body. An unreadable body is treated as empty; a ContentType
     /// not ending in "json" throws.
     /// </summary>
-    public static void ModifyBody(QnF request, string path, string value, int type) {
+    public static void ModifyBody(NamedValues request, string path, string value, int type) {
       string data;
       try {
         data = request.po("data");
@@ -281,7 +281,7 @@ namespace djo250e {
     /// Applies many paths at once; the three lists must have the same length. Paths without a
     /// "/json" prefix are rewritten in place in the caller's list.
     /// </summary>
-    public static void ModifyBody(QnF request, QMz<string> paths, QMz<string> values, QMz<int> types) {
+    public static void ModifyBody(NamedValues request, QMz<string> paths, QMz<string> values, QMz<int> types) {
       if (paths.H() != values.H()) {
         throw new LO("HttpadoUtils", "xpaths and values must be vectors of the same length");
       } else if (paths.H() != types.H()) {
@@ -294,7 +294,7 @@ namespace djo250e {
         } catch (Exception) {
         }
 
-        if (wI.jY(data)) {
+        if (TextUtil.jY(data)) {
           data = "";
         }
 

@@ -4,13 +4,13 @@ namespace djo250e {
 /// Decides when a row is emitted: at the top-level element, for each object in an array, and
 /// optionally for every object or array.
 /// </summary>
-internal class RowEmitRule: GF {
+internal class RowEmitRule: JsonDocumentParser {
 private  bool  rowPerObject = false;
 private  bool  rowPerObjectWithValues = false;
 private  bool  rowPerArray = false;
 private QzL rowOptions = new QzL();
 private  string  lastPath = "";
-public RowEmitRule(QOP options) : base(options) {}
+public RowEmitRule(OperationContext options) : base(options) {}
 public override void YG(jjh <string> paths) {
 base.YG(paths);
 x.Clear();
@@ -29,7 +29,7 @@ n = (value == null);
 if (n) {
 return;
 }
-parts = wI.JT(value.ToUpper(), ",");
+parts = TextUtil.JT(value.ToUpper(), ",");
 foreach (string  part in parts) {
   n = (part.Equals("OBJECTS"));
   if (n) {
@@ -59,7 +59,7 @@ if (n) return;
 try {
 base.Tr(name);
 // A value at depth one is the document root and always makes a row.
-n = ((this.u == GO.V) && (ala.r() == 1));
+n = ((this.u == DocumentReaderBase.V) && (ala.r() == 1));
 if (n) {
  EmitCurrentRow();
 } else {
@@ -122,9 +122,9 @@ private void EmitCurrentRow() {
 EmitRow(aks.ToString());
 }
 private void EmitRow(string path) {
-QMM paths = new QMM();
+ValueList paths = new ValueList();
 paths.Add(path);
-QnF row;
+NamedValues row;
 row = akz.QU();
 row.pU(true);
 row.pr(paths);

@@ -9,11 +9,11 @@ namespace djo250e {
     /// or returns it as FileData. The column widths must be measured before any column line is
     /// written so the attributes line up.
     /// </summary>
-    internal class SchemaScriptGenerator : Gyr, Vx, jjA
+    internal class SchemaScriptGenerator : OperationBase, IOperation, IRowHandler
     {
       private QVS output;
       
-      public void sC(QOP QConn) {
+      public void sC(OperationContext QConn) {
 
         x(QConn);
         
@@ -21,7 +21,7 @@ namespace djo250e {
 
         try {
 
-          if (wI.aW(this.dve.po("BackwardsCompatibilityMode"), false)) {
+          if (TextUtil.aW(this.dve.po("BackwardsCompatibilityMode"), false)) {
              
               this.H(QConn);
 
@@ -52,16 +52,16 @@ namespace djo250e {
       /// Older script layout: this needs JSONPath, which is written as RepeatElement, and it leaves
       /// out key and reference attributes.
       /// </summary>
-      public void H(QOP QConn) {
+      public void H(OperationContext QConn) {
 
         CheckInputs(this.dve, false);
         
-        String method = wI.aT(this.dve.po("Method"), "GET").ToUpper();
+        String method = TextUtil.aT(this.dve.po("Method"), "GET").ToUpper();
         String data = this.dve.po("Data");
         String contentType = this.dve.po("ContentType");
         
         String tableName = this.dve.po("TableName");
-        bool writeToFile = wI.aW(this.dve.po("WriteToFile"), true);
+        bool writeToFile = TextUtil.aW(this.dve.po("WriteToFile"), true);
         String location = this.dvf.ox();
         this.CheckLocation(writeToFile, location);
         
@@ -95,16 +95,16 @@ namespace djo250e {
       /// Current script layout: JSONPath is optional here and may be filled from the table's extra
       /// info.
       /// </summary>
-      public void a(QOP QConn) {
+      public void a(OperationContext QConn) {
 
         CheckInputs(this.dve, true);
         
-        String method = wI.aT(this.dve.po("Method"), "GET").ToUpper();
+        String method = TextUtil.aT(this.dve.po("Method"), "GET").ToUpper();
         String data = this.dve.po("Data");
         String contentType = this.dve.po("ContentType");
         
         String tableName = this.dve.po("TableName");
-        bool writeToFile = wI.aW(this.dve.po("WriteToFile"), true);
+        bool writeToFile = TextUtil.aW(this.dve.po("WriteToFile"), true);
         String location = this.dvf.ox();
         this.CheckLocation(writeToFile, location);
         
@@ -135,7 +135,7 @@ namespace djo250e {
         List<String> list = new List<String>();
         // The option names are upper-cased before splitting, so the later check for "OMITURI"
         // ignores case.
-        foreach(String option_name in wI.JT(wI.aT(this.dve.po("generateschemaoptions"), "").ToUpper(), ",")) {
+        foreach(String option_name in TextUtil.JT(TextUtil.aT(this.dve.po("generateschemaoptions"), "").ToUpper(), ",")) {
           
           list.Add(option_name);
         }
@@ -147,7 +147,7 @@ namespace djo250e {
 
         // JSONFormat is only written when it is set and is not "JSON". DataModel is skipped only
         // for JSONROWS.
-        if (!wI.aT(this.dve.po("JSONFormat"), "JSON").ToUpper().Equals("JSON")) {
+        if (!TextUtil.aT(this.dve.po("JSONFormat"), "JSON").ToUpper().Equals("JSON")) {
           this.dvk.mE("  <api:set attr=\"JSONFormat\" value=\"").mE(this.dve.po("JSONFormat")).mE("\" />\n");
           jsonRows = this.dve.po("JSONFormat").ToUpper().Equals("JSONROWS");
         }
@@ -163,15 +163,15 @@ namespace djo250e {
         this.dvk.mE("\n");
 
         //set to the default jsonpath if empty
-        if (wI.jY(jsonPath)) {
-            jsonPath = wI.aT(this.dve.po("JSONPath"), "");
+        if (TextUtil.jY(jsonPath)) {
+            jsonPath = TextUtil.aT(this.dve.po("JSONPath"), "");
         }
 
         this.dvk.mE("  <api:set attr=\"JSONPath\" value=\"").mE(EncodeScriptValue(jsonPath)).mE("\" />\n");
-        if (!wI.jY(parentTableName)) {
+        if (!TextUtil.jY(parentTableName)) {
             this.dvk.mE("  <api:set attr=\"ParentTableName\" value=\"").mE(EncodeScriptValue(parentTableName)).mE("\" />\n");
         }
-        if (!wI.jY(parentTablePath)) {
+        if (!TextUtil.jY(parentTablePath)) {
             this.dvk.mE("  <api:set attr=\"ParentTablePath\" value=\"").mE(EncodeScriptValue(parentTablePath)).mE("\" />\n");
         }
         this.dvk.mE("\n");
@@ -201,9 +201,9 @@ namespace djo250e {
       
       private void WriteColumn(ColumnInfo column, bool newFormat) {
 
-        // In the new format the column name passes through wI.ED, but Measure used the raw name.
+        // In the new format the column name passes through TextUtil.ED, but Measure used the raw name.
         // The padding width can therefore differ from the written length.
-        String name = (!newFormat) ? column.GetColumnName() : wI.ED(column.GetColumnName(), false, true);
+        String name = (!newFormat) ? column.GetColumnName() : TextUtil.ED(column.GetColumnName(), false, true);
 
         this.dvk.mE("    <attr").mE(this.FormatAttribute("ColumnName", name, "name"));
         this.dvk.mE(this.FormatAttribute("DataTypeName", zC.a(column.GetDataType()), "xs:type"));
@@ -251,13 +251,13 @@ namespace djo250e {
         this.dvk.mE("    <api:set attr=\"method\" value=\"").mE(this.EncodeScriptValue(method)).mE("\"/>\n");
         
         // The content type is only written when data is given.
-        if (!wI.jY(data)) {
+        if (!TextUtil.jY(data)) {
           
-          if (!wI.jY(contentType)) {
+          if (!TextUtil.jY(contentType)) {
             this.dvk.mE("    <api:set attr=\"contenttype\" value=\"").mE(this.EncodeScriptValue(contentType)).mE("\"/>\n");
           }
           
-          this.dvk.mE("    <api:setc attr=\"data\">").mE(wI.jq(data)).mE("</api:setc>\n");
+          this.dvk.mE("    <api:setc attr=\"data\">").mE(TextUtil.jq(data)).mE("</api:setc>\n");
         }
         
         this.dvk.mE("    <api:call op=\"").mE(this.e).mE("\">\n");
@@ -293,12 +293,12 @@ namespace djo250e {
         this.dvk.mE("  </api:script>\n\n");
       }
       
-      private void SaveSchema(QOP QConn, String tableName) {
+      private void SaveSchema(OperationContext QConn, String tableName) {
 
         // When no output stream is open, the script is returned to the caller as FileData.
         if (this.output == null) {
 
-          String text = wI.ha(this.dvk.ToString());
+          String text = TextUtil.ha(this.dvk.ToString());
           QConn.Cs("FileData", text);
 
         } else {
@@ -317,10 +317,10 @@ namespace djo250e {
 
         String result;
 
-        if (wI.jY(value)) {
+        if (TextUtil.jY(value)) {
           result = value;
         } else {
-          result = wI.jq(wI.jq(value));
+          result = TextUtil.jq(TextUtil.jq(value));
         }
 
         return result;
@@ -330,11 +330,11 @@ namespace djo250e {
 
         String result;
 
-        if (wI.jY(value)) {
+        if (TextUtil.jY(value)) {
           result = value;
         } else {
 
-          value = wI.jq(value);
+          value = TextUtil.jq(value);
 
           // After the XML encoding step, backslash and square brackets are escaped with a
           // backslash. Backslash is escaped first so the escapes added for the brackets are not
@@ -365,13 +365,13 @@ namespace djo250e {
           return "";
         }
 
-        QzV text = new QzV(" ");
+        TextBuilder text = new TextBuilder(" ");
 
         value = this.Encode(value);
 
         int i;
 
-        if (!wI.jY(value)) {
+        if (!TextUtil.jY(value)) {
 
           // A key of length zero adds no name and writes only the padding.
           if (key.Length > 0) {
@@ -397,8 +397,8 @@ namespace djo250e {
 
         // Each URI is normalised by itself and the parts are joined again with commas. For values
         // that yMI.O accepts, backslashes become forward slashes.
-        String[] array = wI.JT(uris, base.a);
-        QzV text = new QzV();
+        String[] array = TextUtil.JT(uris, base.a);
+        TextBuilder text = new TextBuilder();
         
         for (int i = 0; i < array.Length; i++) {
           
@@ -414,11 +414,11 @@ namespace djo250e {
 
             if (array[i].StartsWith("file://")) {
               
-              text.mE("file://").mE(wI.N(array[i].Substring(7)));
+              text.mE("file://").mE(TextUtil.N(array[i].Substring(7)));
             
             } else {
 
-              text.mE(wI.N(array[i]));
+              text.mE(TextUtil.N(array[i]));
             }
           }
         }
@@ -429,10 +429,10 @@ namespace djo250e {
       
       private void OpenOutput(String tableName, bool writeToFile, String location) {
 
-        // The default file name is the table name passed through wI.ED, plus ".rsd". This can
+        // The default file name is the table name passed through TextUtil.ED, plus ".rsd". This can
         // differ from the name given in the success message.
-        String text = wI.aT(this.dve.po("FileName"), wI.ED(tableName, false, true) + ".rsd");
-        String file = wI.v(location, text);
+        String text = TextUtil.aT(this.dve.po("FileName"), TextUtil.ED(tableName, false, true) + ".rsd");
+        String file = TextUtil.v(location, text);
 
         if (writeToFile) {
           this.output = (QVS)jrF.g(this.n, file, 2, false);
@@ -446,8 +446,8 @@ namespace djo250e {
         // Location is only needed when writing to a file.
         if (writeToFile) {
 
-          if (wI.jY(location)) {
-            throw yw.N(new ErrorRecord(ErrorSource.DATA_SOURCE, 327683, wI.bX("The connection property '{0}' must be specified.", "Location")));
+          if (TextUtil.jY(location)) {
+            throw yw.N(new ErrorRecord(ErrorSource.DATA_SOURCE, 327683, TextUtil.bX("The connection property '{0}' must be specified.", "Location")));
           }
 
           this.dvf.t(VS.t, "CreateSchema");
@@ -462,24 +462,24 @@ namespace djo250e {
         return text;
       }
       
-      private void CheckInputs(QnF inputs, bool newFormat) {
+      private void CheckInputs(NamedValues inputs, bool newFormat) {
 
-        if (wI.jY(inputs.po("uri"))) {
+        if (TextUtil.jY(inputs.po("uri"))) {
           throw yw.N(new ErrorRecord(ErrorSource.DATA_SOURCE, 327683, "A URI must be specified using the connection property or procedure parameter."));
         }
         
-        if (!newFormat && wI.jY(inputs.po("jsonpath"))) {
+        if (!newFormat && TextUtil.jY(inputs.po("jsonpath"))) {
           throw yw.N(new ErrorRecord(ErrorSource.DATA_SOURCE, 327683, "When BackwardsCompatibilityMode=true, JSONPath must be specified using the connection property or procedure parameter."));
         }
       }
         
-      public void oW(QnF item) {
+      public void oW(NamedValues item) {
         this.items.Add(item);
       }
       
       private ColumnInfo[] GetColumns(String tableName) {
       
-        jDj QJWCol = new jDj(this.dvf, null);
+        OperationDataAccess QJWCol = new OperationDataAccess(this.dvf, null);
         ColumnInfo[] qColumn = QJWCol.i(tableName, this.items, false);
 
         if (qColumn.Length == 0) {
@@ -533,11 +533,11 @@ namespace djo250e {
         
       }
 
-      private jjh<QnF> items = new jjh<QnF>();
+      private jjh<NamedValues> items = new jjh<NamedValues>();
       
       private QxM<String, int> columnWidths = new QxM<String, int>();
       
-      protected internal QzV dvk = new QzV();
+      protected internal TextBuilder dvk = new TextBuilder();
 
       protected internal String e = "jsonproviderGet";
     }

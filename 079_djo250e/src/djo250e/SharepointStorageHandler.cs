@@ -4,9 +4,9 @@ namespace djo250e
     using EvdeFen.Sql;
     using djo250e;
 
-    internal sealed class yMu : yEC
+    internal sealed class SharePointSoapSource : StorageSource
     {
-        private yMu() : base("sharepoint soap", "sp://", false, false, false, false)
+        private SharePointSoapSource() : base("sharepoint soap", "sp://", false, false, false, false)
         {
         }
 
@@ -15,32 +15,32 @@ namespace djo250e
             return ynF.L(this, connectionString);
         }
 
-        public override void Tl(IDataConnection connection, QOP options, QnF properties)
+        public override void Tl(IDataConnection connection, OperationContext options, NamedValues properties)
         {
             bool usesSso;
-            bool skip = !wI.jY(properties.po("StorageBaseURL")) || wI.jY(connection.GetConnectionProperty("SharepointUrl"));
+            bool skip = !TextUtil.jY(properties.po("StorageBaseURL")) || TextUtil.jY(connection.GetConnectionProperty("SharepointUrl"));
             if (!skip)
             {
                 properties.sY("StorageBaseURL", connection.GetConnectionProperty("SharepointUrl"));
             }
 
-            skip = !wI.jY(properties.po("sharepointedition")) || wI.jY(connection.GetConnectionProperty("sharepointedition"));
+            skip = !TextUtil.jY(properties.po("sharepointedition")) || TextUtil.jY(connection.GetConnectionProperty("sharepointedition"));
             if (!skip)
             {
                 properties.sY("sharepointedition", connection.GetConnectionProperty("sharepointedition"));
             }
 
-            skip = !wI.jY(properties.po("StorageBaseURL")) && !wI.jY(properties.po("user")) && !wI.jY(properties.po("password"));
+            skip = !TextUtil.jY(properties.po("StorageBaseURL")) && !TextUtil.jY(properties.po("user")) && !TextUtil.jY(properties.po("password"));
             if (!skip)
             {
-                throw ynV.M("StorageBaseURL, User and Password are required to connect to Sharepoint SOAP service.", new object[0]);
+                throw StorageErrors.M("StorageBaseURL, User and Password are required to connect to Sharepoint SOAP service.", new object[0]);
             }
 
-            usesSso = (wI.au(properties.po(""), "OKTA") || wI.au(properties.po(""), "ADFS")) || wI.au(properties.po(""), "OneLogin") || wI.au(properties.po(""), "PingFederate");
+            usesSso = (TextUtil.au(properties.po(""), "OKTA") || TextUtil.au(properties.po(""), "ADFS")) || TextUtil.au(properties.po(""), "OneLogin") || TextUtil.au(properties.po(""), "PingFederate");
             skip = !usesSso;
             if (!skip)
             {
-                skip = wI.jY(connection.GetConnectionProperty("SSOProperties"));
+                skip = TextUtil.jY(connection.GetConnectionProperty("SSOProperties"));
                 if (!skip)
                 {
                     yuC.w(connection, properties);
@@ -49,45 +49,44 @@ namespace djo250e
                 properties.sY("SiteURL", properties.po("StorageBaseURL"));
                 properties.sY("UseSSO", "true");
                 properties.sY("Edition", "SharepointOnline");
-                properties.sY("SSODomain", wI.aT(properties.po("SSODomain"), properties.po("Domain")));
+                properties.sY("SSODomain", TextUtil.aT(properties.po("SSODomain"), properties.po("Domain")));
                 yBy.B(options, properties, (ID)(object)connection);
             }
 
             yMI.L(properties, "https://subdomain.sharepoint.com");
         }
 
-        protected internal override yVh op(ynO context, ynr settings)
+        protected internal override IFileStore op(ynO context, ResponseHandler settings)
         {
-            return new yFw(new ynu(context, settings), context);
+            return new SharePointFileStore(new ynu(context, settings), context);
         }
 
-        public static yMu A = new yMu();
+        public static SharePointSoapSource A = new SharePointSoapSource();
     }
 
-    internal class yMC
+    internal class StorageSourceRegistry
     {
         #region Methods
 
-        private static yEC Register(yEC source)
+        private static StorageSource Register(StorageSource source)
         {
             sources.Add(source);
             sourcesByName.w(source.x(), source);
-            var registered = source;
-            return registered;
+            return source;
         }
 
         #endregion
 
         #region Fields
 
-        private static jjh<yEC> sources = new jjh<yEC>();
-        private static QxM<string,yEC> sourcesByName = new QxM<string,yEC>();
+        private static jjh<StorageSource> sources = new jjh<StorageSource>();
+        private static QxM<string,StorageSource> sourcesByName = new QxM<string,StorageSource>();
 
         #endregion
 
         #region Constructors
 
-        public yMC()
+        public StorageSourceRegistry()
         {
         }
 
@@ -95,49 +94,49 @@ namespace djo250e
 
         #region Public Methods
 
-        public static yEC[] e()
+        public static StorageSource[] e()
         {
             return sources.g();
         }
 
-        public static yEC t(string name)
+        public static StorageSource t(string name)
         {
-            yEC source = sourcesByName.N(name);
+            StorageSource source = sourcesByName.N(name);
             return source;
         }
 
         #endregion
 
-        public static yEC k = yMB.F;
-        public static yEC o = Register(yMG.n);
-        public static yEC d = Register(yEF.P);
-        public static yEC Y = Register(yMQ.m);
-        public static yEC P = Register(yMj.o);
-        public static yEC c = Register(yEM.r);
-        public static yEC v = Register(yEE.N);
-        public static yEC q = Register(yMw.M);
-        public static yEC L = Register(yEV.B);
-        public static yEC S = Register(yEn.A);
-        public static yEC i = Register(yMA.j);
-        public static yEC E = Register(yMK.x);
-        public static yEC f = Register(yMu.A);
-        public static yEC U = Register(yMP.H);
-        public static yEC n = Register(yMT.H);
-        public static yEC T = Register(yEO.P);
-        public static yEC b = Register(yMh.g);
-        public static yEC x = Register(yMx.e);
-        public static yEC R = Register(yEz.v);
-        public static yEC m = Register(yMy.F);
-        public static yEC G = Register(yEI.P);
-        public static yEC drw = Register(yEr.t);
-        public static yEC A = Register(yML.i);
-        public static yEC J = Register(yES.w);
-        public static yEC W = Register(yEh.w);
-        public static yEC z = Register(yMD.k);
-        public static yEC ok = Register(yMS.d);
+        public static StorageSource k = yMB.F;
+        public static StorageSource o = Register(yMG.n);
+        public static StorageSource d = Register(yEF.P);
+        public static StorageSource Y = Register(yMQ.m);
+        public static StorageSource P = Register(yMj.o);
+        public static StorageSource c = Register(yEM.r);
+        public static StorageSource v = Register(yEE.N);
+        public static StorageSource q = Register(yMw.M);
+        public static StorageSource L = Register(yEV.B);
+        public static StorageSource S = Register(yEn.A);
+        public static StorageSource i = Register(yMA.j);
+        public static StorageSource E = Register(yMK.x);
+        public static StorageSource f = Register(SharePointSoapSource.A);
+        public static StorageSource U = Register(yMP.H);
+        public static StorageSource n = Register(yMT.H);
+        public static StorageSource T = Register(yEO.P);
+        public static StorageSource b = Register(WasabiSource.g);
+        public static StorageSource x = Register(yMx.e);
+        public static StorageSource R = Register(yEz.v);
+        public static StorageSource m = Register(yMy.F);
+        public static StorageSource G = Register(yEI.P);
+        public static StorageSource drw = Register(yEr.t);
+        public static StorageSource A = Register(yML.i);
+        public static StorageSource J = Register(yES.w);
+        public static StorageSource W = Register(yEh.w);
+        public static StorageSource z = Register(HdfsSource.k);
+        public static StorageSource ok = Register(SecureHdfsSource.d);
     }
 
-    internal sealed class yMB : yEC, yEB
+    internal sealed class yMB : StorageSource, yEB
     {
         private yMB() : base("", "", false, false, false, false)
         {
@@ -148,26 +147,26 @@ namespace djo250e
             return new QxM<string,string>();
         }
 
-        public override void Tl(IDataConnection connection, QOP options, QnF properties)
+        public override void Tl(IDataConnection connection, OperationContext options, NamedValues properties)
         {
         }
 
-        protected internal override yVh op(ynO context, ynr settings)
+        protected internal override IFileStore op(ynO context, ResponseHandler settings)
         {
-            throw ynV.J("The selected storage source is not supported!", new object[0]);
+            throw StorageErrors.J("The selected storage source is not supported!", new object[0]);
         }
 
-        public yED om(IDataConnection connection, QnF properties)
+        public yED om(IDataConnection connection, NamedValues properties)
         {
-            return new yMr.Ys();
+            return new CloudOAuthOperation.Ys();
         }
 
         public static yMB F = new yMB();
     }
 
-    internal sealed class yMh : yEC
+    internal sealed class WasabiSource : StorageSource
     {
-        private yMh() : base("wasabi", "wasabi://", false, false, true, false)
+        private WasabiSource() : base("wasabi", "wasabi://", false, false, true, false)
         {
         }
 
@@ -176,45 +175,45 @@ namespace djo250e
             return yMT.k(connectionString, S());
         }
 
-        public override void Tl(IDataConnection connection, QOP options, QnF properties)
+        public override void Tl(IDataConnection connection, OperationContext options, NamedValues properties)
         {
             yMI.x(properties, connection, ywz.dfb.a());
         }
 
-        protected internal override yVh op(ynO context, ynr settings)
+        protected internal override IFileStore op(ynO context, ResponseHandler settings)
         {
             return yMT.P(context, settings);
         }
 
-        public static yMh g = new yMh();
+        public static WasabiSource g = new WasabiSource();
     }
 
-    internal sealed class yMS : yEC
+    internal sealed class SecureHdfsSource : StorageSource
     {
-        private yMS() : base("hdfs secure", "webhdfss://", false, false, false, false)
+        private SecureHdfsSource() : base("hdfs secure", "webhdfss://", false, false, false, false)
         {
         }
 
         public override QxM<string,string> Zj(string connectionString)
         {
-            return yMD.k.Zj(connectionString);
+            return HdfsSource.k.Zj(connectionString);
         }
 
-        public override void Tl(IDataConnection connection, QOP options, QnF properties)
+        public override void Tl(IDataConnection connection, OperationContext options, NamedValues properties)
         {
         }
 
-        protected internal override yVh op(ynO context, ynr settings)
+        protected internal override IFileStore op(ynO context, ResponseHandler settings)
         {
-            return yMD.k.op(context, settings);
+            return HdfsSource.k.op(context, settings);
         }
 
-        public static yMS d = new yMS();
+        public static SecureHdfsSource d = new SecureHdfsSource();
     }
 
-    internal sealed class yMD : yEC
+    internal sealed class HdfsSource : StorageSource
     {
-        private yMD() : base("hdfs", "webhdfs://", false, false, false, false)
+        private HdfsSource() : base("hdfs", "webhdfs://", false, false, false, false)
         {
         }
 
@@ -233,11 +232,11 @@ namespace djo250e
                 uri = new wS(ynF.P(connectionString));
                 secure = uri.H().ToLower().StartsWith("webhdfss");
                 host = uri.B();
-                port = wI.jv(uri.S());
+                port = TextUtil.jv(uri.S());
                 authority = port.Equals("-1")
                 ? host
                 : (host + ":") + port;
-                baseUrl = wI.bq("http{0}://{1}/webhdfs/v1", new object[]
+                baseUrl = TextUtil.bq("http{0}://{1}/webhdfs/v1", new object[]
                 {
 (
 secure
@@ -252,7 +251,7 @@ authority
             }
             catch (System.Exception)
             {
-                throw ynV.M("The '{0}' connection string is invalid. Possible formats are: webhdfs://server:port/path or webhdfss://server:port/path", new object[]
+                throw StorageErrors.M("The '{0}' connection string is invalid. Possible formats are: webhdfs://server:port/path or webhdfss://server:port/path", new object[]
                 {
 connectionString
 });
@@ -261,15 +260,15 @@ connectionString
             return result;
         }
 
-        public override void Tl(IDataConnection connection, QOP options, QnF properties)
+        public override void Tl(IDataConnection connection, OperationContext options, NamedValues properties)
         {
         }
 
-        protected internal override yVh op(ynO context, ynr settings)
+        protected internal override IFileStore op(ynO context, ResponseHandler settings)
         {
-            return new yFw(new yVS(context, settings), context);
+            return new SharePointFileStore(new yVS(context, settings), context);
         }
 
-        public static yMD k = new yMD();
+        public static HdfsSource k = new HdfsSource();
     }
 }

@@ -17,7 +17,7 @@ namespace djo250e
             return GeneratePartnerCenteredHttpConnection(qj.N(), qj.vY(), urlString, sAzureStorageAccount, method, props, contentLength);
         }
 
-        public static Qz GeneratePartnerCenteredHttpConnection(IDataConnection info, QnF wa, string urlString, string sAzureStorageAccount, string method, QzL props, int contentLength)
+        public static Qz GeneratePartnerCenteredHttpConnection(IDataConnection info, NamedValues wa, string urlString, string sAzureStorageAccount, string method, QzL props, int contentLength)
         {
             Qz conn = new Qz(wa, info.GetLogger());
             conn.Rj(urlString);
@@ -40,7 +40,7 @@ namespace djo250e
                 yBA.H(accessKey, "AzureAccessKey");
                 props = Normalize(props);
                 // A contentLength of -1 signs an empty length field instead of "-1".
-                conn.VR(GetAuthorizationString(accessKey, sAzureStorageAccount, urlString, method, contentLength == -1 ? "" : wI.jv(contentLength), "", props));
+                conn.VR(GetAuthorizationString(accessKey, sAzureStorageAccount, urlString, method, contentLength == -1 ? "" : TextUtil.jv(contentLength), "", props));
             }
             else if (yBA.k(isADLAuth, "AzureStorageSAS", authscheme, azureToken))
             {
@@ -51,7 +51,7 @@ namespace djo250e
                 {
                     azureToken = azureToken.Substring(1);
                 }
-                if (wI.Es(urlString, "?", true))
+                if (TextUtil.Es(urlString, "?", true))
                 {
                     urlString += "&";
                 }
@@ -67,7 +67,7 @@ namespace djo250e
             // so the signed and sent headers agree.
             if (props != null)
             {
-                QzQ fields = wI.ro(props);
+                QzQ fields = TextUtil.ro(props);
                 while (fields.Uh())
                 {
                     string p = (string)fields.UG();
@@ -80,7 +80,7 @@ namespace djo250e
 
         private static Boolean IsAzureAuthscheme(String authscheme)
         {
-            return wI.Eu(new[] { "AzureAD", "AzureServicePrincipal", "AzureServicePrincipalCert", "AzureStorageSAS", "AccessKey" }, authscheme, true);
+            return TextUtil.Eu(new[] { "AzureAD", "AzureServicePrincipal", "AzureServicePrincipalCert", "AzureStorageSAS", "AccessKey" }, authscheme, true);
         }
 
         public static Boolean IsAzureAccessTokenSet(IDataConnection info)
@@ -128,10 +128,10 @@ namespace djo250e
             // is then encoded into the SharedKey header.
             sha256.EDK(13);
             sha256.J(false);
-            sha256.u(wI.hm(accessKey));
-            sha256.w(wI.rv(stringToSign));
+            sha256.u(TextUtil.hm(accessKey));
+            sha256.w(TextUtil.rv(stringToSign));
             sha256.HI();
-            string hmac = wI.hp(sha256.e());
+            string hmac = TextUtil.hp(sha256.e());
             return "SharedKey " + storageAccount + ":" + hmac;
         }
 
@@ -163,7 +163,7 @@ namespace djo250e
             string range, QzL props
             )
         {
-            QzV stringToSign = new QzV();
+            TextBuilder stringToSign = new TextBuilder();
             AppendToString(stringToSign, method);
             AppendToString(stringToSign, contentEncoding);
             AppendToString(stringToSign, contentLanguage);
@@ -179,22 +179,22 @@ namespace djo250e
 
             if (props != null)
             {
-                String[] propertylist = wI.fj(props);
+                String[] propertylist = TextUtil.fj(props);
                 foreach (String prop in propertylist)
                 {
                     AppendToString(stringToSign, prop, (String)props.x(prop));
                 }
             }
             String path = new wS(urlString).u();
-            if (!wI.jY(path) && path.StartsWith("/"))
+            if (!TextUtil.jY(path) && path.StartsWith("/"))
             {
                 path = path.Substring(1);
             }
             // A URL with no path still signs as "/account/".
             stringToSign.mE("/").mE(storageAccount);
-            if (!wI.jY(path))
+            if (!TextUtil.jY(path))
             {
-                stringToSign.mE("/").mE(wI.jg(path));
+                stringToSign.mE("/").mE(TextUtil.jg(path));
             }
             else
             {
@@ -217,7 +217,7 @@ namespace djo250e
         private static jjh<wh> GetParameters(String url)
         {
             jjh<wh> items = new jjh<wh>();
-            if (wI.jY(url))
+            if (TextUtil.jY(url))
             {
                 return items;
             }
@@ -225,7 +225,7 @@ namespace djo250e
             if (ind > -1)
             {
                 url = url.Substring(ind + 1);
-                String[] pairs = wI.Ef(url, true, '&');
+                String[] pairs = TextUtil.Ef(url, true, '&');
                 for (int i = 0; i < pairs.Length; i++)
                 {
                     String pair = pairs[i];
@@ -234,12 +234,12 @@ namespace djo250e
                     // see one form.
                     if (equalsIndex > -1)
                     {
-                        String[] param = wI.Ef(pair, true, '=');
-                        items.Add(new wh(wI.jt(param[0].ToLower()), wI.jt(param[1])));
+                        String[] param = TextUtil.Ef(pair, true, '=');
+                        items.Add(new wh(TextUtil.jt(param[0].ToLower()), TextUtil.jt(param[1])));
                     }
                 }
             }
-            wI.bS<wh>(items, new ParameterNameComparer());
+            TextUtil.bS<wh>(items, new ParameterNameComparer());
             return items;
         }
 
@@ -248,16 +248,16 @@ namespace djo250e
         {
             public int Compare(wh lhs, wh rhs)
             {
-                return wI.Jv(lhs.x, rhs.x);
+                return TextUtil.Jv(lhs.x, rhs.x);
             }
         }
 
-        private static void AppendToString(QzV stringToSign, String s)
+        private static void AppendToString(TextBuilder stringToSign, String s)
         {
             stringToSign.mE(s).mE('\n');
         }
 
-        private static void AppendToString(QzV stringToSign, String header, String s)
+        private static void AppendToString(TextBuilder stringToSign, String header, String s)
         {
             stringToSign.mE(header).mE(':').mE(s).mE('\n');
         }

@@ -3,7 +3,7 @@ using EvdeFen.Sql;
 
 namespace djo250e
 {
-    internal class SystemTablesOperation : Gyr, Vx
+    internal class SystemTablesOperation : OperationBase, IOperation
     {
         internal string x;
         internal string S;
@@ -14,7 +14,7 @@ namespace djo250e
             return "";
         }
 
-        public void sC(QOP input)
+        public void sC(OperationContext input)
         {
             base.x(input);
             x = dvf.GetCatalogName();
@@ -27,7 +27,7 @@ namespace djo250e
                 return;
             }
 
-            flag = !wI.aW(dve.po("BackwardsCompatibilityMode"), false);
+            flag = !TextUtil.aW(dve.po("BackwardsCompatibilityMode"), false);
             if (!flag)
             {
                 uris = yMI.k(dve.sT("URI", 0), n, dve, true);
@@ -40,9 +40,9 @@ namespace djo250e
             }
         }
 
-        public void v(QOP input, string uri)
+        public void v(OperationContext input, string uri)
         {
-            bool flag = wI.jY(dvf.GetConnectionProperty("TableName"));
+            bool flag = TextUtil.jY(dvf.GetConnectionProperty("TableName"));
             if (!flag)
             {
                 n.Cs("BaseCatalogName", x);
@@ -57,7 +57,7 @@ namespace djo250e
             }
             else
             {
-                flag = wI.jY(dve.po("uri"));
+                flag = TextUtil.jY(dve.po("uri"));
                 if (!flag)
                 {
                     n.Cs("BaseCatalogName", x);
@@ -73,9 +73,9 @@ namespace djo250e
             }
         }
 
-        public void O(QOP input)
+        public void O(OperationContext input)
         {
-            bool flag = !wI.jY(dve.po("metadatadiscoveryuri"));
+            bool flag = !TextUtil.jY(dve.po("metadatadiscoveryuri"));
             if (!flag)
             {
                 ILogger logger = rQ.jE(n);
@@ -119,7 +119,7 @@ namespace djo250e
                 flag = lastError != null;
                 if (flag)
                 {
-                    throw yw.cj(lastError, new ErrorRecord(ErrorSource.METADATA, string.Concat("Unable to find any valid JSON resource for supplied URI: ", wI.rY(lastError)))).SetFatalForMetadata(false);
+                    throw yw.cj(lastError, new ErrorRecord(ErrorSource.METADATA, string.Concat("Unable to find any valid JSON resource for supplied URI: ", TextUtil.rY(lastError)))).SetFatalForMetadata(false);
                 }
 
                 throw yw.N(new ErrorRecord(ErrorSource.METADATA, "Unable to find any valid JSON resource for supplied URI.")).SetFatalForMetadata(false);
@@ -129,15 +129,15 @@ namespace djo250e
             g(input);
         }
 
-        public void g(QOP input)
+        public void g(OperationContext input)
         {
-            string defaultTableName = Gyr.x(dve, null);
+            string defaultTableName = OperationBase.x(dve, null);
             jjh<string> paths;
             bool flag;
             QzT<string> pathEnumerator;
-            if (wI.aT(dvf.GetConnectionProperty("JSONFormat"), "JSON").ToUpper().Equals("JSONROWS"))
+            if (TextUtil.aT(dvf.GetConnectionProperty("JSONFormat"), "JSON").ToUpper().Equals("JSONROWS"))
             {
-                flag = wI.jY(dve.po("JSONPath"));
+                flag = TextUtil.jY(dve.po("JSONPath"));
                 if (flag)
                 {
                     throw yw.N(new ErrorRecord(ErrorSource.METADATA, 327683, string.Concat("A JSONPath value must be specified when using the ", dvf.GetConnectionProperty("JSONFormat").ToUpper(), " JSONFormat.")));
@@ -210,22 +210,22 @@ namespace djo250e
                 return;
             }
 
-            flag = !wI.jY(dve.sT("uri", 0));
+            flag = !TextUtil.jY(dve.sT("uri", 0));
             if (!flag)
             {
                 return;
             }
 
             string uri = dve.sT("uri", 0);
-            bool relational = wI.aT(dvf.GetConnectionProperty("DataModel"), "DOCUMENT").ToUpper().Equals("RELATIONAL");
-            string separator = wI.aT(dvf.GetConnectionProperty("PathSeparator"), "_");
-            QzV jsonPaths = new QzV();
-            GGz discovery = new GGz();
-            flag = wI.jY(dve.po("jsonpath"));
+            bool relational = TextUtil.aT(dvf.GetConnectionProperty("DataModel"), "DOCUMENT").ToUpper().Equals("RELATIONAL");
+            string separator = TextUtil.aT(dvf.GetConnectionProperty("PathSeparator"), "_");
+            TextBuilder jsonPaths = new TextBuilder();
+            TableDiscoveryOperation discovery = new TableDiscoveryOperation();
+            flag = TextUtil.jY(dve.po("jsonpath"));
             if (flag)
             {
                 paths = new jjh<string>();
-                QnF[] elements = n.IA(discovery, dve, null);
+                NamedValues[] elements = n.IA(discovery, dve, null);
                 for (int j = 0; j < elements.Length; j++)
                 {
                     string repeatElement = elements[j].po("repeatelement");
@@ -242,7 +242,7 @@ namespace djo250e
             }
             else
             {
-                n.DX(discovery, dve, new GGA());
+                n.DX(discovery, dve, new DiscardRowHandler());
                 paths = w(dve.po("jsonpath"));
                 pathEnumerator = paths.k();
 
@@ -271,9 +271,9 @@ namespace djo250e
                 }
             }
 
-            Gyr.t(paths, dvf.GetConnectionProperty("DataModel"));
+            OperationBase.t(paths, dvf.GetConnectionProperty("DataModel"));
             string connectionTableName = dvf.GetConnectionProperty("TableName");
-            flag = relational || wI.jY(connectionTableName);
+            flag = relational || TextUtil.jY(connectionTableName);
             if (!flag)
             {
                 n.Cs("BaseCatalogName", x);
@@ -301,12 +301,12 @@ namespace djo250e
                 for (int j = 0; j < paths.Yn(); j++)
                 {
                     string path = paths.oV(j);
-                    jjh<string> segments = H(path, wI.aO(dve.po("escapexpathcharacters"), false), true);
+                    jjh<string> segments = H(path, TextUtil.aO(dve.po("escapexpathcharacters"), false), true);
                     int index = segments.Yn() - 1;
-                    string tableName = wI.Ez(segments.oV(index), ".", separator);
+                    string tableName = TextUtil.Ez(segments.oV(index), ".", separator);
                     bool isArray = false;
                     bool otherIsArray = false;
-                    flag = tableName.Equals(GO.h);
+                    flag = tableName.Equals(DocumentReaderBase.h);
                     if (flag)
                     {
                         index--;
@@ -345,10 +345,10 @@ namespace djo250e
                                 break;
                             }
 
-                            jjh<string> otherSegments = H(otherPath, wI.aO(dve.po("escapexpathcharacters"), false), true);
+                            jjh<string> otherSegments = H(otherPath, TextUtil.aO(dve.po("escapexpathcharacters"), false), true);
                             int otherIndex = otherSegments.Yn() - 1;
                             string otherName = otherPath.Equals("/json") ? tableName : otherSegments.oV(otherIndex);
-                            flag = otherName.Equals(GO.h);
+                            flag = otherName.Equals(DocumentReaderBase.h);
                             if (flag)
                             {
                                 otherIndex--;
@@ -370,7 +370,7 @@ namespace djo250e
                                     break;
                                 }
 
-                                flag = otherSegments.oV(otherIndex).Equals(GO.h);
+                                flag = otherSegments.oV(otherIndex).Equals(DocumentReaderBase.h);
                                 if (flag)
                                 {
                                     otherName = string.Concat(otherSegments.oV(otherIndex), "_child_", otherName);
@@ -439,7 +439,7 @@ namespace djo250e
                 {
                     string tableName = (string)keys.UG();
                     string path = tablePaths.N(tableName);
-                    tableName = wI.Ez(tableName, ".", separator);
+                    tableName = TextUtil.Ez(tableName, ".", separator);
                     n.Cs("BaseCatalogName", x);
                     n.Cs("BaseSchemaName", S);
                     n.Cs("tablename", tableName);
@@ -447,7 +447,7 @@ namespace djo250e
                     n.Cs("other:metadatadiscoveryuri", uri);
                     n.Cs("other:jsonpath", J(path));
 
-                    QzV excludePaths = new QzV();
+                    TextBuilder excludePaths = new TextBuilder();
                     string parentPath = "";
                     pathEnumerator = paths.k();
 
@@ -545,12 +545,12 @@ namespace djo250e
                 }
 
                 string tableName = defaultTableName;
-                flag = wI.jY(rootPath);
+                flag = TextUtil.jY(rootPath);
                 if (!flag)
                 {
                     int slash = rootPath.LastIndexOf('/');
                     tableName = QzS.i(rootPath, slash + 1);
-                    flag = tableName.Equals(GO.h);
+                    flag = tableName.Equals(DocumentReaderBase.h);
                     if (flag)
                     {
                         rootPath = QzS.v(rootPath, 0, slash);
@@ -578,7 +578,7 @@ namespace djo250e
 
                 n.Cs("BaseCatalogName", x);
                 n.Cs("BaseSchemaName", S);
-                n.Cs("tablename", wI.Ez(tableName, ".", separator));
+                n.Cs("tablename", TextUtil.Ez(tableName, ".", separator));
                 n.Cs("TableType", "TABLE");
                 n.Cs("other:metadatadiscoveryuri", uri);
 
@@ -603,35 +603,35 @@ namespace djo250e
 
         private jjh<string> w(string jsonPath)
         {
-            string[] parts = wI.Ea(jsonPath, true, ";");
+            string[] parts = TextUtil.Ea(jsonPath, true, ";");
             jjh<string> result = new jjh<string>();
             foreach (string text in parts)
             {
-                bool flag = wI.aT(dvf.GetConnectionProperty("JSONFormat"), "JSON").ToUpper().Equals("JSONROWS");
+                bool flag = TextUtil.aT(dvf.GetConnectionProperty("JSONFormat"), "JSON").ToUpper().Equals("JSONROWS");
                 string item;
                 if (flag)
                 {
                     flag = text.IndexOf(":$") > 0;
                     if (flag)
                     {
-                        item = QzS.v(text, 0, text.IndexOf(":$") + 1) + GO.x(QzS.i(text, text.IndexOf(":$") + 1));
+                        item = QzS.v(text, 0, text.IndexOf(":$") + 1) + DocumentReaderBase.x(QzS.i(text, text.IndexOf(":$") + 1));
                     }
                     else
                     {
                         flag = text.IndexOf(":/") > 0;
                         if (flag)
                         {
-                            item = QzS.v(text, 0, text.IndexOf(":/") + 1) + GO.x(QzS.i(text, text.IndexOf(":/") + 1));
+                            item = QzS.v(text, 0, text.IndexOf(":/") + 1) + DocumentReaderBase.x(QzS.i(text, text.IndexOf(":/") + 1));
                         }
                         else
                         {
-                            item = GO.x(text);
+                            item = DocumentReaderBase.x(text);
                         }
                     }
                 }
                 else
                 {
-                    item = GO.x(text);
+                    item = DocumentReaderBase.x(text);
                 }
 
                 flag = !result.Contains(item);
@@ -672,18 +672,18 @@ namespace djo250e
                 return segments;
             }
 
-            return wI.he(wI.Ea(path, removeEmpty, "/"));
+            return TextUtil.he(TextUtil.Ea(path, removeEmpty, "/"));
         }
 
         private string J(string path)
         {
-            bool flag = !wI.jY(path);
+            bool flag = !TextUtil.jY(path);
             if (!flag)
             {
                 return "";
             }
 
-            QzV builder = new QzV();
+            TextBuilder builder = new TextBuilder();
             builder.mE("$");
             jjh<string> segments = GGD.M(path, true, '\\');
 
@@ -702,7 +702,7 @@ namespace djo250e
                     flag = segment.IndexOf(".") >= 0;
                     if (flag)
                     {
-                        flag = wI.aO(dve.po("escapexpathcharacters"), false);
+                        flag = TextUtil.aO(dve.po("escapexpathcharacters"), false);
                         if (flag)
                         {
                             segment = GGD.J(segment);

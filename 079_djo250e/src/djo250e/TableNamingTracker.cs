@@ -21,12 +21,12 @@ private QxM <string, string> idColumns = new QxM<string, string>();
 private QxM <string, string> renamedIdColumns = new QxM<string, string>();
 private jjh <string> idColumnList = new jjh<string>();
 private jjh <string> prefixedIdColumns = new jjh<string>();
-protected internal QzV dwa = new QzV(1024);
+protected internal TextBuilder dwa = new TextBuilder(1024);
 private xO pathLengths = new xO(64);
 private QxM <string, string> tableNames = new QxM<string, string>();
 private QxM <string, string> renamedTables = new QxM<string, string>();
 private bool hasEscapedNames = false;
-public TableNamingTracker(QOP options) : base(options) {}
+public TableNamingTracker(OperationContext options) : base(options) {}
 public override void YG(jjh <string> paths) {
 base.YG(paths);
 // An empty path list means the whole document is read, so state from a previous read is cleared
@@ -78,7 +78,7 @@ public void H(bool value) {
 includeIdColumns = value;
 }
 public void t(string value) {
-bool n = (wI.jY(value));
+bool n = (TextUtil.jY(value));
 if (n) {
 return;
 }
@@ -103,13 +103,13 @@ idPrefix = value;
 public void y(string path) {
 // Runs only when a path is given and no prefix is set yet, so an explicit prefix is never
 // overwritten.
-bool n = ((!wI.jY(path)) && (wI.jY(idPrefix)));
+bool n = ((!TextUtil.jY(path)) && (TextUtil.jY(idPrefix)));
 if (!n) {
 return;
 }
 string normalized;
 jjh<string> parts;
-normalized = GO.x(path);
+normalized = DocumentReaderBase.x(path);
 parts = GGD.N(normalized, akn, false);
 n = (parts.M());
 if (n) {
@@ -146,7 +146,7 @@ return;
 }
 // OBJECTS and OBJECTSWITHVALUES exclude each other, so the later one in the list wins; ARRAYS
 // combines with either.
-parts = wI.JT(value.ToUpper(), ",");
+parts = TextUtil.JT(value.ToUpper(), ",");
 foreach (string part in parts) {
   n = (part.Equals("OBJECTS"));
   if (n) {
@@ -167,7 +167,7 @@ foreach (string part in parts) {
  }
 }
 public void a(string value) {
-bool n = (wI.jY(value));
+bool n = (TextUtil.jY(value));
 if (n) {
  rootTableName = "json";
 } else {
@@ -176,21 +176,21 @@ if (n) {
 }
 public override void Tf(string value) {
 bool n;
-n = !(((GO)this).a == null);
+n = !(((DocumentReaderBase)this).a == null);
 if (n) return;
 try {
  n = ala.f() == 5;
  if (n) {
-  ((GF)this).j = null;
+  ((JsonDocumentParser)this).j = null;
  } else {
-  ((GF)this).j = value;
+  ((JsonDocumentParser)this).j = value;
  }
  n = N.m();
  if (!n) {
   base.r.mE(value);
  }
 } catch (System.Exception ex) {
-   ((GO)this).a = ex;
+   ((DocumentReaderBase)this).a = ex;
 }
 }
 public override void Tr(string name) {
@@ -199,7 +199,7 @@ bool n;
 string path;
 string uniqueName;
 string tableName;
-n = !(((GO)this).a == null);
+n = !(((DocumentReaderBase)this).a == null);
 if (n) return;
 try {
 // Slashes are path separators, so they are replaced in names longer than one character;
@@ -208,16 +208,16 @@ n = ((!akn) && (name.Length > 1));
 if (n) {
  n = name.IndexOf('\\') >= 0;
  if (n) {
-  name = wI.Ez(name, "\\", "~bs~");
+  name = TextUtil.Ez(name, "\\", "~bs~");
   this.hasEscapedNames = true;
  }
  n = name.IndexOf('/') >= 0;
  if (n) {
-  name = wI.Ez(name, "/", "~fs~");
+  name = TextUtil.Ez(name, "/", "~fs~");
   this.hasEscapedNames = true;
  }
 }
-n = ((atRoot) && (this.u == GO.V) && (name.Equals("json")));
+n = ((atRoot) && (this.u == DocumentReaderBase.V) && (name.Equals("json")));
 if (n) {
  akp.d("/json");
 } else {
@@ -273,7 +273,7 @@ if (n) {
   if (n) {
    tableName = rootTableName;
   } else {
-   tableName = KI.k(aks.ToString(), this.separator, ((GF)this).k);
+   tableName = KI.k(aks.ToString(), this.separator, ((JsonDocumentParser)this).k);
   }
   // Appending the separator keeps a table name from matching another name that merely starts with
   // it.
@@ -287,13 +287,13 @@ if (n) {
  AddIdColumn();
 }
 } catch (System.Exception ex) {
-   ((GO)this).a = ex;
+   ((DocumentReaderBase)this).a = ex;
 }
 }
 public override void TQ(string value) {
 bool pending;
 bool n;
-n = !(((GO)this).a == null);
+n = !(((DocumentReaderBase)this).a == null);
 if (n) return;
 n = (this.tableNaming == 1);
 if (n) {
@@ -304,7 +304,7 @@ if (n) {
  }
 }
 pending = false;
-n = ((includeIdColumns) && (wI.jY(value)));
+n = ((includeIdColumns) && (TextUtil.jY(value)));
 if (n) {
  try {
   n = (akp.i());
@@ -319,18 +319,18 @@ if (n) {
    pending = true;
   }
  } catch (System.Exception ex) {
-    ((GO)this).a = ex;
+    ((DocumentReaderBase)this).a = ex;
  }
 }
 base.TQ(value);
-n = ((includeIdColumns) && (pending) && (akp.i()) && (wI.jY(value)));
+n = ((includeIdColumns) && (pending) && (akp.i()) && (TextUtil.jY(value)));
 if (n) {
  n = (aks.x()==akp.t().Length);
  if (n) {
   try {
    AddIdColumn();
   } catch (System.Exception ex) {
-   ((GO)this).a = ex;
+   ((DocumentReaderBase)this).a = ex;
   }
  }
 }
@@ -341,7 +341,7 @@ n = (this.tableNaming == 1);
 if (n) {
  n = ((akp.i()) && (N.m()));
  if (n) {
-  akp.P(aks.ToString(), dwa.ToString(), null, ((GF)this).j);
+  akp.P(aks.ToString(), dwa.ToString(), null, ((JsonDocumentParser)this).j);
  }
 } else {
  base.YQ(value);
@@ -376,7 +376,7 @@ return;
 // recorded once.
 n = ((documentMode == 2));
 if (n) {
- n = ((!wI.jY(idPrefix)));
+ n = ((!TextUtil.jY(idPrefix)));
  if (n) {
   prefixedName = idPrefix + idColumnName;
   n = prefixedIdColumns.Contains(prefixedName);
@@ -399,20 +399,20 @@ if (n) {
   } else {
    // Without parent-table naming the id column is named after the path joined with the separator,
    // for example a:b:_id.
-   columnName = KI.k(path, this.separator, ((GF)this).k) + this.separator + idColumnName;
+   columnName = KI.k(path, this.separator, ((JsonDocumentParser)this).k) + this.separator + idColumnName;
   }
   n = idColumns.ContainsKey(columnName);
   if (!n) {
    idColumns.w(columnName, path);
   } else {
    // A clash on an array-element path is overwritten instead of renamed.
-   n = ((((GF)this).k) && (path.EndsWith(GO.h)));
+   n = ((((JsonDocumentParser)this).k) && (path.EndsWith(DocumentReaderBase.h)));
    if (n) {
     n = (this.tableNaming == 1);
     if (n) {
      columnName = dwa.ToString() + idColumnName;
     } else {
-     columnName = KI.x(path, this.separator, ((GF)this).k, true) + this.separator + idColumnName;
+     columnName = KI.x(path, this.separator, ((JsonDocumentParser)this).k, true) + this.separator + idColumnName;
     }
     idColumns.w(columnName, path);
    } else {
@@ -442,11 +442,11 @@ while (names.ContainsKey(current) && !(names.N(current).Equals(akp.t()))) {
     depth++;
   }
   owner = names.N(current);
-  renamed = KI.k(KI.k(owner, depth), delimiter, ((GF)this).k) + delimiter + current;
+  renamed = KI.k(KI.k(owner, depth), delimiter, ((JsonDocumentParser)this).k) + delimiter + current;
   names.u(current);
   names.w(renamed, owner);
   renames.w(current, renamed);
-  current = KI.k(KI.k(aks.ToString(), depth), delimiter, ((GF)this).k) + delimiter + current;
+  current = KI.k(KI.k(aks.ToString(), depth), delimiter, ((JsonDocumentParser)this).k) + delimiter + current;
 }
 return current;
 }

@@ -5,7 +5,7 @@ namespace djo250e
 {
     internal class TestConnectionOperation : ynn
     {
-        public override void sC(QOP input)
+        public override void sC(OperationContext input)
         {
             bool flag = !UsesSchemasOnly(input);
             if (flag)
@@ -29,14 +29,14 @@ namespace djo250e
 
         private void ParseUri()
         {
-            QnF input = CreateInput();
+            NamedValues input = CreateInput();
             GGV type = new GGV();
             base.P.DX(type, input, null);
         }
 
         private void ParseAnyUri()
         {
-            QnF input = CreateInput();
+            NamedValues input = CreateInput();
             jjh<string> uris = yMI.d(base.P, input, input.po("uriseparator"), '*');
             GGV type = new GGV();
 
@@ -86,7 +86,7 @@ namespace djo250e
 
         private void ParseMetadataDiscoveryUri()
         {
-            QnF input = CreateInput();
+            NamedValues input = CreateInput();
             input.sY("uri", input.po("metadatadiscoveryuri"));
             GGV type = new GGV();
 
@@ -100,13 +100,13 @@ namespace djo250e
             }
         }
 
-        private QnF CreateInput()
+        private NamedValues CreateInput()
         {
-            QnF input = base.P.Qr();
-            wI.HB(base.P.QQ(), input, false);
+            NamedValues input = base.P.Qr();
+            TextUtil.HB(base.P.QQ(), input, false);
             GyI.N(base.P, input);
             input.sY("repeatelement", "/json");
-            QnF result = input;
+            NamedValues result = input;
             return result;
         }
 
@@ -117,26 +117,26 @@ namespace djo250e
             return result;
         }
 
-        private bool UsesSchemasOnly(QOP input)
+        private bool UsesSchemasOnly(OperationContext input)
         {
             ID connection = (ID)input.pD("connection");
-            bool flag = !wI.jY(connection.GetConnectionProperty("uri"));
+            bool flag = !TextUtil.jY(connection.GetConnectionProperty("uri"));
             if (!flag)
             {
                 jSI schemaSource = new jSI(connection, null);
-                jjh<QnF> schemaFiles = new jjh<QnF>();
+                jjh<NamedValues> schemaFiles = new jjh<NamedValues>();
 
                 try
                 {
-                    QzT<QnF> fileEnumerator = schemaSource.k(jSI.v | jSI.bxs).k();
+                    QzT<NamedValues> fileEnumerator = schemaSource.k(jSI.v | jSI.bxs).k();
 
                     try
                     {
                         while (fileEnumerator.MoveNext())
                         {
-                            QnF current = fileEnumerator.get_Current();
+                            NamedValues current = fileEnumerator.get_Current();
 
-                            flag = wI.Ew(current.po("mirorel:filename"), ".rsd", true);
+                            flag = TextUtil.Ew(current.po("mirorel:filename"), ".rsd", true);
                             if (flag)
                             {
                                 schemaFiles.Add(current);

@@ -16,21 +16,21 @@ namespace djo250e {
 
     public UploadFileProcedure(ID connectionInfo, SchemaInfo schema) : base(connectionInfo, schema, "UploadFile", "Upload file to destination.") {
       destinationPathParam = b("DestinationPath", "IN", false, true, "string", "The full path where the file should be uploaded to. Relative to the path provided in the URI connection property.");
-      localPathParam = F("LocalPath", "IN", true, false, "string", "The path of the local file to upload.", wI.he(new string[] { "IsPath", "true" }));
-      inputStreamParam = F("InputStream", "IN", true, false, "binary", "An instance of an input stream to read the file content from. Used only if LocalPath is not set.", wI.he(new string[] { "StreamInput", "true" }));
+      localPathParam = F("LocalPath", "IN", true, false, "string", "The path of the local file to upload.", TextUtil.he(new string[] { "IsPath", "true" }));
+      inputStreamParam = F("InputStream", "IN", true, false, "binary", "An instance of an input stream to read the file content from. Used only if LocalPath is not set.", TextUtil.he(new string[] { "StreamInput", "true" }));
       inputDataParam = b("InputData", "IN", true, false, "string", "Returns a value only if LocalPath and OutputStream inputs are empty.");
       successParam = F();
       errorParam = M();
     }
 
-    public override void lAl(QOP query) {
+    public override void lAl(OperationContext query) {
       FileProcedureHelper helper = new FileProcedureHelper(query, k, this);
       ynO connection = FileProcedureHelper.CreateConnection(query, k);
       string relativePath = yMI.e(helper.GetString(destinationPathParam));
       string remotePath = yMI.a(connection.e(), relativePath);
-      ynD remoteFile = new ynD(connection.O(), remotePath, true);
+      StorageEntry remoteFile = new StorageEntry(connection.O(), remotePath, true);
       QVS source = OpenInputStream(helper);
-      yVh session = connection.v();
+      IFileStore session = connection.v();
 
       try {
         try {
@@ -48,7 +48,7 @@ namespace djo250e {
           // Only a stream opened here from LocalPath gets Qh; a caller's InputStream and the
           // in-memory data stream are not closed by this code. LocalPath is read again, so it must
           // give the same value as in OpenInputStream.
-          if (!wI.jY(helper.GetString(localPathParam))) {
+          if (!TextUtil.jY(helper.GetString(localPathParam))) {
             try {
               source.Qh();
             } catch (IOException ex) {
@@ -63,7 +63,7 @@ namespace djo250e {
 
     private QVS OpenInputStream(FileProcedureHelper helper) {
       string localPath = helper.GetString(localPathParam);
-      if (!wI.jY(localPath)) {
+      if (!TextUtil.jY(localPath)) {
         k.t(VS.t, this.rV().GetProcedureName());
 
         try {
@@ -80,10 +80,10 @@ namespace djo250e {
             throw yw.N(new ErrorRecord("Invalid object provided for input stream!"));
           }
         } else {
-          // InputData is decoded by wI.hm; when that gives null and neither LocalPath nor
+          // InputData is decoded by TextUtil.hm; when that gives null and neither LocalPath nor
           // InputStream was given, error 393219 is thrown.
           string inputData = helper.GetString(inputDataParam);
-          byte[] data = wI.hm(inputData);
+          byte[] data = TextUtil.hm(inputData);
           if (data != null) {
             return new QzF(data);
           } else {

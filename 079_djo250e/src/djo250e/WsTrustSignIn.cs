@@ -10,7 +10,7 @@ namespace djo250e
     /// </summary>
     internal class WsTrustSignIn
     {
-        public static String[] getSTSBearerToken(String username, String password, String siteHost, QnF auth, String stsURI, String appliesToURI, ILogger logger)
+        public static String[] getSTSBearerToken(String username, String password, String siteHost, NamedValues auth, String stsURI, String appliesToURI, ILogger logger)
         {
             Qz httpConn;
             String siteURI, response;
@@ -18,7 +18,7 @@ namespace djo250e
 
             httpConn = new Qz(auth, logger);
 
-            siteURI = "https://" + wI.fv(siteHost);
+            siteURI = "https://" + TextUtil.fv(siteHost);
             httpConn.Rj(siteURI);
 
             response = AutenticateWithActiveDirectory(httpConn, stsURI, appliesToURI, username, password);
@@ -32,7 +32,7 @@ namespace djo250e
         {
             String ret;
             Ln utcCal;
-            QzV reqData;
+            TextBuilder reqData;
             QL payload;
             String timestampFormat, created, expires;
             QF httpFactory;
@@ -47,7 +47,7 @@ namespace djo250e
             utcCal.O(5);
             expires = utcCal.nA(timestampFormat);
 
-            reqData = new QzV();
+            reqData = new TextBuilder();
             reqData.mE("<?xml version=\"1.0\" encoding=\"UTF-8\"?>");
             reqData.mE("\r\n<s:Envelope xmlns:s=\"http://www.w3.org/2003/05/soap-envelope\" xmlns:a=\"http://www.w3.org/2005/08/addressing\" xmlns:u=\"http://docs.oasis-open.org/wss/2004/01/oasis-200401-wss-wssecurity-utility-1.0.xsd\">");
             reqData.mE("\r\n  <s:Header>");
@@ -105,7 +105,7 @@ namespace djo250e
             String expiration;
             QL payload;
             QzQ fieldEnum;
-            QzV cookieRet;
+            TextBuilder cookieRet;
             QzL createdCookies;
             String fieldName;
             String fieldValue;
@@ -170,7 +170,7 @@ namespace djo250e
                 payload.g();
             }
 
-            cookieRet = new QzV();
+            cookieRet = new TextBuilder();
             createdCookies = payload.e();
             fieldEnum = createdCookies.d();
             i = 0;
@@ -181,8 +181,8 @@ namespace djo250e
                 {
                     cookieRet.mE(";");
                 }
-                fieldName = wI.fC(fieldEnum.UG());
-                fieldValue = wI.fC(createdCookies.x(fieldName));
+                fieldName = TextUtil.fC(fieldEnum.UG());
+                fieldValue = TextUtil.fC(createdCookies.x(fieldName));
                 cookieRet = cookieRet.mE(fieldName).mE("=").mE(fieldValue);
                 i++;
             }

@@ -189,7 +189,7 @@ class ScriptResources
   private static void InitExtras()
   {
     List<string[]> jsonExtras = new jjh<string[]>();
-    extrasByProvider.w(wI.jh("JSON"), jsonExtras);
+    extrasByProvider.w(TextUtil.jh("JSON"), jsonExtras);
     AddExtras(jsonExtras);
   }
 

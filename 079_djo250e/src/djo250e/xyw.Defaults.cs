@@ -9,913 +9,913 @@ namespace djo250e {
     /// partway, leaving the options before it added and the ones after it missing.
     /// </summary>
     public override void EWf(QzL properties) {
-      // The presence check builds its key with wI.jW, while the insert below builds it with wI.jj.
+      // The presence check builds its key with TextUtil.jW, while the insert below builds it with TextUtil.jj.
       // The skip only works if both calls yield the same key for the same option name. Keep each
       // pair using the same literal so a changed name cannot make the check and the insert
       // disagree.
-      bool exists = properties.ContainsKey(wI.jW("AccessKey"));
+      bool exists = properties.ContainsKey(TextUtil.jW("AccessKey"));
       if (!exists) {
         // The value is this.P rendered with ToString, so the text reflects the field at the moment
         // of the call. Later changes to the field are not carried into entries already added.
-        properties.e(wI.jj("AccessKey"), this.P.ToString());
+        properties.e(TextUtil.jj("AccessKey"), this.P.ToString());
       }
       
       // Every block below repeats the same three steps: check the key, and only if it is absent,
       // add the name with the field's text. When adding a new option, copy this shape and give the
-      // same string to both wI.jW and wI.jj.
-      exists = properties.ContainsKey(wI.jW("ApiKey"));
+      // same string to both TextUtil.jW and TextUtil.jj.
+      exists = properties.ContainsKey(TextUtil.jW("ApiKey"));
       if (!exists) {
-        properties.e(wI.jj("ApiKey"), this.V.ToString());
+        properties.e(TextUtil.jj("ApiKey"), this.V.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("AuthKey"));
+      exists = properties.ContainsKey(TextUtil.jW("AuthKey"));
       if (!exists) {
-        properties.e(wI.jj("AuthKey"), this.k.ToString());
+        properties.e(TextUtil.jj("AuthKey"), this.k.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("AuthScheme"));
+      exists = properties.ContainsKey(TextUtil.jW("AuthScheme"));
       if (!exists) {
-        properties.e(wI.jj("AuthScheme"), this.F.ToString());
+        properties.e(TextUtil.jj("AuthScheme"), this.F.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("AuthToken"));
+      exists = properties.ContainsKey(TextUtil.jW("AuthToken"));
       if (!exists) {
-        properties.e(wI.jj("AuthToken"), this.I.ToString());
+        properties.e(TextUtil.jj("AuthToken"), this.I.ToString());
       }
       
       // Values such as this.r are turned to text with the type's own ToString, so whatever format
       // that type produces is what ends up in the set. For a bool that is "True" or "False".
-      exists = properties.ContainsKey(wI.jW("AutoCache"));
+      exists = properties.ContainsKey(TextUtil.jW("AutoCache"));
       if (!exists) {
-        properties.e(wI.jj("AutoCache"), this.r.ToString());
+        properties.e(TextUtil.jj("AutoCache"), this.r.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("AWSAccessKey"));
+      exists = properties.ContainsKey(TextUtil.jW("AWSAccessKey"));
       if (!exists) {
-        properties.e(wI.jj("AWSAccessKey"), this.U.ToString());
+        properties.e(TextUtil.jj("AWSAccessKey"), this.U.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("AWSCertificate"));
+      exists = properties.ContainsKey(TextUtil.jW("AWSCertificate"));
       if (!exists) {
-        properties.e(wI.jj("AWSCertificate"), this.M.ToString());
+        properties.e(TextUtil.jj("AWSCertificate"), this.M.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("AWSCertificatePassword"));
+      exists = properties.ContainsKey(TextUtil.jW("AWSCertificatePassword"));
       if (!exists) {
-        properties.e(wI.jj("AWSCertificatePassword"), this.g.ToString());
+        properties.e(TextUtil.jj("AWSCertificatePassword"), this.g.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("AWSCertificateType"));
+      exists = properties.ContainsKey(TextUtil.jW("AWSCertificateType"));
       if (!exists) {
-        properties.e(wI.jj("AWSCertificateType"), this.C.ToString());
+        properties.e(TextUtil.jj("AWSCertificateType"), this.C.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("AWSCredentialsFile"));
+      exists = properties.ContainsKey(TextUtil.jW("AWSCredentialsFile"));
       if (!exists) {
-        properties.e(wI.jj("AWSCredentialsFile"), this.w.ToString());
+        properties.e(TextUtil.jj("AWSCredentialsFile"), this.w.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("AWSCredentialsFileProfile"));
+      exists = properties.ContainsKey(TextUtil.jW("AWSCredentialsFileProfile"));
       if (!exists) {
-        properties.e(wI.jj("AWSCredentialsFileProfile"), this.n.ToString());
+        properties.e(TextUtil.jj("AWSCredentialsFileProfile"), this.n.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("AWSExternalId"));
+      exists = properties.ContainsKey(TextUtil.jW("AWSExternalId"));
       if (!exists) {
-        properties.e(wI.jj("AWSExternalId"), this.e.ToString());
+        properties.e(TextUtil.jj("AWSExternalId"), this.e.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("AWSPrincipalARN"));
+      exists = properties.ContainsKey(TextUtil.jW("AWSPrincipalARN"));
       if (!exists) {
-        properties.e(wI.jj("AWSPrincipalARN"), this.t.ToString());
+        properties.e(TextUtil.jj("AWSPrincipalARN"), this.t.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("AWSPrivateKey"));
+      exists = properties.ContainsKey(TextUtil.jW("AWSPrivateKey"));
       if (!exists) {
-        properties.e(wI.jj("AWSPrivateKey"), this.D.ToString());
+        properties.e(TextUtil.jj("AWSPrivateKey"), this.D.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("AWSPrivateKeyPassword"));
+      exists = properties.ContainsKey(TextUtil.jW("AWSPrivateKeyPassword"));
       if (!exists) {
-        properties.e(wI.jj("AWSPrivateKeyPassword"), this.o.ToString());
+        properties.e(TextUtil.jj("AWSPrivateKeyPassword"), this.o.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("AWSPrivateKeyType"));
+      exists = properties.ContainsKey(TextUtil.jW("AWSPrivateKeyType"));
       if (!exists) {
-        properties.e(wI.jj("AWSPrivateKeyType"), this.L.ToString());
+        properties.e(TextUtil.jj("AWSPrivateKeyType"), this.L.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("AWSProfileARN"));
+      exists = properties.ContainsKey(TextUtil.jW("AWSProfileARN"));
       if (!exists) {
-        properties.e(wI.jj("AWSProfileARN"), this.luz.ToString());
+        properties.e(TextUtil.jj("AWSProfileARN"), this.luz.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("AWSRegion"));
+      exists = properties.ContainsKey(TextUtil.jW("AWSRegion"));
       if (!exists) {
-        properties.e(wI.jj("AWSRegion"), this.a.ToString());
+        properties.e(TextUtil.jj("AWSRegion"), this.a.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("AWSRoleARN"));
+      exists = properties.ContainsKey(TextUtil.jW("AWSRoleARN"));
       if (!exists) {
-        properties.e(wI.jj("AWSRoleARN"), this.b.ToString());
+        properties.e(TextUtil.jj("AWSRoleARN"), this.b.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("AWSSecretKey"));
+      exists = properties.ContainsKey(TextUtil.jW("AWSSecretKey"));
       if (!exists) {
-        properties.e(wI.jj("AWSSecretKey"), this.x.ToString());
+        properties.e(TextUtil.jj("AWSSecretKey"), this.x.ToString());
       }
       
       // Duration, size and count fields like this.lva are written with their default ToString. No
       // format string or culture is passed, so the text follows that type's default formatting.
-      exists = properties.ContainsKey(wI.jW("AWSSessionDuration"));
+      exists = properties.ContainsKey(TextUtil.jW("AWSSessionDuration"));
       if (!exists) {
-        properties.e(wI.jj("AWSSessionDuration"), this.lva.ToString());
+        properties.e(TextUtil.jj("AWSSessionDuration"), this.lva.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("AWSSessionToken"));
+      exists = properties.ContainsKey(TextUtil.jW("AWSSessionToken"));
       if (!exists) {
-        properties.e(wI.jj("AWSSessionToken"), this.J.ToString());
+        properties.e(TextUtil.jj("AWSSessionToken"), this.J.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("AWSTrustAnchorARN"));
+      exists = properties.ContainsKey(TextUtil.jW("AWSTrustAnchorARN"));
       if (!exists) {
-        properties.e(wI.jj("AWSTrustAnchorARN"), this.y.ToString());
+        properties.e(TextUtil.jj("AWSTrustAnchorARN"), this.y.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("AWSWebIdentityToken"));
+      exists = properties.ContainsKey(TextUtil.jW("AWSWebIdentityToken"));
       if (!exists) {
-        properties.e(wI.jj("AWSWebIdentityToken"), this.s.ToString());
+        properties.e(TextUtil.jj("AWSWebIdentityToken"), this.s.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("AzureAccessKey"));
+      exists = properties.ContainsKey(TextUtil.jW("AzureAccessKey"));
       if (!exists) {
-        properties.e(wI.jj("AzureAccessKey"), this.q.ToString());
+        properties.e(TextUtil.jj("AzureAccessKey"), this.q.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("AzureEnvironment"));
+      exists = properties.ContainsKey(TextUtil.jW("AzureEnvironment"));
       if (!exists) {
-        properties.e(wI.jj("AzureEnvironment"), this.h.ToString());
+        properties.e(TextUtil.jj("AzureEnvironment"), this.h.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("AzureSharedAccessSignature"));
+      exists = properties.ContainsKey(TextUtil.jW("AzureSharedAccessSignature"));
       if (!exists) {
-        properties.e(wI.jj("AzureSharedAccessSignature"), this.Z.ToString());
+        properties.e(TextUtil.jj("AzureSharedAccessSignature"), this.Z.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("AzureStorageAccount"));
+      exists = properties.ContainsKey(TextUtil.jW("AzureStorageAccount"));
       if (!exists) {
-        properties.e(wI.jj("AzureStorageAccount"), this.VP.ToString());
+        properties.e(TextUtil.jj("AzureStorageAccount"), this.VP.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("AzureTenant"));
+      exists = properties.ContainsKey(TextUtil.jW("AzureTenant"));
       if (!exists) {
-        properties.e(wI.jj("AzureTenant"), this.VV.ToString());
+        properties.e(TextUtil.jj("AzureTenant"), this.VV.ToString());
       }
       
       // Most backing fields have short names, but a few, such as this.lvb here, use a different
       // naming run. The option name in the string is the only link between a field and its key, so
       // check it when moving or renaming fields.
-      exists = properties.ContainsKey(wI.jW("BackwardsCompatibilityMode"));
+      exists = properties.ContainsKey(TextUtil.jW("BackwardsCompatibilityMode"));
       if (!exists) {
-        properties.e(wI.jj("BackwardsCompatibilityMode"), this.lvb.ToString());
+        properties.e(TextUtil.jj("BackwardsCompatibilityMode"), this.lvb.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("BatchSize"));
+      exists = properties.ContainsKey(TextUtil.jW("BatchSize"));
       if (!exists) {
-        properties.e(wI.jj("BatchSize"), this.lvc.ToString());
+        properties.e(TextUtil.jj("BatchSize"), this.lvc.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("BrowsableSchemas"));
+      exists = properties.ContainsKey(TextUtil.jW("BrowsableSchemas"));
       if (!exists) {
-        properties.e(wI.jj("BrowsableSchemas"), this.Vk.ToString());
+        properties.e(TextUtil.jj("BrowsableSchemas"), this.Vk.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("CacheConnection"));
+      exists = properties.ContainsKey(TextUtil.jW("CacheConnection"));
       if (!exists) {
-        properties.e(wI.jj("CacheConnection"), this.VF.ToString());
+        properties.e(TextUtil.jj("CacheConnection"), this.VF.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("CacheLocation"));
+      exists = properties.ContainsKey(TextUtil.jW("CacheLocation"));
       if (!exists) {
-        properties.e(wI.jj("CacheLocation"), this.VI.ToString());
+        properties.e(TextUtil.jj("CacheLocation"), this.VI.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("CacheMetadata"));
+      exists = properties.ContainsKey(TextUtil.jW("CacheMetadata"));
       if (!exists) {
-        properties.e(wI.jj("CacheMetadata"), this.Q.ToString());
+        properties.e(TextUtil.jj("CacheMetadata"), this.Q.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("CacheProvider"));
+      exists = properties.ContainsKey(TextUtil.jW("CacheProvider"));
       if (!exists) {
-        properties.e(wI.jj("CacheProvider"), this.VU.ToString());
+        properties.e(TextUtil.jj("CacheProvider"), this.VU.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("CacheTolerance"));
+      exists = properties.ContainsKey(TextUtil.jW("CacheTolerance"));
       if (!exists) {
-        properties.e(wI.jj("CacheTolerance"), this.E.ToString());
+        properties.e(TextUtil.jj("CacheTolerance"), this.E.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("CallbackURL"));
+      exists = properties.ContainsKey(TextUtil.jW("CallbackURL"));
       if (!exists) {
-        properties.e(wI.jj("CallbackURL"), this.VM.ToString());
+        properties.e(TextUtil.jj("CallbackURL"), this.VM.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("Charset"));
+      exists = properties.ContainsKey(TextUtil.jW("Charset"));
       if (!exists) {
-        properties.e(wI.jj("Charset"), this.Vg.ToString());
+        properties.e(TextUtil.jj("Charset"), this.Vg.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("ConnectionLifeTime"));
+      exists = properties.ContainsKey(TextUtil.jW("ConnectionLifeTime"));
       if (!exists) {
-        properties.e(wI.jj("ConnectionLifeTime"), this.lvd.ToString());
+        properties.e(TextUtil.jj("ConnectionLifeTime"), this.lvd.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("ConnectionType"));
+      exists = properties.ContainsKey(TextUtil.jW("ConnectionType"));
       if (!exists) {
-        properties.e(wI.jj("ConnectionType"), this.VC.ToString());
+        properties.e(TextUtil.jj("ConnectionType"), this.VC.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("CredentialsLocation"));
+      exists = properties.ContainsKey(TextUtil.jW("CredentialsLocation"));
       if (!exists) {
-        properties.e(wI.jj("CredentialsLocation"), this.Vw.ToString());
+        properties.e(TextUtil.jj("CredentialsLocation"), this.Vw.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("Culture"));
+      exists = properties.ContainsKey(TextUtil.jW("Culture"));
       if (!exists) {
-        properties.e(wI.jj("Culture"), this.Vn.ToString());
+        properties.e(TextUtil.jj("Culture"), this.Vn.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("CustomHeaders"));
+      exists = properties.ContainsKey(TextUtil.jW("CustomHeaders"));
       if (!exists) {
-        properties.e(wI.jj("CustomHeaders"), this.Ve.ToString());
+        properties.e(TextUtil.jj("CustomHeaders"), this.Ve.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("CustomURLParams"));
+      exists = properties.ContainsKey(TextUtil.jW("CustomURLParams"));
       if (!exists) {
-        properties.e(wI.jj("CustomURLParams"), this.Vt.ToString());
+        properties.e(TextUtil.jj("CustomURLParams"), this.Vt.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("DataModel"));
+      exists = properties.ContainsKey(TextUtil.jW("DataModel"));
       if (!exists) {
-        properties.e(wI.jj("DataModel"), this.VD.ToString());
+        properties.e(TextUtil.jj("DataModel"), this.VD.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("EscapeXPathCharacters"));
+      exists = properties.ContainsKey(TextUtil.jW("EscapeXPathCharacters"));
       if (!exists) {
-        properties.e(wI.jj("EscapeXPathCharacters"), this.lve.ToString());
+        properties.e(TextUtil.jj("EscapeXPathCharacters"), this.lve.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("ExcludeFiles"));
+      exists = properties.ContainsKey(TextUtil.jW("ExcludeFiles"));
       if (!exists) {
-        properties.e(wI.jj("ExcludeFiles"), this.Vo.ToString());
+        properties.e(TextUtil.jj("ExcludeFiles"), this.Vo.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("ExcludeStorageClasses"));
+      exists = properties.ContainsKey(TextUtil.jW("ExcludeStorageClasses"));
       if (!exists) {
-        properties.e(wI.jj("ExcludeStorageClasses"), this.VL.ToString());
+        properties.e(TextUtil.jj("ExcludeStorageClasses"), this.VL.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("FirewallPassword"));
+      exists = properties.ContainsKey(TextUtil.jW("FirewallPassword"));
       if (!exists) {
-        properties.e(wI.jj("FirewallPassword"), this.Vr.ToString());
+        properties.e(TextUtil.jj("FirewallPassword"), this.Vr.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("FirewallPort"));
+      exists = properties.ContainsKey(TextUtil.jW("FirewallPort"));
       if (!exists) {
-        properties.e(wI.jj("FirewallPort"), this.R.ToString());
+        properties.e(TextUtil.jj("FirewallPort"), this.R.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("FirewallServer"));
+      exists = properties.ContainsKey(TextUtil.jW("FirewallServer"));
       if (!exists) {
-        properties.e(wI.jj("FirewallServer"), this.Va.ToString());
+        properties.e(TextUtil.jj("FirewallServer"), this.Va.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("FirewallType"));
+      exists = properties.ContainsKey(TextUtil.jW("FirewallType"));
       if (!exists) {
-        properties.e(wI.jj("FirewallType"), this.Vb.ToString());
+        properties.e(TextUtil.jj("FirewallType"), this.Vb.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("FirewallUser"));
+      exists = properties.ContainsKey(TextUtil.jW("FirewallUser"));
       if (!exists) {
-        properties.e(wI.jj("FirewallUser"), this.Vx.ToString());
+        properties.e(TextUtil.jj("FirewallUser"), this.Vx.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("FlattenArrays"));
+      exists = properties.ContainsKey(TextUtil.jW("FlattenArrays"));
       if (!exists) {
-        properties.e(wI.jj("FlattenArrays"), this.VJ.ToString());
+        properties.e(TextUtil.jj("FlattenArrays"), this.VJ.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("FlattenObjects"));
+      exists = properties.ContainsKey(TextUtil.jW("FlattenObjects"));
       if (!exists) {
-        properties.e(wI.jj("FlattenObjects"), this.l.ToString());
+        properties.e(TextUtil.jj("FlattenObjects"), this.l.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("FlattenRowLimit"));
+      exists = properties.ContainsKey(TextUtil.jW("FlattenRowLimit"));
       if (!exists) {
-        properties.e(wI.jj("FlattenRowLimit"), this.i.ToString());
+        properties.e(TextUtil.jj("FlattenRowLimit"), this.i.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("FolderId"));
+      exists = properties.ContainsKey(TextUtil.jW("FolderId"));
       if (!exists) {
-        properties.e(wI.jj("FolderId"), this.Vy.ToString());
+        properties.e(TextUtil.jj("FolderId"), this.Vy.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("GenerateSchemaFiles"));
+      exists = properties.ContainsKey(TextUtil.jW("GenerateSchemaFiles"));
       if (!exists) {
-        properties.e(wI.jj("GenerateSchemaFiles"), this.Vs.ToString());
+        properties.e(TextUtil.jj("GenerateSchemaFiles"), this.Vs.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("ImpersonateUserMode"));
+      exists = properties.ContainsKey(TextUtil.jW("ImpersonateUserMode"));
       if (!exists) {
-        properties.e(wI.jj("ImpersonateUserMode"), this.Vq.ToString());
+        properties.e(TextUtil.jj("ImpersonateUserMode"), this.Vq.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("IncludeDropboxTeamResources"));
+      exists = properties.ContainsKey(TextUtil.jW("IncludeDropboxTeamResources"));
       if (!exists) {
-        properties.e(wI.jj("IncludeDropboxTeamResources"), this.X.ToString());
+        properties.e(TextUtil.jj("IncludeDropboxTeamResources"), this.X.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("IncludeFiles"));
+      exists = properties.ContainsKey(TextUtil.jW("IncludeFiles"));
       if (!exists) {
-        properties.e(wI.jj("IncludeFiles"), this.Vh.ToString());
+        properties.e(TextUtil.jj("IncludeFiles"), this.Vh.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("IncludeItemsFromAllDrives"));
+      exists = properties.ContainsKey(TextUtil.jW("IncludeItemsFromAllDrives"));
       if (!exists) {
-        properties.e(wI.jj("IncludeItemsFromAllDrives"), this.lvf.ToString());
+        properties.e(TextUtil.jj("IncludeItemsFromAllDrives"), this.lvf.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("InitiateOAuth"));
+      exists = properties.ContainsKey(TextUtil.jW("InitiateOAuth"));
       if (!exists) {
-        properties.e(wI.jj("InitiateOAuth"), this.VZ.ToString());
+        properties.e(TextUtil.jj("InitiateOAuth"), this.VZ.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("JSONFormat"));
+      exists = properties.ContainsKey(TextUtil.jW("JSONFormat"));
       if (!exists) {
-        properties.e(wI.jj("JSONFormat"), this.kP.ToString());
+        properties.e(TextUtil.jj("JSONFormat"), this.kP.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("JSONPath"));
+      exists = properties.ContainsKey(TextUtil.jW("JSONPath"));
       if (!exists) {
-        properties.e(wI.jj("JSONPath"), this.kV.ToString());
+        properties.e(TextUtil.jj("JSONPath"), this.kV.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("KerberosKDC"));
+      exists = properties.ContainsKey(TextUtil.jW("KerberosKDC"));
       if (!exists) {
-        properties.e(wI.jj("KerberosKDC"), this.kk.ToString());
+        properties.e(TextUtil.jj("KerberosKDC"), this.kk.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("KerberosKeytabFile"));
+      exists = properties.ContainsKey(TextUtil.jW("KerberosKeytabFile"));
       if (!exists) {
-        properties.e(wI.jj("KerberosKeytabFile"), this.kF.ToString());
+        properties.e(TextUtil.jj("KerberosKeytabFile"), this.kF.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("KerberosRealm"));
+      exists = properties.ContainsKey(TextUtil.jW("KerberosRealm"));
       if (!exists) {
-        properties.e(wI.jj("KerberosRealm"), this.kI.ToString());
+        properties.e(TextUtil.jj("KerberosRealm"), this.kI.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("KerberosServiceKDC"));
+      exists = properties.ContainsKey(TextUtil.jW("KerberosServiceKDC"));
       if (!exists) {
-        properties.e(wI.jj("KerberosServiceKDC"), this.kU.ToString());
+        properties.e(TextUtil.jj("KerberosServiceKDC"), this.kU.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("KerberosServiceRealm"));
+      exists = properties.ContainsKey(TextUtil.jW("KerberosServiceRealm"));
       if (!exists) {
-        properties.e(wI.jj("KerberosServiceRealm"), this.kM.ToString());
+        properties.e(TextUtil.jj("KerberosServiceRealm"), this.kM.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("KerberosSPN"));
+      exists = properties.ContainsKey(TextUtil.jW("KerberosSPN"));
       if (!exists) {
-        properties.e(wI.jj("KerberosSPN"), this.kg.ToString());
+        properties.e(TextUtil.jj("KerberosSPN"), this.kg.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("KerberosTicketCache"));
+      exists = properties.ContainsKey(TextUtil.jW("KerberosTicketCache"));
       if (!exists) {
-        properties.e(wI.jj("KerberosTicketCache"), this.kC.ToString());
+        properties.e(TextUtil.jj("KerberosTicketCache"), this.kC.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("KerberosUser"));
+      exists = properties.ContainsKey(TextUtil.jW("KerberosUser"));
       if (!exists) {
-        properties.e(wI.jj("KerberosUser"), this.kw.ToString());
+        properties.e(TextUtil.jj("KerberosUser"), this.kw.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("KeycloakRealmURL"));
+      exists = properties.ContainsKey(TextUtil.jW("KeycloakRealmURL"));
       if (!exists) {
-        properties.e(wI.jj("KeycloakRealmURL"), this.kn.ToString());
+        properties.e(TextUtil.jj("KeycloakRealmURL"), this.kn.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("Location"));
+      exists = properties.ContainsKey(TextUtil.jW("Location"));
       if (!exists) {
-        properties.e(wI.jj("Location"), this.ke.ToString());
+        properties.e(TextUtil.jj("Location"), this.ke.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("Logfile"));
+      exists = properties.ContainsKey(TextUtil.jW("Logfile"));
       if (!exists) {
-        properties.e(wI.jj("Logfile"), this.kt.ToString());
+        properties.e(TextUtil.jj("Logfile"), this.kt.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("LogModules"));
+      exists = properties.ContainsKey(TextUtil.jW("LogModules"));
       if (!exists) {
-        properties.e(wI.jj("LogModules"), this.kD.ToString());
+        properties.e(TextUtil.jj("LogModules"), this.kD.ToString());
       }
       
       // The two log limits read different fields, this.A and this.ko. Keep each option paired with
       // its own field when editing nearby blocks.
-      exists = properties.ContainsKey(wI.jW("MaxLogFileCount"));
+      exists = properties.ContainsKey(TextUtil.jW("MaxLogFileCount"));
       if (!exists) {
-        properties.e(wI.jj("MaxLogFileCount"), this.A.ToString());
+        properties.e(TextUtil.jj("MaxLogFileCount"), this.A.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("MaxLogFileSize"));
+      exists = properties.ContainsKey(TextUtil.jW("MaxLogFileSize"));
       if (!exists) {
-        properties.e(wI.jj("MaxLogFileSize"), this.ko.ToString());
+        properties.e(TextUtil.jj("MaxLogFileSize"), this.ko.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("MaxRows"));
+      exists = properties.ContainsKey(TextUtil.jW("MaxRows"));
       if (!exists) {
-        properties.e(wI.jj("MaxRows"), this.lvg.ToString());
+        properties.e(TextUtil.jj("MaxRows"), this.lvg.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("MetadataDiscoveryURI"));
+      exists = properties.ContainsKey(TextUtil.jW("MetadataDiscoveryURI"));
       if (!exists) {
-        properties.e(wI.jj("MetadataDiscoveryURI"), this.kL.ToString());
+        properties.e(TextUtil.jj("MetadataDiscoveryURI"), this.kL.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("MFASerialNumber"));
+      exists = properties.ContainsKey(TextUtil.jW("MFASerialNumber"));
       if (!exists) {
-        properties.e(wI.jj("MFASerialNumber"), this.kr.ToString());
+        properties.e(TextUtil.jj("MFASerialNumber"), this.kr.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("MFAToken"));
+      exists = properties.ContainsKey(TextUtil.jW("MFAToken"));
       if (!exists) {
-        properties.e(wI.jj("MFAToken"), this.ka.ToString());
+        properties.e(TextUtil.jj("MFAToken"), this.ka.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("OAuthAccessToken"));
+      exists = properties.ContainsKey(TextUtil.jW("OAuthAccessToken"));
       if (!exists) {
-        properties.e(wI.jj("OAuthAccessToken"), this.kb.ToString());
+        properties.e(TextUtil.jj("OAuthAccessToken"), this.kb.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("OAuthAccessTokenSecret"));
+      exists = properties.ContainsKey(TextUtil.jW("OAuthAccessTokenSecret"));
       if (!exists) {
-        properties.e(wI.jj("OAuthAccessTokenSecret"), this.kx.ToString());
+        properties.e(TextUtil.jj("OAuthAccessTokenSecret"), this.kx.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("OAuthAccessTokenURL"));
+      exists = properties.ContainsKey(TextUtil.jW("OAuthAccessTokenURL"));
       if (!exists) {
-        properties.e(wI.jj("OAuthAccessTokenURL"), this.kJ.ToString());
+        properties.e(TextUtil.jj("OAuthAccessTokenURL"), this.kJ.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("OAuthAuthorizationURL"));
+      exists = properties.ContainsKey(TextUtil.jW("OAuthAuthorizationURL"));
       if (!exists) {
-        properties.e(wI.jj("OAuthAuthorizationURL"), this.ky.ToString());
+        properties.e(TextUtil.jj("OAuthAuthorizationURL"), this.ky.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("OAuthClientId"));
+      exists = properties.ContainsKey(TextUtil.jW("OAuthClientId"));
       if (!exists) {
-        properties.e(wI.jj("OAuthClientId"), this.ks.ToString());
+        properties.e(TextUtil.jj("OAuthClientId"), this.ks.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("OAuthClientSecret"));
+      exists = properties.ContainsKey(TextUtil.jW("OAuthClientSecret"));
       if (!exists) {
-        properties.e(wI.jj("OAuthClientSecret"), this.kq.ToString());
+        properties.e(TextUtil.jj("OAuthClientSecret"), this.kq.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("OAuthExpiresIn"));
+      exists = properties.ContainsKey(TextUtil.jW("OAuthExpiresIn"));
       if (!exists) {
-        properties.e(wI.jj("OAuthExpiresIn"), this.kh.ToString());
+        properties.e(TextUtil.jj("OAuthExpiresIn"), this.kh.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("OAuthIncludeCallbackURL"));
+      exists = properties.ContainsKey(TextUtil.jW("OAuthIncludeCallbackURL"));
       if (!exists) {
-        properties.e(wI.jj("OAuthIncludeCallbackURL"), this.j.ToString());
+        properties.e(TextUtil.jj("OAuthIncludeCallbackURL"), this.j.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("OAuthJWTAudience"));
+      exists = properties.ContainsKey(TextUtil.jW("OAuthJWTAudience"));
       if (!exists) {
-        properties.e(wI.jj("OAuthJWTAudience"), this.kZ.ToString());
+        properties.e(TextUtil.jj("OAuthJWTAudience"), this.kZ.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("OAuthJWTCert"));
+      exists = properties.ContainsKey(TextUtil.jW("OAuthJWTCert"));
       if (!exists) {
-        properties.e(wI.jj("OAuthJWTCert"), this.FP.ToString());
+        properties.e(TextUtil.jj("OAuthJWTCert"), this.FP.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("OAuthJWTCertPassword"));
+      exists = properties.ContainsKey(TextUtil.jW("OAuthJWTCertPassword"));
       if (!exists) {
-        properties.e(wI.jj("OAuthJWTCertPassword"), this.FV.ToString());
+        properties.e(TextUtil.jj("OAuthJWTCertPassword"), this.FV.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("OAuthJWTCertSubject"));
+      exists = properties.ContainsKey(TextUtil.jW("OAuthJWTCertSubject"));
       if (!exists) {
-        properties.e(wI.jj("OAuthJWTCertSubject"), this.Fk.ToString());
+        properties.e(TextUtil.jj("OAuthJWTCertSubject"), this.Fk.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("OAuthJWTCertType"));
+      exists = properties.ContainsKey(TextUtil.jW("OAuthJWTCertType"));
       if (!exists) {
-        properties.e(wI.jj("OAuthJWTCertType"), this.FF.ToString());
+        properties.e(TextUtil.jj("OAuthJWTCertType"), this.FF.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("OAuthJWTPublicKeyId"));
+      exists = properties.ContainsKey(TextUtil.jW("OAuthJWTPublicKeyId"));
       if (!exists) {
-        properties.e(wI.jj("OAuthJWTPublicKeyId"), this.FI.ToString());
+        properties.e(TextUtil.jj("OAuthJWTPublicKeyId"), this.FI.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("OAuthJWTSubject"));
+      exists = properties.ContainsKey(TextUtil.jW("OAuthJWTSubject"));
       if (!exists) {
-        properties.e(wI.jj("OAuthJWTSubject"), this.FU.ToString());
+        properties.e(TextUtil.jj("OAuthJWTSubject"), this.FU.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("OAuthJWTSubjectType"));
+      exists = properties.ContainsKey(TextUtil.jW("OAuthJWTSubjectType"));
       if (!exists) {
-        properties.e(wI.jj("OAuthJWTSubjectType"), this.FM.ToString());
+        properties.e(TextUtil.jj("OAuthJWTSubjectType"), this.FM.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("OAuthJWTValidityTime"));
+      exists = properties.ContainsKey(TextUtil.jW("OAuthJWTValidityTime"));
       if (!exists) {
-        properties.e(wI.jj("OAuthJWTValidityTime"), this.lvh.ToString());
+        properties.e(TextUtil.jj("OAuthJWTValidityTime"), this.lvh.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("OAuthParams"));
+      exists = properties.ContainsKey(TextUtil.jW("OAuthParams"));
       if (!exists) {
-        properties.e(wI.jj("OAuthParams"), this.Fg.ToString());
+        properties.e(TextUtil.jj("OAuthParams"), this.Fg.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("OAuthPasswordGrantMode"));
+      exists = properties.ContainsKey(TextUtil.jW("OAuthPasswordGrantMode"));
       if (!exists) {
-        properties.e(wI.jj("OAuthPasswordGrantMode"), this.FC.ToString());
+        properties.e(TextUtil.jj("OAuthPasswordGrantMode"), this.FC.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("OAuthRefreshToken"));
+      exists = properties.ContainsKey(TextUtil.jW("OAuthRefreshToken"));
       if (!exists) {
-        properties.e(wI.jj("OAuthRefreshToken"), this.Fw.ToString());
+        properties.e(TextUtil.jj("OAuthRefreshToken"), this.Fw.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("OAuthRefreshTokenURL"));
+      exists = properties.ContainsKey(TextUtil.jW("OAuthRefreshTokenURL"));
       if (!exists) {
-        properties.e(wI.jj("OAuthRefreshTokenURL"), this.Fn.ToString());
+        properties.e(TextUtil.jj("OAuthRefreshTokenURL"), this.Fn.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("OAuthRequestTokenURL"));
+      exists = properties.ContainsKey(TextUtil.jW("OAuthRequestTokenURL"));
       if (!exists) {
-        properties.e(wI.jj("OAuthRequestTokenURL"), this.Fe.ToString());
+        properties.e(TextUtil.jj("OAuthRequestTokenURL"), this.Fe.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("OAuthSettingsLocation"));
+      exists = properties.ContainsKey(TextUtil.jW("OAuthSettingsLocation"));
       if (!exists) {
-        properties.e(wI.jj("OAuthSettingsLocation"), this.Ft.ToString());
+        properties.e(TextUtil.jj("OAuthSettingsLocation"), this.Ft.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("OAuthTokenTimestamp"));
+      exists = properties.ContainsKey(TextUtil.jW("OAuthTokenTimestamp"));
       if (!exists) {
-        properties.e(wI.jj("OAuthTokenTimestamp"), this.FD.ToString());
+        properties.e(TextUtil.jj("OAuthTokenTimestamp"), this.FD.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("OAuthVerifier"));
+      exists = properties.ContainsKey(TextUtil.jW("OAuthVerifier"));
       if (!exists) {
-        properties.e(wI.jj("OAuthVerifier"), this.Fo.ToString());
+        properties.e(TextUtil.jj("OAuthVerifier"), this.Fo.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("OAuthVersion"));
+      exists = properties.ContainsKey(TextUtil.jW("OAuthVersion"));
       if (!exists) {
-        properties.e(wI.jj("OAuthVersion"), this.FL.ToString());
+        properties.e(TextUtil.jj("OAuthVersion"), this.FL.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("Offline"));
+      exists = properties.ContainsKey(TextUtil.jW("Offline"));
       if (!exists) {
-        properties.e(wI.jj("Offline"), this.lvi.ToString());
+        properties.e(TextUtil.jj("Offline"), this.lvi.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("OracleNamespace"));
+      exists = properties.ContainsKey(TextUtil.jW("OracleNamespace"));
       if (!exists) {
-        properties.e(wI.jj("OracleNamespace"), this.Fr.ToString());
+        properties.e(TextUtil.jj("OracleNamespace"), this.Fr.ToString());
       }
       
       // "Other" is added like any other option. Its value is the whole text of this.Fa, with no
       // splitting or merging.
-      exists = properties.ContainsKey(wI.jW("Other"));
+      exists = properties.ContainsKey(TextUtil.jW("Other"));
       if (!exists) {
-        properties.e(wI.jj("Other"), this.Fa.ToString());
+        properties.e(TextUtil.jj("Other"), this.Fa.ToString());
       }
       
       // The key spelling here is "Pagesize", and further down it is "Readonly" and "Logfile".
       // These literals are the keys that get checked and added, so changing their case or spelling
       // changes which entry counts as present.
-      exists = properties.ContainsKey(wI.jW("Pagesize"));
+      exists = properties.ContainsKey(TextUtil.jW("Pagesize"));
       if (!exists) {
-        properties.e(wI.jj("Pagesize"), this.lvj.ToString());
+        properties.e(TextUtil.jj("Pagesize"), this.lvj.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("Password"));
+      exists = properties.ContainsKey(TextUtil.jW("Password"));
       if (!exists) {
-        properties.e(wI.jj("Password"), this.Fb.ToString());
+        properties.e(TextUtil.jj("Password"), this.Fb.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("PathSeparator"));
+      exists = properties.ContainsKey(TextUtil.jW("PathSeparator"));
       if (!exists) {
-        properties.e(wI.jj("PathSeparator"), this.Fx.ToString());
+        properties.e(TextUtil.jj("PathSeparator"), this.Fx.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("PoolIdleTimeout"));
+      exists = properties.ContainsKey(TextUtil.jW("PoolIdleTimeout"));
       if (!exists) {
-        properties.e(wI.jj("PoolIdleTimeout"), this.lvk.ToString());
+        properties.e(TextUtil.jj("PoolIdleTimeout"), this.lvk.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("PoolMaxSize"));
+      exists = properties.ContainsKey(TextUtil.jW("PoolMaxSize"));
       if (!exists) {
-        properties.e(wI.jj("PoolMaxSize"), this.lvl.ToString());
+        properties.e(TextUtil.jj("PoolMaxSize"), this.lvl.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("PoolMinSize"));
+      exists = properties.ContainsKey(TextUtil.jW("PoolMinSize"));
       if (!exists) {
-        properties.e(wI.jj("PoolMinSize"), this.p.ToString());
+        properties.e(TextUtil.jj("PoolMinSize"), this.p.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("PoolWaitTime"));
+      exists = properties.ContainsKey(TextUtil.jW("PoolWaitTime"));
       if (!exists) {
-        properties.e(wI.jj("PoolWaitTime"), this.lvm.ToString());
+        properties.e(TextUtil.jj("PoolWaitTime"), this.lvm.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("ProxyAuthScheme"));
+      exists = properties.ContainsKey(TextUtil.jW("ProxyAuthScheme"));
       if (!exists) {
-        properties.e(wI.jj("ProxyAuthScheme"), this.FJ.ToString());
+        properties.e(TextUtil.jj("ProxyAuthScheme"), this.FJ.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("ProxyAutoDetect"));
+      exists = properties.ContainsKey(TextUtil.jW("ProxyAutoDetect"));
       if (!exists) {
-        properties.e(wI.jj("ProxyAutoDetect"), this.lvn.ToString());
+        properties.e(TextUtil.jj("ProxyAutoDetect"), this.lvn.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("ProxyExceptions"));
+      exists = properties.ContainsKey(TextUtil.jW("ProxyExceptions"));
       if (!exists) {
-        properties.e(wI.jj("ProxyExceptions"), this.Fy.ToString());
+        properties.e(TextUtil.jj("ProxyExceptions"), this.Fy.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("ProxyPassword"));
+      exists = properties.ContainsKey(TextUtil.jW("ProxyPassword"));
       if (!exists) {
-        properties.e(wI.jj("ProxyPassword"), this.Fs.ToString());
+        properties.e(TextUtil.jj("ProxyPassword"), this.Fs.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("ProxyPort"));
+      exists = properties.ContainsKey(TextUtil.jW("ProxyPort"));
       if (!exists) {
-        properties.e(wI.jj("ProxyPort"), this.lvo.ToString());
+        properties.e(TextUtil.jj("ProxyPort"), this.lvo.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("ProxyServer"));
+      exists = properties.ContainsKey(TextUtil.jW("ProxyServer"));
       if (!exists) {
-        properties.e(wI.jj("ProxyServer"), this.Fq.ToString());
+        properties.e(TextUtil.jj("ProxyServer"), this.Fq.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("ProxySSLType"));
+      exists = properties.ContainsKey(TextUtil.jW("ProxySSLType"));
       if (!exists) {
-        properties.e(wI.jj("ProxySSLType"), this.Fh.ToString());
+        properties.e(TextUtil.jj("ProxySSLType"), this.Fh.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("ProxyUser"));
+      exists = properties.ContainsKey(TextUtil.jW("ProxyUser"));
       if (!exists) {
-        properties.e(wI.jj("ProxyUser"), this.FZ.ToString());
+        properties.e(TextUtil.jj("ProxyUser"), this.FZ.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("PseudoColumns"));
+      exists = properties.ContainsKey(TextUtil.jW("PseudoColumns"));
       if (!exists) {
-        properties.e(wI.jj("PseudoColumns"), this.IP.ToString());
+        properties.e(TextUtil.jj("PseudoColumns"), this.IP.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("QualifyColumns"));
+      exists = properties.ContainsKey(TextUtil.jW("QualifyColumns"));
       if (!exists) {
-        properties.e(wI.jj("QualifyColumns"), this.IV.ToString());
+        properties.e(TextUtil.jj("QualifyColumns"), this.IV.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("Readonly"));
+      exists = properties.ContainsKey(TextUtil.jW("Readonly"));
       if (!exists) {
-        properties.e(wI.jj("Readonly"), this.d.ToString());
+        properties.e(TextUtil.jj("Readonly"), this.d.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("Region"));
+      exists = properties.ContainsKey(TextUtil.jW("Region"));
       if (!exists) {
-        properties.e(wI.jj("Region"), this.Ik.ToString());
+        properties.e(TextUtil.jj("Region"), this.Ik.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("RowScanDepth"));
+      exists = properties.ContainsKey(TextUtil.jW("RowScanDepth"));
       if (!exists) {
-        properties.e(wI.jj("RowScanDepth"), this.IF.ToString());
+        properties.e(TextUtil.jj("RowScanDepth"), this.IF.ToString());
       }
       
       // "RTK" is handled the same way as the other options. Its value is added only when the
       // caller left it out.
-      exists = properties.ContainsKey(wI.jW("RTK"));
+      exists = properties.ContainsKey(TextUtil.jW("RTK"));
       if (!exists) {
-        properties.e(wI.jj("RTK"), this.II.ToString());
+        properties.e(TextUtil.jj("RTK"), this.II.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("Scope"));
+      exists = properties.ContainsKey(TextUtil.jW("Scope"));
       if (!exists) {
-        properties.e(wI.jj("Scope"), this.IU.ToString());
+        properties.e(TextUtil.jj("Scope"), this.IU.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("SecretKey"));
+      exists = properties.ContainsKey(TextUtil.jW("SecretKey"));
       if (!exists) {
-        properties.e(wI.jj("SecretKey"), this.IM.ToString());
+        properties.e(TextUtil.jj("SecretKey"), this.IM.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("ServerSideEncryption"));
+      exists = properties.ContainsKey(TextUtil.jW("ServerSideEncryption"));
       if (!exists) {
-        properties.e(wI.jj("ServerSideEncryption"), this.Ig.ToString());
+        properties.e(TextUtil.jj("ServerSideEncryption"), this.Ig.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("SharePointEdition"));
+      exists = properties.ContainsKey(TextUtil.jW("SharePointEdition"));
       if (!exists) {
-        properties.e(wI.jj("SharePointEdition"), this.IC.ToString());
+        properties.e(TextUtil.jj("SharePointEdition"), this.IC.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("SimpleUploadLimit"));
+      exists = properties.ContainsKey(TextUtil.jW("SimpleUploadLimit"));
       if (!exists) {
-        properties.e(wI.jj("SimpleUploadLimit"), this.Iw.ToString());
+        properties.e(TextUtil.jj("SimpleUploadLimit"), this.Iw.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("SortJSONObjects"));
+      exists = properties.ContainsKey(TextUtil.jW("SortJSONObjects"));
       if (!exists) {
-        properties.e(wI.jj("SortJSONObjects"), this.H.ToString());
+        properties.e(TextUtil.jj("SortJSONObjects"), this.H.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("SSEContext"));
+      exists = properties.ContainsKey(TextUtil.jW("SSEContext"));
       if (!exists) {
-        properties.e(wI.jj("SSEContext"), this.In.ToString());
+        properties.e(TextUtil.jj("SSEContext"), this.In.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("SSEEnableS3BucketKeys"));
+      exists = properties.ContainsKey(TextUtil.jW("SSEEnableS3BucketKeys"));
       if (!exists) {
-        properties.e(wI.jj("SSEEnableS3BucketKeys"), this.B.ToString());
+        properties.e(TextUtil.jj("SSEEnableS3BucketKeys"), this.B.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("SSEKey"));
+      exists = properties.ContainsKey(TextUtil.jW("SSEKey"));
       if (!exists) {
-        properties.e(wI.jj("SSEKey"), this.Ie.ToString());
+        properties.e(TextUtil.jj("SSEKey"), this.Ie.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("SSHAuthMode"));
+      exists = properties.ContainsKey(TextUtil.jW("SSHAuthMode"));
       if (!exists) {
-        properties.e(wI.jj("SSHAuthMode"), this.It.ToString());
+        properties.e(TextUtil.jj("SSHAuthMode"), this.It.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("SSHClientCert"));
+      exists = properties.ContainsKey(TextUtil.jW("SSHClientCert"));
       if (!exists) {
-        properties.e(wI.jj("SSHClientCert"), this.ID.ToString());
+        properties.e(TextUtil.jj("SSHClientCert"), this.ID.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("SSHClientCertPassword"));
+      exists = properties.ContainsKey(TextUtil.jW("SSHClientCertPassword"));
       if (!exists) {
-        properties.e(wI.jj("SSHClientCertPassword"), this.Io.ToString());
+        properties.e(TextUtil.jj("SSHClientCertPassword"), this.Io.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("SSHClientCertSubject"));
+      exists = properties.ContainsKey(TextUtil.jW("SSHClientCertSubject"));
       if (!exists) {
-        properties.e(wI.jj("SSHClientCertSubject"), this.IL.ToString());
+        properties.e(TextUtil.jj("SSHClientCertSubject"), this.IL.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("SSHClientCertType"));
+      exists = properties.ContainsKey(TextUtil.jW("SSHClientCertType"));
       if (!exists) {
-        properties.e(wI.jj("SSHClientCertType"), this.Ir.ToString());
+        properties.e(TextUtil.jj("SSHClientCertType"), this.Ir.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("SSHPassword"));
+      exists = properties.ContainsKey(TextUtil.jW("SSHPassword"));
       if (!exists) {
-        properties.e(wI.jj("SSHPassword"), this.Ia.ToString());
+        properties.e(TextUtil.jj("SSHPassword"), this.Ia.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("SSHUser"));
+      exists = properties.ContainsKey(TextUtil.jW("SSHUser"));
       if (!exists) {
-        properties.e(wI.jj("SSHUser"), this.Ib.ToString());
+        properties.e(TextUtil.jj("SSHUser"), this.Ib.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("SSLClientCert"));
+      exists = properties.ContainsKey(TextUtil.jW("SSLClientCert"));
       if (!exists) {
-        properties.e(wI.jj("SSLClientCert"), this.Ix.ToString());
+        properties.e(TextUtil.jj("SSLClientCert"), this.Ix.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("SSLClientCertPassword"));
+      exists = properties.ContainsKey(TextUtil.jW("SSLClientCertPassword"));
       if (!exists) {
-        properties.e(wI.jj("SSLClientCertPassword"), this.IJ.ToString());
+        properties.e(TextUtil.jj("SSLClientCertPassword"), this.IJ.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("SSLClientCertSubject"));
+      exists = properties.ContainsKey(TextUtil.jW("SSLClientCertSubject"));
       if (!exists) {
-        properties.e(wI.jj("SSLClientCertSubject"), this.Iy.ToString());
+        properties.e(TextUtil.jj("SSLClientCertSubject"), this.Iy.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("SSLClientCertType"));
+      exists = properties.ContainsKey(TextUtil.jW("SSLClientCertType"));
       if (!exists) {
-        properties.e(wI.jj("SSLClientCertType"), this.Is.ToString());
+        properties.e(TextUtil.jj("SSLClientCertType"), this.Is.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("SSLMode"));
+      exists = properties.ContainsKey(TextUtil.jW("SSLMode"));
       if (!exists) {
-        properties.e(wI.jj("SSLMode"), this.Iq.ToString());
+        properties.e(TextUtil.jj("SSLMode"), this.Iq.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("SSLServerCert"));
+      exists = properties.ContainsKey(TextUtil.jW("SSLServerCert"));
       if (!exists) {
-        properties.e(wI.jj("SSLServerCert"), this.Ih.ToString());
+        properties.e(TextUtil.jj("SSLServerCert"), this.Ih.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("SSOExchangeURL"));
+      exists = properties.ContainsKey(TextUtil.jW("SSOExchangeURL"));
       if (!exists) {
-        properties.e(wI.jj("SSOExchangeURL"), this.IZ.ToString());
+        properties.e(TextUtil.jj("SSOExchangeURL"), this.IZ.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("SSOLoginURL"));
+      exists = properties.ContainsKey(TextUtil.jW("SSOLoginURL"));
       if (!exists) {
-        properties.e(wI.jj("SSOLoginURL"), this.UP.ToString());
+        properties.e(TextUtil.jj("SSOLoginURL"), this.UP.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("SSOProperties"));
+      exists = properties.ContainsKey(TextUtil.jW("SSOProperties"));
       if (!exists) {
-        properties.e(wI.jj("SSOProperties"), this.UV.ToString());
+        properties.e(TextUtil.jj("SSOProperties"), this.UV.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("StorageBaseURL"));
+      exists = properties.ContainsKey(TextUtil.jW("StorageBaseURL"));
       if (!exists) {
-        properties.e(wI.jj("StorageBaseURL"), this.Uk.ToString());
+        properties.e(TextUtil.jj("StorageBaseURL"), this.Uk.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("SubjectId"));
+      exists = properties.ContainsKey(TextUtil.jW("SubjectId"));
       if (!exists) {
-        properties.e(wI.jj("SubjectId"), this.UF.ToString());
+        properties.e(TextUtil.jj("SubjectId"), this.UF.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("SubjectType"));
+      exists = properties.ContainsKey(TextUtil.jW("SubjectType"));
       if (!exists) {
-        properties.e(wI.jj("SubjectType"), this.UI.ToString());
+        properties.e(TextUtil.jj("SubjectType"), this.UI.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("Tables"));
+      exists = properties.ContainsKey(TextUtil.jW("Tables"));
       if (!exists) {
-        properties.e(wI.jj("Tables"), this.UU.ToString());
+        properties.e(TextUtil.jj("Tables"), this.UU.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("TemporaryTokenDuration"));
+      exists = properties.ContainsKey(TextUtil.jW("TemporaryTokenDuration"));
       if (!exists) {
-        properties.e(wI.jj("TemporaryTokenDuration"), this.UM.ToString());
+        properties.e(TextUtil.jj("TemporaryTokenDuration"), this.UM.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("Timeout"));
+      exists = properties.ContainsKey(TextUtil.jW("Timeout"));
       if (!exists) {
-        properties.e(wI.jj("Timeout"), this.lvq.ToString());
+        properties.e(TextUtil.jj("Timeout"), this.lvq.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("TypeDetectionScheme"));
+      exists = properties.ContainsKey(TextUtil.jW("TypeDetectionScheme"));
       if (!exists) {
-        properties.e(wI.jj("TypeDetectionScheme"), this.Ug.ToString());
+        properties.e(TextUtil.jj("TypeDetectionScheme"), this.Ug.ToString());
       }
       
       // "URI" and "URISeparator" are separate keys with separate checks. Having one of them does
       // not stop the other from being added.
-      exists = properties.ContainsKey(wI.jW("URI"));
+      exists = properties.ContainsKey(TextUtil.jW("URI"));
       if (!exists) {
-        properties.e(wI.jj("URI"), this.UC.ToString());
+        properties.e(TextUtil.jj("URI"), this.UC.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("URISeparator"));
+      exists = properties.ContainsKey(TextUtil.jW("URISeparator"));
       if (!exists) {
-        properties.e(wI.jj("URISeparator"), this.Uw.ToString());
+        properties.e(TextUtil.jj("URISeparator"), this.Uw.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("UseConnectionPooling"));
+      exists = properties.ContainsKey(TextUtil.jW("UseConnectionPooling"));
       if (!exists) {
-        properties.e(wI.jj("UseConnectionPooling"), this.lvr.ToString());
+        properties.e(TextUtil.jj("UseConnectionPooling"), this.lvr.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("UseLakeFormation"));
+      exists = properties.ContainsKey(TextUtil.jW("UseLakeFormation"));
       if (!exists) {
-        properties.e(wI.jj("UseLakeFormation"), this.lvs.ToString());
+        properties.e(TextUtil.jj("UseLakeFormation"), this.lvs.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("User"));
+      exists = properties.ContainsKey(TextUtil.jW("User"));
       if (!exists) {
-        properties.e(wI.jj("User"), this.Un.ToString());
+        properties.e(TextUtil.jj("User"), this.Un.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("UserDefinedViews"));
+      exists = properties.ContainsKey(TextUtil.jW("UserDefinedViews"));
       if (!exists) {
-        properties.e(wI.jj("UserDefinedViews"), this.Ue.ToString());
+        properties.e(TextUtil.jj("UserDefinedViews"), this.Ue.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("UseVirtualHosting"));
+      exists = properties.ContainsKey(TextUtil.jW("UseVirtualHosting"));
       if (!exists) {
-        properties.e(wI.jj("UseVirtualHosting"), this.lvt.ToString());
+        properties.e(TextUtil.jj("UseVirtualHosting"), this.lvt.ToString());
       }
       
-      exists = properties.ContainsKey(wI.jW("Verbosity"));
+      exists = properties.ContainsKey(TextUtil.jW("Verbosity"));
       if (!exists) {
-        properties.e(wI.jj("Verbosity"), this.Ut.ToString());
+        properties.e(TextUtil.jj("Verbosity"), this.Ut.ToString());
       }
       
       // This is the last option in the list. Once the method returns, every option named above is
       // present in the set, provided no ToString call threw along the way.
-      exists = properties.ContainsKey(wI.jW("Views"));
+      exists = properties.ContainsKey(TextUtil.jW("Views"));
       if (!exists) {
-        properties.e(wI.jj("Views"), this.UD.ToString());
+        properties.e(TextUtil.jj("Views"), this.UD.ToString());
       }
     }
   }

@@ -5,23 +5,23 @@ using System.Data.CData.Sql;
 
 namespace djo250e
 {
-  internal class yVM : yVE, yVh, ry
+  internal class yVM : yVE, IFileStore, ry
   {
-    private readonly yVh inner;
+    private readonly IFileStore inner;
     private readonly ynO context;
 
-    public yVM(yVh p, ynO p_CONTEXT)
+    public yVM(IFileStore p, ynO p_CONTEXT)
     {
       this.inner = p;
       this.context = p_CONTEXT;
     }
 
-    public void VW(ynD entry)
+    public void VW(StorageEntry entry)
     {
       this.inner.VW(entry);
     }
 
-    public yFF VV(ynD entry)
+    public yFF VV(StorageEntry entry)
     {
       return this.inner.VV(entry);
     }
@@ -31,18 +31,18 @@ namespace djo250e
       this.inner.ro();
     }
 
-    public bool Vj(ynD entry)
+    public bool Vj(StorageEntry entry)
     {
       return this.inner.Vj(entry);
     }
 
-    public void oT(ynD source, ynD target)
+    public void oT(StorageEntry source, StorageEntry target)
     {
       if (source.P())
       {
-        bool flag = wI.aW(this.context.H("IncludeSubdirectories"), false);
-        int num = wI.aS(this.context.H("DirectoryRetrievalDepth"), -1);
-        jjh<ynD> e;
+        bool flag = TextUtil.aW(this.context.H("IncludeSubdirectories"), false);
+        int num = TextUtil.aS(this.context.H("DirectoryRetrievalDepth"), -1);
+        jjh<StorageEntry> e;
         try
         {
           this.context.vY().sY("DirectoryRetrievalDepth", "-1");
@@ -51,20 +51,20 @@ namespace djo250e
         }
         finally
         {
-          this.context.vY().sY("IncludeSubdirectories", "" + (object) flag);
-          this.context.vY().sY("DirectoryRetrievalDepth", "" + (object) num);
+          this.context.vY().sY("IncludeSubdirectories", "" + flag);
+          this.context.vY().sY("DirectoryRetrievalDepth", "" + num);
         }
         if (e != null)
         {
           int length = source.N().Length;
-          foreach (ynD child in e)
+          foreach (StorageEntry child in e)
           {
             if (child.B())
             {
-              string p_NAME = wI.EQ(target.N() + "/" + source.F() + "/" + child.N().Substring(length), "\\/+", "/");
+              string p_NAME = TextUtil.EQ(target.N() + "/" + source.F() + "/" + child.N().Substring(length), "\\/+", "/");
               if (p_NAME.EndsWith("/"))
                 p_NAME = QzS.v(p_NAME, 0, p_NAME.Length - 1);
-              this.inner.oT(child, new ynD(this.context.O(), p_NAME, child.F(), child.B()));
+              this.inner.oT(child, new StorageEntry(this.context.O(), p_NAME, child.F(), child.B()));
             }
           }
         }
@@ -75,16 +75,16 @@ namespace djo250e
         if (!S_PATH.EndsWith("/"))
           S_PATH += "/";
         string p_NAME = S_PATH + source.F();
-        this.inner.oT(source, new ynD(this.context.O(), p_NAME, source.F(), target.B()));
+        this.inner.oT(source, new StorageEntry(this.context.O(), p_NAME, source.F(), target.B()));
       }
     }
 
-    public void oY(ynD source, ynD target)
+    public void oY(StorageEntry source, StorageEntry target)
     {
       this.inner.oY(source, target);
     }
 
-    public void on(ynD entry, QVS stream)
+    public void on(StorageEntry entry, QVS stream)
     {
       this.inner.on(entry, stream);
     }
@@ -94,7 +94,7 @@ namespace djo250e
       this.inner.IK();
     }
 
-    public yVh rK()
+    public IFileStore rK()
     {
       return this.inner;
     }

@@ -8,7 +8,7 @@ namespace djo250e
 {
   internal sealed class yVr
   {
-    public static yFF w(yVr.OO client, ynO context, ynr state, string path)
+    public static yFF w(yVr.OO client, ynO context, ResponseHandler state, string path)
     {
       client.jQ((object) null);
       try
@@ -25,9 +25,9 @@ namespace djo250e
           string S_PATH = path + name;
           if (isDirectory)
             S_PATH += "/";
-          long firstTicks = !wI.jY(client.jr(index)) ? Ln.R(client.jr(index)).jU() : -1L;
-          long secondTicks = !wI.jY(client.jb(index)) ? Ln.R(client.jb(index)).jU() : -1L;
-          yff.Add(new ynD(context.O(), S_PATH, name, !isDirectory, firstTicks, secondTicks));
+          long firstTicks = !TextUtil.jY(client.jr(index)) ? Ln.R(client.jr(index)).jU() : -1L;
+          long secondTicks = !TextUtil.jY(client.jb(index)) ? Ln.R(client.jb(index)).jU() : -1L;
+          yff.Add(new StorageEntry(context.O(), S_PATH, name, !isDirectory, firstTicks, secondTicks));
         }
         return yff;
       }
@@ -37,7 +37,7 @@ namespace djo250e
       }
     }
 
-    public static void y(yVr.OO client, ynr state, ynD entry)
+    public static void y(yVr.OO client, ResponseHandler state, StorageEntry entry)
     {
       try
       {
@@ -47,9 +47,9 @@ namespace djo250e
       }
       catch (Exception ex)
       {
-        wI.rp(ex);
-        if (wI.rY(ex).ToLower().Contains("please specify a remote file"))
-          throw ynV.F("Remote file was not found.");
+        TextUtil.rp(ex);
+        if (TextUtil.rY(ex).ToLower().Contains("please specify a remote file"))
+          throw StorageErrors.F("Remote file was not found.");
         throw yw.P(ex);
       }
     }
@@ -74,7 +74,7 @@ namespace djo250e
     public static void y(yVr.OI firewall, ynO context)
     {
       string p_HOST = context.H("firewall_server");
-      if (wI.jY(p_HOST))
+      if (TextUtil.jY(p_HOST))
         return;
       int p_PORT = context.q("firewall_port", 0);
       string p_USER = context.H("firewall_user");
@@ -83,7 +83,7 @@ namespace djo250e
       firewall.KC();
       firewall.WE(p_HOST);
       firewall.WI(p_PORT);
-      if (!wI.jY(p_USER))
+      if (!TextUtil.jY(p_USER))
       {
         firewall.WT(p_USER);
         firewall.WD(p_PASSWORD);
@@ -110,15 +110,15 @@ namespace djo250e
 
     public static void i(yVr.Ok target, ynO context)
     {
-      if (wI.aW(context.H("UseInternalSecurityAPI"), false))
+      if (TextUtil.aW(context.H("UseInternalSecurityAPI"), false))
         target.jW("UseInternalSecurityAPI=true");
-      else if (wI.aW(context.H("UseManagedSecurityAPI"), false))
+      else if (TextUtil.aW(context.H("UseManagedSecurityAPI"), false))
         target.jW("UseManagedSecurityAPI=true");
-      int verbosity = wI.aS(context.H("Verbosity"), -1);
+      int verbosity = TextUtil.aS(context.H("Verbosity"), -1);
       if (verbosity > -1)
         target.jW("LogLevel=" + (object) yVr.N(verbosity));
       string p_recordToFileValue = context.c("RecordToFile");
-      if (!wI.jY(p_recordToFileValue))
+      if (!TextUtil.jY(p_recordToFileValue))
         target.jW("RecordToFile=" + p_recordToFileValue);
       int num = context.w("InternalConfig");
       for (int index = 0; index < num; ++index)
@@ -129,17 +129,17 @@ namespace djo250e
     {
       target.jW("SSLIncludeCertChain=true");
       string sslEnabledProtocols = context.H("SSLEnabledProtocols");
-      if (!wI.jY(sslEnabledProtocols))
+      if (!TextUtil.jY(sslEnabledProtocols))
         target.jW("SSLEnabledProtocols=" + sslEnabledProtocols);
-      string p_TRUST_STORE = wI.aT(context.H("SSLServerCert"), context.H("SSLCert"));
-      if (!wI.jY(p_TRUST_STORE))
+      string p_TRUST_STORE = TextUtil.aT(context.H("SSLServerCert"), context.H("SSLCert"));
+      if (!TextUtil.jY(p_TRUST_STORE))
       {
         if (p_TRUST_STORE.Equals("*"))
           target.jW("AcceptAnyServerCert=true");
         else
         {
           bool flag = true;
-          if (wI.q(p_TRUST_STORE))
+          if (TextUtil.q(p_TRUST_STORE))
           {
             try
             {
@@ -149,40 +149,40 @@ namespace djo250e
             {
               flag = false;
               if (context.vp() != null)
-                context.vp().Log(LogLevel.DEBUG, (ILogModule) xz.I, "SSLServerCert File: " + wI.rY(ex));
+                context.vp().Log(LogLevel.DEBUG, (ILogModule) xz.I, "SSLServerCert File: " + TextUtil.rY(ex));
             }
           }
           if (!flag)
           {
             try
             {
-              target.DC(9, wI.aH(p_TRUST_STORE, false), "", "*");
+              target.DC(9, TextUtil.aH(p_TRUST_STORE, false), "", "*");
             }
             catch (Exception ex)
             {
               if (context.vp() != null)
-                context.vp().Log(LogLevel.DEBUG, (ILogModule) xz.I, "SSLServerCert Encoded: " + wI.rY(ex));
+                context.vp().Log(LogLevel.DEBUG, (ILogModule) xz.I, "SSLServerCert Encoded: " + TextUtil.rY(ex));
             }
           }
           try
           {
-            target.jW("SSLServerCACerts=" + wI.aH(p_TRUST_STORE, false));
+            target.jW("SSLServerCACerts=" + TextUtil.aH(p_TRUST_STORE, false));
           }
           catch (Exception ex)
           {
             if (context.vp() != null)
-              context.vp().Log(LogLevel.DEBUG, (ILogModule) xz.I, "SSLServerCACert: " + wI.rY(ex));
+              context.vp().Log(LogLevel.DEBUG, (ILogModule) xz.I, "SSLServerCACert: " + TextUtil.rY(ex));
           }
         }
       }
-      if (wI.jY(context.H("SSLClientCert")))
+      if (TextUtil.jY(context.H("SSLClientCert")))
         return;
-      int clientCertType = wI.rq(context.H("SSLClientCertType"));
+      int clientCertType = TextUtil.rq(context.H("SSLClientCertType"));
       string sslClientCert = context.H("SSLClientCert");
       string sslPassword = context.P("SSLClientCertPassword", "");
       string sslClientCertSubject = context.P("SSLClientCertSubject", "*");
       if (clientCertType == -1)
-        throw ynV.M("The SSLClientCertType value '{0}' is invalid.", context.H("SSLClientCertType"));
+        throw StorageErrors.M("The SSLClientCertType value '{0}' is invalid.", context.H("SSLClientCertType"));
       target.DD(clientCertType, sslClientCert, sslPassword, sslClientCertSubject);
     }
 
@@ -191,7 +191,7 @@ namespace djo250e
       string s = "auto";
       string s_SERVER = context.H("proxy_server");
       string p_definedAutoProxy = context.P("proxy_auto", "false").ToLower();
-      if (!(wI.jY(s_SERVER) || p_definedAutoProxy.Equals("true")))
+      if (!(TextUtil.jY(s_SERVER) || p_definedAutoProxy.Equals("true")))
       {
         string p_USER = context.H("proxy_user");
         string p_PASSWORD = context.H("proxy_password");
@@ -201,13 +201,13 @@ namespace djo250e
         if (p_SSLTYPE != null)
           s = p_SSLTYPE;
         target.sm(s_SERVER, context.q("proxy_port", 0));
-        if (!wI.jY(p_KERBEROS_SPN))
+        if (!TextUtil.jY(p_KERBEROS_SPN))
           target.Wn(p_KERBEROS_SPN.ToUpper());
-        if (!wI.jY(p_USER))
+        if (!TextUtil.jY(p_USER))
           target.WG(p_USER);
-        if (!wI.jY(p_PASSWORD))
+        if (!TextUtil.jY(p_PASSWORD))
           target.Ws(p_PASSWORD);
-        if (!wI.jY(p_AUTHTOKEN))
+        if (!TextUtil.jY(p_AUTHTOKEN))
           target.jW("ProxyAuthorization=" + p_AUTHTOKEN);
         target.Wo(yVr.t(s));
       }
@@ -250,13 +250,13 @@ namespace djo250e
         return;
       try
       {
-        bool hideRequest = wI.aW(context.c("hidingrequest"), false);
-        bool hideResponse = wI.aW(context.c("hidingresponse"), false);
-        if (hideRequest && wI.au(category, "RequestBody") || hideResponse && wI.au(category, "ResponseBody"))
+        bool hideRequest = TextUtil.aW(context.c("hidingrequest"), false);
+        bool hideResponse = TextUtil.aW(context.c("hidingresponse"), false);
+        if (hideRequest && TextUtil.au(category, "RequestBody") || hideResponse && TextUtil.au(category, "ResponseBody"))
           return;
-        bool encodeAttributes = wI.aW(context.c("encodingsensitiveattributes"), false);
-        bool encodePostData = wI.aW(context.c("encodingsensitivepostdata"), false);
-        bool isSensitive = wI.au(category, "Info") || wI.au(category, "RequestHeaders") || wI.au(category, "ResponseHeaders") || wI.au(category, "RequestBody") && encodePostData || wI.au(category, "ResponseBody") && encodeAttributes;
+        bool encodeAttributes = TextUtil.aW(context.c("encodingsensitiveattributes"), false);
+        bool encodePostData = TextUtil.aW(context.c("encodingsensitivepostdata"), false);
+        bool isSensitive = TextUtil.au(category, "Info") || TextUtil.au(category, "RequestHeaders") || TextUtil.au(category, "ResponseHeaders") || TextUtil.au(category, "RequestBody") && encodePostData || TextUtil.au(category, "ResponseBody") && encodeAttributes;
         if (isSensitive)
         {
           wK encoder = new wK();
@@ -272,7 +272,7 @@ namespace djo250e
 
     public static jjh<string> M(ynO context)
     {
-      return wI.jY(context.H("sensitiveurlparams")) ? new jjh<string>() : wI.he(wI.JT(context.H("sensitiveurlparams"), ","));
+      return TextUtil.jY(context.H("sensitiveurlparams")) ? new jjh<string>() : TextUtil.he(TextUtil.JT(context.H("sensitiveurlparams"), ","));
     }
 
     private static int t(string s_AUTO_PROXY)

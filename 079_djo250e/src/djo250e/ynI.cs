@@ -13,7 +13,7 @@ namespace djo250e
 {
   internal sealed class ynI
   {
-    public static void w(Exception exception, ynO serverInfo, ynr responseHandler)
+    public static void w(Exception exception, ynO serverInfo, ResponseHandler responseHandler)
     {
       bool exceptionThrown = yw.y(exception);
       if (exceptionThrown)
@@ -28,11 +28,11 @@ namespace djo250e
       ThrowError(exception, serverInfo);
     }
 
-    internal static LO P (int statusCode, string response, EvdeFen.Sql.ErrorRecord.Builder builder, QnF settings)
+    internal static LO P (int statusCode, string response, EvdeFen.Sql.ErrorRecord.Builder builder, NamedValues settings)
     {
       try
       {
-        Qh infoStruct = CreateParser((QnF)null, (string)null);
+        Qh infoStruct = CreateParser((NamedValues)null, (string)null);
 
         if (builder != null)
         {
@@ -54,14 +54,14 @@ namespace djo250e
       }
     }
 
-    private static LO FromRetryStatusCodes (int statusCode, string response, EvdeFen.Sql.ErrorRecord.Builder builder, QnF settings)
+    private static LO FromRetryStatusCodes (int statusCode, string response, EvdeFen.Sql.ErrorRecord.Builder builder, NamedValues settings)
     {
       try
       {
-        if (!wI.jY(settings.po("retrystatuscodes")))
+        if (!TextUtil.jY(settings.po("retrystatuscodes")))
         {
-          var retryCodes = wI.JF(settings.po("retrystatuscodes"), true);
-          if (wI.Eu(retryCodes, wI.jv(statusCode), true))
+          var retryCodes = TextUtil.JF(settings.po("retrystatuscodes"), true);
+          if (TextUtil.Eu(retryCodes, TextUtil.jv(statusCode), true))
           {
             return yw.M(builder.WithCode(QS.w(statusCode, 0)).WithProperty("http.status_code", "" + statusCode).WithProperty("exception.code", "" + statusCode).WithMessage(response).Build());
           }
@@ -75,15 +75,15 @@ namespace djo250e
       return null;
     }
 
-    private static Exception FromXmlResponse(Exception exception, QnF settings, string alt, byte[] body)
+    private static Exception FromXmlResponse(Exception exception, NamedValues settings, string alt, byte[] body)
     {
       try
       {
-        string exMessage = wI.rY(exception);
+        string exMessage = TextUtil.rY(exception);
 
         var responseStruct = CreateParser(settings, alt);
         Tu tu = responseStruct.d(body);
-        string message = wI.aT(responseStruct.j(), "");
+        string message = TextUtil.aT(responseStruct.j(), "");
         string code = responseStruct.x();
 
         if (tu != null)
@@ -93,13 +93,13 @@ namespace djo250e
           return newXmlEx;
         }
 
-        if (!wI.jY(message) && !wI.Es(exMessage, message, true))
+        if (!TextUtil.jY(message) && !TextUtil.Es(exMessage, message, true))
         {
           string newMessage = null;
-          if (!wI.au(message, exMessage)) {
-            if (wI.Es(message, exMessage, true)) {
+          if (!TextUtil.au(message, exMessage)) {
+            if (TextUtil.Es(message, exMessage, true)) {
               newMessage = message;
-            } else if (!wI.jY(exMessage)) {
+            } else if (!TextUtil.jY(exMessage)) {
               newMessage = exMessage + " " + message;
             }
           }
@@ -137,7 +137,7 @@ namespace djo250e
         throw ex;
       }
 
-      if ((wI.au(serverInfo.c("AuthScheme"), "AWSEC2Roles")) && wI.Es(wI.rY(exception), "ExpiredToken", false))
+      if ((TextUtil.au(serverInfo.c("AuthScheme"), "AWSEC2Roles")) && TextUtil.Es(TextUtil.rY(exception), "ExpiredToken", false))
       {
         throw yw.H(EvdeFen.Sql.ErrorRecord.FromException(exception).BuildDefaults(), exception);
       }
@@ -147,31 +147,31 @@ namespace djo250e
 
     private static LO FromHttpMessage (Exception exception)
     {
-      string message = wI.rY(exception);
+      string message = TextUtil.rY(exception);
       string code = null;
 
       /* Check Messages */
-      if (wI.Es(message, "HTTP protocol error. 429", true))
+      if (TextUtil.Es(message, "HTTP protocol error. 429", true))
       {
         code = "429";
       }
-      else if (wI.Es(message, "HTTP protocol error. 502", true))
+      else if (TextUtil.Es(message, "HTTP protocol error. 502", true))
       {
         code = "502";
       }
-      else if (wI.Es(message, "HTTP protocol error. 503", true))
+      else if (TextUtil.Es(message, "HTTP protocol error. 503", true))
       {
         code = "503";
       }
-      else if (wI.Es(message, "HTTP protocol error. 504", true))
+      else if (TextUtil.Es(message, "HTTP protocol error. 504", true))
       {
         code = "504";
       }
-      else if (wI.Es(message, "HTTP protocol error. 524", true))
+      else if (TextUtil.Es(message, "HTTP protocol error. 524", true))
       {
         code = "524";
       }
-      else if (wI.Es(message, "We encountered an internal error.  Please retry the operation again later.", true))
+      else if (TextUtil.Es(message, "We encountered an internal error.  Please retry the operation again later.", true))
       {
         code = "500";
       }
@@ -184,7 +184,7 @@ namespace djo250e
       return null;
     }
 
-    private static Qh CreateParser (QnF settings, string alt)
+    private static Qh CreateParser (NamedValues settings, string alt)
     {
       Qz parser = new Qz();
 
@@ -192,14 +192,14 @@ namespace djo250e
       {
         parser.Vf(settings);
       }
-      Qh result = new Qh(wI.aT(alt, ""), parser);
+      Qh result = new Qh(TextUtil.aT(alt, ""), parser);
 
       return result;
     }
 
     internal static bool u (Exception exception)
     {
-      string message = wI.jj(wI.rY(exception));
+      string message = TextUtil.jj(TextUtil.rY(exception));
       bool contains = message.Contains("interrupted") || message.Contains("aborted");
 
 

@@ -13,7 +13,7 @@ using djo250e;
 
 namespace djo250e
 {
-  internal sealed class ynS : ynh, yVr.OO, yVr.OI, yVr.Ol, yVr.OY, yVr.Ok
+  internal sealed class ynS : FileTransferClient, yVr.OO, yVr.OI, yVr.Ol, yVr.OY, yVr.Ok
   {
     public ynS(ynO connectInfo) : base (null)
     {
@@ -21,7 +21,7 @@ namespace djo250e
       this.Vt(this.z());
       this.connectInfo = connectInfo;
       this.settingsList = yVr.M(this.connectInfo);
-      this.sslServerCert = wI.aT(connectInfo.H("SSLServerCert"), connectInfo.H("SSLCert"));
+      this.sslServerCert = TextUtil.aT(connectInfo.H("SSLServerCert"), connectInfo.H("SSLCert"));
       this.logger = connectInfo.vp();
     }
 
@@ -86,21 +86,21 @@ namespace djo250e
     {
       SplitPath(this, true);
       this.oc(this.container);
-      this.oP(wI.jY(this.path) ? this.fileName : (this.path + "/" + this.fileName));
+      this.oP(TextUtil.jY(this.path) ? this.fileName : (this.path + "/" + this.fileName));
     }
 
     public void rh()
     {
       SplitPath(this, true);
       this.oc(this.container);
-      base.H(wI.jY(this.path) ? this.fileName : (this.path + "/" + this.fileName));
+      base.H(TextUtil.jY(this.path) ? this.fileName : (this.path + "/" + this.fileName));
     }
 
     public void H(string val)
     {
       SplitPath(this, true);
       this.oc(this.container);
-      this.od(wI.jY(this.path) ? val : (this.path + "/" + val));
+      this.od(TextUtil.jY(this.path) ? val : (this.path + "/" + val));
     }
 
     public void jh(QVS value)
@@ -213,7 +213,7 @@ namespace djo250e
 
     public void jV(byte[] value)
     {
-      throw ynV.J("Operation not supported!");
+      throw StorageErrors.J("Operation not supported!");
     }
 
     public void WQ(string value)
@@ -223,7 +223,7 @@ namespace djo250e
 
     public void DC(int port, string host, string user, string password)
     {
-      throw ynV.J("Operation not supported!");
+      throw StorageErrors.J("Operation not supported!");
     }
 
     public void sm(string host, int port)

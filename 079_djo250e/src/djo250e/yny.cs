@@ -3,32 +3,32 @@ using System.IO;
 
 namespace djo250e
 {
-    internal class yny : yVh, ry
+    internal class yny : IFileStore, ry
     {
 		private readonly yFz client;
 		private readonly ynO connection;
-		private readonly ynr listener;
+		private readonly ResponseHandler listener;
 
-	    public yny(ynO connectionInfo, ynr transferListener) : this(connectionInfo, transferListener, false) { }
+	    public yny(ynO connectionInfo, ResponseHandler transferListener) : this(connectionInfo, transferListener, false) { }
 
-	    public yny(ynO connectionInfo, ynr transferListener, bool option)
+	    public yny(ynO connectionInfo, ResponseHandler transferListener, bool option)
 	    {
 		    connection = connectionInfo;
 		    listener = transferListener;
 		    client = new yFz(connectionInfo, option);
 	    }
 
-        public void VW(ynD item)
+        public void VW(StorageEntry item)
         {
 	        try
 	        {
-		        if (wI.i()) {
-			        throw ynV.F("The download operation is not supported for the GAE platform.");
+		        if (TextUtil.i()) {
+			        throw StorageErrors.F("The download operation is not supported for the GAE platform.");
 		        }
 
 		        // A byte range is applied only when the connection supplies a non-empty Range
 		        // value; otherwise the whole object is requested.
-		        if (!wI.jY(connection.H("Range")))
+		        if (!TextUtil.jY(connection.H("Range")))
 		        {
 					client.st(connection.H("Range"));
 		        }
@@ -52,7 +52,7 @@ namespace djo250e
 	        }
         }
 
-        public yFF VV(ynD item)
+        public yFF VV(StorageEntry item)
         {
 	        string prefix = item.N();
 	        // A non-empty folder path gets a trailing slash so only objects inside that folder
@@ -80,7 +80,7 @@ namespace djo250e
 	        try
 	        {
 	            string excludedClasses = connection.c("ExcludeStorageClasses");
-	            bool hasExclusions = !wI.jY(excludedClasses);
+	            bool hasExclusions = !TextUtil.jY(excludedClasses);
 
 	            do
 	            {
@@ -94,11 +94,11 @@ namespace djo250e
 			            {
 				            // The exclusion list is split again for every object, so changing the
 				            // setting mid-listing takes effect on the next item.
-				            string[] classes = wI.O(excludedClasses, true, ",", true);
+				            string[] classes = TextUtil.O(excludedClasses, true, ",", true);
 				            string storageClass = client.PH(i);
 				            foreach (string excludedClass in classes)
 				            {
-					            if (wI.au(storageClass, excludedClass))
+					            if (TextUtil.au(storageClass, excludedClass))
 					            {
 						            excluded = true;
 						            break;
@@ -121,8 +121,8 @@ namespace djo250e
 
 				            // A missing size is recorded as -1 rather than 0, so an empty object
 				            // can be told apart from an unknown length.
-				            long length = (!wI.jY(client.Pw(i))) ? Ln.R(client.Pw(i)).jU() : -1L;
-				            objectInfos.Add(new ynD(connection.O(), fileName, name, !isFolder, length));
+				            long length = (!TextUtil.jY(client.Pw(i))) ? Ln.R(client.Pw(i)).jU() : -1L;
+				            objectInfos.Add(new StorageEntry(connection.O(), fileName, name, !isFolder, length));
 			            }
 		            }
 
@@ -131,11 +131,11 @@ namespace djo250e
 			            AddPrefixes(objectInfos);
 		            }
 	            }
-	            while (!wI.jY(client.SF()));
+	            while (!TextUtil.jY(client.SF()));
 	        }
 	        catch (Lny ex)
 	        {
-	            wI.rt(ex);
+	            TextUtil.rt(ex);
 	        }
 	        finally
 	        {
@@ -150,7 +150,7 @@ namespace djo250e
 
         private void AddPrefixes(yFF items)
         {
-	        int count = wI.aS(client.jW("PrefixCount"), 0);
+	        int count = TextUtil.aS(client.jW("PrefixCount"), 0);
 	        for (int i = 0; i < count; i++)
 	        {
 		        string prefix = client.jW("Prefix[" + i + "]");
@@ -163,9 +163,9 @@ namespace djo250e
 
 		        // Prefixes that leave an empty name after trimming are skipped rather than added
 		        // as unnamed folders.
-		        if (!wI.jY(name))
+		        if (!TextUtil.jY(name))
 		        {
-			        items.Add(new ynD(connection.O(), prefix, name, false));
+			        items.Add(new StorageEntry(connection.O(), prefix, name, false));
 		        }
 	        }
         }
@@ -183,11 +183,11 @@ namespace djo250e
 	        }
 	        catch (Lny ex)
 	        {
-		        wI.rt(ex);
+		        TextUtil.rt(ex);
 	        }
         }
 
-        public bool Vj(ynD item)
+        public bool Vj(StorageEntry item)
         {
 	        bool result;
 	        try
@@ -204,7 +204,7 @@ namespace djo250e
 	        {
 				// Any failure is reported to the connection and turned into a false result instead
 				// of being thrown.
-				wI.rp(ex);
+				TextUtil.rp(ex);
 				ynF.M(connection.vp(), ex);
 	        }
 
@@ -212,7 +212,7 @@ namespace djo250e
 	        return result;
         }
 
-        public void oT(ynD source, ynD target)
+        public void oT(StorageEntry source, StorageEntry target)
         {
 	        try
 	        {
@@ -220,20 +220,20 @@ namespace djo250e
 	        }
 	        catch (Lny ex)
 	        {
-		        wI.rt(ex);
+		        TextUtil.rt(ex);
 	        }
         }
 
-        public void oY(ynD source, ynD target)
+        public void oY(StorageEntry source, StorageEntry target)
         {
-	        throw ynV.a();
+	        throw StorageErrors.a();
         }
 
-        public void on(ynD item, QVS input)
+        public void on(StorageEntry item, QVS input)
         {
 	        // The connection value takes priority over the second setting, which falls back to 5;
 	        // -1 selects a single whole-object upload on a separate client.
-	        int chunkSize = wI.aS(connection.H("ChunkSize"), wI.aS(connection.c("ChunkSize"), 5));
+	        int chunkSize = TextUtil.aS(connection.H("ChunkSize"), TextUtil.aS(connection.c("ChunkSize"), 5));
 	        string path = item.N();
 	        if (chunkSize == -1)
 	        {
@@ -246,7 +246,7 @@ namespace djo250e
 		        }
 		        catch (Lny ex)
 		        {
-			        wI.rt(ex);
+			        TextUtil.rt(ex);
 		        }
 		        finally
 		        {
@@ -256,7 +256,7 @@ namespace djo250e
 			        }
 			        catch (Lny ex)
 			        {
-				        wI.rt(ex);
+				        TextUtil.rt(ex);
 			        }
 		        }
 		        return;
@@ -278,7 +278,7 @@ namespace djo250e
 	        }
 	        catch (Lny ex)
 	        {
-		        wI.rt(ex);
+		        TextUtil.rt(ex);
 	        }
         }
     }

@@ -313,9 +313,9 @@ namespace BackEnd.Tests.Provider079
         [Fact]
         public void TheDataAccessFindsTheOperationsTheProviderRegisters()
         {
-            Assert.Equal(typeof(JsonGetOperation), jDj.OperationType("GET"));
-            Assert.Equal(typeof(SystemTablesOperation), jDj.OperationType("SYSTABLES"));
-            Assert.Throws<InvalidOperationException>(() => jDj.OperationType("NOSUCHOPERATION"));
+            Assert.Equal(typeof(JsonGetOperation), OperationDataAccess.OperationType("GET"));
+            Assert.Equal(typeof(SystemTablesOperation), OperationDataAccess.OperationType("SYSTABLES"));
+            Assert.Throws<InvalidOperationException>(() => OperationDataAccess.OperationType("NOSUCHOPERATION"));
         }
     }
 }

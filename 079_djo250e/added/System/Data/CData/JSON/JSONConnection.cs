@@ -160,7 +160,7 @@ namespace System.Data.CData.JSON {
 
 		/// <summary>A numeric property, or its default.</summary>
 		int ID.Em(string name, int defaultValue) {
-			return wI.aS(GetConnectionProperty(name), defaultValue);
+			return TextUtil.aS(GetConnectionProperty(name), defaultValue);
 		}
 
 		/// <summary>The location of the schema files (Location).</summary>

@@ -2768,7 +2768,7 @@ namespace System.Data.CData.JSON {
                 // If the manager accepted the value but returned no display name for the key, the
                 // call is reported as failed. In that case the base dictionary and the user-input
                 // store are not updated.
-                if (djo250e.wI.jY(shortName)) {
+                if (djo250e.TextUtil.jY(shortName)) {
                     return false;
                 } else {
                     this.SetValue(shortName, value);

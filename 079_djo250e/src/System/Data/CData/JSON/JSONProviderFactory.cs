@@ -90,12 +90,12 @@ namespace System.Data.CData.JSON {
 			info.Add("RealDB", global::djo250e.xQF.O("RealDB"));
 
 
-			if ((global::djo250e.wI.au("sync", platform))) {
+			if ((global::djo250e.TextUtil.au("sync", platform))) {
 				info.Add(global::EvdeFen.Sql.DbOptions.PreferredCacheOptions.ToString(), global::djo250e.JsonProviderSetup.j.GetConfigAsString(global::EvdeFen.Sql.DbOptions.PreferredCacheOptions));
 				info.Add("DataSyncVersion", global::djo250e.xQF.O("DataSyncVersion"));
 				info.Add("DataSyncCategory", global::djo250e.xQF.O("DataSyncCategory"));
 			}
-			if ((!(((global::djo250e.wI.au("cloudhub", platform) || global::djo250e.wI.au("enterprisehub", platform)) || global::djo250e.wI.au("sync", platform))))) {
+			if ((!(((global::djo250e.TextUtil.au("cloudhub", platform) || global::djo250e.TextUtil.au("enterprisehub", platform)) || global::djo250e.TextUtil.au("sync", platform))))) {
 				info.Add("License", global::djo250e.xQF.O("License"));
 			}
 			return info;
