@@ -364,8 +364,8 @@ namespace ft220W {
 	internal partial class KeyFactory {
 		public KeyFactory() { }
 		public KeyFactory(object p0) { }
-		public virtual global::ft220W.Eoh wg(global::ft220W.EoB p0) { throw new global::System.NotSupportedException("Eov.wg is not part of this build."); }
-		public virtual global::ft220W.EoF wY(global::ft220W.EoB p0) { throw new global::System.NotSupportedException("Eov.wY is not part of this build."); }
+		public virtual global::ft220W.Eoh wg(global::ft220W.EoB p0) { throw new global::System.NotSupportedException("KeyFactory.wg is not part of this build."); }
+		public virtual global::ft220W.EoF wY(global::ft220W.EoB p0) { throw new global::System.NotSupportedException("KeyFactory.wY is not part of this build."); }
 	}
 	internal partial class EoX : global::ft220W.EoB {
 		public virtual global::ft220W.EEN B() { throw new global::System.NotSupportedException("EoX.B is not part of this build."); }
@@ -966,44 +966,44 @@ namespace ft220W {
 		public global::EvdeFen.Sql.SqlTable dhz;
 		public bool dia;
 		public dynamic F;
-		public virtual global::EvdeFen.Sql.QueryParameterCollection G() { throw new global::System.NotSupportedException("osR.G is not part of this build."); }
+		public virtual global::EvdeFen.Sql.QueryParameterCollection G() { throw new global::System.NotSupportedException("StatementExecutor.G is not part of this build."); }
 		public int h;
-		public virtual dynamic i() { throw new global::System.NotSupportedException("osR.i is not part of this build."); }
-		public virtual void i(object p0) { throw new global::System.NotSupportedException("osR.i is not part of this build."); }
+		public virtual dynamic i() { throw new global::System.NotSupportedException("StatementExecutor.i is not part of this build."); }
+		public virtual void i(object p0) { throw new global::System.NotSupportedException("StatementExecutor.i is not part of this build."); }
 		public bool M;
-		public virtual int m() { throw new global::System.NotSupportedException("osR.m is not part of this build."); }
-		public virtual void m(int p0) { throw new global::System.NotSupportedException("osR.m is not part of this build."); }
-		public virtual dynamic n() { throw new global::System.NotSupportedException("osR.n is not part of this build."); }
-		public virtual void n(object p0) { throw new global::System.NotSupportedException("osR.n is not part of this build."); }
-		public virtual dynamic P() { throw new global::System.NotSupportedException("osR.P is not part of this build."); }
-		public virtual global::EvdeFen.Sql.IDataMetadata PB() { throw new global::System.NotSupportedException("osR.PB is not part of this build."); }
+		public virtual int m() { throw new global::System.NotSupportedException("StatementExecutor.m is not part of this build."); }
+		public virtual void m(int p0) { throw new global::System.NotSupportedException("StatementExecutor.m is not part of this build."); }
+		public virtual dynamic n() { throw new global::System.NotSupportedException("StatementExecutor.n is not part of this build."); }
+		public virtual void n(object p0) { throw new global::System.NotSupportedException("StatementExecutor.n is not part of this build."); }
+		public virtual dynamic P() { throw new global::System.NotSupportedException("StatementExecutor.P is not part of this build."); }
+		public virtual global::EvdeFen.Sql.IDataMetadata PB() { throw new global::System.NotSupportedException("StatementExecutor.PB is not part of this build."); }
 		public dynamic pF;
-		public virtual dynamic Pi() { throw new global::System.NotSupportedException("osR.Pi is not part of this build."); }
-		public virtual void Pm() { throw new global::System.NotSupportedException("osR.Pm is not part of this build."); }
-		public virtual void Pv() { throw new global::System.NotSupportedException("osR.Pv is not part of this build."); }
-		public virtual void Q(global::EvdeFen.Sql.SqlParser p0) { throw new global::System.NotSupportedException("osR.Q is not part of this build."); }
-		public virtual void qh() { throw new global::System.NotSupportedException("osR.qh is not part of this build."); }
-		public virtual void qK() { throw new global::System.NotSupportedException("osR.qK is not part of this build."); }
-		protected internal virtual void qM() { throw new global::System.NotSupportedException("osR.qM is not part of this build."); }
-		public virtual global::EvdeFen.Sql.IDataStatement qo() { throw new global::System.NotSupportedException("osR.qo is not part of this build."); }
-		public virtual void qp() { throw new global::System.NotSupportedException("osR.qp is not part of this build."); }
-		protected internal virtual global::EvdeFen.Sql.IResultSet qq() { throw new global::System.NotSupportedException("osR.qq is not part of this build."); }
-		protected internal virtual void qS() { throw new global::System.NotSupportedException("osR.qS is not part of this build."); }
-		protected internal virtual void qV() { throw new global::System.NotSupportedException("osR.qV is not part of this build."); }
-		public virtual bool qZ() { throw new global::System.NotSupportedException("osR.qZ is not part of this build."); }
-		public virtual void SN(global::EvdeFen.Sql.SqlParser p0) { throw new global::System.NotSupportedException("osR.SN is not part of this build."); }
-		public virtual global::EvdeFen.Sql.IResultSet ST(global::EvdeFen.Sql.QueryParameterCollection p0) { throw new global::System.NotSupportedException("osR.ST is not part of this build."); }
-		protected internal virtual global::EvdeFen.Sql.IResultSet SU(global::EvdeFen.Sql.IResultSet p0) { throw new global::System.NotSupportedException("osR.SU is not part of this build."); }
-		public virtual void Sw(global::EvdeFen.Sql.SqlParser p0) { throw new global::System.NotSupportedException("osR.Sw is not part of this build."); }
-		public virtual dynamic v() { throw new global::System.NotSupportedException("osR.v is not part of this build."); }
-		public virtual dynamic wU(global::EvdeFen.Sql.IDataAccess p0, global::EvdeFen.Sql.SQLQuery p1) { throw new global::System.NotSupportedException("osR.wU is not part of this build."); }
+		public virtual dynamic Pi() { throw new global::System.NotSupportedException("StatementExecutor.Pi is not part of this build."); }
+		public virtual void Pm() { throw new global::System.NotSupportedException("StatementExecutor.Pm is not part of this build."); }
+		public virtual void Pv() { throw new global::System.NotSupportedException("StatementExecutor.Pv is not part of this build."); }
+		public virtual void Q(global::EvdeFen.Sql.SqlParser p0) { throw new global::System.NotSupportedException("StatementExecutor.Q is not part of this build."); }
+		public virtual void qh() { throw new global::System.NotSupportedException("StatementExecutor.qh is not part of this build."); }
+		public virtual void qK() { throw new global::System.NotSupportedException("StatementExecutor.qK is not part of this build."); }
+		protected internal virtual void qM() { throw new global::System.NotSupportedException("StatementExecutor.qM is not part of this build."); }
+		public virtual global::EvdeFen.Sql.IDataStatement qo() { throw new global::System.NotSupportedException("StatementExecutor.qo is not part of this build."); }
+		public virtual void qp() { throw new global::System.NotSupportedException("StatementExecutor.qp is not part of this build."); }
+		protected internal virtual global::EvdeFen.Sql.IResultSet qq() { throw new global::System.NotSupportedException("StatementExecutor.qq is not part of this build."); }
+		protected internal virtual void qS() { throw new global::System.NotSupportedException("StatementExecutor.qS is not part of this build."); }
+		protected internal virtual void qV() { throw new global::System.NotSupportedException("StatementExecutor.qV is not part of this build."); }
+		public virtual bool qZ() { throw new global::System.NotSupportedException("StatementExecutor.qZ is not part of this build."); }
+		public virtual void SN(global::EvdeFen.Sql.SqlParser p0) { throw new global::System.NotSupportedException("StatementExecutor.SN is not part of this build."); }
+		public virtual global::EvdeFen.Sql.IResultSet ST(global::EvdeFen.Sql.QueryParameterCollection p0) { throw new global::System.NotSupportedException("StatementExecutor.ST is not part of this build."); }
+		protected internal virtual global::EvdeFen.Sql.IResultSet SU(global::EvdeFen.Sql.IResultSet p0) { throw new global::System.NotSupportedException("StatementExecutor.SU is not part of this build."); }
+		public virtual void Sw(global::EvdeFen.Sql.SqlParser p0) { throw new global::System.NotSupportedException("StatementExecutor.Sw is not part of this build."); }
+		public virtual dynamic v() { throw new global::System.NotSupportedException("StatementExecutor.v is not part of this build."); }
+		public virtual dynamic wU(global::EvdeFen.Sql.IDataAccess p0, global::EvdeFen.Sql.SQLQuery p1) { throw new global::System.NotSupportedException("StatementExecutor.wU is not part of this build."); }
 		public bool X;
 		public global::EvdeFen.Sql.QueryParameterCollection Y;
-		public virtual void y(int p0) { throw new global::System.NotSupportedException("osR.y is not part of this build."); }
-		public virtual void y(global::EvdeFen.Sql.SqlParser p0, global::EvdeFen.Sql.QueryParameterCollection p1, object p2) { throw new global::System.NotSupportedException("osR.y is not part of this build."); }
-		public virtual global::EvdeFen.Sql.IDataAccess z() { throw new global::System.NotSupportedException("osR.z is not part of this build."); }
-		public static void i(global::ft220W.oXN p0, global::EvdeFen.Sql.SqlColumn p1, global::ft220W.osa p2) { throw new global::System.NotSupportedException("osR.i is not part of this build."); }
-		public static dynamic PP() { throw new global::System.NotSupportedException("osR.PP is not part of this build."); }
+		public virtual void y(int p0) { throw new global::System.NotSupportedException("StatementExecutor.y is not part of this build."); }
+		public virtual void y(global::EvdeFen.Sql.SqlParser p0, global::EvdeFen.Sql.QueryParameterCollection p1, object p2) { throw new global::System.NotSupportedException("StatementExecutor.y is not part of this build."); }
+		public virtual global::EvdeFen.Sql.IDataAccess z() { throw new global::System.NotSupportedException("StatementExecutor.z is not part of this build."); }
+		public static void i(global::ft220W.oXN p0, global::EvdeFen.Sql.SqlColumn p1, global::ft220W.osa p2) { throw new global::System.NotSupportedException("StatementExecutor.i is not part of this build."); }
+		public static dynamic PP() { throw new global::System.NotSupportedException("StatementExecutor.PP is not part of this build."); }
 	}
 	internal partial class ovF {
 		public virtual void G(string p0, string p1) { throw new global::System.NotSupportedException("ovF.G is not part of this build."); }
@@ -2085,14 +2085,14 @@ namespace ft220W {
 	}
 	internal partial class MetadataCache {
 		public MetadataCache() { }
-		public virtual void B(global::ft220W.Toa p0, global::ft220W.Toz p1) { throw new global::System.NotSupportedException("TTQ.B is not part of this build."); }
-		public virtual global::EvdeFen.Sql.ForeignKeyInfo[] G(string p0, string p1, string p2, global::ft220W.Toa p3) { throw new global::System.NotSupportedException("TTQ.G is not part of this build."); }
-		public virtual bool L(global::ft220W.Toa p0, string p1, string p2, string p3) { throw new global::System.NotSupportedException("TTQ.L is not part of this build."); }
-		public virtual void L(string p0, string p1, string p2, int p3, global::EvdeFen.Sql.ForeignKeyInfo[] p4) { throw new global::System.NotSupportedException("TTQ.L is not part of this build."); }
-		public virtual void O() { throw new global::System.NotSupportedException("TTQ.O is not part of this build."); }
-		public virtual void P() { throw new global::System.NotSupportedException("TTQ.P is not part of this build."); }
-		public virtual global::EvdeFen.Sql.PrimaryKeyInfo[] pr(string p0, string p1, string p2) { throw new global::System.NotSupportedException("TTQ.pr is not part of this build."); }
-		public virtual void x(string p0, string p1, string p2, global::EvdeFen.Sql.PrimaryKeyInfo[] p3) { throw new global::System.NotSupportedException("TTQ.x is not part of this build."); }
+		public virtual void B(global::ft220W.Toa p0, global::ft220W.Toz p1) { throw new global::System.NotSupportedException("MetadataCache.B is not part of this build."); }
+		public virtual global::EvdeFen.Sql.ForeignKeyInfo[] G(string p0, string p1, string p2, global::ft220W.Toa p3) { throw new global::System.NotSupportedException("MetadataCache.G is not part of this build."); }
+		public virtual bool L(global::ft220W.Toa p0, string p1, string p2, string p3) { throw new global::System.NotSupportedException("MetadataCache.L is not part of this build."); }
+		public virtual void L(string p0, string p1, string p2, int p3, global::EvdeFen.Sql.ForeignKeyInfo[] p4) { throw new global::System.NotSupportedException("MetadataCache.L is not part of this build."); }
+		public virtual void O() { throw new global::System.NotSupportedException("MetadataCache.O is not part of this build."); }
+		public virtual void P() { throw new global::System.NotSupportedException("MetadataCache.P is not part of this build."); }
+		public virtual global::EvdeFen.Sql.PrimaryKeyInfo[] pr(string p0, string p1, string p2) { throw new global::System.NotSupportedException("MetadataCache.pr is not part of this build."); }
+		public virtual void x(string p0, string p1, string p2, global::EvdeFen.Sql.PrimaryKeyInfo[] p3) { throw new global::System.NotSupportedException("MetadataCache.x is not part of this build."); }
 	}
 	internal partial class TTU {
 		public virtual global::EvdeFen.Sql.ColumnInfo[] A() { throw new global::System.NotSupportedException("TTU.A is not part of this build."); }
@@ -2134,18 +2134,18 @@ namespace ft220W {
 		public dynamic d;
 		public dynamic dhz;
 		public dynamic H;
-		public virtual void i(object p0) { throw new global::System.NotSupportedException("TUJ.i is not part of this build."); }
-		public virtual global::EvdeFen.Sql.IResultSet lr() { throw new global::System.NotSupportedException("TUJ.lr is not part of this build."); }
-		public virtual void m(object p0) { throw new global::System.NotSupportedException("TUJ.m is not part of this build."); }
-		public virtual void Q(global::EvdeFen.Sql.SqlParser p0) { throw new global::System.NotSupportedException("TUJ.Q is not part of this build."); }
-		public virtual void qd() { throw new global::System.NotSupportedException("TUJ.qd is not part of this build."); }
-		public virtual void qh() { throw new global::System.NotSupportedException("TUJ.qh is not part of this build."); }
-		public virtual void qp() { throw new global::System.NotSupportedException("TUJ.qp is not part of this build."); }
-		protected internal virtual global::EvdeFen.Sql.IResultSet qq() { throw new global::System.NotSupportedException("TUJ.qq is not part of this build."); }
-		protected internal virtual void qS() { throw new global::System.NotSupportedException("TUJ.qS is not part of this build."); }
-		public virtual void SN(object p0) { throw new global::System.NotSupportedException("TUJ.SN is not part of this build."); }
-		public virtual dynamic v() { throw new global::System.NotSupportedException("TUJ.v is not part of this build."); }
-		protected internal virtual global::EvdeFen.Sql.IDataStatement wU(global::EvdeFen.Sql.IDataAccess p0, global::EvdeFen.Sql.SQLQuery p1) { throw new global::System.NotSupportedException("TUJ.wU is not part of this build."); }
+		public virtual void i(object p0) { throw new global::System.NotSupportedException("QueryExecutor.i is not part of this build."); }
+		public virtual global::EvdeFen.Sql.IResultSet lr() { throw new global::System.NotSupportedException("QueryExecutor.lr is not part of this build."); }
+		public virtual void m(object p0) { throw new global::System.NotSupportedException("QueryExecutor.m is not part of this build."); }
+		public virtual void Q(global::EvdeFen.Sql.SqlParser p0) { throw new global::System.NotSupportedException("QueryExecutor.Q is not part of this build."); }
+		public virtual void qd() { throw new global::System.NotSupportedException("QueryExecutor.qd is not part of this build."); }
+		public virtual void qh() { throw new global::System.NotSupportedException("QueryExecutor.qh is not part of this build."); }
+		public virtual void qp() { throw new global::System.NotSupportedException("QueryExecutor.qp is not part of this build."); }
+		protected internal virtual global::EvdeFen.Sql.IResultSet qq() { throw new global::System.NotSupportedException("QueryExecutor.qq is not part of this build."); }
+		protected internal virtual void qS() { throw new global::System.NotSupportedException("QueryExecutor.qS is not part of this build."); }
+		public virtual void SN(object p0) { throw new global::System.NotSupportedException("QueryExecutor.SN is not part of this build."); }
+		public virtual dynamic v() { throw new global::System.NotSupportedException("QueryExecutor.v is not part of this build."); }
+		protected internal virtual global::EvdeFen.Sql.IDataStatement wU(global::EvdeFen.Sql.IDataAccess p0, global::EvdeFen.Sql.SQLQuery p1) { throw new global::System.NotSupportedException("QueryExecutor.wU is not part of this build."); }
 	}
 	internal partial class TUv : global::ft220W.StatementExecutor {
 		public global::EvdeFen.Sql.SqlParser c;

@@ -86,14 +86,14 @@ namespace ActiveDirectoryProvider.Settings {
 		}
 
 
-		internal dynamic GE(params object[] args) { throw new NotSupportedException("Bkv.GE is not written."); }
-		internal dynamic GJ(params object[] args) { throw new NotSupportedException("Bkv.GJ is not written."); }
-		internal dynamic Gr(params object[] args) { throw new NotSupportedException("Bkv.Gr is not written."); }
-		internal dynamic Gx(params object[] args) { throw new NotSupportedException("Bkv.Gx is not written."); }
-		internal dynamic oD(params object[] args) { throw new NotSupportedException("Bkv.oD is not written."); }
-		internal dynamic pD(params object[] args) { throw new NotSupportedException("Bkv.pD is not written."); }
-		internal dynamic pS(params object[] args) { throw new NotSupportedException("Bkv.pS is not written."); }
-		internal dynamic py(params object[] args) { throw new NotSupportedException("Bkv.py is not written."); }
+		internal dynamic GE(params object[] args) { throw new NotSupportedException("FileSystemProviderBase.GE is not written."); }
+		internal dynamic GJ(params object[] args) { throw new NotSupportedException("FileSystemProviderBase.GJ is not written."); }
+		internal dynamic Gr(params object[] args) { throw new NotSupportedException("FileSystemProviderBase.Gr is not written."); }
+		internal dynamic Gx(params object[] args) { throw new NotSupportedException("FileSystemProviderBase.Gx is not written."); }
+		internal dynamic oD(params object[] args) { throw new NotSupportedException("FileSystemProviderBase.oD is not written."); }
+		internal dynamic pD(params object[] args) { throw new NotSupportedException("FileSystemProviderBase.pD is not written."); }
+		internal dynamic pS(params object[] args) { throw new NotSupportedException("FileSystemProviderBase.pS is not written."); }
+		internal dynamic py(params object[] args) { throw new NotSupportedException("FileSystemProviderBase.py is not written."); }
 
 	}
 
@@ -664,12 +664,12 @@ namespace ActiveDirectoryProvider.Settings {
 		public Pi(params object[] args) {
 		}
 
-		internal static dynamic X(params object[] args) { throw new NotSupportedException("yZ.X is not written."); }
+		internal static dynamic X(params object[] args) { throw new NotSupportedException("StarColumn.X is not written."); }
 
-		internal dynamic A(params object[] args) { throw new NotSupportedException("yZ.A is not written."); }
-		internal dynamic U(params object[] args) { throw new NotSupportedException("yZ.U is not written."); }
-		internal dynamic d(params object[] args) { throw new NotSupportedException("yZ.d is not written."); }
-		internal static dynamic yU(params object[] args) { throw new NotSupportedException("yZ.yU is not written."); }
+		internal dynamic A(params object[] args) { throw new NotSupportedException("StarColumn.A is not written."); }
+		internal dynamic U(params object[] args) { throw new NotSupportedException("StarColumn.U is not written."); }
+		internal dynamic d(params object[] args) { throw new NotSupportedException("StarColumn.d is not written."); }
+		internal static dynamic yU(params object[] args) { throw new NotSupportedException("StarColumn.yU is not written."); }
 
 		protected abstract void BuildColumns(SqlCollection<SqlColumn> selectColumns, ItemList<SqlTable> tables);
 		protected virtual SqlTable ResolveTable(SqlStatement statement) {

@@ -202,7 +202,7 @@ namespace ActiveDirectoryProvider.Settings {
 
 	/// <summary>The counts of each sibling name under an XML element.</summary>
 	internal sealed class SiblingNameCounts : System.Collections.Generic.List<dynamic> {
-		internal dynamic H(params object[] args) { throw new NotSupportedException("efC.H is not written."); }
+		internal dynamic H(params object[] args) { throw new NotSupportedException("SiblingNameCounts.H is not written."); }
 
 		internal int I() {
 			return Count;

@@ -130,13 +130,13 @@ namespace djo250e {
 		public void sY(string name, string value) {
 			Cs(name, value);
 		}
-		public dynamic CG(object p0, object p1) { throw new NotSupportedException("QOP.CG is not here."); }
-		public dynamic bZ(object p0) { throw new NotSupportedException("QOP.bZ is not here."); }
-		public dynamic CQ(object p0, object p1) { throw new NotSupportedException("QOP.CQ is not here."); }
-		public dynamic Dj(object p0, object p1, object p2) { throw new NotSupportedException("QOP.Dj is not here."); }
-		public dynamic Co(object p0, object p1) { throw new NotSupportedException("QOP.Co is not here."); }
-		public dynamic CU(object p0, object p1) { throw new NotSupportedException("QOP.CU is not here."); }
-		public dynamic pE(object p0) { throw new NotSupportedException("QOP.pE is not here."); }
+		public dynamic CG(object p0, object p1) { throw new NotSupportedException("OperationContext.CG is not here."); }
+		public dynamic bZ(object p0) { throw new NotSupportedException("OperationContext.bZ is not here."); }
+		public dynamic CQ(object p0, object p1) { throw new NotSupportedException("OperationContext.CQ is not here."); }
+		public dynamic Dj(object p0, object p1, object p2) { throw new NotSupportedException("OperationContext.Dj is not here."); }
+		public dynamic Co(object p0, object p1) { throw new NotSupportedException("OperationContext.Co is not here."); }
+		public dynamic CU(object p0, object p1) { throw new NotSupportedException("OperationContext.CU is not here."); }
+		public dynamic pE(object p0) { throw new NotSupportedException("OperationContext.pE is not here."); }
 
 		/// <summary>Runs an operation on inputs in this context's objects and gives the rows it pushes.</summary>
 		public NamedValues[] IA(IOperation operation, NamedValues inputs, IRowHandler handler) {
@@ -243,8 +243,8 @@ namespace djo250e {
 				}
 			}
 		}
-		public dynamic pb(object p0) { throw new NotSupportedException("QnF.pb is not here."); }
-		public dynamic QX(params object[] args) { throw new NotSupportedException("QnF.QX is not here."); }
+		public dynamic pb(object p0) { throw new NotSupportedException("NamedValues.pb is not here."); }
+		public dynamic QX(params object[] args) { throw new NotSupportedException("NamedValues.QX is not here."); }
 	}
 
 	/// <summary>The base of the provider's operations: the context they run in, its inputs and its connection.</summary>
@@ -286,7 +286,7 @@ namespace djo250e {
 		public jjh<string> d { get; set; }
 		public dynamic g { get; set; }
 		public dynamic v { get; set; }
-		public dynamic w(object p0, object p1) { throw new NotSupportedException("Gyr.w is not here."); }
+		public dynamic w(object p0, object p1) { throw new NotSupportedException("OperationBase.w is not here."); }
 		public dynamic dvh { get; set; }
 		/// <summary>
 		/// Sets the inputs' repeat elements to a table's JSONPath (";" between paths), each with the path of a
@@ -311,10 +311,10 @@ namespace djo250e {
 			operation.u(d);
 			context.DX(operation, inputs, handler);
 		}
-		public dynamic e(object p0) { throw new NotSupportedException("Gyr.e is not here."); }
-		public dynamic dvi { get { throw new NotSupportedException("Gyr.dvi is not here."); } }
-		public dynamic M(params object[] args) { throw new NotSupportedException("Gyr.M is not here."); }
-		public dynamic R(object p0, object p1, object p2, object p3) { throw new NotSupportedException("Gyr.R is not here."); }
+		public dynamic e(object p0) { throw new NotSupportedException("OperationBase.e is not here."); }
+		public dynamic dvi { get { throw new NotSupportedException("OperationBase.dvi is not here."); } }
+		public dynamic M(params object[] args) { throw new NotSupportedException("OperationBase.M is not here."); }
+		public dynamic R(object p0, object p1, object p2, object p3) { throw new NotSupportedException("OperationBase.R is not here."); }
 		/// <summary>Runs a query's read of the document in the earlier way (GGw) with the handler taking its rows.</summary>
 		public void t(OperationContext context, GyE columns, NamedValues inputs, IRowHandler handler) {
 			context.DX(new GGw(), inputs, handler);

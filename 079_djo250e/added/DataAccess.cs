@@ -142,7 +142,7 @@ namespace djo250e {
 
 		public override void Disconnect() {
 		}
-		public dynamic i(object p0, object p1, object p2) { throw new NotSupportedException("jDj.i is not here."); }
+		public dynamic i(object p0, object p1, object p2) { throw new NotSupportedException("OperationDataAccess.i is not here."); }
 	}
 
 	/// <summary>A statement on the connection, as the bottom layer runs it.</summary>

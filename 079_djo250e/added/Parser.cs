@@ -426,7 +426,7 @@ namespace djo250e {
 			}
 		}
 
-		public dynamic H(object p0, object p1) { throw new NotSupportedException("GF.H is not here."); }
+		public dynamic H(object p0, object p1) { throw new NotSupportedException("JsonDocumentParser.H is not here."); }
 
 		/// <summary>Takes a setting ColumnMetadataOperation gives (false).</summary>
 		public void q(bool value) { }

@@ -376,23 +376,23 @@ namespace djo250e {
 		public static dynamic d(object p0, object p1) { throw new NotSupportedException("VF.d is not here."); }
 	}
 	internal static partial class TextUtil {
-		public static dynamic HB(object p0, object p1, object p2) { throw new NotSupportedException("wI.HB is not here."); }
-		public static dynamic hC(object p0) { throw new NotSupportedException("wI.hC is not here."); }
+		public static dynamic HB(object p0, object p1, object p2) { throw new NotSupportedException("TextUtil.HB is not here."); }
+		public static dynamic hC(object p0) { throw new NotSupportedException("TextUtil.hC is not here."); }
 		/// <summary>The parts as a list.</summary>
 		public static jjh<string> he(string[] parts) {
 			return new jjh<string>(parts);
 		}
-		public static dynamic hp(object p0) { throw new NotSupportedException("wI.hp is not here."); }
+		public static dynamic hp(object p0) { throw new NotSupportedException("TextUtil.hp is not here."); }
 		/// <summary>Whether the text starts with a prefix (case ignored when asked).</summary>
 		public static bool Ep(string text, string prefix, bool ignoreCase) {
 			return text != null && text.StartsWith(prefix, ignoreCase ? StringComparison.OrdinalIgnoreCase : StringComparison.Ordinal);
 		}
-		public static dynamic jr(object p0) { throw new NotSupportedException("wI.jr is not here."); }
+		public static dynamic jr(object p0) { throw new NotSupportedException("TextUtil.jr is not here."); }
 		/// <summary>An error's message.</summary>
 		public static string rY(Exception error) {
 			return error.Message;
 		}
-		public static dynamic JN(object p0, object p1) { throw new NotSupportedException("wI.JN is not here."); }
+		public static dynamic JN(object p0, object p1) { throw new NotSupportedException("TextUtil.JN is not here."); }
 		/// <summary>Whether the text starts with the pattern ("%" in it standing for any characters; case ignored).</summary>
 		public static bool bK(string pattern, string text) {
 			string expression = "^" + System.Text.RegularExpressions.Regex.Escape(pattern).Replace("%", ".*");
@@ -407,61 +407,61 @@ namespace djo250e {
 			used.Add(ignoreCase ? unique.ToLowerInvariant() : unique);
 			return unique;
 		}
-		public static dynamic Ew(object p0, object p1, object p2) { throw new NotSupportedException("wI.Ew is not here."); }
-		public static dynamic bd(object p0, object p1) { throw new NotSupportedException("wI.bd is not here."); }
-		public static dynamic hm(object p0) { throw new NotSupportedException("wI.hm is not here."); }
-		public static dynamic rv(object p0) { throw new NotSupportedException("wI.rv is not here."); }
-		public static dynamic fj(object p0) { throw new NotSupportedException("wI.fj is not here."); }
-		public static dynamic jg(object p0) { throw new NotSupportedException("wI.jg is not here."); }
-		public static dynamic Ef(object p0, object p1, object p2) { throw new NotSupportedException("wI.Ef is not here."); }
-		public static dynamic jt(object p0) { throw new NotSupportedException("wI.jt is not here."); }
-		public static dynamic Jv(object p0, object p1) { throw new NotSupportedException("wI.Jv is not here."); }
-		public static dynamic Es(object p0, object p1, object p2) { throw new NotSupportedException("wI.Es is not here."); }
-		public static dynamic Eu(object p0, object p1, object p2) { throw new NotSupportedException("wI.Eu is not here."); }
-		public static dynamic fC(object p0) { throw new NotSupportedException("wI.fC is not here."); }
-		public static dynamic fv(object p0) { throw new NotSupportedException("wI.fv is not here."); }
-		public static dynamic ED(object p0, object p1, object p2) { throw new NotSupportedException("wI.ED is not here."); }
-		public static dynamic jq(object p0) { throw new NotSupportedException("wI.jq is not here."); }
-		public static dynamic ha(object p0) { throw new NotSupportedException("wI.ha is not here."); }
-		public static dynamic bX(object p0, object p1) { throw new NotSupportedException("wI.bX is not here."); }
-		public static dynamic fm(object p0) { throw new NotSupportedException("wI.fm is not here."); }
-		public static dynamic bq(object p0, object p1) { throw new NotSupportedException("wI.bq is not here."); }
-		public static dynamic jh(object p0) { throw new NotSupportedException("wI.jh is not here."); }
-		public static dynamic jj(object p0) { throw new NotSupportedException("wI.jj is not here."); }
-		public static dynamic jW(object p0) { throw new NotSupportedException("wI.jW is not here."); }
-		public static dynamic i(params object[] args) { throw new NotSupportedException("wI.i is not here."); }
-		public static dynamic bu(object p0, object p1) { throw new NotSupportedException("wI.bu is not here."); }
-		public static dynamic m(object p0, object p1, object p2, object p3, object p4, object p5) { throw new NotSupportedException("wI.m is not here."); }
-		public static dynamic hB(object p0) { throw new NotSupportedException("wI.hB is not here."); }
-		public static dynamic O(object p0, object p1, object p2, object p3) { throw new NotSupportedException("wI.O is not here."); }
-		public static dynamic EO(object p0, object p1, object p2) { throw new NotSupportedException("wI.EO is not here."); }
-		public static dynamic q(object p0, object p1) { throw new NotSupportedException("wI.q is not here."); }
-		public static dynamic bT(object p0, object p1) { throw new NotSupportedException("wI.bT is not here."); }
-		public static dynamic rt(object p0) { throw new NotSupportedException("wI.rt is not here."); }
-		public static dynamic hY(object p0) { throw new NotSupportedException("wI.hY is not here."); }
-		public static dynamic bb(object p0, object p1) { throw new NotSupportedException("wI.bb is not here."); }
-		public static dynamic rp(object p0) { throw new NotSupportedException("wI.rp is not here."); }
-		public static dynamic JO(object p0, object p1) { throw new NotSupportedException("wI.JO is not here."); }
-		public static dynamic q(params object[] args) { throw new NotSupportedException("wI.q is not here."); }
-		public static dynamic rN(object p0) { throw new NotSupportedException("wI.rN is not here."); }
-		public static dynamic hf(object p0) { throw new NotSupportedException("wI.hf is not here."); }
-		public static dynamic Hp(object p0, object p1, object p2) { throw new NotSupportedException("wI.Hp is not here."); }
-		public static dynamic Hp(object p0, object p1, object p2, object p3, object p4) { throw new NotSupportedException("wI.Hp is not here."); }
-		public static dynamic aM(object p0, object p1) { throw new NotSupportedException("wI.aM is not here."); }
-		public static dynamic ai(object p0, object p1) { throw new NotSupportedException("wI.ai is not here."); }
-		public static dynamic q(object p0) { throw new NotSupportedException("wI.q is not here."); }
-		public static dynamic S(object p0) { throw new NotSupportedException("wI.S is not here."); }
-		public static dynamic fN(object p0) { throw new NotSupportedException("wI.fN is not here."); }
-		public static dynamic bO(object p0, object p1) { throw new NotSupportedException("wI.bO is not here."); }
-		public static dynamic EQ(object p0, object p1, object p2) { throw new NotSupportedException("wI.EQ is not here."); }
-		public static dynamic P(object p0, object p1, object p2, object p3) { throw new NotSupportedException("wI.P is not here."); }
-		public static dynamic fo(object p0) { throw new NotSupportedException("wI.fo is not here."); }
-		public static dynamic c(object p0, object p1, object p2, object p3) { throw new NotSupportedException("wI.c is not here."); }
-		public static dynamic aH(object p0, object p1) { throw new NotSupportedException("wI.aH is not here."); }
-		public static dynamic rq(object p0) { throw new NotSupportedException("wI.rq is not here."); }
-		public static dynamic JF(object p0, object p1) { throw new NotSupportedException("wI.JF is not here."); }
-		public static dynamic HG(object p0, object p1, object p2) { throw new NotSupportedException("wI.HG is not here."); }
-		public static dynamic O(object p0, object p1, object p2, object p3, object p4) { throw new NotSupportedException("wI.O is not here."); }
+		public static dynamic Ew(object p0, object p1, object p2) { throw new NotSupportedException("TextUtil.Ew is not here."); }
+		public static dynamic bd(object p0, object p1) { throw new NotSupportedException("TextUtil.bd is not here."); }
+		public static dynamic hm(object p0) { throw new NotSupportedException("TextUtil.hm is not here."); }
+		public static dynamic rv(object p0) { throw new NotSupportedException("TextUtil.rv is not here."); }
+		public static dynamic fj(object p0) { throw new NotSupportedException("TextUtil.fj is not here."); }
+		public static dynamic jg(object p0) { throw new NotSupportedException("TextUtil.jg is not here."); }
+		public static dynamic Ef(object p0, object p1, object p2) { throw new NotSupportedException("TextUtil.Ef is not here."); }
+		public static dynamic jt(object p0) { throw new NotSupportedException("TextUtil.jt is not here."); }
+		public static dynamic Jv(object p0, object p1) { throw new NotSupportedException("TextUtil.Jv is not here."); }
+		public static dynamic Es(object p0, object p1, object p2) { throw new NotSupportedException("TextUtil.Es is not here."); }
+		public static dynamic Eu(object p0, object p1, object p2) { throw new NotSupportedException("TextUtil.Eu is not here."); }
+		public static dynamic fC(object p0) { throw new NotSupportedException("TextUtil.fC is not here."); }
+		public static dynamic fv(object p0) { throw new NotSupportedException("TextUtil.fv is not here."); }
+		public static dynamic ED(object p0, object p1, object p2) { throw new NotSupportedException("TextUtil.ED is not here."); }
+		public static dynamic jq(object p0) { throw new NotSupportedException("TextUtil.jq is not here."); }
+		public static dynamic ha(object p0) { throw new NotSupportedException("TextUtil.ha is not here."); }
+		public static dynamic bX(object p0, object p1) { throw new NotSupportedException("TextUtil.bX is not here."); }
+		public static dynamic fm(object p0) { throw new NotSupportedException("TextUtil.fm is not here."); }
+		public static dynamic bq(object p0, object p1) { throw new NotSupportedException("TextUtil.bq is not here."); }
+		public static dynamic jh(object p0) { throw new NotSupportedException("TextUtil.jh is not here."); }
+		public static dynamic jj(object p0) { throw new NotSupportedException("TextUtil.jj is not here."); }
+		public static dynamic jW(object p0) { throw new NotSupportedException("TextUtil.jW is not here."); }
+		public static dynamic i(params object[] args) { throw new NotSupportedException("TextUtil.i is not here."); }
+		public static dynamic bu(object p0, object p1) { throw new NotSupportedException("TextUtil.bu is not here."); }
+		public static dynamic m(object p0, object p1, object p2, object p3, object p4, object p5) { throw new NotSupportedException("TextUtil.m is not here."); }
+		public static dynamic hB(object p0) { throw new NotSupportedException("TextUtil.hB is not here."); }
+		public static dynamic O(object p0, object p1, object p2, object p3) { throw new NotSupportedException("TextUtil.O is not here."); }
+		public static dynamic EO(object p0, object p1, object p2) { throw new NotSupportedException("TextUtil.EO is not here."); }
+		public static dynamic q(object p0, object p1) { throw new NotSupportedException("TextUtil.q is not here."); }
+		public static dynamic bT(object p0, object p1) { throw new NotSupportedException("TextUtil.bT is not here."); }
+		public static dynamic rt(object p0) { throw new NotSupportedException("TextUtil.rt is not here."); }
+		public static dynamic hY(object p0) { throw new NotSupportedException("TextUtil.hY is not here."); }
+		public static dynamic bb(object p0, object p1) { throw new NotSupportedException("TextUtil.bb is not here."); }
+		public static dynamic rp(object p0) { throw new NotSupportedException("TextUtil.rp is not here."); }
+		public static dynamic JO(object p0, object p1) { throw new NotSupportedException("TextUtil.JO is not here."); }
+		public static dynamic q(params object[] args) { throw new NotSupportedException("TextUtil.q is not here."); }
+		public static dynamic rN(object p0) { throw new NotSupportedException("TextUtil.rN is not here."); }
+		public static dynamic hf(object p0) { throw new NotSupportedException("TextUtil.hf is not here."); }
+		public static dynamic Hp(object p0, object p1, object p2) { throw new NotSupportedException("TextUtil.Hp is not here."); }
+		public static dynamic Hp(object p0, object p1, object p2, object p3, object p4) { throw new NotSupportedException("TextUtil.Hp is not here."); }
+		public static dynamic aM(object p0, object p1) { throw new NotSupportedException("TextUtil.aM is not here."); }
+		public static dynamic ai(object p0, object p1) { throw new NotSupportedException("TextUtil.ai is not here."); }
+		public static dynamic q(object p0) { throw new NotSupportedException("TextUtil.q is not here."); }
+		public static dynamic S(object p0) { throw new NotSupportedException("TextUtil.S is not here."); }
+		public static dynamic fN(object p0) { throw new NotSupportedException("TextUtil.fN is not here."); }
+		public static dynamic bO(object p0, object p1) { throw new NotSupportedException("TextUtil.bO is not here."); }
+		public static dynamic EQ(object p0, object p1, object p2) { throw new NotSupportedException("TextUtil.EQ is not here."); }
+		public static dynamic P(object p0, object p1, object p2, object p3) { throw new NotSupportedException("TextUtil.P is not here."); }
+		public static dynamic fo(object p0) { throw new NotSupportedException("TextUtil.fo is not here."); }
+		public static dynamic c(object p0, object p1, object p2, object p3) { throw new NotSupportedException("TextUtil.c is not here."); }
+		public static dynamic aH(object p0, object p1) { throw new NotSupportedException("TextUtil.aH is not here."); }
+		public static dynamic rq(object p0) { throw new NotSupportedException("TextUtil.rq is not here."); }
+		public static dynamic JF(object p0, object p1) { throw new NotSupportedException("TextUtil.JF is not here."); }
+		public static dynamic HG(object p0, object p1, object p2) { throw new NotSupportedException("TextUtil.HG is not here."); }
+		public static dynamic O(object p0, object p1, object p2, object p3, object p4) { throw new NotSupportedException("TextUtil.O is not here."); }
 	}
 	internal class jhD {
 		public dynamic k(params object[] args) { throw new NotSupportedException("jhD.k is not here."); }
@@ -1884,8 +1884,8 @@ namespace djo250e {
 			text.Length = length;
 		}
 		public TextBuilder(params object[] args) { }
-		public dynamic mE(object p0, object p1, object p2) { throw new NotSupportedException("QzV.mE is not here."); }
-		public dynamic mE(object p0, object p1) { throw new NotSupportedException("QzV.mE is not here."); }
+		public dynamic mE(object p0, object p1, object p2) { throw new NotSupportedException("TextBuilder.mE is not here."); }
+		public dynamic mE(object p0, object p1) { throw new NotSupportedException("TextBuilder.mE is not here."); }
 	}
 	internal class xO {
 		public xO(params object[] args) { }
@@ -1928,9 +1928,9 @@ namespace djo250e {
 	}
 	internal partial class StorageSource {
 		public StorageSource(params object[] args) { }
-		public dynamic yMT { get { throw new NotSupportedException("yEC.yMT is not here."); } }
-		public dynamic S(params object[] args) { throw new NotSupportedException("yEC.S is not here."); }
-		public dynamic yBy { get { throw new NotSupportedException("yEC.yBy is not here."); } }
+		public dynamic yMT { get { throw new NotSupportedException("StorageSource.yMT is not here."); } }
+		public dynamic S(params object[] args) { throw new NotSupportedException("StorageSource.S is not here."); }
+		public dynamic yBy { get { throw new NotSupportedException("StorageSource.yBy is not here."); } }
 	}
 	internal class Qz {
 		public Qz(params object[] args) { }
@@ -2018,8 +2018,8 @@ namespace djo250e {
 		public dynamic H(object p0, object p1, object p2) { throw new NotSupportedException("Gyu.H is not here."); }
 	}
 	internal partial class OperationStateStore {
-		public dynamic IY(object p0, object p1) { throw new NotSupportedException("jjI.IY is not here."); }
-		public dynamic oU(object p0) { throw new NotSupportedException("jjI.oU is not here."); }
+		public dynamic IY(object p0, object p1) { throw new NotSupportedException("OperationStateStore.IY is not here."); }
+		public dynamic oU(object p0) { throw new NotSupportedException("OperationStateStore.oU is not here."); }
 	}
 	internal class SchemaClass {
 		public dynamic lut { get; set; }

@@ -92,6 +92,6 @@ namespace djo250e {
 			}
 			return uri;
 		}
-		public static dynamic jp(object p0) { throw new NotSupportedException("wI.jp is not here."); }
+		public static dynamic jp(object p0) { throw new NotSupportedException("TextUtil.jp is not here."); }
 	}
 }

@@ -17,19 +17,19 @@ namespace djo250e {
 		public virtual void jQ(object p_stateObject) { }
 		public virtual void rf() { throw Refused(); }
 		public virtual int rQ() {
-			throw new NotSupportedException("ynh.rQ is not here.");
+			throw new NotSupportedException("FileTransferClient.rQ is not here.");
 		}
 		public virtual bool jU(int p_index) {
-			throw new NotSupportedException("ynh.jU is not here.");
+			throw new NotSupportedException("FileTransferClient.jU is not here.");
 		}
 		public virtual string jK(int p_index) {
-			throw new NotSupportedException("ynh.jK is not here.");
+			throw new NotSupportedException("FileTransferClient.jK is not here.");
 		}
 		public virtual string jr(int p_index) {
-			throw new NotSupportedException("ynh.jr is not here.");
+			throw new NotSupportedException("FileTransferClient.jr is not here.");
 		}
 		public virtual string jb(int p_index) {
-			throw new NotSupportedException("ynh.jb is not here.");
+			throw new NotSupportedException("FileTransferClient.jb is not here.");
 		}
 		public virtual void jp(string p_path) { throw Refused(); }
 		public virtual void jm(string p_name) { throw Refused(); }
@@ -41,23 +41,23 @@ namespace djo250e {
 		public virtual void DC(int p_TYPE, string p_STORE, string p_PASSWORD, string p_SUBJECT) { }
 		public virtual void WV(int p_reason) { }
 		public virtual string jW(string p_CONFIG) {
-			throw new NotSupportedException("ynh.jW is not here.");
+			throw new NotSupportedException("FileTransferClient.jW is not here.");
 		}
 		public FileTransferClient(params object[] args) { }
-		public dynamic jB(object p0) { throw new NotSupportedException("ynh.jB is not here."); }
-		public dynamic oc(object p0) { throw new NotSupportedException("ynh.oc is not here."); }
-		public dynamic S(object p0) { throw new NotSupportedException("ynh.S is not here."); }
-		public dynamic k(object p0, object p1) { throw new NotSupportedException("ynh.k is not here."); }
-		public dynamic H(object p0) { throw new NotSupportedException("ynh.H is not here."); }
-		public dynamic k(object p0) { throw new NotSupportedException("ynh.k is not here."); }
-		public dynamic od(object p0) { throw new NotSupportedException("ynh.od is not here."); }
-		public dynamic kP(object p0) { throw new NotSupportedException("ynh.kP is not here."); }
-		public dynamic Vx(object p0) { throw new NotSupportedException("ynh.Vx is not here."); }
-		public dynamic dnv { get { throw new NotSupportedException("ynh.dnv is not here."); } }
-		public dynamic Ve(object p0) { throw new NotSupportedException("ynh.Ve is not here."); }
-		public dynamic Vt(object p0) { throw new NotSupportedException("ynh.Vt is not here."); }
-		public dynamic z(params object[] args) { throw new NotSupportedException("ynh.z is not here."); }
-		public dynamic e(params object[] args) { throw new NotSupportedException("ynh.e is not here."); }
-		public dynamic oP(object p0) { throw new NotSupportedException("ynh.oP is not here."); }
+		public dynamic jB(object p0) { throw new NotSupportedException("FileTransferClient.jB is not here."); }
+		public dynamic oc(object p0) { throw new NotSupportedException("FileTransferClient.oc is not here."); }
+		public dynamic S(object p0) { throw new NotSupportedException("FileTransferClient.S is not here."); }
+		public dynamic k(object p0, object p1) { throw new NotSupportedException("FileTransferClient.k is not here."); }
+		public dynamic H(object p0) { throw new NotSupportedException("FileTransferClient.H is not here."); }
+		public dynamic k(object p0) { throw new NotSupportedException("FileTransferClient.k is not here."); }
+		public dynamic od(object p0) { throw new NotSupportedException("FileTransferClient.od is not here."); }
+		public dynamic kP(object p0) { throw new NotSupportedException("FileTransferClient.kP is not here."); }
+		public dynamic Vx(object p0) { throw new NotSupportedException("FileTransferClient.Vx is not here."); }
+		public dynamic dnv { get { throw new NotSupportedException("FileTransferClient.dnv is not here."); } }
+		public dynamic Ve(object p0) { throw new NotSupportedException("FileTransferClient.Ve is not here."); }
+		public dynamic Vt(object p0) { throw new NotSupportedException("FileTransferClient.Vt is not here."); }
+		public dynamic z(params object[] args) { throw new NotSupportedException("FileTransferClient.z is not here."); }
+		public dynamic e(params object[] args) { throw new NotSupportedException("FileTransferClient.e is not here."); }
+		public dynamic oP(object p0) { throw new NotSupportedException("FileTransferClient.oP is not here."); }
 	}
 }
