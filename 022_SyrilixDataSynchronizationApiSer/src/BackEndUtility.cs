@@ -227,7 +227,7 @@ namespace Syrilix.Data.Synchronization.Api.Server
                 // Auto mapping is turned off when Auto is left out.
                 backendConnection.MappingDefinition.IsAutoMappingEnabled = connection.Mapping.Auto != null ? connection.Mapping.Auto.Value : false;
 
-                foreach (var mapping in connection.Mapping.Entries)
+                foreach (var mapping in connection.Mapping.Entries ?? Enumerable.Empty<MappingEntry>())
                 {
                     // Uses the entity names as they stand after the entity copy above, so a
                     // renamed entity in the same request is already used here.

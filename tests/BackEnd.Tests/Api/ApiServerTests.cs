@@ -66,6 +66,15 @@ namespace BackEnd.Tests.Api
             Assert.Equal(HttpStatusCode.OK, (await Send("GET", "v1/connections/Sales2/status")).StatusCode);
         }
 
+        [Fact]
+        public async Task ConnectionWithAMappingOfOnlyTheAutoFlagIsCreated()
+        {
+            var created = await Send("POST", "v1/connections", "{\"name\":\"AutoOnly\",\"mapping\":{\"auto\":true}}");
+
+            Assert.Equal(HttpStatusCode.Created, created.StatusCode);
+            Assert.True((bool)JObject.Parse(await created.Content.ReadAsStringAsync())["mapping"]["auto"]);
+        }
+
         [Theory]
         [InlineData("GET", "v1/connections/Missing", HttpStatusCode.NotFound)]
         [InlineData("DELETE", "v1/connections/Missing", HttpStatusCode.NotFound)]

@@ -136,8 +136,8 @@ namespace Syrilix.Data.Synchronization.System.Common
 				// definitions, so these must be copied first, as the entity copies above do.
 				backendConnection.MappingDefinition.Clear();
 				backendConnection.MappingDefinition.IsAutoMappingEnabled = connection.Mapping.Auto.GetValueOrDefault();
-				// Throws if Mapping is set but Entries is null.
-				foreach(var entry in connection.Mapping.Entries)
+				// A Mapping without Entries leaves no entries, as an empty list does.
+				foreach(var entry in connection.Mapping.Entries ?? Enumerable.Empty<MappingEntryModel>())
 				{
 					backendConnection.MappingDefinition.AddMapping(backendConnection.DataEntityDefinitions[0].Name, entry.Left, backendConnection.DataEntityDefinitions[1].Name, entry.Right, backendConnection.ConflictResolution);
 				}
