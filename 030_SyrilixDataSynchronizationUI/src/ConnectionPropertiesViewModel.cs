@@ -393,9 +393,9 @@ namespace Syrilix.Data.Synchronization.UI
 
 			DataEntityViewModels[(int) EntitySide.Left].SaveDataEntity();
 			DataEntityViewModels[(int) EntitySide.Right].SaveDataEntity();
-			EditedConnection.CopyTo(OriginalConnection);
 
 			Model.Current.Save(EditedConnection);
+			EditedConnection.CopyTo(OriginalConnection);
 
 			_mappingViewModel.SaveMapping();
 

@@ -208,10 +208,10 @@ namespace Syrilix.Data.Synchronization.UI
 
 		public virtual void SaveChanges()
 		{
-			// The original is updated before the save call, so if Save throws, the view already
-			// treats the edits as committed.
-			EditedConnection.CopyTo(OriginalConnection);
+			// The original is updated only after the save call, so if Save throws, discard still
+			// restores the saved state.
 			Model.Current.Save(EditedConnection);
+			EditedConnection.CopyTo(OriginalConnection);
 
 			IsDirty = false;
 

@@ -95,6 +95,19 @@ namespace BackEnd.Tests.UI
             Assert.False(view.IsDirty);
         }
 
+        [Fact]
+        public void A_failed_save_leaves_the_saved_state_for_discard()
+        {
+            var view = CreateConnectionView();
+            view.MaximumConsecutiveErrors.Value = 7;
+            ClientManager.CurrentSystem.DeleteConnection(view.Name.Value);
+
+            Assert.ThrowsAny<Exception>(() => view.MappingViewModel.SaveChanges());
+            view.DiscardChanges();
+
+            Assert.NotEqual(7, view.EditedConnection.MaximumConsecutiveErrors);
+        }
+
         [Theory]
         [InlineData("", false, "Error. Name cannot be empty.")]
         [InlineData("  ", false, "Error. Name cannot be empty.")]
