@@ -576,10 +576,10 @@ namespace ft220W
             // we want always the smallest date value for the precission
             oCo t0 = date.SV();
 
-            // if <= compare it other way around 
+            // a strict > or < moves the bound one step past the date
             if (less)
             {
-                date.y(next ? 1 : -1);
+                t0.y(next ? 1 : -1);
             }
 
             // parse to ODA formatting

@@ -111,7 +111,7 @@ namespace ft220W
             }
             if (this.rowCount == base.cmj)
             {
-                this.iterator.Mb().Tf("rows@next", oCm.j());
+                e.Tf("rows@next", oCm.j());
             }
             if (this.hasInvalidId)
             {

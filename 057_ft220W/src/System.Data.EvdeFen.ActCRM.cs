@@ -189,7 +189,7 @@ namespace ft220W
 						names.Add(key);
 						values.Add((string)keyValues.A(j));
 						if (!first) { postString += "&amp;"; }
-						postString = postString + Tls.C(key) + "=[&quot;" + Tls.C(key) + (j + 1) + "&quot;,&quot;" + Tls.C(key) + "&quot;]";
+						postString = postString + Tls.C(key) + "=[&quot;" + Tls.C(key) + names.B() + "&quot;,&quot;" + Tls.C(key) + "&quot;]";
 						first = false;
 					}
 				}
@@ -202,7 +202,7 @@ namespace ft220W
 					names.Add(input.u);
 					values.Add(((null == input.R) ? "" : input.R));
 					if (!first) { postString += "&amp;"; }
-					postString = postString + Tls.C(input.u) + "=[&quot;" + Tls.C(input.u) + "&quot;,&quot;" + Tls.C(input.u) + "&quot;]";
+					postString = postString + Tls.C(input.u) + "=[&quot;" + Tls.C(input.u) + names.B() + "&quot;,&quot;" + Tls.C(input.u) + "&quot;]";
 					first = false;
 				}
 			}

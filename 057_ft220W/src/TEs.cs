@@ -125,8 +125,8 @@ namespace ft220W {
     /// <param name="columnName">name of the column, or null</param>
     public void L(TEs<TEN> other, string columnName) {
       if (columnName != null) {
-        if (W(columnName)) {
-          Y.Add(H(columnName));
+        if (other.W(columnName)) {
+          Y.Add(other.H(columnName));
           m_indexTable = null;
         }
       } else {

@@ -60,6 +60,15 @@ namespace BackEnd.Tests.Provider057
         }
 
         [Fact]
+        public void ANamedTableIsAppendedFromTheOtherList()
+        {
+            ft220W.TableInfoComparer tables = new ft220W.TableInfoComparer(new[] { new TableInfo("CData", "ActCRM", "Contacts", "TABLE", null, null, false, null) });
+            tables.L(new ft220W.TableInfoComparer(new[] { new TableInfo("CData", "ActCRM", "Notes", "TABLE", null, null, false, null) }), "Notes");
+            Assert.Equal(2, tables.v());
+            Assert.Equal("Notes", tables.x(1).GetTableName());
+        }
+
+        [Fact]
         public void TheJsonReaderRefusesToStartWithoutAContextForItsRows()
         {
             Exception error = Assert.ThrowsAny<Exception>(() => new ft220W.JsonStream(null));
