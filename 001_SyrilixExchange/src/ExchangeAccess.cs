@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using Syrilix.Common;
 using Syrilix.Diagnostics;
@@ -30,7 +32,7 @@ namespace Syrilix.Exchange
 
             if (_configuration.IgnoreSsl)
             {
-                IgnoreSsl();
+                IgnoreSsl(_configuration.Url, _configuration.Username);
             }
 
             _service = CreateService(_configuration);
@@ -123,10 +125,29 @@ namespace Syrilix.Exchange
             Authenticate(_service, _configuration.Url, _configuration.Authentication);
         }
 
-        private static void IgnoreSsl()
+        private static readonly ConcurrentDictionary<string, bool> _sslIgnoredHosts = new ConcurrentDictionary<string, bool>(StringComparer.OrdinalIgnoreCase);
+
+        /// <summary>
+        /// Any certificate is accepted only from the servers of connections that ignore SSL: the host of their Url or,
+        /// with auto-discovery, the mail domain of their user, each with its sub-domains. Other servers are checked as usual.
+        /// </summary>
+        private static void IgnoreSsl(string url, string username)
         {
             Logger.Write(LoggingLevel.Warning, Texts.SslIgnoredWarningMessage);
-            System.Net.ServicePointManager.ServerCertificateValidationCallback = (e, s, x, @as) => true;
+            _sslIgnoredHosts[GetServerHost(url, username)] = true;
+            System.Net.ServicePointManager.ServerCertificateValidationCallback = (e, s, x, @as) => @as == System.Net.Security.SslPolicyErrors.None
+                || e is System.Net.HttpWebRequest request && _sslIgnoredHosts.Keys.Any(host => request.RequestUri.Host.Equals(host, StringComparison.OrdinalIgnoreCase)
+                    || request.RequestUri.Host.EndsWith("." + host, StringComparison.OrdinalIgnoreCase));
+        }
+
+        private static string GetServerHost(string url, string username)
+        {
+            if (string.IsNullOrEmpty(url))
+            {
+                return username.Substring(username.IndexOf('@') + 1);
+            }
+            Uri uri;
+            return Uri.TryCreate(url.StartsWith("http", StringComparison.InvariantCultureIgnoreCase) ? url : "https://" + url, UriKind.Absolute, out uri) ? uri.Host : url;
         }
 
         private static ExchangeService CreateService(ExchangeAccessConfiguration configuration)

@@ -107,7 +107,7 @@ namespace Syrilix.Exchange
             var password = parser.GetValue("Password", string.Empty);
             var exchangeAccess = new ExchangeAccess(version);
 
-            AssignIgnoreSsl(parser);
+            AssignIgnoreSsl(url, parser);
 
             if (string.IsNullOrEmpty(url))
             {
@@ -123,12 +123,12 @@ namespace Syrilix.Exchange
             return exchangeAccess;
         }
 
-        private static void AssignIgnoreSsl(ConnectionStringParser parser)
+        private static void AssignIgnoreSsl(string url, ConnectionStringParser parser)
         {
             var ignoreSsl = parser.GetValue(ConnectionStringIgnoreSsl, false);
             if (ignoreSsl)
             {
-                ExchangeAccess.IgnoreSsl();
+                ExchangeAccess.IgnoreSsl(url, parser.GetValue("User"));
             }
         }
 

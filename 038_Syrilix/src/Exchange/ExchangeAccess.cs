@@ -1,8 +1,10 @@
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Net;
+using System.Net.Security;
 using System.Security.Cryptography.X509Certificates;
 using System.Text.RegularExpressions;
 using Syrilix.Common;
@@ -26,6 +28,7 @@ namespace Syrilix.Exchange
         private ExchangeService _service;
         private ExchangeFolderFinder _exchangeFolderFinder;
         private static readonly IDictionary<string, Uri> _autodiscoveryCache = new Dictionary<string, Uri>();
+        private static readonly ConcurrentDictionary<string, bool> _sslIgnoredHosts = new ConcurrentDictionary<string, bool>(StringComparer.OrdinalIgnoreCase);
         private string _delegatedMailbox;
 
         #endregion //Fields
@@ -66,10 +69,27 @@ namespace Syrilix.Exchange
             }
         }
 
-        public static void IgnoreSsl()
+        /// <summary>
+        /// Any certificate is accepted only from the servers of connections that ignore SSL: the host of their url or,
+        /// with auto-discovery, the mail domain of their user, each with its sub-domains. Other servers are checked as usual.
+        /// </summary>
+        public static void IgnoreSsl(string url, string username)
         {
             Logger.Write(LoggingLevel.Warning, Syrilix_Exchange_Texts.SslIgnoredWarningMessage);
-            ServicePointManager.ServerCertificateValidationCallback = (a, b, c, d) => true;
+            _sslIgnoredHosts[GetServerHost(url, username)] = true;
+            ServicePointManager.ServerCertificateValidationCallback = (a, b, c, d) => d == SslPolicyErrors.None
+                || a is HttpWebRequest request && _sslIgnoredHosts.Keys.Any(host => request.RequestUri.Host.Equals(host, StringComparison.OrdinalIgnoreCase)
+                    || request.RequestUri.Host.EndsWith("." + host, StringComparison.OrdinalIgnoreCase));
+        }
+
+        private static string GetServerHost(string url, string username)
+        {
+            if (string.IsNullOrEmpty(url))
+            {
+                return username.Substring(username.IndexOf('@') + 1);
+            }
+            Uri uri;
+            return Uri.TryCreate(url.StartsWith("http", StringComparison.InvariantCultureIgnoreCase) ? url : "https://" + url, UriKind.Absolute, out uri) ? uri.Host : url;
         }
 
         public void ImpersonateToMailbox(string mailboxUser)

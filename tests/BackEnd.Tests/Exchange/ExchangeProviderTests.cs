@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.Data;
 using System.Data.Common;
 using System.Linq;
+using System.Net;
+using System.Net.Security;
 using Microsoft.Exchange.WebServices.Data;
 using Syrilix.Common.Appointments;
 using Syrilix.Exchange;
@@ -115,6 +117,24 @@ namespace BackEnd.Tests.Exchange
                     Assert.True(reader.Read());
                     Assert.Equal("Ada", reader["GivenName"]);
                 }
+            }
+        }
+
+        [Fact]
+        public void TrustAllSslAcceptsAnyCertificateOnlyFromTheConnectionsServer()
+        {
+            var previous = ServicePointManager.ServerCertificateValidationCallback;
+            try
+            {
+                Open(";TrustAllSSL=true").Dispose();
+                var callback = ServicePointManager.ServerCertificateValidationCallback;
+
+                Assert.True(callback(WebRequest.Create(_url), null, null, SslPolicyErrors.RemoteCertificateChainErrors));
+                Assert.False(callback(WebRequest.Create("https://mail.example.com/EWS/Exchange.asmx"), null, null, SslPolicyErrors.RemoteCertificateChainErrors));
+            }
+            finally
+            {
+                ServicePointManager.ServerCertificateValidationCallback = previous;
             }
         }
 
