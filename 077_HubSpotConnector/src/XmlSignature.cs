@@ -629,10 +629,11 @@ namespace HubSpotConnector {
                   hmac . SetEncodeOutput ( false );
                   hmac . SetAlgorithm ( 11 );
                   hmac . SetData ( signedInfoBytes );
-                  if ( hmacKey . Length () > 0 )
+                  if ( hmacKey . Length () == 0 )
                   {
-                     hmac . SetKey ( hmacKey . GetBytes () );
+                     throw new AuthMechanismException ( 604, "Failed to verify signature: no HMAC key is set." );
                   }
+                  hmac . SetKey ( hmacKey . GetBytes () );
                   hmac . Compute ();
                   computed . SetText ( BinaryConverter . ToAsciiString ( BinaryConverter . ToBase64 ( hmac . GetHash (), false ) ) );
                   if ( !computed . TextEquals ( context . SignatureValue . GetText () ) )
