@@ -147,7 +147,7 @@ namespace dno220X {
 
 				searchXml = "<search xmlns=\"urn:messages_{0}.platform.webservices.netsuite.com\">\r\n  <searchRecord xmlns:platformSearch=\"{1}\" xsi:type=\"platformSearch:{2}\"{3}>\r\n{4}{5}  </searchRecord>\r\n</search>";
 
-				searchXml = String.Format(searchXml, version, namespaceUri, searchName, savedSearch, criteria, "");
+				searchXml = String.Format(searchXml, version, namespaceUri, xG.ub(searchName), savedSearch, criteria, "");
 
 				o.HD("query", searchXml);
 
