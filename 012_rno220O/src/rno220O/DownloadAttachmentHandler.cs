@@ -55,7 +55,7 @@ namespace rno220O
 			response.p.Lr(downloadUri);
 			response.E.T();
 			string localName = System.IO.Path.GetFileName(fileName ?? "");
-			FileDownloadWriter.w(U, response.x(), folder + localName, 2);
+			FileDownloadWriter.w(U, response.x(), System.IO.Path.Combine(folder ?? "", localName), 2);
 			
 			U.qh("Base64EncodedData", dK.Kb(response.x()));
 			U.qh("FileName", fileName);

@@ -12,7 +12,7 @@ namespace rno220O
 			
 			H(true);
 			
-			string txnid = U.jd("");
+			string txnid = U.jd("TxnId");
 			if (dK.jV(txnid)) {
 				throw new CodedException("QBOnlineDownloadPDF", "TxnId must be set");
 			}

@@ -299,6 +299,44 @@ namespace BackEnd.Tests.Provider012 {
 			Assert.Empty(requests);
 		}
 
+		private static OperationContext Inputs(params string[] namesAndValues) {
+			NamedValueSet inputs = new NamedValueSet();
+			for(int i = 0; i < namesAndValues.Length; i += 2) {
+				inputs.Add(namesAndValues[i], namesAndValues[i + 1]);
+			}
+			return new OperationContext(inputs);
+		}
+
+		[Fact]
+		public void DownloadPdfGetsThePdfOfTheGivenTransaction() {
+			answer = request => "%PDF-1.4";
+			string folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(folder);
+			try {
+				new DownloadPdfHandler().br(Inputs("TxnId", "42", "TxnType", "Invoice", "DownloadFolder", folder, "CustomBaseURL", BaseUrl, "realmid", "123", "oauthaccesstoken", "token1"));
+
+				Assert.StartsWith("GET /v3/company/123/invoice/42/pdf Bearer token1", requests[0]);
+				Assert.Equal("%PDF-1.4", File.ReadAllText(Path.Combine(folder, "invoice42.pdf")));
+			} finally {
+				Directory.Delete(folder, true);
+			}
+		}
+
+		[Fact]
+		public void DownloadAttachmentWritesTheFileIntoAFolderGivenWithoutATrailingSeparator() {
+			answer = request => request.Url.AbsolutePath.EndsWith("query") ? "{\"QueryResponse\":{\"Attachable\":[{\"FileName\":\"note.txt\",\"TempDownloadUri\":\"" + BaseUrl + "/file\"}]}}" : "hello";
+			string root = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+			string folder = Path.Combine(root, "files");
+			Directory.CreateDirectory(folder);
+			try {
+				new DownloadAttachmentHandler().br(Inputs("AttachmentId", "7", "DownloadFolder", folder, "CustomBaseURL", BaseUrl, "realmid", "123", "oauthaccesstoken", "token1"));
+
+				Assert.Equal("hello", File.ReadAllText(Path.Combine(folder, "note.txt")));
+			} finally {
+				Directory.Delete(root, true);
+			}
+		}
+
 		[Fact]
 		public void AFaultOfTheServiceIsRaisedWithItsMessage() {
 			answer = request => "<IntuitResponse xmlns=\"http://schema.intuit.com/finance/v3\"><Fault type=\"ValidationFault\"><Error code=\"4000\"><Message>Error parsing query</Message><Detail>QueryParserError: Encountered \"Bogus\"</Detail></Error></Fault></IntuitResponse>";
