@@ -13,7 +13,7 @@ namespace Syrilix.CloudConnector.Common
         private readonly List<AssemblyBinding> _bindings = new List<AssemblyBinding>();
         private static readonly XNamespace ASSEMBLY_BINDING_NAMESPACE = "urn:schemas-microsoft-com:asm.v1";
 
-        public void Add(string assemblyName, string version) => _bindings.Add(new AssemblyBinding(assemblyName, "0.0.0.0", version));
+        public void Add(string assemblyName, string version) => _bindings.Add(new AssemblyBinding(assemblyName, "0.0.0.0", version, version));
 
         /// <summary>
         /// Returns the newVersion of the first redirect whose range contains the requested version,
@@ -25,7 +25,7 @@ namespace Syrilix.CloudConnector.Common
                        where assemblyName.Name == x.Name
                        where assemblyName.Version >= x.MinVersion
                        where assemblyName.Version <= x.MaxVersion
-                       select x.MaxVersion).ToArray();
+                       select x.NewVersion).ToArray();
             return tmp.Any() ? tmp.First() : assemblyName.Version;
         }
 
@@ -60,24 +60,27 @@ namespace Syrilix.CloudConnector.Common
                                     ?.Value;
 
             var lowerVersion = oldVersion?.Split('-').First();
+            var upperVersion = oldVersion?.Split('-').Last();
 
-            return new AssemblyBinding(name, lowerVersion, newVersion);
+            return new AssemblyBinding(name, lowerVersion, upperVersion, newVersion);
         }
     }
 
     internal class AssemblyBinding
     {
-        public AssemblyBinding(string name, string minVersion, string maxVersion)
+        public AssemblyBinding(string name, string minVersion, string maxVersion, string newVersion)
         {
             Name = name;
             // A missing version attribute passes null here, and the Version constructor then
             // throws.
             MinVersion = new Version(minVersion);
             MaxVersion = new Version(maxVersion);
+            NewVersion = new Version(newVersion);
         }
 
         public string Name { get; }
         public Version MinVersion { get; }
         public Version MaxVersion { get; }
+        public Version NewVersion { get; }
     }
 }

@@ -15,16 +15,15 @@ namespace Syrilix.Common
 
         public Version GetActualVersion(AssemblyName assemblyName)
         {
-            // Only redirects whose name matches and whose old minimum is at or below the requested
-            // version qualify; the first match in file order wins. MaxVersion is used as the
-            // result, so it holds the redirect target. Throws if Load has not run, since _bindings
-            // is still null.
+            // Only redirects whose name matches and whose old range holds the requested version
+            // qualify; the first match in file order wins and gives its newVersion. Throws if Load
+            // has not run, since _bindings is still null.
             var possibleVersions =
                 _bindings
                     .Where(x => assemblyName.Name == x.Name)
                     .Where(x => assemblyName.Version >= x.MinVersion)
                     .Where(x => assemblyName.Version <= x.MaxVersion)
-                    .Select(x => x.MaxVersion)
+                    .Select(x => x.NewVersion)
                     .ToArray();
 
             if (possibleVersions.Any())
@@ -59,8 +58,9 @@ namespace Syrilix.Common
             string newVersion = element.Element(ASSEMBLY_BINDING_NAMESPACE + "bindingRedirect").Attribute("newVersion").Value;
 
             string oldMinVersion = oldVersion.Split('-').First();
+            string oldMaxVersion = oldVersion.Split('-').Last();
 
-            return new AssemblyBinding(name, oldMinVersion, newVersion);
+            return new AssemblyBinding(name, oldMinVersion, oldMaxVersion, newVersion);
         }
     }
 }
