@@ -711,14 +711,14 @@ namespace Syrilix.SharePoint.UI.Administration.Lists.Configuration
         /// <summary>
         /// Steps forward from the stored NextRun in Interval-minute steps until it is not in the
         /// past, which keeps the schedule aligned to the original grid. Example: NextRun 10:00,
-        /// Interval 15, now 10:40 gives 10:45. An Interval of 0 or less never advances, so the loop
-        /// does not end while NextRun is in the past. An empty NextRun starts from
+        /// Interval 15, now 10:40 gives 10:45. An Interval of 0 or less, or an unset one, leaves
+        /// NextRun as it is, since such an item is never due. An empty NextRun starts from
         /// DateTime.MinValue.
         /// </summary>
         internal void SetNextRun()
         {
             var nextRun = NextRun;
-            while (nextRun.CompareTo(DateTime.Now) == -1)
+            while (Interval > 0 && nextRun.CompareTo(DateTime.Now) == -1)
                 nextRun = nextRun.AddMinutes(Interval);
 
             NextRun = nextRun;

@@ -85,10 +85,9 @@ namespace Syrilix.SharePoint.UI.Administration.Lists.DataConversion
             if (ExternalValue == null)
                 return string.Format(SET_VAR_FORMAT, internalFieldName, string.Empty);
 
-            // These setters write into the culture's NumberFormat object. On a read-only culture
-            // they throw, and on a writable one they change that culture's format for all users of
-            // it.
-            NumberFormatInfo nfi = _cultureInfo.NumberFormat;
+            // The setters write into a copy of the culture's NumberFormat, so the culture itself
+            // is left unchanged.
+            NumberFormatInfo nfi = (NumberFormatInfo)_cultureInfo.NumberFormat.Clone();
             nfi.NumberDecimalSeparator = ".";
             nfi.NumberGroupSeparator = string.Empty;
 
@@ -167,7 +166,7 @@ namespace Syrilix.SharePoint.UI.Administration.Lists.DataConversion
 
         private bool CompareText(object rawValue)
         {
-            var nfi = _cultureInfo.NumberFormat;
+            var nfi = (NumberFormatInfo)_cultureInfo.NumberFormat.Clone();
             nfi.NumberDecimalSeparator = ".";
             nfi.NumberGroupSeparator = string.Empty;
 

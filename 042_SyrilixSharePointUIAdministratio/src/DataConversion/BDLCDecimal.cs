@@ -33,9 +33,9 @@ namespace Syrilix.SharePoint.UI.Administration.Lists.DataConversion
             if (Value == null)
                 return string.Format(SET_VAR_FORMAT, internalFieldName, string.Empty);
 
-            // Writes into the culture's NumberFormat object, so a read-only culture throws and a
-            // writable one is changed for all users of it.
-            var nfi = _cultureInfo.NumberFormat;
+            // Writes into a copy of the culture's NumberFormat, so the culture itself is left
+            // unchanged.
+            var nfi = (NumberFormatInfo)_cultureInfo.NumberFormat.Clone();
             nfi.NumberDecimalSeparator = ".";
             nfi.NumberGroupSeparator = string.Empty;
 
@@ -85,7 +85,7 @@ namespace Syrilix.SharePoint.UI.Administration.Lists.DataConversion
 
         private bool CompareText(object rawValue)
         {
-            var nfi = _cultureInfo.NumberFormat;
+            var nfi = (NumberFormatInfo)_cultureInfo.NumberFormat.Clone();
             nfi.NumberDecimalSeparator = ".";
             nfi.NumberGroupSeparator = string.Empty;
 

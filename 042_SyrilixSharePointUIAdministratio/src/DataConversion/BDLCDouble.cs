@@ -36,9 +36,9 @@ namespace Syrilix.SharePoint.UI.Administration.Lists.DataConversion
 		{
 			if (!this.Value.HasValue)
 				return String.Format(SET_VAR_FORMAT, internalFieldName, string.Empty);
-			var numberFormat = _cultureInfo.NumberFormat;
-			// This changes the NumberFormatInfo taken from the culture, so later ToString calls on
-			// the same culture also use a point and no grouping.
+			var numberFormat = (System.Globalization.NumberFormatInfo)_cultureInfo.NumberFormat.Clone();
+			// This changes a copy of the culture's NumberFormatInfo, so the culture itself keeps
+			// its separators.
 			numberFormat.NumberDecimalSeparator = Constants.SeparatorPoint;
 			numberFormat.NumberGroupSeparator = string.Empty;
 			var val = this.Value.Value.ToString(numberFormat);
@@ -104,7 +104,7 @@ namespace Syrilix.SharePoint.UI.Administration.Lists.DataConversion
 
 		private bool CompareText(object rawValue)
 		{
-			var numberFormat = _cultureInfo.NumberFormat;
+			var numberFormat = (System.Globalization.NumberFormatInfo)_cultureInfo.NumberFormat.Clone();
 			numberFormat.NumberDecimalSeparator = Constants.SeparatorPoint;
 			numberFormat.NumberGroupSeparator = string.Empty;
 			double value;

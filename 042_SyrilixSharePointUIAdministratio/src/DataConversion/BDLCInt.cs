@@ -51,7 +51,7 @@ namespace Syrilix.SharePoint.UI.Administration.Lists.DataConversion
 		{
 			if (!this.ExternalValue.HasValue)
 				return String.Format(SET_VAR_FORMAT, internalFieldName, string.Empty);
-			var numberFormat = _cultureInfo.NumberFormat;
+			var numberFormat = (System.Globalization.NumberFormatInfo)_cultureInfo.NumberFormat.Clone();
 			numberFormat.NumberDecimalSeparator = Constants.SeparatorPoint;
 			numberFormat.NumberGroupSeparator = string.Empty;
 			var val = this.ExternalValue.Value.ToString(numberFormat);
@@ -119,7 +119,7 @@ namespace Syrilix.SharePoint.UI.Administration.Lists.DataConversion
 
 		private void GetValueCultureInvariant(object value)
 		{
-			var numberFormat = _cultureInfo.NumberFormat;
+			var numberFormat = (System.Globalization.NumberFormatInfo)_cultureInfo.NumberFormat.Clone();
 			numberFormat.NumberDecimalSeparator = Constants.SeparatorPoint;
 			numberFormat.NumberGroupSeparator = string.Empty;
 
@@ -160,7 +160,7 @@ namespace Syrilix.SharePoint.UI.Administration.Lists.DataConversion
 
 		private bool CompareText(object rawValue)
 		{
-			var numberFormat = _cultureInfo.NumberFormat;
+			var numberFormat = (System.Globalization.NumberFormatInfo)_cultureInfo.NumberFormat.Clone();
 			numberFormat.NumberDecimalSeparator = Constants.SeparatorPoint;
 			numberFormat.NumberGroupSeparator = string.Empty;
 			int value;

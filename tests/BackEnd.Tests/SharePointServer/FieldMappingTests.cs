@@ -1,5 +1,7 @@
 using System;
+using System.Globalization;
 using System.Linq;
+using Microsoft.SharePoint;
 using Syrilix.SharePoint.UI.Administration.Lists;
 using Syrilix.SharePoint.UI.Administration.Lists.DataConversion;
 using Syrilix.SharePoint.UI.Administration.Lists.Exceptions;
@@ -90,6 +92,25 @@ namespace BackEnd.Tests.SharePointServer
             Assert.Equal("<SetVar Name=\"urn:schemas-microsoft-com:office:office#Flag\"></SetVar>",
                 new BDLCBoolean(DBNull.Value).GetBatchSetVarNode("Flag"));
             Assert.Throws<FormatException>(() => new BDLCBoolean("yes"));
+        }
+
+        [Fact]
+        public void ADecimalIsWrittenWithAPointUnderAReadOnlyCulture()
+        {
+            Assert.Equal("<SetVar Name=\"urn:schemas-microsoft-com:office:office#Rate\">1234.5</SetVar>",
+                new BDLCDecimal(1234.5m, CultureInfo.GetCultureInfo("de-DE")).GetBatchSetVarNode("Rate"));
+        }
+
+        [Fact]
+        public void WritingALongLeavesTheCulturesSeparatorsAlone()
+        {
+            var culture = new CultureInfo("de-DE");
+            var field = new SPField(null, SPFieldType.Integer, "Count", "Count");
+
+            Assert.Equal("<SetVar Name=\"urn:schemas-microsoft-com:office:office#Count\">1234</SetVar>",
+                new BDLCBigInt(1234L, culture, field).GetBatchSetVarNode("Count"));
+            Assert.Equal(",", culture.NumberFormat.NumberDecimalSeparator);
+            Assert.Equal(".", culture.NumberFormat.NumberGroupSeparator);
         }
 
         [Fact]

@@ -104,6 +104,26 @@ namespace BackEnd.Tests.SharePointServer
         }
 
         [Fact]
+        public void ReschedulingAnItemWithoutAnIntervalKeepsItsNextRun()
+        {
+            var site = NewSite();
+            site.Features.Add(Constants.BDLC_FEATURE_ID);
+            var list = NewList(site);
+            Example.Connect(list, "folder");
+
+            using (var configList = new BdlcConfigurationList(site.RootWeb))
+            {
+                var item = configList.GetItemBySpList(list);
+                var nextRun = item.NextRun;
+                item.ClearInterval();
+
+                item.SetNextRun();
+
+                Assert.Equal(nextRun, item.NextRun);
+            }
+        }
+
+        [Fact]
         public void AnItemKeepingItsOwnValueInAUniqueFieldIsNotItsOwnDuplicate()
         {
             var list = NewList(NewSite());
