@@ -15,6 +15,10 @@ namespace Syrilix.Web {
 		/// With this <c>url</c> the last url can be referenced.
 		/// </summary>
 		private const string LINK_TO_LAST_PAGE = "#";
+		/// <summary>
+		/// The number of redirects followed in one redirect chain before the request fails.
+		/// </summary>
+		private const int MAXIMUM_AUTOMATIC_REDIRECTIONS = 50;
 
 		#endregion
 
@@ -32,6 +36,10 @@ namespace Syrilix.Web {
 		/// Stores the host of the first request of the current redirect chain.
 		/// </summary>
 		private string _requestHost;
+		/// <summary>
+		/// Counts the redirects followed in the current redirect chain.
+		/// </summary>
+		private int _redirectCount;
 
 		#endregion
 
@@ -165,6 +173,7 @@ namespace Syrilix.Web {
 			// Redirects are followed here, not by the HTTP layer, since the request is always sent
 			// with redirects off so each hop's cookies and response are stored.
 			_requestHost = null;
+			_redirectCount = 0;
 			HandleAutoRedirect(valueStore);
 		}
 
@@ -292,11 +301,15 @@ namespace Syrilix.Web {
 			}
 
 			string url = GetAutoRedirectUrl(valueStore, location);
+			if (_redirectCount >= MAXIMUM_AUTOMATIC_REDIRECTIONS) {
+				throw ErrorHandling.CreateException("Too many redirections for '{0}'.", url);
+			}
+			_redirectCount++;
 
 			// Each hop resends the original method and body; headers, cookies and credentials are
 			// only resent to the host of the first request, and another host gets only its own
-			// stored cookies. The recursion ends only when a response has no Location header, so a
-			// redirect loop does not stop on its own.
+			// stored cookies. The recursion ends when a response has no Location header, and a
+			// redirect loop fails after MAXIMUM_AUTOMATIC_REDIRECTIONS hops.
 			Uri targetUri;
 			if (!Uri.TryCreate(url, UriKind.Absolute, out targetUri) || string.Equals(targetUri.Host, _requestHost, StringComparison.OrdinalIgnoreCase)) {
 				Execute(valueStore, new RequestData(url, Method, Body, _headers, CombineExistingAndCustomCookies(valueStore, _cookies), GetCredentials(), false));

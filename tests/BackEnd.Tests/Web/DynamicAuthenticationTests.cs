@@ -64,6 +64,27 @@ namespace BackEnd.Tests.Web
             }
         }
 
+        [Fact]
+        public void RedirectsThatPointBackToEachOtherFailTheSignInAfterFiftyHops()
+        {
+            using (var server = new LocalHttpServer(r => new LocalHttpServer.Reply
+            {
+                Status = 302,
+                Headers = { { "Location", r.PathAndQuery == "/login" ? "/back" : "/login" } }
+            }))
+            {
+                var files = Files();
+                var settings = new Dictionary<string, string> { { "Url", server.BaseUrl }, { "User", "bob" } };
+                var authentication = new DynamicAuthentication(new AuthenticationDescriptionProvider(files), settings, "Portal",
+                    files, new InMemoryPersistenceHandler());
+
+                var error = Assert.ThrowsAny<Exception>(() => authentication.Authenticate(new AuthenticationData(server.BaseUrl), false));
+
+                Assert.Contains("Too many redirections", error.Message);
+                Assert.Equal(51, server.Requests.Count);
+            }
+        }
+
         private static InMemoryFileSystem Files()
         {
             var files = new InMemoryFileSystem();
