@@ -26,6 +26,7 @@ namespace ft220W {
       m_sqlParser = query.GetQuery();
       m_mappedIndex = 1;
       m_dictConditions = new dQh();
+      m_tableCache = null;
       int statementKind = 0;
       if (query.GetCommandType() != 4 && !m_sqlParser.IsStoredProcedure()) {
         if (m_sqlParser.GetStatementType() == EvdeFen.Sql.StatementType.UNDEFINED) {

@@ -187,7 +187,7 @@ namespace ft220W
                         {
                             if (session.i().y() < 400 || session.i().y() == 401)
                             {
-                                session.i().B(418, ("Access denied. ") + message);
+                                session.i().B(401, ("Access denied. ") + message);
                             }
 
                             throw new TXC(new TXk(TNm.O(script.eg(), "restrict"), ("Authentication is required for access to this resource. ") + message, script.node));
