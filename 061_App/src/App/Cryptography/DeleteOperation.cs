@@ -39,11 +39,11 @@ namespace App.Cryptography
 
             EvdeFen.Sql.TableInfo table = FeedQueryBase.K( this.e , context , this.a , parser.GetStatement().GetTable().GetSchema() , parser.GetStatement().GetTableName() , true );
 
-            // A plain DELETE with criteria removes one entity; a DELETE driven by a select, or one
-            // with no delete node, goes through the batch path.
-            if ( parser.GetDelete() != null && parser.GetDelete().GetSelect() == null )
+            // A plain DELETE with criteria, or a statement with no delete node, removes one entity;
+            // a DELETE driven by a select goes through the batch path.
+            if ( parser.GetDelete() == null || parser.GetDelete().GetSelect() == null )
             {
-                EvdeFen.Sql.SqlConditionNode criteria = parser.GetDelete().GetCriteria();
+                EvdeFen.Sql.SqlConditionNode criteria = parser.GetStatement().GetCriteria();
                 String id = this.E( criteria , table , this.s() );
 
                 // A non-empty OverrideId takes precedence over the id derived from the WHERE
