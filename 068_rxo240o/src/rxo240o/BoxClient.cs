@@ -947,12 +947,12 @@ namespace rxo240o
     {
       rxo240o.TextBuffer headers = new rxo240o.TextBuffer() ;
       rxo240o.TextBuffer savedHeaders = new rxo240o.TextBuffer() ;
+      savedHeaders.p(this.xe());
       try {
         Jo(isContent);
         bool hasOffset = (eom > 0);
         if (hasOffset) {
           headers.p(this.xe());
-          savedHeaders.p(this.xe());
           // Makes sure the existing header block ends with CRLF before the Range line is appended,
           // so the two headers do not run together.
           hasOffset = (((headers.d() > 0)) && !(headers.Rd("\r\n")));

@@ -889,13 +889,13 @@ namespace rxo240o
 		{
 			TextBuffer headers = new TextBuffer();
 			TextBuffer savedHeaders = new TextBuffer();
+			savedHeaders.p(this.xe());
 
 			try {
 				Jo(allowResume);
 
 				if (eom > 0L) {
 					headers.p(this.xe());
-					savedHeaders.p(this.xe());
 
 					// The added header must start on its own line.
 					if (headers.d() > 0 && !headers.Rd("\r\n")) {

@@ -629,6 +629,7 @@ namespace rxo240o
 			TextBuffer url = new TextBuffer();
 			TextBuffer headers = new TextBuffer();
 			TextBuffer savedHeaders = new TextBuffer();
+			savedHeaders.p(this.xe());
 			try
 			{
 				url.p("/drive/v3/files");
@@ -645,7 +646,6 @@ namespace rxo240o
 				if (eom > 0L)
 				{
 					headers.p(this.xe());
-					savedHeaders.p(this.xe());
 					if (headers.d() > 0 && !headers.Rd("\r\n"))
 					{
 						headers.y("\r\n");

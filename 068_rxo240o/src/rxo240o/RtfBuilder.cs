@@ -72,7 +72,7 @@ namespace rxo240o
 			// font name
 			if (charset != 0)
 			{
-				AppendText(fontTable, " " + s(name, n(charset)));
+				AppendText(fontTable, " " + s(name, charset == -1 ? codePage : n(charset)));
 			}
 			else
 			{

@@ -194,9 +194,8 @@ namespace rxo240o {
         }
 
         /// <summary>
-        /// The body is sent in chunks of up to 5 MB, one DATA frame per chunk. The end flag is set
-        /// on the first chunk that comes back shorter than the buffer. If the stream length is an
-        /// exact multiple of the buffer size, no frame carries the end flag. Note that the fin
+        /// The body is sent in chunks of up to 5 MB, one DATA frame per chunk. The stream is ended
+        /// once stream_data is exhausted, also for an empty body. Note that the fin
         /// parameter only controls whether stream_data is closed.
         /// </summary>
         public void X(long stream_id, rxo240o.SfZ stream_data, bool fin) {
@@ -219,8 +218,9 @@ namespace rxo240o {
                     // because the buffer is reused on the next pass.
                     f_data_fr.t(((byte[]) (((read_len == buffer.Length) ? buffer : rxo240o.hBA.j(((byte[]) (buffer)), ((int) (0)), ((int) (read_len)))))));
                     // A data_len of -1 means no prefix is written before the frame.
-                    this.SendFrame(((long) (stream_id)), ((rxo240o.SDD) (f_data_fr)), ((int) (-1)), ((read_len < buffer.Length)));
+                    this.SendFrame(((long) (stream_id)), ((rxo240o.SDD) (f_data_fr)), ((int) (-1)), false);
                 }
+                this.B.H(((long) (stream_id)), new byte[0], ((int) (0)), ((long) (0)), true);
             }
             catch (System.Exception oe) {
                 string err_msg = "Failed to send body: " + rxo240o.ComponentException.F(((object) (oe)));

@@ -292,6 +292,13 @@ namespace BackEnd.Tests.Excel068 {
 			return rows;
 		}
 
+		[Fact]
+		public void AFontOfTheDefaultCharsetTakesTheDocumentCodePageForItsName() {
+			RtfBuilder rtf = new RtfBuilder(1252);
+			rtf.d("Euro\u20ac", -1);
+			Assert.Contains("Euro\\'80;", rtf.j());
+		}
+
 		/// <summary>A workbook whose sheet "Data" holds the rows given, with shared strings and date styles as Excel writes them.</summary>
 		private string Workbook(string rows, string columns = "") {
 			string path = Path.Combine(folder, Guid.NewGuid().ToString("N") + ".xlsx");
