@@ -294,7 +294,7 @@ namespace reo220X {
 			info.LA("AttachmentData", pH.kM(this.GetValue("AttachmentData"), info.qo("AttachmentData")));
 			bool flag = pH.kk(this.GetValue("IsHTML"), false);
 			bool flag2 = !pH.Jn(text) || !pH.Jn(text2) || !pH.Jn(text3);
-			bool flag3 = flag2 && (!pH.Jn(text4) || !pH.Jn(text5));
+			bool flag3 = (flag2 && !pH.Jn(text4)) || !pH.Jn(text5);
 
 			if (!flag3) {
 				throw OperationErrors.O("MailMessages", "To send an email, you must specify the ToEmail and Subject.  To put an email, you must specify a mailbox.", new object[0]);

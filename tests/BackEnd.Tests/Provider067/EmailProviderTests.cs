@@ -197,6 +197,14 @@ namespace BackEnd.Tests.Provider067 {
 		}
 
 		[Fact]
+		public void AnInsertWithOnlyABodyPutsTheMessageIntoTheMailbox() {
+			using (ImapListener server = new ImapListener()) {
+				Assert.Equal(1, server.Open("").ExecuteQuery("INSERT INTO INBOX (MessageBody) VALUES ('Hi')", null, 0).GetRowsAffected());
+				Assert.Contains(server.Commands, c => c.StartsWith("APPEND \"INBOX\""));
+			}
+		}
+
+		[Fact]
 		public void AReadonlyConnectionRefusesChanges() {
 			using (ImapListener server = new ImapListener("Subject: One\r\n\r\nx\r\n")) {
 				Exception error = Assert.ThrowsAny<Exception>(() => server.Open("true").ExecuteQuery("UPDATE INBOX SET Flags = 'Seen' WHERE Id = 1", null, 0));
@@ -313,6 +321,10 @@ namespace BackEnd.Tests.Provider067 {
 										}
 									}
 									send("* SEARCH " + string.Join(" ", found) + "\r\n");
+								} else if (command.StartsWith("APPEND")) {
+									send("+ go\r\n");
+									int size = int.Parse(command.Split('{')[1].TrimEnd('}')) + 2;
+									reader.ReadBlock(new char[size], 0, size);
 								} else if (command.StartsWith("UID FETCH")) {
 									int uid = int.Parse(command.Split(' ')[2]);
 									if (uid > 100 && uid <= 100 + messages.Length) {
