@@ -53,7 +53,7 @@ namespace ehp220I
 
 		public override object Clone()
 		{
-			GenericColumn column = new GenericColumn(GetColumnName(), GetAlias(), sql);
+			GenericColumn column = new GenericColumn(GetAlias(), GetColumnName(), sql);
 			column.Copy(this);
 			object result = column;
 			return result;

@@ -256,7 +256,7 @@ namespace ehp220I
 		public static string W(NamedValues opset, string verb, string resourceLink, string resType, string xMsDate)
 		{
 			string result;
-			if (FS.SG(opset.wD(""), "AccountKey"))
+			if (FS.SG(opset.wD("authscheme"), "AccountKey"))
 			{
 				if (FS.SG(opset.wD("tokenType"), "resource"))
 				{

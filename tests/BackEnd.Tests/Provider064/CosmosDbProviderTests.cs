@@ -297,6 +297,14 @@ namespace BackEnd.Tests.Provider064
 			Assert.All(server.Requests, r => Assert.Null(r.Headers["x-ms-documentdb-partitionkey"]));
 		}
 
+		[Fact]
+		public void UnderTheAccountKeySchemeRequestsAreSignedWithTheKey()
+		{
+			answers["POST " + Docs] = "{\"Documents\":[{\"name\":\"Apple\"}]}";
+			Assert.Equal(new[] { "Apple" }, Read(Query("SELECT name FROM Items", ";AuthScheme=AccountKey;AccountKey=c2VjcmV0")));
+			Assert.StartsWith("type=master&ver=1.0&sig=", Uri.UnescapeDataString(server.Requests.FindLast(r => r.Method == "POST").Headers["Authorization"]));
+		}
+
 		private static string QueryBody(string text)
 		{
 			return "{\"query\":\"" + text.Replace("\"", "\\\"") + "\",\"parameters\":[]}";
