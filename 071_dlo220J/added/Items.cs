@@ -5,7 +5,7 @@ using EvdeFen.Sql;
 namespace dlo220J {
 	/// <summary>
 	/// An item of named values (an operation's input, a row it writes): names compare ignoring case, a name may have
-	/// several values (UR, Oy by index), hv reads the first, Uc sets one, hj counts them.
+	/// several values (UR, Oy by index), hv reads the first, Uc sets one (null removes the name), hj counts them.
 	/// </summary>
 	internal class NamedValueItem {
 		private readonly List<string> names = new List<string>();
@@ -18,7 +18,9 @@ namespace dlo220J {
 
 		public void Uc(string name, string value) {
 			Remove(name);
-			Add(name, value);
+			if(value != null) {
+				Add(name, value);
+			}
 		}
 
 		public int hj(string name) {

@@ -381,9 +381,8 @@ namespace dlo220J {
 			bool isHtml = TextHelpers.Lg(this.GetValue("IsHTML"), false);
 
 			bool hasRecipients = ((!TextHelpers.jB(to) || !TextHelpers.jB(cc) || !TextHelpers.jB(bcc)));
-			// Sending needs a recipient and a subject. The check also throws when there are no
-			// recipients at all, even if a mailbox is given.
-			if (!hasRecipients || (TextHelpers.jB(subject) && TextHelpers.jB(mailbox))) {
+			// Sending needs a recipient and a subject; putting needs a mailbox.
+			if (!(hasRecipients && !TextHelpers.jB(subject)) && TextHelpers.jB(mailbox)) {
 				throw MailErrors.l("MailMessages", "To send an email, you must specify the ToEmail and Subject.  To put an email, you must specify a mailbox.");
 			}
 

@@ -219,6 +219,39 @@ namespace BackEnd.Tests.Provider071
         }
 
         [Fact]
+        public void AnInsertWithABodyAndNoRecipientPutsTheMessageIntoTheMailbox()
+        {
+            int literal = -1;
+            string appendTag = null;
+            using (MailServer server = new MailServer("* OK [CAPABILITY IMAP4rev1] ready", (line, writer) =>
+            {
+                if (literal >= 0)
+                {
+                    literal -= line.Length + 2;
+                    if (literal < 0)
+                    {
+                        writer.WriteLine(appendTag + " OK done");
+                    }
+                    return true;
+                }
+                if (line.Contains(" APPEND "))
+                {
+                    appendTag = line.Substring(0, line.IndexOf(' '));
+                    literal = int.Parse(line.Substring(line.LastIndexOf('{') + 1).TrimEnd('}'));
+                    writer.WriteLine("+ go");
+                    return true;
+                }
+                return Answer(line, writer);
+            }))
+            {
+                IDataAccess chain = GmailDataAccess.Create(new GmailConnection("Server=localhost;SSLMode=NONE;User=bob;Password=pw;Port=" + server.Port));
+
+                Assert.Equal(1, chain.ExecuteQuery(chain.CreateStatement(new SQLQuery(SqlParser.Parse("INSERT INTO INBOX (MessageBody) VALUES ('Hi')"), 0)), null, 0).GetRowsAffected());
+                Assert.Contains(server.Lines, line => line.Contains(" APPEND INBOX {"));
+            }
+        }
+
+        [Fact]
         public void AMoveTakesTheTableNamesOfItsSourceAndDestinationAsTheirFullMailboxNames()
         {
             using (MailServer server = new MailServer("* OK [CAPABILITY IMAP4rev1 UIDPLUS MOVE] ready", AnswerWithOneMessage))
