@@ -70,9 +70,8 @@ namespace ActiveDirectoryProvider.Settings
 		}
 
 		/// <summary>
-		/// A star argument always yields null, which the aggregator's GetResult treats as "leave
-		/// the state unchanged". For COUNT that means no row is counted unless the argument is
-		/// first replaced by the constant 1.
+		/// A star argument yields the constant 1 that SetMainArgument put in its place, so each
+		/// row reaches the aggregator (a null would leave the state unchanged).
 		/// </summary>
 		protected virtual IValue GetArgumentValue(IValueList scope)
 		{
@@ -80,7 +79,7 @@ namespace ActiveDirectoryProvider.Settings
 			{
 				return mainArgument.Evaluate(scope);
 			}
-			return NullValue.Instance;
+			return mainArgument.Evaluate(scope);
 		}
 
 		protected virtual int GetDefaultOffset()

@@ -73,7 +73,7 @@ namespace ActiveDirectoryProvider.Settings
 								}
 							}
 						}
-						if (context.rK("attrType#" + i).Equals("BASE64"))
+						if ("BASE64".Equals(context.rK("attrEncoding#" + i)))
 						{
 							connection.d(context.rK("attrType#" + i));
 							connection.N(i - 1, StringUtilities.BH(context.rK("attrValue#" + i)));

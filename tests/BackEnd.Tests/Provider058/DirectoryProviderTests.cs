@@ -6,6 +6,7 @@ using Xunit;
 
 namespace BackEnd.Tests.Provider058
 {
+    using AggregateFormulaColumn = ActiveDirectoryProvider.Settings.AggregateFormulaColumn;
     using AuthenticateCommand = ActiveDirectoryProvider.Settings.AuthenticateCommand;
     using CapabilityConnection = ActiveDirectoryProvider.Settings.CapabilityConnection;
     using CommandContext = ActiveDirectoryProvider.Settings.CommandContext;
@@ -135,6 +136,28 @@ namespace BackEnd.Tests.Provider058
             Assert.Equal(0, run("DELETE FROM person WHERE Id = '1|cn=Bob Jones,ou=people,o=example' AND rank = 9").GetRowsAffected());
             Assert.Equal(new object[] { "Ann Smith", "555 0101" }, Assert.Single(Rows(run("SELECT cn, telephoneNumber FROM person WHERE telephoneNumber IS NOT NULL"))));
             Assert.Equal(new object[] { 3 }, Assert.Single(Rows(run("SELECT COUNT(*) FROM person"))));
+        }
+
+        [Fact]
+        public void CountOfAStarCountsEveryRowItIsEvaluatedOn()
+        {
+            AggregateFormulaColumn count = new AggregateFormulaColumn(new SqlFormulaColumn("COUNT", null), null);
+            count.ReplaceChild(null, new ActiveDirectoryProvider.Settings.Pi.StarColumn(0, "*", null));
+            count.Bind(null);
+            count.SetFrame(new Scope(), 0, false);
+
+            for (int i = 0; i < 2; i++)
+            {
+                count.Evaluate(new Scope());
+            }
+
+            Assert.Equal(3, count.Evaluate(new Scope()).GetValue());
+        }
+
+        private sealed class Scope : List<ActiveDirectoryProvider.Settings.IValue>, ActiveDirectoryProvider.Settings.IValueList
+        {
+            public int GetEndIndex() { return 0; }
+            public int GetStartIndex() { return 0; }
         }
 
         [Fact]
