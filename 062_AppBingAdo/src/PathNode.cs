@@ -127,11 +127,11 @@ namespace App.BingAdo {
               int end = userSel.Length - 1;
               char ch1 = userSel[end];
               if (ch1 == '"' || ch1 == '\'') {
-                while(userSel[slct] == ch1) {slct++;}
+                while(slct < end && userSel[slct] == ch1) {slct++;}
               }
               ch1 = userSel[end];
               if (ch1 == '"' || ch1 == '\'') {
-                while(userSel[end] == ch1) {end--;}
+                while(end >= slct && userSel[end] == ch1) {end--;}
               }
               attVal = StringHelper.K(userSel, slct, end+ 1).Trim();
             } else {

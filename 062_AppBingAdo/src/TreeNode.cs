@@ -223,13 +223,13 @@ namespace App.BingAdo {
                                     char qt = pos[j];
                                     bool hasQuoteL = (qt=='"')||(qt=='\'');
                                     if(hasQuoteL) { // strip quotes
-                                        while(qt == pos[i]) {
+                                        while(i < j && qt == pos[i]) {
                                             ++i;
                                         }
                                         qt = pos[j];
                                         bool hasQuoteR = (qt=='"')||(qt=='\'');
                                         if(hasQuoteR) {
-                                            while(true == (qt == pos[--j])){;}
+                                            while(j >= i && true == (qt == pos[--j])){;}
                                         }
                                     }
                                     val = StringHelper.K(pos, i, j+1).Trim();

@@ -212,13 +212,13 @@ namespace App.BingAdo {
                             pos2 = arg.Length - 1;
                             char completionOfQuote = arg[pos2];
                             if (completionOfQuote == '"' || completionOfQuote == '\'') {
-                                while (arg[pos] == completionOfQuote) {
+                                while (pos < pos2 && arg[pos] == completionOfQuote) {
                                     ++pos;
                                 }
                             }
                             completionOfQuote = arg[pos2];
                             if (completionOfQuote == '"' || completionOfQuote == '\'') {
-                                while (arg[pos2] == completionOfQuote) {
+                                while (pos2 >= pos && arg[pos2] == completionOfQuote) {
                                     --pos2;
                                 }
                             }
@@ -343,7 +343,7 @@ namespace App.BingAdo {
                 if (prefix.Length > 0 && att.GetPrefix().Equals(prefix) == false) {
                     continue;
                 }
-                if (att.GetName().Equals(name) && att.GetNamespace().Equals(val)) {
+                if (att.GetName().Equals(name) && att.GetValue().Equals(val)) {
                     return (true);
                 }
             }

@@ -108,12 +108,12 @@ namespace App.BingAdo {
             if (this.Prefix.Length > 0) {
                 sb.xR(this.Prefix + ":");
             }
-            if (Namespace.IndexOf("\"", System.StringComparison.Ordinal) > 0) {
+            if (Value.IndexOf("\"", System.StringComparison.Ordinal) >= 0) {
                 quote = '\'';
             } else {
                 quote = '"';
             }
-            sb.xR(Name + "=" + quote + Namespace + quote);
+            sb.xR(Name + "=" + quote + Value + quote);
             ret = sb.F();
             return (ret);
         }

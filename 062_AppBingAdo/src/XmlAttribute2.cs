@@ -54,7 +54,7 @@ namespace App.BingAdo {
       if (Prefix.Length > 0) {
         sb.jH(Prefix + ":");
       }
-      char quote = Value.IndexOf('\"') > 0 ? '\'' : '\"';
+      char quote = Value.IndexOf('\"') >= 0 ? '\'' : '\"';
       sb.jH(LocalName + "=" + quote + Value + quote);
       return sb.ToString();
     }
