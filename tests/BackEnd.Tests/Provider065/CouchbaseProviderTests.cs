@@ -146,6 +146,32 @@ namespace BackEnd.Tests.Provider065 {
 		}
 
 		[Fact]
+		public void AQueryInATransactionSendsItsStatementNumberAndDurability() {
+			connection.SetConnectionProperty("UseTransactions", "Explicit");
+			connection.SetConnectionProperty("TransactionDurability", "MajorityAndPersistActive");
+			server.Results["BEGIN TRANSACTION"] = "[{\"txid\":\"t1\"}]";
+			server.Results["SELECT `items`.`name` AS `name` FROM `items`"] = "[{\"name\":\"Apple\"}]";
+			connection.BeginTransaction();
+			Read(Query("SELECT name FROM items"));
+			Assert.Contains(server.Requests, r => r.Body.Contains("durability_level=majorityAndPersistActive&statement=BEGIN"));
+			Assert.Contains(server.Requests, r => r.Body.Contains("&txid=t1&txstmtnum=0&statement=SELECT"));
+		}
+
+		[Fact]
+		public void AChildTablePathWithAnArrayStepGivesItsSchemaName() {
+			SchemaCache cache = new SchemaCache(false, null);
+			cache.AddTable("a_b_c", "a", "", "", "", "", "a_b_c", "[{[", true);
+			Assert.Equal("a", cache.GetSchemaName("a_b_c"));
+		}
+
+		[Fact]
+		public void AJsonParameterIsValidatedByDefault() {
+			QueryParameterCollection parameters = new QueryParameterCollection();
+			parameters.Add(new QueryParameter("p", "{\"a\":1}"));
+			Assert.Equal("SELECT {\"a\":1}", new ParameterBinder("SELECT @p", parameters).Rewrite());
+		}
+
+		[Fact]
 		public void ThePublicConnectionIsRefusedByTheLicenceCheck() {
 			CouchbaseConnection publicConnection = new CouchbaseConnection("Server=localhost;N1QL Port=" + server.Port + ";User=ann;Password=secret");
 			DbException error = Assert.ThrowsAny<DbException>(() => publicConnection.Open());

@@ -165,7 +165,7 @@ namespace Couchbase.Provider {
 			}
 			string transeq = Context.Qu("transactionseq");
 			if (!StringUtils.Oj(transeq)) {
-				args.Ml("").Ml(StringUtils.Ow(transeq)).Ml("&");
+				args.Ml("txstmtnum=").Ml(StringUtils.Ow(transeq)).Ml("&");
 			}
 			string tranimplicit = Context.Qu("transactionimplicit");
 			if (!StringUtils.Oj(tranimplicit)) {

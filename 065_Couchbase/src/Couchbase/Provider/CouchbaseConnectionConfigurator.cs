@@ -86,9 +86,7 @@ namespace Couchbase.Provider
             }
             else if (StringUtils.EqualsIgnoreCase(durability, "majorityandpersistactive"))
             {
-                // The stored spelling differs from the other durability values; keep it as is,
-                // since whatever reads it may depend on it.
-                options.Set("TransactionDurability", "majorityaAndPersistActive");
+                options.Set("TransactionDurability", "majorityAndPersistActive");
             }
             else if (StringUtils.EqualsIgnoreCase(durability, "persisttomajority"))
             {

@@ -56,7 +56,8 @@ namespace Couchbase.Provider
 				} 
 			}
 			
-			string[] result = segments;
+			string[] result = new string[count];
+			ArrayUtils.k(segments, 0, result, 0, count);
 			return result;
 		}
 		

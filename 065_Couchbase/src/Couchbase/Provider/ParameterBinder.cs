@@ -12,7 +12,7 @@ namespace Couchbase.Provider
 		private int parameterIndex;
 		private PathBuilder output;
 		private QueryParameterCollection parameters;
-		private JsonParser jsonParser;
+		private JsonParser jsonParser = new JsonParser();
 		private bool backslashEscapes = false;
 		private bool passRawValues = true;
 		private bool validateJson = true;
