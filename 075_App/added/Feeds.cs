@@ -457,7 +457,7 @@ namespace App.Sorting {
 				FeedEntry row = context.Eo();
 				foreach (KeyValuePair<string, string> mapped in paths.Items) {
 					string[] parts = mapped.Key.Substring(repeat.Length).Split('@');
-					string child = parts[0].TrimStart('/').TrimEnd('\'');
+					string child = parts[0].TrimStart('/');
 					XmlNode node = child.Length == 0 ? element : element.SelectSingleNode(child.Substring(child.IndexOf('/') + 1));
 					if (node != null) {
 						XmlAttribute attribute = parts.Length > 1 && node.Attributes != null ? node.Attributes[parts[1]] : null;

@@ -203,7 +203,7 @@ namespace rlo220g
 				}
 				if (dcs != PaddingMode.None)
 				{
-					int padLength = dcm - remainder;
+					int padLength = (dcs == PaddingMode.Zeros && remainder == 0) ? 0 : dcm - remainder;
 					if (padLength > 0)
 					{
 						byte[] padded = new byte[inputCount + padLength];

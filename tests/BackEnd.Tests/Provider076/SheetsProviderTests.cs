@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Security.Cryptography;
 using EvdeFen.Sql;
 using rlo220g;
 using Xunit;
@@ -309,6 +310,20 @@ namespace BackEnd.Tests.Provider076
                 Assert.Equal("You must specify at least one Spreadsheet Id while using the APIKey authentication.", Assert.Throws<Tn>(() => Chain("APIKey=k").GetTables(null, null, null, null)).Message);
                 Assert.Equal("The table [Spreadsheets] does not support DELETE.", Assert.Throws<Tn>(() => Run(chain, "DELETE FROM Spreadsheets WHERE Id = 's1'", out affected)).Message);
                 Assert.Equal(2, service.Requests.Count);
+            }
+        }
+
+        [Fact]
+        public void ZeroPaddingAddsNoBlockToAnInputOfWholeBlocks()
+        {
+            byte[] key = new byte[16], iv = new byte[16], plain = new byte[32];
+            plain[0] = 7;
+            using (Aes aes = Aes.Create())
+            {
+                aes.Padding = PaddingMode.Zeros;
+                byte[] expected = aes.CreateEncryptor(key, iv).TransformFinalBlock(plain, 0, 32);
+
+                Assert.Equal(expected, new Ylm(key, iv, CipherMode.CBC, PaddingMode.Zeros, 128).TransformFinalBlock(plain, 0, 32));
             }
         }
     }

@@ -121,7 +121,7 @@ namespace App.Sorting
              string root = rootPrefix;
             paths.V(root + "/entry@etag", "etag");
             paths.V(root + "/entry/link@href", "rowlink");
-            paths.V(root + "/entry/id'", "rowid");
+            paths.V(root + "/entry/id", "rowid");
             this.writer.j(paths, root + "/entry", true);
             this.writer.V(true);
             this.buffer = new ResponseBuffer();
