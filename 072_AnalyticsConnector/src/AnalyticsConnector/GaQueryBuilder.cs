@@ -746,7 +746,7 @@ namespace AnalyticsConnector {
                                 gaVal = gaVal.Replace("\\", "\\\\").Replace(",", "\\,").Replace(";", "\\;");
                             }
 
-                            if (fromSelect && filterColumns.Contains(oldColumn.ColumnName)) {
+                            if (fromSelect && filterColumns.Contains(oldColumn)) {
                                 ignore = true;
                             } else {
                                 if (ConnectionStringParser2.W(gaVal, "filter:", true)) {
@@ -971,7 +971,7 @@ namespace AnalyticsConnector {
                             webPropertyId = gaVal;
                         }
 
-                        if (fromSelect && filterColumns.Contains(oldColumn.ColumnName)) {
+                        if (fromSelect && filterColumns.Contains(oldColumn)) {
                             ignore = true;
                         } else {
                             if (ConnectionStringParser2.W(gaVal, "ga:", true)) {

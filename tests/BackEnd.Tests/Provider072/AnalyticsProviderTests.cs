@@ -220,6 +220,23 @@ namespace BackEnd.Tests.Provider072
         }
 
         [Fact]
+        public void ADefaultFilterConditionOnAColumnItListsInDimensionsIsNotSent()
+        {
+            using (AnalyticsService service = new AnalyticsService())
+            using (GoogleAnalyticsConnection connection = Open("OAuthAccessToken=tok1;Schema=UniversalAnalytics;Profile=12345;DefaultFilter=\"Dimensions = 'city' AND city = 'Ankara'\""))
+            {
+                service.Answer(200, "{\"items\":[{\"id\":\"ga:city\",\"attributes\":{\"type\":\"DIMENSION\",\"dataType\":\"STRING\"}},"
+                    + "{\"id\":\"ga:sessions\",\"attributes\":{\"type\":\"METRIC\",\"dataType\":\"INTEGER\"}}]}")
+                    .Answer(200, "{\"reports\":[{\"columnHeader\":{\"dimensions\":[\"ga:city\"],\"metricHeader\":{\"metricHeaderEntries\":[{\"name\":\"ga:sessions\",\"type\":\"INTEGER\"}]}},"
+                    + "\"data\":{\"rows\":[{\"dimensions\":[\"Ankara\"],\"metrics\":[{\"values\":[\"12\"]}]}]}}]}");
+                Run(connection, "EXEC CreateSchema @TableName = 'Cities', @Dimensions = 'city', @Metrics = 'sessions'");
+                Assert.Equal(new[] { new object[] { "Ankara", 12 } }, Run(connection, "SELECT city, sessions FROM Cities"));
+
+                Assert.DoesNotContain("ga:city==Ankara", service.Requests[1]);
+            }
+        }
+
+        [Fact]
         public void AManagementTableTakesAnIdOnlyFromAnEqualityAndFiltersAllPagesRead()
         {
             string folder = Directory.CreateDirectory(Path.Combine(location, "GoogleAnalytics4")).FullName;
