@@ -238,6 +238,17 @@ namespace HubSpotConnector
 			if (expandAssociations)
 			{
 				string[] associatedTables = StringHelper.ml(table.GetExtraInfo("other:associatedTable"), "|");
+
+				// The names are those of the id columns: a self-association gets suffixes 1 and 2,
+				// and "__c" is stripped, as the columns builder does.
+				if (StringHelper.oE(associatedTables[0], associatedTables[1]))
+				{
+					associatedTables[0] = associatedTables[0] + "1";
+					associatedTables[1] = associatedTables[1] + "2";
+				}
+
+				associatedTables[0] = StringHelper.bR(associatedTables[0], "__c", "");
+				associatedTables[1] = StringHelper.bR(associatedTables[1], "__c", "");
 				// For example, associated tables "Contacts|Deals" with ContactsId 5 give the pair
 				// "Contacts=5".
 				keys[2] = associatedTables[0] + "=" + values.C(associatedTables[0] + "Id");

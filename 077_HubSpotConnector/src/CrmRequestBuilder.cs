@@ -854,10 +854,6 @@ namespace HubSpotConnector
 					}
 				}
 								
-			// Only the Tasks table gets the default date range added.
-			if (StringHelper.oE(this.Statement.GetTableName(), "Tasks")) {
-				this.AppendDateRange(c);
-			}
 			// If no branch wrote a path, objectKind is reset and the endpoint is resolved from the
 			// table name. The reset is needed because SetAlias only matches while objectKind is
 			// None.
@@ -869,6 +865,10 @@ namespace HubSpotConnector
 			// Makes sure the query string is started exactly once, whether or not a branch already
 			// added "?".
 			c.Tf((c.n("?") < 0 ? "?" : "" ));
+			// Only the Tasks table gets the default date range added.
+			if (StringHelper.oE(this.Statement.GetTableName(), "Tasks")) {
+				this.AppendDateRange(c);
+			}
 				
 			if (StringHelper.bq(this.Alias, "PropertiesHistory", true))
 				c.Tf("propertyMode=value_and_history");

@@ -710,6 +710,15 @@ namespace HubSpotConnector
    {
     string[] tableNames = StringHelper.ml(HubSpotBatchConnector.GetInternalTableName(table), "_to_");
     string[] associatedTables = StringHelper.ml(table.GetExtraInfo("other:associatedTable"), "|");
+    // The names are those of the id columns: a self-association gets suffixes 1 and 2, and "__c" is stripped.
+    if (StringHelper.oE(associatedTables[0], associatedTables[1]))
+    {
+     associatedTables[0] += "1";
+     associatedTables[1] += "2";
+    }
+
+    associatedTables[0] = StringHelper.bR(associatedTables[0], "__c", "");
+    associatedTables[1] = StringHelper.bR(associatedTables[1], "__c", "");
     string[] parts = new string[3];
     parts[0] = tableNames[0];
     parts[1] = values.C(associatedTables[0] + "Id");

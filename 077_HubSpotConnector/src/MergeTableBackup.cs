@@ -54,9 +54,6 @@ namespace HubSpotConnector
                         // Copies rows from the original into the backup while the original stays
                         // in place, unlike the rename strategy.
                         SqlOperationHelper.k(this.t, sqlTable, B);
-                        // Set only after the copy succeeds, so Restore cannot copy from a partly
-                        // filled backup.
-                        this.s = yI.d;
                     }
                     catch (Exception ek)
                     {
@@ -65,6 +62,9 @@ namespace HubSpotConnector
                     }
 
                     SqlOperationHelper.C(this.t, true, this.transactionFlag, J);
+                    // Set only after the copy is committed, so Restore cannot copy from a partly
+                    // filled or rolled-back backup.
+                    this.s = yI.d;
                 } // 트랜잭션 요청을 수행합니다.
             }
             catch (Exception ek)
@@ -108,7 +108,6 @@ namespace HubSpotConnector
                         SqlOperationHelper.k(this.t, this.B, sqlTable);
                         // Called after the copy back and before the state reset.
                         this.j(sqlTable);
-                        this.s = yI.r;
                     }
                     catch (Exception ek)
                     {
@@ -117,6 +116,7 @@ namespace HubSpotConnector
                     }
 
                     SqlOperationHelper.C(this.t, true, this.transactionFlag, J);
+                    this.s = yI.r;
                 } // 트랜잭션 요청을 수행합니다.
             }
             catch (Exception ek)

@@ -682,7 +682,9 @@ namespace HubSpotConnector {
             var strbuff = new JoinBuilder();
 
             for (int i = 0; i < this.values.C(); i++) {
-                string value = (string)this.values.g(i);
+                object item = this.values.g(i);
+                // An attribute with several values holds a ValueList; its values are shown separated by commas.
+                string value = item is ValueList ? string.Join(", ", ((ValueList)item).ToArray()) : (string)item;
 
                 strbuff.Tf("[").Tf(i).Tf("]").Tf("=");
                 strbuff.Tf(value);

@@ -86,6 +86,10 @@ namespace HubSpotConnector
                if ( !( file.Exists() || file.IsAbsolute()))
                {
                   file = new FileEntry ( dataDirectory + FileEntry.Separator() + store );
+                  if ( file.Exists() )
+                  {
+                     store = dataDirectory + FileEntry.Separator() + store;
+                  }
                }
                if ( password != null )
                {

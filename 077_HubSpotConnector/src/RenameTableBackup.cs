@@ -54,9 +54,6 @@ namespace HubSpotConnector
                         // The original table disappears under its own name here. Until Restore
                         // runs, writers target a fresh table.
                         SqlOperationHelper.g(this.t, sqlTable, backupTable); // 원본 테이블을 임시 테이블로 만드는 이름을 바꿉니다.
-                        // State moves to yI.d only after the rename succeeds, which lets Restore
-                        // run; a failed rename leaves the state unchanged.
-                        this.s = yI.d;
                     }
                     catch (Exception ek)
                     {
@@ -65,6 +62,9 @@ namespace HubSpotConnector
                     }
 
                     SqlOperationHelper.C(this.t, true, transactionFlag, base.J);
+                    // State moves to yI.d only after the rename is committed, which lets Restore
+                    // run; a failed rename or commit leaves the state unchanged.
+                    this.s = yI.d;
                 } // 트랜잭션 요청을 수행합니다.
             }
             catch (Exception ek)
@@ -105,10 +105,9 @@ namespace HubSpotConnector
 
                     try
                     {
-                        // The backup table takes the original name again, and state returns to
-                        // yI.r so another Backup can run.
+                        // The backup table takes the original name again; once that is committed,
+                        // state returns to yI.r so another Backup can run.
                         SqlOperationHelper.g(this.t, tempTable, sqlTable);
-                        this.s = yI.r;
                     }
                     catch (Exception ek)
                     {
@@ -117,6 +116,7 @@ namespace HubSpotConnector
                     }
 
                     SqlOperationHelper.C(this.t, true, transactionFlag, base.J);
+                    this.s = yI.r;
                 } // 트랜잭션 요청을 수행합니다.
             }
             catch (Exception ek)

@@ -367,9 +367,9 @@ namespace HubSpotConnector {
     }
 
     protected internal String FormatValue(String value, int dataType, bool isAggregate, bool isCsv) {
-      // Non-aggregate columns with a value go out unchanged; only aggregate columns or empty
-      // values reach the conversions below.
-      if ((!isAggregate) && !StringHelper.Qj(value)) {
+      // Aggregate columns (already JSON) and empty values go out unchanged; only non-aggregate
+      // columns with a value reach the conversions below.
+      if ((isAggregate) || StringHelper.Qj(value)) {
         return value;
       }
 

@@ -45,5 +45,24 @@ namespace BackEnd.Tests.Provider077 {
 			input.KK("ObjectFullyQualifiedName", "p123_cars");
 			Assert.Equal("p123_cars", HubSpotBatchConnector.GetFullyQualifiedName(new ActionContext(null, input, null)));
 		}
+
+		[Fact]
+		public void ExpandedAssociationKeysReadTheIdColumnsTheBuilderNames() {
+			LookupDictionary<string, string> values = new LookupDictionary<string, string>();
+			values.t("Notes1Id", "5");
+			values.t("Notes2Id", "6");
+			values.t("CarsId", "7");
+			string[] self = new AssociationSyncHandler().BuildAssociationKeys(Table("NotesToNotesAssociations", "other:associatedTable", "Notes|Notes"), values, true);
+			Assert.Equal(new[] { "Notes1=5", "Notes2=6" }, new[] { self[2], self[3] });
+			string[] custom = new HubSpotInsertWriter().BuildAssociationKeys(Table("CarsToNotesAssociations", "other:associatedTable", "Cars__c|Notes", "other:internalName", "p1_cars_to_notes"), values, true);
+			Assert.Equal("p1_cars=7=Cars", custom[0]);
+		}
+
+		[Fact]
+		public void WrittenValuesPassEmptyThroughAndWrapCsvLists() {
+			QueryCommandBase command = new QueryCommandBase();
+			Assert.Equal("[1,2]", command.FormatValue("1,2", 12, false, true));
+			Assert.Equal("", command.FormatValue("", 6, false, false));
+		}
 	}
 }
