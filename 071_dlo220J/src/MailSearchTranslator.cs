@@ -308,7 +308,7 @@ namespace dlo220J
 						if (TextHelpers.JG(TextHelpers.oA(criterion.G.GetExtraInfo("values"), ","), criterion.g, true))
 						{
 							criterion.g = criterion.g.ToUpper();
-							BuildTextSearch(criterion);
+							search = ((criterion.N == ComparisonType.NOT_EQUAL) ? "NOT " : "") + criterion.g;
 						}
 					}
 					else if (TextHelpers.Lr(criterion.E, "Labels") && TextHelpers.LE(flagOperators, operatorText))

@@ -177,6 +177,15 @@ namespace BackEnd.Tests.Provider071
             Assert.Equal("GET /gmail/v1/users/me/history?startHistoryId=100 Bearer t", Requests()[1]);
         }
 
+        [Fact]
+        public void TheFiltersToColumnsDescriptionIsWhole()
+        {
+            Answer(200, Labels);
+            ColumnInfo to = Array.Find(Chain("Schema=REST;OAuthAccessToken=t").GetColumns(null, null, "Filters", null), column => column.GetColumnName() == "To");
+
+            Assert.EndsWith("Includes recipients in the 'to', 'cc', and 'bcc' header fields.", to.GetDescription());
+        }
+
         private static string Message(string id, string subject, int day)
         {
             return "{\"id\":\"" + id + "\",\"labelIds\":[\"INBOX\"],\"internalDate\":\"" + (1704067200000 + day * 86400000L) + "\",\"payload\":{\"headers\":[{\"name\":\"Subject\",\"value\":\"" + subject + "\"}]}}";

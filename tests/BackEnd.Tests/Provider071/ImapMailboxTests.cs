@@ -60,6 +60,18 @@ namespace BackEnd.Tests.Provider071
             }
         }
 
+        [Fact]
+        public void AFlagsFilterBecomesTheSearchKeyOfItsFlag()
+        {
+            using (MailServer server = new MailServer("* OK [CAPABILITY IMAP4rev1] ready", Answer))
+            {
+                IDataAccess chain = GmailDataAccess.Create(new GmailConnection("Server=localhost;SSLMode=NONE;User=bob;Password=pw;Port=" + server.Port));
+
+                Assert.Equal("", Rows(chain, "SELECT Id FROM INBOX WHERE Flags = 'seen'"));
+                Assert.Contains(server.Lines, line => line.EndsWith(" UID SEARCH SEEN", StringComparison.Ordinal));
+            }
+        }
+
         private static readonly string[] Envelopes =
         {
             "\"Tue, 04 Feb 2025 09:30:00 +0000\" \"Hazel order\"", "\"Tue, 04 Feb 2025 12:00:00 +0000\" \"Hazel\"", "\"Wed, 05 Feb 2025 08:00:00 +0000\" \"Walnut\""
