@@ -264,7 +264,7 @@ namespace fx220L {
 					if (bh.o(columns[formulaRow].GV(cellKey), "=", true) && base.I) {
 						dataType = "string";
 					} else {
-						dataType = bh.GF(columns[typeRow].GV(cellKey), "String") ? "@" : CellNumberFormats.F(columns[formatRow].GV(cellKey));
+						dataType = bh.GF(columns[typeRow].GV(cellKey), "String") ? CellNumberFormats.F("@") : CellNumberFormats.F(columns[formatRow].GV(cellKey));
 					}
 					table2Columns.Add(new WorksheetOperationBase.ColumnSpec(columnName, dataType, columns[formatRow].GV(cellKey)));
 				}

@@ -912,8 +912,8 @@ namespace fx220L
                     if (row.g() < range.p()) {
                         range.K(row.g());
                     }
-                    if (row.J() < range.r()) {
-                        range.n(row.g());
+                    if (row.J() > range.r()) {
+                        range.n(row.J());
                     }
                     position++;
                 }

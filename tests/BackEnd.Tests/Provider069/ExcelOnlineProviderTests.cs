@@ -221,6 +221,32 @@ namespace BackEnd.Tests.Provider069 {
 		}
 
 		[Fact]
+		public void WithoutAHeaderRowATextCellsColumnIsAStringColumn() {
+			answers["GET " + Sheet + "/Range(address='A1:B1')"] = "{\"columnCount\":2,\"rowCount\":1,\"rowIndex\":0,\"text\":[[\"Apple\",\"3.50\"]],"
+				+ "\"numberFormat\":[[\"@\",\"0.00\"]],\"valueTypes\":[[\"String\",\"Double\"]],\"formulas\":[[\"Apple\",3.5]]}";
+			MConnection connection = Open();
+			connection.SetConnectionProperty("Header", "False");
+			List<string> columns = new List<string>();
+			foreach (ColumnInfo column in connection.GetColumns(null, null, "Book_Sheet1")) {
+				columns.Add(column.GetColumnName() + ":" + column.GetDataTypeName() + ":" + column.GetExtraInfo("other:CalculatedDataType"));
+			}
+			Assert.Equal(new[] { "Id:Int32:", "A:String:string", "B:Decimal:decimal" }, columns);
+		}
+
+		[Fact]
+		public void ARowRangeSpansTheLastColumnOfItsWidestRow() {
+			AZs<int, WorksheetOperationBase.SheetRow> rows = new AZs<int, WorksheetOperationBase.SheetRow>();
+			foreach (int[] row in new[] { new[] { 2, 1 }, new[] { 3, 2 }, new[] { 4, 0 } }) {
+				pET<WorksheetOperationBase.SheetCell> cells = new pET<WorksheetOperationBase.SheetCell>();
+				for (int column = 0; column <= row[1]; column++) {
+					cells.Add(new WorksheetOperationBase.SheetCell(column, "x", null));
+				}
+				rows.qI(row[0], new WorksheetOperationBase.SheetRow(row[0], cells));
+			}
+			Assert.Equal("A2:C4", new WorksheetOperationBase.RowRange(rows).p().K());
+		}
+
+		[Fact]
 		public void WithoutAnAccessTokenNoRequestIsSent() {
 			Exception error = Assert.ThrowsAny<Exception>(() => Open("").GetTables(null, null, null));
 			Assert.Contains("OAuthAccessToken", error.Message);
