@@ -148,6 +148,7 @@ namespace FacebookConnector
                     while (DateRangeParser.H().mq() - state.LastChecked.mq() < throttleSeconds)
                         System.Threading.Thread.Sleep(1000);
                 }
+                state.LastChecked = DateRangeParser.H();
             }
             else
             {

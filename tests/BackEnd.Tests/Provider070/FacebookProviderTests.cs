@@ -199,6 +199,28 @@ namespace BackEnd.Tests.Provider070
             }
         }
 
+        private sealed class UsageRequest : IQueryRequest
+        {
+            public void Yh(SelectRequest request)
+            {
+                request.Bl("x-ad-account-usage", "0.99");
+                request.fg();
+            }
+        }
+
+        [Fact]
+        public void AUsageAboveTheThrottlePercentMakesEachFurtherRequestWait()
+        {
+            FacebookQuery query = new FacebookQuery();
+            query.Configure(new ConnectionAccess(new DataRow(), new Dictionary<string, object> { ["connection"] = new ApiConnection("OAuthAccessToken=busy;ThrottleSeconds=2") }, null), false);
+            query.ExecuteWithThrottle(new UsageRequest(), new DataRow(), query, "x-ad-account-usage");
+            query.ExecuteWithThrottle(new UsageRequest(), new DataRow(), query, "x-ad-account-usage");
+            DateTime start = DateTime.UtcNow;
+            query.ExecuteWithThrottle(new UsageRequest(), new DataRow(), query, "x-ad-account-usage");
+
+            Assert.True(DateTime.UtcNow - start > TimeSpan.FromSeconds(1));
+        }
+
         [Fact]
         public void AnErrorAnswerGivesTheGraphApiMessage()
         {
