@@ -422,7 +422,7 @@ namespace bj220w
 					}
 					if (HasNonAscii(value))
 					{
-						value = gp.pa(value, "*", "\"*");
+						value = gp.pa(value, "*", "\\u005c*");
 						value = EscapeJqlText(value);
 					}
 				}
@@ -797,7 +797,7 @@ namespace bj220w
 					case '~': sb.WH("\\u007e"); break;
 					case '*': sb.WH("\\u002a"); break;
 					case '?': sb.WH("\\u003f"); break;
-					case '"': sb.WH("\\u005c"); break;
+					case '"': sb.WH("\\u0022"); break;
 					case '/': sb.WH("\\u002f"); break;
 					case ':': sb.WH("\\u003a"); break;
 					default: sb.WH(ch); break;

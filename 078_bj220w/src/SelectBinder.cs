@@ -164,6 +164,7 @@ namespace bj220w
                     // and 10001.
                     if (columnName.Equals("*"))
                     {
+                        int position = node.Mf();
                         foreach (SelectBinder.CM.CF sourceEntry in source.Values)
                         {
                             // If more than one non-Me node shares a key, the child column cannot
@@ -173,9 +174,8 @@ namespace bj220w
                                 X(node.qP(), node.qs());
                             }
 
-                            int position = node.Mf();
                             // The wildcard node is removed before its replacements are added. Its
-                            // position was read on the line above, before the removal.
+                            // position was read once before the loop, before the removal.
                             target.Q(node);
                             using (SnapshotEnumerator<QueryColumnNode> candidates = sourceEntry.O().X())
                             {

@@ -167,15 +167,15 @@ namespace bj220w
                     result = date.Lm().ToString();
                     break;
                 case 11:
-                    result = date.vR("");
+                    result = (date.Le().Ticks % TimeSpan.TicksPerSecond / 10).ToString();
                     break;
                 case 12:
-                    result = date.vR("");
+                    result = (date.Le().Ticks % TimeSpan.TicksPerSecond * 100).ToString();
                     break;
                 case 13:
                     throw FunctionErrors.O(gp.mD(this), "TZoffset is not yet supported.", new object[0]);
                 case 14:
-                    result = CultureInfo.CurrentCulture.Calendar.GetWeekOfYear(date.Le(), CalendarWeekRule.FirstDay, (DayOfWeek)(dateFirst - 1)).ToString();
+                    result = CultureInfo.InvariantCulture.Calendar.GetWeekOfYear(date.Le().AddDays(date.n() >= 1 && date.n() <= 3 ? 3 : 0), CalendarWeekRule.FirstFourDayWeek, DayOfWeek.Monday).ToString();
                     break;
                 default:
                     throw new gO(FunctionErrors.V("Invalid date-part string.", new object[0]));
@@ -277,7 +277,7 @@ namespace bj220w
                 int missing = precision - digits.Length;
                 while (missing > 0)
                 {
-                    digits += "0";
+                    digits = "0" + digits;
                     missing--;
                 }
             }

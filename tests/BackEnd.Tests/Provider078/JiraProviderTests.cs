@@ -15,6 +15,8 @@ namespace BackEnd.Tests.Provider078
     using StrFunction = bj220w.StrFunction;
     using VcX = bj220w.VcX;
     using Vsc = bj220w.Vsc;
+    using VAV = bj220w.VAV;
+    using VAN = bj220w.VAN;
 
     public class JiraProviderTests
     {
@@ -169,6 +171,19 @@ namespace BackEnd.Tests.Provider078
         }
 
         [Fact]
+        public void Select_Issues_LikeWithADoubleQuote_SendsTheQuote()
+        {
+            using (LocalHttpServer server = new LocalHttpServer(request =>
+                Json("{\"issues\":[{\"key\":\"EV-1\",\"fields\":{\"summary\":\"say \\\"hi\\\"\"}}]}")))
+            {
+                Jira connection = new Jira("URL=" + server.BaseUrl);
+
+                Assert.Equal(new[] { new[] { "EV-1" } }, Query(connection, "SELECT Key FROM Issues WHERE Summary LIKE 'say \"hi%'"));
+                Assert.Contains("summary ~ \"say \\u0022hi*\"", Uri.UnescapeDataString(server.Requests.Single().PathAndQuery.Replace("+", " ")));
+            }
+        }
+
+        [Fact]
         public void Select_InputUnderOrOrIn_ReadsEachValue_ElseIsRefused()
         {
             using (LocalHttpServer server = new LocalHttpServer(request =>
@@ -313,6 +328,20 @@ namespace BackEnd.Tests.Provider078
             uT error = Assert.ThrowsAny<uT>(() => new VAg().cM(new[] { "2024-01-15", "x" }));
 
             Assert.Equal("The value for month_to_add must be an integer.", error.Message);
+        }
+
+        [Fact]
+        public void DatePart_MicrosecondNanosecondAndIsoWeek_GiveThoseParts()
+        {
+            Assert.Equal("123456", new VAV().cM(new[] { "microsecond", "2024-01-15 10:20:30.1234567" }));
+            Assert.Equal("123456700", new VAV().cM(new[] { "ns", "2024-01-15 10:20:30.1234567" }));
+            Assert.Equal(new[] { "53", "1" }, new[] { "2021-01-01", "2024-12-30" }.Select(date => new VAV().cM(new[] { "iso_week", date })));
+        }
+
+        [Fact]
+        public void DateTime2FromParts_PadsTheFractionToItsPrecisionOnTheLeft()
+        {
+            Assert.Equal("2024-01-15 10:20:30.005", new VAN().cM(new[] { "2024", "1", "15", "10", "20", "30", "5", "3" }));
         }
 
         [Fact]
