@@ -1025,7 +1025,8 @@ namespace rxo240o
 					DefinedName entry = definedNames.hf(i);
 					if (PY.Er(entry.Name, name))
 					{
-						return j(entry.Reference.Substring(0, entry.Reference.IndexOf("!")));
+						int separator = entry.Reference.IndexOf("!");
+						return (separator < 0) ? null : j(CellReferences.V(entry.Reference.Substring(0, separator)));
 					}
 				}
 				return null;

@@ -904,8 +904,8 @@ namespace rxo240o {
               LogInfo("Starting to verify message");
               VerifyWithHashes((hlU)pendingSignatures[signatureIndex], context.jns, context.H);
               LogInfo("Finished verifying message");
-              pendingSignatures.Clear();
             }
+            pendingSignatures.Clear();
           } else if (packet.I() == 2) {
             if (verify) {
               if (context.v <= 0) {
@@ -1317,8 +1317,12 @@ namespace rxo240o {
               }
             } else if (packet.I() == 2) {
               if (verify) {
-                if (index + 1 < packets.Count) {
-                  hDv next = (hDv)packets[index + 1];
+                int following = index + 1;
+                while (following < packets.Count && ((hDv)packets[following]).I() == 2) {
+                  following++;
+                }
+                if (following < packets.Count) {
+                  hDv next = (hDv)packets[following];
                   if (next.I() == 11) {
                     VerifyLiteral((hlU)packet, (hli)next);
                     packets.RemoveAt(index);

@@ -427,7 +427,10 @@ namespace rxo240o
 							rendered.o(i);
 							if (IsExclusive())
 							{
-								scope.r(prefix.m());
+								if (scope != null)
+								{
+									scope.r(prefix.m());
+								}
 								UpdateScopes(prefix.m(), uri.m());
 							}
 						}

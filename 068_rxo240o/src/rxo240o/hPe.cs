@@ -28,8 +28,14 @@ namespace rxo240o
 		}
 		public void m(hPY element)
 		{
+			int start = elementPrefixes.w();
 			element.I(elementPrefixes);
-			element.k(elementUris);
+			for (int index = start; index < elementPrefixes.w(); index++)
+			{
+				TextBuffer uri = new TextBuffer();
+				element.j(elementPrefixes.w(index), uri);
+				elementUris.p(uri.m());
+			}
 		}
 		public bool r(string prefix, TextBuffer uri)
 		{

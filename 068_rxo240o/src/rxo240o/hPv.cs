@@ -122,7 +122,7 @@ namespace rxo240o
 						return result;
 					}
 				}
-				else
+				else if (top.t() < this.steps.Count)
 				{
 					hPD step = (hPD)this.steps[top.t()];
 					if (top.y(qname, step))

@@ -299,8 +299,38 @@ namespace BackEnd.Tests.Excel068 {
 			Assert.Contains("Euro\\'80;", rtf.j());
 		}
 
+		[Fact]
+		public void ADefinedNameGivesItsSheetsPartAndAConstantNameGivesNone() {
+			string file = Workbook("<row r=\"1\"><c r=\"A1\" t=\"s\"><v>0</v></c></row>", "",
+				"<definedNames><definedName name=\"Rate\">0.05</definedName><definedName name=\"Area\">'Data'!$A$1:$B$3</definedName></definedNames>");
+			StreamingWorkbookReader reader = new StreamingWorkbookReader(file, new StreamingReaderOptions());
+			try {
+				WorkbookPartReader workbook = reader.y().H;
+				Assert.Null(workbook.w("Rate", true));
+				Assert.Equal("rId1", workbook.w("Area", true));
+			}
+			finally {
+				reader.c();
+			}
+		}
+
+		[Fact]
+		public void AnExclusiveCanonicalizationScopePairsEachPrefixWithItsOwnUri() {
+			hPY element = new hPY();
+			element.c("xmlns:a", "urn:same");
+			element.c("xmlns:b", "urn:same");
+			element.c("xmlns:c", "urn:other");
+			hPe scope = new hPe();
+			scope.m(element);
+			TextBuffer uri = new TextBuffer();
+			Assert.True(scope.r("xmlns:b", uri));
+			Assert.Equal("urn:same", uri.m());
+			Assert.True(scope.r("xmlns:c", uri));
+			Assert.Equal("urn:other", uri.m());
+		}
+
 		/// <summary>A workbook whose sheet "Data" holds the rows given, with shared strings and date styles as Excel writes them.</summary>
-		private string Workbook(string rows, string columns = "") {
+		private string Workbook(string rows, string columns = "", string names = "") {
 			string path = Path.Combine(folder, Guid.NewGuid().ToString("N") + ".xlsx");
 			const string Main = "http://schemas.openxmlformats.org/spreadsheetml/2006/main";
 			const string Relations = "http://schemas.openxmlformats.org/package/2006/relationships";
@@ -308,7 +338,7 @@ namespace BackEnd.Tests.Excel068 {
 			using (ZipArchive zip = new ZipArchive(File.Create(path), ZipArchiveMode.Create)) {
 				Entry(zip, "[Content_Types].xml", "<Types xmlns=\"http://schemas.openxmlformats.org/package/2006/content-types\"><Default Extension=\"rels\" ContentType=\"application/vnd.openxmlformats-package.relationships+xml\"/><Default Extension=\"xml\" ContentType=\"application/xml\"/></Types>");
 				Entry(zip, "_rels/.rels", "<Relationships xmlns=\"" + Relations + "\"><Relationship Id=\"rId1\" Type=\"" + Type + "officeDocument\" Target=\"xl/workbook.xml\"/></Relationships>");
-				Entry(zip, "xl/workbook.xml", "<workbook xmlns=\"" + Main + "\" xmlns:r=\"http://schemas.openxmlformats.org/officeDocument/2006/relationships\"><sheets><sheet name=\"Data\" sheetId=\"1\" r:id=\"rId1\"/></sheets></workbook>");
+				Entry(zip, "xl/workbook.xml", "<workbook xmlns=\"" + Main + "\" xmlns:r=\"http://schemas.openxmlformats.org/officeDocument/2006/relationships\"><sheets><sheet name=\"Data\" sheetId=\"1\" r:id=\"rId1\"/></sheets>" + names + "</workbook>");
 				Entry(zip, "xl/_rels/workbook.xml.rels", "<Relationships xmlns=\"" + Relations + "\"><Relationship Id=\"rId1\" Type=\"" + Type + "worksheet\" Target=\"worksheets/sheet1.xml\"/>" +
 					"<Relationship Id=\"rId2\" Type=\"" + Type + "sharedStrings\" Target=\"sharedStrings.xml\"/><Relationship Id=\"rId3\" Type=\"" + Type + "styles\" Target=\"styles.xml\"/></Relationships>");
 				Entry(zip, "xl/sharedStrings.xml", "<sst xmlns=\"" + Main + "\"><si><t>Name</t></si><si><r><t>Bob</t></r><r><rPr><b/></rPr><t xml:space=\"preserve\"> &amp; Co</t></r></si></sst>");
