@@ -109,12 +109,12 @@ namespace rqo220f
 			if(this.K == XPS.I)
 			{
 			  bug.Iu("{\r\n");
-			  bug.Iu("");
+			  bug.Iu("\"d\" : ");
 			}
 			else
 			{
 			  bug.Iu("{\r\n");
-			  bug.Iu("");
+			  bug.Iu("\"d\" : {\r\n");
 			  bug.Iu("\"results\": ");
 			};
 			bug.Iu("[");

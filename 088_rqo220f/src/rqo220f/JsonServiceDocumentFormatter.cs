@@ -97,7 +97,7 @@ namespace rqo220f
 			else
 			{
 				bug.Iu("{\r\n");
-				bug.Iu("");
+				bug.Iu("\"d\" : {\r\n");
 				bug.Iu("\"EntitySets\" : [\r\n");
 			}
 		}

@@ -288,7 +288,7 @@ namespace rqo220f
 
 		/// <summary>
 		/// Resolves special property names first and falls back to the base lookup. In each branch
-		/// f() true means a write, which returns an empty string, and false means a read.
+		/// f() true means a read, and false means a write, which returns an empty string.
 		/// </summary>
 		protected internal override string sq(nSO property)
 		{
@@ -379,7 +379,7 @@ namespace rqo220f
 								else
 								{
 									KGA appliedTxn = (KGA)this.djv.S().r(index);
-									flag = !property.f();
+									flag = property.f();
 									if (flag)
 									{
 										result = appliedTxn.nI();

@@ -1192,7 +1192,7 @@ namespace rqo220f
 			{
 				if (property.f())
 				{
-					result = applyCheckToTxn.c("");
+					result = applyCheckToTxn.c("TxnID");
 				}
 				else
 				{

@@ -179,5 +179,28 @@ namespace BackEnd.Tests.Provider088 {
 			Assert.Equal("Unable to retrieve next page of results from a closed connection.", error.Message);
 			Assert.Empty(server.Requests);
 		}
+
+		public class Output {
+			public readonly System.Text.StringBuilder Text = new System.Text.StringBuilder();
+			public Output Iu(string value) { Text.Append(value); return this; }
+		}
+
+		[Fact]
+		public void AServiceDocumentAtTheLowestVersionIsValidJson() {
+			Output output = new Output();
+			JsonServiceDocumentFormatter formatter = new JsonServiceDocumentFormatter { bug = output, K = 1 };
+			dynamic oldBub = XPS.bub, oldBuc = XPS.buc;
+			XPS.bub = 2;
+			XPS.buc = 4;
+			try {
+				formatter.ER("");
+				formatter.ht();
+			} finally {
+				XPS.bub = oldBub;
+				XPS.buc = oldBuc;
+			}
+
+			Assert.Empty(Newtonsoft.Json.Linq.JObject.Parse(output.Text.ToString())["d"]["EntitySets"]);
+		}
 	}
 }
