@@ -101,7 +101,7 @@ namespace MailChimpConnector {
           // Get the jsonpath
           string jsonPath = info.GetExtraInfo("other:jsonpath");
           if (StringUtil.oN(jsonPath)) {
-            return "";
+            continue;
           }
           // Get the value from the expression
           EvdeFen.Sql.SqlValue sqlValue = column.GetValueExpr().Evaluate();

@@ -16,9 +16,8 @@ namespace MailChimpConnector
       string str = context.HZ("callbackurl");
       if (!StringUtil.oN(str))
       {
-        str = str.ToLower();
-        if (str.Contains("localhost"))
-          str = StringUtil.tn(str, "localhost", "127.0.0.1");
+        if (StringUtil.k(str, "localhost", true))
+          str = System.Text.RegularExpressions.Regex.Replace(str, "localhost", "127.0.0.1", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
       }
 
       oauth.P(str);

@@ -119,7 +119,7 @@ namespace MailChimpConnector {
 						check = filters.ContainsKey((object)"datefrom");
 						
 						if (!check) {
-							dateFrom = dateTo;
+							dateFrom = DateParser.c(filters.w("dateto").A(), false, true);
 							dateFrom.q(-2);
 						}
 					}
@@ -460,7 +460,7 @@ namespace MailChimpConnector {
 			bool multiItem) {
 			for (int index=0; index < columns.l(); index++) {
 				EvdeFen.Sql.ColumnInfo column = columns.w(index);
-				bool check = !columnName.Equals("*") && !columnName.ToLower().Equals(column.GetColumnName().ToLower());
+				bool check = !columnName.Equals("*") && !columnName.ToLower().Equals(column.GetColumnName().ToLower()) || StringUtil.oN(column.GetExtraInfo("other:jsonpath"));
 				if (!check) {
 					check = fields.O() <= 0;
 					if (!check) {

@@ -18,6 +18,7 @@ namespace BackEnd.Tests.Provider081
         private const string Members = "{\"members\":[{\"id\":\"m1\",\"tags\":[{\"id\":7,\"name\":\"vip\"},{\"id\":8,\"name\":\"new\"}]},{\"id\":\"m2\",\"tags\":[]}]}";
 
         private readonly string baseUrl = MailChimpApiBase.ApiBaseUrl;
+        private readonly string mandrillUrl = MailChimpApiBase.MandrillBaseUrl;
         private readonly LocalHttpServer server;
         private volatile bool membersGone;
         private volatile string[] pagedMembers;
@@ -37,16 +38,20 @@ namespace BackEnd.Tests.Provider081
                     return Json(200, member);
                 if (path == "/us9/3.0/lists/a1/merge-fields")
                     return Json(200, "{\"merge_fields\":[]}");
+                if (path == "/mandrill/messages/search")
+                    return Json(200, "[]");
                 if (path == "/us9/3.0/lists/a1/members" && !membersGone)
                     return Json(200, Members);
                 return Json(404, "{\"title\":\"Resource Not Found\",\"status\":404,\"detail\":\"The requested resource could not be found.\"}");
             });
             MailChimpApiBase.ApiBaseUrl = server.BaseUrl + "{dc}/3.0";
+            MailChimpApiBase.MandrillBaseUrl = server.BaseUrl + "mandrill";
         }
 
         public void Dispose()
         {
             MailChimpApiBase.ApiBaseUrl = baseUrl;
+            MailChimpApiBase.MandrillBaseUrl = mandrillUrl;
             server.Dispose();
             if (Directory.Exists(location))
                 Directory.Delete(location, true);
@@ -183,6 +188,36 @@ namespace BackEnd.Tests.Provider081
         }
 
         [Fact]
+        public void InsertSkipsAColumnWithoutJsonPath()
+        {
+            Directory.CreateDirectory(location);
+            File.WriteAllText(Path.Combine(location, "ListMembers.rsd"),
+                "<api:script xmlns:api=\"urn:t:api\" xmlns:other=\"urn:t:other\"><api:info title=\"ListMembers\">" +
+                "<attr name=\"Email\" datatype=\"string\" other:jsonpath=\"email_address\" />" +
+                "<attr name=\"Note\" datatype=\"string\" />" +
+                "<attr name=\"Status\" datatype=\"string\" other:jsonpath=\"status\" /></api:info></api:script>");
+
+            new QueryFactory().CF(Connect("Location=" + location), 1, "INSERT INTO [ListMembers_NewsLetter] (Email, Note, Status) VALUES ('n@x.org', 'x', 'subscribed')").Ri(new QueryParameterCollection());
+
+            Assert.Equal("{\"email_address\":\"n@x.org\",\"status\":\"subscribed\"}", server.Requests.Find(r => r.Method == "POST").Body);
+        }
+
+        [Fact]
+        public void TransactionalMessagesWithOnlyDateToSearchTheTwoMonthsBeforeIt()
+        {
+            Directory.CreateDirectory(location);
+            File.WriteAllText(Path.Combine(location, "transactionalmessagesinternal.rsd"),
+                "<api:script xmlns:api=\"urn:t:api\" xmlns:other=\"urn:t:other\"><api:info title=\"TransactionalMessages\">" +
+                "<attr name=\"Id\" datatype=\"string\" iskey=\"true\" other:jsonpath=\"_id\" />" +
+                "<input name=\"DateFrom\" datatype=\"date\" /><input name=\"DateTo\" datatype=\"date\" /></api:info></api:script>");
+
+            new QueryFactory().CF(Connect("TransactionalAPIKey=k1;Location=" + location), 1, "SELECT * FROM [TransactionalMessages] WHERE DateTo = '2024-05-10'").Ri(new QueryParameterCollection());
+
+            var search = server.Requests.Find(r => r.PathAndQuery == "/mandrill/messages/search");
+            Assert.Contains("\"date_from\":\"2024-03-10\",\"date_to\":\"2024-05-10\"", search.Body);
+        }
+
+        [Fact]
         public void SchemaListsATableAndViewPerListAndTheTagColumns()
         {
             var access = Connect().DataAccess();
@@ -251,13 +286,13 @@ namespace BackEnd.Tests.Provider081
         {
             var input = new RequestParameters();
             input.og("Operation", "mailchimpGetUserAuthorizationURL");
-            input.og("callbackurl", "http://LocalHost:33333/done");
+            input.og("callbackurl", "http://LocalHost:33333/Done?Step=B");
             input.og("state", "s1");
             var access = Bottom(Connect("OAuthClientId=client 1"));
 
             var rows = access.Run("OAUTH", input, null);
 
-            Assert.Equal("https://login.mailchimp.com/oauth2/authorize?response_type=code&client_id=client%201&redirect_uri=http%3A%2F%2F127.0.0.1%3A33333%2Fdone&state=s1",
+            Assert.Equal("https://login.mailchimp.com/oauth2/authorize?response_type=code&client_id=client%201&redirect_uri=http%3A%2F%2F127.0.0.1%3A33333%2FDone%3FStep%3DB&state=s1",
                 rows[0].gg("url"));
         }
     }
