@@ -317,6 +317,27 @@ namespace BackEnd.Tests.Provider078
         }
 
         [Fact]
+        public void InsertBody_OnACloudInstance_KeepsTheDocumentOfADescriptionAndATextareaField()
+        {
+            var upsert = new EvdeFen.ADO.UsingJIRA.Upsert { tableName = "Issues", bIsCloudInstance = true };
+            var values = new EvdeFen.ADO.UsingJIRA.ValueList<EvdeFen.ADO.UsingJIRA.JIRARequestHelper.ColumnValue>();
+            foreach (string[] column in new[] { new[] { "Description", "fields/description" }, new[] { "Notes", "fields/customfield_10010", "other:customFieldType", "textarea", "other:urlname", "customfield_10010" } })
+                values.Add(new EvdeFen.ADO.UsingJIRA.JIRARequestHelper.ColumnValue { Value = "hi",
+                    Column = new ColumnInfo(0, null, null, "Issues", null, column[0], null, 16, 4000, 0, 0, false, false, false, true, false, false, false, null, null, new List<string> { "other:relativexpath" }.Concat(column.Skip(1)).ToList()) });
+
+            string document = "{\"type\":\"doc\",\"version\":1.0,\"content[0]\":{\"type\":\"paragraph\",\"content[0]\":{\"type\":\"text\",\"text\":\"hi\"}}}";
+            Assert.Equal("{\"JSON\":{\"fields\":{\"description\":" + document + ",\"customfield_10010\":" + document + "}}}", upsert.BuildInsertBody(values, "Issues", false, true, null));
+        }
+
+        [Fact]
+        public void SqlMath_Atn2OfNegativeCoordinates_CeilingOfAFraction_AndDateNameOfFractionParts()
+        {
+            Assert.Equal(Math.Atan2(-1, -2).ToString(), new evdefen.jira.udf.ATN2().eval(new[] { "-1", "-2" }));
+            Assert.Equal("2", new evdefen.jira.udf.CEILING().eval(new[] { "1.2" }));
+            Assert.Equal(new[] { "123456", "123456700" }, new[] { "mcs", "ns" }.Select(part => new evdefen.jira.udf.DATENAME().eval(new[] { part, "2024-01-15 10:20:30.1234567" })));
+        }
+
+        [Fact]
         public void EoMonth_GivesTheLastDayOfTheMonthAfterTheMonthsToAdd()
         {
             Assert.Equal("2024-02-29", new VAg().cM(new[] { "2024-01-15", "1" }));

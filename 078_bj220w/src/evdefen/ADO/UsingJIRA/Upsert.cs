@@ -150,9 +150,11 @@ namespace EvdeFen.ADO.UsingJIRA {
 				if (bIsInsert && bIsCloudInstance && Util.EqualsIgnoreCase(tableName, "Issues")) {
 					if (Util.EqualsIgnoreCase(param.Column.GetColumnName(), "Description") || Util.EqualsIgnoreCase(param.Column.GetColumnName(), "Environment")) {
 						AddDocumentField(jsoTemp, param.Column.GetColumnName().ToLower(), param.Value);
+						continue;
 					}
 					else if (Util.EqualsIgnoreCase(param.Column.GetExtraInfo("other:customFieldType"), "textarea")) {
 						AddDocumentField(jsoTemp, param.Column.GetExtraInfo("other:urlname"), param.Value);
+						continue;
 					}
 				}
 

@@ -118,16 +118,10 @@ namespace evdefen.jira.udf
 			if ( !val ) {
 				StringUtility.ThrowInvalidDouble("ATN2", args[0]);
 			}
-			if (x[0] < 0.0) {
-				StringUtility.ThrowOutOfRange("ATN2", args[0]);
-			}
 			double x1 = x[0];
 			val = StringUtility.TryParseDouble(args[1], x);
 			if ( !val ) {
 				StringUtility.ThrowInvalidDouble("ATN2", args[1]);
-			}
-			if (x[0] < 0.0) {
-				StringUtility.ThrowOutOfRange("ATN2", args[1]);
 			}
 			double x2 = x[0];
 
@@ -158,7 +152,7 @@ namespace evdefen.jira.udf
 				StringUtility.ThrowInvalidDouble("CEILING", args[0]);
 			}
 
-			return ( StringUtility.ToInteger(x[0])).ToString();
+			return ( StringUtility.ToInteger(Math.Ceiling(x[0]))).ToString();
 		}
 		
 	}
@@ -740,10 +734,10 @@ namespace evdefen.jira.udf
 					value = date.Millisecond() + "";
 					break;
 				case 11:
-					value = date.ToString("");
+					value = int.Parse(date.ToString("ffffff")) + "";
 					break;
 				case 12:
-					value = date.ToString("");
+					value = int.Parse(date.ToString("fffffff")) * 100 + "";
 					break;
 				case 13:
 					throw ErrorFactory.Create(Utility.GetFunctionName(this), "TZoffset is not yet supported.", new object[0]);
