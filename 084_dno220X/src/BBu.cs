@@ -1005,19 +1005,19 @@ namespace dno220X {
                     right = swap;
                     if (comparison == EvdeFen.Sql.ComparisonType.BIGGER)
                     {
-                        comparison = EvdeFen.Sql.ComparisonType.SMALLER_EQUAL;
+                        comparison = EvdeFen.Sql.ComparisonType.SMALLER;
                     }
                      else if (comparison == EvdeFen.Sql.ComparisonType.SMALLER)
                     {
-                        comparison = EvdeFen.Sql.ComparisonType.BIGGER_EQUAL;
+                        comparison = EvdeFen.Sql.ComparisonType.BIGGER;
                     }
                      else if (comparison == EvdeFen.Sql.ComparisonType.SMALLER_EQUAL)
                     {
-                        comparison = EvdeFen.Sql.ComparisonType.BIGGER;
+                        comparison = EvdeFen.Sql.ComparisonType.BIGGER_EQUAL;
                     }
                      else if (comparison == EvdeFen.Sql.ComparisonType.BIGGER_EQUAL)
                     {
-                        comparison = EvdeFen.Sql.ComparisonType.SMALLER;
+                        comparison = EvdeFen.Sql.ComparisonType.SMALLER_EQUAL;
                     }
                 }
 
@@ -2460,11 +2460,13 @@ namespace dno220X {
 
                     if (!xG.AI(formatted))
                     {
-                        if (criterion.GetOperator() == EvdeFen.Sql.ComparisonType.SMALLER || criterion.GetOperator() == EvdeFen.Sql.ComparisonType.SMALLER_EQUAL)
+                        bool smaller = criterion.GetOperator() == EvdeFen.Sql.ComparisonType.SMALLER || criterion.GetOperator() == EvdeFen.Sql.ComparisonType.SMALLER_EQUAL;
+                        bool bigger = criterion.GetOperator() == EvdeFen.Sql.ComparisonType.BIGGER || criterion.GetOperator() == EvdeFen.Sql.ComparisonType.BIGGER_EQUAL;
+                        if (left.k == uA.Mw.Declared ? bigger : smaller)
                         {
                             modifiedBefore = formatted;
                         }
-                         else if (criterion.GetOperator() == EvdeFen.Sql.ComparisonType.BIGGER || criterion.GetOperator() == EvdeFen.Sql.ComparisonType.BIGGER_EQUAL)
+                         else if (left.k == uA.Mw.Declared ? smaller : bigger)
                         {
                             modifiedAfter = formatted;
                         }

@@ -311,11 +311,11 @@ namespace dno220X {
 
 								insertRows.Add(row);
 
-								if (mappedRows.M() >= insertRows.M()) {
+								if (mappedRows.M() > i) {
 
 									qKl target = insertRows.A();
 
-									qKl source = mappedRows.K(insertRows.M() - 1);
+									qKl source = mappedRows.K(i);
 
 									string[] keys = source.sJ();
 

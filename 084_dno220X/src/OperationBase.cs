@@ -368,7 +368,7 @@ namespace dno220X
                             o.sX("record");
                         }
                     }
-                    if (records.M() > 0 && records.M() % 200 != 199)
+                    if (records.M() > 0 && records.M() % 200 != 0)
                     { this.S(operation, csy, o, handler); }
                 }
                 else

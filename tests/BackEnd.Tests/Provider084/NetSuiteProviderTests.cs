@@ -304,6 +304,27 @@ namespace BackEnd.Tests.Provider084
         }
 
         [Fact]
+        public void AValueLeftOfAColumnKeepsTheStrictnessOfItsComparison()
+        {
+            File.WriteAllText(Path.Combine(folder, "Customer.rsd"), CustomerSchema.Replace("other:xpath=\"balance\"", "other:xpath=\"balance\" other:criteriacolumnname=\"balance\" other:criteriatype=\"SearchDoubleField\""));
+            GA connection = Connection();
+            SqlParser query = SqlParser.Parse("SELECT * FROM Customer WHERE 900 > Balance");
+            query.GetSelect().GetTable().SetAlias("Customer");
+            RecordModelCatalog.Load("2021_2", null);
+            var search = new BBu();
+            search.A("Customer", uA.M(connection, "Customer", true));
+            search.W("Customer", uA.U(connection, "Customer"));
+            search.d(connection);
+            search.g(query.GetSelect());
+
+            Assert.Contains("<platformCommon:balance platformCommon:operator=\"lessThan\">", search.Q());
+            // A date left of LastModified with < bounds the modified records from below.
+            search.h(SqlParser.Parse("SELECT * FROM Customer WHERE '2021-03-02' < LastModified").GetSelect());
+            Assert.Equal("", search.K());
+            Assert.NotEqual("", search.W());
+        }
+
+        [Fact]
         public void DeletingTwoListEntriesOfARecordClearsBothOfThem()
         {
             var row = new qKl();
@@ -338,6 +359,23 @@ namespace BackEnd.Tests.Provider084
             Assert.Equal("3", pages.Next());
         }
 
+        [Fact]
+        public void AnUpdateOf199Or200RecordsSendsEachRecordOnce()
+        {
+            foreach (int count in new[] { 199, 200 })
+            {
+                var update = new OperationBase { csz = new GA(new Dictionary<string, string> { { "location", folder } }, null, null), o = new qKl(), csy = new qAx(new qKl(), new Dictionary<string, object>(), null) };
+                var rows = new qTd<qKl>();
+                for (int i = 0; i < count; i++)
+                    rows.Add(new qKl());
+                var sent = new RecordCounts();
+
+                update.X(new qTd<ColumnInfo>(), new ComplexTypeModel { e = "Customer", v = "listRel" }, rows, "urn:relationships", "", "", sent, "", null, false, "", new fzv<int, int>(), true, false, 0);
+
+                Assert.Equal(new[] { count }, sent.Sizes.ToArray());
+            }
+        }
+
         private static string[] Read(IDataAccess access, string sql)
         {
             IResultSet rows = Run(access, sql);
@@ -367,6 +405,16 @@ namespace BackEnd.Tests.Provider084
                 for (int i = first ? 0 : 2; i < (first ? 2 : records.Length); i++)
                     context.Push(records[i]);
             }
+        }
+
+        /// <summary>In the place of the update operation: notes how many records each request carries.</summary>
+        private sealed class RecordCounts : IProviderOperation
+        {
+            public readonly List<int> Sizes = new List<int>();
+
+            public string fI() { return ""; }
+
+            public void ft(qAx context) { Sizes.Add(context.DP().sf("record")); }
         }
 
         /// <summary>Sends the requests to the service's address to the local server.</summary>
