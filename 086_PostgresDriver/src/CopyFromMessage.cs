@@ -45,8 +45,9 @@ namespace PostgresDriver {
                 }
             }
             else {
-                // Returns null when the source yields zero or negative bytes; endReached is left
-                // unchanged in that case.
+                // Returns null when the source yields zero or negative bytes, and sets endReached,
+                // e.g. for an empty source or one that ends on a chunk boundary.
+                endReached = true;
                 return null;
             }
         }

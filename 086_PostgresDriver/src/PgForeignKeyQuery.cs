@@ -6,11 +6,8 @@ namespace PostgresDriver {
             SqlBuilder2 sql = new SqlBuilder2("SELECT current_database(), ");
             sql.CM("pkschema, pktable, pkcolumn, fkschema, fktable, fkcolumn, fkname, ");
             sql.CM("pkname, deff, ");
-            // key_pos is a character offset into the padded conkey text. Subtracting the number of
-            // spaces before that offset turns it into the column's 1-based position in the key.
-            // For example, in " 3 12 " the 12 starts at offset 4, and 2 spaces come before it,
-            // giving 4-2=2.
-            sql.CM("key_pos - (length(substr(fconkey, 0, key_pos)) - length(replace(substr(fconkey, 0, key_pos), ' ', ''))) ");
+            // key_pos is the column's 1-based position in the key.
+            sql.CM("key_pos ");
             sql.CM("FROM (SELECT ");
             sql.CM("pkns.nspname pkschema, pkc.relname pktable, pkcol.attname pkcolumn, ");
             sql.CM("fkns.nspname fkschema, fkc.relname fktable, fkcol.attname fkcolumn, ");
@@ -28,15 +25,12 @@ namespace PostgresDriver {
             sql.CM("JOIN pg_namespace  fkns ON fkns.oid = fkc.relnamespace ");
             sql.CM("JOIN pg_attribute  fkcol ON fkcol.attrelid = fkc.oid ");
 
-            // The two strpos tests must land on the same offset, which pairs each foreign-key
-            // column with the referenced column at the same place in confkey. Because
-            // generate_series stops at 32, any match whose character offset is above 32 is
-            // dropped.
+            // Both keys are read at the same array position, which pairs each foreign-key column
+            // with the referenced column at the same place in confkey. generate_series covers the
+            // 32 columns a key can have at most.
             sql.CM("JOIN pg_catalog.generate_series(1, 32) key_pos ON ");
-            // Padding with one space on each side makes matches whole-number only, so attnum 1
-            // does not match inside 12.
-            sql.CM("     strpos(rpad(lpad(array_to_String(fkcnstr.conkey, ' '),length(array_to_String(fkcnstr.conkey, ' '))+1),length(array_to_String(fkcnstr.conkey, ' '))+2), rpad(lpad(fkcol.attnum::text,length(fkcol.attnum::text)+1),length(fkcol.attnum::text)+2))=key_pos ");
-            sql.CM(" AND strpos(rpad(lpad(array_to_String(fkcnstr.confkey, ' '),length(array_to_String(fkcnstr.confkey, ' '))+1),length(array_to_String(fkcnstr.confkey, ' '))+2), rpad(lpad(pkcol.attnum::text,length(pkcol.attnum::text)+1),length(pkcol.attnum::text)+2))=key_pos ");
+            sql.CM("     fkcnstr.conkey[key_pos] = fkcol.attnum ");
+            sql.CM(" AND fkcnstr.confkey[key_pos] = pkcol.attnum ");
 
             // Only the primary key of the referenced table gives pkname, so a key pointing at a
             // unique constraint alone yields no rows.

@@ -10,10 +10,10 @@ namespace PostgresDriver {
             SqlBuilder2 sql = new SqlBuilder2("SELECT current_database() AS table_catalog, ");
             sql.CM("nc.nspname AS table_schema, ");
             sql.CM("c.relname AS table_name, ");
-            // The first WHEN that matches wins, so a plain table in a pg_temp_ schema is still
-            // reported as TABLE, and only other relation kinds there become LOCAL TEMPORARY.
-            sql.CM("(CASE WHEN (c.relkind = 'r') THEN '").CM("TABLE").CM("' ");
-            sql.CM("WHEN (nc.nspname ~~ like_escape('pg!_temp!_%'::text, '!'::text)) THEN 'LOCAL TEMPORARY' ");
+            // The first WHEN that matches wins, so every relation in a pg_temp_ schema, a plain
+            // table included, is reported as LOCAL TEMPORARY.
+            sql.CM("(CASE WHEN (nc.nspname ~~ like_escape('pg!_temp!_%'::text, '!'::text)) THEN 'LOCAL TEMPORARY' ");
+            sql.CM("WHEN (c.relkind = 'r') THEN '").CM("TABLE").CM("' ");
             // With isRegistered false, materialized views are told apart by matching the view
             // definition text, since no 'm' relkind is relied on. Otherwise relkind 'm' is used,
             // and updatability comes from information_schema.views.

@@ -1052,7 +1052,7 @@ namespace PostgresDriver
                     {
                         busyCount = 0;
                         cachingCount = 0;
-                        if (++idleCount % 20 == 20)
+                        if (++idleCount % 20 == 0)
                         {
                             TraceLog.WriteLine(6, this, "Communication channel acquired forcibly");
                             if (TraceLog.isVerbose)

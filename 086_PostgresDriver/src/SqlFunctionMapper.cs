@@ -61,7 +61,6 @@ namespace PostgresDriver
             aggregateFunctions.Ak("VARP", "VAR_POP");
             aggregateFunctions.Ak("LOG10", "LOG");
             aggregateFunctions.Ak("LOG", "LN");
-            aggregateFunctions.Ak("SQUARE", "SQRT");
             // SUBSTRING is renamed to SUBSTR only when the setting is off.
             if (!DataAccessFactory.isRegistered)
             {
@@ -103,6 +102,7 @@ namespace PostgresDriver
             // SQL builder compatible functions
             compatibleHandlers.Ak("DEGREES", new DegreesTranslator());
             compatibleHandlers.Ak("RADIANS", new RadiansTranslator());
+            compatibleHandlers.Ak("SQUARE", new SquareTranslator());
 
             // Generic Function Mapping 
             functionNameMap.Ak("CHAR", "CHR");
@@ -1099,6 +1099,30 @@ namespace PostgresDriver
 				string value = builder.BuildExpr(parameters.Get(0));
 
 				query.CM("RADIANS(").CM(value).CM("::float8").CM(")");
+
+				return query;
+			}
+		}
+
+		/// <summary>Integrates square function</summary>
+		private class SquareTranslator : ExpressionTranslator
+		{
+			/// <summary>Constructs and returns a native function query</summary>
+			/// <param name="query">Query buffer</param>
+			/// <param name="builder">SQL builder</param>
+			/// <param name="parameters">Parameter collection</param>
+			/// <param name="functionName">Function name</param>
+			/// <returns>Query buffer</returns>
+			public override SqlBuilder2 Translate(SqlBuilder2 query, SqlBuilder builder, SqlCollection<SqlExpression> parameters, string functionName)
+			{
+				if (parameters.Size() != 1)
+				{
+					return null;
+				}
+
+				string value = builder.BuildExpr(parameters.Get(0));
+
+				query.CM("POWER((").CM(value).CM(")::float8, 2").CM(")");
 
 				return query;
 			}

@@ -196,5 +196,43 @@ namespace BackEnd.Tests.PostgresDriver
                 connection.Disconnect(true);
             }
         }
+
+        [Fact]
+        public void ACompositeForeignKeyPairsColumnsOfDifferentDigitCounts()
+        {
+            PostgresConnection connection = Open();
+            string suffix = Guid.NewGuid().ToString("N").Substring(0, 8);
+            string pk = "pg086_pk_" + suffix, fk = "pg086_fk_" + suffix;
+            try
+            {
+                Affected(connection, "CREATE TABLE " + pk + " (a int, b int, PRIMARY KEY (a, b))");
+                // y is column 2 and x column 10: the key is (10, 2) against (1, 2).
+                Affected(connection, "CREATE TABLE " + fk + " (id int, y int, c3 int, c4 int, c5 int, c6 int, c7 int, c8 int, c9 int, x int, " +
+                    "FOREIGN KEY (x, y) REFERENCES " + pk + " (a, b))");
+                ForeignKeyInfo[] keys = connection.GetForeignKeys("public", fk, true);
+                Array.Sort(keys, (l, r) => l.GetKeySeq().CompareTo(r.GetKeySeq()));
+                Assert.Equal(new[] { "1 x a", "2 y b" }, Array.ConvertAll(keys, k => k.GetKeySeq() + " " + k.GetFkColumnName() + " " + k.GetPkColumnName()));
+            }
+            finally
+            {
+                Affected(connection, "DROP TABLE IF EXISTS " + fk + ", " + pk);
+                connection.Disconnect(true);
+            }
+        }
+
+        [Fact]
+        public void SquareGivesTheSquareOfItsArgument()
+        {
+            PostgresConnection connection = Open();
+            try
+            {
+                string sql = SqlFunctionMapper.CreateBuilder(false).Build(SqlParser.Parse("SELECT SQUARE(3) AS s", new PostgresDialect()).GetStatement());
+                Assert.Equal(9.0, Convert.ToDouble(Rows(connection, sql, 8)[0][0]));
+            }
+            finally
+            {
+                connection.Disconnect(true);
+            }
+        }
     }
 }

@@ -1,6 +1,8 @@
 using System;
+using System.IO;
 using System.Security.Cryptography;
 using System.Text;
+using System.Threading.Tasks;
 using PostgresDriver;
 using Xunit;
 
@@ -104,6 +106,45 @@ namespace BackEnd.Tests.PostgresDriver
             Assert.Equal((byte)'C', first.E()[0]);
             Assert.Equal(6, second.c());
             Assert.Equal((byte)'I', second.E()[5]);
+        }
+
+        [Theory]
+        [InlineData(0)]
+        [InlineData(65536)]
+        public void ACopySourceEndingOnAChunkBoundaryIsFollowedByCopyDone(int size)
+        {
+            string path = Path.GetTempFileName();
+            try
+            {
+                File.WriteAllBytes(path, new byte[size]);
+                CommandSource source = new CommandSource(new CopyFromFile(path));
+                CopyFromMessage request = new CopyFromMessage(false, false, "COPY t FROM STDIN", source, NewConnection(), null);
+                byte[] chunk;
+                while ((chunk = request.ReadChunk()) != null)
+                {
+                }
+                source.IC();
+                // After the last chunk sent, CopyDone ('c') follows.
+                Packet next = new CopyFromCommand().ResolveNext(request, new RawMessage(new byte[0]));
+                Assert.NotNull(next);
+                Assert.Equal('c', next.Descriptor().F());
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+        }
+
+        [Fact]
+        public void AChannelLeftTakenWithNoStatementRunningIsTakenForcibly()
+        {
+            PostgresConnection connection = NewConnection();
+            Statement stage = new TypedStage(null);
+            // The first entry takes the channel, then fails (no transport) without giving it back.
+            Record.Exception(() => connection.EnterOperation(stage));
+            // The second waits about 20 rounds of 200 ms, then goes on without it.
+            Task second = Task.Run(() => Record.Exception(() => connection.EnterOperation(stage)));
+            Assert.True(second.Wait(TimeSpan.FromSeconds(30)));
         }
     }
 }
