@@ -71,10 +71,9 @@ namespace djo250e
 				{
 					path = QzS.v(path, 0, path.Length - 1);
 				}
-				string continuation;
+				string continuation = null;
 				do
 				{
-					continuation = null;
 					string filePath = AdlsGen2Paths.H(this.connection.u("ADLGen2FileSystem"), path, false);
 					string url = this.connection.u("ADLGen2Domain") + filePath + "?recursive=true";
 					bool hasTimeout = !TextUtil.jY(this.connection.H("Timeout"));
@@ -82,14 +81,18 @@ namespace djo250e
 					{
 						url = url + "&timeout=" + this.connection.H("Timeout");
 					}
+					if (continuation != null)
+					{
+						url = url + "&continuation=" + continuation;
+					}
+					this.client.x(this.connection, url, "DELETE", null);
+					continuation = null;
 					QzL headers = this.client.y();
 					bool hasContinuation = headers != null && headers.ContainsKey("x-ms-continuation");
 					if (hasContinuation)
 					{
 						continuation = (string)headers.x("x-ms-continuation");
-						url = url + "&continuation=" + continuation;
 					}
-					this.client.x(this.connection, url, "DELETE", null);
 				}
 				while (continuation != null);
 				result = true;

@@ -54,7 +54,7 @@ namespace djo250e {
 
         public void i() {
             string password = properties.po("password");
-            string response = TextUtil.au(properties.po(""), "AwsCognitoSrp") ? this.AuthenticateWithSrp() : this.InitiateAuth("USER_PASSWORD_AUTH", password);
+            string response = TextUtil.au(properties.po("authscheme"), "AwsCognitoSrp") ? this.AuthenticateWithSrp() : this.InitiateAuth("USER_PASSWORD_AUTH", password);
             ParseAuthenticationResult(null, response);
         }
 

@@ -57,8 +57,8 @@ namespace djo250e {
 			if (!TextUtil.jY(context.bj("resultsuccesscode"))) {
 				resultPaths.e(context.bj("resultsuccesscode"), "resultsuccesscode");
 			}
-			if (!TextUtil.jY(context.bj(""))) {
-				resultPaths.e(context.bj(""), "errormsgxpath");
+			if (!TextUtil.jY(context.bj("errormsgxpath"))) {
+				resultPaths.e(context.bj("errormsgxpath"), "errormsgxpath");
 			}
 			rowScanDepth = TextUtil.aS(context.bj("RowScanDepth"), 100);
 			this.pathDelimiter = TextUtil.aT(context.bj("pathdelimiter"), new StringBuilder().Append('.').ToString())[0];

@@ -63,7 +63,7 @@ namespace djo250e
                     {
                         args.sn("errorcodepath", args.po("resultcodexpath"));
                         args.sn("successcodepath", args.po("resultsuccesscode"));
-                        args.sn("errormessagepath", args.po(""));
+                        args.sn("errormessagepath", args.po("errormsgxpath"));
                         errorPath = new ResponseStatusChecker(args);
                         parser.bH(errorPath);
 
@@ -193,14 +193,14 @@ namespace djo250e
     						{
     							if (!((GGF)parser).N("resultcodexpath").au(((GGF)parser).N("resultsuccesscode")))
     							{
-    								throw yw.N(new ErrorRecord(((GGF)parser).N("")));
+    								throw yw.N(new ErrorRecord(TextUtil.aT(((GGF)parser).N("errormsgxpath"), ((GGF)parser).N("resultcodexpath"))));
     							}
     						}
     						else
     						{
-    							if (!((GGF)parser).N("").jY())
+    							if (!((GGF)parser).N("errormsgxpath").jY())
     							{
-    								throw yw.N(new ErrorRecord(((GGF)parser).N("")));
+    								throw yw.N(new ErrorRecord(((GGF)parser).N("errormsgxpath")));
     							}
     						}
 						}

@@ -57,7 +57,7 @@ namespace djo250e
                     {
                         requestInput.sn("errorcodepath", requestInput.po("resultcodexpath"));
                         requestInput.sn("successcodepath", requestInput.po("resultsuccesscode"));
-                        requestInput.sn("errormessagepath", requestInput.po(""));
+                        requestInput.sn("errormessagepath", requestInput.po("errormsgxpath"));
                         statusChecker = new ResponseStatusChecker(requestInput);
                         dvl.B(statusChecker);
                         request.B(dvl);

@@ -56,8 +56,8 @@ namespace djo250e {
       if (!TextUtil.jY(operation.bj("resultsuccesscode"))) {
         elementMap.e(operation.bj("resultsuccesscode"), "resultsuccesscode");
       }
-      if (!TextUtil.jY(operation.bj(""))) {
-        elementMap.e(operation.bj(""), "errormsgxpath");
+      if (!TextUtil.jY(operation.bj("errormsgxpath"))) {
+        elementMap.e(operation.bj("errormsgxpath"), "errormsgxpath");
       }
       jjh<string> repeatElements = new jjh<string>();
       for (int i = 0; i < operation.QQ().pG("repeatelement"); i++) {
@@ -79,10 +79,10 @@ namespace djo250e {
       QxM<string, QMz<string>> results = this.dvl.j();
       if (results.ContainsKey("resultcodexpath")) {
         if (!results.N("resultcodexpath").d(0).ToLower().Equals(operation.bj("resultsuccesscode").ToLower())) {
-          throw yw.N(new ErrorRecord(ErrorSource.METADATA, results.N("").d(0)));
+          throw yw.N(new ErrorRecord(ErrorSource.METADATA, results.N(results.ContainsKey("errormsgxpath") ? "errormsgxpath" : "resultcodexpath").d(0)));
         }
       } else if (results.ContainsKey("errormsgxpath")) {
-        throw yw.N(new ErrorRecord(ErrorSource.METADATA, results.N("").d(0)));
+        throw yw.N(new ErrorRecord(ErrorSource.METADATA, results.N("errormsgxpath").d(0)));
       }
       if (this.columnNames != null) {
         this.WriteSchema(operation);

@@ -100,8 +100,8 @@ namespace djo250e
                     elementMappings.e(config.bj("resultcodexpath"), "resultcodexpath");
                 if (!config.bj("resultsuccesscode").jY())
                     elementMappings.e(config.bj("resultsuccesscode"), "resultsuccesscode");
-                if (!config.bj("").jY())
-                    elementMappings.e(config.bj(""), "errormsgxpath");
+                if (!config.bj("errormsgxpath").jY())
+                    elementMappings.e(config.bj("errormsgxpath"), "errormsgxpath");
 
                 if (config.bV("reflectedelementname") > 0)
                 {
@@ -214,7 +214,7 @@ namespace djo250e
                     if (cached != null)
                         ((GGF)parser).L(cached.r);
 
-                    if (!config.bj("").jY())
+                    if (!config.bj("errormsgxpath").jY())
                         ((GGF)parser).L(true);
 
                     QzL repeatNameMapping = new QzL();
@@ -319,14 +319,14 @@ namespace djo250e
             {
                 if (rowCopy.QZ().ContainsKey("resultcodexpath"))
                 {
-                    if (!rowCopy.sT("", 0).ToLower().Equals(TQ.bj("resultsuccesscode").ToLower()))
+                    if (!rowCopy.sT("resultcodexpath", 0).ToLower().Equals(TQ.bj("resultsuccesscode").ToLower()))
                     {
-                        throw yw.N(new ErrorRecord(327685, rowCopy.sT("", 0)));
+                        throw yw.N(new ErrorRecord(327685, TextUtil.aT(rowCopy.sT("errormsgxpath", 0), rowCopy.sT("resultcodexpath", 0))));
                     }
                 }
                 else if (rowCopy.QZ().ContainsKey("errormsgxpath"))
                 {
-                    throw yw.N(new ErrorRecord(327685, rowCopy.sT("", 0)));
+                    throw yw.N(new ErrorRecord(327685, rowCopy.sT("errormsgxpath", 0)));
                 }
             }
 

@@ -21,7 +21,7 @@ namespace djo250e
       this.encoding = config.S();
       this.forceEncoding = config.x();
       this.settingsList = yVr.M(config);
-      this.authScheme = this.ParseAuthScheme(config.H(""));
+      this.authScheme = this.ParseAuthScheme(config.H("AuthScheme"));
       try
       {
         this.sslServerCert = TextUtil.aT(config.H("SSLServerCert"), config.H("SSLCert"));

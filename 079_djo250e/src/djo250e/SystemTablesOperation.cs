@@ -459,7 +459,7 @@ namespace djo250e
                             flag = current.Equals(path);
                             if (!flag)
                             {
-                                flag = current.StartsWith(path);
+                                flag = current.StartsWith(string.Concat(path, "/"));
                                 if (flag)
                                 {
                                     flag = excludePaths.x() > 0;

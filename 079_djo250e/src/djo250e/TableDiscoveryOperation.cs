@@ -39,8 +39,8 @@ namespace djo250e {
 			if (!TextUtil.jY(context.bj("resultsuccesscode"))) {
 				resultPaths.e(context.bj("resultsuccesscode"), "resultsuccesscode");
 			}
-			if (!TextUtil.jY(context.bj(""))) {
-				resultPaths.e(context.bj(""), "errormsgxpath");
+			if (!TextUtil.jY(context.bj("errormsgxpath"))) {
+				resultPaths.e(context.bj("errormsgxpath"), "errormsgxpath");
 			}
 			dvr.Yf(TextUtil.aO(context.bj("escapexpathcharacters"), false));
 			dvr.e("");

@@ -16,8 +16,9 @@ namespace BackEnd.Tests.Provider079
     /// <summary>
     /// The JSON provider (part 079), behind its licence check (OpenData): by default (its streaming parser) the tables
     /// it finds in a document the test writes, a SELECT on one and its columns, and a table the document does not
-    /// hold; in its backwards-compatible mode a SELECT on a document the test writes or serves from a localhost
-    /// listener, the table and columns it lists, its result-code rule and a missing file; then its licence check,
+    /// hold, and the tables of its relational data model; in its backwards-compatible mode a SELECT on a document the
+    /// test writes or serves from a localhost listener, the table and columns it lists, its result-code and
+    /// error-message rules and a missing file; then its licence check,
     /// its connection-property rules and the operations it registers.
     /// </summary>
     public class JsonProviderTests
@@ -214,6 +215,38 @@ namespace BackEnd.Tests.Provider079
                 {
                     connection.OpenData();
                     Assert.Equal("expired", Assert.ThrowsAny<Exception>(() => Read(connection)).Message);
+                }
+            });
+        }
+
+        [Fact]
+        public void TheErrorMessageAtItsPathFailsTheQuery()
+        {
+            WithDocument(file =>
+            {
+                File.WriteAllText(file, "{\"status\":\"expired\",\"message\":\"Token expired\",\"people\":[]}");
+                foreach (string codes in new[] { "ResultCodeXPath=$.status;ResultSuccessCode=ok;", "" })
+                {
+                    using (JsonConnection connection = new JsonConnection("URI=" + file + ";" + codes + "ErrorMsgXPath=$.message;BackwardsCompatibilityMode=true"))
+                    {
+                        connection.OpenData();
+                        Assert.Equal("Token expired", Assert.ThrowsAny<Exception>(() => Read(connection)).Message);
+                    }
+                }
+            });
+        }
+
+        [Fact]
+        public void ARelationalTableDoesNotExcludeASiblingWhoseNameItsOwnStarts()
+        {
+            WithDocument(file =>
+            {
+                File.WriteAllText(file, "{\"team\":[{\"id\":1}],\"teams\":[{\"id\":2}]}");
+                using (JsonConnection connection = new JsonConnection("URI=" + file + ";DataModel=Relational"))
+                {
+                    connection.OpenData();
+                    TableInfo team = Array.Find(connection.GetTables(null, null, null), t => t.GetTableName() == "team");
+                    Assert.Equal("", team.GetExtraInfo("other:excludepaths"));
                 }
             });
         }
